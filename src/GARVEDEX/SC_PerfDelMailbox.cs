@@ -1,0 +1,20 @@
+using System;
+using Shared;
+using Shared_Global;
+
+namespace GARVEDEX
+{
+    public class SC_PerfDelMailbox : SCPacket
+    {
+        public ErrorInfo error_info = new ErrorInfo();
+
+        public SC_PerfDelMailbox(Int64 _seq)
+        {
+            this.packet_sequence = _seq;
+        }
+
+        public SC_PerfDelMailbox()
+        {
+        }
+    }
+}

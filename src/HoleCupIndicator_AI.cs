@@ -1,0 +1,124 @@
+using UnityEngine;
+
+public class HoleCupIndicator_AI : MonoBehaviour
+{
+    public UILabel Text_Distance;
+
+    public UILabel Text_Height;
+
+    public UISprite Sprite_Arrow;
+
+    public bool is_new = true;
+
+    public bool readySetData;
+	
+    private bool is_init;
+	
+    private void Start()
+    {
+        this.readySetData = false;
+    }
+	
+    private void Update()
+    {
+        if (CameraManager_AI.GetCurrentState() == eCameraState.ReadyToPut || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToPut_Extra || CameraManager_AI.GetCurrentState() == eCameraState.TopViewPutt || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Normal || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_2 || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Side || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Landing)
+        {
+            this.SetData();
+        }
+    }
+	
+    private void LateUpdate()
+    {
+        if (this.readySetData)
+        {
+            this.readySetData = false;
+            this.SetData();
+        }
+    }
+	
+    private bool CheckDefualtState()
+    {
+        if (GameManager_AI.GetCurrentState() != InGameState.SHOT_STEP_1 && GameManager_AI.GetCurrentState() != InGameState.PUTT_STEP_1 && GameManager_AI.GetCurrentState() != InGameState.SHOT_STEP_2 && GameManager_AI.GetCurrentState() != InGameState.PUTT_STEP_2)
+        {
+            return true;
+        }
+        if (!CameraManager_AI.IsInViewFrustrum(new Bounds(Ground.HOLECUP_POSITION, Vector3.one)))
+        {
+            return true;
+        }
+        if (CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Side || CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Landing)
+        {
+            return true;
+        }
+        return false;
+    }
+	
+    public void SetData()
+    {
+        if (this.is_new)
+        {
+            float distance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
+            int num = (int)(distance * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), num);
+            return;
+        }
+        if (this.CheckDefualtState())
+        {
+            Vector3 localPosition = base.transform.localPosition;
+            localPosition.x = 4000f;
+            base.transform.localPosition = localPosition;
+            return;
+        }
+        Vector3 vector = CameraManager_AI.WorldToScreen(Ground.HOLECUP_POSITION);
+        if (CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Landing)
+        {
+            vector.x -= Screen.width / 2;
+            vector.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            vector.x += 568f;
+            vector.y -= Screen.height / 2;
+            vector.y *= 640f / CameraManager_AI.GetCameraHeight();
+            vector.y -= 320f;
+            vector.z = 0f;
+        }
+        else
+        {
+            vector.x -= Screen.width / 2;
+            vector.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            vector.x += 568f;
+            vector.y = -80f;
+            vector.z = 0f;
+        }
+        base.transform.localPosition = vector;
+        if (150f <= vector.x && vector.x <= 1000f)
+        {
+            float distance2 = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
+            int num2 = (int)(distance2 * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.enabled = ((num2 == 0) ? false : true);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), num2);
+            float distance2D = NSUtils.GetHeight2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
+            float num3 = distance2D * Shared.constants.METER_TO_YARD;
+            if (num3 > 0f)
+            {
+                this.Sprite_Arrow.enabled = true;
+                this.Sprite_Arrow.spriteName = "up_arrow";
+            }
+            else if (num3 < 0f)
+            {
+                this.Sprite_Arrow.enabled = true;
+                this.Sprite_Arrow.spriteName = "down_arrow";
+            }
+            else
+            {
+                this.Sprite_Arrow.enabled = false;
+            }
+            this.Text_Height.enabled = true;
+            this.Text_Height.text = string.Format("{0:#0.0}" + CommonDataCenter.DistanceUnit.ToString(), num3);
+        }
+        else
+        {
+            this.Sprite_Arrow.enabled = false;
+            this.Text_Height.enabled = false;
+            this.Text_Distance.enabled = false;
+        }
+    }
+}

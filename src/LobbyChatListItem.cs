@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Exists so LobbyChatList can find its items by this component type.
+/// </summary>
+public class LobbyChatListItem : CommonChatListItem
+{
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using NetLib;
+using System;
+
+/// <summary>
+/// Routes chat packets by sub-code to handlers that subclasses register in
+/// connectPacketProcessFunc.
+/// </summary>
+public class Panel_CommonChat : MonoBehaviour {
+    public CommonChatGlobal chatObject;
+    protected Action<string, Color> recvChatMsgFunc;
+
+    public delegate void PacketProcessFunc(string message);
+    /// <summary>
+    /// Only slots 0 to 23 are reachable, because ProcessPacket drops sub-codes of 24 and above.
+    /// </summary>
+    public PacketProcessFunc[] m_ProcessFunc = new PacketProcessFunc[100];
+
+    void Awake()
+    {
+        connectPacketProcessFunc();
+    }
+
+	void Start () {
+	
+	}
+
+    /// <summary>
+    /// Unhooks the handler so the connector stops calling this destroyed window.
+    /// </summary>
+    void OnDestroy()
+    {
+        ChatConnector.RemoveProcessCallBack(ProcessPacket);
+    }
+
+    public void ProcessPacket(NetLib.Packet packet)
+    {
+        if (packet.m_SUB >= 24)
+            return;
+        // Empty slots mean that sub-code is ignored.
+        if(m_ProcessFunc[packet.m_SUB] != null)
+        {
+            m_ProcessFunc[packet.m_SUB](packet.m_Message);
+        }
+        
+    }
+
+    protected virtual void connectPacketProcessFunc()
+    {
+    }
+
+    protected virtual void ProcessBroadcastChat(string message)
+    {
+    }
+
+    public virtual void CloseChatWindow()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void OnClick_CloseButton()
+    {
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0);
+        CloseChatWindow();
+    }
+
+    public void setRecvChatMsgFunc(Action<string, Color> msgFunction)
+    {
+        recvChatMsgFunc = msgFunction;
+    }
+
+    
+    public void sendWhisperMessage(int userCode)
+    {
+    }
+}

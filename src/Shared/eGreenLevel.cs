@@ -1,0 +1,10 @@
+namespace Shared
+{
+    public enum eGreenLevel
+    {
+        EASY,
+        NORMAL,
+        HARD,
+        VERYHARD,
+    }
+}

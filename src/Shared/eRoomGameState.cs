@@ -1,0 +1,14 @@
+namespace Shared
+{
+    /// <summary>
+    /// PLAY is 0 and the default.
+    /// </summary>
+    public enum eRoomGameState
+    {
+        PLAY,
+        DISCONNECTED_WHILE_PLAYING,
+        READY,
+        DISCONNECTED_WHILE_READY,
+        DONE
+    }
+}

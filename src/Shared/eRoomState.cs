@@ -1,0 +1,13 @@
+namespace Shared
+{
+    /// <summary>
+    /// WAIT is 0.
+    /// </summary>
+    public enum eRoomState
+    {
+        WAIT,
+        FULL,
+        INGAME,
+        EMPTY
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+using Shared;
+using LitJson;
+
+using Shared.Packet;
+
+public class ShopCostume_Package : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+
+	void Update()
+	{
+    }
+
+	#region Banner
+    void InitPackageList()
+    {
+    }
+	#endregion
+}

@@ -1,0 +1,264 @@
+/// <summary>
+/// Values run implicitly from NORMAL_BALL_AIR = 0 up to EVENT_STRESS, so inserting or reordering an
+/// entry shifts every later number in that block. Anything stored or sent by number then points at
+/// a different effect.
+/// </summary>
+public enum eInGameEffect
+{
+	
+	NORMAL_BALL_AIR,
+	
+	NORMAL_BALL_AIR_NICESHOT,
+	
+	NORMAL_BALL_GROUND,
+	
+	NORMAL,
+	
+	NORMAL_SHORT,
+	
+	NORMAL_SHORT_BUNKER,
+	
+	NORMAL_SHORT_WINTER,
+	
+	NORMAL_SHORT_CANDY,
+	
+	NORMAL_SHORT_CANDY_BUNKER,
+	
+	BOUND_BUNKER,
+	
+	BOUND_GRASS,
+	
+	BOUND_NICESHOT,
+	
+	BOUND_WATER,
+	
+	HOLEIN_ONE,
+	
+	HOLEIN_ALBATROSS,
+	
+	HOLEIN_EAGLE,
+	
+	HOLEIN_BIRDIE,
+	
+	HOLEIN_PAR,
+	
+	BACKSPIN,
+	
+	BACKSPIN_TRAIL,
+	
+	BACKSPIN_BALL_AIR,
+	
+	BACKSPIN_BALL_HOLECUP,
+	
+	BACKSPIN_BALL_LANDING,
+	
+	BACKSPIN_BALL_ROLLING,
+	
+	BACKSPIN_LINE,
+	
+	BACKSPIN_LINE_EXT,
+	
+	SNAIL,
+	
+	SNAIL_TRAIL,
+	
+	SNAIL_BALL_AIR,
+	
+	BOMB,
+	
+	BOMB_TRAIL,
+	
+	BOMB_BALL_AIR,
+	
+	BOMB_BALL_LANDING,
+	
+	POWER,
+	
+	POWER_TRAIL,
+	
+	POWER_BALL_AIR,
+	
+	POWER_BALL_LANDING,
+	
+	POWER_BALL_ROLLING,
+	
+	WINDCONTROL,
+	
+	WINDCONTROL_TRAIL,
+	
+	WINDCONTROL_BALL_AIR,
+	
+	WINDCONTROL_BALL_LANDING,
+	
+	WINDCONTROL_BALL_ROLLING,
+	
+	SAFETY,
+	
+	SAFETY_TRAIL,
+	
+	SAFETY_BALL_AIR,
+	
+	SAFETY_BALL_LANDING,
+	
+	SAFETY_BALL_ROLLING,
+	
+	RCURVE,
+	
+	RCURVE_TRAIL,
+	
+	RCURVE_BALL_AIR,
+	
+	RCURVE_BALL_LANDING,
+	
+	RCURVE_BALL_ROLLING,
+	
+	LCURVE,
+	
+	LCURVE_TRAIL,
+	
+	LCURVE_BALL_AIR,
+	
+	LCURVE_BALL_LANDING,
+	
+	LCURVE_BALL_ROLLING,
+	
+	DPOWER,
+	
+	BLACKHOLE,
+	
+	BLACKHOLE_BALL,
+	
+	BLACKHOLE_HOLECUP,
+	
+	BLACKHOLE_BALL_AIR,
+	
+	BLACKHOLE_BALL_GROUND,
+	
+	BLACKHOLE_BALL_GROUND2,
+	
+	BLACKHOLE_RING,
+	
+	BLACKHOLE_RING_EXT,
+	
+	DIGDUG,
+	
+	DIGDUG_TRAIL,
+	
+	DIGDUG_BALL_HOLECUP,
+	
+	DIGDUG_BALL_ROLLING,
+	
+	DIGDUG_LINE,
+	
+	DROP_DUST,
+	
+	DROP_WINTER,
+	
+	DROP_CANDY,
+	
+	NICESHOT_NORMAL,
+	
+	NICESHOT_NORMAL_TRAIL,
+	
+	NICESHOT_WINTER,
+	
+	NICESHOT_WINTER_TRAIL,
+	
+	EVENT_STRESS,
+	
+	/// <summary>
+	/// The caddie block restarts at an explicit 100, so the numbers above stay put even if entries
+	/// are added before EVENT_STRESS. Keep that block below 100 entries or the two ranges collide.
+	/// </summary>
+	CADDIE_START = 100,
+	
+	CADDIE_AXOLOTL_IDLE_BTOA,
+	
+	CADDIE_AXOLOTL_IDLE_S,
+	
+	CADDIE_CAT_IDLE_DTOB,
+	
+	CADDIE_DEVIL_IDLE_BTOA,
+	
+	CADDIE_DEVIL_IDLE_S,
+	
+	CADDIE_DOG_IDLE_DTOA,
+	
+	CADDIE_DOLPHIN_IDLE,
+	
+	CADDIE_DRAGON_IDLE_DTOA,
+	
+	CADDIE_DRAGON_IDLE_S,
+	
+	CADDIE_HAMSTER_IDLE_DTOB,
+	
+	CADDIE_PHOENIX_IDLE_A,
+	
+	CADDIE_PHOENIX_IDLE_S,
+	
+	CADDIE_SEAHORSE_IDLE_CTOB,
+	
+	CADDIE_YETI_IDLE_CTOA,
+	
+	CADDIE_YETI_IDLE_S,
+	
+	CADDIE_PHOENIX_PAR,
+	
+	CADDIE_SEAHORSE_PAR,
+	
+	CADDIE_RUDOLPH_IDLE_CTOB,
+	
+	CADDIE_RUDOLPH_IDLE_A,
+	
+	CADDIE_SANTA_IDLE_B,
+	
+	CADDIE_SANTA_IDLE_A,
+	
+	CADDIE_RED_LIGHT,
+	
+	CADDIE_HOLRY_E,
+	
+	CADDIE_HOLRY_D,
+	
+	CADDIE_HOLRY_C,
+	
+	CADDIE_HOLRY_B,
+	
+	CADDIE_NYBOY_DTOB,
+	
+	CADDIE_NYBOY_A,
+	
+	CADDIE_DEVIL_RED,
+	
+	CADDIE_VICTORY_C,
+	
+	CADDIE_VICTORY_B,
+	
+	CADDIE_VICTORY_A,
+	
+	/// <summary>
+	/// Pinned at 133, the value right after CADDIE_VICTORY_A (100 + 33). Adding a caddie entry
+	/// makes its implicit value equal BUFF_ITEM_POWER unless this number is raised too.
+	/// </summary>
+	BUFF_ITEM_POWER = 133,
+	
+	BUFF_ITEM_MENTAL,
+	
+	BUFF_ITEM_IMPACT,
+	
+	BUFF_ITEM_CONTROL,
+	
+	BUFF_ITEM_POWER_BALL,
+	
+	BUFF_ITEM_MENTAL_BALL,
+	
+	BUFF_ITEM_IMPACT_BALL,
+	
+	BUFF_ITEM_CONTROL_BALL,
+	
+	/// <summary>
+	/// MAX is BUFF_ITEM_CONTROL_BALL + 1, i.e. 141. It is not a count of entries, because the
+	/// numbering has gaps.
+	/// </summary>
+	MAX,
+}
