@@ -255,10 +255,10 @@ public class AIGameManager : MonoBehaviour
 	/// Handler tables are indexed by the state enum, so every value below END must be filled in by
 	/// Awake before the first FixedUpdate, or the call on line 240 finds a null entry.
 	/// </summary>
-	public static AiShotProcessFunc[] m_ShotProcessFunc = new AiShotProcessFunc[(int)eAiShotState.END];
+	public static AiShotProcessFunc[] m_ShotProcessFunc = new AiShotProcessFunc[(int)eAiShotState.MAX];
 
 	public delegate void AiPuttProcessFunc();
-	public static AiPuttProcessFunc[] m_PuttProcessFunc = new AiPuttProcessFunc[(int)eAiPuttState.END];
+	public static AiPuttProcessFunc[] m_PuttProcessFunc = new AiPuttProcessFunc[(int)eAiPuttState.MAX];
 
 	public void FixedUpdate()
     {

@@ -3,7 +3,6 @@ using NetLib;
 
 using Shared;
 using PVPServer;
-using DANASTATE_PACKET;
 using GARVEDEX;
 
 /// <summary>
@@ -32,18 +31,18 @@ public class AIModeProcessor : ModeProcessor_AI
 
         // Entries are overwritten on each call, so running this again per hole only rebinds the
         // same handlers.
-        m_ProcessFunc[(int)MessageID.PVP_RETIRE_GAME_RES] = ProcessSC_RetireGame;
-        m_ProcessFunc[(int)MessageID.PVP_END_GAME_NOTI_USER_RES] = ProcessSC_UserEndGameNotify;
-        m_ProcessFunc[(int)MessageID.PVP_END_HOLE_NOTI_USER_RES] = ProcessSC_UserEndHoleNotify;
-        m_ProcessFunc[(int)MessageID.PVP_USER_SHOT_RES_NOTI_USER_RES] = ProcessSC_UserShotResultNotify;
-        m_ProcessFunc[(int)MessageID.PVP_NEXT_HOLE_NOTI_RES] = ProcessSC_NextHole;
-        m_ProcessFunc[(int)MessageID.SC_GAME_ROOM_LIMIT_TIME_NOTI_RES] = ProcessSC_GameRoomLimitTime;      
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_RetireGameRes] = ProcessSC_RetireGame;
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndGameNotiAll] = ProcessSC_UserEndGameNotify;
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndHoleNotiAll] = ProcessSC_UserEndHoleNotify;
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_UserShotResultNotiAll] = ProcessSC_UserShotResultNotify;
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_NextHoleNoti] = ProcessSC_NextHole;
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_GameRoomLimitTimeNotiAll] = ProcessSC_GameRoomLimitTime;      
 
         map_info = CommonDataCenter.Provider.CurrentMapInfo();
         
         if(map_info == null)
         {
-            GameManager_AI.instance.PacketResult[0] = (int)RESULT.FAIL;
+            GameManager_AI.instance.PacketResult[0] = -1;
             return;
         }
 
@@ -57,9 +56,9 @@ public class AIModeProcessor : ModeProcessor_AI
         
         // A fresh zeroed array per call; only the first four slots are filled below, and the rest
         // stay 0.
-        GameManager_AI.instance.CurrentAbilities = new byte[(int)eUserStatsClubSet.MAX ];
+        GameManager_AI.instance.CurrentAbilities = new byte[(int)Shared.eAbility.MAX ];
 
-        GameManager_AI.instance.PacketResult[0] = (int)RESULT.SUCCESS;
+        GameManager_AI.instance.PacketResult[0] = 1;
 
         int[] __userstats = CommonDataCenter.GetUserStats();
 
@@ -85,7 +84,7 @@ public class AIModeProcessor : ModeProcessor_AI
             // previous hole's landing spot.
             GameManager_AI.shot_start_pos.Set(Ground.TEE_POSITION.x, Ground.TEE_POSITION.y, Ground.TEE_POSITION.z);
             CommonDataCenter.m_LastShotInfo.Set(GameManager_AI.shot_start_pos.x, GameManager_AI.shot_start_pos.y, GameManager_AI.shot_start_pos.z);
-            GameManager_AI.instance.PacketResult[(int)PACKETINFO.SHOTSTART_STATE] = (int)SPECIALCASE.HOLEIN;
+            GameManager_AI.instance.PacketResult[2] = 1;
 
             for(int i = 0; i < CommonDataCenter.m_AIUserInfoList.Count; ++i)
             {
@@ -98,7 +97,7 @@ public class AIModeProcessor : ModeProcessor_AI
         {
             // aiUserOrder must be a valid index into m_AIUserInfoList, or this throws.
             GameManager_AI.shot_start_pos.Set(CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].ball_pos.x, CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].ball_pos.y, CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].ball_pos.z);
-            GameManager_AI.instance.PacketResult[(int)PACKETINFO.SHOTSTART_STATE] = (int)SPECIALCASE.OTHERIN;
+            GameManager_AI.instance.PacketResult[2] = 2;
         }
 
         // The ball has to be swapped before SetBallPos, so the position lands on the newly
@@ -171,7 +170,7 @@ public class AIModeProcessor : ModeProcessor_AI
             
             // Exp and gold are only taken from the packet on the hole-ending shot.
             CommonDataCenter.m_PVPModeData.m_SumGainExp = packet.bonus_exp;
-            CommonDataCenter.m_PVPModeData.m_SumGainGold = packet.bonus_gold.values[(int)eCurrency.GOLD];
+            CommonDataCenter.m_PVPModeData.m_SumGainGold = packet.bonus_gold.values[(int)eIngameBonusGoldType.HOLEIN_GOLD];
 
             // 마지막 홀 입력 후 넘어갈 때. 
             CommonDataCenter.m_userInfo.picked_random_box = 0;
@@ -386,7 +385,7 @@ public class AIModeProcessor : ModeProcessor_AI
     public void ProcessSC_RetireGame(string message)
     {
         SC_RetireGameRes packet = LitJson.JsonMapper.ToPacketObject<SC_RetireGameRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-        if (packet != null && packet.m_ErrorCode == ResponseMessage.SUCCESS)
+        if (packet != null && packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
         {
             CommonDataCenter.m_PVPModeData.Init();
             CommonDataCenter.m_LastShotInfo.Init();

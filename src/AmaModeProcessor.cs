@@ -28,11 +28,11 @@ public class AmaModeProcessor : ModeProcessor
         GameManager.instance.HoleNumber = amaModeData.Get_CurrCourseInfo().current_hole;
         GameManager.instance.HoleIndex = amaModeData.Get_CurrCourseInfo().current_hole;
 
-        GameManager.instance.CurrentAbilities = new int[(int)eAbilType.Max];
+        GameManager.instance.CurrentAbilities = new int[(int)Shared.eAbility.MAX];
         int[] _stat = CommonDataCenter.GetUserStats();
         // Stats that are missing or too short leave the remaining abilities at 0 instead of
         // throwing an error.
-        for (int i = 0; i < (int)eAbilType.Max; ++i)
+        for (int i = 0; i < (int)Shared.eAbility.MAX; ++i)
         {
             if (_stat != null && _stat.Length > i)
             {

@@ -49,6 +49,9 @@ public class AppManager : MonoBehaviour
         m_ProcessFunc[(int)eAppState.SIGNIN_ENTER]              = new AppProcessFunc(AppProcess_SigninEnter);
         m_ProcessFunc[(int)eAppState.SIGNIN]                    = new AppProcessFunc(AppProcess_Signin);
         m_ProcessFunc[(int)eAppState.SIGNIN_COMPLETE]           = new AppProcessFunc(AppProcess_SinginComplete);
+        m_ProcessFunc[(int)eAppState.IAPINIT_ENTER]             = new AppProcessFunc(AppProcess_IAPInitEnter);
+        m_ProcessFunc[(int)eAppState.IAPINIT]                   = new AppProcessFunc(AppProcess_IAPInit);
+        m_ProcessFunc[(int)eAppState.IAPCHECK]                  = new AppProcessFunc(AppProcess_IAPCheck);
 
         m_ProcessFunc[(int)eAppState.LOGINWAIT_ENTER]           = new AppProcessFunc(AppProcess_LoginWaitEnter);
         m_ProcessFunc[(int)eAppState.LOGINWAIT]                 = new AppProcessFunc(AppProcess_LoginWait);
@@ -658,7 +661,6 @@ public class AppManager : MonoBehaviour
     /// </summary>
     private void AppProcess_IAPCheck()
     {
-        // Not registered in the state table, so Update never calls this.
         processor.IAPCheck();
     }
 

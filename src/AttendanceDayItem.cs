@@ -1,6 +1,5 @@
 using UnityEngine;
 using Shared;
-using Shared.Protocol;
 
 /// <summary>
 /// 출석 체크 날짜 Item 스크립트입니다.

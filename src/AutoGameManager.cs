@@ -75,7 +75,7 @@ public class AutoGameManager : MonoBehaviour {
 
     public void AutoShot()
     {
-        if(_autoGameType == eAutoGameType.NONE)
+        if(_autoGameType == eAutoGameType.MANUAL)
         {
             return;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Shared;
-using bd;
 
 public class Ball : StateMachine<eBallState, eBallMessage>
 {
@@ -866,7 +865,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
                 if (curState == eBallState.Fly)
                 {
                     // A scripted tutorial step places the ball straight into the cup.
-                    if (CommonDataCenter.GameModeGlobal == GAME_MODE.TUTORIAL && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
+                    if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
                     {
                         rigidbody.position = Ground.HOLECUP_POSITION;
                         rigidbody.Sleep();
@@ -1274,7 +1273,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
 
             case eBallState.PVP_FLY:				/* Main Control */
 
-                if (CommonDataCenter.GameModeGlobal == GAME_MODE.TUTORIAL && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
+                if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
                 {
                     rigidbody.position = Ground.HOLECUP_POSITION;
                     rigidbody.Sleep();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
 using Shared;
 
 public class CameraDrag_AI : MonoBehaviour {

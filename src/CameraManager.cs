@@ -611,7 +611,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     // example the initial MAX), one is picked at random. Otherwise the choice
                     // cycles from the previous one, and the bunker path cycles only through
                     // NICESHOT_1 and NICESHOT_2.
-                    if (prev_niceshot_anim != eCameraAnimation.ZERO && prev_niceshot_anim != eCameraAnimation.NICESHOT_2 && prev_niceshot_anim != eCameraAnimation.NICESHOT_3)
+                    if (prev_niceshot_anim != eCameraAnimation.NICESHOT_1 && prev_niceshot_anim != eCameraAnimation.NICESHOT_2 && prev_niceshot_anim != eCameraAnimation.NICESHOT_3)
                     {
                         int animNum = UnityEngine.Random.Range(0, 2);
                         if (animNum == 0) prev_niceshot_anim = eCameraAnimation.NICESHOT_1;
@@ -628,7 +628,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                 }
                 else
                 {
-                    if (prev_niceshot_anim != eCameraAnimation.ZERO && prev_niceshot_anim != eCameraAnimation.NICESHOT_2 && prev_niceshot_anim != eCameraAnimation.NICESHOT_3)
+                    if (prev_niceshot_anim != eCameraAnimation.NICESHOT_1 && prev_niceshot_anim != eCameraAnimation.NICESHOT_2 && prev_niceshot_anim != eCameraAnimation.NICESHOT_3)
                     {
                         int animNum = UnityEngine.Random.Range(0, 3);
                         if (animNum == 0) prev_niceshot_anim = eCameraAnimation.NICESHOT_1;

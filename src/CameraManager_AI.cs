@@ -1891,7 +1891,7 @@ public class CameraManager_AI : StateMachine<eCameraState, eCameraMessage> {
                     {
                         // In the first step of practice mode the camera stays here instead of
                         // zooming in.
-                        if ((CommonDataCenter.GameModeGlobal == GameMode.PRACTICE && CommonDataCenter.m_GlobalStageModeData.step_idx == 1) == false)
+                        if ((CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 1) == false)
                         {
                             SetState(eCameraState.Shot_ZoomIn);
                         }

@@ -539,7 +539,7 @@ public class ChatConnector : MonoBehaviour
     /// </summary>
     public void OnDisconnected()
     {
-        this.m_ChatClient.ProcessPacket(new Packet((int)ChatPacket.SUB.SC_OnDisconnectedRes));
+        this.m_ChatClient.Dispatch(new Packet((int)ChatPacket.SUB.SC_OnDisconnectedRes));
     }
 
     public void ProcessSC_OnDisconnect(string message)
@@ -649,7 +649,7 @@ public class ChatConnector : MonoBehaviour
             
             if (res != null)
             {
-                if (res.m_ErrorCode == eChatErrorCode.ERR_NONE)
+                if (res.m_ErrorCode == eChatErrorCode.SUCCESS)
                 {
                     this.m_Initialized = true;
                     m_RecentlyChannelID = res.m_ChannelID;

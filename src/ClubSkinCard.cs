@@ -367,7 +367,7 @@ public class ClubSkinCard : MonoBehaviour
             m_buyGameMoneyAmount = 0;
             m_buyCashAmount = 0;
         }
-        else if (buyInfo.buy_asset_type == (int)eBUY_ASSET_TYPE.CASH)
+        else if (buyInfo.buy_asset_type == (int)Shared.eItemType.TROPHY)
         {
             //cash로 구입.
             m_buyGameMoneyAmount = 0;

@@ -113,28 +113,28 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		// this object is destroyed.
 		ChatConnector.AddProcessCallBack(ChatProcessPacket);
 		
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_FriendInviteRes] = ProcessFriendInvite;			// PVP 친구대전 대화상대 초대 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_FriendInviteNoti] = ProcessFriendInviteNotify;	// PVP 친구대전 대화상대 초대 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_FriendInviteNotiAll] = ProcessFriendInviteEvent;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_FriendInviteRes] = ProcessFriendInvite;			// PVP 친구대전 대화상대 초대 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_FriendInviteNoti] = ProcessFriendInviteNotify;	// PVP 친구대전 대화상대 초대 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_FriendInviteNotiAll] = ProcessFriendInviteEvent;
 		
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_JoinRoomRes] = ProcessJoinRoom;					// PVP 친구대전 대화방 입장 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_JoinUserNotiAll] = ProcessJoinUserNotify;			// PVP 친구대전 대화방 입장 사용자 전체 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_LeaveUserNotiAll] = ProcessLeaveUserNotify;		// PVP 친구대전 대화방 퇴장 사용자 전체 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_ChangeMasterNotiAll] = ProcessChangeMasterNotify;	// PVP 친구대전 대화방 방장 변경 전체 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_KickUserNotiAll] = ProcessKickUserNotify;			// PVP 친구대전 대화방 사용자 강퇴 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_ReadyGameNotiAll] = ProcessReadyGameNotify;		// PVP 친구대전 대화방 사용자 준비 변경 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_ChangeRoomInfoRes] = ProcessChangeRoomInfo;			// PVP 친구대전 대화방 방 정보 변경 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_ChangeRoomInfoNotiAll] = ProcessChangeRoomInfoNotify;	// PVP 친구대전 대화방 방 정보 변경 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_JoinRoomRes] = ProcessJoinRoom;					// PVP 친구대전 대화방 입장 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_JoinUserNotiAll] = ProcessJoinUserNotify;			// PVP 친구대전 대화방 입장 사용자 전체 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_LeaveUserNotiAll] = ProcessLeaveUserNotify;		// PVP 친구대전 대화방 퇴장 사용자 전체 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_ChangeMasterNotiAll] = ProcessChangeMasterNotify;	// PVP 친구대전 대화방 방장 변경 전체 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_KickUserNotiAll] = ProcessKickUserNotify;			// PVP 친구대전 대화방 사용자 강퇴 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_ReadyGameNotiAll] = ProcessReadyGameNotify;		// PVP 친구대전 대화방 사용자 준비 변경 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_ChangeRoomInfoRes] = ProcessChangeRoomInfo;			// PVP 친구대전 대화방 방 정보 변경 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_ChangeRoomInfoNotiAll] = ProcessChangeRoomInfoNotify;	// PVP 친구대전 대화방 방 정보 변경 통보
 
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_CreateRoomRes] = ProcessCreateRoom;				// PVP 방 생성 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_MatchEntranceRes] = ProcessMatchEntrance;			// PVP 대기열 입장 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_MatchCancelNoti] = ProcessMatchCancel;			// PVP 대기열 취소 통보
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_StartMatchNoti] = ProcessMatchStartNotify;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_CreateRoomRes] = ProcessCreateRoom;				// PVP 방 생성 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_MatchEntranceRes] = ProcessMatchEntrance;			// PVP 대기열 입장 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_MatchCancelRes] = ProcessMatchCancel;			// PVP 대기열 취소 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_StartMatchNoti] = ProcessMatchStartNotify;
 		
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_StartGameRes] = ProcessStartGame;					// PVP 대전 게임 시작 응답
-		m_ProcessFunc[(int)Shared.ePVPPacketFormat.sub_SC_StartGameNotiAll] = ProcessStartGameNotify;		// PVP 대전 게임 시작 통보
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_StartGameRes] = ProcessStartGame;					// PVP 대전 게임 시작 응답
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_StartGameNotiAll] = ProcessStartGameNotify;		// PVP 대전 게임 시작 통보
 		
-		m_ChatProcessFunc[(int)Shared.eChatPacketFormat.notify_user_notify_BroadCast] = ProcessUserNotifyBroadCast; // 유저 통보 - 내장강화, 스테이지 클리어, PVP 승리, 배틀 승리
+		m_ChatProcessFunc[(int)ChatPacket.SUB.SC_UserNotifyBroadCast] = ProcessUserNotifyBroadCast; // 유저 통보 - 내장강화, 스테이지 클리어, PVP 승리, 배틀 승리
 
 		// Maximum tee peg count. At or above it, SetTimeNum shows 00:00 instead of the refill
 		// countdown.
@@ -179,7 +179,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 	/// </summary>
 	public void SetNotifyText(eNotifyType notifyType, string userName, eEquipItemGrade itemGrade, string itemNameKey, string stageNameKey, int winCount, string contestNameKey)
 	{
-		if (Platform.Type.Android != PlatformManager.Instance.Platform)
+		if (Platform.Android != PlatformManager.Instance.Platform)
 			return;
 
 		if (notifyObject == null)
@@ -557,7 +557,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		CommonDataCenter.m_IsGetResultInGame = false;
 		CommonDataCenter.m_PVPEndGame = null;
 		
-		if(recvPacket.m_ErrorCode != ePVPErrorCode.RES_OK)		// 에러
+		if(recvPacket.m_ErrorCode != ePVPErrorCode.SUCCESS)		// 에러
 		{
 			if(recvPacket.m_ErrorCode == ePVPErrorCode.ERR_ROOM_PLAYERFULL)
 			{
@@ -661,7 +661,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 				}
 			}
 			if ( PVP_Friendly.instance != null ) 
-				PVP_Friendly.instance.SetMasterSetting((int)recvPacket.m_NewMasterSlot, (long)recvPacket.m_NewMasterUserCode);
+				PVP_Friendly.instance.SetMasterSetting((int)recvPacket.m_NewMasterSlot, (int)recvPacket.m_NewMasterUserCode);
 		}
 	}
 	void ProcessKickUserNotify(string message) // PVP 친구대전 대화방 사용자 강퇴 통보
@@ -760,7 +760,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		PVPServer.SC_CreateRoomRes recvPacket
             = JsonMapper.ToPacketObject<PVPServer.SC_CreateRoomRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
-		if ( recvPacket.m_ErrorCode == ePVPErrorCode.RES_OK )
+		if ( recvPacket.m_ErrorCode == ePVPErrorCode.SUCCESS )
 		{
 			CommonDataCenter.GameMode = eGameMode.PvpModeGame;
 			CommonDataCenter.m_PVPRoomIndex = recvPacket.m_SeqRoomID;
@@ -774,7 +774,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		
 		if(recvPacket != null)
 		{
-			if( recvPacket.m_ErrorCode != ePVPErrorCode.RES_OK )
+			if( recvPacket.m_ErrorCode != ePVPErrorCode.SUCCESS )
 			{
 				switch (recvPacket.m_ErrorCode)
 				{
@@ -881,7 +881,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		
 		if (recvPacket != null)
         {
-            if (recvPacket.m_ErrorCode == ePVPErrorCode.RES_OK)
+            if (recvPacket.m_ErrorCode == ePVPErrorCode.SUCCESS)
             {
                 // Delayed through a coroutine. If this object is destroyed during the wait, for
                 // example by a scene change, the match setup never runs.
@@ -1019,7 +1019,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			return;
 
         // Only a success code starts the game. Error codes for this packet are not handled here.
-        if (recvPacket.m_ErrorCode == ePVPErrorCode.RES_OK) // 게임 시작
+        if (recvPacket.m_ErrorCode == ePVPErrorCode.SUCCESS) // 게임 시작
 		{
 			cachedSocialPacket = recvPacket;
 

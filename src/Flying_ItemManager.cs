@@ -209,7 +209,7 @@ public class Flying_ItemManager : MonoBehaviour
 			// course_idx is computed but the lookup below always uses course 0.
 			int course_idx;
 			
-			if (CommonDataCenter.GameModeGlobal == GAME_MODE.STAGE)
+			if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
 				course_idx = CommonDataCenter.m_StageModeData.course_index;
 			else
 				course_idx = GameManager.theme_code;
@@ -759,7 +759,7 @@ public class Flying_ItemManager : MonoBehaviour
 	/// <returns><c>true</c>, if get gift box was ised, <c>false</c> otherwise.</returns>
 	public bool isGetGiftBox()
 	{
-		if(CommonDataCenter.GameModeGlobal != GAME_MODE.STAGE)
+		if(CommonDataCenter.GameModeGlobal != Shared.eGameModeGlobal.STAGE)
 			return false;
 
 		// Unlike the coin counts, this lookup uses the current map's index.

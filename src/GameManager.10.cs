@@ -23,7 +23,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         NEXT,
         ONE_PASS_END,
         PRODUCTION_END,
-        MAX
+        MAX,
+        NONE,       // 연출이 없는 상태 (사이 단계로 본다)
     };
 
     private enum eStageMissionClear
@@ -33,6 +34,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         Success_Clear1,
         Success_Clear2,
         Success_All,
+        NONE,       // 아직 판정 전
     };
 }
 
@@ -276,7 +278,7 @@ public class UserResourceRequest
                 if (t_equipType == Shared.eEquipType.MAX) return;
 
                 if (t_equipType == eEquipType.CLOTH) costume_index_list[(int)eEquipType.CLOTH] = character_info.cloth_up.index;
-                else costume_index_list[(int)eEquipType.OUTERWEAR] = character_info.cloth_up.index;
+                else costume_index_list[(int)eEquipType.CLOTH_UP] = character_info.cloth_up.index;
             }
             costume_index_list[(int)eEquipType.CLOTH_DOWN] = character_info.cloth_down.index;
             costume_index_list[(int)eEquipType.FOOT] = character_info.foot.index;
@@ -463,7 +465,7 @@ public class UserResourceRequest
         character.SetMeshRenderer(body_meshRenderer);
         character.SetMainChar();
 
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
         {
             GameManager.mainChar = character.MainChar;
             GameManager.mainChar.Dict_Tools = new Dictionary<eClubDetailType, GameObject>();
@@ -533,7 +535,7 @@ public class UserResourceRequest
                 return;
             }
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
             {
                 if (!BallManager.instance.ball_list.ContainsKey(status.index))
                 {
@@ -608,7 +610,7 @@ public class UserResourceRequest
             }
 
             Transform[] mainCharTransArr = null;
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
             {
                 if (GameManager.mainChar != null)
                 {
@@ -653,7 +655,7 @@ public class UserResourceRequest
             ClubEffect clubEff = club.AddComponent<ClubEffect>();
             eClubDetailType detailType = (eClubDetailType)status.type;
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
             {
                 if (!GameManager.mainChar.Dict_Tools.ContainsKey(detailType))
                 {
@@ -740,7 +742,7 @@ public class UserResourceRequest
 
             Character character = null;
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
             {
                 if (GameManager.mainChar != null)
                 {
@@ -783,7 +785,7 @@ public class UserResourceRequest
             }
         }
 
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEMO && !GameManager.instance.isVsMode)
+        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
         {
             if (GameManager.character != null)
             {

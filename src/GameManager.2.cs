@@ -931,7 +931,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
         #region Hole Start 시 Party Event
         // AI, 다인플 Mode에서는 Event 안뜸
-        if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.DEFAULT)
+        if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE)
         {
             // The shot number is clamped to at least 1, so an uninitialised 0 still counts as the
             // first shot.

@@ -15,7 +15,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         // This check runs before the End check, so a gauge released back to zero cancels the swing
         // rather than firing a zero-power shot.
         if (this.InGameUI.ShotGauge.gaugeValue == 0f &&
-            this.InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Idle)
+            this.InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Stop)
         {
             character.PlayShotAnimation(ShotState.SHOT_CANCEL);
             this.SetState(InGameState.SHOT_STEP_1);
@@ -40,7 +40,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             // The decreasing animation starts once the time left before a full gauge equals
             // shot_time. For example, with gauge_full_time 2.0 and shot_time 0.5, it starts after
             // 1.5 s of rising.
-            if (m_deincreasing_time >= gauge_full_time - this.GetInGameUI().ShotGauge.shot_time)
+            if (m_deincreasing_time >= gauge_full_time - GetInGameUI().ShotGauge.shot_time)
             {
                 m_is_shot_update = true;
                 // The timer is reset here so that the next swing starts counting from zero.

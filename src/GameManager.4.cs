@@ -7,7 +7,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
     {
         Physics.bounceThreshold = 0.1f;
 
-        if ((InGameUI.ShotGauge.gaugeValue == 0) && (InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Ready))
+        if ((InGameUI.ShotGauge.gaugeValue == 0) && (InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Stop))
         {
             SetState(InGameState.PUTT_STEP_1);
         }
@@ -36,7 +36,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
     {
         Physics.bounceThreshold = 0.1f;
 
-        if (AutoGameManager.Instance.GetAutoGameType() != Shared.AutoGameType.NOT_USING)
+        if (AutoGameManager.Instance.GetAutoGameType() != eAutoGameType.MANUAL)
         {
             if (isRunAutoPutting == false)
             {
@@ -110,18 +110,18 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
         // The packet result is polled every frame and reset to WAIT after it is read once. A
         // failed result leaves the state where it is and waits for a new reply.
-        if (PacketResult[(int)eProcess.DoShot] != (int)eResult.WAIT)
+        if (PacketResult[(int)eInGameProcessType.DO_SHOT] != (int)eInGameProcessResult.WAIT)
         {
-            switch (PacketResult[(int)eProcess.DoShot])
+            switch (PacketResult[(int)eInGameProcessType.DO_SHOT])
             {
-                case (int)eResult.SUCCESS:
+                case (int)eInGameProcessResult.SUCCESS:
                     SetState(InGameState.BEFORE_PUTT_ROLLING);
                     break;
                 default:
                     break;
             }
 
-            PacketResult[(int)eProcess.DoShot] = (int)eResult.WAIT;
+            PacketResult[(int)eInGameProcessType.DO_SHOT] = (int)eInGameProcessResult.WAIT;
         }
     }
 
@@ -441,12 +441,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
     }
     void OnUpdate_PUTT_ROLLING_END()
     {
-        if (PacketResult[(int)eProcess.ShotResult] != (int)eResult.WAIT)
+        if (PacketResult[(int)eInGameProcessType.SHOT_RESULT] != (int)eInGameProcessResult.WAIT)
         {
-            switch (PacketResult[(int)eProcess.ShotResult])
+            switch (PacketResult[(int)eInGameProcessType.SHOT_RESULT])
             {
-                case (int)eResult.SUCCESS:
-                case (int)eResult.SHOT_RESULT_RECV:
+                case (int)eInGameProcessResult.HOLE_IN_RECV:     // 홀 종료도 결과 화면으로 (GameManager_AI 와 같음)
+                case (int)eInGameProcessResult.SHOT_RESULT_RECV:
                     // In social battles SHOT_RESULT also waits for the shot notify. The packet
                     // result is not reset here, so this keeps polling until isShotNotiRecv is set.
                     if (CommonDataCenter.m_BattleGameType == Shared.BattleGameType.SOCIAL)
@@ -577,7 +577,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                     {
                         GetUserData(PVPUserSlotNum).character.PvpArrangementCheck(false);
                         GetUserData(PVPUserSlotNum).character.PlayAnimation
-                            ( UnityEngine.Random.Range(0, 2) == 0 ? Shared.eAnimation.SHOT_SCORE_COMPLETE : Shared.eAnimation.SHOT_SCORE_ENTRANCE
+                            ( UnityEngine.Random.Range(0, 2) == 0 ? Shared.eAnimation.CEREMONY_RESULT_1 : Shared.eAnimation.SOCIAL_APPEARANCE
                             , true
                         );
                     }
@@ -606,7 +606,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             }
             // When the packet state is SHOT_RESULT_RECV, the instant score list is not filled
             // here.
-            if (PacketResult[(int)eProcess.ShotResult] != (int)eResult.SHOT_RESULT_RECV)
+            if (PacketResult[(int)eInGameProcessType.SHOT_RESULT] != (int)eInGameProcessResult.SHOT_RESULT_RECV)
             {
                 InGameUI.InstantScoreList.Init(shot_result_packet.scores.ToArray(), comparePar, shot_result_packet.current_hole_score.shot_count);
             }
@@ -662,7 +662,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
         // The hole-in path runs on the local result or when the server reports HOLE_IN_RECV.
         // Either way the hole result appears after 0.5 s and the state moves on after 3 s.
-        if (shot_result == Shared.eShotResultType.HOLE_IN || PacketResult[(int)eProcess.ShotResult] == (int)eResult.HOLE_IN_RECV)
+        if (shot_result == Shared.eShotResultType.HOLE_IN || PacketResult[(int)eInGameProcessType.SHOT_RESULT] == (int)eInGameProcessResult.HOLE_IN_RECV)
         {
             float time = 3.0f;  //feedback
 
@@ -674,7 +674,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 if (holeResult == Shared.eHoleResultType.GIVE_UP)
                 {
                     #region 스테이지 모드 퍼팅 미션 결과
-                    if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE_MODE)
+                    if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
                     {
                         if (StageModeProcessor.IsPuttingMission() || CommonDataCenter.m_GlobalStageModeData.isToturial)
                         {
@@ -798,7 +798,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         SoundManager.StopBGMFadeOut();
 
         #region 스테이지모드 
-        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE_MODE)
+        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
         {
             Shared.StageMissionProgressList stageMissionProgress = ((GARVEDEX.SC_StageModeShotResult)shot_result_packet).missionProgress;
 
@@ -914,7 +914,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         // whether the mission was cleared and whether the gift box was collected.
         if (shot_result_packet.isGameEnd == 1)
         {
-            if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE_MODE)
+            if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
             {
                 bool is_clear = ((GARVEDEX.SC_StageModeShotResult)shot_result_packet).mission_complete;
                 bool is_gift = Flying_ItemManager.instance.isGetGiftBox();
@@ -1053,7 +1053,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             mainChar.DeactiveTool();
         }
-        character.PlayAnimation(Shared.eAnimation.SHOT_EAGLE_1 + temp_Eagle, false);
-        characterSequencer.PlaySequencer(Shared.eAnimation.SHOT_EAGLE_1 + temp_Eagle);
+        character.PlayAnimation(Shared.eAnimation.CEREMONY_EAGLE_1 + temp_Eagle, false);
+        characterSequencer.PlaySequencer(Shared.eAnimation.CEREMONY_EAGLE_1 + temp_Eagle);
     }
 }

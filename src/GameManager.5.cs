@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System;
 using System.IO.Compression;
 using LitJson;
-using Boomlagoon.JSON;
 using System.Text;
 using Shared;
-using Shared.Extensions;
 
 public partial class GameManager : StateMachine<InGameState, InGameMessage>
 {
@@ -141,7 +139,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         UIPanel panel = null;
         // A map list of three or fewer holes uses the short scoreboard; the choice is stored so
         // OnUpdate_SCOREBOARD looks up the same panel.
-        if (CommonDataCenter.Provider.GetMapIndices(0).Count <= 3)
+        if (CommonDataCenter.Provider.GetMapIndices(0, -1).Count <= 3)
         {
             m_is_Scoreboard3 = true;
             panel = PanelManager.GetPanel("InGame_Scoreboard3");
@@ -727,6 +725,11 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             m_OnExitFunc[state]();
         }
+    }
+
+    // 치트는 CameraManager 의 키 입력이 켜고 끈다 (GameManager_AI 와 같이 매 프레임 여기서는 할 일 없음)
+    protected void DoCheat()
+    {
     }
 
     protected override void OnUpdate()

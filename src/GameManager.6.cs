@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArabicSupport;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -491,7 +490,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
     }
     private void Activate_Malena_Self(Shared.MalenaUseSkillToSelfEvent skill)
     {        
-        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.SINGLE)
+        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
         {
             List<Shared.SC_UserShotResultNotify> shot_result = null;
 			for(int idx = 0; idx < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; idx++)
@@ -543,7 +542,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
     }
     private void Activate_Alice_Self(Shared.AliceUseSkillToSelfEvent skill)
     {
-        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.SINGLE)
+        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
         {
         }
         else if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.PVP)

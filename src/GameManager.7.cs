@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using Shared;
-using EnumNext.UI;
-using TorvonoIAPPlugin;
-using AdBrixPlugin;
 
 public partial class GameManager : StateMachine<InGameState, InGameMessage>
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Shared;
-using DANAGAME;
 using GARVEDEX;
 
 
@@ -265,9 +264,9 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             pvp_scene_target_time += curUserData.ballTrailer.Init(new Vector3(cur_playing_notify.spos.x, cur_playing_notify.spos.y, cur_playing_notify.spos.z),
                                                                             new Vector3(cur_playing_notify.epos.x, cur_playing_notify.epos.y, cur_playing_notify.epos.z),
                                                                             cur_playing_notify.club,
-                                                                            (cur_playing_notify.club == (int)eClubDetailType.PUTTER) || (cur_playing_notify.club == (int)eClubDetailType.PUTTER_MASTER),
-                                                                            (cur_playing_notify.buff == (int)eBuffCode.SUPER_DRIVE),
-                                                                            (cur_playing_notify.buff == (int)eBuffCode.SUPER_WOOD)) + 2.0f;
+                                                                            (cur_playing_notify.club == (int)eClubDetailType.PUTT_LONG) || (cur_playing_notify.club == (int)eClubDetailType.PUTT_SHORT),
+                                                                            (cur_playing_notify.buff == (int)eActiveSkill.LCURVE),
+                                                                            (cur_playing_notify.buff == (int)eActiveSkill.RCURVE)) + 2.0f;
 
             // The trail stays hidden after Init. The replay ball fly or putt started in
             // SHOT_PLAYING carries the visual.
@@ -276,7 +275,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         }
         else
         {
-            LOG.Log("Ball Sample Exception. ball item index is  " + cur_playing_notify.ballIndex);
+            Debug.Log("Ball Sample Exception. ball item index is  " + cur_playing_notify.ballIndex);
         }
         CameraManager.StaticSendMessage(eCameraMessage.Transit_PVP_User_Shot_Scene);
         // The intro panel receives the unscaled target time, before the 0.3 scaling below is
@@ -345,7 +344,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                         {
                             // The skill boost animations are three consecutive enum values after
                             // SKILL_BOOST_A. Random.Range(0, 3) picks one of them.
-                            GetUserData(cur_pvp_user_slot, false).character.PlayAnimation((eAnimation)((int)eAnimation.SKILL_BOOST_A + Random.Range(0, 3)), false);
+                            GetUserData(cur_pvp_user_slot, false).character.PlayAnimation((eAnimation)((int)eAnimation.SKILL_ACTIVE_1 + Random.Range(0, 3)), false);
                         }
                         // The idle wait ends 0.5 s before the skill animation finishes, so the
                         // regular idle starts slightly early.
@@ -425,19 +424,19 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_DRIVE, pvp_scene_shot_time - 0.15f);
                         }
-                        else if (cur_playing_notify.club <= (int)eClubDetailType.WOOD_HI_COMPULSION)
+                        else if (cur_playing_notify.club <= (int)eClubDetailType.WOOD_5)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_WOOD, pvp_scene_shot_time - 0.165f);
                         }
-                        else if (cur_playing_notify.club <= (int)eClubDetailType.IRON9)
+                        else if (cur_playing_notify.club <= (int)eClubDetailType.IRON_9)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_IRON, pvp_scene_shot_time - 0.165f);
                         }
-                        else if (cur_playing_notify.club <= (int)eClubDetailType.WEDGE3)
+                        else if (cur_playing_notify.club <= (int)eClubDetailType.WEDGE_LOB)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_WEDGE, pvp_scene_shot_time - 0.165f);
                         }
-                        else if (cur_playing_notify.club <= (int)eClubDetailType.PUTTER)
+                        else if (cur_playing_notify.club <= (int)eClubDetailType.PUTT_SHORT)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_PUTTING, pvp_scene_shot_time);
                         }
@@ -740,14 +739,14 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                         {
 
                             InGame_Popup_PVPProgress.Popup_Type type;
-                            type = InGame_Popup_PVPProgress.Popup_Type.NONE;
+                            type = InGame_Popup_PVPProgress.Popup_Type.None;
 
                             // A single replay started from SetOnceProduction shows the
                             // replay-again popup type. Otherwise the play-replay type is used.
                             if (is_once_playing == true)
-                                type = InGame_Popup_PVPProgress.Popup_Type.RE_REPLAY;
+                                type = InGame_Popup_PVPProgress.Popup_Type.Btn_Ranking;
                             else
-                                type = InGame_Popup_PVPProgress.Popup_Type.PLAY_REPLAY;
+                                type = InGame_Popup_PVPProgress.Popup_Type.Middle;
 
                             if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP)
                             {
@@ -929,7 +928,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_DBOGEY, 0.5f);
 
-            animation = (eAnimation)((int)eAnimation.CEREMONY_BUNKER_1 + ran);
+            animation = (eAnimation)((int)eAnimation.CEREMONY_DOUBLE_BOGEY_1 + ran);
             curUserCharacter.face.face_type = FaceMaker.Face.ANGRY;
 
             if (ran != 0)

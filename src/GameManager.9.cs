@@ -1,4 +1,3 @@
-using NetData;
 using Shared;
 using System.Collections.Generic;
 using UnityEngine;
@@ -725,7 +724,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			int slotNum = CommonDataCenter.m_PVPUserInfoUI_ItemList[l].slotNum;
 			InGameUserMeta userData = GetUserData(slotNum);
 			userData.mainChar.DeactiveTool();
-			userData.character.PvpArrangementCheck(isArrangement: false, -1);
+			userData.character.PvpArrangementCheck(isCheck: false, -1);
 			localPosition = Podium.transform.localPosition;
 			// The per-body height correction lifts each character so that differently sized bodies
 			// stand on the podium surface.
@@ -775,7 +774,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				GetUserData(slotNum).character.PlayAnimation(eAnimation.PVP_PODIUM_3);
 				break;
 			default:
-				userData.SetMetaActive(active: false);
+				userData.SetMetaActive(isTrue: false);
 				break;
 			}
 		}

@@ -4,10 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NetLib;
-using EZObjectPools;
 using Shared;
-using ClientAbilityCommon;
-using ActorModel;
 
 public partial class GameManager : StateMachine<InGameState, InGameMessage>
 {
@@ -391,7 +388,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		m_ball_ready = false;
 		pvpUserData.Clear();
 
-		if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STROKE && CommonDataCenter.m_GlobalStageModeData.isVSMode)
+		if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.isVSMode)
 		{
 			isVsMode = true;
 		}
@@ -750,7 +747,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		m_Processor.SendCS_GetFriendInfoList();
 
         {
-            if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STROKE)
+            if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
             {
                 int step_idx = CommonDataCenter.m_GlobalStageModeData.step_idx;
                 StageStepInfo stepInfo = ThreadSafeSingleton<Global_StageTable>.Instance.GetStepInfo(step_idx);
@@ -852,7 +849,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 						}
 					}
 
-					InGameClub clubInfo = InGameUI_ClubChanger.instance.GetSelectedClub();
+					Club clubInfo = InGameUI_ClubChanger.instance.GetSelectedClub();
 
 					// A null club calls Init(false) and leaves the state unchanged. PacketResult
 					// stays the same, so the next frame retries this branch.
@@ -864,7 +861,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 						SetState(InGameState.READY_TO_SHOT);
 					break;
                 case (int)eInGameProcessResult.INTRO_WIND:
-					InGameClub _clubInfo = InGameUI_ClubChanger.instance.GetSelectedClub();
+					Club _clubInfo = InGameUI_ClubChanger.instance.GetSelectedClub();
 
 					if (_clubInfo == null)
 						InGameUI_ClubChanger.instance.Init(false);

@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using GameStarter;
-using GameDataInfo;
 using Shared;
-using Hoarder;
 using NetClientLib;
 using ICSharpCode.SharpZipLib.Zip;
 using GARVEDEX;
-using OmiyaGames;
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 {
@@ -500,7 +496,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         // A gauge that is back at zero while still increasing counts as a cancelled swing and
         // returns to step 1.
-        if(InGameUI.ShotGauge.gaugeValue == 0.0f && InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Increasing)
+        if(InGameUI.ShotGauge.gaugeValue == 0.0f && InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Stop)
         {
             character.PlayShotAnimation(ShotState.SHOT_CANCEL);
             SetState(InGameState.SHOT_STEP_1);
@@ -540,7 +536,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         // In auto game mode no result is built here, so PacketResult stays as it was and
         // OnUpdate_SHOT_STEP_3 only advances if it was already set.
-        if( AutoGameManager.Instance.GetAutoGameType() != eAutoGameType.Off )
+        if( AutoGameManager.Instance.GetAutoGameType() != eAutoGameType.MANUAL )
             return;
 
         mainChar.ActiveClubEffect( false );

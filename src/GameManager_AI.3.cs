@@ -319,7 +319,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void ProcessShotResult(SC_ShotResult packet)
     {
-        if (packet.error_info.error_code != eERROR_CODE.OK)
+        if (packet.error_info.error_code != eErrorCode.SUCCESS)
         {
             // A value of -1 marks a failed result. OnUpdate_FLYING_END only acts on 1 and 2, so
             // the state machine stays in FLYING_END.
@@ -335,7 +335,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             wind_speed = packet.shot_info.shot_init.FinalWindSpeed
         };
 
-        InGameUI.OnNextShotStartEffect();
+        InGameUI.OnNextShotStartEffect(0);
 
         CommonDataCenter.m_progressGameInfo.shot_init.wind_dir = packet.shot_info.shot_init.FinalWindDir;
         CommonDataCenter.m_progressGameInfo.shot_init.wind_speed = packet.shot_info.shot_init.FinalWindSpeed;
@@ -402,7 +402,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         if (www.error == null)
         {
             SC_EndGame spacket = JsonMapper.ToPacketObject<SC_EndGame>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
-            if (spacket.error_info.error_code == eERROR_CODE.OK)
+            if (spacket.error_info.error_code == eErrorCode.SUCCESS)
             {
                 GlobalStageModeData stage_data = CommonDataCenter.m_GlobalStageModeData;
                 Global_StageStep step_info = stage_data.get_cur_step_info();
@@ -879,7 +879,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         UnityEngine.Physics.bounceThreshold = 0.1f;
         // A zero gauge with no activity goes back to aiming. A finished gauge goes on to the
         // strike.
-        if (InGameUI.ShotGauge.gaugeValue == 0f && InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.None)
+        if (InGameUI.ShotGauge.gaugeValue == 0f && InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Stop)
         {
             SetState(InGameState.PUTT_STEP_1);
             return;

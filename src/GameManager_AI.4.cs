@@ -4,21 +4,9 @@ using System;
 using System.Net.Sockets;
 using System.Xml.Serialization;
 
-using IsoDar;
-using IsoDar_AI;
-using NSNotify;
-using Event;
-using FaceMaker;
-using DANAGlobalDefine;
-using Fenreto;
+using static FaceMaker;
 
-using LORBEVEXLog;
-using GolfNMGIFacade;
-using CSUnity;
-using GS2U3DUnity;
 
-using LORBEVEXIdipManager;
-using LORBEVEXIapManager;
 
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
@@ -31,7 +19,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
         // In auto-game mode this state does nothing unless auto-putting is running, so no shot is
         // sent and the state stays until something else moves it.
-        if (AutoGameManager.Instance.GetAutoGameType() != eAutomType.NON &&
+        if (AutoGameManager.Instance.GetAutoGameType() != eAutoGameType.MANUAL &&
             isRunAutoPutting == false)
             return;
 
@@ -101,13 +89,13 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
         // The confirm slot is reset to NOT_YET_DONE after any result, so a failed confirm is
         // consumed silently and the state waits for another reply.
-        if (PacketResult[(int)InGameMállResultType.SHOT_CONFIRM] != (int)PacketResult_Value.NOT_YET_DONE)
+        if (PacketResult[(int)eInGameProcessType.DO_SHOT] != (int)eInGameProcessResult.WAIT)
         {
-            int shotConfirmResult = PacketResult[(int)InGameMállResultType.SHOT_CONFIRM];
+            int shotConfirmResult = PacketResult[(int)eInGameProcessType.DO_SHOT];
             switch (shotConfirmResult)
             {
                 // 정상
-                case (int)PacketResult_Value.ERR_SUCCEED:
+                case (int)eInGameProcessResult.SUCCESS:
                     SetState(InGameState.BEFORE_PUTT_ROLLING);
                     break;
                 // 에러 핸들링
@@ -116,7 +104,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             }
             // Resetting here keeps a stale success from re-triggering the transition on a later
             // entry.
-            PacketResult[(int)InGameMállResultType.SHOT_CONFIRM] = (int)PacketResult_Value.NOT_YET_DONE;
+            PacketResult[(int)eInGameProcessType.DO_SHOT] = (int)eInGameProcessResult.WAIT;
         }
     }
 
@@ -366,16 +354,16 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void OnUpdate_PUTT_ROLLING_END()
     {
-        if (PacketResult[(int)InGameMállResultType.SHOT_RESULT] != (int)PacketResult_Value.NOT_YET_DONE)
+        if (PacketResult[(int)eInGameProcessType.SHOT_RESULT] != (int)eInGameProcessResult.WAIT)
         {
-            int shotResultResult = PacketResult[(int)InGameMállResultType.SHOT_RESULT];
+            int shotResultResult = PacketResult[(int)eInGameProcessType.SHOT_RESULT];
 
             switch (shotResultResult)
             {
                 // 정상
-                case (int)PacketResult_Value.ERR_SUCCEED:
+                case (int)eInGameProcessResult.SUCCESS:
                 // ERR_IS_HOLE_OUT is treated as success so the result screen still shows.
-                case (int)PacketResult_Value.ERR_IS_HOLE_OUT:
+                case (int)eInGameProcessResult.HOLE_IN_RECV:
                     SetState(InGameState.SHOT_RESULT);
                     break;
                 // 에러 핸들링
@@ -522,7 +510,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         // Holing out waits 0.5 seconds before showing the hole result once, then moves on after 3
         // seconds.
-        if (shot_result == eShotResultType.HOLE_IN || PacketResult[(int)InGameMállResultType.SHOT_RESULT] == (int)PacketResult_Value.ERR_IS_HOLE_OUT)
+        if (shot_result == eShotResultType.HOLE_IN || PacketResult[(int)eInGameProcessType.SHOT_RESULT] == (int)eInGameProcessResult.HOLE_IN_RECV)
         {
             float time = 3f;
             if (!isSeeHoleInResult)
@@ -541,7 +529,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                         holeResult == eHoleResultType.COMPLETE ||
                         holeResult == eHoleResultType.FAIL)
                     {
-                        InGameUI.ShotResultObj.SetActive(false);
+                        InGameUI.ShotResultObj.gameObject.SetActive(false);
                     }
                 }
             }
@@ -565,7 +553,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void OnExit_SHOT_RESULT()
     {
-        InGameUI.ShotResultObj.SetActive(false);
+        InGameUI.ShotResultObj.gameObject.SetActive(false);
         InGameUI.HoleResult.gameObject.SetActive(false);
         InGameUI.InstantScoreList.gameObject.SetActive(false);
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Shared;
 
-using HoleDef = ProtoTypes.HoleDef;
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 {
@@ -368,7 +367,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void Activate_Alice_Self(AliceUseSkillToSelfEvent skill)
     {
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.OUTGAME)
+        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.UNDEFINED)
         {
 
         }

@@ -308,6 +308,28 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 		backspinLineEF.Deactivate();
 	}
 
+	// 치트로 옮긴 공 자리에서 다시 준비한다 (GameManager 와 같음; AI 게임은 서버에 보낼 것이 없다)
+	private void MsgFunc_ON_CHEAT_SET_BALL_POSITION()
+	{
+		shot_start_pos = Ball_AI.GetBallPos();
+
+		if (is_in_green)
+		{
+			ball.SendMessage(eBallMessage.Transit_ReadyToPut);
+			SetState(InGameState.READY_TO_PUTT);
+		}
+		else
+		{
+			ball.SendMessage(eBallMessage.Transit_ReadyToShot);
+			SetState(InGameState.READY_TO_SHOT);
+		}
+	}
+
+	private void MsgFunc_ON_CHEAT_SET_BALL_SHOT()
+	{
+		MsgFunc_ON_CHEAT_SET_BALL_POSITION();
+	}
+
 	private void MsgFunc_STAGE_REPLAY_SHOT_SETTING()
 	{
 		CommonDataCenter.m_PVPUserInfoUI_ItemList.Clear();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Shared;
-using FaceMaker;
+using static FaceMaker;
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 {
@@ -237,26 +237,26 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                         }
 
                         // 샷 사운드
-                        if(cur_playing_notify.club == (int)eClubDetailType.DRIVE)
+                        if(cur_playing_notify.club == (int)eClubDetailType.DRIVER)
                         {
                             // Each sound is delayed to match the animation's hit moment, less a
                             // small lead for the club type; the checks rely on the club values
                             // running DRIVE, woods, irons, wedges, putters in rising order.
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_DRIVE, pvp_scene_shot_time - 0.15f);
                         }
-                        else if(cur_playing_notify.club <= (int)eClubDetailType.W3)
+                        else if(cur_playing_notify.club <= (int)eClubDetailType.WOOD_5)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_WOOD, pvp_scene_shot_time - 0.165f);
                         }
-                        else if(cur_playing_notify.club <= (int)eClubDetailType.I9)
+                        else if(cur_playing_notify.club <= (int)eClubDetailType.IRON_9)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_IRON, pvp_scene_shot_time - 0.165f);
                         }
-                        else if(cur_playing_notify.club <= (int)eClubDetailType.GW)
+                        else if(cur_playing_notify.club <= (int)eClubDetailType.WEDGE_LOB)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_WEDGE, pvp_scene_shot_time - 0.165f);
                         }
-                        else if(cur_playing_notify.club <= (int)eClubDetailType.RP)
+                        else if(cur_playing_notify.club <= (int)eClubDetailType.PUTT_SHORT)
                         {
                             SoundManager.PlayEffectSound(eEffectSound.SHOT_PUTTING, pvp_scene_shot_time);
                         }
@@ -578,7 +578,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_EAGLE, 0.5f);
 			CameraManager_AI.Show_Birdie_Effect();
 
-			anim = (eAnimation)(eAnimation.CHARACTER_EAGLE + rand);
+			anim = (eAnimation)(eAnimation.CEREMONY_EAGLE_1 + rand);
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 1)
             {
@@ -597,7 +597,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BIRDIE, 0.5f);
 			CameraManager_AI.Show_Birdie_Effect();
 
-			anim = (eAnimation)(eAnimation.CHARACTER_BIRDIE + rand);
+			anim = (eAnimation)(eAnimation.CEREMONY_BIRDIE_1 + rand);
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 0)
             {
@@ -616,7 +616,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_PAR, 0.5f);
 			
 
-			anim = (eAnimation)(eAnimation.CHARACTER_PAR + rand);
+			anim = (eAnimation)(eAnimation.CEREMONY_PAR_1 + rand);
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 1)
             {
@@ -627,7 +627,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BOGEY, 0.5f);
             
-			anim = (eAnimation)(eAnimation.CHARACTER_BOGEY + rand);
+			anim = (eAnimation)(eAnimation.CEREMONY_BOGEY_1 + rand);
 			tempChar.face.face_type = FaceMaker.Face.ANGRY;
             if (rand == 1 && tempChar.name.ToLower().Contains("arang"))
 			{
@@ -639,7 +639,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 			SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_DBOGEY, 0.5f);
 			
 
-			anim = (eAnimation)(eAnimation.CHARACTER_DBOGEY + rand);
+			anim = (eAnimation)(eAnimation.CEREMONY_DOUBLE_BOGEY_1 + rand);
 			tempChar.face.face_type = FaceMaker.Face.ANGRY;
 			if (rand == 1)
             {

@@ -632,7 +632,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     /// </summary>
     public static void ApplyShotInfo(ShotProgress_Secure info, bool bRewindGame = false)
     {
-        Shared.InGameState cur_state = instance.GetState();
+        InGameState cur_state = instance.GetState();
 
         instance.ShotInfo = info;
 
@@ -696,7 +696,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             // 퍼팅 중 그린을 벗어난 경우
             if (cur_state == InGameState.PUTT_STEP_1 && tag != "Green")
             {
-                SoundManager.StopEffectSoundLoopFadeOut(Shared.eEffectSound.GREEN_BEFORE_BIRDIE_LOOP);
+                SoundManager.StopEffectSoundLoopFadeOut(eEffectSound.GREEN_BEFORE_BIRDIE_LOOP);
                 SoundManager.StartBGM(instance.m_ThemeSound);
             }
         }
@@ -745,7 +745,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
         if (nextScene == null)
         {
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE_MODE)
+            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE)
             {
                 if (GameManager_AI.hole_index < constants.MAX_HOLE_STAGE_GAME)
                 {

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Shared;
-using Protocol;
-using FaceMaker;
+using static FaceMaker;
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 {
@@ -117,12 +116,12 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     /// <summary>
     /// Indexed by the packet name cast to int, so it holds one slot per PacketName value below MAX.
     /// </summary>
-    public static PacketProcessFunc[] m_ProcessFunc = new PacketProcessFunc[(int)PacketName.MAX];
+    public static PacketProcessFunc[] m_ProcessFunc = new PacketProcessFunc[100];
     /// <summary>
     /// Indexed by the message cast to int, so it holds one slot per InGameMessage value below
     /// COUNT.
     /// </summary>
-    public static InGameMsgFunc[] m_InGameMsgFunc = new InGameMsgFunc[(int)InGameMessage.COUNT];
+    public static InGameMsgFunc[] m_InGameMsgFunc = new InGameMsgFunc[(int)InGameMessage.MAX];
 
     private bool HoleInCheatResponseReady = false;
 
@@ -275,9 +274,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
         // Every error-code slot starts as PROCESSING so that state updates which poll PacketResult
         // wait until a reply overwrites their slot.
-        PacketResult = new int[(int)eErrorCode.MAX];
-        for(int i=0; i<(int)eErrorCode.MAX; ++i)
-            PacketResult[i] = (int)eErrorCode.PROCESSING;
+        PacketResult = new int[(int)eInGameProcessType.MAX];
+        for(int i=0; i<(int)eInGameProcessType.MAX; ++i)
+            PacketResult[i] = (int)eInGameProcessResult.WAIT;
 
 		// The AI turn index goes back to the first entry of the AI user list whenever a new
 		// manager wakes up.
@@ -334,9 +333,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         // The state only moves on SUCCESS; any other result, including PROCESSING, keeps it in
         // INIT.
-        switch(PacketResult[(int)eErrorCode.INIT])
+        switch(PacketResult[(int)eInGameProcessType.HOLE_META])
         {
-            case (int)eErrorCode.SUCCESS:
+            case (int)eInGameProcessResult.SUCCESS:
                 SetState(InGameState.RESOURCE_LOADING);
                 break;
         }
@@ -539,7 +538,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 	{
 		// The manager waits until the GAME_SETTING slot leaves PROCESSING; result codes not listed
 		// in the switch leave it in this state.
-		if (PacketResult[(int)eErrorCode.GAME_SETTING] != (int)eErrorCode.PROCESSING)
+		if (PacketResult[(int)eInGameProcessType.GAME_SETTING] != (int)eInGameProcessResult.WAIT)
 		{
             if (on_replay_loading_panel)
             {
@@ -552,9 +551,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                 isNeedToShowResult = false;
             }
 
-            switch (PacketResult[(int)eErrorCode.GAME_SETTING])
+            switch (PacketResult[(int)eInGameProcessType.GAME_SETTING])
             {
-                case (int)eErrorCode.SUCCESS:
+                case (int)eInGameProcessResult.SUCCESS_AND_TEE_SHOT:
                 {
                        // The counter covers the whole game index, so the PVP intro plays only
                        // before the first finished hole.
@@ -569,8 +568,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                     }
                     break;
 
-                case (int)eErrorCode.SUCCESS_NEXT_USER_SHOT:
-                case (int)eErrorCode.SUCCESS_NEXT_USER_CONTINUE:
+                case (int)eInGameProcessResult.SUCCESS_AND_SHOT:
+                case (int)eInGameProcessResult.SUCCESS_AND_PUTT:
                 {
                     // When a user other than me is next in order, their shot scene plays;
                     // otherwise the local player goes to the putt or shot setup.
@@ -591,7 +590,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                     }
                 }
                 break;
-            case (int)eErrorCode.SUCCESS_INTRO_IN_MAIN:
+            case (int)eInGameProcessResult.INTRO_WIND:
                 {
                     if (is_in_green)
                     {
@@ -604,7 +603,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                 }
                 break;
 
-            case (int)eErrorCode.SUCCESS_INTRO_IN_RIDE:
+            case (int)eInGameProcessResult.INTRO_WIND_AND_ENTER:
                 {
                     SetState(InGameState.INTRO_CHARACTER_ENTER);
                 }

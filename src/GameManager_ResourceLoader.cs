@@ -35,7 +35,7 @@ public class GameManager_ResourceLoader
         // Four loading units per player: one player outside PVP or versus, else four per entry in
         // the PVP user list. Another mode with isVsMode false leaves targetCount at its previous
         // value.
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.SINGLE_MULTI && !GameManager.instance.isVsMode)
+        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
             targetCount = 4;
         else if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP || GameManager.instance.isVsMode)
             targetCount = 4 * (CommonDataCenter.m_PVPUserInfoUI_ItemList.Count);

@@ -7,7 +7,6 @@ using UnityEngine;
 
 using Shared;
 
-using Shared.Facebook;
 
 using LitJson;
 

@@ -42,7 +42,7 @@ public class GameServerInfo
 
 	private static bool m_isDirtyChatEndpoints = false;
 
-	private static readonly string BasePath = "https://cdn.golfgame.example/golfg/serverinfo/";
+	public static string BasePath = "https://cdn.golfgame.example/golfg/serverinfo/";
 
 	private static readonly string FileName = "serverinfo.json";
 
@@ -121,7 +121,7 @@ public class GameServerInfo
 	}
 
 	/// <summary>
-	/// Gives each zone below Auto an empty list and drops all entries from earlier loads.
+	/// Gives each zone below MAX an empty list and drops all entries from earlier loads.
 	/// </summary>
 	private static int Initialize_IPEndpointDic()
 	{
@@ -131,7 +131,7 @@ public class GameServerInfo
 		ServiceZoneType[] array = (ServiceZoneType[])Enum.GetValues(typeof(ServiceZoneType));
 		foreach (ServiceZoneType serviceZoneType in array)
 		{
-			if ((int)serviceZoneType >= 0 && serviceZoneType < ServiceZoneType.Auto)
+			if ((int)serviceZoneType >= 0 && serviceZoneType < ServiceZoneType.MAX)
 			{
 				m_chatIPEndpointDic.Add(serviceZoneType, new List<string>());
 				m_pvpIPEndpointDic.Add(serviceZoneType, new List<string>());
@@ -348,7 +348,7 @@ public class GameServerInfo
 			}
 			return;
 		}
-		byte[] array = buff;
+		byte[] array = ServerInfoCryptoGraphy.Decrypt(buff);
 		if (array == null)
 		{
 			if (CallWebRequest_callback != null)
@@ -389,7 +389,7 @@ public class GameServerInfo
 		// Other build targets leave both at 0, so clients with a version above 0 count as newest.
 		int num = 0;
 		int num2 = 0;
-		if (BuildInfo.BUILD_TARGET == BuildInfoTarget.google)
+		if (BuildInfo.BUILD_TARGET == BuildInfoTarget.android)
 		{
 			num2 = serverInfo.googleNotSupportVersion;
 			num = serverInfo.googleNewestVersion;

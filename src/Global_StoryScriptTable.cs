@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using engine;
 
 /// <summary>
 /// Key for story scripts, made of the show type and an index.

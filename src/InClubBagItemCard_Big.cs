@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Shared;
-using Shared.Json;
 using NetLib;
 
-using ItemList_string = System.Collections.Generic.List<Shared.sJsonClubInstanceInfo>;
 /// <summary>
 /// Large bag card for one club or ball: type badge, star box, item name and a CDN image placed per
 /// item type.

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Shared;
-using Shared.Json;
 using NetLib;
 
-using ItemList_string = System.Collections.Generic.List<Shared.sJsonClubInstanceInfo>;
 /// <summary>
 /// Small bag card: type badge, in-use marker and a small CDN image; no stars or name.
 /// </summary>

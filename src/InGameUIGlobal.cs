@@ -334,7 +334,7 @@ public class InGameUIGlobal : MonoBehaviour {
 		if( AutoGameManager.Instance.GetAutoGameType() == AUTO_GAME_TYPE.NON )
 		{
 			// 홀드 타입 버튼인 경우 press시 샷파워동작
-			if(ShotGauge.btn_type == ShotGauge_BtnType.HOLD)
+			if(ShotGauge.btn_type == ShotBtn_Type.PRESS)
 			{
 				GameManager.SendMessageStatic(InGameMessage.ON_PRESS_BTN_SHOT);
 			}
@@ -352,7 +352,7 @@ public class InGameUIGlobal : MonoBehaviour {
 	public void OnRelease_Btn_Hit()
 	{
 		// 홀드 타입 버튼인 경우에만
-		if(ShotGauge.btn_type == ShotGauge_BtnType.HOLD)
+		if(ShotGauge.btn_type == ShotBtn_Type.PRESS)
 		{
 			// 버튼에서 뗀 경우 샷
 			GameManager.SendMessageStatic(InGameMessage.ON_RELEASE_BTN_SHOT);
@@ -1320,7 +1320,7 @@ public class InGameUIGlobal : MonoBehaviour {
 					CommonDataCenter.SetCASH (packet.cash);
 					CommonDataCenter.m_GlobalStageModeData.aquired_star = packet.star;
 					
-					CommonTopMenu.UpdateTopMenu();
+					CommonTopMenuGlobal.UpdateTopMenu();
 					
 					CommonDataCenter.game_environment.wind_dir 							= packet.gameEnvironment.wind_dir;
 					CommonDataCenter.game_environment.wind_speed 						= packet.gameEnvironment.wind_speed;
@@ -1641,7 +1641,7 @@ public class InGameUIGlobal : MonoBehaviour {
 					CommonDataCenter.SetGOLD(packet.money);
 					CommonDataCenter.SetCASH (packet.cash);
 					
-					CommonTopMenu.UpdateTopMenu();
+					CommonTopMenuGlobal.UpdateTopMenu();
 					
 					CommonDataCenter.game_environment.wind_dir 							= packet.gameEnvironment.wind_dir;
 					CommonDataCenter.game_environment.wind_speed 						= packet.gameEnvironment.wind_speed;

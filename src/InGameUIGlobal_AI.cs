@@ -1113,7 +1113,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
             // 별 정보 설정 추가
             CommonDataCenter.m_GlobalStageModeData.aquired_star = packet.star;
 
-            CommonTopMenu.UpdateTopMenu();
+            CommonTopMenuGlobal.UpdateTopMenu();
 
             CommonDataCenter.game_environment.wind_dir = packet.gameEnvironment.wind_dir;
             CommonDataCenter.game_environment.wind_speed = packet.gameEnvironment.wind_speed;
@@ -1260,7 +1260,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
             CommonDataCenter.SetTEEPEG(packet.token);
             CommonDataCenter.SetGOLD(packet.money);
             CommonDataCenter.SetCASH(packet.cash);
-            CommonTopMenu.UpdateTopMenu();
+            CommonTopMenuGlobal.UpdateTopMenu();
 
             CommonDataCenter.game_environment.wind_dir = packet.gameEnvironment.wind_dir;
             CommonDataCenter.game_environment.wind_speed = packet.gameEnvironment.wind_speed;
@@ -1724,7 +1724,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
     {
         // In VS mode with isVsMode set, the main button goes to the result screen, not to the main
         // scene.
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.VS)
+        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.AI)
         {
             if (GameManager_AI.instance.isVsMode)
             {
@@ -1756,11 +1756,11 @@ public class InGameUIGlobal_AI : MonoBehaviour
         HideInGameTip();
 
         // With auto play on, pressing Hit triggers the auto shot, whatever the gauge type.
-        if (AutoGameManager.Instance.GetAutoGameType() == eAutoGameType.None)
+        if (AutoGameManager.Instance.GetAutoGameType() == eAutoGameType.MANUAL)
         {
             // A SHOT-type button sends a press here and a release in OnRelease_Btn_Hit. Other
             // types act on press alone, so their release is ignored.
-            if (ShotGauge.btn_type == ShotGauge_Btn_Type.SHOT)
+            if (ShotGauge.btn_type == ShotBtn_Type.PRESS)
             {
                 GameManager_AI.SendMessageStatic(InGameMessage.ON_PRESS_BTN_SHOT);
             }
@@ -1777,7 +1777,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
 
     public void OnRelease_Btn_Hit()
     {
-        if (ShotGauge.btn_type == ShotGauge_Btn_Type.SHOT)
+        if (ShotGauge.btn_type == ShotBtn_Type.PRESS)
         {
             GameManager_AI.SendMessageStatic(InGameMessage.ON_RELEASE_BTN_SHOT);
         }

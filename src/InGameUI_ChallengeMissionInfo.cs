@@ -166,7 +166,7 @@ public class InGameUI_ChallengeMissionInfo : MonoBehaviour
         // stays off in every other mode.
         this.gameObject.SetActive(false);
 
-        if (CommonDataCenter.GameModeGlobal == GameMode.GLOBAL_TOUR_STAGE_M)
+        if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
         {
             if (CommonDataCenter.m_GlobalStageModeData.isChallengeMode)
                 this.gameObject.SetActive(true);

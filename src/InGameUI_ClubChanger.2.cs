@@ -161,7 +161,7 @@ public class InGameUI_ClubChanger : MonoBehaviour
                 club_obj_list[cur_club_info.index].gameObject.SetActive(true);
             }
             //check land type 
-            if (cur_club_info.usable_type[(int)GameManager.shot_land_type] == eClubUsableType.NOT_USABLE
+            if (cur_club_info.usable_type[(int)GameManager.shot_land_type] == eClubUsableType.UNUSABLE
                 || cur_club_info.usable_type[(int)GameManager.shot_land_type] == eClubUsableType.MAX)
             {
                 club_obj_list[cur_club_info.index].gameObject.SetActive(false);
@@ -333,7 +333,7 @@ public class InGameUI_ClubChanger : MonoBehaviour
         for (int i = 0; i < putters.Count; ++i)
         {
             item = CommonDataCenter.m_Inventory.GetBaseClub(putters[i]);
-            if (item.info.club_kind_cd == (int)eClubDetailType.PUTTER) break;
+            if (item.info.club_kind_cd == (int)eClubModelType.PUTTER) break;
         }
 
         if (item == null)
@@ -538,7 +538,7 @@ public class InGameUI_ClubChanger : MonoBehaviour
             { continue; }
 
             // Drivers are only allowed off the tee.
-            if (landType != eShotLandType.TEE && NSUtils.GetClubDetailTypeByShortName(biginngClubData.short_name) == eClubDetailType.DRIVER)
+            if (landType != eShotLandType.TEESHOT && NSUtils.GetClubDetailTypeByShortName(biginngClubData.short_name) == eClubDetailType.DRIVER)
             { continue; }
 
             if (landType == eShotLandType.BUNKER && biginngClubData.model_type != eClubModelType.WEDGE)

@@ -48,7 +48,7 @@ public class InGameUI_ClubChangerItem_AI : MonoBehaviour
 			// model type.
 			if (info.index == 1)
 			{
-				Club_Bg.normalSprite = bg_sprite_name[(int)Shared.eClubModelType.DRIVER];
+				Club_Bg.normalSprite = bg_sprite_name[(int)Shared.eClubModelType.WOOD];
 			}
 			else
 			{
@@ -526,7 +526,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 			{
 				continue;
 			}
-			else if (landType != Shared.eShotLandType.TEE && NSUtils.GetClubDetailTypeByShortName(equippedItem.short_name) == Shared.eClubDetailType.DRIVER)
+			else if (landType != Shared.eShotLandType.TEESHOT && NSUtils.GetClubDetailTypeByShortName(equippedItem.short_name) == Shared.eClubDetailType.DRIVER)
 			{
 				continue;
 			}

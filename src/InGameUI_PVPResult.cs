@@ -1,7 +1,7 @@
 using UnityEngine;
 using Shared;
 using PVPServer;
-using FaceMaker;
+using static FaceMaker;
 
 /// <summary>
 /// Result screen. SetData fills the panel and starts the count-up; Update then runs PrizeMoney,

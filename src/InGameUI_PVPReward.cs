@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Shared;
-using StorePackages;
 
 /// <summary>
 /// Hole-out bonus popup: shows the bonus quantity and a hole result badge, and hides itself for

@@ -40,7 +40,7 @@ public class InGameUI_Popup_MissionInfo : MonoBehaviour
     public void InitPopup()
     {
         // Only the global stage mode has step data; in any other mode the popup is left as it was.
-        if(CommonDataCenter.GameModeGlobal != GameMode.GLOBAL_STAGE)
+        if(CommonDataCenter.GameModeGlobal != Shared.eGameModeGlobal.STAGE)
             return;
 
         int stepIndex = CommonDataCenter.m_GlobalStageModeData.game_idx;

@@ -1,22 +1,5 @@
 using UnityEngine;
-using cc;
-
-
-
-// 샷 게이지의 종류
-public enum ShotGauge_Type {
-	SHOT,
-	PUTT,
-	NONE
-}
-
-// 샷 게이지의 상태
-public enum ShotGauge_State {
-	Decide_Power,
-	Decide_Accuracy,
-	End,
-	Stop
-}
+// ShotGauge_Type and ShotGauge_State: one copy, in Enumerates.cs
 
 
 

@@ -41,7 +41,7 @@ public class Info_Profile : Animation_InGamePopup
 
     public void OnClick_Help()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
         UIPanel _panel = PanelManager.GetPanel("Panel_TotalHelp");
         if (_panel != null)

@@ -1,4 +1,3 @@
-using SBS;
 using Shared;
 using UnityEngine;
 

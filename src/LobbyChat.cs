@@ -31,12 +31,12 @@ public class LobbyChat : MonoBehaviour
 	/// <summary>
 	/// One handler slot per packet ID; IDs with no registered handler are ignored.
 	/// </summary>
-	public PacketProcessFunc[] m_ProcessFunc = new PacketProcessFunc[(int)ChatServer.ePacketID.MAX];
+	public PacketProcessFunc[] m_ProcessFunc = new PacketProcessFunc[(int)ChatServer.ChatPacket.SUB.SUB_MAX];
 
 	public void ProcessPacket(NetLib.Packet packet)
 	{
 		// Guards the array index against IDs at or past MAX; negative IDs are not checked.
-		if ((int)packet.m_SUB >= (int)ChatServer.ePacketID.MAX)
+		if ((int)packet.m_SUB >= (int)ChatServer.ChatPacket.SUB.SUB_MAX)
 			return;
 
 		if (this.m_ProcessFunc[(int)packet.m_SUB] != null)
@@ -50,9 +50,9 @@ public class LobbyChat : MonoBehaviour
 		// The callback is added in Awake and removed in OnDestroy, so it stays registered even
 		// while the object is inactive.
 		ChatConnector.AddProcessCallBack(ProcessPacket);
-		this.m_ProcessFunc[(int)ChatServer.ePacketID.SC_EnterChannel]			= ProcessSC_EnterChannel;
-		this.m_ProcessFunc[(int)ChatServer.ePacketID.SC_Login]					= ProcessCS_Login;
-		this.m_ProcessFunc[(int)ChatServer.ePacketID.SC_BroadcastChatNotiAll]	= ProcessBroadcastChat;
+		this.m_ProcessFunc[(int)ChatServer.ChatPacket.SUB.SC_EnterChannelRes]			= ProcessSC_EnterChannel;
+		this.m_ProcessFunc[(int)ChatServer.ChatPacket.SUB.SC_AuthentificationRes]					= ProcessCS_Login;
+		this.m_ProcessFunc[(int)ChatServer.ChatPacket.SUB.SC_BroadcastChatNotiAll]	= ProcessBroadcastChat;
 	}
 
     void Start() 

@@ -74,7 +74,7 @@ public class Login_Main : MonoBehaviour
 	public delegate void LoginProcessFunc();
 
 	// 로그인 프로세스를 저장해두는 곳
-	public static LoginProcessFunc[] m_LoginProcessFunc = new LoginProcessFunc[(int)eLoginMainState.LOGIN_MAX];
+	public static LoginProcessFunc[] m_LoginProcessFunc = new LoginProcessFunc[(int)eLoginMainState.MAX];
 
 	/// <summary>
 	/// Every transition goes through here; the next Update call runs the handler stored under the
@@ -256,7 +256,7 @@ public class Login_Main : MonoBehaviour
 	/// </summary>
 	void ReceiveServerInfoCallback(eGameServerInfoRequestResult result)
 	{
-		if (result == eGameServerInfoRequestResult.SUCCESS)
+		if (result == eGameServerInfoRequestResult.SUCCEED)
 		{
 			// 설정 정보가 필요한 곳(광고 정보)을 초기화하자.
 			AppManager.Instance.Init();
@@ -1116,8 +1116,8 @@ public class Login_Main : MonoBehaviour
 
 	void LoginProcess_IAPCheckEnter()
 	{
-		// The "Others" platform has no store, so the IAP step is skipped.
-		if (PlatformManager.Instance.Platform == Platform.Others)
+		// The web player has no store, so the IAP step is skipped.
+		if (PlatformManager.Instance.Platform == Platform.WebPlayer)
 		{
 			SetLoginState(eLoginMainState.LOGIN_COMPLETE_ENTER);
 		}
@@ -1347,7 +1347,7 @@ public class Login_Main : MonoBehaviour
 	void ProcessJoinRoom(string message)
 	{
 		SC_JoinRoomRes packet = JsonMapper.ToPacketObject<SC_JoinRoomRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-		if(packet.m_ErrorCode == eErrorCode.ERR_SUCCEED)
+		if(packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
 		{
 			CommonDataCenter.GameMode = Shared.eGameMode.PvpModeGame;
 			CommonDataCenter.m_PVPRoomIndex = packet.m_SeqRoomID;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using NetMessages;
 using Shared;
 
 /// <summary>
@@ -40,13 +39,13 @@ public class Manager_EventNotify : MonoBehaviour
     }
     #endregion
 
-	private int[] achieve_idx = new int[(int)eEventNoti_Type.Count];
+	private int[] achieve_idx = new int[(int)eEventNoti_Type.MAX];
 
     void Awake()
     {
         DontDestroyOnLoad(this);
 
-        for (eEventNoti_Type type = eEventNoti_Type.Achieve_PVP; type <= eEventNoti_Type.Count; type++)
+        for (eEventNoti_Type type = eEventNoti_Type.Achieve_PVP; type <= eEventNoti_Type.MAX; type++)
         {
             Already_Show.Add(type, new HashSet<int>());
         }
@@ -102,7 +101,7 @@ public class Manager_EventNotify : MonoBehaviour
         eEventNoti_Type type;
         // Scans from Levelup upward and shows only the first pending type. Closing it calls this
         // again to chain the next one.
-        for (type = eEventNoti_Type.Levelup; type < eEventNoti_Type.Count; type++)
+        for (type = eEventNoti_Type.Levelup; type < eEventNoti_Type.MAX; type++)
         {
             if (Event_On.Contains(type))
             {

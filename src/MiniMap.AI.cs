@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Shared;
-using NSNetwork;
 
 /// <summary>
 /// Minimap overlay for AI match mode; maps world XZ positions onto minimap pixels using the

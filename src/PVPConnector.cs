@@ -412,21 +412,21 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
         Login_processFunc[(int)ePVPLOGINSTATUS.LOGIN_CHECK] = new GL_Process(LoginProcessLoginCheck);
         Login_processFunc[(int)ePVPLOGINSTATUS.DISCONNECT] = new GL_Process(LoginProcessDisconnect);
 
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_RECONNECT_RES] = new PacketProcessFunc(ProcessSC_Reconnect);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_BattleReconnectRes] = new PacketProcessFunc(ProcessSC_Reconnect);
 
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_KEEPALIVE_RES] = new PacketProcessFunc(ProcessSC_KeepConnection);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_LOGIN_RES] = new PacketProcessFunc(ProcessSC_Login);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_LOGIN_NOTI] = new PacketProcessFunc(ProcessSC_Login_Notify);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_INGAMENOTI_NOTIALL] = new PacketProcessFunc(ProcessSC_IngameNotify);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_KeepAliveRes] = new PacketProcessFunc(ProcessSC_KeepConnection);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_BattleLoginRes] = new PacketProcessFunc(ProcessSC_Login);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_BattleLoginNoti] = new PacketProcessFunc(ProcessSC_Login_Notify);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_IngameNotiAll] = new PacketProcessFunc(ProcessSC_IngameNotify);
 
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_CREATEROOM_RES] = new PacketProcessFunc(ProcessSC_CreateRoom);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_ROOMINFO_RES] = new PacketProcessFunc(ProcessSC_RoomInfo);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_CHAT_NOTIALL] = new PacketProcessFunc(ProcessSC_ChattingNotify);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_LEAVEROOM_RES] = new PacketProcessFunc(ProcessSC_LeaveRoom);
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_ENDGAME_NOTIALL] = new PacketProcessFunc(ProcessSC_EndGameNotify);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_CreateRoomRes] = new PacketProcessFunc(ProcessSC_CreateRoom);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_RoomInfoRes] = new PacketProcessFunc(ProcessSC_RoomInfo);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_RoomChatNotiAll] = new PacketProcessFunc(ProcessSC_ChattingNotify);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_LeaveRoomRes] = new PacketProcessFunc(ProcessSC_LeaveRoom);
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_EndGameNotiAll] = new PacketProcessFunc(ProcessSC_EndGameNotify);
 
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_SERVER_DISCONNECT] = new PacketProcessFunc( ProcessSC_Disconnected );
-        m_ProcessFunc[(int)PVPPacket.SUB.SC_KICKUSERBYOP_NOTI] = new PacketProcessFunc( ProcessSC_KickUserByOpNoti );
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_DisconnectRes] = new PacketProcessFunc( ProcessSC_Disconnected );
+        m_ProcessFunc[(int)PVPPacket.SUB.SC_KickUserByOpNoti] = new PacketProcessFunc( ProcessSC_KickUserByOpNoti );
 
 
 
@@ -442,7 +442,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
             SC_BattleReconnectRes packet = JsonMapper.ToPacketObject<SC_BattleReconnectRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
             if (packet != null)
             {
-                if (packet.m_ErrorCode == ePVPErrorCode.NONE)
+                if (packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
                 {
                     CommonDataCenter.m_PVPEndGame = null;
                     CommonDataCenter.m_IsReconnect = true;
@@ -618,7 +618,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
             SC_BattleLoginRes packet = JsonMapper.ToPacketObject<SC_BattleLoginRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
             if (packet != null)
             {
-                if (packet.m_ErrorCode == ePVPErrorCode.NONE)
+                if (packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
                 {
                     m_Initialized = true;
 
@@ -788,7 +788,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
             if (packet != null)
             {
                 m_RoomCreate = true;
-                if (packet.m_ErrorCode != ePVPErrorCode.NONE)
+                if (packet.m_ErrorCode != ePVPErrorCode.SUCCESS)
                 {
                     PopupManager.ViewPopup1(string.Format(Localization.Get("ERR_CREATE_ROOM_ERRCODE"), packet.m_ErrorCode), null, PopupColorType.Blue);
                 }
@@ -811,7 +811,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
                 return;
             }
 
-            if (packet.m_ErrorCode != ePVPErrorCode.NONE)
+            if (packet.m_ErrorCode != ePVPErrorCode.SUCCESS)
             {
                 Instance.SendLeaveRoom();
                 return;
@@ -890,7 +890,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
                 return;
             }
 
-            if (packet.m_ErrorCode != ePVPErrorCode.NONE)
+            if (packet.m_ErrorCode != ePVPErrorCode.SUCCESS)
             {
                 return;
             }
@@ -949,7 +949,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
             else
             {
 
-                if (packet.m_ErrorCode == ePVPErrorCode.NONE)
+                if (packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
                 {
                     switch (packet.m_LeaveType)
                     {

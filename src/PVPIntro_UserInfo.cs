@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using NSCommon;
-using NSOrigin;
-using NSOrigin.Data;
-using NSOrigin.ServiceProvider;
 using Shared;
 
 public class PVPIntro_UserInfo : MonoBehaviour {

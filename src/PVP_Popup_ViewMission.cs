@@ -282,21 +282,21 @@ public class PVP_Popup_ViewMission : PopupAnimation
 
     public void OnClick_Reward_1()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         selectedIndex = 0;
         GetReward(CommonDataCenter.m_dailyMission[0].seqMissionID);
     }
 
     public void OnClick_Reward_2()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         selectedIndex = 1;
         GetReward(CommonDataCenter.m_dailyMission[1].seqMissionID);
     }
 
     public void OnClick_Reward_3()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         selectedIndex = 2;
         GetReward(CommonDataCenter.m_dailyMission[2].seqMissionID);
     }
@@ -306,14 +306,14 @@ public class PVP_Popup_ViewMission : PopupAnimation
     /// </summary>
     public void OnClick_Reward_All()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         selectedIndex = 3;
         GetReward(0);
     }
 
     public void OnClick_OK()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
         if (PVP_MainGlobal.instance != null)
         {

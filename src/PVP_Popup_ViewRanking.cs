@@ -50,7 +50,7 @@ public class PVP_Popup_ViewRanking : PopupAnimation
 
     public void OnClick_OK()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
         gameObject.SetActive(false);
     }

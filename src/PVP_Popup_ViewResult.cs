@@ -78,7 +78,7 @@ public class PVP_Popup_ViewResult : PopupAnimation
 
     public void OnClick_Close()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         hide();
     }
 }

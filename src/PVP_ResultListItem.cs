@@ -62,7 +62,7 @@ public class PVP_ResultListItem : MonoBehaviour
 
     public void OnButton_ShowResult()
     {
-        SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON);
+        SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
         if (pvpMain != null)
         {
             pvpMain.ShowPVPResult(gameId, holeCount);

@@ -1,9 +1,7 @@
 using System;
 using System.Text;
-using LITJson;
 using UnityEngine;
 using System.Xml.Schema;
-using GameSvrProtocol;
 
 /// <summary>
 /// 로그인 동의합니다.

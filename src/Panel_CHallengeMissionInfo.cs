@@ -1,5 +1,4 @@
 using Shared;
-using Shared.Packet;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +11,7 @@ public class Panel_ChallengeMissionInfo : MonoBehaviour
 
     #region public
     public void InitPopup() {
-        if (CommonDataCenter.GameModeGlobal != GameMode_Type.CHALLENGE) { return; }
+        if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.STAGE) { return; }
         if (!CommonDataCenter.m_GlobalStageModeData.isChallengeMode) { return; }
         int stageIndex = CommonDataCenter.m_GlobalStageModeData.game_idx;
 

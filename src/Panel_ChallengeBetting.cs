@@ -1,5 +1,4 @@
 using Shared;
-using Shared.Packet;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

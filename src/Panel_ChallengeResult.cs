@@ -1,5 +1,4 @@
 using Shared;
-using Shared.Packet;
 using System;
 using UnityEngine;
 
@@ -197,7 +196,7 @@ public class Panel_ChallengeResult : MonoBehaviour
     #region public
     [ContextMenu("InitPopup")]
     public void InitPopup() {
-        if (CommonDataCenter.GameModeGlobal != GameMode_Type.CHALLENGE) { return; }
+        if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.STAGE) { return; }
         if (!CommonDataCenter.m_GlobalStageModeData.isChallengeMode) { return; }
         ResetEffect();
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NSAssetLoadSystem;
 using Shared;
-using NSItemSystem;
 
 
 /// <summary>

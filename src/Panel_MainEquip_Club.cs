@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Shared;
-using NSItemSystem;
-using NSAssetLoadSystem;
 
 /// <summary>
 /// Club filter by model type; MAX stands for the All category.

@@ -1,14 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CustomCommonLib;
 using System;
 using System.Diagnostics;
 using Shared;
 using LitJson;
 using GARVEDEX;
 using System.Linq;
-using NodeClientIF;
 
 
 /// <summary>
@@ -85,7 +83,7 @@ public class Panel_MainGlobal : MonoBehaviour
 	{
 		CommonDataCenter.appointGameIndex = 0;
 
-		if (PlatformManager.Instance.Platform != RuntimePlatform.OSXEditor)
+		if (PlatformManager.Instance.Platform != Platform.Editor)
 		{
 			aiBtn.SetActive(false);
 		}
@@ -93,7 +91,7 @@ public class Panel_MainGlobal : MonoBehaviour
 		// Registered here and removed in OnDestroy, so the chat connector never calls into a
 		// destroyed panel.
 		ChatConnector.AddProcessCallBack(ProcessPacket);
-		m_ProcessFunc[(int)PC.SC_BroadcastChatNotiAll] = ProcessBroadcastChat;
+		m_ProcessFunc[(int)ChatServer.ChatPacket.SUB.SC_BroadcastChatNotiAll] = ProcessBroadcastChat;
 		m_MainGlobalProcessFunc[(int)eMainGlobalState.NONE] = MainGlobalProcess_None;
 		m_MainGlobalProcessFunc[(int)eMainGlobalState.LOAD_CHARACTER_ENTER] = MainGlobalProcess_LoadCharacterEnter;
 		m_MainGlobalProcessFunc[(int)eMainGlobalState.LOAD_CHARACTER] = MainGlobalProcess_LoadCharacter;

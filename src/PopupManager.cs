@@ -23,7 +23,9 @@ public class PopupManager : MonoBehaviour
     /// While a popup opened with foreceLoginMove is up, every later call to this overload is
     /// dropped until that popup is confirmed.
     /// </summary>
-    public static void ViewPopup1(string message, System.Action confirmCallBack, PopupColorType colorType = PopupColorType.Blue, bool foreceLoginMove = false)
+    public static void ViewPopup1(string message, PopupColorType colorType) { ViewPopup1(message, null, colorType); }
+
+    public static void ViewPopup1(string message, System.Action confirmCallBack = null, PopupColorType colorType = PopupColorType.Blue, bool foreceLoginMove = false)
     {
         if (m_instance == null)
             return;
@@ -68,7 +70,7 @@ public class PopupManager : MonoBehaviour
         popup.Initialize(panelName, message, confirmCallBack);
     }
 
-    public static void ViewPopup2(string message, System.Action confirmCallBack, System.Action cancelCallBack, PopupColorType colorType = PopupColorType.Yellow)
+    public static void ViewPopup2(string message, System.Action confirmCallBack, System.Action cancelCallBack = null, PopupColorType colorType = PopupColorType.Yellow)
     {
         string panelName = System.Guid.NewGuid() + "";
         UIPanel panel = PanelManager.CreatePanel((GetPopupColor() == PopupColorType.Yellow) ? m_instance.pfPopupType2 : m_instance.pfBluePopupType2, panelName, true, eCameraType.POPUP);

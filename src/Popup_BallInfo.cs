@@ -1,5 +1,4 @@
 using UnityEngine;
-using NSItemSystem;
 using Shared;
 
 /// <summary>

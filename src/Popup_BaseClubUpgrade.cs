@@ -452,13 +452,13 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 	
 	public void OnButton_Close()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		HidePopup();
 	}
 	
 	public void OnButton_Cancel()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		HidePopup();
 	}
 
@@ -487,7 +487,7 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 
 	public void OnButton_Upgrade()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		PopupManager.ViewPopup2(string.Format(Localization.Get("LOCKER_DESC_POPUP_CLUB_ENCHANT_CONFIRM"), Label_AmountStoneCount.text), SendEnchantClubPacket, null, PopupColorType.Yellow);
 	}
 
@@ -614,7 +614,7 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 
 			targetItem = CommonDataCenter.m_Inventory.GetBaseClub(spacket.club_item_instance.item_seq);
 
-			SoundManager.PlayEffectSound(Shared.eEffectSound.BUY_CLUB_MATERIAL_STAR1, 0.0f);
+			SoundManager.PlayEffectSound(eEffectSound.BUY_CLUB_MATERIAL_STAR1, 0.0f);
 
 			// Turning the effect off first makes it play again when it is already active.
 			GameObject_EF_UpgradeComplete.SetActive(false);
@@ -627,13 +627,13 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 	
 	public void OnButton_Reset()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		RefreshPopup();
 	}
 
 	public void OnButton_Passive()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 
 		UIPanel panel = PanelManager.GetPanel("Popup_PassiveOptionInfo");
 		if(null != panel)

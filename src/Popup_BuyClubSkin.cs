@@ -63,7 +63,7 @@ public class Popup_BuyClubSkin : MonoBehaviour {
 	/// </summary>
 	public void OnButton_OK()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		if(null != this.Action_OnOK)
 		{
 			this.Action_OnOK();
@@ -73,7 +73,7 @@ public class Popup_BuyClubSkin : MonoBehaviour {
 	
 	public void OnButton_Cancel()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		if(null != this.Action_OnCancel)
 		{
 			this.Action_OnCancel();

@@ -80,7 +80,7 @@ public class Popup_ClubSkinSkillInfo : MonoBehaviour {
 	
 	public void OnButton_Close()
 	{
-		SoundManager.PlayEffectSound(Shared.eEffectSound.BASIC_BUTTON, 0.0f);
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
 		this.gameObject.SetActive (false);
 	}
 

@@ -5,7 +5,6 @@ using Shared;
 using System.Collections.Generic;
 
 using LitJson;
-using Shared.Packet;
 
 /// <summary>
 /// Result popup for a costume draw. It plays the box and card reveal, shows the drawn costume's

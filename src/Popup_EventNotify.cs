@@ -1,23 +1,8 @@
 using UnityEngine;
 using Shared;
 
-/// <summary>
-/// The order must match the handler table in SetFuncs: the values index it directly.
-/// </summary>
-public enum eEventNoti_Type
-{ 
-    Level,
-    Grade,
-    Achieve_Daily,
-    Achieve_Weekly,
-    Achieve_Progress,
-    Achieve_PVP,
-    AllClear,
-    /// <summary>
-    /// MAX marks the end and is not a valid type; Activate with it would fall outside the table.
-    /// </summary>
-    MAX
-}
+// eEventNoti_Type: one copy, in eEventNoti_Type.cs. Its values index the handler table in
+// SetFuncs directly (0 Levelup, 1 Gradeup, 2-5 achievements, 6 Stage_AllClear).
 
 public class Popup_EventNotify : MonoBehaviour
 {

@@ -50,7 +50,7 @@ public class Popup_FirstBuy : MonoBehaviour
         if (isShow == true)
         {
             SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-            target.GetComponent<CommonTopMenu>().OnButton_ChargeTrophy();
+            target.GetComponent<CommonTopMenuGlobal>().OnButton_ChargeTrophy();
             if (callback_target != null)
             {
                 callback_target.SendMessage(callback_string, SendMessageOptions.DontRequireReceiver);

@@ -242,7 +242,7 @@ public class Popup_FriendshipPointLotto : PopupAnimation
 
                 m_is_effect = true;
 				CommonDataCenter.AddGifBoxItem(m_Gift_idx);
-				CommonTopMenu.UpdateTopMenu();
+				CommonTopMenuGlobal.UpdateTopMenu();
 			}
 		}
 		else

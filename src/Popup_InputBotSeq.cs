@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 public class Popup_InputBotSeq : MonoBehaviour {
 
-    public BotInfoItem pfBotInfoItem;//프리팹.
+    public BotInfoDescItem pfBotInfoItem;//프리팹.
     public UIWrapContent_LoadBotSeq wrapContent;//wrapContent.여기에 넣어 정렬한다.
 
     private int itemCount;//한번에 나올 BotInfoItem수.
@@ -50,7 +50,7 @@ public class Popup_InputBotSeq : MonoBehaviour {
         // Creates items only for the shortfall; for example 2 existing children and 5 maps add 3.
         for (int i = wrapContent.GetChildren().Count; i < itemCount; i++)
         {
-            BotInfoItem inputBotSeqItem = (BotInfoItem)Instantiate(pfBotInfoItem);
+            BotInfoDescItem inputBotSeqItem = (BotInfoDescItem)Instantiate(pfBotInfoItem);
             inputBotSeqItem.transform.parent = wrapContent.transform;
             inputBotSeqItem.transform.localPosition = Vector3.zero;
             inputBotSeqItem.transform.localScale = Vector3.one;

@@ -24,7 +24,7 @@ public class Popup_SendGift : PopupAnimation
 	private readonly string SpriteName_ButtonGift_Normal = "trophy_send_normal";
 	private readonly string SpriteName_ButtonGift_Press = "trophy_send_press";
 
-    public CommonTopMenu m_topMenu;
+    public CommonTopMenuGlobal m_topMenu;
 
 
 	public bool isGift = true;

@@ -31,7 +31,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 	public Popup_SocialGoldItem.SocialGoldItemButton[] btn_SocialItems;
 	public CommonButton[] btn_ItemCategories;
 	public GameObject btn_ItemList;
-	public CommonTopMenu topMenu;
+	public CommonTopMenuGlobal topMenu;
 	public GoldAndTrophy goldAndTrophy;
 	public UIImageButton btn_Present;
 	public UIButton btn_Coupon;
@@ -558,7 +558,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 				CommonDataCenter.SetGOLD(packet.GetAsset(eItemType.GOLD));
 				CommonDataCenter.SetCASH((short)packet.GetAsset(eItemType.TROPHY));
 				CommonDataCenter.SetTEEPEG((short)packet.GetAsset(eItemType.PLAYGOLFBALL));
-				CommonTopMenu.UpdateTopMenu();
+				CommonTopMenuGlobal.UpdateTopMenu();
 				string format = Localization.Get("POPUP1_37");
 				switch (this.selectedCategory)
 				{

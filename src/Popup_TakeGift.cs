@@ -1,4 +1,3 @@
-using DA_Util;
 using GARVEDEX;
 using LitJson;
 using NClient;

@@ -10,7 +10,7 @@ using Shared;
 public class Popup_TrophyFriend : PopupAnimation
 {	
 	public GameObject[] Btn_Items;
-	public CommonTopMenu m_topmenu;
+	public CommonTopMenuGlobal m_topmenu;
 	
 	List<ChargeInfo_GEM> trophy_Items = new List<ChargeInfo_GEM>();
 	
@@ -41,7 +41,7 @@ public class Popup_TrophyFriend : PopupAnimation
 		// The on-sale list depends on the cash shop country and the market of the build; any build
 		// that is not iOS reads the Google Play list.
 		string country_code = NSUtils.GetCountryCodeByCashShop(NMSession.GetInstance().GetCountryCode());
-        if (BuildInfo.BUILD_TARGET == BuildInfoTarget.GOOGLE_PLAY)
+        if (BuildInfo.BUILD_TARGET == BuildInfoTarget.android)
         {
             trophy_Items = ChargeInfoTable_GEM.GetOnSaleTrophyItem(country_code, eMarketCode.GOOGLE_PLAY);
         }
@@ -171,7 +171,7 @@ public class Popup_TrophyFriend : PopupAnimation
 		eMarketCode marketCode = eMarketCode.GOOGLE_PLAY;
 		// Won is the unit on every build except iOS, where it is dollars.
 		string price_unit = "원";
-		if(BuildInfo.BUILD_TARGET == BuildInfoTarget.GOOGLE_PLAY) {
+		if(BuildInfo.BUILD_TARGET == BuildInfoTarget.android) {
 			marketCode = eMarketCode.GOOGLE_PLAY;
 		} else if(BuildInfo.BUILD_TARGET == BuildInfoTarget.ios) {
 			marketCode = eMarketCode.IOS;

@@ -27,17 +27,17 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 	public override void ProcessHoleMetaInfo()
 	{
 		modeName = "PvpMode";
-		m_ProcessFunc[(int)NETWORK_SUBJECT.RETIRE_GAME]       = ProcessSC_RetireGame;
-		m_ProcessFunc[(int)NETWORK_SUBJECT.END_GAME_NOTIFY]   = ProcessSC_UserEndGameNotify;
-		m_ProcessFunc[(int)NETWORK_SUBJECT.PER_END_HOLE]      = ProcessSC_UserEndHoleNotify;
-		m_ProcessFunc[(int)NETWORK_SUBJECT.PER_SHOT]          = ProcessSC_UserShotResultNotify;
-		m_ProcessFunc[(int)NETWORK_SUBJECT.NEXT_HOLE]        = ProcessSC_NextHole;
-		m_ProcessFunc[(int)NETWORK_SUBJECT.GAME_ROOM_LIMIT_TIME] = ProcessSC_GameRoomLimitTime;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_RetireGameRes]       = ProcessSC_RetireGame;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndGameNotiAll]   = ProcessSC_UserEndGameNotify;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndHoleNotiAll]      = ProcessSC_UserEndHoleNotify;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserShotResultNotiAll]          = ProcessSC_UserShotResultNotify;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_NextHoleNoti]        = ProcessSC_NextHole;
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_GameRoomLimitTimeNotiAll] = ProcessSC_GameRoomLimitTime;
 
 		map_info = CommonDataCenter.Provider.CurrentMapInfo();
 		if (map_info == null)
 		{
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.NEXT_HOLE] = -1;
+			GameManager_AI.instance.PacketResult[0] = -1;
 		}
 		else
 		{
@@ -49,8 +49,8 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 
 			GameManager_AI.instance.characterInfo = CommonDataCenter.GetCharacterDetail();
 
-			GameManager_AI.instance.CurrentAbilities = new byte[(int)eParameterIndex.MAX];
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.NEXT_HOLE] = 1;
+			GameManager_AI.instance.CurrentAbilities = new byte[(int)Shared.eAbility.MAX];
+			GameManager_AI.instance.PacketResult[0] = 1;
 
 			int[] userStatsMaster = CommonDataCenter.GetUserStats();
 			// Only the first four user stats are copied into the abilities; a null or shorter
@@ -80,12 +80,12 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 			CommonDataCenter.m_LastShotInfo.Set(GameManager_AI.shot_start_pos.x, GameManager_AI.shot_start_pos.y, GameManager_AI.shot_start_pos.z);
 			// GAME_SETTING result 1 means the ball starts on the tee, 2 means it resumes from the
 			// last shot.
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.GAME_SETTING] = 1;
+			GameManager_AI.instance.PacketResult[2] = 1;
 		}
 		else
 		{
 			GameManager_AI.shot_start_pos.Set(CommonDataCenter.m_LastShotInfo.last_shot_x, CommonDataCenter.m_LastShotInfo.last_shot_y, CommonDataCenter.m_LastShotInfo.last_shot_z);
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.GAME_SETTING] = 2;
+			GameManager_AI.instance.PacketResult[2] = 2;
 		}
 
 		BallManager.instance.Change_Ball(0);
@@ -109,7 +109,7 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 
 		if (packet.is_hole_ended == 0)
 		{
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.SHOT] = 1;
+			GameManager_AI.instance.PacketResult[4] = 1;
 			CommonDataCenter.m_PVPModeData.m_SumShotScore = CommonDataCenter.m_progressHoleScore.shot_score;
 			CommonDataCenter.m_PVPModeData.m_SumShotCount = CommonDataCenter.m_progressHoleScore.shot_count;
 
@@ -145,7 +145,7 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 
 			CommonDataCenter.m_userInfo.picked_random_box = 0;
 			CommonDataCenter.m_LastShotInfo.last_shot_result = 0;
-			GameManager_AI.instance.PacketResult[(int)InGamePacketResult.SHOT] = 2;
+			GameManager_AI.instance.PacketResult[4] = 2;
 			CommonDataCenter.m_PVPModeData.m_SumShotScore = CommonDataCenter.m_progressHoleScore.shot_score;
 			CommonDataCenter.m_PVPModeData.m_SumShotCount = CommonDataCenter.m_progressHoleScore.shot_count;
 

@@ -69,7 +69,7 @@ public class PvpUserEffectManager_AI : MonoBehaviour
 	{
 		int mycurrentOrder = GetMyCurrentOrder();
 
-		for (int i = 0; i < (int)eInGamePlayerNumber.MAX; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			Vector3 pos;
 			if (currentUserShot.TryGetValue(i, out pos))
@@ -86,7 +86,7 @@ public class PvpUserEffectManager_AI : MonoBehaviour
 	// 현재 게임 순서를 가져옴.
 	private int GetMyCurrentOrder()
 	{
-		for (int i = 0; i < (int)eInGamePlayerNumber.MAX; i++)
+		for (int i = 0; i < 4; i++)
 		{
 			InGameUserMeta_AI userMeta = GameManager_AI.GetUserData(i);
 			if(userMeta.isMe)

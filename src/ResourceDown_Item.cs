@@ -2,7 +2,6 @@ using System.Net;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Defines;
 
 /// <summary>
 /// One theme row: finds which of the theme's maps are missing or outdated, and drives their

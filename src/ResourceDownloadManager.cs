@@ -6,9 +6,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.Collections;
 using System.Collections.Generic;
-using LITJson;
 using Shared;
-using Shared.Protocol;
 
 /// <summary>
 /// 게임 시작시 패치할 리소스를 다운로드 하는 클래스입니다.

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 using Shared;
-using Network;
 using NetworkLibrary;
 
 public class ResourceManager : MonoBehaviour

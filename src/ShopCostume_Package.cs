@@ -3,7 +3,6 @@ using UnityEngine;
 using Shared;
 using LitJson;
 
-using Shared.Packet;
 
 public class ShopCostume_Package : MonoBehaviour
 {

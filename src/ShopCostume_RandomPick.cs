@@ -7,7 +7,6 @@ using LitJson;
 using Shared;
 using System;
 
-using Shared.Packet;
 
 /// <summary>
 /// Random draw tab. Each of the three draws shows either the number of owned draw tickets or the

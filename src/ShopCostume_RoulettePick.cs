@@ -7,7 +7,6 @@ using LitJson;
 using Shared;
 using System;
 
-using Shared.Packet;
 
 /// <summary>
 /// Roulette tab. It shares the ticket and price display logic with ShopCostume_RandomPick and adds

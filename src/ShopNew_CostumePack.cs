@@ -198,7 +198,7 @@ public class ShopNew_CostumePack : ShopNew_Base
                             }
 
                             // The gain notice to chat is sent only when the platform is None.
-                            if (PlatformManager.Instance.Platform == ePlatform.None)
+                            if (PlatformManager.Instance.Platform == Platform.Editor)
                             {
                                 Global_ClothesItemInstance instanceItem = spacket.clothes_item_instance_list[i];
                                 Global_ClothesItemInfo costume_info = Global_ClothesItemTable.GetItemInfo(instanceItem.item_index);

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System.Collections.Generic;
-using NSNetCommon;
 
 /// <summary>
 /// Shot data exchanged with other players. The float and byte shot values sit in CSecureVar fields

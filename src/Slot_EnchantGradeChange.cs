@@ -35,8 +35,8 @@ public class Slot_EnchantGradeChange : MonoBehaviour
         int[] currentStat = GetCostumeStat(ItemInfo, currentEnchant);
         int[] nextStat = GetCostumeStat(ItemInfo, nextEnchant);
 
-        // Expects one stat slot per ability, at least eAbility.Max entries.
-        for (int i = 0; i < (int)Shared.eAbility.Max; i++)
+        // Expects one stat slot per ability, at least eAbility.MAX entries.
+        for (int i = 0; i < (int)Shared.eAbility.MAX; i++)
         {
             Slot_Stat[i].SetStat((Shared.eAbility)i, currentStat[i], nextStat[i]);
         }
@@ -59,10 +59,10 @@ public class Slot_EnchantGradeChange : MonoBehaviour
         Shared.Global_ClothesItemEnchantPatternInfo paramInfo = Shared.Global_ClothesItemEnchantPatternTable.GetInfo(info.enchant_pattern_index, (int)enchant.enchant_level);
         if (paramInfo != null)
         {
-            retArray[(int)Shared.eAbility.Power] += paramInfo.acc_inc_power;
-            retArray[(int)Shared.eAbility.Mental] += paramInfo.acc_inc_mental;
-            retArray[(int)Shared.eAbility.Impact] += paramInfo.acc_inc_impact;
-            retArray[(int)Shared.eAbility.Control] += paramInfo.acc_inc_control;
+            retArray[(int)Shared.eAbility.POWER] += paramInfo.acc_inc_power;
+            retArray[(int)Shared.eAbility.MENTAL] += paramInfo.acc_inc_mental;
+            retArray[(int)Shared.eAbility.IMPACT] += paramInfo.acc_inc_impact;
+            retArray[(int)Shared.eAbility.CONTROL] += paramInfo.acc_inc_control;
         }
 
         return retArray;

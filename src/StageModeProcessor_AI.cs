@@ -97,9 +97,9 @@ public class StageModeProcessor_AI : ModeProcessor_AI
         // Restores mission progress carried over from earlier in the stage, so the first result
         // compare in ProcessStageModeShotResult uses the stored level.
         success = CommonDataCenter.m_GlobalStageModeData.putting_succeed;
-        GameManager_AI.instance.CurrentAbilities = new byte[(int)eUserStatsType.MAX];
+        GameManager_AI.instance.CurrentAbilities = new byte[(int)Shared.eAbility.MAX];
         int[] temp_stats = CommonDataCenter.GetUserStats();
-        for (int i = 0; i < (int)eUserStatsType.MAX; i++)
+        for (int i = 0; i < (int)Shared.eAbility.MAX; i++)
         {
             // A missing or short stats array leaves the remaining abilities at 0 instead of
             // throwing.
@@ -133,10 +133,10 @@ public class StageModeProcessor_AI : ModeProcessor_AI
 		}
 		else
 		{
-			m_GameSettingProcessFunc[(byte)eStageMissionCode.DEFAULT]();
+			m_GameSettingProcessFunc[(byte)eStageMissionCode.NONE]();
 		}
 		
-        BallManager_AI.instance.Change_Ball((byte)eBallType.Normal);
+        BallManager_AI.instance.Change_Ball(0);
         Ball_AI.SetBallPos(GameManager_AI.shot_start_pos);
 
         // This dereferences map_info even on the null branch above, so GameSetting needs

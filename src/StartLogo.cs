@@ -1,6 +1,5 @@
 using UnityEngine;
 using Shared;
-using Shared.Protocol;
 
 public class StartLogo : MonoBehaviour {
 	public UISprite sprite_KaKao;

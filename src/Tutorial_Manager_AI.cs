@@ -42,7 +42,7 @@ public class Tutorial_Manager_AI : MonoBehaviour {
         if (CommonDataCenter.m_GlobalStageModeData.aquired_star == 0)
         {
             string nick = CommonDataCenter.m_userInfo.gameNick;
-            bool flag_tutorial = DataManager.GetData_Byte(nick, (byte)eDataManager.GLOBAL_STAGE_TUTORIAL) == 1;
+            bool flag_tutorial = DataManager.GetData_Byte(nick, 0) == 1;
             if (flag_tutorial == false)
                 return true;
             return false;
@@ -64,7 +64,7 @@ public class Tutorial_Manager_AI : MonoBehaviour {
             if (CommonDataCenter.m_GlobalStageModeData.aquired_star == 0)
             {
                 string nick = CommonDataCenter.m_userInfo.gameNick;
-                bool flag_tutorial = DataManager.GetData_Byte(nick, (byte)eDataManager.GLOBAL_STAGE_TUTORIAL) == 1;
+                bool flag_tutorial = DataManager.GetData_Byte(nick, 0) == 1;
                 if (flag_tutorial == false)
                 {
                     if (Application.loadedLevelName == "Scene_MainGlobal")

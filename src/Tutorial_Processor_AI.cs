@@ -207,7 +207,7 @@ public class Tutorial_Processor_AI : StateMachine<eTutorialState_Global, eTutori
 
             club_skin_list.Add(new UserResourceRequest.ResourceLoadStatus
                 (
-                      (int)eItemDetailType.CLUB
+                      1000
                     , (int)club_index
                 ));
         }

@@ -42,7 +42,7 @@ public class UIWrapContent_LoadBotSeq : UIWrapContent {
 		}
 		go.SetActive(true);
 				
-		BotInfoItem item = go.GetComponent<BotInfoItem>();
+		BotInfoDescItem item = go.GetComponent<BotInfoDescItem>();
 		if (item == null) { return; }
 
 		LoadStageBotDataInfo info = botDatas[index];
@@ -57,7 +57,7 @@ public class UIWrapContent_LoadBotSeq : UIWrapContent {
 	{
 		get
 		{
-			BotInfoItem[] bots = GetComponentsInChildren<BotInfoItem>();
+			BotInfoDescItem[] bots = GetComponentsInChildren<BotInfoDescItem>();
 			if( bots == null )
 			{
 				return null;

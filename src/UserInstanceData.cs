@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectDefine;
 
 public class   UserInstanceData
 {

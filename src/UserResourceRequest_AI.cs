@@ -190,7 +190,7 @@ public class UserResourceRequest_AI
             // CLOTH_UP and CLOTH_DOWN.
             if (costumeType == Shared.eEquipType.CLOTH)
             {
-                costume_index_list[(int)Shared.eEquipType.CLOTH_OUTER] = characterInfo.cloth_up.index;
+                costume_index_list[(int)Shared.eEquipType.CLOTH_UP] = characterInfo.cloth_up.index;
             }
             else
             {
@@ -228,7 +228,7 @@ public class UserResourceRequest_AI
                             // An outer garment covers top and bottom, so no default upper or lower
                             // clothing is loaded beside it.
                             if ((type == Shared.eEquipType.CLOTH_UP || type == Shared.eEquipType.CLOTH_DOWN)
-                            && (costume_index_list[(int)Shared.eEquipType.CLOTH_OUTER] > 0))
+                            && (costume_index_list[(int)Shared.eEquipType.CLOTH_UP] > 0))
                             {
                                 continue;
                             }

@@ -1,4 +1,3 @@
-using Fenreto;
 namespace NetworkLibrary
 {
     /// <summary>

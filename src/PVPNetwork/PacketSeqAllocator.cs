@@ -1,4 +1,3 @@
-using Fenreto;
 using System;
 
 namespace PVPNetwork

@@ -227,7 +227,7 @@ namespace Shared
 
             for (int i = 0; i < m_clubList.Count; ++i)
             {
-                if (m_clubList[i].usable_type[(int)inp] != eClubUsableType.NONE && m_clubList[i].usable_type[(int)inp] != eClubUsableType.MAX)
+                if (m_clubList[i].usable_type[(int)inp] != eClubUsableType.UNUSABLE && m_clubList[i].usable_type[(int)inp] != eClubUsableType.MAX)
                 {
                     result.Add(i);
                 }

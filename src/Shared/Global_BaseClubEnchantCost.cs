@@ -2,14 +2,7 @@ using System.Collections.Generic;
 
 namespace Shared
 {
-	public class Global_BaseClubEnchantCostInfo
-	{
-		public int item_index;
-		public int option_cd;
-		public int option_lv;
-		public int need_enchant_stone;
-		
-	}
+	// Global_BaseClubEnchantCostInfo: one copy, in Global_BaseClubEnchantCostInfo.cs.
 
 	/// <summary>
 	/// Loads Global_BaseClubEnchantCost.txt into a staging map and swaps it in only after every row

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using engine;
 
 namespace Shared {
     public class Global_UpdateNoticeInfo {

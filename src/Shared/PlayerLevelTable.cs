@@ -17,15 +17,15 @@ namespace Shared
         /// </summary>
         private static readonly int MAX_LEVEL = 50;
         private static int[] m_NeedExp = new int[MAX_LEVEL + 1];                                        // 레벨별 요구 경험치
-        private static byte[,] m_BonusStat = new byte[MAX_LEVEL + 1,(int)eAbility.Max];                 // 레벨별 획득 능력치
+        private static byte[,] m_BonusStat = new byte[MAX_LEVEL + 1,(int)eAbility.MAX];                 // 레벨별 획득 능력치
         /// <summary>
         /// Row n holds the total stat gained from level 1 through level n.
         /// </summary>
-        private static byte[,] m_BonusStatSum = new byte[MAX_LEVEL + 1,(int)eAbility.Max];              // 레벨별 획득한 누적 능력치
+        private static byte[,] m_BonusStatSum = new byte[MAX_LEVEL + 1,(int)eAbility.MAX];              // 레벨별 획득한 누적 능력치
 
         private static int[] m_NeedExpMock = new int[MAX_LEVEL + 1];
-        private static byte[,] m_BonusStatMock = new byte[MAX_LEVEL + 1, (int)eAbility.Max];
-        private static byte[,] m_BonusStatSumMock = new byte[MAX_LEVEL + 1, (int)eAbility.Max];
+        private static byte[,] m_BonusStatMock = new byte[MAX_LEVEL + 1, (int)eAbility.MAX];
+        private static byte[,] m_BonusStatSumMock = new byte[MAX_LEVEL + 1, (int)eAbility.MAX];
         #endregion
 
         #region IScriptTable
@@ -127,12 +127,12 @@ namespace Shared
                     m_NeedExpMock[level] = int.Parse(values[c++]);
 
                     // 레벨별 획득 능력치
-                    m_BonusStatMock[level, (int)eAbility.Distance] = byte.Parse(values[c++]);
+                    m_BonusStatMock[level, (int)eAbility.POWER] = byte.Parse(values[c++]);
                     // Columns must follow the order level, exp, Distance, Accuracy, Power,
                     // Control. Each stat must parse as a byte, 0..255.
-                    m_BonusStatMock[level, (int)eAbility.Accuracy] = byte.Parse(values[c++]);
-                    m_BonusStatMock[level, (int)eAbility.Power] = byte.Parse(values[c++]);
-                    m_BonusStatMock[level, (int)eAbility.Control] = byte.Parse(values[c++]);
+                    m_BonusStatMock[level, (int)eAbility.MENTAL] = byte.Parse(values[c++]);
+                    m_BonusStatMock[level, (int)eAbility.IMPACT] = byte.Parse(values[c++]);
+                    m_BonusStatMock[level, (int)eAbility.CONTROL] = byte.Parse(values[c++]);
                 }
             }
             catch(Exception e)
@@ -144,10 +144,10 @@ namespace Shared
             // 이후 레벨의 누적 획득 능력치 저장
             for (i = 1; i <= MAX_LEVEL; i++)
             {
-                m_BonusStatSumMock[i, (int)eAbility.Distance] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.Distance] + m_BonusStatMock[i, (int)eAbility.Distance]);
-                m_BonusStatSumMock[i, (int)eAbility.Accuracy] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.Accuracy] + m_BonusStatMock[i, (int)eAbility.Accuracy]);
-                m_BonusStatSumMock[i, (int)eAbility.Power] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.Power] + m_BonusStatMock[i, (int)eAbility.Power]);
-                m_BonusStatSumMock[i, (int)eAbility.Control] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.Control] + m_BonusStatMock[i, (int)eAbility.Control]);
+                m_BonusStatSumMock[i, (int)eAbility.POWER] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.POWER] + m_BonusStatMock[i, (int)eAbility.POWER]);
+                m_BonusStatSumMock[i, (int)eAbility.MENTAL] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.MENTAL] + m_BonusStatMock[i, (int)eAbility.MENTAL]);
+                m_BonusStatSumMock[i, (int)eAbility.IMPACT] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.IMPACT] + m_BonusStatMock[i, (int)eAbility.IMPACT]);
+                m_BonusStatSumMock[i, (int)eAbility.CONTROL] = (byte)(m_BonusStatSumMock[i - 1, (int)eAbility.CONTROL] + m_BonusStatMock[i, (int)eAbility.CONTROL]);
             }
 
             // Set only after the totals are built, so readers never see raw bonuses without their

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ObjectDefine;
-using ServerCommand;
 
 namespace Shared {
 	public class PvpUserStatusInfo {

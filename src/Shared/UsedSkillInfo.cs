@@ -1,4 +1,3 @@
-using ServerCommand;
 
 namespace Shared
 {

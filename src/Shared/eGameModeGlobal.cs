@@ -12,6 +12,9 @@ namespace Shared
         STAGE = 0,
         PVP = 1,
         AI = 2,
+        CHALLENGE = 3,      // 스테이지의 도전 모드 (CS_StartStageGlobal.mode)
+        TOUR = 4,           // 투어 대회
+        PVPTab = 5,         // PVP 탭에서 고른 PVP 데이터 (GameDataProvider)
         MAX = 99
     }
 }

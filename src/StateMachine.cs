@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// 상태 머신 베이스. GameManager, Ball, CameraManager, Caddie 등이 상속한다.
+/// SetState 로 상태가 바뀌면 OnExit(이전) -> OnEnter(새 상태) 순서로 불리고, 매 프레임 OnUpdate 가 불린다.
+/// SendMessage(message) 는 즉시 OnMessage 로 전달된다.
+/// </summary>
+public class StateMachine<TState, TMessage> : MonoBehaviour
+{
+	private TState	m_State;
+	private float	m_StateEnterTime;
+	private bool	m_Started;
+
+	/// <summary>
+	/// 시작 상태를 정한다. enterState 가 true 이면 시작 상태의 OnEnter 도 부른다.
+	/// </summary>
+	public void Initialize(TState initialState, bool enterState = false)
+	{
+		m_State = initialState;
+		m_StateEnterTime = Time.time;
+		m_Started = true;
+
+		if (enterState)
+			OnEnter(initialState);
+	}
+
+	public void SetState(TState state)
+	{
+		if (m_Started)
+			OnExit(m_State);
+
+		m_Started = true;
+		m_State = state;
+		m_StateEnterTime = Time.time;
+		OnEnter(state);
+	}
+
+	public TState GetState()
+	{
+		return m_State;
+	}
+
+	/// <summary>
+	/// 현재 상태에 들어온 뒤 지난 시간(초)
+	/// </summary>
+	public float GetElapsedTimeInState()
+	{
+		return Time.time - m_StateEnterTime;
+	}
+
+	public void SendMessage(TMessage message)
+	{
+		OnMessage(message);
+	}
+
+	protected virtual void Update()
+	{
+		OnUpdate();
+	}
+
+	protected virtual void OnEnter(TState state) { }
+	protected virtual void OnUpdate() { }
+	protected virtual void OnExit(TState state) { }
+	protected virtual void OnMessage(TMessage message) { }
+}

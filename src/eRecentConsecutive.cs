@@ -1,0 +1,8 @@
+/// <summary>
+/// Index into GolfTournament.consecutive (2 slots): the current win and loss streaks.
+/// </summary>
+public enum eRecentConsecutive
+{
+	WIN = 0,
+	LOSE = 1,
+}

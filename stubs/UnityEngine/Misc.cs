@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine: device and platform services (system info, vibration, Android bridge, immediate GUI).
+// This machine is no phone: there is no Java VM behind the Android bridge and no screen behind the GUI.
+using System;
+
+namespace UnityEngine
+{
+    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+
+    public static class SystemInfo
+    {
+        public static int processorCount => Environment.ProcessorCount;
+        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+        public static int graphicsMemorySize => 0;
+        public static string deviceModel => Environment.MachineName;
+    }
+
+    public static class Handheld
+    {
+        static AndroidActivityIndicatorStyle style = AndroidActivityIndicatorStyle.DontShow;
+        public static void Vibrate() { }
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle s) => style = s;
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
+    }
+
+    // No Java VM runs here: every call is answered with the type's default.
+    public class AndroidJavaObject
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => default;
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => default;
+        public T GetStatic<T>(string fieldName) => default;
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public static class AndroidJNI
+    {
+        public static IntPtr FindClass(string name) => IntPtr.Zero;
+        public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig) => IntPtr.Zero;
+        public static int GetStaticIntField(IntPtr clazz, IntPtr fieldID) => 0;
+    }
+
+    // Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+    public sealed class GUILayoutOption { }
+
+    public static class GUI
+    {
+        public static bool Button(Rect position, string text) => false;
+    }
+
+    public static class GUILayout
+    {
+        public static bool Button(string text, params GUILayoutOption[] options) => false;
+        public static GUILayoutOption Width(float width) => new GUILayoutOption();
+        public static GUILayoutOption Height(float height) => new GUILayoutOption();
+    }
+
+    public static class GUIUtility
+    {
+        // The clipboard stays inside the process.
+        public static string systemCopyBuffer { get; set; } = "";
+    }
+}
