@@ -1165,8 +1165,8 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
 		camera.nearClipPlane = 0.5f;
 		
         int clubNum = (GameManager._cur_playing_notify != null ) ? GameManager._cur_playing_notify.club : 1;
-        if (clubNum == (int)Shared.eClubGroupInPlay.PUTTER ||
-            clubNum == (int)Shared.eClubGroupInPlay.D_PUTTER)
+        if (clubNum == (int)Shared.eClubDetailType.PUTT_LONG ||
+            clubNum == (int)Shared.eClubDetailType.PUTT_SHORT)
         {
             // The index names are swapped: putter shots advance shot_camera_index over the putt
             // table and other clubs advance putt_camera_index over the shot table. Each wraps to 0

@@ -187,6 +187,12 @@ public class CharacterLoadingRequest : ResourceLoadingRequest
         }
     }
 
+    // CostumeLoadingRequest 와 같이: 캐릭터가 만들어졌으면 준비됨
+    public bool IsReadyToWork()
+    {
+        return character != null;
+    }
+
     public void Destroy()
     {
         if (character != null)

@@ -57,27 +57,47 @@ public static class CommonDataCenter
 
 	#region 게임 모드
 	public static Shared.eGameMode GameMode;
-	public static eGameModeGlobal GameModeGlobal = eGameModeGlobal.UNDEFINED;
+	static eGameModeGlobal m_gameModeGlobal = eGameModeGlobal.UNDEFINED;
+	// PVP, PVP 탭, AI 는 m_GameDataProvider 가 같은 모드의 데이터를 내주도록 같이 바꾼다
+	public static eGameModeGlobal GameModeGlobal
+	{
+		get { return m_gameModeGlobal; }
+		set
+		{
+			m_gameModeGlobal = value;
+			if (value == eGameModeGlobal.PVP || value == eGameModeGlobal.PVPTab || value == eGameModeGlobal.AI)
+				m_GameDataProvider.GameMode = value;
+		}
+	}
 	public static GameDataProvider m_GameDataProvider = new GameDataProvider();
 	// 현재 모드의 게임 데이터 공급원
 	public static IGameDataSource Provider
 	{
 		get
 		{
-			IGameDataSource source = m_GameDataProvider.GetProvider();
-			if (source != null)
-				return source;
-			switch (GameModeGlobal)
+			switch (m_gameModeGlobal)
 			{
-				case eGameModeGlobal.AI: return m_AIModeData;
-				case eGameModeGlobal.PVP: return m_PVPModeData;
-				default: return m_GlobalStageModeData;
+				case eGameModeGlobal.PVP:
+				case eGameModeGlobal.PVPTab:
+				case eGameModeGlobal.AI:
+					return m_GameDataProvider.GetProvider();
+				case eGameModeGlobal.TOUR:
+					return m_TourModeData;
+				default:
+					return m_GlobalStageModeData;
 			}
 		}
 	}
 	public static GlobalStageModeData m_GlobalStageModeData = new GlobalStageModeData();
 	public static PVPGameData m_PVPModeData = new PVPGameData();
 	public static AIModeData m_AIModeData = new AIModeData();
+
+	static CommonDataCenter()
+	{
+		m_GameDataProvider.LinkSource(eGameModeGlobal.PVP, m_PVPModeData);
+		m_GameDataProvider.LinkSource(eGameModeGlobal.PVPTab, m_PVPModeData);
+		m_GameDataProvider.LinkSource(eGameModeGlobal.AI, m_AIModeData);
+	}
 	public static TourModeData m_TourModeData = new TourModeData();
 	public static SC_EnterStageModeHoleCheck m_StageModeData;
 	public static SC_EnterAmaModeHoleCheck m_AmaModeData;
@@ -233,8 +253,8 @@ public static class CommonDataCenter
 
 	#region 등급 스프라이트
 	public static string[] strSpriteNameRanks = new string[] { "icon_rank_01", "icon_rank_02", "icon_rank_03", "icon_rank_04" };
-	// 계급(ePVPGrade 10 단위) 아이콘: BEGINNER ~ MASTER
-	public static string[] gradeIconNames = new string[] { "icon_grade_01", "icon_grade_02", "icon_grade_03", "icon_grade_04", "icon_grade_05", "icon_grade_06" };
+	// 계급(ePVPGrade 10 단위) 아이콘: BEGINNER ~ MASTER (기록이 없으면 level_icon_06 을 쓴다)
+	public static string[] gradeIconNames = new string[] { "level_icon_01", "level_icon_02", "level_icon_03", "level_icon_04", "level_icon_05", "level_icon_06" };
 	// 계급 안의 단계(Lv1~3), gradeLevel 로 바로 찾으므로 0 은 비어 있음
 	public static string[] gradeLevelNames = new string[] { "", "icon_grade_lv1", "icon_grade_lv2", "icon_grade_lv3" };
 	// ELO 이름: 인덱스 0 이 가장 높은 등급
@@ -543,30 +563,43 @@ public static class CommonDataCenter
 	#endregion
 
 	#region 씬 전환
-	// 로그인 후: 서버에 진행중인 게임이 있는지 물어보고 갈 씬을 정한다
+	// 로그인 후: 플레이어 정보와 인벤토리를 받고, 진행중인 게임이 있는지 물어보고 갈 씬을 정한다
 	public static void SendTransitScene()
 	{
-		CS_TransitScene packet = new CS_TransitScene();
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "LOBBY/TransitScene.aspx", ToJson(packet), TransitSceneResponseFunc);
+		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "LOBBY/GetPlayerInfo.aspx", ToJson(new CS_GetPlayerInfo()), PlayerInfoResponseFunc);
+	}
+
+	static IEnumerator PlayerInfoResponseFunc(WWW www)
+	{
+		yield return www;
+		if (www.error != null) yield break;
+		SC_GetPlayerInfo spacket = Parse<SC_GetPlayerInfo>(www);
+		if (!CheckError(www, spacket.error_info)) yield break;
+
+		m_Main.user_info = spacket.userInfo;
+		m_characterCustomize = spacket.customizeInfo;
+		m_currentCharacterInstance = spacket.characterInst;
+
+		// 인벤토리 목록 6개를 받은 뒤(CountList) 씬 전환을 묻는다
+		s_pendingLists = 6;
+		SendPKGetUserBaseClubItemList();
+		SendPKGetUserBallItemList();
+		SendPKGetUserClubSkinItemList();
+		SendPKGetUserClothesItemList(null);
+		SendPKGetUserBeautyItemList();
+		SendPKGetUserBuffItemList();
 	}
 
 	static IEnumerator TransitSceneResponseFunc(WWW www)
 	{
 		yield return www;
-		if (www.error != null)
-		{
-			PacketManager.Instance.ShowMemcachedErrorPopup();
-			yield break;
-		}
-		SC_TransitScene spacket = LitJson.JsonMapper.ToPacketObject<SC_TransitScene>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
-		if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
-		{
-			PopupManager.ViewPopup1(Localization.Get(spacket.error_info.error_code.ToString()), null);
-			PacketManager.Instance.SendErrorReport(spacket.error_info);
-			yield break;
-		}
+		if (www.error != null) yield break;
+		SC_TransitScene spacket = Parse<SC_TransitScene>(www);
+		if (!CheckError(www, spacket.error_info)) yield break;
 		m_TransitSceneData = spacket;
 		m_slog_GameSeq = spacket.gameSeq;
+		SetCharacterDetailInstance(m_currentCharacterInstance);
+		UpdateAbilities(CollectAbilityConfig());
 		if ((eTransitSceneType)spacket.scene_num == eTransitSceneType.CHARACTER_CREATE)
 			SceneChanger.instance.LoadLevel("Scene_CreateCharacterGlobal");
 		else
@@ -581,11 +614,16 @@ public static class CommonDataCenter
 		switch ((eTransitSceneType)data.scene_num)
 		{
 			case eTransitSceneType.GO_ON_STAGEMODE:
+				// 스텝 시작(Panel_SelectStep)과 같은 값을 최근 스테이지와 진행 중인 맵 순서로 채운다
+				GameMode = Shared.eGameMode.StageModeGame;
 				GameModeGlobal = eGameModeGlobal.STAGE;
+				m_GlobalStageModeData.game_idx = m_userInfo.resentlyStageIndex;
+				m_GlobalStageModeData.maplist_idx = data.mapOrder;
 				m_PlayerOrder = data.playerOrder;
 				m_BotDataList = data.botDatas.Values.ToList();
 				m_progressHoleScore = data.progress_hole_score;
 				m_progressGameInfo = ShotProgress_Secure.OriginToSecure(data.shot_info);
+				m_progressGameInfo.shot_init.remain_skill_count = data.usableSkillCount;
 				game_environment.wind_dir = data.shot_info.shot_init.wind_dir;
 				game_environment.wind_speed = data.shot_info.shot_init.wind_speed;
 				m_LastShotInfo.Set(data.shot_info.shot_init.start_x, data.shot_info.shot_init.start_y, data.shot_info.shot_init.start_z);
@@ -627,6 +665,27 @@ public static class CommonDataCenter
 		return true;
 	}
 
+	// 로그인 직후 인벤토리 목록 요청들이 모두 끝나면 씬 전환을 묻는다 (요청은 동시에 처리된다)
+	static int s_pendingLists;
+
+	static void Request(string page, object packet, PacketManager.ResponseFunc response)
+	{
+		if (s_pendingLists > 0)
+		{
+			PacketManager.ResponseFunc inner = response;
+			response = www => CountList(inner(www));
+		}
+		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + page, ToJson(packet), response);
+	}
+
+	static IEnumerator CountList(IEnumerator response)
+	{
+		while (response.MoveNext())
+			yield return response.Current;
+		if (--s_pendingLists == 0)
+			PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "LOBBY/TransitScene.aspx", ToJson(new CS_TransitScene()), TransitSceneResponseFunc);
+	}
+
 	static string ToJson(object packet)
 	{
 		return LitJson.JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
@@ -639,7 +698,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserClubSkinItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserClubSkinItemList.aspx", ToJson(new CS_GetUserClubSkinItemList()), ClubSkinItemListResponse);
+		Request("ITEM/GetUserClubSkinItemList.aspx", new CS_GetUserClubSkinItemList(), ClubSkinItemListResponse);
 	}
 
 	static IEnumerator ClubSkinItemListResponse(WWW www)
@@ -657,7 +716,7 @@ public static class CommonDataCenter
 	{
 		CS_GetUserEnchantStoneItemList packet = new CS_GetUserEnchantStoneItemList();
 		packet.itemIndex = itemIndex;
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserEnchantStoneItemList.aspx", ToJson(packet), EnchantStoneItemListResponse);
+		Request("ITEM/GetUserEnchantStoneItemList.aspx", packet, EnchantStoneItemListResponse);
 	}
 
 	static IEnumerator EnchantStoneItemListResponse(WWW www)
@@ -673,7 +732,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserClothesPackItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserClothesPackItemList.aspx", ToJson(new CS_GetUserClothesPackItemList()), ClothesPackItemListResponse);
+		Request("ITEM/GetUserClothesPackItemList.aspx", new CS_GetUserClothesPackItemList(), ClothesPackItemListResponse);
 	}
 
 	static IEnumerator ClothesPackItemListResponse(WWW www)
@@ -689,7 +748,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserClothesItemList(Action callback)
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserClothesItemList.aspx", ToJson(new CS_GetUserClothesItemList()), www => ClothesItemListResponse(www, callback));
+		Request("ITEM/GetUserClothesItemList.aspx", new CS_GetUserClothesItemList(), www => ClothesItemListResponse(www, callback));
 	}
 
 	static IEnumerator ClothesItemListResponse(WWW www, Action callback)
@@ -706,7 +765,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserClothesDrawItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserClothesDrawItemList.aspx", ToJson(new CS_GetUserClothesDrawItemList()), ClothesDrawItemListResponse);
+		Request("ITEM/GetUserClothesDrawItemList.aspx", new CS_GetUserClothesDrawItemList(), ClothesDrawItemListResponse);
 	}
 
 	static IEnumerator ClothesDrawItemListResponse(WWW www)
@@ -722,7 +781,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserBeautyItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserBeautyItemList.aspx", ToJson(new CS_GetUserBeautyItemList()), BeautyItemListResponse);
+		Request("ITEM/GetUserBeautyItemList.aspx", new CS_GetUserBeautyItemList(), BeautyItemListResponse);
 	}
 
 	static IEnumerator BeautyItemListResponse(WWW www)
@@ -738,7 +797,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserBaseClubItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserBaseClubItemList.aspx", ToJson(new CS_GetUserBaseClubItemList()), BaseClubItemListResponse);
+		Request("ITEM/GetUserBaseClubItemList.aspx", new CS_GetUserBaseClubItemList(), BaseClubItemListResponse);
 	}
 
 	static IEnumerator BaseClubItemListResponse(WWW www)
@@ -754,7 +813,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserBallItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserBallItemList.aspx", ToJson(new CS_GetUserBallItemList()), BallItemListResponse);
+		Request("ITEM/GetUserBallItemList.aspx", new CS_GetUserBallItemList(), BallItemListResponse);
 	}
 
 	static IEnumerator BallItemListResponse(WWW www)
@@ -770,7 +829,7 @@ public static class CommonDataCenter
 
 	public static void SendPKGetUserBuffItemList()
 	{
-		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "ITEM/GetUserBuffItemList.aspx", ToJson(new CS_GetUserBuffItemList()), BuffItemListResponse);
+		Request("ITEM/GetUserBuffItemList.aspx", new CS_GetUserBuffItemList(), BuffItemListResponse);
 	}
 
 	static IEnumerator BuffItemListResponse(WWW www)

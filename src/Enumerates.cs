@@ -630,7 +630,8 @@ public enum ShotState
 	SHOT_INCREASING = 0,
 	SHOT_DEINCREASING,
 	SHOT_CANCEL,
-	SHOT_PLAY
+	SHOT_PLAY,
+	SHOT_MAX_POWER,		// 게이지가 가득 찬 채 멈춤
 }
 
 public enum eEffectSound

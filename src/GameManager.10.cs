@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Shared;
 
 public partial class GameManager : StateMachine<InGameState, InGameMessage>

@@ -1,8 +1,6 @@
 using Shared;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 public partial class GameManager : StateMachine<InGameState, InGameMessage>
 {

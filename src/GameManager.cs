@@ -49,6 +49,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
 	public static int target_score;
 	public static byte target_number;
+	public static string hitCollisionName;		// CameraManager 가 지면 교차에서 받는 충돌체 이름
 	public int[] CurrentAbilities;
 
 	Shared.GameScore_SingleGame ScoreListBeforeThisHole = new Shared.GameScore_SingleGame();
@@ -678,7 +679,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.PVP && CommonDataCenter.m_PVPState == Shared.eRoomGameState.READY || isVsMode)
 		{
 			LoadingPanelManager.HideLoadingTip();
-            PanelManager.ShowPanel(typeof(Panel_LoadingBackground).Name, false);
+            PanelManager.ShowPanel("Panel_LoadingBackground", false);
 			return;
 		}
 		else

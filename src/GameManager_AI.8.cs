@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Shared;
-using UnityEngine.UI;
 
 public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 {

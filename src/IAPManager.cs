@@ -7,8 +7,6 @@ using GARVEDEX;
 using DraveLio.IAP;
 using Shared;
 using LitJson;
-using Jin;
-using PublicInfo;
 using DraveLioJ.Api;
 using BelmeLia;
 

@@ -68,8 +68,8 @@ public class InClubBagItemCard_Big : InClubBagItemCard
 		string ClubDetailTypeText_Kor = string.Empty;
 		// Only the Korean text is shown; the English out value is discarded.
 		NSUtils.ToStringClubDetailType((eClubDetailType)(item.info.club_detail_kind_cd),
-													   out ClubDetailTypeText_Eng,
-													   out ClubDetailTypeText_Kor);
+													   ref ClubDetailTypeText_Eng,
+													   ref ClubDetailTypeText_Kor);
 		Label_ItemType.text = ClubDetailTypeText_Kor;
 
 
@@ -100,8 +100,8 @@ public class InClubBagItemCard_Big : InClubBagItemCard
 		string ClubDetailTypeText_Eng = string.Empty;
 		string ClubDetailTypeText_Kor = string.Empty;
 		NSUtils.ToStringClubDetailType((eClubDetailType)(club_info.club_detail_kind_cd),
-													   out ClubDetailTypeText_Eng,
-													   out ClubDetailTypeText_Kor);
+													   ref ClubDetailTypeText_Eng,
+													   ref ClubDetailTypeText_Kor);
 		Label_ItemType.text = ClubDetailTypeText_Kor;
 
 

@@ -40,8 +40,8 @@ public class InClubBagItemCard_Small : InClubBagItemCard
 		string ClubDetailTypeText_Eng = string.Empty;
 		string ClubDetailTypeText_Kor = string.Empty;
 		NSUtils.ToStringClubDetailType((eClubDetailType)(item.info.club_detail_kind_cd),
-										out ClubDetailTypeText_Eng,
-										out ClubDetailTypeText_Kor);
+										ref ClubDetailTypeText_Eng,
+										ref ClubDetailTypeText_Kor);
 		Label_ItemType.text = ClubDetailTypeText_Kor;
 	}
 

@@ -331,7 +331,7 @@ public class InGameUIGlobal : MonoBehaviour {
 	{
 		HideInGameTip();
 
-		if( AutoGameManager.Instance.GetAutoGameType() == AUTO_GAME_TYPE.NON )
+		if( AutoGameManager.Instance.GetAutoGameType() == eAutoGameType.MANUAL )
 		{
 			// 홀드 타입 버튼인 경우 press시 샷파워동작
 			if(ShotGauge.btn_type == ShotBtn_Type.PRESS)

@@ -5,7 +5,6 @@ using System.Linq;
 using LitJson;
 using AbilityHelper;
 using GARVEDEX;
-using IFacebook;
 using Shared;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -285,7 +285,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 
 		// A stage putting mission only accepts a putter recommendation; anything else falls back
 		// to the filtered search below.
-		if((int)CommonDataCenter.GameModeGlobal == (int)eGameMode.STAGE && StageModeProcessor.IsPuttingMission() && min_type != Shared.eClubModelType.PUTTER)
+		if((int)CommonDataCenter.GameModeGlobal == (int)eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && min_type != Shared.eClubModelType.PUTTER)
 			selected_idx = -1;
 
 		if (selected_idx >= 0)
@@ -535,7 +535,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 				continue;
 			}
 
-			if((int)CommonDataCenter.GameModeGlobal == (int)eGameMode.STAGE && StageModeProcessor.IsPuttingMission() && equippedItem.model_type != Shared.eClubModelType.PUTTER)
+			if((int)CommonDataCenter.GameModeGlobal == (int)eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && equippedItem.model_type != Shared.eClubModelType.PUTTER)
 			{
 				continue;
 			}

@@ -436,7 +436,7 @@ public class InGameUI_PVPResult : MonoBehaviour
             text_DetailRecords[5].text = string.Format("[ffff00]{0:F2}", statistics.AvgPuttCnt());
         }
 
-        Panel panel = PanelManager.GetPanel("InGame_Black");
+        UIPanel panel = PanelManager.GetPanel("InGame_Black");
 
         Panel_Black e = panel.GetComponent<Panel_Black>();
         e.FadeInAndOut();

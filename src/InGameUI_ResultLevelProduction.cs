@@ -196,4 +196,16 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
     {
         CommonDataCenter.SetEXP(expCalc);
     }
+
+    // 경험치 연출이 끝났는지 (레벨업 표시 중이 아니고 게이지가 다 찼다)
+    public bool isEndAnimation()
+    {
+        return state == eCalcExpProduction.Nothing && expNow >= expCalc && (levelUpObject == null || !levelUpObject.activeSelf);
+    }
+
+    // 이번에 얻은 경험치(gaugeSpeed)로 레벨이 오르는지
+    public bool is_LevelUP()
+    {
+        return Shared.UserInfo.GetLevelByExp(expCalc) != Shared.UserInfo.GetLevelByExp(expCalc - (int)gaugeSpeed);
+    }
 }

@@ -60,7 +60,7 @@ public class InGameUI_ShotGauge_AI : MonoBehaviour {
 	private ShotGauge_Type gauge_type; // 현재 활성화 되어있는 샷 게이지의 종류
 	
 	// 연산 관련 멤버
-	public enum ShotBtn_Type { PRESS = 0, DOUBLE_CLICK }
+	// ShotBtn_Type: one copy, in Enumerates.cs
 	public ShotBtn_Type btn_type = ShotBtn_Type.PRESS;
 	public UILabel label_btntype;
 

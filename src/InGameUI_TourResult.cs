@@ -664,7 +664,7 @@ public class InGameUI_TourResult : MonoBehaviour {
     {
         // SE 처리
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-        resultLevel.SetCalcExpValue();
+        resultLevel.CalcExp();
         gameObject.SetActive(false);
     }
 

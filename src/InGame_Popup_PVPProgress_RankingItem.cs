@@ -69,7 +69,7 @@ public class InGame_Popup_PVPProgress_RankingItem : MonoBehaviour
 		Sprite_RankColor.spriteName = sprite_rankcolors[slotNum];
 
 		// 일반/파티 메달 또는 매치 등급
-		if (CommonDataCenter.GameModeGlobal == eGameMode.NORMAL)
+		if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
 		{
 			Sprite_Grade.gameObject.SetActive(false);
 			Sprite_Medal.gameObject.SetActive(true);
@@ -82,7 +82,7 @@ public class InGame_Popup_PVPProgress_RankingItem : MonoBehaviour
 
 			// Below IRON1 the grade sprites are left as they were, so a reused row can show a
 			// previous player's grade.
-			if (pvpRank >= Shared.ePVPRank.IRON1)
+			if (pvpRank >= Shared.ePVPRank.BEGINNER_Lv1)
 			{
 				// The rank value packs grade in the tens and level in the ones, e.g. 23 gives
 				// grade icon index 1 and level index 3.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Creates and removes named popup panels from prefabs through PanelManager; each Unload must use

@@ -468,7 +468,7 @@ public class Login_Main : MonoBehaviour
 	{
 		LoadingPanelManager.HideTransparent(STR_KEY_LOADING_WEB_VIEW);
 
-		if (uiViewState == NMUiViewState.NONE)
+		if (uiViewState == NMUiViewState.OPENED)
 		{
 			//nothing to do.
 		}
@@ -502,7 +502,7 @@ public class Login_Main : MonoBehaviour
 	{
 		LoadingPanelManager.HideTransparent(STR_KEY_LOADING_WEB_VIEW);
 
-		if (uiViewState == NMUiViewState.NONE)
+		if (uiViewState == NMUiViewState.OPENED)
 		{
 			//nothing to do.
 		}

@@ -181,7 +181,7 @@ public class MainSetting_Info : MonoBehaviour
 	{
 		switch (viewState)
 		{
-			case NMUiViewState.SHOWED:
+			case NMUiViewState.OPENED:
 				// 쿠폰 UI가 화면에 노출될 때 호출
 				break;
 			case NMUiViewState.FAILED:
@@ -212,7 +212,7 @@ public class MainSetting_Info : MonoBehaviour
 	{
 		switch (viewState)
 		{
-			case NMUiViewState.SHOWED:
+			case NMUiViewState.OPENED:
 				// 고객센터 UI가 화면에 노출될 때 호출
 				break;
 			case NMUiViewState.FAILED:

@@ -144,7 +144,7 @@ public class Manager_EventNotify : MonoBehaviour
             var panel = obj.GetComponent<InGameUI_StageResult>();
             if (panel != null && panel.gameObject.activeSelf)
             {
-                panel.resultLevel.SetCalcExpValue();
+                panel.resultLevel.CalcExp();
             }
 
         }
@@ -154,7 +154,7 @@ public class Manager_EventNotify : MonoBehaviour
             var panel = obj.GetComponent<InGameUI_PVPResult>();
             if (panel != null && panel.gameObject.activeSelf)
             {
-                panel.resultLevel.SetCalcExpValue();
+                panel.resultLevel.CalcExp();
             }
         }
 

@@ -284,7 +284,7 @@ public class MiniMap_AI : MonoBehaviour {
                 // rotated by the aim angle.
                 Vector3 land_distance = -Vector3.forward * NSUtils.GetDistance2D(GameManager_AI.shotPredictor.landingArea.transform.position, Ball_AI.GetBallPos()) * 0.95f;
 
-                ball_real_pos = ball_real_pos + land_distance.RotateVectorYAxis(GameManager_AI.current_angle); 
+                ball_real_pos = ball_real_pos + NSUtils.RotateVectorYAxis(land_distance, GameManager_AI.current_angle); 
 
                 ball_pos = new Vector3(ball_real_pos.x, ball_real_pos.z, 0);
                 after_pos = transformMatrix.MultiplyPoint(ball_pos);
@@ -378,7 +378,7 @@ public class MiniMap_AI : MonoBehaviour {
                 // to meters.
                 Vector3 land_pos = -Vector3.forward * GameManager_AI.shot_max_distance * 0.85f / Shared.constants.METER_TO_YARD;
 
-                ball_real_pos = ball_real_pos + land_pos.RotateVectorYAxis(GameManager_AI.current_angle); 
+                ball_real_pos = ball_real_pos + NSUtils.RotateVectorYAxis(land_pos, GameManager_AI.current_angle); 
 
                 ball_pos = new Vector3(ball_real_pos.x, ball_real_pos.z, 0);
                 after_pos = transformMatrix_green.MultiplyPoint(ball_pos);

@@ -243,7 +243,7 @@ public class MissionDataCenter : MonoBehaviour
 	/// Which argument holds the target count depends on the code; codes without a count default to
 	/// 1.
 	/// </summary>
-	static int MissionTargetNum(StageMission mission)
+	static public int MissionTargetNum(StageMission mission)
 	{
 		eStageMissionCode code = mission.missionCode;
 		int arg1 = mission.arg1;
@@ -411,4 +411,97 @@ public class MissionDataCenter : MonoBehaviour
 		rank = 0;
 		maxDistance = 0;
 	}
+
+	#region 도전 모드 : 필수 미션과 제한 시간
+	// 시간은 100ns 틱 (DateTime.Ticks) 단위. 멈춘 동안은 흐르지 않는다.
+	static long limitTick = 0;
+	static long startTick = 0;
+	static long stopTick = 0;
+	static public bool isTimeStop { get; private set; }
+
+	// 첫 번째 필수 미션 (없으면 null)
+	static public StageMissionInfo GetCurrentEssentialMission()
+	{
+		for (int i = 0; i < mission.Count; ++i)
+		{
+			if (mission[i].is_Essential)
+				return mission[i];
+		}
+		return null;
+	}
+
+	// 미션의 하위 조건 중 code 인 것의 진행 (없으면 null)
+	static public StageMissionMinUnitProgress GetMissionMinUnitProgress(StageMissionInfo mission_info, eStageMissionCode code)
+	{
+		if (mission_info == null)
+			return null;
+		StageMissionUnitProgress unit = GetMissionUnitProgress(mission_info);
+		if (unit == null || unit.missions == null)
+			return null;
+		for (int i = 0; i < unit.missions.Count; ++i)
+		{
+			if (unit.missions[i].mission != null && unit.missions[i].mission.missionCode == code)
+				return unit.missions[i];
+		}
+		return null;
+	}
+
+	static public bool isExistMission(eStageMissionCode code)
+	{
+		for (int i = 0; i < mission.Count; ++i)
+		{
+			if (mission[i].mission == null)
+				continue;
+			for (int j = 0; j < mission[i].mission.Count; ++j)
+			{
+				if (mission[i].mission[j].missionCode == code)
+					return true;
+			}
+		}
+		return false;
+	}
+
+	// 제한 시간을 정하고 지금부터 잰다
+	static public void SetLimitTick(long tick)
+	{
+		limitTick = tick;
+		startTick = System.DateTime.UtcNow.Ticks;
+		isTimeStop = false;
+	}
+
+	static public long GetLimitTick()
+	{
+		return limitTick;
+	}
+
+	static public long GetRemainTick()
+	{
+		long now = isTimeStop ? stopTick : System.DateTime.UtcNow.Ticks;
+		long remain = limitTick - (now - startTick);
+		return remain > 0 ? remain : 0;
+	}
+
+	static public void StopTime()
+	{
+		if (isTimeStop)
+			return;
+		stopTick = System.DateTime.UtcNow.Ticks;
+		isTimeStop = true;
+	}
+
+	// 멈춘 시간만큼 시작을 미루고 다시 잰다
+	static public void CheckTime()
+	{
+		if (!isTimeStop)
+			return;
+		startTick += System.DateTime.UtcNow.Ticks - stopTick;
+		isTimeStop = false;
+	}
+
+	// 남은 시간이 다 되면 시계를 멈춘다
+	static public void TimeOver()
+	{
+		StopTime();
+	}
+	#endregion
 }

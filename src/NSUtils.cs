@@ -1873,6 +1873,20 @@ public partial class NSUtils
 		return string.Empty;
 	}
 
+	public static float ToRadian(float degree)
+	{
+		return degree * Mathf.Deg2Rad;
+	}
+
+	// 옵션 값 표시 형식: 비율(퍼센트, 패널티 감소, 획득량)은 "{0}%", 나머지는 "{0}"
+	public static string eEnchantBonusTypeToValueFormat(eEnchantBonusType type)
+	{
+		string name = type.ToString();
+		if (name.Contains("PERCENT") || name.Contains("PENALTY") || name.Contains("PANELTY") || name.Contains("_GAIN") || name.Contains("_PER_"))
+			return "{0}%";
+		return "{0}";
+	}
+
 	public static string GetClothesTypeName(int clothes_type_cd)
 	{
 		switch (clothes_type_cd)

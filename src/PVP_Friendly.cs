@@ -425,7 +425,7 @@ public class PVP_Friendly : MonoBehaviour
             if (packet != null)
             {
 
-                if (packet.error_info.error_code == Shared.eERROR_CODE.OK)
+                if (packet.error_info.error_code == Shared.eErrorCode.SUCCESS)
                 {
                     //friendlist item data save.
                     grid.DeleteAllItem();

@@ -1091,7 +1091,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 
 			if (packet != null)
 			{
-				if (packet.error_info.error_code == eERROR_CODE.SUCCESS)
+				if (packet.error_info.error_code == eErrorCode.SUCCESS)
 				{
 					winCount = packet.prevWinGame;
 					currentSeasonNum = packet.seasonNum;
@@ -1209,7 +1209,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 				PacketManager.Instance.asy, 
 				PacketManager.Instance.compressCD);
 
-			if (packet != null && packet.error_info.error_code == eERROR_CODE.SUCCESS)
+			if (packet != null && packet.error_info.error_code == eErrorCode.SUCCESS)
 			{
 				curRewardCount = 0;
 				label_AddPrize.text = string.Format("x {0:n0}", packet.nextRewardQty);

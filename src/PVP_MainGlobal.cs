@@ -4,7 +4,6 @@ using System.Collections;
 using System;
 using LitJson;
 using Shared;
-using NetFunnel;
 using GARVEDEX;
 
 /// <summary>

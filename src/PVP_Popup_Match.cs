@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Shared;
-using NetFunnel;
 
 public class PVP_Popup_Match : MonoBehaviour 
 {

@@ -263,7 +263,7 @@ public class PVP_Popup_ViewMission : PopupAnimation
                     lb.Grade = CommonDataCenter.m_userInfo.GetGrade();
 
                     lb.ClearTime = packet.clearTime;
-                    lb.MissionType = (int)Shared.eMissionType.PVP_DAILY;
+                    lb.MissionType = (int)Shared.eMissionType.DAILY;
                     lb.MissionIDX = missionID;
 
                     BelmeLiaManager.Instance.SendLog_MISSION_MISSION(lb);

@@ -149,6 +149,27 @@ public class PVP_StartButton : MonoBehaviour
         }
     }
 
+    // 입장에 실제로 드는 티/골드 : 화면과 같이 할인 이벤트(플레이 티켓, 없으면 전체 티켓)를 적용한 값
+    public int GetNeedsTeePin()
+    {
+        return GetSalePrice(teeNum);
+    }
+
+    public int GetNeedsGold()
+    {
+        return GetSalePrice(goldNum);
+    }
+
+    int GetSalePrice(int fee)
+    {
+        EventInfoTicketSale sale = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.PLAY_TICKET);
+        if (sale == null)
+            sale = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
+        if (sale == null)
+            return fee;
+        return (int)((float)fee * (float)sale.m_SalePercent / 100f);
+    }
+
     void SetGold(int goldNumber)
     {
         if (goldNumber == 0)

@@ -306,7 +306,7 @@ public class Panel_ChallengeResult : MonoBehaviour
             is_replay_pressed = true;
             InGameUIGlobal.instance.ReStartBtnCallback();
 
-            resultLevel.SetCalcExpValue();
+            resultLevel.CalcExp();
 
             this.gameObject.SetActive(false);
         }

@@ -603,7 +603,7 @@ public class Panel_MailBox : MonoBehaviour
 
 				// Only item mail credits currency or items locally. Other mail types are just
 				// removed from the list.
-				if( spacket.mailItem.mailType == (byte)eMailType.ITEM ) //+text::메일타입이 아이템일경우 UI갱신
+				if( spacket.mailItem.mailType == (byte)eMailType.GIFTBOX ) //+text::메일타입이 아이템일경우 UI갱신
 				{
 					//+text::메일타입이 아이템일때 돈/금액 구분을 위해 플레이(테이프) 의 인덱스 체크가 필요 / 10.25
 					Shared.eGlobal_ItemType item_type = NSUtils.GetItemTypeFromIndex( spacket.mailItem.itemIndex );
@@ -968,7 +968,7 @@ public class Panel_MailBox : MonoBehaviour
 				#region //+text::BelmeLia
 				nm_log.Level = CommonDataCenter.m_userInfo.GetLevel();
 				nm_log.Grade = CommonDataCenter.m_userInfo.GetGrade();
-				nm_log.MailType = (int)eMailType.ITEM; //+text::메일 타입은 아이템 타입으로 고정 됨으로
+				nm_log.MailType = (int)eMailType.GIFTBOX; //+text::메일 타입은 아이템 타입으로 고정 됨으로
 				nm_log.GetItemIDX = str_log.ToString();
 				nm_log.MyTee = CommonDataCenter.GetTEEPEG();
 				nm_log.MyGold = CommonDataCenter.GetGOLD();

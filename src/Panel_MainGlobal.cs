@@ -15,6 +15,8 @@ using System.Linq;
 /// </summary>
 public class Panel_MainGlobal : MonoBehaviour
 {
+	public static Panel_MainGlobal instance;		// 열려 있는 로비 (알림 팝업이 미션/메일 버튼을 누른다)
+
 	public LevelBox levelbox;
 	public MainGlobal_LevelDetail LevelDetail;
 
@@ -81,6 +83,7 @@ public class Panel_MainGlobal : MonoBehaviour
 
 	void Awake()
 	{
+		instance = this;
 		CommonDataCenter.appointGameIndex = 0;
 
 		if (PlatformManager.Instance.Platform != Platform.Editor)
@@ -194,7 +197,7 @@ public class Panel_MainGlobal : MonoBehaviour
 
 	private void OnShowGameReviewView(NMUiViewState viewState)
 	{
-		if (viewState == NMUiViewState.SUCCEEDED)
+		if (viewState == NMUiViewState.OPENED)
 		{
 			CommonDataCenter.m_alreadyDidReview = true;
 			DataManager.PutData_Byte(KEY_ALREADY_WRITE_REVIEW, 1);

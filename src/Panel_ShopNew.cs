@@ -247,7 +247,7 @@ public class Panel_ShopNew : MonoBehaviour
 
             if (product_info.category == eCategoryShopPackage.PACKAGE_NORMAL) continue;
 
-            if (product_info.category == eCategoryShopPackage.NORMALSHOP) continue;
+            if (product_info.category == eCategoryShopPackage.PACKAGE_NORMAL) continue;
 
             common_product_info_list.Add(product_info);
         }

@@ -119,7 +119,7 @@ public class PopupManager : MonoBehaviour
         return null;
     }
 
-	public static void ViewPopupUseGold(string message, int goldAmount, bool ableToBuy, System.Action confirmCallBack, System.Action closeCallBack)
+	public static void ViewPopupUseGold(string message, int goldAmount, bool ableToBuy, System.Action confirmCallBack, System.Action closeCallBack = null)
 	{
 		string panelName = System.Guid.NewGuid() + "";
 		UIPanel panel = PanelManager.CreatePanel(m_instance.pfPopupUseGold, panelName, true, eCameraType.POPUP);

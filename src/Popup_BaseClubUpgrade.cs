@@ -685,7 +685,7 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 		for(int i = 0; i < seqList.Count; i++)
 		{
 			Shared.InventoryItem<Shared.Global_BaseClubItemInfo, Shared.Global_BaseClubItemInstance> invItem = CommonDataCenter.m_Inventory.GetBaseClub(seqList[i]);
-			if(invItem.info.club_detail_kind_cd == (int)Shared.eClubDetailKindType.CLUB_DETAIL_DRIVER)
+			if(invItem.info.club_detail_kind_cd == (int)Shared.eClubDetailType.DRIVER)
 			{
 				ShowPopup(invItem);
 				break;

@@ -27,9 +27,9 @@ public class Popup_CostumeList : MonoBehaviour {
 		SetRatingArrow();
 
 		Wrap_CostumeList.MakeCostumeList(true);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.TOP);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.TOP);
 
-		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesType.TOP);
+		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesKindCode.TOP);
 		ButtonGroup_Costume.SetActive(true);
 
 		CharacterManager.LoadCharacter(InitCharacter);
@@ -108,16 +108,16 @@ public class Popup_CostumeList : MonoBehaviour {
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.TOP);
-		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesType.TOP);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.TOP);
+		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesKindCode.TOP);
 		ButtonGroup_Costume.SetActive(true);
 	}
 
 	public void OnBtn_Accessory()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesType.HAND);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.HAND);
+		ButtonGroup.SetButton((int)Shared.eGlobal_ClothesKindCode.HAND);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.HAND);
 
 		// The accessory tab hides the costume subtype buttons; OnBtn_Costumes shows them again.
 		ButtonGroup_Costume.SetActive(false);
@@ -126,37 +126,37 @@ public class Popup_CostumeList : MonoBehaviour {
 	public void OnBtn_All()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.ALL);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.ALL);
 	}
 
 	public void OnBtn_OnePiece()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.ONE_PIECE);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.ONEPIECE);
 	}
 
 	public void OnBtn_Top()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.TOP);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.TOP);
 	}
 
 	public void OnBtn_Bottom()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.BOTTOM);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.BOTTOM);
 	}
 
 	public void OnBtn_Hand()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.HAND);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.HAND);
 	}
 
 	public void OnBtn_Foot()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesType.FOOT);
+		Wrap_CostumeList.UpdateList((int)Shared.eGlobal_ClothesKindCode.FOOT);
 	}
 
 	public void OnBtn_BackAgain()

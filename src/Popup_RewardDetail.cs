@@ -1,5 +1,4 @@
 using UnityEngine;
-using MiniJSON;
 using System.Text;
 using Shared;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using DraveLio.IAP;
 using Shared;
-using PR;
 
 public class Popup_ShopNew : MonoBehaviour 
 {

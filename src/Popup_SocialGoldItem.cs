@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GARVEDEX;
 using LitJson;
-using NClient;
-using NClient.MessageBox;
-using NClient.Util;
 using Shared;
 using UnityEngine;
 
@@ -519,7 +516,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 	private void SendPKS_CS_BUY_BASE_OBJECT()
 	{
 		CS_BuyGameAsset cS_BuyGameAsset = new CS_BuyGameAsset();
-		cS_BuyGameAsset.assetType = ((this.selectedCategory != eSocialGoldItemCategory.BALL) ? eGlobal_ItemType.ITEM : eGlobal_ItemType.GOLFBALL);
+		cS_BuyGameAsset.assetType = ((this.selectedCategory != eSocialGoldItemCategory.BALL) ? eGlobal_ItemType.BUFF : eGlobal_ItemType.BALL);
 		int assetProductID = 0;
 		if (this.selectedCategory == eSocialGoldItemCategory.BALL)
 		{

@@ -1,7 +1,5 @@
 using GARVEDEX;
 using LitJson;
-using NClient;
-using NClient.MessageBox;
 using Shared;
 using UnityEngine;
 

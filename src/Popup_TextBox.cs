@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 using Shared;
-using MiniJSON;
 
 public class Popup_TextBox : MonoBehaviour 
 {

@@ -74,7 +74,7 @@ public class PvpModeProcessor : ModeProcessor
 	public override byte GameSetting()
 	{
 		GameManager.instance.isPVPHoleEnd = false;
-		Flying_ItemManager.SetObtainedCoinList(CommonDataCenter.m_obtained_object_list.ToArray<int>());
+		Flying_ItemManager.SetObtainedCoinList(CommonDataCenter.m_obtained_object_list.ToArray());
 		// A shot number of 0 is treated as 1, so a fresh game counts as the first shot.
 		byte b = Math.Max(CommonDataCenter.m_progressGameInfo.shot_init.shot_number, (byte)1);
 		// The tee is used only for the first shot of a hole that is neither rewound nor already

@@ -340,7 +340,7 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 	public void ProcessSC_RetireGame(string message)
 	{
 		SC_RetireGameRes packet = JsonMapper.ToPacketObject<SC_RetireGameRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-		if (packet != null && packet.m_ErrorCode == ErrorCode.ER_SUCCESS)
+		if (packet != null && packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
 		{
 			CommonDataCenter.m_PVPModeData.Init();
 			CommonDataCenter.m_LastShotInfo.Init();

@@ -97,7 +97,7 @@ public class ResourceManager : MonoBehaviour
     {   
         if (!m_ErrorOccur)
         { 
-            for (int i = 0; i < (int)ResourceRquestKind.MAX; ++i)
+            for (int i = 0; i < (int)ResourceRquestKind.Max; ++i)
             {
                 if (i == (int)ResourceRquestKind.Caddie) continue;
 

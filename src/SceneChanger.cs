@@ -156,7 +156,7 @@ public class SceneChanger : MonoBehaviour
 					if (Application.loadedLevelName == "Scene_InGameGlobal")
 					{
 						// 스테이지 모드
-						if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE)
+						if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
 						{
 							OnBackKey_InGameGlobal_StageMode();
 						}

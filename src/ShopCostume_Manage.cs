@@ -33,7 +33,7 @@ public class ShopCostume_Manage : MonoBehaviour
 
     public void InitCostumeManager()
     {
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_Top, true);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.TOP, true);
 
         ButtonGroup.SetButton(0);
 
@@ -337,31 +337,31 @@ public class ShopCostume_Manage : MonoBehaviour
     public void OnBtn_OnePiece()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_OnePiece, false);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.ONEPIECE, false);
     }
 
     public void OnBtn_Top()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_Top, false);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.TOP, false);
     }
 
     public void OnBtn_Bottom()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_Bottom, false);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.BOTTOM, false);
     }
 
     public void OnBtn_Gloves()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_Hands, false);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.HAND, false);
     }
 
     public void OnBtn_Shoes()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-        Wrap_CostumeManager.UpdateList((int)NSUtils.eClothesTabType.Clothes_Tab_Shoes, false);
+        Wrap_CostumeManager.UpdateList((int)Shared.eGlobal_ClothesKindCode.FOOT, false);
     }
 
     // 강화

@@ -79,7 +79,7 @@ public class StageReesult_MissionInfo : MonoBehaviour
 					{
 						for (int clear_mission_index = 0; clear_mission_index < clear_step_info.missions.Count; ++clear_mission_index)
 						{
-							StageMissionIdList clear_mission_id_list = clear_step_info.missions[clear_mission_index];
+							Global_StageMission clear_mission_id_list = clear_step_info.missions[clear_mission_index];
 							
 							if(clear_mission_id_list.id != mission_unit_progress.id)
 								continue;

@@ -39,7 +39,7 @@ public class StoryEditUI : MonoBehaviour {
 
         // Lists every show type from FIRST_VISIT_LICENSE up to, but not including, LAST_SHOT, so
         // the enum values in that range must be contiguous.
-        for (eStoryScriptShowType shotType = eStoryScriptShowType.FIRST_VISIT_LICENSE;shotType < eStoryScriptShowType.LAST_SHOT; ++shotType)
+        for (eStoryScriptShowType shotType = eStoryScriptShowType.FIRST_VISIT_LICENSE;shotType < eStoryScriptShowType.MAX; ++shotType)
         {
             list_type.Add(shotType.ToString());
         }

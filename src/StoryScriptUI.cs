@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Shared;
-using Toast;
 using System;
 
 /// <summary>

@@ -201,6 +201,7 @@ public enum eStoryScriptShowType
 	HOLE_END_FAIL,
 	HOLE_END_GIFT_CLEAR,
 	HOLE_END_GIFT_FAIL,
+	FIRST_CHALLENGE_LEVEL,		// 도전 모드 레벨 첫 입장
 	MAX
 }
 

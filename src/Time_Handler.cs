@@ -18,14 +18,22 @@ public class Time_Handler
 		}
 	}
 
-	static DateTime m_serverTime = DateTime.UtcNow;
+	static DateTime m_serverTime;
 	static float m_serverTimeSetAt;
+	static bool m_serverTimeSet;
 
+	// 서버 시간을 받기 전에는 기기의 UTC 시간
 	public static DateTime ServerTime
 	{
-		get { return m_serverTime.AddSeconds(Time.realtimeSinceStartup - m_serverTimeSetAt); }
+		get
+		{
+			if (!m_serverTimeSet)
+				return DateTime.UtcNow;
+			return m_serverTime.AddSeconds(Time.realtimeSinceStartup - m_serverTimeSetAt);
+		}
 		set
 		{
+			m_serverTimeSet = true;
 			m_serverTime = value;
 			m_serverTimeSetAt = Time.realtimeSinceStartup;
 		}

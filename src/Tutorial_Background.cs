@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Toast;
 
 /// <summary>
 /// A full-screen dim texture whose uvRect is set so that a spotlight lands on the tutorial target

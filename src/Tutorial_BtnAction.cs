@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Shared;
-using Toast;
 
 /// <summary>
 /// A tutorial hotspot with a hand sprite. It works either as a tap, or as a press-and-release when

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Toast;
 
 public class Tutorial_BtnDrag : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Shared;
-using UnityEngine.UI;
 
 public class UIWrapContent_Locker_InClubBagItem : UIWrapContent
 {

@@ -397,6 +397,7 @@ namespace GARVEDEX
     public class CS_StartStageGlobal : CSPacket
     {
         public int gameId;
+        public Shared.eGameModeGlobal mode = Shared.eGameModeGlobal.STAGE;   // 도전 모드는 CHALLENGE
         public List<Shared.LoadStageBotDataInfo> loadBotSeqs = new List<Shared.LoadStageBotDataInfo>();
         public CS_StartStageGlobal() { }
     }
@@ -404,6 +405,8 @@ namespace GARVEDEX
     public class SC_StartStageGlobal : SCPacket
     {
         public int money;
+        public int remainPlayCount;             // 도전 모드 남은 도전 횟수
+        public int rechargeCount;               // 도전 모드 충전한 횟수
         /// <summary>
         /// Cash and token travel as short while money and star are int, so values past 32767 will
         /// not fit.

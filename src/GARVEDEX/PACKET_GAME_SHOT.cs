@@ -126,6 +126,16 @@ namespace GARVEDEX
         public CS_TourShotResult(CS_ShotResult src) : base(src) { }
     }
 
+    public class SC_TourShotResult : SC_ShotResult
+    {
+        public Global_TourStep globalScore = new Global_TourStep();
+        public List<ItemInstance> enchantStone = new List<ItemInstance>();
+        public List<OccurInGameEventInfo> events = new List<OccurInGameEventInfo>();
+
+        public SC_TourShotResult(long _seq) { packet_sequence = _seq; }
+        public SC_TourShotResult() { }
+    }
+
     //------------------------------------------------------------------------
     // 스테이지 게임 종료 결과 (CS_EndGame 의 응답)
     public class SC_EndGame : SCPacket
@@ -224,6 +234,40 @@ namespace GARVEDEX
 
         public SC_EnterStageModeHoleCheck(long _seq) { packet_sequence = _seq; }
         public SC_EnterStageModeHoleCheck() { }
+    }
+
+    //------------------------------------------------------------------------
+    // 아마/프로 모드 홀 입장 확인 : 코스별 진행 (selected_course_index 가 지금 코스)
+    public class SC_EnterCourseHoleCheck : SCPacket
+    {
+        public ErrorInfo error_info = new ErrorInfo();
+        public int selected_course_index;
+        public Dictionary<string, CourseProgressInfo> dic_course_info = new Dictionary<string, CourseProgressInfo>();
+
+        public CourseProgressInfo Get_CourseInfo(int course_index)
+        {
+            CourseProgressInfo info;
+            return dic_course_info.TryGetValue(course_index.ToString(), out info) ? info : null;
+        }
+
+        public CourseProgressInfo Get_CurrCourseInfo()
+        {
+            return Get_CourseInfo(selected_course_index);
+        }
+    }
+
+    public class SC_EnterAmaModeHoleCheck : SC_EnterCourseHoleCheck
+    {
+        public SC_EnterAmaModeHoleCheck(long _seq) { packet_sequence = _seq; }
+        public SC_EnterAmaModeHoleCheck() { }
+    }
+
+    public class SC_EnterProModeHoleCheck : SC_EnterCourseHoleCheck
+    {
+        public int contest_round_no;            // 대회 회차
+        public int contest_course_index;
+        public SC_EnterProModeHoleCheck(long _seq) { packet_sequence = _seq; }
+        public SC_EnterProModeHoleCheck() { }
     }
 
     /// <summary>

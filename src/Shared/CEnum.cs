@@ -100,6 +100,7 @@ namespace Shared
         EQUIP               = 43,   // 클럽 부분 커네더라.
         OVER_DOUBLE_PAR     = 98,   // 더블보기 이상
         SCORE               = 99,   // 타수가 param0 이하만에
+        DISTANCE_COMPARE    = 44,   // 도전 모드: 거리 비교
         /// <summary>
         /// MAX is 100, not the number of defined codes.
         /// </summary>

@@ -447,6 +447,7 @@ namespace Shared
         B_GRADE     = 1,
         A_GRADE     = 2,
         S_GRADE     = 3,
+        SS_GRADE    = 4,
         MAX
     };
 

@@ -57,6 +57,7 @@ namespace Shared
         /// 0 is the field default, but licences created through get_cur_license_info start at 1.
         /// </summary>
         public byte  progress = 0; // StageLicenseType
+        public bool isReceiveAllClearReward = false;   // 올클리어 보상을 받았는지
         public Dictionary<string, Global_StageStep> steps;
 
         public void Add(Global_StageStep step)

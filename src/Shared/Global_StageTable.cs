@@ -45,6 +45,9 @@ namespace Shared
         public int diff_x = 0;
         public int diff_y = 0;
         public byte show_type = 0;
+        public int clearRewardItemIndex = 0;            // 올클리어 보상 (여자 캐릭터는 Female 이 0 이 아니면 그것)
+        public int clearRewardItemIndexFemale = 0;
+        public int clearRewardItemQty = 0;
 
         public Dictionary<int, StageStepInfo> step = new Dictionary<int, StageStepInfo>();
         public List<StageAdmissionCondition> condition = new List<StageAdmissionCondition>();
@@ -85,6 +88,7 @@ namespace Shared
         public string specificityDesc_key;
         public string img;
         public string img_mini;
+        public string themeImg_square;          // 도전 모드 레벨 화면의 정사각 테마 이미지
         public string backgroundImg;
         public string themeIcon;
         public int posX = 0;

@@ -119,7 +119,7 @@ namespace Shared
 					info.deduct_item = Int32.Parse(parsedData[j++]);
 					info.deduct_limit_trophy = Int32.Parse(parsedData[j++]);
 					
-					if(info.category_main == eShopProductCategory.SHOP_UNDEFINED) { continue; }
+					if(info.category_main == eShopProductCategory.UNDEFINED) { continue; }
 					if(m_categoryProductDicMock[info.category_main].ContainsKey(info.product_seq)) { continue; }
 					
 					if(info.sales_flag == 1)
@@ -159,19 +159,19 @@ namespace Shared
 		
 		public static Dictionary<int, BaseShopProduct> GetAllInfos (eShopProductCategory category)
 		{
-			if(eShopProductCategory.SHOP_UNDEFINED == category || eShopProductCategory.INVALID <= category) { return null; }
+			if(eShopProductCategory.UNDEFINED == category || eShopProductCategory.MAX_COUNT <= category) { return null; }
 			return m_categoryProductDic[category];
 		}
 		
 		public static Dictionary<int, BaseShopProduct> GetAllInfosBySub (eShopProductCategorySub category)
 		{
-			if(eShopProductCategorySub.UNDEFINED == category || eShopProductCategorySub.INVALID <= category) { return null; }
+			if(eShopProductCategorySub.UNDEFINED == category || eShopProductCategorySub.MAX_COUNT <= category) { return null; }
 			return m_categorySubProductDic[category];
 		}
 
 		public static BaseShopProduct GetInfo (eShopProductCategory category, int product_seq)
 		{
-			if(eShopProductCategory.SHOP_UNDEFINED == category || eShopProductCategory.INVALID <= category) { return null; }
+			if(eShopProductCategory.UNDEFINED == category || eShopProductCategory.MAX_COUNT <= category) { return null; }
 			BaseShopProduct ret = null;
 			if(m_categoryProductDic[category].TryGetValue(product_seq, out ret)) { return ret; }
             return null;
@@ -179,7 +179,7 @@ namespace Shared
 
         public static BaseShopProduct GetInfo_ItemIdx(eShopProductCategory category, int Item_Idx)
         {
-            if (eShopProductCategory.SHOP_UNDEFINED == category || eShopProductCategory.INVALID <= category) { return null; }
+            if (eShopProductCategory.UNDEFINED == category || eShopProductCategory.MAX_COUNT <= category) { return null; }
 
             foreach(var kvp in m_categoryProductDic[category])
             {
@@ -232,7 +232,7 @@ namespace Shared
 		
 		public static BaseShopProduct GetRandomInfo (eShopProductCategorySub category)
 		{
-			if(eShopProductCategorySub.UNDEFINED == category || eShopProductCategorySub.INVALID <= category) { return null; }
+			if(eShopProductCategorySub.UNDEFINED == category || eShopProductCategorySub.MAX_COUNT <= category) { return null; }
 			int rand = new ThreadSafeRandom().Next(m_categorySubProductDic[category].Count);
 			return m_categorySubProductDic[category].ElementAtOrDefault(rand).Value;
 		}

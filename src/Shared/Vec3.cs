@@ -40,5 +40,11 @@ namespace Shared
             // gives 1.73. Both arguments must be non-null.
             return (float)Math.Round(Math.Sqrt(Math.Pow(from.x - to.x, 2) + Math.Pow(from.y - to.y, 2) + Math.Pow(from.z - to.z, 2)), 2);
         }
+
+        // 엔진 벡터로
+        public UnityEngine.Vector3 Cast()
+        {
+            return new UnityEngine.Vector3(x, y, z);
+        }
     }
 }

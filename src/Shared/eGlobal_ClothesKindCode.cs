@@ -5,6 +5,7 @@ namespace Shared
     /// </summary>
     public enum eGlobal_ClothesKindCode
     {
+        ALL = 0,        // 전체 (목록의 0 번 칸)
         ONEPIECE = 1,
         TOP,
         BOTTOM,

@@ -25,6 +25,8 @@ namespace Shared
         GIVE_UP,
         COMPLETE,
 
-        FAIL
+        FAIL,
+
+        NONE,       // 아직 결과 없음
     }
 }

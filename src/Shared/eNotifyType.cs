@@ -11,6 +11,7 @@ namespace Shared
         ITEM_GAIN_REWARD,
         STAGE_CLEAR,
         PVP_WIN,
-        CONTEST_WIN
+        CONTEST_WIN,
+        PVP_GRADE_UP,       // 등급 상승
     }
 }

@@ -9,6 +9,7 @@ namespace Shared
         DISCONNECTED_WHILE_PLAYING,
         READY,
         DISCONNECTED_WHILE_READY,
-        DONE
+        DONE,
+        NONE,       // 아직 게임이 시작되지 않음
     }
 }

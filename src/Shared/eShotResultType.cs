@@ -17,6 +17,7 @@ namespace Shared
         SUCCESS         =8,
         FAILED          =9,
 
-        MAX
+        MAX,
+        NONE,           // 결과 없음 (마지막 샷 정보 초기화)
     }
 }

@@ -154,7 +154,7 @@ public class UIWrapContent : MonoBehaviour
 
 	protected Transform mTrans { get { return transform; } }
 	protected UIPanel mPanel;
-	protected UIScrollView mScroll;
+	public UIScrollView mScroll;
 	protected bool mHorizontal;
 	protected bool mFirstTime = true;
 	protected List<Transform> mChildren = new List<Transform>();

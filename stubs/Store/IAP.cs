@@ -1,9 +1,11 @@
 // Stand-in for the DraveLio store SDK (the IAP class the game calls and its data types; the interface and
 // IAPResult are the game's own, in src/DraveLio). There is no store here: every call answers through its
-// listener on the next frame, unpaid, with a plain IAPResult (not a success, response 0), empty SKU and
-// pending lists and no purchase. Only a test's own TestResult / TestPurchase changes that answer.
+// listener on the next frame. The queries (create, initialize, SKU list, pending purchases, consume) succeed
+// with empty lists; a purchase answers unpaid (a plain IAPResult: not a success, response 0) with no purchase.
+// Only a test's own TestResult / TestPurchase changes those answers.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 using LitJson;
 using UnityEngine;
@@ -21,7 +23,7 @@ namespace DraveLio.IAP
 
 	public static class IAP
 	{
-		/// <summary>Test hooks: the result and purchase every answer carries; unset, the store answers unpaid.</summary>
+		/// <summary>Test hooks: the result and purchase every answer carries; unset, queries succeed and a purchase is unpaid.</summary>
 		public static IAPResult TestResult;
 		public static Purchase TestPurchase;
 
@@ -30,7 +32,22 @@ namespace DraveLio.IAP
 
 		static IAPResult Result()
 		{
-			return TestResult ?? new IAPResult();
+			return TestResult ?? FromJson("{\"Response\":0,\"Message\":\"\",\"SUCC\":true}");
+		}
+
+		/// <summary>Fills an IAPResult as the SDK does from its JSON answer: each key sets the field of that name.</summary>
+		static IAPResult FromJson(string json)
+		{
+			IAPResult result = new IAPResult();
+			JsonData data = JsonMapper.ToObject<JsonData>(json);
+			foreach (string key in data.Keys)
+			{
+				FieldInfo field = typeof(IAPResult).GetField(key, BindingFlags.Instance | BindingFlags.NonPublic);
+				if (field == null) continue;
+				JsonData v = data[key];
+				field.SetValue(result, field.FieldType == typeof(int) ? (int)v : field.FieldType == typeof(bool) ? (bool)v : (object)(string)v);
+			}
+			return result;
 		}
 
 		public static void createIAP(StoreType storeType, bool debuggable, OnCreateIAPDelegate listener)
@@ -62,7 +79,7 @@ namespace DraveLio.IAP
 		public static void purchase(PurchaseData data, OnPurchaseDelegate listener)
 		{
 			Debug.Log("[IAP] purchase " + data.productId + " (no store here)");
-			IAPListener.Post(() => listener(Result(), TestPurchase));
+			IAPListener.Post(() => listener(TestResult ?? new IAPResult(), TestPurchase));
 		}
 
 		public static void skuList(string skuInfo, OnSkuDelegate listener)
