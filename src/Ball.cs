@@ -2309,7 +2309,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
 
         eBallState curState = GetState();
         // Resting in a bunker ends the roll at once, except during flight and waiting.
-        if (!is_PVP_Replay && curState != eBallState.Fly && curState != eBallState.WATING && m_groundTag == "Bunker")
+        if (!is_PVP_Replay && curState != eBallState.Fly && curState != eBallState.ReadyToShot && m_groundTag == "Bunker")
         {
             SetState(eBallState.Rolling);
 

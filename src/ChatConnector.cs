@@ -763,11 +763,18 @@ public class ChatConnector : MonoBehaviour
             m_ChatClient.SendCS_EnterChannel(ChannelID);
     }
 
-    public void SendCS_UserNotify(Shared.eNotifyType notifyType, Shared.eEquipItemGrade itemGrade, string itemNameKey, string stageNameKey, int winCount, string contestNameKey)
+    public void SendCS_UserNotify(Shared.eNotifyType notifyType, Shared.eEquipItemGrade itemGrade, string itemNameKey, string stageNameKey, int winCount = 0, string contestNameKey = "")
     {
         // Notices are sent only for items above NORMAL grade.
         if (itemGrade > Shared.eEquipItemGrade.NORMAL && CheckAliveAndReconnect())
             m_ChatClient.SendCS_UserNotify(notifyType, itemGrade, itemNameKey, stageNameKey, winCount, contestNameKey);
+    }
+
+    // PVP 연승, 등급 상승 공지: 의상 등급으로 부르며 등급 제한 없이 보낸다. CS_UserNotify 에 계급(grade) 칸이 없어 grade 는 실리지 않는다.
+    public void SendCS_UserNotify_Item(Shared.eNotifyType notifyType, Shared.eClothesGrade clothesGrade, string itemNameKey, int winCount, string contestNameKey = "", int grade = 0)
+    {
+        if (CheckAliveAndReconnect())
+            m_ChatClient.SendCS_UserNotify(notifyType, (Shared.eEquipItemGrade)clothesGrade, itemNameKey, string.Empty, winCount, contestNameKey);
     }
 
     public bool IsAlive

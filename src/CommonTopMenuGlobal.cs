@@ -322,6 +322,22 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		instance.popup_CashShop.gameObject.GetComponent<TweenScale>().enabled = true;
 		instance.popup_CashShop.Activate(eGlobal_ItemType.PLAY_TOKEN);
 	}
+	// 선물하기: 친구에게 트로피를 보내는 선물 팝업을 연다. 팝업이 없는 씬에서는 소리만 난다.
+	public Popup_SendGift popup_SendGift;
+	public void OnButton_Present()
+	{
+		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
+		if (popup_SendGift != null)
+			popup_SendGift.Show();
+	}
+
+	// blockTouch 충돌체를 켜서 위 메뉴의 버튼 입력을 막거나, 꺼서 푼다.
+	public void LockButton(bool isLock)
+	{
+		if (blockTouch != null)
+			blockTouch.enabled = isLock;
+	}
+
 	public void OnButton_Event()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);

@@ -536,6 +536,7 @@ public enum ResourceRquestKind
 	Sound,
 	Zip,
 	CharacterAni,
+	Caddie,
 	Max
 }
 

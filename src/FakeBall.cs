@@ -173,9 +173,9 @@ public class FakeBall : StateMachine<eBallState, eBallMessage>
                 {
                     this.rigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
 
-                    Vector3 startVelocity = new Vector3(0.0f, Mathf.Sin(vangle * Mathf.Deg2Rad), -Mathf.Cos(vangle * Mathf.Deg2Rad));
-                    startVelocity *= vvalue;
-                    this.rigidbody.velocity = startVelocity;
+                    Vector3 putVelocity = new Vector3(0.0f, Mathf.Sin(vangle * Mathf.Deg2Rad), -Mathf.Cos(vangle * Mathf.Deg2Rad));
+                    putVelocity *= vvalue;
+                    this.rigidbody.velocity = putVelocity;
 
                     distance_hole = float.MaxValue;
                 }

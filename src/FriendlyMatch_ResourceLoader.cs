@@ -77,9 +77,9 @@ public class FriendlyMatch_ResourceLoader {
 				case eEquipType.FOOT:
 				case eEquipType.HEAD:
 				case eEquipType.FACE:
-					// A club set replaces the upper and lower clothes, so no default top or bottom
-					// is filled in when a club set is present.
-					if ((equipType == eEquipType.CLOTH_UP || equipType == eEquipType.CLOTH_DOWN) && costume_index_list [(int)eEquipType.CLUBSET] > 0) {
+					// A one-piece (CLOTH) replaces the upper and lower clothes, so no default top or bottom
+					// is filled in when a one-piece is present.
+					if ((equipType == eEquipType.CLOTH_UP || equipType == eEquipType.CLOTH_DOWN) && costume_index_list [(int)eEquipType.CLOTH] > 0) {
 						break;
 					}
 					costume_index_list [i] = characterDefaultEquipItemData [equipType].itemIndex;
@@ -102,16 +102,16 @@ public class FriendlyMatch_ResourceLoader {
 			} else if(eit == IndexSystem.eIndexType.EQUIP) {
 				eEquipType eet = IndexSystem.GetCostumeType(costume_index_list [i]);
 				if (eet == eEquipType.CLOTH_DOWN) {
-					if (costume_index_list [(int)eEquipType.CLUBSET] <= 0) {
+					if (costume_index_list [(int)eEquipType.CLOTH] <= 0) {
 						ResourceManager.RequestResource_Clothes (costume_index_list [i], CostumeDownloaded, 1);
 					} else {
-						// Zeroing the slot keeps this piece out of the check list, so a club set
+						// Zeroing the slot keeps this piece out of the check list, so a one-piece
 						// does not wait on clothes it hides.
 						costume_index_list [i] = 0;
 					}
 				}
 				else if (eet == eEquipType.CLOTH_UP) {
-					if (costume_index_list [(int)eEquipType.CLUBSET] <= 0) {
+					if (costume_index_list [(int)eEquipType.CLOTH] <= 0) {
 						ResourceManager.RequestResource_Clothes (costume_index_list [i], CostumeDownloaded, 1);
 					} else {
 						costume_index_list [i] = 0;

@@ -609,8 +609,8 @@ public class InGameUI_TourResult : MonoBehaviour {
         prizeMoneyEffectObj.SetActive(true);
 
         // 등급 변화가 일어났으면, 공지 전송.
-        int before_grade = UserInfo.GetGrade(beforePrize);
-        int after_grade = UserInfo.GetGrade(afterPrize);
+        int before_grade = BattleGradeRange.GetGradeByPrizeMoney(beforePrize).Key;
+        int after_grade = BattleGradeRange.GetGradeByPrizeMoney(afterPrize).Key;
 
         if(before_grade != after_grade)
         {

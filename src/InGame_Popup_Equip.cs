@@ -57,8 +57,8 @@ public class InGame_Popup_Equip : MonoBehaviour
         }
 
         // Only the single current ball is listed.
-        Shared.InventoryItem<Shared.Global_BallItemInfo, Shared.Global_BallItemInstance> ball_item = CommonDataCenter.m_Inventory.GetBall();
-        ball_item_list.Add(ball_item);
+        Shared.InventoryItem<Shared.Global_BallItemInfo, Shared.Global_BallItemInstance> cur_ball = CommonDataCenter.m_Inventory.GetBall();
+        ball_item_list.Add(cur_ball);
 
         
         if(Tutorial_Manager.Instance.is_tutorial) {
@@ -241,7 +241,7 @@ public class InGame_Popup_Equip : MonoBehaviour
         
         // When the change comes from the club changer it is not sent back to it, which would loop.
         if (!from_clubchanger)
-            InGameUI_ClubChanger.instance.SelectTool((int)club_idx);
+            InGameUI_ClubChanger.instance.SelectTool((byte)club_idx);
 
         selected_item_idx = club_idx;
 

@@ -34,7 +34,7 @@ public class InGame_Popup_ItemList_Item : MonoBehaviour {
 			return;
 		}
 
-		if (bool_type.item_type_cd == (int)eItemType.BOOSTER)
+		if (bool_type.item_type_cd == (int)eGlobal_ItemType.BUFF)
 		{
 			// Booster icons are drawn at 60% of their pixel-perfect size.
 			this.sprite_Item.transform.localScale = Vector3.one * 0.6f;

@@ -368,7 +368,7 @@ public class LoadingPanelManager : StateMachine<eLoadingPanelManagerState, eLoad
 				// The tip variant is rolled only in BossRaid mode. Random.Range with int bounds
 				// excludes the upper bound, so the roll is 0 to 3. In every other mode the plain
 				// tip screen is used.
-				if( CommonDataCenter.GameModeGlobal == E_GameMode.BossRaid ) {
+				if( (E_GameMode)CommonDataCenter.GameModeGlobal == E_GameMode.BossRaid ) {
 					rand = Random.Range( 0, 4 );
 				}
 

@@ -1740,7 +1740,7 @@ public partial class NSUtils
 	/// offset moves along the table list from the matching row. The result is null when it leaves
 	/// the list or lands in another grade. This relies on each grade's rows being contiguous.
 	/// </summary>
-	public static Global_ClothesItemEnchantInfo GetNextEnchantInfo(byte type, int grade, int level, int offset)
+	public static Global_ClothesItemEnchantInfo GetNextEnchantInfo(byte type, int grade, int level, int offset = 1)
 	{
 		List<Global_ClothesItemEnchantInfo> enchant_list = Global_ClothesItemEnchantTable.GetItemInfo(type);
 		for (int i = 0; i < enchant_list.Count; ++i)
@@ -2520,4 +2520,116 @@ public partial class NSUtils
 
         return intLen;
     }
+
+	// 의상 카드(CostumeCard_BigNew)와 같은 속성 아이콘. 무지개(100000) 등 목록에 없는 값은 빈 이름.
+	public static string GetAttributeSpriteName(int attribute)
+	{
+		switch ((eFieldTheme)attribute)
+		{
+		case eFieldTheme.NONE: return "at_00";
+		case eFieldTheme.ROMANTIC_ISLAND: return "at_05";
+		case eFieldTheme.BURNING_DESERT: return "at_03";
+		case eFieldTheme.SNOW_VILLAGE: return "at_04";
+		case eFieldTheme.SWEET_TOWN: return "at_01";
+		case eFieldTheme.CHILLY_CEMETERY: return "at_02";
+		case eFieldTheme.FUNNY_FACTORY: return "at_01";
+		}
+		return string.Empty;
+	}
+
+	// 화면이 기준 비율(800x480)보다 넓으면 CameraRectChange 가 카메라 rect 높이를 그 비율만큼 키우므로,
+	// 캐릭터 위치와 크기를 이 값으로 나누어 화면에서의 크기를 맞춘다. 좁은 화면은 1.
+	public static float GetCharacterScaleFactor()
+	{
+		float scaleRatio = ((float)Screen.width / Screen.height) / (800f / 480f);
+		return (scaleRatio > 1f) ? scaleRatio : 1f;
+	}
+
+	// 테마 썸네일: 작은 것(map_s..)은 친구 대전 방, 중간 것(map_m..)은 테마 선택 팝업과 같은 번호. 그 밖의 테마는 랜덤 아이콘.
+	public static string GetThemeSpriteName(eFieldTheme theme, bool isSmall)
+	{
+		string prefix = isSmall ? "map_s" : "map_m";
+		switch (theme)
+		{
+		case eFieldTheme.ROMANTIC_ISLAND: return prefix + "01";
+		case eFieldTheme.BURNING_DESERT: return prefix + "03";
+		case eFieldTheme.SWEET_TOWN: return prefix + "04";
+		case eFieldTheme.SNOW_VILLAGE: return prefix + "05";
+		case eFieldTheme.CHILLY_CEMETERY: return prefix + "06";
+		case eFieldTheme.FUNNY_FACTORY: return prefix + "07";
+		}
+		return "map_random";
+	}
+
+	// 계급 코드(GradeRangeItem.Key = 계급 + 단계) -> "계급이름 단계". 표에 없는 코드는 숫자 그대로.
+	public static string ToStringGradeCD(int grade_cd)
+	{
+		List<GradeRangeItem> list = BattleGradeRange.GetList();
+		for (int i = 0; i < list.Count; i++)
+		{
+			if (list[i].Key == grade_cd)
+				return string.Format("{0} {1}", Localization.Get(list[i].gradeName), list[i].gradeLevel);
+		}
+		return grade_cd.ToString();
+	}
+
+	// 투어 설명 윗부분: 참가 계급 범위와 홀 수, 한 줄씩(뒤에 참가자 줄이 이어 붙는다).
+	public static string ToStringTourModeInfo(Global_TourMode_Info info)
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine(string.Format(Localization.Get("PVP_TOUR_DESC_GRADE_RANGE"), ToStringGradeCD(info.grade_range_min), ToStringGradeCD(info.grade_range_max)));
+		sb.AppendLine(string.Format(Localization.Get("SCOREBOARD_TITLE_HOLE"), Global_TourMapTable.GetMaxHole(info.map_pattern)));
+		return sb.ToString();
+	}
+
+	// 투어 보상 그룹에서 순위와 참가자 수에 맞는 보상 행들. 없으면 빈 목록.
+	public static List<Global_TourRankingReward_Info> GetMatchedRankRewardsList(Global_TourMode_Info info, int rank, int participants)
+	{
+		List<Global_TourRankingReward_Info> result = new List<Global_TourRankingReward_Info>();
+		if (info == null)
+			return result;
+		List<Global_TourRankingReward_Info> rewards = Global_TourRankingRewardTable.GetInfosFromRewardIndex(info.reward_index);
+		if (rewards == null)
+			return result;
+		for (int i = 0; i < rewards.Count; i++)
+		{
+			if (rewards[i].IsMatchedRank(rank, participants))
+				result.Add(rewards[i]);
+		}
+		return result;
+	}
+
+	// 보상 행의 순위 표시: 개인 "N위", 범위 "N위~M위", 퍼센트 "N%".
+	public static string ToStringRankType(Global_TourRankingReward_Info info)
+	{
+		string format = Localization.Get("PVP_TOUR_DESC_MY_RANK_NUMBER_FORMAT");
+		switch ((eRankingType)info.ranking_type)
+		{
+		case eRankingType.Range_Rank: return string.Format(format, info.ranking) + "~" + string.Format(format, info.ranking_range);
+		case eRankingType.Percent_Rank: return string.Format("{0}%", info.ranking);
+		}
+		return string.Format(format, info.ranking);
+	}
+
+	// 보상 아이템 번호별 수량 합계.
+	public static Dictionary<int, int> GetTourRewardItemsDict(List<Global_TourRankingReward_Info> rewards)
+	{
+		Dictionary<int, int> dict = new Dictionary<int, int>();
+		for (int i = 0; i < rewards.Count; i++)
+		{
+			int qty = 0;
+			dict.TryGetValue(rewards[i].reward_item_index, out qty);
+			dict[rewards[i].reward_item_index] = qty + rewards[i].reward_item_qty;
+		}
+		return dict;
+	}
+
+	// "아이템 종류 X 수량" 을 쉼표로 잇는다.
+	public static string ToStringRewardItemsDict(Dictionary<int, int> dict)
+	{
+		List<string> items = new List<string>();
+		foreach (KeyValuePair<int, int> pair in dict)
+			items.Add(string.Format("{0} X {1:N0}", ToStringItemType(GetItemTypeFromIndex(pair.Key)), pair.Value));
+		return string.Join(", ", items.ToArray());
+	}
 }

@@ -763,7 +763,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 		{
 			if (PVP_MainGlobal.instance != null)
 			{
-				PVP_MainGlobal.instance.CallBack_Friendly(false, eFriendlyMatchState.Nothing);
+				PVP_MainGlobal.instance.CallBack_Friendly(false);
 			}
 			PopupManager.ViewPopup1(string.Format(Localization.Get("PVP_FRIENDLY_KICK_OUT"), CommonDataCenter.m_userInfo.gameNick), null, PopupColorType.Blue, false);
 		}
@@ -1178,7 +1178,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 				}
 				else
 				{
-					PVP_MainGlobal.instance.CallBack_Friendly(false, eFriendlyMatchState.Nothing);
+					PVP_MainGlobal.instance.CallBack_Friendly(false);
 					PanelManager.ShowPanel("PVP_FriendlyMatch", false);
 				}
 			}
@@ -1414,7 +1414,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 			{
 				CommonDataCenter.isEditingBotData = false;
 			}
-			PVPConnector.Instance.SendMatchEntrance(1, holeCount, winCount);
+			PVPConnector.Instance.SendMatchEntrance(1, holeCount);
 
 			UIPanel panel = PanelManager.GetPanel("Popup_PVPMatch");
 			if (panel != null)

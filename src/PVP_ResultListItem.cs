@@ -60,6 +60,12 @@ public class PVP_ResultListItem : MonoBehaviour
         this.holeCount = holeCnt;
     }
 
+    // A nonzero battleResult is passed as the give-up flag, as PVP_Popup_ViewResult does.
+    public void SetData(Global_BattleRecord r)
+    {
+        SetData(r.order, r.seqGameID, r.gameType, r.holeCnt, r.gameRank, r.totalScore, r.totalShotCnt, r.takeEnable, r.finishDT, r.battleResult != 0);
+    }
+
     public void OnButton_ShowResult()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);

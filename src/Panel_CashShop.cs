@@ -381,6 +381,23 @@ public class Panel_CashShop : MonoBehaviour
 		this.CheckMaxiumAsset(item_idx, item_quantity);
 	}
 
+	// 빠른 구매(Popup_QuickBuy, 도전 모드 티핀 구매): 상점 창(CashShopPopup)을 열지 않고 type 탭의 item_idx 상품을 산다.
+	// 수량은 충전표의 charge_amount 로, 상점 줄(CashShop_Item)이 넘기는 값과 같다.
+	public static void Buy_Item(int item_idx, eGlobal_ItemType type)
+	{
+		UIPanel panel = PanelManager.GetPanel("CashShopPopup");
+		if (panel == null)
+			return;
+		int quantity = 0;
+		if (type == eGlobal_ItemType.PLAY_TOKEN && ChargeInfoTable_BaseObject.GetGolfballInfo(item_idx) != null)
+			quantity = ChargeInfoTable_BaseObject.GetGolfballInfo(item_idx).charge_amount;
+		else if (type == eGlobal_ItemType.GOLD && ChargeInfoTable_BaseObject.GetGoldInfo(item_idx) != null)
+			quantity = ChargeInfoTable_BaseObject.GetGoldInfo(item_idx).charge_amount;
+		Panel_CashShop cash_shop = panel.gameObject.GetComponent<Panel_CashShop>();
+		cash_shop.selected_tap = type;
+		cash_shop.Buy_Item(item_idx, quantity);
+	}
+
 	private int buyItemIdx = -1;
 	private int buyItemQty = 0;
 	

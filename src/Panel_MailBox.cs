@@ -1053,7 +1053,7 @@ public class Panel_MailBox : MonoBehaviour
 		IndexSystem.eIndexType type = IndexSystem.GetType ( get_mail_info.itemIndex );
 		// Lottery items either log a card pack draw or refresh packs and show a notice. Every
 		// other item type opens the reward detail popup.
-		if( type == IndexSystem.eIndexType.ITEM_LOTTERY )
+		if( type == IndexSystem.eIndexType.CONSUMING )
 		{
 			if( 0 <= get_mail_info.itemIndex && get_mail_info.itemIndex < 150 ) // #CARD_PACK::
 			{

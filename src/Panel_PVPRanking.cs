@@ -175,9 +175,9 @@ public class Panel_PVPRanking : MonoBehaviour {
 		CS_GetRanking p = new CS_GetRanking();
 		
 		p.rankType = type;
-		// The category is only sent for AMOUNT_MONEY, so other tabs always receive their default
+		// The category is only sent for GLOBAL (the tab with categories), so other tabs always receive their default
 		// category from the server.
-		if(type == Shared.RankType.AMOUNT_MONEY)
+		if(type == Shared.RankType.GLOBAL)
 		{
 			p.rankSubType = this.currentRankSubType;
 		}

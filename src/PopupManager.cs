@@ -16,6 +16,7 @@ public class PopupManager : MonoBehaviour
     public GameObject pfPopupChannelOption;
     public GameObject pfPopupAgreeAlarm;
     public GameObject pfPopupAskTutorial;
+    public GameObject pfPopupChallengeRecharge;
 
     private bool isForecLoginMove = false;
 
@@ -138,7 +139,7 @@ public class PopupManager : MonoBehaviour
     /// <summary>
     /// Font size and pivot are set before Initialize so the text is laid out with them.
     /// </summary>
-    public static void ViewPopupTextBox(string title, string message, System.Action confirmCallBack, PopupColorType colorType = PopupColorType.Yellow, UIWidget.Pivot msgPivot = UIWidget.Pivot.Center, int msgFontSize = 18)
+    public static void ViewPopupTextBox(string title, string message, System.Action confirmCallBack = null, PopupColorType colorType = PopupColorType.Yellow, UIWidget.Pivot msgPivot = UIWidget.Pivot.Center, int msgFontSize = 18)
 	{
 		string panelName = System.Guid.NewGuid() + "";
 		UIPanel panel = PanelManager.CreatePanel(m_instance.pfPopupTextBox, panelName, true, eCameraType.POPUP);
@@ -172,6 +173,18 @@ public class PopupManager : MonoBehaviour
         UIPanel panel = PanelManager.CreatePanel(m_instance.pfPopupAskTutorial, panelName, true, eCameraType.POPUP);
         Popup_AskTutorial popup = panel.GetComponent<Popup_AskTutorial>();
         popup.Initialize(panelName, message, confirmCallBack, cancelCallBack);
+    }
+
+    // 도전 모드 횟수 충전 팝업: 스스로 SetActive(false) 로 닫히므로 한 패널을 이름으로 다시 쓴다.
+    public static void ViewChallengeRecharge(System.Action confirmCallBack, System.Action cancelCallBack)
+    {
+        UIPanel panel = PanelManager.GetPanel("Popup_ChallengeRecharge");
+        if (panel == null)
+            panel = PanelManager.CreatePanel(m_instance.pfPopupChallengeRecharge, "Popup_ChallengeRecharge", true, eCameraType.POPUP);
+        if (panel == null)
+            return;
+        panel.gameObject.SetActive(true);
+        panel.GetComponent<Popup_ChallengeRecharge>().InitPopup(confirmCallBack, cancelCallBack);
     }
 
     // 현재 팝업이 나가는 씬에 따른 팝업 색 변화

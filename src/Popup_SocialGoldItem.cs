@@ -679,7 +679,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 				for (int i = 0; i < packet.m_MailList.Count; i++)
 				{
 					MailInfo mi = packet.m_MailList[i];
-					if (mi.mailType == eGlobal_MailType.CASPER_EVENT)
+					if (mi.mailType == (short)eGlobal_MailType.CASPER_EVENT)
 					{
 						CommonDataCenter.m_MessageList.Add(mi);
 						packet.m_MailList.RemoveAt(i);
@@ -689,7 +689,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 				for (int j = 0; j < packet.m_MailList.Count; j++)
 				{
 					MailInfo mi = packet.m_MailList[j];
-					if (mi.mailType != eGlobal_MailType.CASPER_EVENT)
+					if (mi.mailType != (short)eGlobal_MailType.CASPER_EVENT)
 					{
 						CommonDataCenter.m_MessageList.Add(mi);
 					}

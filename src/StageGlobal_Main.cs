@@ -616,6 +616,14 @@ public class StageGlobal_Main : MonoBehaviour {
 		gold_instance.Activate();
 	}
 	
+	// 테마 올 클리어 알림(Stage_AllClear)을 확인하면 라이센스 보상 팝업을 연다.
+	public void Callback_ClearReward()
+	{
+		if ( gold_instance != null )
+			gold_instance.Activate();
+	}
+	
+
 	public void OnBtn_MapDownload()
 	{
 		SoundManager.PlayEffectSound ( eEffectSound.BASIC_BUTTON );

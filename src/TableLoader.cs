@@ -343,6 +343,7 @@ public class TableLoader : MonoBehaviour, IScriptContext
 		Regist(ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance);
 		Regist(ThreadSafeSingleton<BattleGradeRange>.Instance);
 		Regist(ThreadSafeSingleton<Global_StageScriptTable>.Instance);
+		Regist(ThreadSafeSingleton<Global_ChallengeTable>.Instance);
 		Regist(ThreadSafeSingleton<Global_StoryScriptTable>.Instance);
 		Regist(ThreadSafeSingleton<Shared.Global_PVPMissionTable>.Instance);
 		Regist(ThreadSafeSingleton<AttendanceRouletteTable>.Instance);

@@ -224,6 +224,7 @@ public enum ePurchaseType
 	NONE,
 	REMAIN,
 	PURCHASE,
+	GAMEECONOMY,	// 게임 재화로 산 아이템 (로그 ShopType)
 }
 
 // 미션 슬롯 상태

@@ -90,7 +90,7 @@ public class Tutorial_Manager_AI : MonoBehaviour {
                 Instance.Start_Tutorial(eTutorialState_Global.NONE);
                 return;
             }
-            var script_tutorial = Global_StageScriptTable.GetScriptList(CommonDataCenter.m_GlobalStageModeData.game_idx);
+            var script_tutorial = Shared.Global_StageScriptTable.GetScriptList(CommonDataCenter.m_GlobalStageModeData.game_idx);
             if (script_tutorial != null)
             {
                 instance.Start_Script();

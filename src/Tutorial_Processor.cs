@@ -321,7 +321,7 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
                     timer += Time.deltaTime;
                     // The hint button only appears when the ball is ready and the player has
                     // waited more than 3 seconds without shooting.
-                    if (Ball.GetBallState() == eBallState.PLAY && timer > 3f)
+                    if (Ball.GetBallState() == eBallState.ReadyToShot && timer > 3f)
                         obBtn.gameObject.SetActive(true);
                     else
                         obBtn.gameObject.SetActive(false);

@@ -11,13 +11,22 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static GameObject prefabs;
 
 	static void Main(string[] args)
 	{
-		string server = "http://" + (Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:8580") + "/";
+		Setup("http://" + (Environment.GetEnvironmentVariable("GAME_SERVER") ?? "127.0.0.1:8580") + "/");
+		Application.LoadLevel("Scene_Login");
+		int frames = args.Length > 0 ? int.Parse(args[0]) : 0;
+		if (frames <= 0) Engine.Run();
+		for (int i = 0; i < frames && !Engine.QuitRequested; i++) { Engine.Step(); Thread.Sleep(33); }
+	}
+
+	/// <summary>The settings (every server address at the given stand-in) and the scene builders.</summary>
+	public static void Setup(string server)
+	{
 		HttpClient.DefaultProxy = new WebProxy(server);	// the code's fixed CDN hosts reach the stand-in too
 		GameServerInfo.BasePath = server + "serverinfo/";	// the server info names the login, game, PVP and chat servers
 		Resources.folder = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -43,15 +52,10 @@ static class Program
 			("Scene_LockerRoom", typeof(Loader_LockerRoom)), ("Scene_ProfileInfo", typeof(Loader_ProfileInfo)),
 			("Scene_GameChoice", typeof(StageGlobal_Main)) })
 			Application.scenes[scene] = () => Root(loader, null);
-
-		Application.LoadLevel("Scene_Login");
-		int frames = args.Length > 0 ? int.Parse(args[0]) : 0;
-		if (frames <= 0) Engine.Run();
-		for (int i = 0; i < frames && !Engine.QuitRequested; i++) { Engine.Step(); Thread.Sleep(33); }
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>
-	static void Root(Type type, Action<Component> set)
+	public static void Root(Type type, Action<Component> set)
 	{
 		new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
 		prefabs = new GameObject("Prefabs");
@@ -65,7 +69,7 @@ static class Program
 	}
 
 	/// <summary>A prefab: an object kept asleep under the inactive holder until the code instantiates it.</summary>
-	static GameObject Prefab(params Type[] types)
+	public static GameObject Prefab(params Type[] types)
 	{
 		var go = new GameObject(types[types.Length - 1].Name);
 		go.transform.SetParent(prefabs.transform, false);
@@ -77,7 +81,7 @@ static class Program
 	/// Stands in for the scene file's references: each empty serialized widget field (a GameObject or a component,
 	/// not a pf* prefab) gets a child object holding it, down to the given depth.
 	/// </summary>
-	static void Fill(Component c, int depth)
+	public static void Fill(Component c, int depth)
 	{
 		for (var t = c.GetType(); depth > 0 && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

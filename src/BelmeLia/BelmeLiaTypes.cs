@@ -63,4 +63,11 @@ namespace BelmeLia
 
         MAX                             = 999,
     }
+
+    // ITEMUPGRADE 로그의 UpgradeType (강화항목: 1. AWAKE, 2. ENCHANT)
+    public enum eUpgradeType
+    {
+        AWAKE                           = 1,
+        ENCHANT                         = 2,
+    }
 }

@@ -228,6 +228,14 @@ namespace Shared
                 return stepinfo.isTutorial;
             }
         }
+        // 챌린지 테이블에 레벨로 있는 게임이면 챌린지 모드
+        public bool isChallengeMode
+        {
+            get
+            {
+                return ThreadSafeSingleton<Global_ChallengeTable>.Instance.GetChallengeLevelInfo(this.game_idx) != null;
+            }
+        }
 
         /// <summary>
         /// Each value is the power of ten at which that part of the game index starts.

@@ -5,12 +5,13 @@ namespace Shared
 	public enum eClubModelType
 	{
 		/// <summary>
-		/// There is no value 0 and nothing at 5, so MAX = 6 is not the count of model types.
+		/// There is no value 0, so MAX = 6 is not the count of model types.
 		/// </summary>
 		WOOD = 1,
 		IRON = 2,
 		WEDGE = 3,
 		PUTTER = 4,
+		CLUB_MAT = 5,
 		MAX = 6,
 	}
 	// 클럽 등급

@@ -24,7 +24,7 @@ namespace Shared
         
         /// <summary>
         /// Called once per shot. A shot that starts on the GREEN is a putt; any other start is a
-        /// full or wedge shot. _shotScores is read at the RUSHUP, CHIPIN and APPROACH indexes, so
+        /// full or wedge shot. _shotScores is read at the LONG_PUTTING, CHIP_IN and APPROACH indexes (eGlobalScoreType), so
         /// it must be long enough to hold them.
         /// </summary>
         public void UpdateOnShotStatistics(eShotType _shotType, eShotResultType _groundBefore, 
@@ -78,9 +78,9 @@ namespace Shared
             }
 
             // Each reward adds at most 1 per shot, whatever size its score is.
-            statistics.longputt_cnt += ((_shotScores[(int)eShotResultRewards.RUSHUP]) > 0) ? 1 : 0;
-			statistics.chipin_cnt += ((_shotScores[(int)eShotResultRewards.CHIPIN]) > 0) ? 1 : 0;
-			statistics.approach_cnt += ((_shotScores[(int)eShotResultRewards.APPROACH]) > 0) ? 1 : 0;
+            statistics.longputt_cnt += ((_shotScores[(int)eGlobalScoreType.LONG_PUTTING]) > 0) ? 1 : 0;
+			statistics.chipin_cnt += ((_shotScores[(int)eGlobalScoreType.CHIP_IN]) > 0) ? 1 : 0;
+			statistics.approach_cnt += ((_shotScores[(int)eGlobalScoreType.APPROACH]) > 0) ? 1 : 0;
         }
 
 		/// <summary>
@@ -115,11 +115,11 @@ namespace Shared
 		}
 
 		/// <summary>
-		/// Any result other than WIN counts as one more give-up before the totals are folded in.
+		/// Any result other than COMPLETE counts as one more give-up before the totals are folded in.
 		/// </summary>
 		public void UpdateGameStatistics(BattleResultType _gameResult, int _clearHoleCount)
 		{
-            if (_gameResult != BattleResultType.WIN) {
+            if (_gameResult != BattleResultType.COMPLETE) {
                 statistics.giveup_cnt++;
             }
 

@@ -25,5 +25,9 @@ namespace Shared
         /// COUNT is a real type at 18, not a total of the types.
         /// </summary>
         COUNT               = 18,       // 원자재 / 강화제 / 정수
+
+        // 보급 아이템 인덱스 구간 (버프 아이템 200~299 안)
+        SUPPLY_TYPE_PASSIVE_START   = 200,
+        SUPPLY_TYPE_POWERSHOT_START = 250,
     }
 }

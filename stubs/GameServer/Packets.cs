@@ -18,6 +18,7 @@ namespace GameServerStandIn
 		public static bool Compress = false;
 		public static long AccessToken;
 		public static long UserCode = 1;
+		public static bool Created;     // the player made a character (LOGIN/CreateNewPlayer): later logins are USAGE, not ISSUED
 	}
 
 	public static class Packets
@@ -77,8 +78,15 @@ namespace GameServerStandIn
 			object res = resType != null ? Activator.CreateInstance(resType) : new GenericAnswer();
 			Fill(res, req, 0);
 			if (route.Equals("LOGIN/Login", StringComparison.OrdinalIgnoreCase)) Login(res);
-			// Nothing is sold here: every billing step but the store's start answers that the purchase failed.
-			if (route.StartsWith("BILLING/", StringComparison.OrdinalIgnoreCase) && !page.Equals("BillingInitialize", StringComparison.OrdinalIgnoreCase))
+			if (route.Equals("LOGIN/CreateNewPlayer", StringComparison.OrdinalIgnoreCase)) Session.Created = true;
+			// Nothing is sold here: the store's start gives out a transaction number (the store stand-in then answers
+			// unpaid), every other billing step answers that the purchase failed.
+			if (page.Equals("BillingInitialize", StringComparison.OrdinalIgnoreCase))
+			{
+				Set(res, "transactionId", DateTime.Now.Ticks.ToString());
+				if (req != null) Set(res, "productId", req.GetType().GetField("m_ItemId")?.GetValue(req));
+			}
+			else if (route.StartsWith("BILLING/", StringComparison.OrdinalIgnoreCase))
 				SetErrorCode(res, "ERR_PURCHASE_FAIL");
 
 			bool plain = plainJson.Any(r => r.Equals(route, StringComparison.OrdinalIgnoreCase));
@@ -101,7 +109,7 @@ namespace GameServerStandIn
 			Set(res, "sharedNode", 0);
 			Set(res, "recommendPvpServer", string.Format("{0}:{1}", Program.Host, Program.PvpPort));
 			Set(res, "recommendChatServer", string.Format("{0}:{1}", Program.Host, Program.ChatPort));
-			Set(res, "accountStatus", EnumValue("AccountStatCode", "ISSUED", 1));
+			Set(res, "accountStatus", Session.Created ? EnumValue("AccountStatCode", "USAGE", 2) : EnumValue("AccountStatCode", "ISSUED", 1));
 		}
 
 		static object EnumValue(string enumName, string member, int fallback)

@@ -28,10 +28,18 @@ namespace GameServerStandIn
 
 		public static int Main(string[] args)
 		{
-			HttpPort = Arg(args, 0, 8580);
-			PvpPort = Arg(args, 1, 8581);
 			// The client picks a chat server by its port: port % 32100 gives the block of 333 channels it serves.
-			ChatPort = Arg(args, 2, 32101);
+			Start(Arg(args, 0, 8580), Arg(args, 1, 8581), Arg(args, 2, 32101));
+			Thread.Sleep(Timeout.Infinite);
+			return 0;
+		}
+
+		/// <summary>Starts the three servers; returns once they listen.</summary>
+		public static void Start(int httpPort, int pvpPort, int chatPort)
+		{
+			HttpPort = httpPort;
+			PvpPort = pvpPort;
+			ChatPort = chatPort;
 			Files = Path.Combine(AppContext.BaseDirectory, "files");
 			Packets.LoadRoutes(Path.Combine(Files, "routes.txt"));
 
@@ -40,8 +48,6 @@ namespace GameServerStandIn
 			new SocketStandIn("CHAT", ChatPort).Start();
 			Log(string.Format("game server stand-in: http://{0}:{1}/  pvp {0}:{2}  chat {0}:{3}  files {4}", Host, HttpPort, PvpPort, ChatPort, Files));
 			Log(string.Format("server info: http://{0}:{1}/serverinfo/<ClientType>/serverinfo.json", Host, HttpPort));
-			Thread.Sleep(Timeout.Infinite);
-			return 0;
 		}
 	}
 }
