@@ -24,7 +24,7 @@ public class BallManager : MonoBehaviour
         ball_list = new System.Collections.Generic.Dictionary<int, Ball>();
     }
 
-    void Destory()
+    void OnDestroy()
     {
         instance = null;
     }

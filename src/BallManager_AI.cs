@@ -28,7 +28,7 @@ public class BallManager_AI : MonoBehaviour
 		ball_list.Clear();
 		
 	}
-	void Destory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

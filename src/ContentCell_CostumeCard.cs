@@ -27,7 +27,7 @@ public class ContentCell_CostumeCard : UIWrapContentCell_Shop
                 return;
             }
 
-            GameObject costumeCardObj = NGUITools.AddChild(Prefab_CostumeCard, TableCell.gameObject);
+            GameObject costumeCardObj = NGUITools.AddChild(TableCell.gameObject, Prefab_CostumeCard);
             costumeCardObj.transform.localScale = scale;
             CostumeCard_Big costumeCard = costumeCardObj.GetComponent<CostumeCard_Big>();
             costumeCard.Init(index, 0);

@@ -97,10 +97,6 @@ public class DataManager
                 if (idx + 4 > readBuff.Length)
                     break;
                 chunk = NetworkLibrary.Util.ByteArrToInt(readBuff, idx);
-                // A zero length value also stops parsing, so any entry written with an empty byte
-                // array and every entry after it are lost on the next load.
-                if (chunk == 0)//数据为空
-                    break;
                 if (idx + 4 + chunk > readBuff.Length)
                     break;
                 keyData = new byte[chunk];

@@ -380,6 +380,7 @@ public class GameServerInfo
 			{
 				CallWebRequest_callback(eGameServerInfoRequestResult.FAILED_INCORRECT_DATA);
 			}
+			return;
 		}
 		IsServerOn = true;
 		if (!string.IsNullOrEmpty(serverInfo.updateContentsStringKey))

@@ -43,7 +43,7 @@ public class InGameUI_ClubChanger : MonoBehaviour
     {
         instance = this;
     }
-    void OnDestory()
+    void OnDestroy()
     {
         instance = null;
     }

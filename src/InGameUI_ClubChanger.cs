@@ -120,7 +120,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 		instance = this;
 	}
 
-	void OnDestory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

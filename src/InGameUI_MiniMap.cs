@@ -38,10 +38,7 @@ public class InGameUI_MiniMap : Animation_InGamePopup
 	#region private variables
 	#endregion private variables
 
-	/// <summary>
-	/// Unity never calls a method with this name, so this reset does not run automatically.
-	/// </summary>
-	void Destory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

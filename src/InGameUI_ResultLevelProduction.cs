@@ -48,7 +48,7 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
         SoundManager.StopEffectSoundLoop(eEffectSound.EXP_GAUGE_UP);
     }
 
-    private void OnDestory()
+    private void OnDestroy()
     {
         SoundManager.StopEffectSoundLoop(eEffectSound.EXP_GAUGE_UP);
     }
@@ -76,6 +76,11 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
                     state = eCalcExpProduction.Nothing;
                     SoundManager.StopEffectSoundLoop(eEffectSound.EXP_GAUGE_UP);
                     CommonDataCenter.SetEXP(expCalc);
+                    if (is_LevelUP())
+                    {
+                        Manager_EventNotify.Instance.Check_Event(eEventNoti_Type.Levelup);
+                        Manager_EventNotify.Instance.Show_Noti();
+                    }
                 }
                 else
                 {

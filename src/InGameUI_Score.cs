@@ -26,7 +26,7 @@ public class InGameUI_Score : MonoBehaviour
     {
     }
 
-    private void Destory()
+    private void OnDestroy()
     {
         instance = null;
     }

@@ -1318,7 +1318,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
                 // Linger on with a 0 s timeout makes Close drop the socket at once rather than
                 // wait for unsent data.
                 System.Net.Sockets.LingerOption lingerOption = new System.Net.Sockets.LingerOption(true, 0);
-                socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.DontLinger, lingerOption);
+                socket.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.Linger, lingerOption);
 
                 System.IAsyncResult result = socket.BeginConnect(System.Net.IPAddress.Parse(ip), port, null, null);
                 bool bConnect = result.AsyncWaitHandle.WaitOne(10000, false);

@@ -145,7 +145,7 @@ public class PVP_Friendly : MonoBehaviour
         friendItemList.Clear();
     }
 	
-	void OnDestory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -190,7 +190,18 @@ public class Panel_Scoreboard : MonoBehaviour
 			UserRanks[i].IsMeEffectActive(row.isSelf);
 			if (currentHole >= 0)
 				UserRanks[i].CurrentSetting(currentHole);
-			UserRanks[i].ProductionStart();
 		}
+		productionRow = 0;
+		if (rows.Count > 0 && UserRanks.Length > 0)
+			UserRanks[0].ProductionStart();
+	}
+
+	// 줄 연출이 끝나면 Scoreboard_UserRank가 SendMessage로 알린다: 다음 줄 연출을 시작한다
+	int productionRow;
+	void ProductionEnd()
+	{
+		productionRow++;
+		if (productionRow < UserRanks.Length && UserRanks[productionRow].gameObject.activeSelf)
+			UserRanks[productionRow].ProductionStart();
 	}
 }

@@ -48,7 +48,7 @@ public class ProhibitChatWordTable : ThreadSafeSingleton<ProhibitChatWordTable>,
     {
         lock (m_SourceWords)
         {
-            m_SourceWords = m_SourceWordsMock;
+            m_SourceWords = new List<string>(m_SourceWordsMock);
         }
     }
 

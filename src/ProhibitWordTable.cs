@@ -53,11 +53,11 @@ public class ProhibitWordTable : ThreadSafeSingleton<ProhibitWordTable>, IScript
     {
         lock (m_SourceWords)
         {
-            m_SourceWords = m_SourceWordsMock;
+            m_SourceWords = new List<string>(m_SourceWordsMock);
         }
         lock (m_PartialWorlds)
         {
-            m_PartialWorlds = m_PartialWorldsMock;
+            m_PartialWorlds = new List<string>(m_PartialWorldsMock);
         }
     }
 

@@ -307,6 +307,7 @@ public class TableLoader : MonoBehaviour, IScriptContext
 		}
 		catch (Exception ex)
 		{
+			Debug.Log("RTMP " + ex);
 			m_bError = true;
 			yield break;
 		}
@@ -378,6 +379,7 @@ public class TableLoader : MonoBehaviour, IScriptContext
 			{
 				string log = string.Format("Loading {0} Table Fail : {1}", classInst.ClassName, classInst.LastError);
 
+				Debug.Log("RTMP " + log);
 				m_bError = true;
 				yield break;
 			}

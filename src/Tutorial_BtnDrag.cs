@@ -14,7 +14,7 @@ public class Tutorial_BtnDrag : MonoBehaviour
 		
 	}
 
-	void OnEnalbe()
+	void OnEnable()
 	{
 		tween.from = defaultFrom;
 		tween.to = defaultTo;

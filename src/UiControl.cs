@@ -31,7 +31,7 @@ public class InGameUI_SkillChanger : MonoBehaviour
 		instance = this;
 	}
 
-	void OnDestory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

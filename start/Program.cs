@@ -39,19 +39,48 @@ public static class Program
 				l.pfLoadingPanelManager = Prefab(typeof(LoadingPanelManager));
 				l.pfLoginPanel = Prefab(typeof(UIPanel), typeof(Login_Main));
 				l.pfLogoPanel = Prefab(typeof(UIPanel), typeof(StartLogo));
+				l.pfLogoPanel.GetComponent<StartLogo>().m_Fenreto1.m_spriteNames = new[] { "BI_0" };	// the logo's frames (scene data)
 				l.pfAgreementPanel = Prefab(typeof(UIPanel), typeof(Panel_Agreement));
 				l.pfUpdateNoticePanel = Prefab(typeof(UIPanel), typeof(Panel_Notice));
 			});
-			_ = AppManager.Instance;
+			// the scene's own managers, started before Login_Main's first Update
+			new GameObject("Social_Manager").AddComponent<Social_Manager>();
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			// The log of the states: the scene, AppManager's state and Login_Main's, each time one changes.
+			System.Collections.IEnumerator Trace()
+			{
+				var state = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
+				string last = null;
+				while (true)
+				{
+					var login = UnityEngine.Object.FindObjectOfType<Login_Main>();
+					string now = Application.loadedLevelName + ": AppManager " + AppManager.Instance.GetState() + (login != null ? ", Login_Main " + state.GetValue(login) : "");
+					if (now != last) Debug.Log("[state] " + (last = now));
+					yield return null;
+				}
+			}
+			AppManager.Instance.StartCoroutine(Trace());
 		};
 		Application.scenes["Scene_Empty"] = () => { };
 		foreach (var (scene, loader) in new[] {
-			("Scene_MainGlobal", typeof(Loader_MainGlobal)), ("Scene_CreateCharacterGlobal", typeof(Loader_CreateCharacterGlobal)),
 			("Scene_InGameGlobal", typeof(Loader_InGame)), ("Scene_InGameGlobal_AI", typeof(Loader_InGame_AI)),
 			("Scene_PVPMainGlobal", typeof(Loader_PVPMainGlobal)), ("Scene_ShopGlobal", typeof(Loader_ShopGlobal)),
 			("Scene_LockerRoom", typeof(Loader_LockerRoom)), ("Scene_ProfileInfo", typeof(Loader_ProfileInfo)),
 			("Scene_GameChoice", typeof(StageGlobal_Main)) })
 			Application.scenes[scene] = () => Root(loader, null);
+		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
+		{
+			var l = (Loader_CreateCharacterGlobal)c;
+			l.pfLoadingPanelManager = Prefab(typeof(LoadingPanelManager));
+			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(CreateCharacterGlobal_Main));
+		});
+		Application.scenes["Scene_MainGlobal"] = () => Root(typeof(Loader_MainGlobal), c =>
+		{
+			var l = (Loader_MainGlobal)c;
+			l.pfMainMenuPanel = Prefab(typeof(UIPanel), typeof(Panel_MainGlobal));
+			l.pfMailBox = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_MailBox));
+			l.pfPopupFriendsInfo = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Popup_FriendsInfo));
+		});
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>
@@ -60,6 +89,10 @@ public static class Program
 		new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
 		prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
+		var pm = new GameObject("PopupManager").AddComponent<PopupManager>();	// the popups each scene file holds
+		pm.pfPopupType1 = pm.pfBluePopupType1 = Prefab(typeof(UIPanel), typeof(Popup1));
+		pm.pfPopupType2 = pm.pfBluePopupType2 = Prefab(typeof(UIPanel), typeof(Popup2));
+		pm.pfPopupAgreeAlarm = Prefab(typeof(UIPanel), typeof(Popup_AgreeAlarm));
 		var go = new GameObject(type.Name);
 		go.SetActive(false);
 		var c = go.AddComponent(type);

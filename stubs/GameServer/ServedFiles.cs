@@ -22,7 +22,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// TableLoader's bundle: int length of the rest, then encrypted zlib data holding the table count and, per
-		/// table, its name and text (UTF-16, each after its byte length). Tables are the files/table/*.txt files.
+		/// table, its file name (as the game's tables name their sources) and text (UTF-16, each after its byte length). Tables are the files/table/*.txt files.
 		/// </summary>
 		public static byte[] TableBundle()
 		{
@@ -33,7 +33,7 @@ namespace GameServerStandIn
 			w.Write(tables.Length);
 			foreach (string f in tables)
 			{
-				foreach (string s in new[] { Path.GetFileNameWithoutExtension(f), File.ReadAllText(f) })
+				foreach (string s in new[] { Path.GetFileName(f), File.ReadAllText(f) })
 				{
 					byte[] b = Encoding.Unicode.GetBytes(s);
 					w.Write(b.Length);

@@ -26,13 +26,15 @@ namespace UnityEngine
         public static void StopActivityIndicator() { }
     }
 
-    // No Java VM runs here: every call is answered with the type's default.
+    // No Java VM runs here: every call is answered with the type's default,
     public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => default;
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
+        // but the device's network state, which a plug-in reads from the phone, is this machine's.
+        public T CallStatic<T>(string methodName, params object[] args) =>
+            methodName == "getNetworkReachability" && typeof(T) == typeof(int) ? (T)(object)(int)Application.internetReachability : default;
         public T GetStatic<T>(string fieldName) => default;
     }
 

@@ -1,18 +1,38 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using LitJson;
 using NetLib;
+using PVPNetwork;
 using PVPServer;
 using Shared;
+using UnityEngine;
 using Xunit;
 
-// Job 15: PVP packets (PVPServer.PVPPacket) and the socket framing they travel in (NetLib), which chat (job 8) shares.
+// Job 15: PVP packets (PVPServer.PVPPacket) and PVPClient over the NetLib socket framing, which chat (job 8) shares.
 public class PVPPacketTests
 {
+    /// <summary>Two connected loopback sockets: the game's end and the server's end.</summary>
+    internal static (Socket, Socket) Pair()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var near = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        near.Connect((IPEndPoint)listener.LocalEndpoint);
+        Socket far = listener.AcceptSocket();
+        listener.Stop();
+        return (near, far);
+    }
+
+    internal static Packet Next(Func<Packet> queue)
+    {
+        Packet p = null;
+        Assert.True(SpinWait.SpinUntil(() => (p = queue()) != null, 5000));
+        return p;
+    }
+
     [Fact]
     public void ShotResultGoesOutSealedAndAnUnwritableBodyGoesOutEmpty()
     {
@@ -30,36 +50,40 @@ public class PVPPacketTests
         Assert.Equal((60, ""), (bad.m_SUB, bad.m_Message));
     }
 
-    class Receiver : Client
-    {
-        public readonly BlockingCollection<Packet> Got = new BlockingCollection<Packet>();
-        protected override void ProcessPacket(Packet packet) => Got.Add(packet);
-    }
-
     [Fact]
-    public void PacketsCrossTheSocketInOrderAndABadLengthDropsTheLine()
+    public void AMessageThatFailedToGoOutIsResentSealedOnTheNewLine()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var near = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-        near.Connect((IPEndPoint)listener.LocalEndpoint);
-        Socket far = listener.AcceptSocket();
-        listener.Stop();
+        Engine.Reset();
+        PacketManager.Instance.asy = PacketEncrypt.GetAESKey();
+        PacketManager.Instance.compressCD = true;
+        PVPClient.isResendNeed = false;
+        var (near, far) = Pair();
+        var game = new PVPClient();
+        var server = new PVPClient();
+        game.SetConnection(new Connection(near, game, null, game.Disconnected));
+        server.SetConnection(new Connection(far, server, null, null));
+        server.Listen();
 
-        var receiver = new Receiver();
-        var closed = new ManualResetEventSlim();
-        receiver.SetConnection(new Connection(far, receiver, null, closed.Set));
-        receiver.Listen();
-        var sender = new Connection(near, new Client(), null, null);
-        Assert.True(sender.Send(PVPPacket.BuildPacket((int)PVPPacket.SUB.CS_MatchEntranceReq, new Vec3())));
-        Assert.True(sender.Send(new Packet((int)PVPPacket.SUB.CS_SendRoomChatReq) { m_Message = "골프" }));
-        Assert.True(receiver.Got.TryTake(out Packet first, 5000));
-        Assert.True(receiver.Got.TryTake(out Packet second, 5000));
-        Assert.Equal((11, 47, "골프"), (first.m_SUB, second.m_SUB, second.m_Message));
+        Assert.True(game.SendPacket(PVPPacket.SUB.CS_SendRoomChatReq, new CS_SendRoomChatReq { m_Seq = 5, m_Message = "나이스 샷" }));
+        Packet got = Next(server.GetPacketFromQueue);
+        var chat = JsonMapper.ToPacketObject<CS_SendRoomChatReq>(got.m_Message, PacketManager.Instance.asy, true);
+        Assert.Equal((47, 5L, "나이스 샷"), (got.m_SUB, chat.m_Seq, chat.m_Message));
 
-        near.Send(BitConverter.GetBytes(-1));
-        near.Send(BitConverter.GetBytes(11));
-        Assert.True(closed.Wait(5000));
-        near.Close();
+        game.Disconnect(false);   // the line is down: these sends fail
+        game.SendPacket(PVPPacket.SUB.CS_ReadyGameReq, new CS_SendRoomChatReq { m_Seq = 6 });
+        game.SendPacket(PVPPacket.SUB.CS_KeepAliveReq, new CS_SendRoomChatReq { m_Seq = 7 });
+        Assert.True(PVPClient.isResendNeed);
+        Assert.Equal(PVPPacket.SUB.CS_ReadyGameReq, PVPClient.resendSUB);   // the first failed request, not the keep-alive
+
+        var (near2, far2) = Pair();
+        game.SetConnection(new Connection(near2, game, null, game.Disconnected));
+        server.SetConnection(new Connection(far2, server, null, null));
+        server.Listen();
+        game.ResendPacket();
+        got = Next(server.GetPacketFromQueue);
+        Assert.Equal(((int)PVPPacket.SUB.CS_ReadyGameReq, 6L), (got.m_SUB, JsonMapper.ToPacketObject<CS_SendRoomChatReq>(got.m_Message, PacketManager.Instance.asy, true).m_Seq));
+        Assert.False(PVPClient.isResendNeed);
+        game.Disconnect(false);
+        server.Disconnect(false);
     }
 }

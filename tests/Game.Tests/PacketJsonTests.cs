@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using GARVEDEX;
 using LitJson;
 using Shared;
@@ -45,11 +46,21 @@ public class PacketJsonTests
     }
 
     [Fact]
-    public void ServerTextFillsKnownFieldsAndKeepsDefaults()
+    public void ServerTextFillsKnownFieldsKeepsDefaultsAndReportsMaintenance()
     {
         string json = "{ \"extra\": {\"a\":[1,2]}, \"standardTime\": \"2026-12-21T05:00:00Z\", \"ownedLicence\": 3,"
-            + " \"error_info\": {\"error_code\": 14, \"error_msg\": null} }";
-        SC_GiveLicenceReward p = JsonMapper.ToPacketObject<SC_GiveLicenceReward>(json);
+            + " \"error_info\": {\"error_code\": 14, \"error_msg\": null}, \"server_status\": 2 }";
+        var status = new List<int>();
+        var before = (Action<int>)typeof(JsonMapper).GetField("serverCheckCallback", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        JsonMapper.SetCallback_ServerCheck(status.Add);   // in the game SceneChanger's, which sends the player back to login
+        SC_GiveLicenceReward p;
+        try
+        {
+            p = JsonMapper.ToPacketObject<SC_GiveLicenceReward>(json);
+            JsonMapper.ToPacketObject<SC_GiveLicenceReward>(json, "", false, false);
+        }
+        finally { JsonMapper.SetCallback_ServerCheck(before); }
+        Assert.Equal(new[] { (int)eServerStatus.CHECK }, status);   // once: the second read asked for no check
         Assert.Equal(new DateTime(2026, 12, 21, 5, 0, 0, DateTimeKind.Utc), p.standardTime.ToUniversalTime());
         Assert.Equal((byte)3, p.ownedLicence);
         Assert.Equal(eErrorCode.ERR_WRONG_PACKET_SEQUENCE, p.error_info.error_code);

@@ -26,13 +26,28 @@ public class ProtectedValueTests
     }
 
     [Fact]
-    public void SecureVarsKeepEveryTypeTheGameUsesWithoutAPlainCopy()
+    public void ShotValuesSurviveTheProtectedCopyBothWays()
     {
-        RoundTrips(0.25f, -187.5f, 359.99f);
-        RoundTrips<byte>(0, 3, 255);
+        var shot = new Shared.ShotProgress { shot_angle = 359.25f, power_gauge_amount = 0.875f, timing_value = -1.5f, hit_value = 0.1f,
+            landing_area_value = 2f, decided_shot_distance = 231.7f, is_perfect_shot = 1, shot_club_number = 12, is_shot = 1 };
+        shot.shot_init.start_x = -40.5f;
+        shot.shot_init.start_z = 610.25f;
+        shot.shot_init.wind_speed = 7;
+        ShotProgress_Secure secure = ShotProgress_Secure.OriginToSecure(shot);
+        for (int i = 0; i < 25; i++) secure.shot_angle = secure.shot_angle;   // every write moves the value to another slot
+        Shared.ShotProgress back = ShotProgress_Secure.SecureToOrigin(secure);
+        Assert.Equal((359.25f, 0.875f, -1.5f, 0.1f, 2f, 231.7f), (back.shot_angle, back.power_gauge_amount, back.timing_value, back.hit_value, back.landing_area_value, back.decided_shot_distance));
+        Assert.Equal(((byte)1, (byte)12, (byte)1), (back.is_perfect_shot, back.shot_club_number, back.is_shot));
+        Assert.Equal((-40.5f, 0f, 610.25f, (byte)7), (back.shot_init.start_x, back.shot_init.start_y, back.shot_init.start_z, back.shot_init.wind_speed));
+    }
+
+    [Fact]
+    public void SecureVarsKeepTheOtherTypesTheGameUsesWithoutAPlainCopy()
+    {
+        RoundTrips(0.25f, -187.5f);
         RoundTrips<short>(-1200, 7);
-        RoundTrips(123456789, -5);
-        RoundTrips(9000000000L, -1L);
+        RoundTrips(123456789, -5);              // PacketManager.userCode
+        RoundTrips(9000000000L, -1L);           // PVPConnector's packet sequence
     }
 
     [Fact]

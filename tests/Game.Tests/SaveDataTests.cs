@@ -6,8 +6,11 @@ using UnityEngine;
 using Xunit;
 
 // Job 2 (DataManager, the device save file) and job 24 (MyCryptoGraphy, which seals it).
-public class SaveDataTests
+public class SaveDataTests : IDisposable
 {
+    readonly string root = Application.rootFolder;
+    public void Dispose() { Application.rootFolder = root; DataManager.Load(); }   // leaves the save data as it found it
+
     static string SaveFile()
     {
         Application.rootFolder = Path.Combine(Path.GetTempPath(), "t1-save-" + Guid.NewGuid().ToString("N"));
@@ -55,5 +58,18 @@ public class SaveDataTests
         Assert.True(DataManager.Load());
         Assert.Equal(77, DataManager.GetData_Int("ab"));
         Assert.True(DataManager.IsLoaded());
+    }
+
+    [Fact]
+    public void AnEmptyValueDoesNotLoseTheSettingsSavedAfterIt()
+    {
+        SaveFile();
+        Assert.True(DataManager.Load());
+        DataManager.PutData_String("TableVersion", string.Empty);   // as TableLoader does before it retries
+        DataManager.PutData_Byte("Setting_BGM", 1);
+        Assert.True(DataManager.Save());
+        Assert.True(DataManager.Load());
+        Assert.Equal("", DataManager.GetData_String("TableVersion"));
+        Assert.Equal(1, DataManager.GetData_Byte("Setting_BGM"));
     }
 }

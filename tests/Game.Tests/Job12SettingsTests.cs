@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+// Job 12, the settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
+// server on close, and channel linking through AppManager/AppProcessor.ConnectToChannel.
+public class Job12SettingsTests
+{
+    /// <summary>The lobby with its settings panel, opened as the lobby's settings button does.</summary>
+    static Panel_MainSetting OpenSettings(bool fresh = true)
+    {
+        if (fresh)
+        {
+            ScreenRig.Reset();
+            ScreenRig.Server();
+        }
+        ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
+        {
+            GameObject pf = ScreenRig.Arrays(Program.Prefab(typeof(UIPanel), typeof(Panel_MainSetting)));
+            MainSetting_Game game = pf.GetComponent<Panel_MainSetting>().mainSetting_Game;
+            game.Slider_BGM.gameObject.AddComponent<BoxCollider>();
+            game.Slider_EffectSound.gameObject.AddComponent<BoxCollider>();
+            ((Loader_MainGlobal)c).pfMainSettingPanel = pf;
+        }));
+        PanelManager.ShowPanel("Panel_MainSetting", true);
+        Engine.RunFrames(2);
+        return PanelManager.GetPanel("Panel_MainSetting").GetComponent<Panel_MainSetting>();
+    }
+
+    [Fact]
+    public void TurningPushOffIsSavedAndTheServersAnswerOnCloseClosesThePanel()
+    {
+        Panel_MainSetting settings = OpenSettings();
+        MainSetting_Game game = settings.mainSetting_Game;
+        Assert.Equal(Localization.Get("MAIN_SETTING_OPTION_ACCEPT"), game.Text_PushMsg.text);   // never saved: allowed
+
+        Assert.True(ScreenRig.Tap(game, "OnButton_Push", game.Btn_PushMsg));
+        Assert.Equal(1, DataManager.GetData_Byte(MainSetting_Game.KEY_SETTING_ALLOW_NOTICE_PUSH));
+        Assert.Equal(1, DataManager.GetData_Byte(MainSetting_Game.KEY_SETTING_ALLOW_NOTICE_NIGHT_PUSH));   // follows push outside Korea
+        Assert.Equal(Localization.Get("MAIN_SETTING_OPTION_REJECT"), game.Text_PushMsg.text);
+        Assert.False(game.Btn_NightPushMsg.isEnabled);
+
+        CommonDataCenter.m_AllowPush = true;
+        Assert.True(ScreenRig.Tap(settings, "OnBtn_Close"));
+        Assert.True(PanelManager.PanelVisible("Panel_MainSetting"));   // stays up until the server has the settings
+        Assert.True(ScreenRig.Await("LOBBY/ChangeGameSetting"));
+        Assert.False(PanelManager.PanelVisible("Panel_MainSetting"));
+        Assert.False(CommonDataCenter.m_AllowPush);
+        Assert.Equal(Localization.language, DataManager.GetData_String(Panel_MainSetting.KEY_SETTING_LANGUAGE));
+    }
+
+    [Fact]
+    public void SoundOptionsSavedOnCloseAreReadBackByTheNextLobby()
+    {
+        Panel_MainSetting settings = OpenSettings();
+        MainSetting_Game game = settings.mainSetting_Game;
+        Assert.Equal(Localization.Get("ALL_TITLE_BUTTON_ON"), game.Text_BGM.text);
+        Assert.Equal(1f, game.Slider_BGM.value);
+
+        Assert.True(ScreenRig.Tap(game, "OnToggle_BGM", game.Btn_BGM));
+        Assert.Equal(1, DataManager.GetData_Byte(MainSetting_Game.KEY_SETTING_BGM));
+        Assert.False(game.Slider_BGM.collider.enabled);   // no volume while the music is off
+        game.Slider_EffectSound.value = 0.25f;
+        game.OnSlider_EffectSound();
+        ScreenRig.Tap(settings, "OnBtn_Close");
+        Assert.True(ScreenRig.Await("LOBBY/ChangeGameSetting"));
+
+        game = OpenSettings(false).mainSetting_Game;
+        Assert.Equal(Localization.Get("ALL_TITLE_BUTTON_OFF"), game.Text_BGM.text);
+        Assert.False(game.Slider_BGM.collider.enabled);
+        Assert.Equal(0.25f, game.Slider_EffectSound.value);
+    }
+
+    [Fact]
+    public void FacebookLinksAndUnlinksFromTheInfoTabAndStrayResultsAreIgnored()
+    {
+        Panel_MainSetting settings = OpenSettings();
+        ScreenRig.Tap(settings, "OnBtn_Info");
+        MainSetting_Info info = settings.mainSetting_Info;
+        Assert.True(info.gameObject.activeSelf);
+        Assert.False(settings.mainSetting_Game.gameObject.activeSelf);
+        Assert.Equal("fb_press", info.Btn_Facebook.normalSprite);
+
+        Assert.True(ScreenRig.Tap(info, "OnBtn_Facebook", info.Btn_Facebook));
+        Engine.RunFrames(3);
+        Assert.True(AppManager.Instance.IsSignedFacebook);
+        Assert.Equal("fb_normal", info.Btn_Facebook.normalSprite);
+        Assert.Equal(new[] { Localization.Get("LOGIN_MSG_SUCCESS_CHANNEL_CHANGE_NO_RESTART") }, ScreenRig.PopupTexts());
+        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
+
+        info.OnSuccessed_ConnectChannel();   // a result for a request made elsewhere
+        Assert.Empty(ScreenRig.PopupTexts());
+
+        Assert.True(ScreenRig.Tap(info, "OnBtn_Facebook", info.Btn_Facebook));
+        Engine.RunFrames(3);
+        Assert.False(AppManager.Instance.IsSignedFacebook);
+        Assert.Equal("fb_press", info.Btn_Facebook.normalSprite);
+        Assert.Equal(new[] { Localization.Get("POPUP_SUCCESS_DISCONNECT_CHANNEL") }, ScreenRig.PopupTexts());
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel, Tutorial_Processor's steps.
+public class Job18TutorialTests
+{
+    static Tutorial_Manager Manager(string nick, int stars)
+    {
+        Engine.Reset();
+        Application.rootFolder = Path.Combine(Path.GetTempPath(), "t4-tuto-" + Guid.NewGuid().ToString("N"));
+        DataManager.Load();
+        CommonDataCenter.m_userInfo.gameNick = nick;
+        CommonDataCenter.m_GlobalStageModeData.aquired_star = stars;
+        PanelManager.OnSceneChanging();
+        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
+        PanelManager.SetCamera();
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var pf = new GameObject("Global_Tutorial");
+        pf.transform.SetParent(prefabs.transform, false);
+        pf.AddComponent<UIPanel>();
+        Program.Fill(pf.AddComponent<Tutorial_Processor>(), 2);
+        Tutorial_Manager m = Tutorial_Manager.Instance;
+        m.obTutorial = pf;
+        return m;
+    }
+
+    [Fact]
+    public void ANewPlayerGetsTheIntroOnceAndStepsThroughItUntilStopped()
+    {
+        Tutorial_Manager m = Manager("rookie", 0);
+        Assert.True(m.TutorialCheck());
+        m.Start_Tutorial();
+        Engine.Step();
+        Tutorial_Processor proc = PanelManager.GetPanel("Global_Tutorial").GetComponent<Tutorial_Processor>();
+        Assert.Equal(eTutorialState_Global.INTRO_MAIN_INTRO, proc.GetState());
+        Assert.Equal(1, DataManager.GetData_Byte("rookie"));   // marked before the intro plays
+
+        proc.Process_Step();
+        Assert.Equal(eTutorialState_Global.INTRO_MAIN_STARTBTN, proc.GetState());
+        m.Stop_Tutorial();
+        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
+        Assert.False(m.is_tutorial);
+        Assert.False(proc.gameObject.activeSelf);
+        Assert.False(m.TutorialCheck());
+    }
+
+    [Fact]
+    public void AReturningPlayerResumesTheStepOfTheStageAndAnEndingStepClosesTheTutorial()
+    {
+        Tutorial_Manager m = Manager("veteran", 3);
+        Assert.False(m.TutorialCheck());
+        CommonDataCenter.m_GlobalStageModeData.game_idx = 110030;   // step 3 of the first licence
+        m.Start_Tutorial();
+        Tutorial_Processor proc = Tutorial_Processor.instance;
+        Assert.Equal(eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING, proc.GetState());
+
+        proc.Activate(eTutorialState_Global.INGAME_STEP2_ONGREEN);
+        proc.Process_Step();   // the last step of a segment ends the run
+        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
+        Assert.False(m.is_tutorial);
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 20: story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript, StoryScriptUI pages,
+// and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
+public class Job20StoryTests
+{
+    class StoryFile : IScriptContext
+    {
+        public string Text;
+        public string PhysicalPath => "";
+        public bool LoadFile(string[] sourceName, out string[] rows) { rows = new[] { Text }; return true; }
+        public bool IsCompleted(out string[] failed) { failed = new string[0]; return true; }
+        public void Regist(IScriptTable table) { }
+        public void WriteLog(string msg) { }
+    }
+
+    const string Header = "HEAD\tshow\tindex\tseq\tdraw\tname\tdesc\timg\tflip\tanim\tanimName\tvib\n";
+    const string TwoPages = Header
+        + "DATAROW\tSTART_GAME\t5\t1\tSMALL\tCADDIE\tSTORY_HELLO\t\t0\tNONE\t\t0\n"
+        + "DATAROW\tSTART_GAME\t5\t2\tBIG_LEFT\tCADDIE\tSTORY_BYE\t\t1\tNONE\t\t0\n";
+
+    static Global_StoryScriptTable Load(string text)
+    {
+        var table = new Global_StoryScriptTable();
+        table.SetContext(new StoryFile { Text = text });
+        return table;
+    }
+
+    static StoryScriptManager Manager(eGameModeGlobal mode)
+    {
+        Engine.Reset();
+        CommonDataCenter.GameModeGlobal = mode;
+        Assert.True(Load(TwoPages).OnReload());
+        PanelManager.OnSceneChanging();
+        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
+        PanelManager.SetCamera();
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var pf = new GameObject("Panel_StoryScript");
+        pf.transform.SetParent(prefabs.transform, false);
+        pf.AddComponent<UIPanel>();
+        Panel_StoryScript panel = pf.AddComponent<Panel_StoryScript>();
+        Program.Fill(panel, 2);
+        foreach (StoryScriptUI ui in new[] { panel.CharacterSmall, panel.CharacterLeft, panel.CharacterRight })
+        {
+            ui.m_parent = panel;
+            Program.Fill(ui.Text_Desc.gameObject.AddComponent<CheckDescriptor>(), 1);   // the text box's "more" mark
+        }
+        StoryScriptManager m = StoryScriptManager.Instance;
+        m.pStoryScript = pf;
+        return m;
+    }
+
+    [Fact]
+    public void AStageStoryShowsItsPagesInOrderAndCallsBackAtTheEnd()
+    {
+        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
+        bool done = false;
+        Assert.True(m.InitStory(eStoryScriptShowType.START_GAME, 5, () => done = true));
+        m.ShowStory(eStoryScriptShowType.START_GAME, 5);
+        Engine.Step();
+        Panel_StoryScript panel = m.GetStoryPanel();
+        Assert.True(m.IsStoryActive());
+        Assert.True(panel.CharacterSmall.gameObject.activeSelf);
+        Assert.False(panel.CharacterLeft.gameObject.activeSelf);
+        Assert.Equal("STORY_HELLO", panel.CharacterSmall.Text_Desc.text);
+
+        panel.CharacterSmall.OnBtn_Next();   // the first tap finishes the typing
+        Assert.True(panel.CharacterSmall.gameObject.activeSelf);
+        panel.CharacterSmall.OnBtn_Next();
+        Assert.False(panel.CharacterSmall.gameObject.activeSelf);
+        Assert.Equal("STORY_BYE", panel.CharacterLeft.Text_Desc.text);
+        Assert.False(done);
+        Engine.RunFrames(60);   // typed out
+        panel.CharacterLeft.OnBtn_Next();
+        Assert.True(done);
+        Assert.False(m.IsStoryActive());
+    }
+
+    [Fact]
+    public void InGameStoriesPlayOnlyInStageModeAndAMissingStoryCallsBackAtOnce()
+    {
+        StoryScriptManager m = Manager(eGameModeGlobal.PVP);
+        int calls = 0;
+        Assert.False(m.InitStory(eStoryScriptShowType.START_GAME, 5, () => calls++));
+        Assert.Equal(0, calls);   // blocked, not missing
+        Assert.False(m.isStoryExist(eStoryScriptShowType.START_GAME, 5));
+        Assert.False(m.InitStory(eStoryScriptShowType.CLEAR_GAME, 5, () => calls++));
+        Assert.Equal(1, calls);
+        Assert.False(m.IsStoryActive());
+    }
+
+    [Fact]
+    public void ABadRowFailsTheReloadNamingItsLine()
+    {
+        Global_StoryScriptTable table = Load(TwoPages + "DATAROW\tSTART_GAME\tfive\t1\tSMALL\t\t\t\t0\tNONE\t\t0\n");
+        Assert.False(table.OnReload());
+        Assert.Contains("4", table.LastError);
+        Assert.Null(Global_StoryScriptTable.GetStoryScript(new StoryScriptKey { showType = eStoryScriptShowType.START_GAME, Index = 5 }));
+    }
+
+    [Fact]
+    public void ACutSceneFiresItsEventsAtTheirTimesAfterTheAutoPlayDelay()
+    {
+        Engine.Reset();
+        var cup = new GameObject("cup") { tag = "HoleCup" };
+        cup.transform.position = new Vector3(10f, -1f, 0f);
+        var rig = new GameObject("rig");
+        var cam = new GameObject("cam");
+        var seq = new GameObject("seq").AddComponent<USSequencer>();
+        var line = new GameObject("line").AddComponent<USTimelineContainer>();
+        line.transform.SetParent(seq.transform, false);
+        line.AffectedObject = cam.transform;
+        var attach = new GameObject("attach").AddComponent<USAttachDetachToParentEvent>();
+        attach.transform.SetParent(line.transform, false);
+        attach.FireTime = 0.5f;
+        attach.parentObject = rig.transform;
+        var look = new GameObject("look").AddComponent<USLookAtMessage>();
+        look.transform.SetParent(line.transform, false);
+        look.Duration = 5f;
+        var auto = new GameObject("auto").AddComponent<AutoPlaySequence>();
+        auto.sequence = seq;
+        auto.delay = 1f;
+
+        Engine.RunFrames(20);   // 0.67 s: still waiting
+        Assert.False(seq.IsPlaying);
+        Engine.RunFrames(20);
+        Assert.True(seq.IsPlaying);
+        Assert.Null(cam.transform.parent);   // its time is not yet up
+        Engine.RunFrames(30);
+        Assert.Equal(rig.transform, cam.transform.parent);
+        Assert.True(Vector3.Angle(cam.transform.forward, Vector3.right) < 1f);   // turned to the point above the cup
+    }
+}

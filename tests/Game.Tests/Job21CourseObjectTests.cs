@@ -1,0 +1,105 @@
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt), through their collision handlers
+// under the engine loop.
+public class Job21CourseObjectTests
+{
+    static Ball NewBall(Vector3 at)
+    {
+        var go = new GameObject("Ball");
+        go.AddComponent<SphereCollider>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<FS_ShadowSimple>();
+        go.transform.position = at;
+        Ball ball = go.AddComponent<Ball>();
+        ball.BallTrailObj = new GameObject("trail");
+        Ball.instance = ball;
+        return ball;
+    }
+
+    [Fact]
+    public void InhalerPullsTheBallInCarriesItToTheExitAndShootsItOut()
+    {
+        Engine.Reset();
+        var inhaler = new GameObject("Inhaler").AddComponent<Inhaler>();
+        inhaler.exitObject = new GameObject("exit");
+        inhaler.exitObject.transform.position = new Vector3(0f, 0f, -30f);
+        inhaler.exitObject.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        inhaler.exitSpeed = 12f;
+        var ball = new GameObject("ball");
+        Collider col = ball.AddComponent<SphereCollider>();
+        Rigidbody body = ball.AddComponent<Rigidbody>();
+        ball.transform.position = new Vector3(0f, 0f, 5f);
+        Engine.Step();
+
+        inhaler.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = col });
+        Assert.True(col.isTrigger && !body.useGravity);
+        Engine.Step();   // near enough: snapped into the inhaler
+        Assert.Equal(Vector3.zero, ball.transform.position);
+        Engine.Step();   // carried toward the exit
+        Assert.Equal(-10f, body.velocity.z, 3);
+        Assert.Equal(Vector3.zero, ball.transform.position);
+
+        ball.transform.position = new Vector3(0f, 0f, -25f);
+        Engine.RunFrames(2);
+        Assert.Equal(inhaler.exitObject.transform.position, ball.transform.position);
+        Assert.True(!col.isTrigger && body.useGravity);
+        Assert.Equal(12f, body.velocity.x, 3);   // along the exit's forward
+        Assert.Equal(0f, body.velocity.z, 3);
+        Engine.Step();
+        Assert.Equal(12f, body.velocity.x, 3);   // released
+    }
+
+    [Fact]
+    public void FanBlowsByItsHeadingWhileTheBallIsInsideAndLetsGoOnExit()
+    {
+        Engine.Reset();
+        var fan = new GameObject("Fan");
+        var box = fan.AddComponent<BoxCollider>();
+        box.size = new Vector3(4f, 10f, 4f);
+        fan.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+        Fan f = fan.AddComponent<Fan>();
+        f.object_type = eFlying_ObjectType.FAN;
+        f.sub_type = 3;
+        f.value = 20;
+        f.speed = 0f;
+        Ball ball = NewBall(new Vector3(0f, 20f, -50f));
+        Engine.Step();
+        Assert.Equal((30f, 15f), (box.size.y, box.center.y));   // grown upward by value
+
+        fan.SendMessage("OnTriggerEnter", ball.collider);
+        Assert.Equal(NSUtils.GetRealWindDir(eWindDir.LEFT), ball.addWindDir);
+        Assert.Equal(3, ball.addWindSpeed);
+        Assert.False(ball.windFly);   // not rolling on the ground: only the wind changes
+
+        fan.SendMessage("OnTriggerExit", ball.collider);
+        Assert.Equal((Vector3.zero, (byte)0), (ball.addWindDir, ball.addWindSpeed));
+    }
+
+    [Fact]
+    public void ConveyorBeltCarriesTheBallOnlyWhileItIsOverTheBelt()
+    {
+        Engine.Reset();
+        var belt = new GameObject("Belt");
+        belt.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+        belt.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        ConveyorBelt conveyor = belt.AddComponent<ConveyorBelt>();
+        Ball ball = NewBall(new Vector3(0f, 1f, 0f));
+        Engine.Step();
+        Assert.Equal("ConveyorBelt", belt.tag);
+
+        belt.SendMessage("OnCollisionEnter", new Collision { collider = ball.collider });
+        Assert.True(ball.collider.isTrigger && !ball.rigidbody.useGravity);
+        Engine.Step();
+        Assert.Equal(10f, ball.rigidbody.velocity.z, 3);   // (-1,0,0) turned by the belt's 90 degrees
+
+        ball.transform.position = new Vector3(0f, 1f, 3f);   // past the belt's edge
+        Engine.Step();
+        Assert.True(!ball.collider.isTrigger && ball.rigidbody.useGravity);
+        ball.rigidbody.velocity = Vector3.zero;
+        Engine.Step();
+        Assert.Equal(Vector3.zero, ball.rigidbody.velocity);
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// For the screen tests of jobs 9 to 13: a fresh engine and save file, a scene loaded under its own name with a builder
+// made of start's Program.Root/Prefab/Fill, the popup manager a scene file holds, and what the game sent and showed.
+static class ScreenRig
+{
+    static readonly List<string> log = new List<string>();
+
+    static ScreenRig()
+    {
+        Debug.logged += (message, stack, type) => { lock (log) log.Add(message); };
+    }
+
+    /// <summary>The routes the game posted to since the last Reset ("SHOP/BuyGameAsset"...).</summary>
+    public static string[] Requests
+    {
+        get
+        {
+            lock (log)
+                return log.Where(m => m.StartsWith("[PacketManager] request "))
+                    .Select(m => m.Split(' ')[2].Replace(".aspx", "")).Select(u => string.Join("/", u.Split('/').Reverse().Take(2).Reverse())).ToArray();
+        }
+    }
+
+    public static bool Logged(string part)
+    {
+        lock (log) return log.Any(m => m.Contains(part));
+    }
+
+    public static void Reset()
+    {
+        Engine.Reset();
+        PanelManager.OnSceneChanging();
+        Application.rootFolder = Path.Combine(Path.GetTempPath(), "t3-" + Guid.NewGuid().ToString("N"));
+        DataManager.Load();
+        NMSession.CreateSession();   // the sign-in session the login opens
+        lock (log) log.Clear();
+    }
+
+    /// <summary>Points the game at the game server stand-in, with the packet key of its session, as the login leaves it.</summary>
+    public static void Server()
+    {
+        string url = GameServerFixture.Url;
+        GameServerInfo.ServerAddress = GameServerInfo.ServerLoginAddress = url;
+        GameServerInfo.ParseClientInfo();
+        PacketManager.Instance.asy = GameServerStandIn.Session.Asy;
+        PacketManager.Instance.compressCD = GameServerStandIn.Session.Compress;
+    }
+
+    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards), plus the popup manager.</summary>
+    public static void Load(string scene, Action build)
+    {
+        Application.scenes.TryGetValue(scene, out Action own);
+        Application.scenes[scene] = () => { build(); Popups(); };
+        try { Application.LoadLevel(scene); }
+        finally { if (own != null) Application.scenes[scene] = own; else Application.scenes.Remove(scene); }
+        Engine.RunFrames(3);
+    }
+
+    /// <summary>
+    /// Stands in for the scene file's array references, as Program.Fill does for single ones: each empty widget array
+    /// of the scripts under the object gets four child objects holding its elements.
+    /// </summary>
+    public static GameObject Arrays(GameObject go)
+    {
+        foreach (var m in go.GetComponentsInChildren<MonoBehaviour>(true))
+            for (var t = m.GetType(); t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type e = f.FieldType.GetElementType();
+                    if (!f.FieldType.IsArray || f.GetValue(m) != null || e.IsAbstract || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                        || !(e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e))) continue;
+                    Array a = Array.CreateInstance(e, 4);
+                    for (int i = 0; i < a.Length; i++)
+                    {
+                        var child = new GameObject(f.Name + i);
+                        child.transform.SetParent(m.transform, false);
+                        a.SetValue(e == typeof(GameObject) ? child : (object)child.AddComponent(e), i);
+                    }
+                    f.SetValue(m, a);
+                }
+        return go;
+    }
+
+    static void Popups()
+    {
+        var go = new GameObject("PopupManager");
+        go.SetActive(false);
+        var pm = go.AddComponent<PopupManager>();
+        pm.pfPopupType1 = pm.pfBluePopupType1 = Program.Prefab(typeof(UIPanel), typeof(Popup1));
+        pm.pfPopupType2 = pm.pfBluePopupType2 = Program.Prefab(typeof(UIPanel), typeof(Popup2));
+        pm.pfPopupAgreeAlarm = Program.Prefab(typeof(UIPanel), typeof(Popup_AgreeAlarm));
+        pm.pfPopupAskTutorial = Program.Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
+        go.SetActive(true);
+    }
+
+    /// <summary>The texts of the open one- and two-button popups.</summary>
+    public static string[] PopupTexts()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Popup1>().Select(p => p.contentLabel.text)
+            .Concat(UnityEngine.Object.FindObjectsOfType<Popup2>().Select(p => p.contentLabel.text)).ToArray();
+    }
+
+    /// <summary>Runs frames until the game has posted to the route and a little longer, for the answer to be read.</summary>
+    public static bool Await(string route)
+    {
+        Func<int> answers = () => { lock (log) return log.Count(m => m.StartsWith("[PacketManager] response ") && m.Contains(route + ".aspx")); };
+        int before = answers();
+        bool sent = Engine.RunUntil(() => answers() > before, 10f);
+        Engine.RunFrames(5);
+        return sent;
+    }
+
+    /// <summary>A button wired to the handler, as the scene file wires it, tapped.</summary>
+    public static bool Tap(MonoBehaviour target, string handler, UIButton button = null)
+    {
+        if (button == null) button = new GameObject(handler).AddComponent<UIButton>();
+        button.onClick.Clear();
+        button.onClick.Add(new EventDelegate(target, handler));
+        return UICamera.Click(button.gameObject);
+    }
+
+    /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
+    public static bool LoadTable(Shared.IScriptTable table, params string[] rows)
+    {
+        table.SetContext(new Rows(string.Join("\n", new[] { "HEADER" }.Concat(rows))));
+        return table.OnReload();
+    }
+
+    class Rows : Shared.IScriptContext
+    {
+        readonly string text;
+        public Rows(string text) { this.text = text; }
+        public string PhysicalPath => string.Empty;
+        public bool LoadFile(string[] sourceName, out string[] tableRowData) { tableRowData = sourceName.Select(_ => text).ToArray(); return true; }
+        public bool IsCompleted(out string[] failedFileList) { failedFileList = new string[0]; return true; }
+        public void Regist(Shared.IScriptTable classInst) { }
+        public void WriteLog(string msg) { }
+    }
+}
