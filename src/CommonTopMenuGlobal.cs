@@ -109,8 +109,6 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		PVPConnector.AddProcessCallBack(ProcessPacket);
 		PVPConnector.AddDisconnectCallBack(ProcessDisconnect);
 		
-		// OnDestroy removes only the PVP callbacks, so this chat callback stays registered after
-		// this object is destroyed.
 		ChatConnector.AddProcessCallBack(ChatProcessPacket);
 		
 		m_ProcessFunc[(int)PVPPacket.SUB.SC_FriendInviteRes] = ProcessFriendInvite;			// PVP 친구대전 대화상대 초대 응답
@@ -169,6 +167,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 	void OnDestroy() { 
 		PVPConnector.RemoveProcessCallBack(ProcessPacket);
 		PVPConnector.RemoveDisconnectCallback(ProcessDisconnect);
+		ChatConnector.RemoveProcessCallBack(ChatProcessPacket);
 		instance = null;
 	}
 
@@ -631,9 +630,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		{
 			PVPUserInfoUI_Item userInfo = null;
 			int del_index = -1;
-			// Finds the leaving user by user code. userInfo keeps the last element checked even
-			// when there is no match, so the chat line below can name the wrong user. The slot
-			// number from the packet is still what clears the UI.
+			// Finds the leaving user by user code. The slot number from the packet is what clears
+			// the UI.
 			for( int i=0 ; i<CommonDataCenter.m_PVPUserInfoUI_ItemList.Count ; i++ )
 			{
 				userInfo = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
@@ -651,7 +649,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			if ( PVP_Friendly.instance != null )
 			{
 				PVP_Friendly.instance.SetLeaveUser( (int)recvPacket.m_SlotNum );
-				if(userInfo!=null)
+				if(del_index >= 0)
 					PVP_Friendly.instance.friendlyChatObject.AddChatting(string.Format( Localization.Get("PVP_FRIENDLY_LEAVE") , userInfo.userNickname), eChatMsgType.SYSTEM);
 			}
 		}
@@ -705,7 +703,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			if ( PVP_Friendly.instance != null ){
 				PVP_Friendly.instance.SetLeaveUser( (int)recvPacket.m_SlotNum );
 				PVP_Friendly.instance.SetLeaveUserPopup( (int)recvPacket.m_SlotNum );
-				if(userInfo!=null)
+				if(del_index >= 0)
 					PVP_Friendly.instance.friendlyChatObject.AddChatting(string.Format( Localization.Get("PVP_FRIENDLY_KICK_OUT") , userInfo.userNickname), eChatMsgType.SYSTEM);
 			}
 		}
@@ -721,13 +719,11 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			for(int i=0 ; i<CommonDataCenter.m_PVPUserInfoUI_ItemList.Count ; i++ )
 			{
 				userInfo = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
-				// The local list is always set to ready=true whatever m_IsReady holds. The UI
-				// receives the real flag.
 				if(userInfo!=null && userInfo.slotNum == recvPacket.m_SlotNum )
 				{
 					CommonDataCenter.m_PVPUserInfoUI_ItemList[i].is_playing = false;
 					CommonDataCenter.m_PVPUserInfoUI_ItemList[i].is_master = false;
-                    CommonDataCenter.m_PVPUserInfoUI_ItemList[i].is_ready = true;
+                    CommonDataCenter.m_PVPUserInfoUI_ItemList[i].is_ready = recvPacket.m_IsReady;
 					break;
 				}
 			}

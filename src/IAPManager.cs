@@ -75,10 +75,9 @@ public class IAPManager : MonoBehaviour {
 		Object.DontDestroyOnLoad(this);
 
 
-        // The ENTER_ and plain state handlers are paired crosswise: each entry handler moves to
-        // its partner state, whose handler then runs once or waits for a callback.
-        m_ProcessFunc[(int)eIAPState.CREATEIAP] = IAPProcess_EnterCreateIAP;
-        m_ProcessFunc[(int)eIAPState.ENTER_CREATEIAP] = IAPProcess_CreateIAP;
+        // Each ENTER_ handler moves to its plain state, whose handler then runs once or waits for a callback.
+        m_ProcessFunc[(int)eIAPState.CREATEIAP] = IAPProcess_CreateIAP;
+        m_ProcessFunc[(int)eIAPState.ENTER_CREATEIAP] = IAPProcess_EnterCreateIAP;
 
         m_ProcessFunc[(int)eIAPState.ENTER_REMAIN_CHECK] = IAPProcess_EnterRemainCheck;
         m_ProcessFunc[(int)eIAPState.REMAIN_CHECK] = IAPProcess_RemainCheck;
@@ -89,8 +88,8 @@ public class IAPManager : MonoBehaviour {
 
         m_ProcessFunc[(int)eIAPState.PURCHASE_WAIT] = IAPProcess_PurchaseWait;
 
-        m_ProcessFunc[(int)eIAPState.INITIAP] = IAPProcess_EnterInitIAP;
-        m_ProcessFunc[(int)eIAPState.ENTER_INITIAP] = IAPProcess_InitIAP;
+        m_ProcessFunc[(int)eIAPState.INITIAP] = IAPProcess_InitIAP;
+        m_ProcessFunc[(int)eIAPState.ENTER_INITIAP] = IAPProcess_EnterInitIAP;
 
         m_ProcessFunc[(int)eIAPState.ENTER_PURCHASE] = IAPProcess_EnterPurchase;
         m_ProcessFunc[(int)eIAPState.PURCHASE] = IAPProcess_Purchase;

@@ -172,7 +172,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
 		continueWinLabel.text = CommonDataCenter.aiContinuesWinCount + " 연승중..";
 	}
 
-	void Destory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

@@ -17,7 +17,7 @@ public class InGameUI_MiniMap_AI : Animation_InGamePopup
 		Set_Position(true);
 	}
 
-	void Destory()
+	void OnDestroy()
 	{
 		instance = null;
 	}

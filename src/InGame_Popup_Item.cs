@@ -39,7 +39,7 @@ public class InGame_Popup_Item : MonoBehaviour {
 		this.Init();
 	}
 	
-	private void Destory()
+	private void OnDestroy()
 	{
 		instance = null;
 	}

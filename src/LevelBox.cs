@@ -21,8 +21,8 @@ public class LevelBox : MonoBehaviour
 	public Grade Grade_LevelIcon;
 	string[] grade_names;
 
-	// Use this for initialization
-	void Start()
+	// Filled on waking, before the owning panel's Start calls SetLevelBox
+	void Awake()
 	{
 		// Order must match the Grade enum values, since SetGradeText indexes this by (int)grade.
 		grade_names = new string[] { 

@@ -19,6 +19,7 @@ public class Panel_CommonChat : MonoBehaviour {
     void Awake()
     {
         connectPacketProcessFunc();
+        ChatConnector.AddProcessCallBack(ProcessPacket);
     }
 
 	void Start () {

@@ -304,11 +304,11 @@ public class SoundManager : MonoBehaviour
         if (audio == null)
             return;
 
-        // One shared source means a new voice cuts off the previous one. Its volume is never set
-        // from EffectVolume.
+        // One shared source means a new voice cuts off the previous one.
         if (instance.voiceNoDuplicateAudio != null)
         {
             instance.voiceNoDuplicateAudio.Stop();
+            instance.voiceNoDuplicateAudio.volume = EffectVolume;
             instance.voiceNoDuplicateAudio.clip = audio;
             instance.voiceNoDuplicateAudio.PlayDelayed(delay);
         }

@@ -307,7 +307,6 @@ public class TableLoader : MonoBehaviour, IScriptContext
 		}
 		catch (Exception ex)
 		{
-			Debug.Log("RTMP " + ex);
 			m_bError = true;
 			yield break;
 		}
@@ -379,7 +378,6 @@ public class TableLoader : MonoBehaviour, IScriptContext
 			{
 				string log = string.Format("Loading {0} Table Fail : {1}", classInst.ClassName, classInst.LastError);
 
-				Debug.Log("RTMP " + log);
 				m_bError = true;
 				yield break;
 			}

@@ -72,7 +72,7 @@ public class Popup_License : MonoBehaviour
 	}
 
 	void Awake() { instance = this; }
-	void OnDestory() { instance = null; }
+	void OnDestroy() { instance = null; }
 
 	public void Activate()
 	{

@@ -46,7 +46,12 @@ public static class Program
 			// the scene's own managers, started before Login_Main's first Update
 			new GameObject("Social_Manager").AddComponent<Social_Manager>();
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			// The log of the states: the scene, AppManager's state and Login_Main's, each time one changes.
+			// the sound bundle's one prefab (the CDN stand-in's bundles carry no assets)
+			var sound = Prefab(typeof(SoundBundle));
+			sound.name = SoundLoader.LOADING_OBJ_NAME;
+			sound.GetComponent<SoundBundle>().clips = new AudioClip[0];
+			AssetBundle.loader = (bytes, name, type) => name == sound.name && type == typeof(GameObject) ? sound : null;
+			// The log of the states: the scene, AppManager's state, Login_Main's and Panel_MainGlobal's, each time one changes.
 			System.Collections.IEnumerator Trace()
 			{
 				var state = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -54,7 +59,9 @@ public static class Program
 				while (true)
 				{
 					var login = UnityEngine.Object.FindObjectOfType<Login_Main>();
-					string now = Application.loadedLevelName + ": AppManager " + AppManager.Instance.GetState() + (login != null ? ", Login_Main " + state.GetValue(login) : "");
+					var lobby = UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>();
+					string now = Application.loadedLevelName + ": AppManager " + AppManager.Instance.GetState() + (login != null ? ", Login_Main " + state.GetValue(login) : "")
+						+ (lobby != null ? ", Panel_MainGlobal " + typeof(Panel_MainGlobal).GetField("_MainGlobalState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby) : "");
 					if (now != last) Debug.Log("[state] " + (last = now));
 					yield return null;
 				}

@@ -26,16 +26,19 @@ namespace UnityEngine
         public static void StopActivityIndicator() { }
     }
 
-    // No Java VM runs here: every call is answered with the type's default,
+    // No Java VM runs here: every call is answered with the type's default (a Java object is a handle to nothing), but
+    // for what the plug-ins read from the device: its network state is this machine's, and a permission is held
+    // (granted at install, as before Android 6).
     public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        static T Default<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
+        public T Call<T>(string methodName, params object[] args) => Default<T>();
         public void CallStatic(string methodName, params object[] args) { }
-        // but the device's network state, which a plug-in reads from the phone, is this machine's.
         public T CallStatic<T>(string methodName, params object[] args) =>
-            methodName == "getNetworkReachability" && typeof(T) == typeof(int) ? (T)(object)(int)Application.internetReachability : default;
-        public T GetStatic<T>(string fieldName) => default;
+            methodName == "getNetworkReachability" && typeof(T) == typeof(int) ? (T)(object)(int)Application.internetReachability
+            : methodName.StartsWith("Check") && methodName.EndsWith("Permission") && typeof(T) == typeof(bool) ? (T)(object)true : Default<T>();
+        public T GetStatic<T>(string fieldName) => Default<T>();
     }
 
     public class AndroidJavaClass : AndroidJavaObject
