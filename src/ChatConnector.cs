@@ -179,6 +179,10 @@ public class ChatConnector : MonoBehaviour
         {
             SetChatStatus(eCHATLOGINSTATUS.LOGIN);
         }
+        else
+        {
+            SetChatStatus(eCHATLOGINSTATUS.LOGIN_CHECK);
+        }
     }
 
     private void LoginProcessLogin()

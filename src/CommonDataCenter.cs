@@ -99,7 +99,7 @@ public static class CommonDataCenter
 		m_GameDataProvider.LinkSource(eGameModeGlobal.AI, m_AIModeData);
 	}
 	public static TourModeData m_TourModeData = new TourModeData();
-	public static SC_EnterStageModeHoleCheck m_StageModeData;
+	public static SC_EnterStageModeHoleCheck m_StageModeData = new SC_EnterStageModeHoleCheck();
 	public static SC_EnterAmaModeHoleCheck m_AmaModeData;
 	public static SC_EnterProModeHoleCheck m_ProModeData;
 	public static SC_GetChallengeInfo m_ChallengeInfo;

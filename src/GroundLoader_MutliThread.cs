@@ -103,11 +103,8 @@ public class GroundLoader_MutliThread
         int loopEnd = 0;
 
         // In CombinedDirectional the names come in far/near pairs, so there is one LightmapData
-        // per two names.
-        if (m_lightmapsMode == LightmapsMode.CombinedDirectional)
-            loopEnd = m_lightmapName.Count / 2;
-        else
-            loopEnd = m_lightmapName.Count;
+        // per two names; the loop below steps over both names of a pair.
+        loopEnd = m_lightmapName.Count;
 
 			
         for (int i = 0; i < loopEnd; i++)
@@ -119,8 +116,8 @@ public class GroundLoader_MutliThread
             
             if (LightmapSettings.lightmapsMode == LightmapsMode.CombinedDirectional)
             {
-                // Moves to the near map of the pair; the loop's own ++i then moves past it. For
-                // example, 4 names give loopEnd 2 and read indices 0,1 then 2,3.
+                // Moves to the near map of the pair; the loop's own ++i then moves past it, so
+                // 4 names read indices 0,1 then 2,3.
                 ++i; // skip 1
                 
                 Texture2D texNear = m_assetBundle.Load(m_lightmapName[i]) as Texture2D;

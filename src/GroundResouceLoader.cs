@@ -357,8 +357,7 @@ public class GroundResouceLoader
 
     /// <summary>
     /// In Dual mode the names alternate far and near, and the loop steps i twice per entry.
-    /// Example: 4 names build 2 entries from indices 0/1 and 2/3. With lightmapCount set to half
-    /// the count, the loop stops at half the names, so later pairs are never built.
+    /// Example: 4 names build 2 entries from indices 0/1 and 2/3.
     /// </summary>
     private void SetLightMap()
     {
@@ -369,7 +368,7 @@ public class GroundResouceLoader
         int lightmapCount = 0;
         if (this.m_lightmapsMode == LightmapsMode.Dual)
         {
-            lightmapCount = this.m_lightmapName.Count / 2;
+            lightmapCount = this.m_lightmapName.Count;
         }
         else
         {

@@ -164,6 +164,13 @@ public class PVP_MainGlobal : MonoBehaviour {
 			SceneChanger.instance.m_strLastPanel = string.Empty;
 		}
 
+		// 알림 팝업의 확인으로 넘어온 경우 미션 창을 연다 (Manager_EventNotify.OnMsg_OK).
+		if (CommonDataCenter.IsNeedToShowPVPAchievement)
+		{
+			CommonDataCenter.IsNeedToShowPVPAchievement = false;
+			OnClick_ViewMission();
+		}
+
 		// Runs even when no invite is pending, so the left and right blocks are always set to a
 		// known state.
 		CallBack_Friendly(CommonDataCenter.m_IsFriendlyInvite);

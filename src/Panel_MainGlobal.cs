@@ -268,6 +268,18 @@ public class Panel_MainGlobal : MonoBehaviour
 			SceneChanger.instance.m_strLastPanel = string.Empty;
 		}
 
+		// 알림 팝업의 확인으로 넘어온 경우 해당 창을 연다 (Manager_EventNotify.OnMsg_OK).
+		if (CommonDataCenter.IsNeedToShowMailbox)
+		{
+			CommonDataCenter.IsNeedToShowMailbox = false;
+			OnBtn_Mail();
+		}
+		if (CommonDataCenter.IsNeedToShowAchievement)
+		{
+			CommonDataCenter.IsNeedToShowAchievement = false;
+			OnBtn_Mission();
+		}
+
 		if (GameServerInfo.CurrentUpdateState != eClientUpdateState.INREVIEW
 			&& GameServerInfo.serverInfo.useReview
 			&& !CommonDataCenter.m_alreadyDidReview)

@@ -52,15 +52,14 @@ public class Popup_FriendshipPointLotto : PopupAnimation
                 if (panel != null)
                 {
                     panel.GetComponent<Panel_GiftConfirmPopup>().ShowPopup(new Shared.GiftBoxInfo(), Callback_Close);
-                }
 
-                // This line runs even when panel is null and would throw then.
                 if (panel.transform.localPosition.x == 0) {
                     panel.transform.localPosition += new Vector3 (-4, 0, 0);
                 }
 
                 // Puts the pick effect one unit in front of the confirm panel on z.
                 m_Pick_Effect.transform.localPosition = new Vector3 (m_Pick_Effect.transform.localPosition.x, m_Pick_Effect.transform.localPosition.y, panel.transform.localPosition.z -1);
+                }
 
                 m_is_effect = false;
             }

@@ -396,8 +396,9 @@ public class ResourceLoader : MonoBehaviour {
 		int lightmapCount;
 		if (m_lightmapsMode == LightmapsMode.CombinedDirectional)
 		{
-			// Each map takes two names in this mode, so six names give three LightmapData entries.
-			lightmapCount = m_lightmapName.Count/2;
+			// Each map takes two names in this mode, so six names give three LightmapData entries;
+			// the loop below steps over both names of a pair.
+			lightmapCount = m_lightmapName.Count;
 		}
 		else
 		{
@@ -412,8 +413,7 @@ public class ResourceLoader : MonoBehaviour {
 			
 			if (LightmapSettings.lightmapsMode == LightmapsMode.CombinedDirectional)
 			{
-				// The loop index also steps over the near name, so idx walks every name while only
-				// lightmapCount entries are built.
+				// The loop index also steps over the near name.
 				idx ++;
 				
 				texture = (Texture2D)m_assetBundle.Load(m_lightmapName[idx]);

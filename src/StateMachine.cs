@@ -11,17 +11,18 @@ public class StateMachine<TState, TMessage> : MonoBehaviour
 	private float	m_StateEnterTime;
 	private bool	m_Started;
 
+	private bool	m_LogStates;
+
 	/// <summary>
-	/// 시작 상태를 정한다. enterState 가 true 이면 시작 상태의 OnEnter 도 부른다.
+	/// 시작 상태로 들어간다 (OnEnter 도 불린다). logStates 가 true 이면 상태 변경을 로그로 남긴다.
 	/// </summary>
-	public void Initialize(TState initialState, bool enterState = false)
+	public void Initialize(TState initialState, bool logStates = false)
 	{
+		m_LogStates = logStates;
 		m_State = initialState;
 		m_StateEnterTime = Time.time;
 		m_Started = true;
-
-		if (enterState)
-			OnEnter(initialState);
+		OnEnter(initialState);
 	}
 
 	public void SetState(TState state)
@@ -29,6 +30,8 @@ public class StateMachine<TState, TMessage> : MonoBehaviour
 		if (m_Started)
 			OnExit(m_State);
 
+		if (m_LogStates)
+			Debug.Log(string.Format("{0}: {1} -> {2}", name, m_State, state));
 		m_Started = true;
 		m_State = state;
 		m_StateEnterTime = Time.time;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -17,64 +19,124 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         Assert.Equal(GameServerFixture.Url, GameServerInfo.ServerAddress);     // the server info it downloaded names the servers
         Assert.Equal("Getting language file", Localization.Get("LOGIN_MSG_LANG_FILE_DOWN_ENTER"));  // the language file merged
         Assert.Equal(GameServerInfo.clientInfo.ToString(), UnityEngine.Object.FindObjectOfType<Login_Main>().Label_VersionInfo.text);
+        // tables and resources in, it logs in to the game server and leaves for the new player's character or the lobby
+        var next = new[] { "Scene_CreateCharacterGlobal", "Scene_MainGlobal" };
+        Assert.True(Engine.RunUntil(() => next.Contains(Application.loadedLevelName), 20f));
+        Assert.Equal(new[] { "LOGIN/Authentification", "LOGIN/Login" }, ScreenRig.Requests.Take(2));
     }
 
-    static eGameServerInfoRequestResult? Request(string basePath = null)
+    /// <summary>A folder serving the stand-in's server info with values changed, as the base path of GameServerInfo.</summary>
+    static string InfoFolder(params (string from, string to)[] changes)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "t2-info-" + Guid.NewGuid().ToString("N"));
+        string json = Encoding.UTF8.GetString(ServerInfoCryptoGraphy.Decrypt(GameServerStandIn.ServedFiles.ServerInfo()));
+        foreach (var (from, to) in changes)
+        {
+            Assert.Contains(from, json);
+            json = json.Replace(from, to);
+        }
+        Directory.CreateDirectory(Path.Combine(dir, "Dev"));
+        File.WriteAllBytes(Path.Combine(dir, "Dev", "serverinfo.json"), ServerInfoCryptoGraphy.Encrypt(Encoding.UTF8.GetBytes(json)));
+        return new Uri(dir).AbsoluteUri + "/";
+    }
+
+    static List<eGameServerInfoRequestResult> Request(string basePath = null)
     {
         string own = GameServerInfo.BasePath;
-        eGameServerInfoRequestResult? result = null;
+        var results = new List<eGameServerInfoRequestResult>();
         ScreenRig.Reset();
         GameServerInfo.BasePath = basePath ?? own;
         try
         {
-            GameServerInfo.ParseClientInfo();
-            GameServerInfo.DoRequest(r => result = r);
-            Engine.RunUntil(() => result != null, 10f);
-        }
-        finally { GameServerInfo.BasePath = own; }
-        return result;
-    }
-
-    [Fact]
-    public void ServerInfoDecidesTheUpdateStateFromTheClientVersion()
-    {
-        BuildInfoTarget target = BuildInfo.BUILD_TARGET;
-        try
-        {
-            // the stand-in's server info: not-supported and newest versions 0 on both stores
-            BuildInfo.BUILD_TARGET = BuildInfoTarget.android;
-            Assert.Equal(eGameServerInfoRequestResult.SUCCEED, Request());
-            Assert.Equal(eClientUpdateState.NEWEST, GameServerInfo.CurrentUpdateState);       // version 1 from ClientInfo
-            BuildInfo.BUILD_TARGET = BuildInfoTarget.ios;
-            Request();
-            Assert.Equal(eClientUpdateState.INREVIEW, GameServerInfo.CurrentUpdateState);     // above the store's newest
-            BuildInfo.CLIENT_VERSION = 0;
-            GameServerInfo.DoRequest();
-            Engine.RunUntil(() => GameServerInfo.CurrentUpdateState != eClientUpdateState.INREVIEW, 10f);
-            Assert.Equal(eClientUpdateState.EXIST_FORCE_UPDATE, GameServerInfo.CurrentUpdateState);  // at the not-supported one
-        }
-        finally { BuildInfo.BUILD_TARGET = target; GameServerInfo.ParseClientInfo(); }
-    }
-
-    [Fact]
-    public void ServerInfoThatIsMissingOrUnreadableFailsTheRequestOnce()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "t2-info-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(dir, "Dev"));
-        Assert.Equal(eGameServerInfoRequestResult.FAILED_NO_RESPONSE, Request(new Uri(dir).AbsoluteUri + "/nowhere/"));
-
-        File.WriteAllBytes(Path.Combine(dir, "Dev", "serverinfo.json"), ServerInfoCryptoGraphy.Encrypt(Encoding.UTF8.GetBytes("{\"serverAddress\":")));
-        var results = new System.Collections.Generic.List<eGameServerInfoRequestResult>();
-        string own = GameServerInfo.BasePath;
-        GameServerInfo.BasePath = new Uri(dir).AbsoluteUri + "/";
-        try
-        {
+            GameServerInfo.ParseClientInfo();       // client version 1
             GameServerInfo.DoRequest(results.Add);
             Engine.RunUntil(() => results.Count > 0, 10f);
             Engine.RunFrames(3);
         }
         finally { GameServerInfo.BasePath = own; }
-        Assert.Equal(new[] { eGameServerInfoRequestResult.FAILED_INCORRECT_DATA }, results);   // not followed by a success
+        return results;
+    }
+
+    [Fact]
+    public void ServerInfoDecidesTheUpdateStateFromTheClientVersion()
+    {
+        var succeed = new[] { eGameServerInfoRequestResult.SUCCEED };
+        BuildInfoTarget target = BuildInfo.BUILD_TARGET;
+        try
+        {
+            BuildInfo.BUILD_TARGET = BuildInfoTarget.android;
+            Assert.Equal(succeed, Request());       // the stand-in's: not-supported and newest versions 0 on both stores
+            Assert.Equal(eClientUpdateState.NEWEST, GameServerInfo.CurrentUpdateState);
+            Assert.Equal(succeed, Request(InfoFolder(("\"googleNewestVersion\": 0", "\"googleNewestVersion\": 2"))));
+            Assert.Equal(eClientUpdateState.EXIST_UPDATE, GameServerInfo.CurrentUpdateState);
+            Request(InfoFolder(("\"googleNotSupportVersion\": 0", "\"googleNotSupportVersion\": 1")));
+            Assert.Equal(eClientUpdateState.EXIST_FORCE_UPDATE, GameServerInfo.CurrentUpdateState);
+            BuildInfo.BUILD_TARGET = BuildInfoTarget.ios;
+            Request();
+            Assert.Equal(eClientUpdateState.INREVIEW, GameServerInfo.CurrentUpdateState);     // above the store's newest
+        }
+        finally { BuildInfo.BUILD_TARGET = target; }
+    }
+
+    [Fact]
+    public void ServerInfoThatIsMissingOrUnreadableFailsTheRequestOnce()
+    {
+        Assert.Equal(new[] { eGameServerInfoRequestResult.FAILED_NO_RESPONSE }, Request(InfoFolder() + "nowhere/"));
+        string address = GameServerInfo.ServerAddress;
+        Assert.Equal(new[] { eGameServerInfoRequestResult.FAILED_INCORRECT_DATA },     // not followed by a success
+            Request(InfoFolder(("\"serverAddress\": \"", "\"serverAddress\": \"elsewhere/"), ("\"googleNotSupportVersion\": 0", "\"googleNotSupportVersion\": "))));
+        Assert.Equal(address, GameServerInfo.ServerAddress);
+    }
+
+    /// <summary>Runs the login scene (after ScreenRig.Reset) until the condition holds, on the stand-in's server info with values changed.</summary>
+    static void LoginWithServerInfo(Func<bool> until, params (string from, string to)[] changes)
+    {
+        string own = GameServerInfo.BasePath;
+        GameServerInfo.BasePath = InfoFolder(changes);
+        try
+        {
+            Application.LoadLevel("Scene_Login");
+            Assert.True(Engine.RunUntil(until, 20f));
+        }
+        finally { GameServerInfo.BasePath = own; }
+    }
+
+    [Fact]
+    public void ServerUnderMaintenanceStopsTheLoginUnlessThePlayerIsWhitelisted()
+    {
+        var stage = ("\"serverStatus\": \"SERVICE\"", "\"serverStatus\": \"STAGE\"");
+        ScreenRig.Reset();
+        LoginWithServerInfo(() => Array.IndexOf(ScreenRig.PopupTexts(), Localization.Get("SERVER_DOWN_MESSAGE_KEY")) >= 0, stage);
+        Engine.RunFrames(30);
+        Assert.DoesNotContain("LOGIN/Authentification", ScreenRig.Requests);
+
+        ScreenRig.Reset();
+        NMSession.CreateSession();      // this device's player, as the sign-in will find it
+        string id = NMSession.GetInstance().GetPlayerID();
+        LoginWithServerInfo(() => ScreenRig.Requests.Length > 0, stage, ("\"whitelist\": []", "\"whitelist\": [\"" + id + "\"]"));
+        Assert.Equal(new[] { "LOGIN/Authentification" }, ScreenRig.Requests);
+        Assert.Empty(ScreenRig.PopupTexts());
+    }
+
+    [Fact]
+    public void NewerClientNoticeLetsThePlayerGoOnUnlessTheUpdateIsForced()
+    {
+        Localization.LoadCSV(Encoding.UTF8.GetBytes("KEY,English\nLOGIN_UPDATE_NOTICE_FORMAT,Update: {0}\nUPDATE_TEXT,new clubs"), true);
+        Panel_Notice notice = null;
+        Func<bool> shown = () => (notice = UnityEngine.Object.FindObjectOfType<Panel_Notice>()) != null;
+        var text = ("\"updateContentsStringKey\": \"\"", "\"updateContentsStringKey\": \"UPDATE_TEXT\"");
+        ScreenRig.Reset();
+        LoginWithServerInfo(shown, text, ("\"googleNewestVersion\": 0", "\"googleNewestVersion\": 5"));
+        Assert.Equal("Update: new clubs", notice.Text_Contents.text);
+        notice.OnBtn_Close();
+        Assert.True(Engine.RunUntil(() => ScreenRig.Requests.Length > 0, 20f));   // posted: the login goes on
+        Assert.Equal(new[] { "LOGIN/Authentification" }, ScreenRig.Requests);
+
+        ScreenRig.Reset();
+        LoginWithServerInfo(shown, text, ("\"googleNotSupportVersion\": 0", "\"googleNotSupportVersion\": 5"));
+        notice.OnBtn_Close();
+        Assert.True(Engine.QuitRequested);
+        Assert.DoesNotContain("LOGIN/Authentification", ScreenRig.Requests);
     }
 
     [Fact]

@@ -8,13 +8,10 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
 {
     static CreateCharacterGlobal_Main Open()
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
-        NMSession.CreateSession();      // as the login leaves it: the session, and the scene changer checking the server status
-        _ = SceneChanger.instance;
+        GameServerFixture.LoggedIn();
         Application.LoadLevel("Scene_CreateCharacterGlobal");
         Engine.RunFrames(3);
-        return ScreenRig.Arrays(PanelManager.GetPanel("CreateCharacter_Main").gameObject).GetComponent<CreateCharacterGlobal_Main>();
+        return ScreenRig.Complete(PanelManager.GetPanel("CreateCharacter_Main").gameObject).GetComponent<CreateCharacterGlobal_Main>();
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Shared;
 using UnityEngine;
 using Xunit;
@@ -14,9 +15,9 @@ public class Job09ShopTests
         {
             var l = (Loader_ShopGlobal)c;
             l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
-            l.pfMainPanel = ScreenRig.Arrays(Program.Prefab(typeof(UIPanel), typeof(ShopGlobal_Main)));
-            l.pfPanel_ShopPackage = ScreenRig.Arrays(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopNew)));
-            l.pfCashShopPopup = ScreenRig.Arrays(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop)));
+            l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(ShopGlobal_Main)));
+            l.pfPanel_ShopPackage = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopNew)));
+            l.pfCashShopPopup = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop)));
         }));
         return PanelManager.GetPanel("Shop_Main").GetComponent<ShopGlobal_Main>();
     }
@@ -53,6 +54,31 @@ public class Job09ShopTests
         Assert.DoesNotContain("BILLING/BillingVerify", ScreenRig.Requests);
         Assert.Equal(5, CommonDataCenter.GetCASH());
         Assert.Empty(ScreenRig.PopupTexts());
+    }
+
+    [Fact]
+    public void APurchaseTheServerWillNotVerifyCreditsNothingAndSaysSo()
+    {
+        OpenShop();
+        ScreenRig.Server();
+        CommonDataCenter.SetCASH(5);
+        var paid = new DraveLio.IAP.IAPResult();
+        typeof(DraveLio.IAP.IAPResult).GetField("SUCC", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(paid, true);
+        DraveLio.IAP.IAP.TestResult = paid;   // the store's test hook: this purchase comes back paid
+        DraveLio.IAP.IAP.TestPurchase = new DraveLio.IAP.Purchase { productId = "golfg_gem_100", transactionId = 7, amountMicrosOnMarket = "1990000" };
+        try
+        {
+            IAPManager.Instance.Purchase("golfg_gem_100");
+            Assert.True(ScreenRig.Await("BILLING/BillingInitialize"));
+            Assert.True(ScreenRig.Await("BILLING/BillingVerify"));
+        }
+        finally
+        {
+            DraveLio.IAP.IAP.TestResult = null;
+            DraveLio.IAP.IAP.TestPurchase = null;
+        }
+        Assert.Equal(5, CommonDataCenter.GetCASH());
+        Assert.Equal(new[] { Localization.Get("ERR_GIVE_ASSET_FAILED") }, ScreenRig.PopupTexts());
     }
 
     [Fact]

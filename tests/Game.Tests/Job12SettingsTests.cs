@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // Job 12, the settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
-// server on close, and channel linking through AppManager/AppProcessor.ConnectToChannel.
+// server on close, channel linking through AppManager/AppProcessor.ConnectToChannel, and the licence view (Popup_License
+// on the stage map), whose licence check stays in force.
 public class Job12SettingsTests
 {
     /// <summary>The lobby with its settings panel, opened as the lobby's settings button does.</summary>
@@ -15,7 +16,7 @@ public class Job12SettingsTests
         }
         ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
         {
-            GameObject pf = ScreenRig.Arrays(Program.Prefab(typeof(UIPanel), typeof(Panel_MainSetting)));
+            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_MainSetting)));
             MainSetting_Game game = pf.GetComponent<Panel_MainSetting>().mainSetting_Game;
             game.Slider_BGM.gameObject.AddComponent<BoxCollider>();
             game.Slider_EffectSound.gameObject.AddComponent<BoxCollider>();
@@ -95,5 +96,49 @@ public class Job12SettingsTests
         Assert.False(AppManager.Instance.IsSignedFacebook);
         Assert.Equal("fb_press", info.Btn_Facebook.normalSprite);
         Assert.Equal(new[] { Localization.Get("POPUP_SUCCESS_DISCONNECT_CHANNEL") }, ScreenRig.PopupTexts());
+    }
+
+    static StageGlobal_Main OpenMapWithLicenceView(int licences)
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        var stage = CommonDataCenter.m_GlobalStageModeData;
+        stage.aquired_license = licences;
+        stage.reward_max = 1000;
+        Time_Handler.ServerTime = System.DateTime.UtcNow;
+        stage.reward_standard_time = Time_Handler.ServerTime.AddHours(-13);   // longer than the 12 hours a full charge takes
+        ScreenRig.Load("Scene_GameChoice", () => Program.Root(typeof(StageGlobal_Main), c =>
+        {
+            PanelManager.SetCamera();
+            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Popup_License)));
+            var view = pf.GetComponent<Popup_License>();
+            view.pf_Bling_Effect = new GameObject("bling");
+            view.pf_Hit_Effect = new GameObject("hit");
+            view.pf_Get_Effect = new GameObject("get");
+            PanelManager.CreatePanel(pf, "Popup_License", true, eCameraType.POPUP);
+            PanelManager.ShowPanel("Popup_License", false);
+        }));
+        return StageGlobal_Main.instance;
+    }
+
+    [Fact]
+    public void LicenceGoldChargesOnlyForALicenceHolderAndAnEmptyChargeCannotBeClaimed()
+    {
+        StageGlobal_Main map = OpenMapWithLicenceView(1);
+        var view = PanelManager.GetPanel("Popup_License").GetComponent<Popup_License>();
+        Assert.Equal(string.Format("{0:N0}", 1000), map.label_Goldbox.text);
+        Assert.True(map.sprite_GoldNoti.activeSelf);
+        view.OnBtn_GetLicenseReward();
+        Assert.True(ScreenRig.Await("GAME/GiveLicenceReward"));
+
+        map = OpenMapWithLicenceView(0);
+        view = PanelManager.GetPanel("Popup_License").GetComponent<Popup_License>();
+        Assert.Equal("0", map.label_Goldbox.text);
+        Assert.False(map.sprite_GoldNoti.activeSelf);
+        Assert.False(view.Btn_Reward.isEnabled);
+        view.OnBtn_GetLicenseReward();
+        Engine.RunFrames(3);
+        Assert.Equal(new[] { Localization.Get("STAGE_LICENSE_ERROR_NOT_EXIST") }, ScreenRig.PopupTexts());
+        Assert.DoesNotContain("GAME/GiveLicenceReward", ScreenRig.Requests);
     }
 }

@@ -10,7 +10,7 @@ public class Job16TourTests : IClassFixture<GameServerFixture>
     public void TourListAsksTheServerAndListsWhatItAnswers()
     {
         Engine.Reset();
-        GameServerInfo.ServerAddress = GameServerFixture.Url;
+        ScreenRig.Server();   // the server and packet key as the login leaves them
         var popup = new GameObject("Popup_TourGameList").AddComponent<Popup_TourGameList>();
         Program.Fill(popup, 2);
         popup.gameObject.SetActive(false);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 17: challenge mode: Panel_ChallengeBetting with Popup_BettingConfirm (the bet goes to the game server),
-// and Betting, the counter the challenge screens show gold with.
+// Popup_ChallengeRecharge opened by PopupManager, and Betting, the counter the challenge screens show gold with.
 public class Job17ChallengeTests : IClassFixture<GameServerFixture>
 {
     static T Widget<T>(string name) where T : Component
@@ -16,7 +16,7 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
     static Panel_ChallengeBetting Panel()
     {
         Engine.Reset();
-        GameServerInfo.ServerAddress = GameServerFixture.Url;
+        ScreenRig.Server();   // the server and packet key as the login leaves them
         var panel = Widget<Panel_ChallengeBetting>("Panel_ChallengeBetting");
         panel.Slot_Betting = new Slot_BettingButton[3];
         panel.Slot_Reward = new Slot_BettingReward[3];
@@ -58,6 +58,37 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
         panel.OnBtn_Play();
         Assert.False(panel.gameObject.activeSelf);
         Assert.False(panel.popup_confirm.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RechargeBuysPlaysFromTheServerAndCannotBeClosedWhileItAsks()
+    {
+        Engine.Reset();
+        ScreenRig.Server();   // the server and packet key as the login leaves them
+        PanelManager.OnSceneChanging();
+        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
+        PanelManager.SetCamera();
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var pf = new GameObject("Popup_ChallengeRecharge");
+        pf.transform.SetParent(prefabs.transform, false);
+        pf.AddComponent<UIPanel>();
+        Program.Fill(pf.AddComponent<Popup_ChallengeRecharge>(), 2);
+        new GameObject("PopupManager").AddComponent<PopupManager>().pfPopupChallengeRecharge = pf;
+        CommonDataCenter.SetCASH(30);
+        CommonDataCenter.m_ChallengeInfo = new GARVEDEX.SC_GetChallengeInfo { costItemQty = 20, remainPlayCount = 0 };
+
+        bool bought = false, cancelled = false;
+        PopupManager.ViewChallengeRecharge(() => bought = true, () => cancelled = true);
+        var popup = PanelManager.GetPanel("Popup_ChallengeRecharge").GetComponent<Popup_ChallengeRecharge>();
+        Assert.Equal(("30", "20"), (popup.Text_CurrentTrophy.text, popup.Text_RechargeTrophy.text));
+        popup.OnBtn_Charge();
+        popup.OnBtn_Close();   // ignored while the request is out
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.True(Engine.RunUntil(() => bought, 10f));
+        Assert.False(cancelled);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal(0, CommonDataCenter.GetCASH());   // the balance the server answered
     }
 
     [Fact]

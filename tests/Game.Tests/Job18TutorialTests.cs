@@ -3,9 +3,12 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel, Tutorial_Processor's steps.
+// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel, Tutorial_Processor's steps, and the
+// Popup_AskTutorial offer that PopupManager opens.
 public class Job18TutorialTests
 {
+    static GameObject prefabs;
+
     static Tutorial_Manager Manager(string nick, int stars)
     {
         Engine.Reset();
@@ -16,7 +19,7 @@ public class Job18TutorialTests
         PanelManager.OnSceneChanging();
         new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
         PanelManager.SetCamera();
-        var prefabs = new GameObject("Prefabs");
+        prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         var pf = new GameObject("Global_Tutorial");
         pf.transform.SetParent(prefabs.transform, false);
@@ -61,5 +64,24 @@ public class Job18TutorialTests
         proc.Process_Step();   // the last step of a segment ends the run
         Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
         Assert.False(m.is_tutorial);
+    }
+
+    [Fact]
+    public void TheTutorialOfferAnswersOnceAndCloses()
+    {
+        Manager("asker", 3);
+        var pf = new GameObject("Popup_AskTutorial");
+        pf.transform.SetParent(prefabs.transform, false);
+        pf.AddComponent<UIPanel>();
+        Program.Fill(pf.AddComponent<Popup_AskTutorial>(), 2);
+        new GameObject("PopupManager").AddComponent<PopupManager>().pfPopupAskTutorial = pf;
+        string answer = null;
+        PopupManager.ViewAskTutorial("POPUP_ASKTUTORIAL_CLUB_UPGRADE", () => answer = "yes", () => answer = "no");
+        Popup_AskTutorial ask = UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>();
+        Assert.Equal("POPUP_ASKTUTORIAL_CLUB_UPGRADE", ask.contentLabel.text);
+        ask.OnButton_Cancel();
+        Engine.Step();
+        Assert.Equal("no", answer);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>());
     }
 }

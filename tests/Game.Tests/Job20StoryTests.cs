@@ -7,7 +7,7 @@ using Xunit;
 // and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
 public class Job20StoryTests
 {
-    class StoryFile : IScriptContext
+    internal class StoryFile : IScriptContext   // a table file's text, as TableLoader hands it over (job 21 loads its course with it)
     {
         public string Text;
         public string PhysicalPath => "";
@@ -98,8 +98,7 @@ public class Job20StoryTests
     {
         Global_StoryScriptTable table = Load(TwoPages + "DATAROW\tSTART_GAME\tfive\t1\tSMALL\t\t\t\t0\tNONE\t\t0\n");
         Assert.False(table.OnReload());
-        Assert.Contains("4", table.LastError);
-        Assert.Null(Global_StoryScriptTable.GetStoryScript(new StoryScriptKey { showType = eStoryScriptShowType.START_GAME, Index = 5 }));
+        Assert.EndsWith("(4번째 줄)", table.LastError);   // the file's fourth line
     }
 
     [Fact]

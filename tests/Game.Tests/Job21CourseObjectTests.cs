@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt), through their collision handlers
-// under the engine loop.
+// Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt, warps and pipes placed by
+// Flying_ItemManager from FlyingObjTable), through their collision handlers under the engine loop.
 public class Job21CourseObjectTests
 {
     static Ball NewBall(Vector3 at)
@@ -101,5 +102,63 @@ public class Job21CourseObjectTests
         ball.rigidbody.velocity = Vector3.zero;
         Engine.Step();
         Assert.Equal(Vector3.zero, ball.rigidbody.velocity);
+    }
+
+    static T Prefab<T>(GameObject holder, float yaw = 0f) where T : Flying_Object
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.transform.SetParent(holder.transform, false);
+        go.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        go.AddComponent<SphereCollider>();
+        T c = go.AddComponent<T>();
+        Program.Fill(c, 1);
+        return c;
+    }
+
+    [Fact]
+    public void WarpsAndPipesSendTheBallToTheExitTheirSubTypeNames()
+    {
+        Engine.Reset();
+        // map, idx, x, y, z, type, sub type, visible, once, scale xyz, rotation xyz, reward
+        var table = new FlyingObjTable();
+        table.SetContext(new Job20StoryTests.StoryFile { Text =
+            "DATAROW\t77\t1\t0\t10\t0\t10\t2\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // warp in, to exit idx 2
+            "DATAROW\t77\t2\t0\t5\t-40\t12\t15\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +    // warp out, launch speed 15
+            "DATAROW\t77\t3\t20\t0\t0\t17\t4\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // pipe in, to exit idx 4
+            "DATAROW\t77\t4\t60\t0\t0\t18\t0\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" });   // pipe out, speed kept
+        Assert.True(table.OnReload());
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
+        CommonDataCenter.m_GlobalStageModeData.map_info = new List<int> { 77 };
+        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
+        new GameObject("GameManager").AddComponent<GameManager>();
+
+        var holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        var items = new GameObject("Flying_ItemManager").AddComponent<Flying_ItemManager>();
+        items.Warpin_Object = Prefab<WarpIn>(holder);
+        items.WarpOut_Object = Prefab<WarpOut>(holder, 90f);
+        items.PipeIn_Object = Prefab<PipeIn>(holder);
+        items.PipeOut_Object = Prefab<PipeOut>(holder);
+        Ball ball = NewBall(new Vector3(0f, 10f, 0f));
+        Engine.Step();
+        Flying_ItemManager.CreateRemainingCoins();
+        Assert.Equal(4, Flying_ItemManager.GetObjectList().Count);
+
+        ball.rigidbody.velocity = new Vector3(0f, -3f, 0f);
+        var mouth = new GameObject("mouth").AddComponent<WarpCollider>();
+        mouth.warp_in = Flying_ItemManager.GetObjectList()[0].GetComponent<WarpIn>();
+        mouth.SendMessage("OnTriggerEnter", ball.collider);
+        Engine.RunFrames(5);
+        Assert.Equal(new Vector3(0f, 5f, -40f), ball.transform.position);
+        Assert.Equal(15f, ball.rigidbody.velocity.x, 3);   // along the exit's forward
+        Assert.Equal(new List<byte> { 1 }, Flying_ItemManager.GetEatList());
+        Assert.Equal(4, Flying_ItemManager.GetObjectList().Count);   // a warp stays for the next ball
+
+        ball.transform.position = new Vector3(20f, 0f, 0f);
+        ball.rigidbody.velocity = new Vector3(0f, 0f, 7f);
+        Flying_ItemManager.GetObjectList()[2].SendMessage("OnTriggerEnter", ball.collider);
+        Engine.RunFrames(6);
+        Assert.Equal(new Vector3(60f, 0f, 0f), ball.transform.position);
+        Assert.Equal(new Vector3(0f, 0f, 7f), ball.rigidbody.velocity);
     }
 }

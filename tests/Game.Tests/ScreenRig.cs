@@ -6,10 +6,11 @@ using System.Reflection;
 using UnityEngine;
 
 // For the screen tests of jobs 9 to 13: a fresh engine and save file, a scene loaded under its own name with a builder
-// made of start's Program.Root/Prefab/Fill, the popup manager a scene file holds, and what the game sent and showed.
+// made of start's Program.Root/Prefab/Fill, and what the game sent and showed.
 static class ScreenRig
 {
     static readonly List<string> log = new List<string>();
+    static readonly Dictionary<string, int> awaited = new Dictionary<string, int>();
 
     static ScreenRig()
     {
@@ -34,12 +35,16 @@ static class ScreenRig
 
     public static void Reset()
     {
+        _ = GameServerFixture.Url;   // the game set up as start sets it up
         Engine.Reset();
         PanelManager.OnSceneChanging();
         Application.rootFolder = Path.Combine(Path.GetTempPath(), "t3-" + Guid.NewGuid().ToString("N"));
         DataManager.Load();
+        GameServerInfo.ParseClientInfo();
         NMSession.CreateSession();   // the sign-in session the login opens
+        CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
         lock (log) log.Clear();
+        awaited.Clear();
     }
 
     /// <summary>Points the game at the game server stand-in, with the packet key of its session, as the login leaves it.</summary>
@@ -47,28 +52,31 @@ static class ScreenRig
     {
         string url = GameServerFixture.Url;
         GameServerInfo.ServerAddress = GameServerInfo.ServerLoginAddress = url;
-        GameServerInfo.ParseClientInfo();
         PacketManager.Instance.asy = GameServerStandIn.Session.Asy;
         PacketManager.Instance.compressCD = GameServerStandIn.Session.Compress;
     }
 
-    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards), plus the popup manager.</summary>
+    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards), with the resource manager the login
+    /// scene leaves.</summary>
     public static void Load(string scene, Action build)
     {
         Application.scenes.TryGetValue(scene, out Action own);
-        Application.scenes[scene] = () => { build(); Popups(); };
+        Application.scenes[scene] = () => { new GameObject("ResourceManager").AddComponent<ResourceManager>(); build(); Popups(); };
         try { Application.LoadLevel(scene); }
         finally { if (own != null) Application.scenes[scene] = own; else Application.scenes.Remove(scene); }
         Engine.RunFrames(3);
     }
 
     /// <summary>
-    /// Stands in for the scene file's array references, as Program.Fill does for single ones: each empty widget array
-    /// of the scripts under the object gets four child objects holding its elements.
+    /// Stands in for the rest of the scene file's references, below the depth Program.Fill stops at: every game script
+    /// under the object gets its empty widget fields filled one level down, and each empty widget array four child objects.
     /// </summary>
-    public static GameObject Arrays(GameObject go)
+    public static GameObject Complete(GameObject go)
     {
         foreach (var m in go.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if ((m.GetType().Name.StartsWith("UI") && !m.GetType().Name.Contains("_")) || m is UITweener) continue;   // NGUI's own widgets keep their defaults
+            Program.Fill(m, 1);
             for (var t = m.GetType(); t.Assembly != typeof(Component).Assembly; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -84,19 +92,16 @@ static class ScreenRig
                     }
                     f.SetValue(m, a);
                 }
+        }
         return go;
     }
 
+    /// <summary>The popup prefabs start's scene root leaves out (its PopupManager holds the one- and two-button ones).</summary>
     static void Popups()
     {
-        var go = new GameObject("PopupManager");
-        go.SetActive(false);
-        var pm = go.AddComponent<PopupManager>();
-        pm.pfPopupType1 = pm.pfBluePopupType1 = Program.Prefab(typeof(UIPanel), typeof(Popup1));
-        pm.pfPopupType2 = pm.pfBluePopupType2 = Program.Prefab(typeof(UIPanel), typeof(Popup2));
-        pm.pfPopupAgreeAlarm = Program.Prefab(typeof(UIPanel), typeof(Popup_AgreeAlarm));
-        pm.pfPopupAskTutorial = Program.Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
-        go.SetActive(true);
+        var pm = UnityEngine.Object.FindObjectOfType<PopupManager>();
+        if (pm != null && pm.pfPopupAskTutorial == null)
+            pm.pfPopupAskTutorial = Program.Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
     }
 
     /// <summary>The texts of the open one- and two-button popups.</summary>
@@ -106,12 +111,13 @@ static class ScreenRig
             .Concat(UnityEngine.Object.FindObjectsOfType<Popup2>().Select(p => p.contentLabel.text)).ToArray();
     }
 
-    /// <summary>Runs frames until the game has posted to the route and a little longer, for the answer to be read.</summary>
+    /// <summary>Runs frames until the next answer on the route (one not awaited yet) has come, and a few more for it to be read.</summary>
     public static bool Await(string route)
     {
         Func<int> answers = () => { lock (log) return log.Count(m => m.StartsWith("[PacketManager] response ") && m.Contains(route + ".aspx")); };
-        int before = answers();
-        bool sent = Engine.RunUntil(() => answers() > before, 10f);
+        awaited.TryGetValue(route, out int seen);
+        bool sent = Engine.RunUntil(() => answers() > seen, 10f);
+        awaited[route] = seen + 1;
         Engine.RunFrames(5);
         return sent;
     }

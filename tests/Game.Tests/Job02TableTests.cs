@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 2: tables and resources: TableLoader (with TableCryptoGraphy) and ResourceDownloadManager, ResourceManager and
+// DataManager, as the login (Login_Main) runs them against the game server stand-in's CDN.
+public class Job02TableTests : IClassFixture<GameServerFixture>
+{
+    static readonly FieldInfo loginState = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    static eLoginMainState State()
+    {
+        var login = UnityEngine.Object.FindObjectOfType<Login_Main>();
+        return login == null ? eLoginMainState.NONE : (eLoginMainState)loginState.GetValue(login);
+    }
+
+    /// <summary>What the stand-in logged (its requests) while the code ran.</summary>
+    internal static string Heard(Action run)
+    {
+        TextWriter console = Console.Out;
+        var heard = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(heard));
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return heard.ToString();
+    }
+
+    /// <summary>The login scene started as a fresh process starts it (tables not loaded yet), run for a while.</summary>
+    static bool Start(Func<bool> until, float seconds = 20f)
+    {
+        TableLoader.m_bFinished = false;
+        Application.LoadLevel("Scene_Login");
+        return Engine.RunUntil(until, seconds);
+    }
+
+    /// <summary>The stand-in serving a changed copy of its files for the time of the run; what it logged.</summary>
+    static string Served(Action<string> change, Action run)
+    {
+        string own = GameServerStandIn.Program.Files;
+        string copy = Path.Combine(Path.GetTempPath(), "t5-files-" + Guid.NewGuid().ToString("N"));
+        foreach (string f in Directory.GetFiles(own, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(copy, Path.GetRelativePath(own, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        change(copy);
+        GameServerStandIn.Program.Files = copy;
+        try { return Heard(run); }
+        finally { GameServerStandIn.Program.Files = own; }
+    }
+
+    static string Without(string file, Action run)
+    {
+        return Served(dir => File.Delete(Directory.GetFiles(dir, file, SearchOption.AllDirectories).Single()), run);
+    }
+
+    [Fact]
+    public void FirstStartLoadsTheTableBundleAndSavesTheResourcesASecondStartUsesTheSavedOnes()
+    {
+        ScreenRig.Reset();
+        string first = Heard(() => Assert.True(Start(() => State() >= eLoginMainState.WEB_VIEW_ENTER)));
+        Assert.True(TableLoader.IsInitialized());
+        Assert.NotNull(ResourceVersionTable.GetResourceVersionInfo("SoundBundle", eResourceTarget.Android, eResourceGroup.Sound));
+        Assert.True(SoundBundle.isLoaded());
+        Assert.Contains("/table/table_bundle.bytes", first);
+        string served = Path.Combine(GameServerStandIn.Program.Files, "game", "Dev", "resource", "sound", "android", "SoundBundle.khs");
+        Assert.True(DataManager.LoadFile("resource/sound/SoundBundle.khs", out byte[] saved));
+        Assert.Equal(File.ReadAllBytes(served), saved);
+        Assert.True(DataManager.LoadFile("resource/characterani/MaleCharacterAni.bmj", out _));
+
+        string root = Application.rootFolder;
+        Engine.Reset();
+        Application.rootFolder = root;   // the same device
+        DataManager.Load();
+        string second = Heard(() => Assert.True(Start(() => State() >= eLoginMainState.WEB_VIEW_ENTER)));
+        Assert.Contains("/table/table_bundle.bytes", second);          // the tables each start (no table version in Dev)
+        Assert.DoesNotContain("/game/Dev/resource/", second);                // the resources from the saved files
+        Assert.True(SoundBundle.isLoaded());
+    }
+
+    [Fact]
+    public void ABundleLackingATableIsFetchedAgainThenTheLoginStopsWithTheTableError()
+    {
+        ScreenRig.Reset();
+        string heard = Without("Global_UpdateNotice.txt", () =>
+            Assert.True(Start(() => ScreenRig.PopupTexts().Contains(Localization.Get("ERR_TABLE_NETWORK_FAIL")))));
+        Assert.Equal(2, Regex.Matches(heard, "table_bundle.bytes -> ").Count);
+        Engine.RunFrames(10);
+        Assert.Equal(eLoginMainState.RESOURCE_TABLE_DOWN, State());
+        Assert.False(TableLoader.IsInitialized());
+    }
+
+    [Fact]
+    public void AResourceMissingOnTheCdnIsAskedForThreeTimesThenThePlayerIsSentBackToLogin()
+    {
+        ScreenRig.Reset();
+        string heard = Without("MaleCharacterAni.bmj", () =>
+            Assert.True(Start(() => ScreenRig.PopupTexts().Contains(Localization.Get("POPUP1_39")))));
+        Assert.Equal(3, Regex.Matches(heard, "MaleCharacterAni.bmj -> 404").Count);
+        Assert.True(DataManager.LoadFile("resource/characterani/FemaleCharacterAni.bmj", out _));
+        Assert.False(DataManager.LoadFile("resource/characterani/MaleCharacterAni.bmj", out _));
+        Engine.RunFrames(10);
+        Assert.Equal(eLoginMainState.RESOURCE_DOWN, State());          // no further until the popup sends it to login
+    }
+
+    [Fact]
+    public void CdnImagesAreDrawnFromTheServedFileAndAMissingOneIsGivenUpQuietly()
+    {
+        // a 40x30 PNG's head after the 4-byte version the resource files start with
+        byte[] png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 40, 0, 0, 0, 30, 8, 6, 0, 0, 0, 0, 0, 0, 0 };
+        GameObject parent = null, drawn = null, missing = null;
+        ScreenRig.Reset();
+        string heard = Served(dir =>
+        {
+            File.AppendAllText(Path.Combine(dir, "table", "ResourceVersion.txt"), "\nHole7\t1\t0\t1\t" + png.Length + "\t3\t6\n");
+            Directory.CreateDirectory(Path.Combine(dir, "game", "Dev", "resource", "image"));
+            File.WriteAllBytes(Path.Combine(dir, "game", "Dev", "resource", "image", "Hole7.moo"), BitConverter.GetBytes(1).Concat(png).ToArray());
+        }, () =>
+        {
+            TableLoader.m_bFinished = false;
+            Program.Root(typeof(ResourceManager), null);
+            new GameObject("Social_Manager").AddComponent<Social_Manager>();   // kept from the login scene
+            TableLoader.Instance.LoadTableStart();
+            Assert.True(Engine.RunUntil(TableLoader.IsInitialized, 10f));
+            parent = new GameObject("Hole");
+            drawn = CDNImageDrawer.instance.MakeHoleImageObject("Hole7", CDNImageDrawer.eHoleImageDrawerType.WHOLE, parent, 3);
+            missing = CDNImageDrawer.instance.MakeHoleImageObject("Hole8", CDNImageDrawer.eHoleImageDrawerType.WHOLE, parent);
+            Assert.True(Engine.RunUntil(() => drawn.GetComponent<UITexture>() != null, 10f));
+            Engine.RunUntil(() => false, 1f);
+        });
+        UITexture t = drawn.GetComponent<UITexture>();
+        Assert.Equal((40, 30, 3), (t.mainTexture.width, t.mainTexture.height, t.depth));
+        Assert.True(DataManager.LoadFile("resource/image/Hole7.moo", out _));
+        Assert.Equal(3, Regex.Matches(heard, "Hole8.moo -> 404").Count);
+        Assert.Null(missing.GetComponent<UITexture>());
+        Assert.Empty(ScreenRig.PopupTexts());
+    }
+}

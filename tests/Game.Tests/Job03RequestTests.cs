@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.IO;
+using GARVEDEX;
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 3: game-server requests: PacketManager.SendMsgAndWaitResponse with the packet JSON (LitJson, PacketEncrypt,
+// compression), the error reports and error popups, as the screens send through it.
+public class Job03RequestTests : IClassFixture<GameServerFixture>
+{
+    [Fact]
+    public void TransitAfterLoginAsksForThePlayerAndItemListsThenOpensTheSceneTheServerNames()
+    {
+        GameServerFixture.LoggedIn();
+        UserInfo before = CommonDataCenter.m_userInfo;
+        string heard = Job02TableTests.Heard(() =>
+        {
+            CommonDataCenter.SendTransitScene();
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 20f));
+        });
+        string[] sent = ScreenRig.Requests;
+        Assert.Equal("LOBBY/GetPlayerInfo", sent[0]);
+        Assert.Equal(6, sent.Skip(1).TakeWhile(r => r.StartsWith("ITEM/GetUser")).Distinct().Count());
+        Assert.Equal("LOBBY/TransitScene", sent[7]);
+        Assert.Contains("POST LOBBY/GetPlayerInfo <- CS_GetPlayerInfo {", heard);   // the server read the sealed request
+        Assert.NotSame(before, CommonDataCenter.m_userInfo);                          // the answer read back
+    }
+
+    /// <summary>A scene with its UI camera and popup manager, as a loader leaves it.</summary>
+    static void Popups()
+    {
+        Program.Root(typeof(UIPanel), null);
+        PanelManager.SetCamera();
+    }
+
+    [Fact]
+    public void AnErrorCodeInTheAnswerIsShownAndReportedAndTheTransitStops()
+    {
+        GameServerFixture.LoggedIn();
+        Popups();
+        var refused = new SC_GetPlayerInfo();
+        refused.error_info.error_code = eErrorCode.ERR_NOT_EXISTS_USER_DATA;
+        GameServerFixture.Answers(("LOBBY/GetPlayerInfo", refused));
+        CommonDataCenter.SendTransitScene();
+        Assert.True(ScreenRig.Await("LOBBY/GetPlayerInfo"));
+        Assert.Equal(new[] { Localization.Get("ERR_NOT_EXISTS_USER_DATA") }, ScreenRig.PopupTexts());
+        Assert.Equal(new[] { "LOBBY/GetPlayerInfo", "LOG/ClientReport" }, ScreenRig.Requests);
+        Assert.True(ScreenRig.Logged("error report ERR_NOT_EXISTS_USER_DATA"));
+    }
+
+    [Fact]
+    public void ADeadServerEndsTheRequestQuietlyAndFreesItsUrlForTheNextTry()
+    {
+        GameServerFixture.LoggedIn();
+        Popups();
+        // no server there (an http address would reach the stand-in through start's proxy setting)
+        GameServerInfo.ServerAddress = new Uri(Path.Combine(Path.GetTempPath(), "t5-" + Guid.NewGuid().ToString("N"))).AbsoluteUri + "/";
+
+        CommonDataCenter.SendTransitScene();
+        var shop = new GameObject("CashShop").AddComponent<Panel_CashShop>();
+        shop.CheckMaxiumAsset(1, 1);
+        shop.CheckMaxiumAsset(1, 1);   // the same page while the first waits: dropped
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        Assert.Equal(new[] { "LOBBY/GetPlayerInfo", "ITEM/GetUserAsset" }, ScreenRig.Requests);
+        Assert.True(ScreenRig.Logged("duplicate request dropped"));
+        Assert.Empty(ScreenRig.PopupTexts());
+        Assert.Equal("", Application.loadedLevelName);
+
+        shop.CheckMaxiumAsset(1, 1);   // the failed one no longer holds the page
+        Engine.RunFrames(3);
+        Assert.Equal(2, ScreenRig.Requests.Count(r => r == "ITEM/GetUserAsset"));
+    }
+}

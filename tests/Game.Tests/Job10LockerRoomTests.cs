@@ -1,0 +1,96 @@
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 10, the locker room and equipment (Scene_LockerRoom): Loader_LockerRoom, Panel_MainLockerRoom's tabs and new-item
+// markers, Panel_MainEquip's gear score, enchant stone count and club tutorial offer.
+public class Job10LockerRoomTests
+{
+    static Panel_MainLockerRoom OpenLocker()
+    {
+        ScreenRig.Load("Scene_LockerRoom", () => Program.Root(typeof(Loader_LockerRoom), c =>
+        {
+            var l = (Loader_LockerRoom)c;
+            l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
+            l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_MainLockerRoom)));
+            Transform clubs = l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.WrapContent_ClubList.transform;
+            var scroll = new GameObject("ClubScroll");   // the club list sits in a scroll view
+            scroll.AddComponent<UIPanel>();
+            scroll.AddComponent<UIScrollView>();
+            scroll.transform.SetParent(clubs.parent, false);
+            clubs.SetParent(scroll.transform, false);
+        }));
+        return PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+    }
+
+    static void NewPlayer()
+    {
+        ScreenRig.Reset();
+        CommonDataCenter.m_Inventory = new Inventory();
+        CommonDataCenter.m_userInfo.gameNick = "Me";
+    }
+
+    [Fact]
+    public void LockerOpensOnCostumesAndEachTabClearsItsOwnNewMarkers()
+    {
+        NewPlayer();
+        DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_COSTUME, 1);
+        DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL, 1);
+        Panel_MainLockerRoom locker = OpenLocker();
+
+        Assert.True(locker.GameObject_MainCostume.activeSelf);
+        Assert.False(locker.GameObject_MainEquip.gameObject.activeSelf);
+        Assert.False(locker.Button_Costume.isEnabled);
+        Assert.False(locker.Sprite_NewIcon_Costume.gameObject.activeSelf);
+        Assert.Equal(0, DataManager.GetData_Byte(Panel_MainLockerRoom.KEY_NEW_COSTUME));
+        Assert.True(locker.Sprite_NewIcon_Equip.gameObject.activeSelf);   // still new until its tab is opened
+
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.False(locker.GameObject_MainCostume.activeSelf);
+        Assert.True(locker.GameObject_MainEquip.gameObject.activeSelf);
+        Assert.False(locker.Sprite_NewIcon_Equip.gameObject.activeSelf);
+        Assert.Equal(0, DataManager.GetData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL));
+        DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL, 1);
+        ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip);   // the open tab's button is off
+        Assert.Equal(1, DataManager.GetData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL));
+    }
+
+    [Fact]
+    public void ClubTutorialIsOfferedUntilDeclinedOnce()
+    {
+        NewPlayer();
+        Panel_MainLockerRoom locker = OpenLocker();
+        locker.OnClick_Equip();
+        var ask = Object.FindObjectOfType<Popup_AskTutorial>();
+        Assert.Equal(Localization.Get("POPUP_ASKTUTORIAL_CLUB_UPGRADE"), ask.contentLabel.text);
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Cancel"));
+        Assert.Equal(1, DataManager.GetData_Int(Panel_MainEquip.KEY_CLUB_TUTORIAL));
+
+        locker.OnClick_Costume();
+        locker.OnClick_Equip();
+        Assert.Null(Object.FindObjectOfType<Popup_AskTutorial>());
+    }
+
+    [Fact]
+    public void GearScoreTierComesFromClubLevelsAndAHugeStoneCountShowsTheCap()
+    {
+        NewPlayer();
+        var club = new Global_BaseClubItemInstance { item_seq = 11 };
+        club.option_lv.AddRange(new[] { 1200, 300 });
+        CommonDataCenter.m_Inventory.AddBaseClub(new InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance>(new Global_BaseClubItemInfo(), club));
+        CommonDataCenter.m_Inventory.AddEnchantStoneFromInstance(new ItemInstance { item_seq = 21, item_index = 401, remain_count = constants.ENCHANT_STONE_MAX_DISPLAY_COUNT + 5 });
+        Panel_MainEquip equip = OpenLocker().GameObject_MainEquip;
+        equip.gameObject.SetActive(true);
+
+        Assert.Equal("gs02", equip.Sprite_GearScore.spriteName);
+        Assert.True(equip.GameObject_Effect_GearScoreLv2.activeSelf);
+        Assert.False(equip.GameObject_Effect_GearScoreLv3.activeSelf);
+        Assert.Equal(string.Format("{0:N0}", 1500), equip.Label_GearScore.text);
+        Assert.Equal(string.Format("{0:N0}+", constants.ENCHANT_STONE_MAX_DISPLAY_COUNT), equip.Label_EnchantStoneCount.text);
+        Assert.Null(Object.FindObjectOfType<Popup_AskTutorial>());   // a player who upgraded a club is not offered the tutorial
+
+        club.option_lv.Add(501);
+        equip.RefreshMainEquip();
+        Assert.Equal("gs03", equip.Sprite_GearScore.spriteName);
+    }
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 11, profile, records and ranking (Scene_ProfileInfo): Loader_ProfileInfo, Panel_ProfileInfo with Info_*, and
+// Panel_PVPRanking's ranking order.
+public class Job11ProfileTests
+{
+    static Panel_ProfileInfo OpenProfile(string nick)
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        CommonDataCenter.m_userInfo.gameNick = "Me";
+        CommonDataCenter.selectUserNickname = nick;   // what a ranking or friend row leaves before loading the scene
+        ScreenRig.Load("Scene_ProfileInfo", () => Program.Root(typeof(Loader_ProfileInfo), c =>
+        {
+            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ProfileInfo)));
+            Info_Record record = pf.GetComponent<Panel_ProfileInfo>().myInfo_Record;
+            record.labelTexts = record.labelTexts.Take(3).ToArray();   // its three record slots
+            ((Loader_ProfileInfo)c).pfInfoMain = pf;
+        }));
+        return PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
+    }
+
+    [Fact]
+    public void AnotherPlayersProfileLoadsDataThenRecordsAndTakesOneFriendRequest()
+    {
+        Panel_ProfileInfo profile = OpenProfile("Rival");
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalRecord"));
+        Assert.Equal(Localization.Get("PVP_RANKING_USER_INFO"), profile.text_InfoName.text);
+        Assert.True(profile.btn_FriendRequests.gameObject.activeSelf);
+        Assert.True(profile.btn_FriendRequests.enabled);   // not yet a friend
+
+        Assert.True(ScreenRig.Tap(profile, "OnClick_InviteFriends", profile.btn_FriendRequests));
+        Assert.True(ScreenRig.Await("SOCIAL/RequestFriend"));
+        Assert.False(profile.btn_FriendRequests.enabled);
+        Assert.Equal(new[] { Localization.Get("POPUP_SUCCES_FRIEND_REQUEST") }, ScreenRig.PopupTexts());
+        Assert.Equal(1, ScreenRig.Requests.Count(r => r == "RECORD/GetPersonalRecord"));
+    }
+
+    [Fact]
+    public void OwnProfileHasNoFriendRequest()
+    {
+        Panel_ProfileInfo profile = OpenProfile("Me");
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalRecord"));
+        Assert.Equal(Localization.Get("MAIN_TITLE_BUTTON_MY_INFO"), profile.text_InfoName.text);
+        Assert.False(profile.btn_FriendRequests.gameObject.activeSelf);
+        profile.OnClick_InviteFriends();
+        Engine.RunFrames(3);
+        Assert.DoesNotContain("SOCIAL/RequestFriend", ScreenRig.Requests);
+        Assert.Equal(string.Empty, CommonDataCenter.selectUserNickname);   // the hand-off is read once
+    }
+
+    static Global_RankData Rank(int user, int value) => new Global_RankData { userCode = user, rankValue = value, rank = 9 };
+
+    [Fact]
+    public void MyChangedPrizeMoneyReranksTheListAndTiesShareARank()
+    {
+        ScreenRig.Reset();
+        PacketManager.Instance.userCode.Set(42);
+        CommonDataCenter.m_userInfo.golfTournament.prizeMoney = 600;
+        var list = new List<Global_RankData> { Rank(7, 500), Rank(42, 100), Rank(9, 500), Rank(3, 300) };
+        CommonDataCenter.m_rankLists[0] = list;
+        CommonDataCenter.m_myRanks[0] = new Global_RankData { userCode = 42, rank = 4, rankValue = 100 };
+        var go = new GameObject("Panel_PVPRanking");
+        go.SetActive(false);
+        var panel = go.AddComponent<Panel_PVPRanking>();
+        MethodInfo refresh = typeof(Panel_PVPRanking).GetMethod("MyRankingRefresh", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        refresh.Invoke(panel, null);   // as after a ranking answer
+        Assert.Equal(42, list[0].userCode);
+        Assert.Equal(new[] { 600, 500, 500, 300 }, list.Select(r => r.rankValue));
+        Assert.Equal(new[] { 1, 2, 2, 3 }, list.Select(r => r.rank));
+        Assert.Equal(1, CommonDataCenter.m_myRanks[0].rank);
+        Assert.Equal(600, CommonDataCenter.m_myRanks[0].rankValue);
+
+        list[3].rank = 9;
+        refresh.Invoke(panel, null);   // nothing changed: the list is left as it is
+        Assert.Equal(9, list[3].rank);
+    }
+}

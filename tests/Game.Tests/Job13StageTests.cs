@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using Shared;
+using UnityEngine;
+using Xunit;
+
+// Job 13, stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start, MissionDataCenter's
+// mission progress and Popup_StageOneMore's paid retry.
+public class Job13StageTests
+{
+    [Fact]
+    public void StageMapRunsItsEntryStepsShowsTheLastNewLockerKindAndAsksForNewMail()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        CommonDataCenter.m_licence_idx = 0;
+        CommonDataCenter.m_GlobalStageModeData.aquired_star = 1234;
+        DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL, 1);
+        DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_COSTUME, 1);
+
+        Application.LoadLevel("Scene_GameChoice");   // start's own builder for the scene
+        Assert.True(ScreenRig.Await("LOBBY/CheckNewIcon"));
+        StageGlobal_Main map = StageGlobal_Main.instance;
+        Assert.NotNull(map);
+        Assert.Equal(string.Format("{0:N0}", 1234), map.label_Starbox.text);
+        Assert.True(map.Sprite_NewLocker.gameObject.activeSelf);
+        Assert.Equal("notify_02", map.Sprite_NewLocker_Icon.spriteName);   // costume is checked last and wins over the ball
+        Assert.False(map.Sprite_Line.gameObject.activeSelf);   // the line template never shows
+    }
+
+    static Panel_SelectStep OpenStep()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        CommonDataCenter.m_GlobalStageModeData.aquired_star = 3;   // past the first-play tutorial
+        ScreenRig.Load("Scene_GameChoice", () => Program.Root(typeof(StageGlobal_Main), c =>
+        {
+            PanelManager.SetCamera();
+            GameObject pf = ScreenRig.Complete(ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_SelectStep))));
+            PanelManager.CreatePanel(pf, "Panel_ClassicMode", false, eCameraType.UI);
+        }));
+        var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
+        step.SetStepInfo(new StageStepInfo { index = 110120, playToken = 1 }, false);
+        return step;
+    }
+
+    [Fact]
+    public void StartingAStepEntersStageModeWithTheServersTokensAndLoadsTheRound()
+    {
+        Panel_SelectStep step = OpenStep();
+        CommonDataCenter.SetTEEPEG(9);
+        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart"));
+        Assert.True(ScreenRig.Await("GAME/StartStage"));
+        Assert.Equal(eGameModeGlobal.STAGE, CommonDataCenter.GameModeGlobal);
+        Assert.Equal(110120, CommonDataCenter.m_GlobalStageModeData.game_idx);
+        Assert.Equal(0, CommonDataCenter.GetTEEPEG());   // the token count the server answered
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 5f));
+    }
+
+    [Fact]
+    public void AStartRefusedForWantOfTokensSaysSoAndStaysOnTheMap()
+    {
+        Panel_SelectStep step = OpenStep();
+        var refused = new GARVEDEX.SC_StartStageGlobal();
+        refused.error_info.error_code = eErrorCode.ERR_NOT_ENOUGH_PLAY_TOKEN;
+        GameServerFixture.Answers(("GAME/StartStage", refused));
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.UNDEFINED;
+
+        step.OnBtn_GameStart();
+        Assert.True(ScreenRig.Await("GAME/StartStage"));
+        Assert.Equal(new[] { Localization.Get("ERR_NOT_ENOUGH_PLAY_TOKEN") }, ScreenRig.PopupTexts());
+        Assert.Equal(eGameModeGlobal.UNDEFINED, CommonDataCenter.GameModeGlobal);
+        Engine.RunFrames(10);
+        Assert.Equal("Scene_GameChoice", Application.loadedLevelName);
+    }
+
+    static StageMissionMinUnitProgress Goal(eStageMissionCode code, int arg, int done)
+    {
+        return new StageMissionMinUnitProgress { progressCnt = done, mission = new StageMission { missionCode = code, arg1 = arg, arg2 = arg, arg3 = arg } };
+    }
+
+    [Fact]
+    public void MissionProgressSumsEachGoalAgainstTheTargetItsCodeNamesAndStopsAtFull()
+    {
+        Assert.Equal(2, MissionDataCenter.MissionTargetNum(new StageMission { missionCode = eStageMissionCode.RESULT, arg1 = 2, arg2 = 9, arg3 = 9 }));
+        Assert.Equal(4, MissionDataCenter.MissionTargetNum(new StageMission { missionCode = eStageMissionCode.PUTTING_UPPER, arg1 = 9, arg2 = 4, arg3 = 9 }));
+        Assert.Equal(3, MissionDataCenter.MissionTargetNum(new StageMission { missionCode = eStageMissionCode.COIN_UPPER, arg1 = 9, arg2 = 9, arg3 = 3 }));
+        Assert.Equal(1, MissionDataCenter.MissionTargetNum(new StageMission { missionCode = eStageMissionCode.TARGET, arg1 = 9, arg2 = 9, arg3 = 9 }));
+
+        var progress = new StageMissionProgressList();
+        progress.missions.Add(new StageMissionUnitProgress { id = 7, missions = new List<StageMissionMinUnitProgress> { Goal(eStageMissionCode.RESULT, 2, 1), Goal(eStageMissionCode.COIN_UPPER, 3, 3) } });
+        progress.missions.Add(new StageMissionUnitProgress { id = 8, missions = new List<StageMissionMinUnitProgress> { Goal(eStageMissionCode.PUTTING_UPPER, 4, 9) } });
+        MissionDataCenter.UpdateMissionProgress(progress);
+
+        Assert.Equal(0.8f, MissionDataCenter.GetMissionProgressPercent(new StageMissionInfo { index = 7 }), 3);
+        Assert.Equal(1f, MissionDataCenter.GetMissionProgressPercent(new StageMissionInfo { index = 8 }));
+        Assert.Null(MissionDataCenter.GetMissionUnitProgress(new StageMissionInfo { index = 9 }));
+    }
+
+    [Fact]
+    public void ARetryShotNeedsFiveGems()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Load("Scene_InGameGlobal", () => Program.Root(typeof(UIPanel), null));
+        PanelManager.SetCamera();   // as the scene's loader does
+        var popup = Program.Prefab(typeof(Popup_StageOneMore)).GetComponent<Popup_StageOneMore>();
+        CommonDataCenter.SetCASH(4);
+        popup.OnBtn_BuyOneMore();
+        Assert.Equal(new[] { Localization.Get("POPUP1_86") }, ScreenRig.PopupTexts());
+
+        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
+        CommonDataCenter.SetCASH(5);
+        popup.OnBtn_BuyOneMore_Last();
+        Assert.Empty(ScreenRig.PopupTexts());
+    }
+}

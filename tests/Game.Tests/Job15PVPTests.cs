@@ -1,0 +1,74 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
+// PVPNetwork.PVPClient on the game server stand-in's PVP socket.
+public class Job15PVPTests : IClassFixture<GameServerFixture>
+{
+    static PVP_MainGlobal Open()
+    {
+        GameServerFixture.LoggedIn();
+        bool loaded = false;
+        GameServerInfo.DoRequest(_ => loaded = true);   // the server info names the PVP servers
+        Assert.True(Engine.RunUntil(() => loaded, 10f));
+        ScreenRig.Load("Scene_PVPMainGlobal", () => Program.Root(typeof(Loader_PVPMainGlobal), c =>
+        {
+            var l = (Loader_PVPMainGlobal)c;
+            l.pfPvpMain = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(PVP_MainGlobal)));
+            l.pfPopupMatch = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(PVP_Popup_Match)));
+        }));
+        return PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+    }
+
+    [Fact]
+    public void ThreeHoleStartConnectsSignsInAndWaitsForAMatchUntilCancelled()
+    {
+        PVP_MainGlobal main = Open();
+        try
+        {
+            string heard = Job02TableTests.Heard(() =>
+            {
+                main.OnClick_3HoleStart();   // not connected yet: kept for after the sign-in
+                Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
+                Assert.True(PVPConnector.Instance.m_Initialized);
+                Engine.RunUntil(() => false, 0.5f);
+            });
+            Assert.Contains("PVP <- CS_BattleLoginReq", heard);
+            Assert.Contains("PVP <- CS_MatchEntranceReq {", heard);   // read with the session's key
+            Assert.Contains("PVP -> SC_MatchEntranceRes", heard);
+
+            var match = PanelManager.GetPanel("Popup_PVPMatch").GetComponent<PVP_Popup_Match>();
+            Assert.Equal(Localization.Get("PVP_MATCH_DESC"), match.labelTexts[0].text);
+            heard = Job02TableTests.Heard(() =>
+            {
+                match.OnClick_SearchCancel();
+                Engine.RunUntil(() => false, 0.5f);
+            });
+            Assert.Contains("PVP <- CS_MatchCancelReq", heard);
+            Assert.False(PanelManager.PanelVisible("Popup_PVPMatch"));
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
+    public void ADroppedLineIsConnectedAgainAndSignedInOnItsOwn()
+    {
+        PVP_MainGlobal main = Open();
+        try
+        {
+            main.OnClick_3HoleStart();
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
+            PVPNetwork.PVPClient dropped = PVPConnector.Instance.m_PVPClient;
+            string heard = Job02TableTests.Heard(() =>
+            {
+                dropped.Disconnect(false);
+                Assert.True(Engine.RunUntil(() => PVPConnector.Instance.m_PVPClient != dropped && PVPConnector.Instance.m_Initialized, 10f));
+            });
+            Assert.Contains("PVP <- CS_BattleLoginReq", heard);
+            Assert.True(PVPConnector.Instance.IsAlive);
+            Assert.Empty(ScreenRig.PopupTexts());
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
+    }
+}
