@@ -98,15 +98,14 @@ public class Global_StoryScriptTable : Shared.ThreadSafeSingleton<Global_StorySc
 
     public void ApplyTable() {
         lock (m_storyScriptDic) {
-            m_storyScriptDic = m_storyScriptDicMock;
+            m_storyScriptDic = new Dictionary<StoryScriptKey, List<StoryScript>>(m_storyScriptDicMock);
         }
     }
 
     public bool OnReload() {
         this.initialized = false;
         // Clears the live dictionary before loading, so readers see no scripts until the reload
-        // succeeds. After ApplyTable both fields share one object, so clearing the staging
-        // dictionary empties it again on the next reload.
+        // succeeds; ApplyTable then hands them a copy of the staging dictionary.
         m_storyScriptDic.Clear();
         m_storyScriptDicMock.Clear();
         string[] rawDataArray = null;

@@ -56,7 +56,7 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
     /// Unity does not call this method under this name, so the static instance stays set after
     /// destruction.
     /// </summary>
-    void OnDestroy()
+    void OnDestory()
     {
         instance = null;
     }

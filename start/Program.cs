@@ -5,6 +5,7 @@
 // Setting: GAME_SERVER=host:port, the game server stand-in (stubs/GameServer), default 127.0.0.1:8580.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
@@ -36,7 +37,6 @@ public static class Program
 			Root(typeof(Loader_Login), c =>
 			{
 				var l = (Loader_Login)c;
-				l.pfLoadingPanelManager = Prefab(typeof(LoadingPanelManager));
 				l.pfLoginPanel = Prefab(typeof(UIPanel), typeof(Login_Main));
 				l.pfLogoPanel = Prefab(typeof(UIPanel), typeof(StartLogo));
 				l.pfLogoPanel.GetComponent<StartLogo>().m_Fenreto1.m_spriteNames = new[] { "BI_0" };	// the logo's frames (scene data)
@@ -46,6 +46,7 @@ public static class Program
 			// the scene's own managers, started before Login_Main's first Update
 			new GameObject("Social_Manager").AddComponent<Social_Manager>();
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
+			new GameObject("Tutorial_Manager").AddComponent<Tutorial_Manager>().obTutorial = Prefab(typeof(UIPanel), typeof(Tutorial_Processor));
 			// the sound bundle's one prefab (the CDN stand-in's bundles carry no assets)
 			var sound = Prefab(typeof(SoundBundle));
 			sound.name = SoundLoader.LOADING_OBJ_NAME;
@@ -69,18 +70,43 @@ public static class Program
 			AppManager.Instance.StartCoroutine(Trace());
 		};
 		Application.scenes["Scene_Empty"] = () => { };
-		foreach (var (scene, loader) in new[] {
-			("Scene_InGameGlobal", typeof(Loader_InGame)), ("Scene_InGameGlobal_AI", typeof(Loader_InGame_AI)),
-			("Scene_PVPMainGlobal", typeof(Loader_PVPMainGlobal)), ("Scene_ShopGlobal", typeof(Loader_ShopGlobal)),
-			("Scene_LockerRoom", typeof(Loader_LockerRoom)), ("Scene_ProfileInfo", typeof(Loader_ProfileInfo)),
-			("Scene_GameChoice", typeof(StageGlobal_Main)) })
-			Application.scenes[scene] = () => Root(loader, null);
-		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
+		Application.scenes["Scene_PVPMainGlobal"] = () => Root(typeof(Loader_PVPMainGlobal), c => ((Loader_PVPMainGlobal)c).pfPvpMain = Prefab(typeof(UIPanel), typeof(PVP_MainGlobal)));
+		foreach (var (scene, loader, gm, ui) in new[] {
+			("Scene_InGameGlobal", typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal)),
+			("Scene_InGameGlobal_AI", typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI)) })
+			Application.scenes[scene] = () => Root(loader, c =>
+			{
+				new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
+				loader.GetField(gm.Name).SetValue(c, Wake(gm, null));	// the round's own root object, awake before the loader starts it
+				loader.GetField("pfInGameUIGlobalPanel").SetValue(c, Prefab(typeof(UIPanel), ui));
+			});
+		Application.scenes["Scene_ShopGlobal"] = () => Root(typeof(Loader_ShopGlobal), c =>
 		{
-			var l = (Loader_CreateCharacterGlobal)c;
-			l.pfLoadingPanelManager = Prefab(typeof(LoadingPanelManager));
-			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(CreateCharacterGlobal_Main));
+			var l = (Loader_ShopGlobal)c;
+			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(ShopGlobal_Main));
+			l.pfPanel_ShopPackage = Prefab(typeof(UIPanel), typeof(Panel_ShopNew));
+			l.pfCashShopPopup = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop));
 		});
+		Application.scenes["Scene_LockerRoom"] = () => Root(typeof(Loader_LockerRoom), c =>
+		{
+			var l = (Loader_LockerRoom)c;
+			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(Panel_MainLockerRoom));
+			l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
+		});
+		Application.scenes["Scene_ProfileInfo"] = () => Root(typeof(Loader_ProfileInfo), c =>
+		{
+			var l = (Loader_ProfileInfo)c;
+			l.pfInfoMain = Prefab(typeof(UIPanel), typeof(Panel_ProfileInfo));
+			Array.Resize(ref l.pfInfoMain.GetComponent<Panel_ProfileInfo>().myInfo_Record.labelTexts, 3);	// its three record slots
+		});
+		// The stage map's scene: a plain Loader sets the cameras, the step panel is registered for the map's holes.
+		Application.scenes["Scene_GameChoice"] = () => Root(typeof(StageGlobal_Main), c =>
+		{
+			new GameObject("Loader").AddComponent<Loader>();
+			PanelManager.CreatePanel(Prefab(typeof(UIPanel), typeof(Panel_SelectStep)), "Panel_ClassicMode");
+		});
+		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
+			((Loader_CreateCharacterGlobal)c).pfMainPanel = Prefab(typeof(UIPanel), typeof(CreateCharacterGlobal_Main)));
 		Application.scenes["Scene_MainGlobal"] = () => Root(typeof(Loader_MainGlobal), c =>
 		{
 			var l = (Loader_MainGlobal)c;
@@ -96,16 +122,29 @@ public static class Program
 		new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
 		prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(prefabs);	// prefabs are assets: they outlive the scene
 		var pm = new GameObject("PopupManager").AddComponent<PopupManager>();	// the popups each scene file holds
 		pm.pfPopupType1 = pm.pfBluePopupType1 = Prefab(typeof(UIPanel), typeof(Popup1));
 		pm.pfPopupType2 = pm.pfBluePopupType2 = Prefab(typeof(UIPanel), typeof(Popup2));
 		pm.pfPopupAgreeAlarm = Prefab(typeof(UIPanel), typeof(Popup_AgreeAlarm));
+		pm.pfPopupAskTutorial = Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
+		Wake(type, c =>
+		{
+			c.GetType().GetField("pfLoadingPanelManager")?.SetValue(c, Prefab(typeof(LoadingPanelManager)));	// the loaders' shared one
+			set?.Invoke(c);
+		});
+	}
+
+	/// <summary>A root object of the scene with its component, set and filled before it wakes.</summary>
+	static Component Wake(Type type, Action<Component> set)
+	{
 		var go = new GameObject(type.Name);
 		go.SetActive(false);
 		var c = go.AddComponent(type);
 		set?.Invoke(c);
-		Fill(c, 2);
+		Fill(c, 8);
 		go.SetActive(true);
+		return c;
 	}
 
 	/// <summary>A prefab: an object kept asleep under the inactive holder until the code instantiates it.</summary>
@@ -113,28 +152,44 @@ public static class Program
 	{
 		var go = new GameObject(types[types.Length - 1].Name);
 		go.transform.SetParent(prefabs.transform, false);
-		foreach (var t in types) Fill(go.AddComponent(t), 2);
+		foreach (var t in types) Fill(go.AddComponent(t), 8);
 		return go;
 	}
 
 	/// <summary>
 	/// Stands in for the scene file's references: each empty serialized widget field (a GameObject or a component,
-	/// not a pf* prefab) gets a child object holding it, down to the given depth.
+	/// not a pf* prefab) gets the object above it holding one, or else a child object holding it; so does each empty
+	/// slot of a widget array (an empty array gets four), down to the given depth; an NGUI list sits in a scroll view.
 	/// </summary>
 	public static void Fill(Component c, int depth)
 	{
 		for (var t = c.GetType(); depth > 0 && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				var ft = f.FieldType;
-				if (f.GetValue(c) != null || f.IsInitOnly || f.Name.StartsWith("pf") || ft.IsAbstract || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
-					|| !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
-				var child = new GameObject(f.Name);
-				child.transform.SetParent(c.transform, false);
-				if (ft == typeof(GameObject)) { f.SetValue(c, child); continue; }
-				var w = child.AddComponent(ft);
-				f.SetValue(c, w);
-				Fill(w, depth - 1);
+				var ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+				var v = f.GetValue(c) as Array;
+				if (!(f.GetValue(c) == null || v != null && (v.Length == 0 || Array.IndexOf(v, null) >= 0)) || f.IsInitOnly || f.Name.StartsWith("pf") || ft.IsAbstract
+					|| !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
+				var up = f.FieldType == ft && typeof(MonoBehaviour).IsAssignableFrom(ft) ? c.gameObject.GetComponentsInParent(ft, true).FirstOrDefault() : null;
+				if (up != null) { f.SetValue(c, up); continue; }	// a reference back up the tree (m_parent...)
+				var a = v != null && v.Length > 0 ? v : Array.CreateInstance(ft, f.FieldType.IsArray ? 4 : 1);
+				for (int i = 0; i < a.Length; i++)
+				{
+					if (a.GetValue(i) != null) continue;
+					var child = new GameObject(f.Name + (f.FieldType.IsArray ? i.ToString() : ""));
+					var parent = c.transform;
+					if (typeof(UIWrapContent).IsAssignableFrom(ft))
+					{
+						parent = new GameObject("ScrollView").transform;
+						parent.SetParent(c.transform, false);
+						parent.gameObject.AddComponent<UIPanel>();
+						parent.gameObject.AddComponent<UIScrollView>();
+					}
+					child.transform.SetParent(parent, false);
+					a.SetValue(ft == typeof(GameObject) ? child : child.AddComponent(ft), i);
+					if (ft != typeof(GameObject)) Fill((Component)a.GetValue(i), depth - 1);
+				}
+				f.SetValue(c, f.FieldType.IsArray ? a : a.GetValue(0));
 			}
 	}
 }

@@ -156,6 +156,8 @@ namespace GameServerStandIn
 				string n = f.Name.ToLowerInvariant();
 				if (t.IsEnum && (n.Contains("errorcode") || n.Contains("error_code")))
 					f.SetValue(o, Enum.ToObject(t, 0));
+				else if (t == typeof(DateTime) && (DateTime)f.GetValue(o) == default(DateTime))
+					f.SetValue(o, DateTime.UtcNow);	// the server's times are its clock's
 				else if (f.GetValue(o) == null)
 					f.SetValue(o, Empty(t, depth));
 				else if (n == "error_msg")

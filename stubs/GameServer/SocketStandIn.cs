@@ -90,8 +90,10 @@ namespace GameServerStandIn
 				var f = res.GetType().GetField("m_ChannelID");
 				if (f != null && Convert.ToInt32(f.GetValue(res)) <= 0) f.SetValue(res, 1);
 			}
+			// The chat broadcasts go out plain: the client reads them with no key.
+			bool plain = resName == "SC_BroadcastChatNotiAll" || resName == "SC_UserNotifyBroadCast";
 			NetLib.Packet answer = IsPvp ? PVPPacket.BuildPacket(sub, res, Session.Asy, Session.Compress)
-				: ChatPacket.BuildPacket(sub, res, Session.Asy, Session.Compress);
+				: plain ? ChatPacket.BuildPacket(sub, res) : ChatPacket.BuildPacket(sub, res, Session.Asy, Session.Compress);
 			Program.Log(string.Format("{0} -> {1} {2}", kind, resName, JsonMapper.ToJson(res)));
 			peer.Send(answer);
 		}

@@ -21,7 +21,7 @@ public class ChatPacketTests
 
         string key = PacketEncrypt.GetAESKey();
         NetLib.Packet sealedChat = ChatPacket.BuildPacket((int)ChatPacket.SUB.CS_SendChatReq, new CS_SendChatReq { m_Message = "안녕 \"hi\"" }, key, true);
-        Assert.DoesNotContain("hi", sealedChat.m_Message);
+        Assert.DoesNotContain("m_Message", sealedChat.m_Message);
         Assert.Equal("안녕 \"hi\"", JsonMapper.ToPacketObject<CS_SendChatReq>(sealedChat.m_Message, key, true).m_Message);
     }
 

@@ -15,7 +15,9 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
     {
         ScreenRig.Reset();
         Application.LoadLevel("Scene_Login");
-        Assert.True(Engine.RunUntil(() => AppManager.Instance.GetState() == eAppState.LOGINWAIT, 20f));
+        // the sign-in and the login screen's own steps (language file, server check) go on side by side: both done
+        Assert.True(Engine.RunUntil(() => AppManager.Instance.GetState() == eAppState.LOGINWAIT
+            && UnityEngine.Object.FindObjectOfType<Login_Main>()?.Label_VersionInfo.text.Length > 0, 20f));
         Assert.Equal(GameServerFixture.Url, GameServerInfo.ServerAddress);     // the server info it downloaded names the servers
         Assert.Equal("Getting language file", Localization.Get("LOGIN_MSG_LANG_FILE_DOWN_ENTER"));  // the language file merged
         Assert.Equal(GameServerInfo.clientInfo.ToString(), UnityEngine.Object.FindObjectOfType<Login_Main>().Label_VersionInfo.text);

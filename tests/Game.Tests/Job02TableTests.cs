@@ -7,7 +7,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 2: tables and resources: TableLoader (with TableCryptoGraphy) and ResourceDownloadManager, ResourceManager and
+// Job 2: tables and resources: TableLoader (with TableCryptoGraphy), ResourceDownloadManager, ResourceManager, CDNImageDrawer and
 // DataManager, as the login (Login_Main) runs them against the game server stand-in's CDN.
 public class Job02TableTests : IClassFixture<GameServerFixture>
 {
@@ -39,7 +39,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     /// <summary>The stand-in serving a changed copy of its files for the time of the run; what it logged.</summary>
-    static string Served(Action<string> change, Action run)
+    internal static string Served(Action<string> change, Action run)
     {
         string own = GameServerStandIn.Program.Files;
         string copy = Path.Combine(Path.GetTempPath(), "t5-files-" + Guid.NewGuid().ToString("N"));
@@ -97,7 +97,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void AResourceMissingOnTheCdnIsAskedForThreeTimesThenThePlayerIsSentBackToLogin()
+    public void AResourceMissingOnTheCdnIsAskedForThreeTimesThenTheLoginStopsWithTheResourceError()
     {
         ScreenRig.Reset();
         string heard = Without("MaleCharacterAni.bmj", () =>
@@ -140,5 +140,30 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
         Assert.Equal(3, Regex.Matches(heard, "Hole8.moo -> 404").Count);
         Assert.Null(missing.GetComponent<UITexture>());
         Assert.Empty(ScreenRig.PopupTexts());
+    }
+
+    [Fact]
+    public void AMapDownloadRefusesASecondOneAndClosingItAsksThenCancels()
+    {
+        ScreenRig.Reset();
+        Program.Root(typeof(ResourceManager), null);
+        PanelManager.SetCamera();
+        var go = new GameObject("Popup_ResourceDownload");
+        go.SetActive(false);
+        go.AddComponent<TweenScale>();
+        go.AddComponent<TweenAlpha>();
+        var popup = go.AddComponent<Popup_ResourceDownload>();
+        go.SetActive(true);
+        var maps = new System.Collections.Generic.Queue<int>(new[] { 101, 102, 103 });
+        var more = new System.Collections.Generic.Queue<int>(new[] { 104 });
+        Assert.True(popup.Download_Map(ref maps));
+        Assert.False(popup.Download_Map(ref more));
+        Assert.Equal(2, popup.get_remained_map_num());
+        popup.OnBtn_Close();                        // while downloading: asks first
+        Assert.True(go.activeSelf);
+        Assert.Equal(new[] { Localization.Get("STAGE_RESOURCE_DOWNLOADING"), Localization.Get("STAGE_RESOURCE_CANCLE") }.OrderBy(t => t), ScreenRig.PopupTexts().OrderBy(t => t));
+        UnityEngine.Object.FindObjectOfType<Popup2>().OnButton_Confirm();
+        Assert.Equal(0, popup.get_remained_map_num());
+        Assert.Contains(Localization.Get("STAGE_RESOURCE_CANCLED"), ScreenRig.PopupTexts());
     }
 }

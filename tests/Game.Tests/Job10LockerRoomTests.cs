@@ -13,6 +13,7 @@ public class Job10LockerRoomTests
             var l = (Loader_LockerRoom)c;
             l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
             l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_MainLockerRoom)));
+            l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.gameObject.SetActive(false);
             Transform clubs = l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.WrapContent_ClubList.transform;
             var scroll = new GameObject("ClubScroll");   // the club list sits in a scroll view
             scroll.AddComponent<UIPanel>();

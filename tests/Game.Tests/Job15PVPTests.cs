@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -6,12 +9,16 @@ using Xunit;
 // PVPNetwork.PVPClient on the game server stand-in's PVP socket.
 public class Job15PVPTests : IClassFixture<GameServerFixture>
 {
-    static PVP_MainGlobal Open()
+    /// <summary>The PVP lobby as its loader builds it, with the server info (naming the PVP servers) as served, or changed.</summary>
+    static PVP_MainGlobal Open(Action<string> change = null)
     {
         GameServerFixture.LoggedIn();
         bool loaded = false;
-        GameServerInfo.DoRequest(_ => loaded = true);   // the server info names the PVP servers
-        Assert.True(Engine.RunUntil(() => loaded, 10f));
+        Job02TableTests.Served(change ?? (_ => { }), () =>
+        {
+            GameServerInfo.DoRequest(_ => loaded = true);
+            Assert.True(Engine.RunUntil(() => loaded, 10f));
+        });
         ScreenRig.Load("Scene_PVPMainGlobal", () => Program.Root(typeof(Loader_PVPMainGlobal), c =>
         {
             var l = (Loader_PVPMainGlobal)c;
@@ -70,5 +77,28 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
             Assert.Empty(ScreenRig.PopupTexts());
         }
         finally { PVPConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
+    public void WithThePVPServerDownTheStartGivesUpAfterTwoRetriesWithAPopup()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();   // nobody listens there now
+        PVP_MainGlobal main = Open(dir =>
+        {
+            string info = Path.Combine(dir, "serverinfo.json");
+            File.WriteAllText(info, File.ReadAllText(info).Replace("{PVP}", "127.0.0.1:" + port));
+        });
+        try
+        {
+            main.OnClick_3HoleStart();
+            Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Length > 0, 10f));
+            Assert.Equal(new[] { Localization.Get("POPUP1_7") }, ScreenRig.PopupTexts());
+            Assert.Null(PVPConnector.Instance.SuccessAction);    // the start is not retried later
+            Assert.False(PanelManager.PanelVisible("Popup_PVPMatch"));
+        }
+        finally { Open(); }   // the served server info back for the tests after
     }
 }

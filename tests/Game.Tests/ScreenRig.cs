@@ -42,6 +42,7 @@ static class ScreenRig
         DataManager.Load();
         GameServerInfo.ParseClientInfo();
         NMSession.CreateSession();   // the sign-in session the login opens
+        CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
         lock (log) log.Clear();
         awaited.Clear();

@@ -1,0 +1,61 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 8: chat: ChatConnector with PVPNetwork.ChatClient on the game server stand-in's chat socket, LobbyChat and the
+// lobby's chat line (Panel_MainGlobal).
+public class Job08ChatTests : IClassFixture<GameServerFixture>
+{
+    /// <summary>The lobby with its chat popup's LobbyChat (widgets as the scene file's), the server info loaded.</summary>
+    static LobbyChat Lobby(out Panel_MainGlobal main)
+    {
+        if (GameServerStandIn.Session.Asy == string.Empty)
+        {
+            // the packet key a game login gives the session
+            GameServerStandIn.Session.Asy = PacketEncrypt.GetAESKey();
+            GameServerStandIn.Session.Compress = true;
+        }
+        main = Job05LobbyTests.Open();
+        bool loaded = false;
+        GameServerInfo.DoRequest(_ => loaded = true);
+        Assert.True(Engine.RunUntil(() => loaded, 10f));
+        var go = new GameObject("Main_LobbyChat");
+        go.SetActive(false);
+        var chat = go.AddComponent<LobbyChat>();
+        Program.Fill(chat, 2);
+        go.SetActive(true);
+        Engine.RunFrames(2);
+        return chat;
+    }
+
+    static void Say(LobbyChat chat, string text)
+    {
+        chat.chattingInput.value = text;
+        chat.OnSubmit();
+    }
+
+    [Fact]
+    public void AChatLineConnectsSignsInAndComesBackToTheLobbyFiltered()
+    {
+        LobbyChat chat = Lobby(out Panel_MainGlobal main);
+        try
+        {
+            Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<ProhibitChatWordTable>.Instance, "badword"));
+            Say(chat, "first");     // not connected: dropped, and the connector connects
+            Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));
+            Assert.Equal(1, ChatConnector.Instance.m_RecentlyChannelID);   // the channel the server gave
+
+            string heard = Job02TableTests.Heard(() =>
+            {
+                Say(chat, "hi badword");
+                Assert.True(Engine.RunUntil(() => main.Label_Chat.text != string.Empty, 10f));
+            });
+            Assert.Contains("CHAT <- CS_SendChatReq {", heard);     // the server read the sealed line
+            Assert.Equal("[deb887]Golfer[-] > hi **", main.Label_Chat.text);
+            string[] lines = chat.chattingTextList.textLabel.text.Split('\n');
+            Assert.EndsWith("]Golfer > hi **", lines.Last());
+            Assert.DoesNotContain(lines, l => l.Contains("first"));
+        }
+        finally { ChatConnector.Instance.Disconnect(); }
+    }
+}
