@@ -397,7 +397,7 @@ public class AppManager : MonoBehaviour
         bool isSuccess = false;
         SC_ProgressMissionInfoGet spacket = JsonMapper.ToPacketObject<SC_ProgressMissionInfoGet>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
-        if (spacket.error_info.error_code != eErrorCode.ERR_NONE)
+        if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
         {
             // isSuccess is set to true on a server error, so the callback reports true here as
             // well.
@@ -500,7 +500,7 @@ public class AppManager : MonoBehaviour
             {
 				PacketManager.Instance.ShowMemcachedErrorPopup();
             }
-            else if (spacket.error_info.error_code != eErrorCode.ERR_NONE)
+            else if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(spacket.error_info);
                 PopupManager.ViewPopup1(Localization.Get(spacket.error_info.error_code.ToString()), null, PopupColorType.Blue, false);
@@ -582,7 +582,7 @@ public class AppManager : MonoBehaviour
             {
 				PacketManager.Instance.ShowMemcachedErrorPopup();
             }
-            else if (spacket.error_info.error_code != eErrorCode.ERR_NONE)
+            else if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(spacket.error_info);
                 PopupManager.ViewPopup1(Localization.Get(spacket.error_info.error_code.ToString()), null, PopupColorType.Blue, false);

@@ -437,7 +437,7 @@ public class AppProcessor
             // An empty or unreadable reply is dropped without any message.
             if (packet == null || packet.error_info == null) yield break;
 
-            if (packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+            if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
                 {

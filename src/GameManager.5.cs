@@ -445,7 +445,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             CommonDataCenter.new_reward.Clear();
             // Only the memcached and no-progress-game errors stop here; any other error code still
             // goes on to exit and log.
-            if (packet.error_info.error_code != eErrorCode.NONE)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
                 {

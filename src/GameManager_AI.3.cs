@@ -319,7 +319,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void ProcessShotResult(SC_ShotResult packet)
     {
-        if (packet.error_info.error_code != eErrorCode.SUCCESS)
+        if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
         {
             // A value of -1 marks a failed result. OnUpdate_FLYING_END only acts on 1 and 2, so
             // the state machine stays in FLYING_END.
@@ -402,7 +402,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         if (www.error == null)
         {
             SC_EndGame spacket = JsonMapper.ToPacketObject<SC_EndGame>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
-            if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+            if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 GlobalStageModeData stage_data = CommonDataCenter.m_GlobalStageModeData;
                 Global_StageStep step_info = stage_data.get_cur_step_info();

@@ -15,7 +15,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 {
 	private void ProcessShotResult(GARVEDEX.SC_ShotResult packet)
 	{
-		if(packet.error_info.error_code != eErrorCode.SUCCESS)
+		if(packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 		{
 			// Any non-success error code stores -1 in slot 4; OnUpdate_FLYING_END treats only 1
 			// and 2 as results that move on, so -1 stays in FLYING_END.
@@ -157,7 +157,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			if (spacket == null)
 				yield break;
 			
-			if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				// Marks the PVP hole as ended only once the server has confirmed the hole result.
 				instance.isPVPHoleEnd = true;
@@ -259,7 +259,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			GARVEDEX.SC_EndGame spacket = JsonMapper.ToPacketObject<GARVEDEX.SC_EndGame>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);			
 			
 			// spacket is dereferenced without a null check, unlike GetHoleResult.
-			if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				end_game_packet = spacket;
 					

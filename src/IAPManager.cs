@@ -340,7 +340,7 @@ public class IAPManager : MonoBehaviour {
             {
                 SC_BillingInitialize packet = JsonMapper.ToPacketObject<SC_BillingInitialize>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
-                if (packet.error_info.error_code == eErrorCode.SUCCESS)
+                if (packet.error_info.error_code == eErrorCode.ERR_SUCCEED)
                 {
                     // The server sends the transaction ID as a string; a non-numeric value throws,
                     // and the catch below hides the panel and reports the error.
@@ -492,7 +492,7 @@ public class IAPManager : MonoBehaviour {
             {
             }
 
-            if (packet.error_info.error_code == eErrorCode.SUCCESS)
+            if (packet.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 StringBuilder popupStrBuilder = new StringBuilder();
 				StringBuilder logItemIdxBuilder = new StringBuilder();

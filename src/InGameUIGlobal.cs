@@ -1258,7 +1258,7 @@ public class InGameUIGlobal : MonoBehaviour {
 			
 			if(packet != null && packet.error_info != null)
 			{
-				if(packet.error_info.error_code != eErrorCode.NONE)
+				if(packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 				{
 					switch(packet.error_info.error_code)
 					{
@@ -1580,7 +1580,7 @@ public class InGameUIGlobal : MonoBehaviour {
 			SC_StartStageGlobal packet = JsonMapper.ToPacketObject<SC_StartStageGlobal>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 			if(packet != null && packet.error_info != null)
 			{
-				if(packet.error_info.error_code != eErrorCode.NONE)
+				if(packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 				{
 					switch(packet.error_info.error_code)
 					{
@@ -1952,7 +1952,7 @@ public class InGameUIGlobal : MonoBehaviour {
 			SC_UsePuttingGuide packet = JsonMapper.ToPacketObject<SC_UsePuttingGuide>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 			// packet and error_info are used here without a null check, unlike the stage restart
 			// and start handlers.
-			if(packet.error_info.error_code != eErrorCode.NONE)
+			if(packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if(packet.error_info.error_code == eErrorCode.ERR_NOT_ENOUGH_GOLD)
 				{

@@ -1051,7 +1051,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
             if (packet == null || packet.error_info == null)
                 yield break;
 
-            if (packet.error_info.error_code != eErrorCode.NONE)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
                 {
@@ -1204,7 +1204,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
             if (packet == null || packet.error_info == null)
                 yield break;
 
-            if (packet.error_info.error_code != eErrorCode.NONE)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
                 {
@@ -1311,7 +1311,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
             SC_UseRandomSkillInShot packet = LitJson.JsonMapper.ToPacketObject<SC_UseRandomSkillInShot>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 
             // This handler reads error_info without a null check, unlike the restart handlers.
-            if (packet.error_info.error_code != eErrorCode.NONE)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
                 {
@@ -1557,7 +1557,7 @@ public class InGameUIGlobal_AI : MonoBehaviour
         {
             SC_UsePuttingGuide packet = LitJson.JsonMapper.ToPacketObject<SC_UsePuttingGuide>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 
-            if (packet.error_info.error_code != eErrorCode.NONE)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_NOT_ENOUGH_GOLD)
                 {

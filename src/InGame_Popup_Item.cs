@@ -210,7 +210,7 @@ public class InGame_Popup_Item : MonoBehaviour {
 				yield break;
 			}
 			
-			if(spacket.error_info.error_code == eErrorCode.ERR_NONE)
+			if(spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				BelmeLia.LOG_ITEM_ITEMBUY nm_log_item_buy = new BelmeLia.LOG_ITEM_ITEMBUY();
 				
@@ -390,7 +390,7 @@ public class InGame_Popup_Item : MonoBehaviour {
 				yield break;
 			}
 			
-			if(spacket.error_info.error_code == eErrorCode.ERR_NONE)
+			if(spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				this.selected_idx = spacket.buffItem.item_index;
 				InventoryItem<BuffItemInfo, ItemInstance> item = CommonDataCenter.m_Inventory.GetBuffItem(this.selected_idx);

@@ -260,7 +260,7 @@ public class LobbyChat : MonoBehaviour
 			if (packet == null || packet.error_info == null)
 				yield break;
 			
-			if (packet.error_info.error_code == Shared.eErrorCode.SUCCESS )
+			if (packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED )
 			{
 				PopupManager.ViewPopup1(Localization.Get("MAIN_CHAT_DESC_REPORT_COMPLETE"), null, PopupColorType.Yellow);
 			}

@@ -492,7 +492,7 @@ public class MainSetting_Game : MonoBehaviour
 			{
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 			}
-			else if (spacket.error_info.error_code == Shared.eErrorCode.SUCCESS)
+			else if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				// History is cleared only after the server reports success, so the same samples
 				// are sent again after any failure.

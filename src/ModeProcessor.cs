@@ -61,7 +61,7 @@ public class ModeProcessor
 			#endregion
 
 			// A limited guest login still counts as a good friend list.
-			if (result.error_info.error_code == eErrorCode.SUCCESS || result.error_info.error_code == eErrorCode.ERR_GUEST_LOGIN_LIMITED)
+			if (result.error_info.error_code == eErrorCode.ERR_SUCCEED || result.error_info.error_code == eErrorCode.ERR_GUEST_LOGIN_LIMITED)
 			{
 				CommonDataCenter.SetFriendInfo(result);
 			}
@@ -98,7 +98,7 @@ public class ModeProcessor
 			}
 
 			// Any other error is reported, but the shot result is still processed.
-			if (responseShotResultPacket.error_info.error_code != eErrorCode.SUCCESS)
+			if (responseShotResultPacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 				PacketManager.Instance.SendErrorReport(responseShotResultPacket.error_info);
 			#endregion
 

@@ -425,7 +425,7 @@ public class PVP_Friendly : MonoBehaviour
             if (packet != null)
             {
 
-                if (packet.error_info.error_code == Shared.eErrorCode.SUCCESS)
+                if (packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
                 {
                     //friendlist item data save.
                     grid.DeleteAllItem();

@@ -1091,7 +1091,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 
 			if (packet != null)
 			{
-				if (packet.error_info.error_code == eErrorCode.SUCCESS)
+				if (packet.error_info.error_code == eErrorCode.ERR_SUCCEED)
 				{
 					winCount = packet.prevWinGame;
 					currentSeasonNum = packet.seasonNum;
@@ -1209,7 +1209,7 @@ public class PVP_FriendlyMatch : MonoBehaviour
 				PacketManager.Instance.asy, 
 				PacketManager.Instance.compressCD);
 
-			if (packet != null && packet.error_info.error_code == eErrorCode.SUCCESS)
+			if (packet != null && packet.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				curRewardCount = 0;
 				label_AddPrize.text = string.Format("x {0:n0}", packet.nextRewardQty);

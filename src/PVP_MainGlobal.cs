@@ -256,7 +256,7 @@ public class PVP_MainGlobal : MonoBehaviour {
 			SC_PVPMissionInfoGet packet = JsonMapper.ToPacketObject<SC_PVPMissionInfoGet>(www.text,PacketManager.Instance.asy,PacketManager.Instance.compressCD);
 			if (packet != null)
 			{
-				if (packet.error_info.error_code != eErrorCode.SUCCESS)
+				if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 				{
 					yield break;				
 				}
@@ -295,7 +295,7 @@ public class PVP_MainGlobal : MonoBehaviour {
 					yield break;
 				}
 
-				if( packet.error_info.error_code != eErrorCode.SUCCESS )
+				if( packet.error_info.error_code != eErrorCode.ERR_SUCCEED )
 				{
 					if( packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR )
 					{
@@ -381,7 +381,7 @@ public class PVP_MainGlobal : MonoBehaviour {
 				yield break;
 			}
 			
-			if( packet.error_info.error_code != eErrorCode.SUCCESS )
+			if( packet.error_info.error_code != eErrorCode.ERR_SUCCEED )
 			{
 				if( packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR )
 				{

@@ -98,7 +98,7 @@ public class PVP_Popup_PVPFriendInvite : MonoBehaviour
 			
 			if (getGameFriendListPacket != null)
             {
-				if (getGameFriendListPacket.error_info.error_code == Shared.eErrorCode.SUCCESS)
+				if (getGameFriendListPacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 				{
 					// The old list is cleared only on success. On an error or a failed parse, the
 					// previous list stays.

@@ -215,7 +215,7 @@ public class PVP_Popup_ViewMission : PopupAnimation
         {
             GARVEDEX.SC_PVPMissionRewardGet packet = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_PVPMissionRewardGet>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
             // Three known overflow errors show a popup; other failure codes are only reported.
-            if (packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+            if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(packet.error_info);
 

@@ -203,7 +203,7 @@ public class PVP_Popup_WinStreak : MonoBehaviour
 			GARVEDEX.SC_FriendlyMatchRecover packet = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_FriendlyMatchRecover>( www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true );
 			if( packet != null )
 			{
-				if( packet.error_info.error_code == Shared.eErrorCode.SUCCESS )
+				if( packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED )
 				{
 					// remainTrophy is narrowed to short before SetCASH, so values above 32767
 					// would wrap.

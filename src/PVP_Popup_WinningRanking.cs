@@ -106,7 +106,7 @@ public class PVP_Popup_WinningRanking : MonoBehaviour
 			if( packet == null || packet.error_info == null )
 				yield break;
 
-			if( packet.error_info.error_code == Shared.eErrorCode.SUCCESS )
+			if( packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED )
 			{
 				SetRankingData( packet.myRank, packet.ranks );
 			}

@@ -427,7 +427,7 @@ public class Panel_AchievementList : MonoBehaviour
         SC_ProgressMissionInfoGet resPacket = LitJson.JsonMapper.ToPacketObject<SC_ProgressMissionInfoGet>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
         if (resPacket != null)
         {
-            if (resPacket.error_info.error_code != eErrorCode.ERR_SUCCESS)
+            if (resPacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(resPacket.error_info);
 
@@ -549,7 +549,7 @@ public class Panel_AchievementList : MonoBehaviour
         SC_GameMissionInfoGet resPacket = LitJson.JsonMapper.ToPacketObject<SC_GameMissionInfoGet>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
         if (resPacket != null)
         {
-            if (resPacket.error_info.error_code != eErrorCode.ERR_SUCCESS)
+            if (resPacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(resPacket.error_info);
 

@@ -461,7 +461,7 @@ public class Panel_CashShop : MonoBehaviour
 				yield break;
 			}
 				
-			if(spacket.error_info.error_code == eErrorCode.ERR_NONE)
+			if(spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				string alreadyMaxStr = string.Empty;
 				bool isAssetsMax = false;
@@ -623,7 +623,7 @@ public class Panel_CashShop : MonoBehaviour
 			
 			// Listed errors show a popup, and all but not-enough-cash are also reported. Codes not
 			// listed here are ignored.
-			if(spacket.error_info.error_code != eErrorCode.ERR_NONE)
+			if(spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				switch (spacket.error_info.error_code)
 				{

@@ -107,7 +107,7 @@ public class Panel_ChallengeMode : MonoBehaviour
                 yield break;
             }
 
-            if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.NONE)
+            if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 Time_Handler.ServerTime = CommonDataCenter.m_ChallengeInfo.now;
                 // Rebuilds the slots and restarts the timer with the new end time.

@@ -387,7 +387,7 @@ public class Panel_ChallengeModeLevel : MonoBehaviour
 			
 			// Each known error code maps to its own popup or purchase flow. Any other code is
 			// reported and shown through its localized name.
-			if (packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+			if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				if (packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
 				{

@@ -714,7 +714,7 @@ public class Panel_ClubSkinChange : MonoBehaviour
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 				yield break;
 			}
-			else if (spacket.error_info.error_code != eErrorCode.NONE)
+			else if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PopupManager.ViewPopup1(Localization.Get(spacket.error_info.error_code.ToString()));
 				PacketManager.Instance.SendErrorReport(spacket.error_info);
@@ -805,7 +805,7 @@ public class Panel_ClubSkinChange : MonoBehaviour
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 				yield break;
 			}
-			else if (spacket.error_info.error_code != eErrorCode.NONE)
+			else if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PopupManager.ViewPopup1(Localization.Get(spacket.error_info.error_code.ToString()));
 				PacketManager.Instance.SendErrorReport(spacket.error_info);
@@ -909,7 +909,7 @@ public class Panel_ClubSkinChange : MonoBehaviour
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 				yield break;
 			}
-			else if (spacket.error_info.error_code != eErrorCode.NONE)
+			else if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(spacket.error_info);
 				yield break;

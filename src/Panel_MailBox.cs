@@ -124,7 +124,7 @@ public class Panel_MailBox : MonoBehaviour
 					yield break;
 				}
 
-				if(spacket.error_info.error_code == eErrorCode.NONE)
+				if(spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 				{
 					Time_Handler.ServerTime = spacket.server_time;
 
@@ -595,7 +595,7 @@ public class Panel_MailBox : MonoBehaviour
 				yield break;
 			}
 
-			if( spacket.error_info.error_code == eErrorCode.NONE )
+			if( spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
 			{
 				#region //+text::BelmeLia
 				BelmeLia.LOG_MAIL_MAILBOX nm_log = new BelmeLia.LOG_MAIL_MAILBOX();
@@ -755,7 +755,7 @@ public class Panel_MailBox : MonoBehaviour
 				yield break;
 			}
 
-			if( spacket.error_info.error_code == eErrorCode.NONE )
+			if( spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
 			{
 				#region //+text::BelmeLia
 				BelmeLia.LOG_MAIL_MAILBOX nm_log = new BelmeLia.LOG_MAIL_MAILBOX();
@@ -1307,7 +1307,7 @@ public class Panel_MailBox : MonoBehaviour
 				yield break;
 			}
 
-			if( spacket.error_info.error_code == eErrorCode.NONE )
+			if( spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
 			{
 				SEND_MAILLIST_PACKET();
 			}

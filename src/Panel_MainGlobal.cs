@@ -227,7 +227,7 @@ public class Panel_MainGlobal : MonoBehaviour
 		{
 			SC_BillingVerify packet = LitJson.JsonMapper.ToPacketObject<SC_BillingVerify>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
-			if (packet != null && packet.error_info.error_code == Shared.eErrorCode.ERR_NONE)
+			if (packet != null && packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 
 			}
@@ -582,7 +582,7 @@ public class Panel_MainGlobal : MonoBehaviour
 			{
 				// An attendance already taken still counts as success; only that code marks
 				// attendance as passed, and a first attendance this session clears the flag.
-				if (packet.error_info.error_code == eErrorCode.ERR_NONE ||
+				if (packet.error_info.error_code == eErrorCode.ERR_SUCCEED ||
 					packet.error_info.error_code == eErrorCode.ERR_SOCIAL_ATTENDANCE_ALREADY_TAKEN)
 				{
 					if (packet.error_info.error_code == eErrorCode.ERR_SOCIAL_ATTENDANCE_ALREADY_TAKEN)
@@ -757,7 +757,7 @@ public class Panel_MainGlobal : MonoBehaviour
 					yield break;
 				}
 
-				if (spacket.error_info.error_code == eErrorCode.ERR_NONE)
+				if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 				{
 					UIPanel mailPanel = PanelManager.GetPanel("Panel_MailBox");
 					if (mailPanel != null)

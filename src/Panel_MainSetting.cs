@@ -237,7 +237,7 @@ public class Panel_MainSetting : MonoBehaviour
 					yield break;
 				}
 
-				if (rpacket.error_info.error_code == Shared.eErrorCode.NONE)
+				if (rpacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 				{					
 					CommonDataCenter.m_NoticeList = rpacket.notices;
 					CommonDataCenter.m_LangCd = rpacket.langCd;

@@ -214,7 +214,7 @@ public class Panel_PVPRanking : MonoBehaviour {
 				yield break;
 			}
 			
-			if(packet.error_info.error_code != Shared.eErrorCode.NONE)
+			if(packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				if(packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
 				{

@@ -106,7 +106,7 @@ public class Panel_PVPReadyGame : MonoBehaviour
 			if(packet == null || packet.error_info == null)
 				yield break;
 
-			if(packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+			if(packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				if(packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
 				{

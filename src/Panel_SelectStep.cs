@@ -507,7 +507,7 @@ public class Panel_SelectStep : MonoBehaviour
 			if ( pks_info == null || pks_info.error_info == null )
 				yield break;
 			
-			if( pks_info.error_info.error_code != eErrorCode.NONE ) // 에러
+			if( pks_info.error_info.error_code != eErrorCode.ERR_SUCCEED ) // 에러
 			{
 				if( pks_info.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR )
 				{

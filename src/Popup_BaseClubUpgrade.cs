@@ -520,7 +520,7 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 				yield break;
 				
 			}
-			else if(spacket.error_info.error_code != Shared.eErrorCode.NONE)
+			else if(spacket.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(spacket.error_info);
 				

@@ -84,7 +84,7 @@ public class Popup_BettingConfirm : MonoBehaviour
                 yield break;
             }
 
-            if (spacket.error_info.error_code == eErrorCode.NONE)
+            if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 if (m_confrimFunc != null)
                 {

@@ -127,7 +127,7 @@ public class Popup_CashPackage : PopupAnimation {
                 PacketManager.Instance.ShowMemcachedErrorPopup();
                 yield break;
             }
-            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCESS)
+            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(js.error_info);
                 yield break;
@@ -161,7 +161,7 @@ public class Popup_CashPackage : PopupAnimation {
                 PacketManager.Instance.ShowMemcachedErrorPopup();
                 yield break;
             }
-            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCESS)
+            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(js.error_info);
                 yield break;
@@ -198,7 +198,7 @@ public class Popup_CashPackage : PopupAnimation {
                 PacketManager.Instance.ShowMemcachedErrorPopup();
                 yield break;
             }
-            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCESS)
+            else if (js.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(js.error_info);
                 yield break;

@@ -146,7 +146,7 @@ public class Popup_ChallengeRecharge : MonoBehaviour
 					PopupManager.ViewPopup2(Localization.Get("POPUP_CONFIRM_BUY_CASH"), Panel_CashShop.BuyCashPopup, m_callback_cancel, PopupColorType.Yellow);
 				}
             }
-            else if (packet.error_info.error_code == eErrorCode.NONE)
+            else if (packet.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 // Copies the new counts and costs before the currency change so the top menu and
                 // the callback see a consistent state.
@@ -219,7 +219,7 @@ public class Popup_ChallengeRecharge : MonoBehaviour
                 yield break;
             }
 
-            if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.NONE)
+            if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.ERR_SUCCEED)
             {
                 // The server clock is synced only from a successful reply.
                 Time_Handler.ServerTime = CommonDataCenter.m_ChallengeInfo.now;

@@ -223,7 +223,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 
 			// A failed roll is still a processed request: gold is spent, the item is updated and
 			// the failure effect is played. Only other error codes skip this block.
-			if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.SUCCESS ||
+			if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.ERR_SUCCEED ||
 				 spacket.error_info.error_code == eErrorCode.ERR_CLUB_SKIN_ITEM_SKILL_LV_UP_FAIL )
 			{
 				InactiveAllEffects();
@@ -278,7 +278,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 				bool isSuccess	= false;
 
 				// 성공한 경우
-				if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.SUCCESS )
+				if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
 				{
 					isSuccess		= true;
 

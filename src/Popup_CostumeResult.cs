@@ -346,7 +346,7 @@ public class Popup_CostumeResult : MonoBehaviour
 				yield break;
 			}
 
-			if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				CommonDataCenter.SetCharacterDetailInstance(spacket.char_equip_instance);
 

@@ -51,7 +51,7 @@ public class Popup_FriendsInfo_AddFriends : MonoBehaviour
 				yield break;
 			}
 
-			if(spacket.error_info.error_code == Shared.eErrorCode.NONE)
+			if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				List<Shared.FriendInfoBase> waitingInfoList = new List<Shared.FriendInfoBase>();
 				for(int i = 0;i < spacket.m_waitingFriendList.Count; i++)
@@ -160,7 +160,7 @@ public class Popup_FriendsInfo_AddFriends : MonoBehaviour
 			{
 				PopupManager.ViewPopup1(Localization.Get("ERR_DB_ACCESS_EXCEPTION"), null, PopupColorType.Blue, false);
 			}
-			else if(spacket.error_info.error_code == Shared.eErrorCode.NONE)
+			else if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				Shared.FriendInfoBase resultInfo = new Shared.FriendInfoBase();
 				resultInfo.gameLevel = spacket.gameLevel;
@@ -216,7 +216,7 @@ public class Popup_FriendsInfo_AddFriends : MonoBehaviour
 				yield break;
 			}
 
-			if(spacket.error_info.error_code == Shared.eErrorCode.NONE)
+			if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				// Remove matches by reference, so FInfo_Saved must be the object held in the list.
 				List_SearchFriends.Remove(FInfo_Saved);
@@ -269,7 +269,7 @@ public class Popup_FriendsInfo_AddFriends : MonoBehaviour
 				yield break;
 			}
 
-			if(spacket.error_info.error_code == Shared.eErrorCode.NONE)
+			if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				// Accept and reject both drop the entry and refresh the count label from the local
 				// list.
@@ -341,7 +341,7 @@ public class Popup_FriendsInfo_AddFriends : MonoBehaviour
 				yield break;
 			}
 
-			if(spacket.error_info.error_code == Shared.eErrorCode.NONE)
+			if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
 				List_WaitingFriends.Remove(FInfo_Saved);
 				FInfo_Saved = null;

@@ -39,7 +39,7 @@ public class Popup_FriendsInfo_Facebook : MonoBehaviour
 		{
 			var spacket = LitJson.JsonMapper.ToPacketObject<SC_GetSocialFriendInfo>(www.text,
 				PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
-			if (spacket.error_info.error_code != eErrorCode.SUCCESS)
+			if (spacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if (spacket.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
 				{

@@ -132,7 +132,7 @@ public class Popup_FriendsInfo_FriendsList : MonoBehaviour
 					PacketManager.Instance.ShowMemcachedErrorPopup();
 					yield break;
 				}
-				else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+				else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 				{
 					// The list object is replaced, so a FInfo_Saved taken from the old list would
 					// no longer be found by Remove.
@@ -207,7 +207,7 @@ public class Popup_FriendsInfo_FriendsList : MonoBehaviour
 				PopupManager.ViewPopup1(Localization.Get(eErrorCode.ERR_SOCIAL_SELF_RELATION.ToString()), null, PopupColorType.Blue);
 				yield break;
 			}
-			else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				// Removal is by reference to the saved entry; the refreshed view uses the unsorted
 				// list and ignores the current sort order.

@@ -63,7 +63,7 @@ public class Popup_FriendsInfo_Invite : MonoBehaviour
 					PacketManager.Instance.ShowMemcachedErrorPopup();
 					yield break;
 				}
-				else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+				else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 				{
 					Label_NicknameCount.text = string.Format(FORMAT_COUNT_INVITE_TO_FRIENDS
 						, spacket.to_reward_count);
@@ -180,7 +180,7 @@ public class Popup_FriendsInfo_Invite : MonoBehaviour
 				PopupManager.ViewPopup1(Localization.Get(eErrorCode.ERR_DB_ACCESS_EXCEPTION.ToString()), null, PopupColorType.Blue);
 				yield break;
 			}
-			else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				// On success the info and recommend buttons appear; later failed searches never
 				// hide them or clear the previous result.
@@ -296,7 +296,7 @@ public class Popup_FriendsInfo_Invite : MonoBehaviour
 				PopupManager.ViewPopup1(Localization.Get(eErrorCode.ERR_SOCIAL_SELF_RELATION.ToString()), null, PopupColorType.Blue);
 				yield break;
 			}
-			else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+			else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				PopupManager.ViewPopup1(Localization.Get("POPUP_DESC_FRIEND_RECOMMEND_SUCCESS"), null, PopupColorType.Blue);
 				

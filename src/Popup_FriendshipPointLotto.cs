@@ -222,7 +222,7 @@ public class Popup_FriendshipPointLotto : PopupAnimation
                 yield break;
             }
 
-			if (packet.error_info.error_code != Shared.eErrorCode.ERR_NONE)
+			if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(packet.error_info);
 				string key = "POPUP1_19";
@@ -230,7 +230,7 @@ public class Popup_FriendshipPointLotto : PopupAnimation
 				yield break;
 			}
 
-            if (packet.error_info.error_code == Shared.eErrorCode.ERR_NONE)
+            if (packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 			{
                 m_Gift_idx = packet.gift_item_index;
                 m_Remained_Point = packet.result_friendoint;

@@ -69,7 +69,7 @@ public class Popup_PVPReward : MonoBehaviour {
                 yield break;
 
             //!! 골프 대회 보상 받기 에러 처리!!
-            if (packet.error_info.error_code != eErrorCode.SUCCESS)
+            if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
             {
                 if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
                 {

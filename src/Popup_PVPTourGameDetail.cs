@@ -86,7 +86,7 @@ public class Popup_PVPTourGameDetail : MonoBehaviour
 
             if (packet != null)
             {
-                if (packet.error_info.error_code == Shared.eErrorCode.SUCCESS)
+                if (packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
                 {
                     // Init my data
                     Detail_MyGameDetail.SetInfo(packet.my_rank, true, curInfo.tour_index, curInfo.current_participant);
@@ -307,7 +307,7 @@ public class Popup_PVPTourGameDetail : MonoBehaviour
                 {
                     PacketManager.Instance.ShowMemcachedErrorPopup();
                 }
-                else if (spacket.error_info.error_code == Shared.eErrorCode.SUCCESS)
+                else if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
                 {
                     // The server's bot dictionary is flattened into a list of its values for the
                     // in-game scene.

@@ -262,7 +262,7 @@ public class Popup_PVPTourGameInfo : MonoBehaviour
                 {
                     PacketManager.Instance.ShowMemcachedErrorPopup();
                 }
-                else if (spacket.error_info.error_code == Shared.eErrorCode.SUCCESS)
+                else if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
                 {
                     CommonDataCenter.SetGOLD(spacket.after_gold);
                     CommonTopMenuGlobal.UpdateTopMenu();

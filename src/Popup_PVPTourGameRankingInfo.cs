@@ -44,7 +44,7 @@ public class Popup_PVPTourGameRankingInfo : MonoBehaviour
 
 			if( packet != null )
 			{
-				if( packet.error_info.error_code == Shared.eErrorCode.SUCCESS )
+				if( packet.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED )
 				{
 					// Both rows get the tour index and participant count because the rewards for a
 					// rank are looked up from them.

@@ -46,7 +46,7 @@ public class Popup_SelectChannelOption : UnityEngine.MonoBehaviour
 			try 
 			{
 				GARVEDEX.SC_QueryPreviousUserInfo packet = JsonMapper.ToPacketObject<GARVEDEX.SC_QueryPreviousUserInfo>(www.text);
-				if(packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+				if(packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 				{
 					if(packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
 					{

@@ -121,7 +121,7 @@ public class Popup_SendGift : PopupAnimation
 			
 			if (packet == null) { yield break; }
 			// An error code is reported but the list is still marked loaded and redrawn.
-			if (packet.error_info.error_code != Shared.eErrorCode.NONE) {
+			if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED) {
 				PacketManager.Instance.SendErrorReport(packet.error_info);
 			}
 

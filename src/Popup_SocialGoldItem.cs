@@ -537,7 +537,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 		if (www.error == null)
 		{
 			SC_BuyGameAsset packet = JsonMapper.ToPacketObject<SC_BuyGameAsset>(www.text,  PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
-			if (packet.error_info.error_code != eErrorCode.SUCCESS)
+			if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
 				{
@@ -609,7 +609,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 			{
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 			}
-			else if (eventCheckReward.error_info.error_code != eErrorCode.SUCCESS)
+			else if (eventCheckReward.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(eventCheckReward.error_info);
 			}
@@ -640,7 +640,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 			{
 				PacketManager.Instance.ShowMemcachedErrorPopup();
 			}
-			else if (eventCheckReward.error_info.error_code != eErrorCode.SUCCESS)
+			else if (eventCheckReward.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(eventCheckReward.error_info);
 			}
@@ -662,7 +662,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 		if (www.error == null)
 		{
 			SC_MailGetList packet = JsonMapper.ToPacketObject<SC_MailGetList>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
-			if (packet.error_info.error_code != eErrorCode.SUCCESS)
+			if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
 				{

@@ -99,7 +99,7 @@ public class Popup_StageOneMore : MonoBehaviour
 		{
 			GARVEDEX.SC_UseRetryItemGlobal packet = JsonMapper.ToPacketObject<GARVEDEX.SC_UseRetryItemGlobal>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 			
-			if(packet.error_info.error_code != Shared.eErrorCode.SUCCESS)
+			if(packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				if(packet.error_info.error_code == Shared.eErrorCode.ERR_MEMCACHED_ERROR)
 				{

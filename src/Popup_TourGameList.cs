@@ -72,7 +72,7 @@ public class Popup_TourGameList : MonoBehaviour {
 				{
 					PacketManager.Instance.ShowMemcachedErrorPopup();
 				}
-				else if( spacket.error_info.error_code == Shared.eErrorCode.SUCCESS )
+				else if( spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED )
 				{
 					// The server time is stored first because the open or closed split below
 					// compares against it.

@@ -416,7 +416,7 @@ public class Popup_UserCharacterInfo : PopupAnimation {
                 }
 
                 // Other error codes are reported, but the packet is still used to fill the view.
-                if (packet.error_info.error_code != eErrorCode.NONE)
+                if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
                 {
                     PacketManager.Instance.SendErrorReport(packet.error_info);
                 }

@@ -12,7 +12,7 @@ public class ProModeProcessor : ModeProcessor
 
 		SC_EnterProModeHoleCheck packet = CommonDataCenter.m_ProModeData;
 		// PacketResult[0] is -1 on failure and 1 on success.
-		if (packet.error_info.error_code != eErrorCode.SUCCESS)
+		if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 		{
 			GameManager.instance.PacketResult[0] = -1;
 			return;

@@ -323,7 +323,7 @@ public class RankingFriendsReceiver
             }
 
             // Guest-limited results are stored and ranked like a success.
-            if (result.error_info.error_code == eErrorCode.SUCCESS || result.error_info.error_code == eErrorCode.ERR_GUEST_LOGIN_LIMITED) //게스트 로그인 시에 username=0을 넣고 클라와 통신하는게 귀찮은 작업이되기에, 포지션에 null이 들어갔음을 감안하고 추가해 줌.
+            if (result.error_info.error_code == eErrorCode.ERR_SUCCEED || result.error_info.error_code == eErrorCode.ERR_GUEST_LOGIN_LIMITED) //게스트 로그인 시에 username=0을 넣고 클라와 통신하는게 귀찮은 작업이되기에, 포지션에 null이 들어갔음을 감안하고 추가해 줌.
             {
                 CommonDataCenter.SetFriendInfo(result);
                 MakeList();

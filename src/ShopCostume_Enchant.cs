@@ -949,7 +949,7 @@ public class ShopCostume_Enchant : MonoBehaviour
                 yield break;
             }
 
-            if (spacket.error_info.error_code == Shared.eErrorCode.SUCCESS)
+            if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
             {
                 BelmeLia.LOG_ITEM_ITEMUPGRADE logbody = new BelmeLia.LOG_ITEM_ITEMUPGRADE();
 

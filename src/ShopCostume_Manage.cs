@@ -248,7 +248,7 @@ public class ShopCostume_Manage : MonoBehaviour
                 PacketManager.Instance.ShowMemcachedErrorPopup();
                 yield break;
             }
-            if (spacket.error_info.error_code == Shared.eErrorCode.NONE_ERROR)
+            if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
             {
 
                 // The server's equip state is stored first so the reloaded character and the
@@ -308,7 +308,7 @@ public class ShopCostume_Manage : MonoBehaviour
                 PacketManager.Instance.ShowMemcachedErrorPopup();
                 yield break;
             }
-            if (spacket.error_info.error_code == Shared.eErrorCode.NONE_ERROR)
+            if (spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
             {
                 CommonDataCenter.SetCharacterDetailInstance(spacket.char_equip_instance);
                 CharacterManager.LoadCharacter(null);

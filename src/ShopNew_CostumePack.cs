@@ -154,7 +154,7 @@ public class ShopNew_CostumePack : ShopNew_Base
                 {
                     PacketManager.Instance.ShowMemcachedErrorPopup();
                 }
-                else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+                else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
                 {
                     BelmeLia.LOG_ITEM_ITEMLOTTERY nm_log_lottery
                         = new BelmeLia.LOG_ITEM_ITEMLOTTERY();

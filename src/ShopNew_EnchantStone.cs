@@ -77,7 +77,7 @@ public class ShopNew_EnchantStone : ShopNew_Base
                 {
                     PacketManager.Instance.ShowMemcachedErrorPopup();
                 }
-                else if (spacket.error_info.error_code == eErrorCode.SUCCESS)
+                else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
                 {
                     // Snapshots are taken before applying the server balances and the added stone,
                     // so every Get/Use field in the log below is a delta.

@@ -89,7 +89,7 @@ public class StageModeProcessor : ModeProcessor
 		instance = this;
 		Init_GameSettingProcess();
 
-		if(stagemodeData.error_info.error_code != Shared.eErrorCode.NO_ERROR)
+		if(stagemodeData.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 		{
 			GameManager.instance.PacketResult[0] = -1;
 			return;
@@ -618,7 +618,7 @@ public class StageModeProcessor : ModeProcessor
 			}
 
 			// Other errors are reported, yet the response is still applied below.
-			if (responseShotResultPacket.error_info.error_code != Shared.eErrorCode.NO_ERROR)
+			if (responseShotResultPacket.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(responseShotResultPacket.error_info);
 			}

@@ -505,7 +505,7 @@ public class TourModeProcessor: ModeProcessor
 				yield break;
 			}
 
-			if( shotPacket.error_info.error_code != eErrorCode.ERR_SUCCESS ) {
+			if( shotPacket.error_info.error_code != eErrorCode.ERR_SUCCEED ) {
 				PacketManager.Instance.SendErrorReport( shotPacket.error_info );
 			}
 

@@ -215,7 +215,7 @@ public class UIWrapContentCell_Achievement : MonoBehaviour {
             SC_GameMissionRewardGet packet = JsonMapper.ToPacketObject<SC_GameMissionRewardGet>( www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true );
             // On a server error it sends an error report, but a popup is shown only for the three
             // overflow codes; other codes show nothing.
-            if ( packet.error_info.error_code != Shared.eErrorCode.NO_ERROR ) 
+            if ( packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED ) 
             {
                 PacketManager.Instance.SendErrorReport( packet.error_info );
 
@@ -296,7 +296,7 @@ public class UIWrapContentCell_Achievement : MonoBehaviour {
         if (www.error == null)
         {
             SC_ProgressMissionRewardGet packet = JsonMapper.ToPacketObject<SC_ProgressMissionRewardGet>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
-            if (packet.error_info.error_code != Shared.eErrorCode.NO_ERROR)
+            if (packet.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
             {
                 PacketManager.Instance.SendErrorReport(packet.error_info);
 

@@ -190,7 +190,7 @@ public class InGameUI_SkillChanger : MonoBehaviour
 				// 현재 장착하고 있는 클럽 스킨에는 요청받은 스킬이 포함되어있지 않습니다.
 				case eErrorCode.ERR_CLUB_SKIN_DO_NOT_INCLUDED_REQUEST_SKILL: break;
 			}
-			if (rpacket.error_info.error_code == eErrorCode.NONE) // 성공
+			if (rpacket.error_info.error_code == eErrorCode.ERR_SUCCEED) // 성공
 			{
 				GameManager.instance.ShotInfo.shot_init.used_skill_idx = selected_skill.skill_index;
 				// The server's count replaces the local one, so the number shown on the button

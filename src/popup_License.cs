@@ -298,7 +298,7 @@ public class Popup_License : MonoBehaviour
 				yield break;
 
 			var error_code = packet.error_info.error_code;
-			if (error_code != Shared.eErrorCode.SUCCESS)
+			if (error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				if (error_code == Shared.eErrorCode.ERR_NOT_EXISTS_LICENCE_REWARD)
 				{

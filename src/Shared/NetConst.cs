@@ -15,7 +15,6 @@ namespace Shared {
 		/// checks against any group return false for them.
 		/// </summary>
 		ERR_SUCCEED = 0,
-		SUCCESS = 0, ERR_NONE = 0, NONE = 0, NO_ERROR = 0, ERR_SUCCESS = 0, NONE_ERROR = 0,	// the names the callers read success under
 		/// <summary>
 		/// The band runs from 10 to 99. Codes 1 to 9 are left unassigned.
 		/// </summary>
