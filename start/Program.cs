@@ -12,7 +12,7 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-public static class Program
+public static partial class Program
 {
 	static GameObject prefabs;
 
@@ -47,11 +47,7 @@ public static class Program
 			new GameObject("Social_Manager").AddComponent<Social_Manager>();
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();
 			new GameObject("Tutorial_Manager").AddComponent<Tutorial_Manager>().obTutorial = Prefab(typeof(UIPanel), typeof(Tutorial_Processor));
-			// the sound bundle's one prefab (the CDN stand-in's bundles carry no assets)
-			var sound = Prefab(typeof(SoundBundle));
-			sound.name = SoundLoader.LOADING_OBJ_NAME;
-			sound.GetComponent<SoundBundle>().clips = new AudioClip[0];
-			AssetBundle.loader = (bytes, name, type) => name == sound.name && type == typeof(GameObject) ? sound : null;
+			Assets();	// what the CDN stand-in's bundles hold (start/Assets.cs)
 			// The log of the states: the scene, AppManager's state, Login_Main's and Panel_MainGlobal's, each time one changes.
 			System.Collections.IEnumerator Trace()
 			{
