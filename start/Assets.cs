@@ -10,6 +10,6 @@ public static partial class Program
 		var sound = Prefab(typeof(SoundBundle));
 		sound.name = SoundLoader.LOADING_OBJ_NAME;
 		sound.GetComponent<SoundBundle>().clips = new AudioClip[0];
-		AssetBundle.loader = (bytes, name, type) => name == sound.name && type == typeof(GameObject) ? sound : null;
+		AssetBundle.loader = (bytes, name, type) => name == sound.name && type == typeof(GameObject) ? sound : RoundAsset(bytes, name, type);
 	}
 }
