@@ -865,7 +865,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
                 if (curState == eBallState.Fly)
                 {
                     // A scripted tutorial step places the ball straight into the cup.
-                    if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
+                    if (CommonDataCenter.m_GlobalStageModeData.isToturial && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
                     {
                         rigidbody.position = Ground.HOLECUP_POSITION;
                         rigidbody.Sleep();
@@ -1273,7 +1273,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
 
             case eBallState.PVP_FLY:				/* Main Control */
 
-                if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
+                if (CommonDataCenter.m_GlobalStageModeData.isToturial && CommonDataCenter.m_GlobalStageModeData.step_idx == 31)
                 {
                     rigidbody.position = Ground.HOLECUP_POSITION;
                     rigidbody.Sleep();

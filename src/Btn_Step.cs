@@ -7,13 +7,8 @@ using UnityEngine;
 /// </summary>
 public class Btn_Step : Btn_Base
 {
-	public UILabel Text_StepNum;
 	public UISprite Sprite_Lock;
-	public UISprite Sprite_Complete;
 	public GameObject Obj_Selected;
-	public GameObject Complete_EF;
-	public GameObject LockOpen_EF;
-	public GameObject Current_EF;
 
 	protected Panel_SelectStep m_parent;
 	protected StageStepInfo m_stepInfo;
@@ -50,18 +45,7 @@ public class Btn_Step : Btn_Base
 		m_stepInfo = stepInfo;
 		m_state = state;
 
-		if (Text_StepNum != null && stepInfo != null)
-			Text_StepNum.text = GlobalStageModeData.get_gameidx_number(stepInfo.index, GlobalStageModeData.StageGameDigit.STEP).ToString();
 		if (Sprite_Lock != null)
 			Sprite_Lock.enabled = (state == eBtnStepState.LOCK);
-		if (Sprite_Complete != null)
-			Sprite_Complete.enabled = (state == eBtnStepState.COMPLETE);
-
-		if (Complete_EF != null)
-			Complete_EF.SetActive(effect == eBtnStepState_EF.COMPLETE);
-		if (LockOpen_EF != null)
-			LockOpen_EF.SetActive(effect == eBtnStepState_EF.LOCKOPEN);
-		if (Current_EF != null)
-			Current_EF.SetActive(isCurrent);
 	}
 }

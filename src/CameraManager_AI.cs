@@ -1889,9 +1889,9 @@ public class CameraManager_AI : StateMachine<eCameraState, eCameraMessage> {
                         SetState(eCameraState.Shot_Rotate_To_HoleCup);
                     else
                     {
-                        // In the first step of practice mode the camera stays here instead of
+                        // In the first step of a tutorial round the camera stays here instead of
                         // zooming in.
-                        if ((CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE && CommonDataCenter.m_GlobalStageModeData.step_idx == 1) == false)
+                        if ((CommonDataCenter.m_GlobalStageModeData.isToturial && CommonDataCenter.m_GlobalStageModeData.step_idx == 1) == false)
                         {
                             SetState(eCameraState.Shot_ZoomIn);
                         }

@@ -494,8 +494,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     private void OnUpdate_SHOT_STEP_2()
     {
-        // A gauge that is back at zero while still increasing counts as a cancelled swing and
-        // returns to step 1.
+        // A gauge released back to zero (stopped) counts as a cancelled swing and returns to
+        // step 1.
         if(InGameUI.ShotGauge.gaugeValue == 0.0f && InGameUI.ShotGauge.GetActiveState() == ShotGauge_State.Stop)
         {
             character.PlayShotAnimation(ShotState.SHOT_CANCEL);

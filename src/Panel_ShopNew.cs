@@ -231,8 +231,8 @@ public class Panel_ShopNew : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps table products other than package and normal-shop ones; packages come from events and
-    /// premium lists instead.
+    /// Keeps table products other than package and premium ones; packages come from events and
+    /// premium products from the premium list instead.
     /// </summary>
     private List<Global_ShopProductInfo> InitCommonProductList()
     {
@@ -247,7 +247,7 @@ public class Panel_ShopNew : MonoBehaviour
 
             if (product_info.category == eCategoryShopPackage.PACKAGE_NORMAL) continue;
 
-            if (product_info.category == eCategoryShopPackage.PACKAGE_NORMAL) continue;
+            if (product_info.category == eCategoryShopPackage.PREMIUM) continue;
 
             common_product_info_list.Add(product_info);
         }

@@ -197,7 +197,7 @@ public class ShopNew_CostumePack : ShopNew_Base
                                 
                             }
 
-                            // The gain notice to chat is sent only when the platform is None.
+                            // The gain notice to chat is sent only when the platform is the editor.
                             if (PlatformManager.Instance.Platform == Platform.Editor)
                             {
                                 Global_ClothesItemInstance instanceItem = spacket.clothes_item_instance_list[i];

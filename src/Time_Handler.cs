@@ -48,7 +48,6 @@ public class Time_Handler
 	public float m_Frnd_Chargetime = 60f;
 	// 최초 접속 후 친구 목록을 받기 전이면 true (씬 이동 대기)
 	public bool m_is_new_frnd;
-	public float m_Frnd_ListTime = -1f;
 
 	public bool m_isSendDoShot;
 	public bool m_isDoShotResponseSucceed;
@@ -76,6 +75,5 @@ public class Time_Handler
 	public void Init_FrndListtime()
 	{
 		m_is_new_frnd = false;
-		m_Frnd_ListTime = Time.realtimeSinceStartup;
 	}
 }

@@ -52,11 +52,7 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
         Initialize(eTutorialState_Global.NONE, false);
     }
 
-    /// <summary>
-    /// Unity does not call this method under this name, so the static instance stays set after
-    /// destruction.
-    /// </summary>
-    void OnDestory()
+    void OnDestroy()
     {
         instance = null;
     }

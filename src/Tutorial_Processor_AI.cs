@@ -368,7 +368,7 @@ public class Tutorial_Processor_AI : StateMachine<eTutorialState_Global, eTutori
     {
         Initialize(eTutorialState_Global.NONE);
     }
-    void OnDestory()
+    void OnDestroy()
     {
         instance = null;
     }

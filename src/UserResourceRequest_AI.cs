@@ -186,11 +186,11 @@ public class UserResourceRequest_AI
                 return;
             }
 
-            // A full CLOTH piece goes into the CLOTH_OUTER slot, which later suppresses default
+            // A full CLOTH piece goes into the CLOTH slot, which later suppresses default
             // CLOTH_UP and CLOTH_DOWN.
             if (costumeType == Shared.eEquipType.CLOTH)
             {
-                costume_index_list[(int)Shared.eEquipType.CLOTH_UP] = characterInfo.cloth_up.index;
+                costume_index_list[(int)Shared.eEquipType.CLOTH] = characterInfo.cloth_up.index;
             }
             else
             {
@@ -228,7 +228,7 @@ public class UserResourceRequest_AI
                             // An outer garment covers top and bottom, so no default upper or lower
                             // clothing is loaded beside it.
                             if ((type == Shared.eEquipType.CLOTH_UP || type == Shared.eEquipType.CLOTH_DOWN)
-                            && (costume_index_list[(int)Shared.eEquipType.CLOTH_UP] > 0))
+                            && (costume_index_list[(int)Shared.eEquipType.CLOTH] > 0))
                             {
                                 continue;
                             }

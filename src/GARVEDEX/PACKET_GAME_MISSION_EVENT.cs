@@ -152,11 +152,6 @@ namespace GARVEDEX
 
     //------------------------------------------------------------------------
     // 우편
-    public class CS_MailGetList : CSPacket
-    {
-        public CS_MailGetList() { }
-    }
-
     public class SC_MailGetList : SCPacket
     {
         public ErrorInfo error_info = new ErrorInfo();

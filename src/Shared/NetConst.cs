@@ -476,7 +476,7 @@ namespace Shared {
 		ERR_MARKET_PRODUCT_NOT_FOUND = 9013,
 		ERROR_GROUP_IN_GAME_END = 9014,
 
-		// 도전 모드와 투어 (서버 스탠드인도 이 번호로 답한다)
+		// 도전 모드와 투어
 		ERROR_GROUP_IN_CHALLENGE = 9500,
 		ERR_USE_PLAY_COUNT_UP = 9501,					// 도전 횟수를 다 썼다
 		ERR_REQUEST_MODE_DOES_NOT_OPENED = 9502,		// 열리지 않은 도전

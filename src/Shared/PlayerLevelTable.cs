@@ -128,7 +128,7 @@ namespace Shared
 
                     // 레벨별 획득 능력치
                     m_BonusStatMock[level, (int)eAbility.POWER] = byte.Parse(values[c++]);
-                    // Columns must follow the order level, exp, Distance, Accuracy, Power,
+                    // Columns must follow the order level, exp, Power, Mental, Impact,
                     // Control. Each stat must parse as a byte, 0..255.
                     m_BonusStatMock[level, (int)eAbility.MENTAL] = byte.Parse(values[c++]);
                     m_BonusStatMock[level, (int)eAbility.IMPACT] = byte.Parse(values[c++]);

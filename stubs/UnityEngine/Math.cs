@@ -326,7 +326,6 @@ namespace UnityEngine
         }
         public static Matrix4x4 zero => new Matrix4x4();
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
-        public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
             var r = new Matrix4x4();
@@ -344,39 +343,11 @@ namespace UnityEngine
             float w = v.w == 0f ? 1f : v.w;
             return new Vector3(v.x / w, v.y / w, v.z / w);
         }
-        public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1 };
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
             return new Matrix4x4 { m00 = r.x, m10 = r.y, m20 = r.z, m01 = u.x, m11 = u.y, m21 = u.z, m02 = f.x, m12 = f.y, m22 = f.z, m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1 };
         }
-        static float Det(Matrix4x4 m)
-        {
-            float d = 0;
-            for (int c = 0; c < 4; c++) d += (c % 2 == 0 ? 1 : -1) * m[0, c] * Minor(m, 0, c);
-            return d;
-        }
-        static float Minor(Matrix4x4 m, int row, int col)
-        {
-            var a = new float[9]; int k = 0;
-            for (int i = 0; i < 4; i++) if (i != row) for (int j = 0; j < 4; j++) if (j != col) a[k++] = m[i, j];
-            return a[0] * (a[4] * a[8] - a[5] * a[7]) - a[1] * (a[3] * a[8] - a[5] * a[6]) + a[2] * (a[3] * a[7] - a[4] * a[6]);
-        }
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                float d = Det(this);
-                if (Mathf.Abs(d) < 1e-30f) return zero;
-                var r = new Matrix4x4();
-                for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[j, i] = ((i + j) % 2 == 0 ? 1 : -1) * Minor(this, i, j) / d;
-                return r;
-            }
-        }
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) { for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false; return true; }
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !(a == b);
-        public override bool Equals(object o) => o is Matrix4x4 m && this == m;
-        public override int GetHashCode() => HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3));
         public override string ToString() { var m = this; return string.Join("\n", new[] { 0, 1, 2, 3 }.Select(r => new Vector4(m[r, 0], m[r, 1], m[r, 2], m[r, 3]))); }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW (HTTP GET/POST through System.Net.Http on a background task, file:// read from disk) and WWWForm.
+// Stand-in for the Unity engine: WWW (HTTP GET/POST through System.Net.Http on a background task, file:// read from disk).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ namespace UnityEngine
         Dictionary<string, string> headersIn = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, (byte[])null, (Dictionary<string, string>)null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
         public WWW(string url, byte[] postData, Hashtable headers)
             : this(url, postData, headers?.Cast<DictionaryEntry>().ToDictionary(e => e.Key.ToString(), e => e.Value?.ToString())) { }
@@ -81,43 +80,5 @@ namespace UnityEngine
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public AssetBundle assetBundle => done && err == null ? AssetBundle.CreateFromMemoryImmediate(data) : null;
         public void Dispose() { if (!done) cts.Cancel(); }
-
-    }
-
-    public class WWWForm
-    {
-        readonly List<(string name, byte[] value, string file, string mime)> fields = new();
-        readonly string boundary = "----StandInBoundary" + Guid.NewGuid().ToString("N");
-
-        public void AddField(string fieldName, string value) => AddField(fieldName, value, Encoding.UTF8);
-        public void AddField(string fieldName, string value, Encoding e) => fields.Add((fieldName, e.GetBytes(value ?? ""), null, null));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream");
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, "application/octet-stream");
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => fields.Add((fieldName, contents, fileName ?? "file.dat", mimeType));
-        bool multipart => fields.Any(f => f.file != null);
-
-        public Dictionary<string, string> headers => new Dictionary<string, string>
-        { ["Content-Type"] = multipart ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" };
-
-        public byte[] data
-        {
-            get
-            {
-                if (!multipart)
-                    return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.name) + "=" + WebUtility.UrlEncode(Encoding.UTF8.GetString(f.value)))));
-                var ms = new MemoryStream();
-                void W(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
-                foreach (var f in fields)
-                {
-                    W("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.name + "\"" + (f.file != null ? "; filename=\"" + f.file + "\"" : "") + "\r\n");
-                    W("Content-Type: " + (f.mime ?? "text/plain; charset=\"utf-8\"") + "\r\n\r\n");
-                    ms.Write(f.value, 0, f.value.Length);
-                    W("\r\n");
-                }
-                W("--" + boundary + "--\r\n");
-                return ms.ToArray();
-            }
-        }
     }
 }
