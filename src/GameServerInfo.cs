@@ -348,7 +348,14 @@ public class GameServerInfo
 			}
 			return;
 		}
-		byte[] array = ServerInfoCryptoGraphy.Decrypt(buff);
+		byte[] array = null;
+		try
+		{
+			array = ServerInfoCryptoGraphy.Decrypt(buff);
+		}
+		catch (Exception)
+		{
+		}
 		if (array == null)
 		{
 			if (CallWebRequest_callback != null)

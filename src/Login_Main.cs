@@ -936,6 +936,8 @@ public class Login_Main : MonoBehaviour
 
 			if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
+				CommonDataCenter.m_NoticeList = spacket.notices;
+				CommonDataCenter.m_LangCd = spacket.langCd;
 				// Stored inverted: 0 means allowed and 1 means not allowed.
 				DataManager.PutData_Byte("Setting_isPushAllow"		, spacket.allowPush == true ? (byte)0 : (byte)1);
 				DataManager.PutData_Byte("Setting_isNightPushAllow"	, spacket.allowNightlyPush == true ? (byte)0 : (byte)1);
@@ -991,6 +993,7 @@ public class Login_Main : MonoBehaviour
 					SetLocalNotification_Daily();
 
 					_receivedLogin = receiveLogin;
+					CommonDataCenter.m_LangCd = NSUtils.GetLanguageCode(Localization.language);
 					// Push defaults are sent to the server only once per install. In Korea, night
 					// push is off by default.
 					bool isAlreadyInitPush = DataManager.GetData_Int(KEY_INIT_PUSH_INFO, 0) == 1 ? true : false;

@@ -1537,6 +1537,12 @@ public class ResourceManager : MonoBehaviour
                     index_str = ".hsd";
                 }
                 break;
+            case eResourceGroup.CharacterAni:
+                {
+                    s_pDir = "resource/characterani/";
+                    index_str = ".bmj";
+                }
+                break;
         }
 
         _instance.sb.Length = 0;

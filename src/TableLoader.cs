@@ -212,7 +212,7 @@ public class TableLoader : MonoBehaviour, IScriptContext
 
 	private void Callback_Error(string error_msg)
 	{
-
+		m_bError = true;
 	}
 	
 	private void CheckClientVersion(string server_table_version)

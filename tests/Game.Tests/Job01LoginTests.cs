@@ -25,6 +25,7 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         var next = new[] { "Scene_CreateCharacterGlobal", "Scene_MainGlobal" };
         Assert.True(Engine.RunUntil(() => next.Contains(Application.loadedLevelName), 20f));
         Assert.Equal(new[] { "LOGIN/Authentification", "LOGIN/Login" }, ScreenRig.Requests.Take(2));
+        Assert.True(ResourceManager.RequestVersionMatch("MaleCharacterAni", Shared.eResourceGroup.CharacterAni));   // saved: not fetched again
     }
 
     /// <summary>A folder serving the stand-in's server info with values changed, as the base path of GameServerInfo.</summary>
@@ -88,6 +89,55 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         Assert.Equal(new[] { eGameServerInfoRequestResult.FAILED_INCORRECT_DATA },     // not followed by a success
             Request(InfoFolder(("\"serverAddress\": \"", "\"serverAddress\": \"elsewhere/"), ("\"googleNotSupportVersion\": 0", "\"googleNotSupportVersion\": "))));
         Assert.Equal(address, GameServerInfo.ServerAddress);
+        string garbled = InfoFolder();      // a file that does not decrypt
+        File.WriteAllBytes(Path.Combine(new Uri(garbled).LocalPath, "Dev", "serverinfo.json"), Encoding.UTF8.GetBytes("not encrypted"));
+        Assert.Equal(new[] { eGameServerInfoRequestResult.FAILED_INCORRECT_DATA }, Request(garbled));
+    }
+
+    [Fact]
+    public void AMissingTableVersionIsAskedForAgainThenTheLoginStopsWithTheTableError()
+    {
+        ScreenRig.Reset();
+        TableLoader.m_bFinished = false;
+        Program.Root(typeof(Loader), null);
+        new GameObject("Social_Manager").AddComponent<Social_Manager>();
+        string type = GameServerInfo.clientInfo.ClientType;
+        GameServerInfo.clientInfo.ClientType = "Release";      // a release build first asks the CDN for table_version.txt
+        try
+        {
+            string heard = Job02TableTests.Heard(() =>
+            {
+                TableLoader.Instance.LoadTableStart();
+                Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Contains(Localization.Get("ERR_TABLE_NETWORK_FAIL")), 20f));
+            });
+            Assert.True(System.Text.RegularExpressions.Regex.Matches(heard, "table_version.txt -> 404").Count > 3);
+        }
+        finally { GameServerInfo.clientInfo.ClientType = type; }
+        Assert.False(TableLoader.IsInitialized());
+    }
+
+    [Fact]
+    public void TheLanguageTheLoginSendsIsKeptForCharacterCreationAndChatWithTheServersNotices()
+    {
+        ScreenRig.Reset();
+        CommonDataCenter.m_LangCd = "xx_xx";
+        DataManager.PutData_Int("INIT_PUSH_INFO", 1);      // a later start: the push settings were sent before
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => new[] { "Scene_CreateCharacterGlobal", "Scene_MainGlobal" }.Contains(Application.loadedLevelName), 20f));
+        Assert.DoesNotContain("LOBBY/ChangeGameSetting", ScreenRig.Requests);
+        Assert.Equal(NSUtils.GetLanguageCode(Localization.language), CommonDataCenter.m_LangCd);
+
+        // the first start sends them, and keeps the language and notices the server answers
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        var answer = new GARVEDEX.SC_ChangeGameSetting { langCd = "ja_jp" };
+        answer.notices.Add(new Shared.NoticeInfo { seqNoticeID = 5, contents = "Maintenance" });
+        GameServerFixture.Answers(("LOBBY/ChangeGameSetting", answer));
+        var login = Program.Prefab(typeof(UIPanel), typeof(Login_Main)).GetComponent<Login_Main>();
+        typeof(Login_Main).GetMethod("InitPushSetting", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(login, new object[] { true });
+        Assert.True(ScreenRig.Await("LOBBY/ChangeGameSetting"));
+        Assert.Equal("ja_jp", CommonDataCenter.m_LangCd);
+        Assert.Equal(new[] { 5 }, CommonDataCenter.m_NoticeList.Select(n => n.seqNoticeID));
     }
 
     /// <summary>Runs the login scene (after ScreenRig.Reset) until the condition holds, on the stand-in's server info with values changed.</summary>
