@@ -312,6 +312,7 @@ public static class CommonDataCenter
 	{
 		m_currentCharacterInstance = ci;
 		CharacterInstanceDetail detail = m_Main.character_info;
+		detail.character_index = ci.character.index;
 		if (ci.ball.seq != 0 && m_Inventory.GetBall(ci.ball.seq) != null)
 			detail.ball_instance = m_Inventory.GetBall(ci.ball.seq).instance;
 		if (ci.club_skin.seq != 0 && m_Inventory.GetClubSkin(ci.club_skin.seq) != null)
@@ -600,6 +601,7 @@ public static class CommonDataCenter
 		m_slog_GameSeq = spacket.gameSeq;
 		SetCharacterDetailInstance(m_currentCharacterInstance);
 		UpdateAbilities(CollectAbilityConfig());
+		SendPKGetEventList();
 		if ((eTransitSceneType)spacket.scene_num == eTransitSceneType.CHARACTER_CREATE)
 			SceneChanger.instance.LoadLevel("Scene_CreateCharacterGlobal");
 		else
@@ -841,6 +843,22 @@ public static class CommonDataCenter
 		m_Inventory.ClearBuffItem();
 		foreach (var item in spacket.buffItems)
 			m_Inventory.AddBuffItemFromInstance(item, true);
+	}
+
+	// 로비의 이벤트 배너(Panel_EventList)와 새 이벤트 표시가 읽는 이벤트 목록
+	public static void SendPKGetEventList()
+	{
+		Request("EVENT/GetEventList.aspx", new CS_GetEventList(), EventListResponse);
+	}
+
+	static IEnumerator EventListResponse(WWW www)
+	{
+		yield return www;
+		if (www.error != null) yield break;
+		SC_GetEventList spacket = Parse<SC_GetEventList>(www);
+		if (!CheckError(www, spacket.error_info)) yield break;
+		m_GlobalEventInfoList = spacket.m_EventInfoList;
+		m_GlobalBannerInfoList = spacket.m_BannerInfoList;
 	}
 	#endregion
 }

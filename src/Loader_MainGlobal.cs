@@ -37,10 +37,14 @@ public class Loader_MainGlobal : Loader
 	{
 		base.Awake();
 
-		// The main menu is the only panel created and left visible; every other one is hidden
-		// straight after creation.
+		// The main menu and the file integrity tool (a scene carries it only for a check) are the
+		// only panels created and left visible; every other one is hidden straight after creation.
 		if( null != pfMainMenuPanel ) {
 			PanelManager.CreatePanel( pfMainMenuPanel, "Main_Main", false, eCameraType.UI );
+		}
+
+		if( null != pfPopupFileIntegrityPanel ) {
+			PanelManager.CreatePanel( pfPopupFileIntegrityPanel, "Popup_FileIntegrity", false, eCameraType.UI );
 		}
 
 		if( null != pfPopupLobbyChat ) {
@@ -78,6 +82,10 @@ public class Loader_MainGlobal : Loader
 		// The cash shop is created between the friends popup and the daily bonus, so panels keep
 		// this creation order.
 		LoadCashShopPopup();
+		// The base Loader's gift popups, after it: the friendship lotto opens "ConfirmGiftPopup" by name.
+		LoadTakeGiftPopup();
+		LoadConfirmGiftPopup();
+		LoadFriendshipPointLottoPopup();
 
 		// 출석체크 보상
 		if (null != pfDailyBonus) {

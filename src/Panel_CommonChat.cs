@@ -48,10 +48,21 @@ public class Panel_CommonChat : MonoBehaviour {
 
     protected virtual void connectPacketProcessFunc()
     {
+        m_ProcessFunc[(int)ChatServer.ChatPacket.SUB.SC_BroadcastChatNotiAll] = ProcessBroadcastChat;
     }
 
+    // A user's line comes as "[CHAT]" + tab + text; the sender's nickname tells this player's own lines.
     protected virtual void ProcessBroadcastChat(string message)
     {
+        ChatServer.SC_BroadcastChatNotiAll spacket = LitJson.JsonMapper.ToPacketObject<ChatServer.SC_BroadcastChatNotiAll>(message, string.Empty, false, false);
+        if (spacket.m_Message.StartsWith("[CHAT]\t"))
+        {
+            Shared.eChatMsgType type = CommonDataCenter.m_userInfo.gameNick == spacket.m_Nickname ? Shared.eChatMsgType.SELF : Shared.eChatMsgType.OTHER_USER;
+            string text = spacket.m_Message.Split('\t')[1];
+            chatObject.addChatItemFromString(text, type);
+            if (recvChatMsgFunc != null)
+                recvChatMsgFunc(text, chatObject.getChatItemColorFromType(type));
+        }
     }
 
     public virtual void CloseChatWindow()

@@ -857,6 +857,8 @@ public class Panel_MainGlobal : MonoBehaviour
 			Panel_LobbyChat ChatPanel = chatPanel.GetComponent<Panel_LobbyChat>();
 			ChatPanel.setRecvChatMsgFunc(recvLobbyChatMessage);
 		}
+		// The lobby's chat line hears the channel from the start, before the player first speaks.
+		ChatConnector.Instance.ConnectToRandomServer();
 
 		Tutorial_Manager.Instance.ProgressCheck_Tutorial();
 

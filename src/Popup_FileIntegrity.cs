@@ -78,15 +78,15 @@ public class Popup_FileIntegrity : MonoBehaviour
 
     /// <summary>
     /// Builds the log path beside the Assets folder, e.g. dataPath "/proj/Assets" gives
-    /// "/proj/Caching/FileIntegrity_2024-01-31-09-05.txt" at that minute. Two scans in the same
-    /// minute share one file.
+    /// "/proj/Caching/FileIntegrity_2024-01-31-09-05.txt" at that minute, making the Caching folder
+    /// if it is missing. Two scans in the same minute share one file.
     /// </summary>
     private string getCDNErrorLogFilePath()
     {
         string resultStr = string.Empty;
 
-        string projectBasePath = Application.dataPath;
-        projectBasePath = projectBasePath.Substring(0, projectBasePath.Length - ("/Assets".Length));
+        string projectBasePath = Path.GetDirectoryName(Application.dataPath);
+        Directory.CreateDirectory(projectBasePath + "/Caching");
 
         resultStr = string.Format("{0}{1}{2}{3}", projectBasePath, "/Caching/FileIntegrity_",
             System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm"), ".txt");
@@ -140,8 +140,8 @@ public class Popup_FileIntegrity : MonoBehaviour
             return;
 
         string str = string.Format("[{0:G}] {1} : {2} {3}", System.DateTime.Now, groupStr, name, description);
-        // Appends when the file exists and creates it otherwise; the Caching folder itself is not
-        // created here.
+        // Appends when the file exists and creates it otherwise, in the Caching folder that
+        // getCDNErrorLogFilePath made.
         if (File.Exists(logFilePath))
         {
             using (StreamWriter sw = new StreamWriter(logFilePath, true))

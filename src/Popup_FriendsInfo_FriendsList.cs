@@ -45,8 +45,7 @@ public class Popup_FriendsInfo_FriendsList : MonoBehaviour
 	// 친구 목록 정렬.
 	private List<FriendInfoAccepted> SortFriendsList(List<FriendInfoAccepted> unsortedList, eFriendsSort sortType)
 	{
-		// Sorts a copy so that List_AcceptFriends keeps server order; the deletion path shows that
-		// unsorted list.
+		// Sorts a copy so that List_AcceptFriends keeps server order.
 		List<FriendInfoAccepted> sortedList = new List<FriendInfoAccepted>(unsortedList);
 
 		int todoIndex = 0;
@@ -209,13 +208,11 @@ public class Popup_FriendsInfo_FriendsList : MonoBehaviour
 			}
 			else if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
-				// Removal is by reference to the saved entry; the refreshed view uses the unsorted
-				// list and ignores the current sort order.
+				// Removal is by reference to the saved entry; the refreshed view keeps the current
+				// sort order.
 				List_AcceptFriends.Remove(FInfo_Saved);
 				FInfo_Saved = null;
-				// 수락된 친구 레이블 갱신.
-				Label_Acceptance.text = string.Format(Localization.Get("MAIN_FRIENDS_DESC_FRIENDS_LIST_COUNT"), List_AcceptFriends.Count.ToString());
-				WC_FriendList.UpdateSeqsList(List_AcceptFriends);
+				RefreshFriendsList();
 				PopupManager.ViewPopup1(Localization.Get("POPUP_DESC_FRIEND_DELETE_SUCCESS"), null, PopupColorType.Blue);
 				yield break;
 			}

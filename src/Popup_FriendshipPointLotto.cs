@@ -51,7 +51,10 @@ public class Popup_FriendshipPointLotto : PopupAnimation
 
                 if (panel != null)
                 {
-                    panel.GetComponent<Panel_GiftConfirmPopup>().ShowPopup(new Shared.GiftBoxInfo(), Callback_Close);
+                    // The gift won: its reward row and that row's item.
+                    Shared.GiftBoxReward reward = Shared.ThreadSafeSingleton<Shared.Global_GiftBoxRewardTable>.Instance.GetRewardInfo(m_Gift_idx);
+                    Shared.ItemInfo item = Shared.Global_ItemTable.GetItemInfo(reward.itemIndex);
+                    panel.GetComponent<Panel_GiftConfirmPopup>().ShowPopup(new Shared.GiftBoxInfo { index = m_Gift_idx, name = item.item_name, gift_type = (Shared.eItemType)item.item_type_cd, item_index = reward.itemIndex, gift_value = reward.itemQty }, Callback_Close);
 
                 if (panel.transform.localPosition.x == 0) {
                     panel.transform.localPosition += new Vector3 (-4, 0, 0);

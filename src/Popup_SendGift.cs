@@ -110,6 +110,9 @@ public class Popup_SendGift : PopupAnimation
     }
 
     void SendPKS_CS_GET_FRIEND_INFO_LIST () {
+        CS_GetFriendInfoList packet = new CS_GetFriendInfoList();
+        string jsonMsg = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+        PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "SOCIAL/GetFriendInfoList.aspx", jsonMsg, FriendInfoListResponseFunc);
 	}
 
 	private IEnumerator FriendInfoListResponseFunc (WWW www) {
@@ -126,6 +129,7 @@ public class Popup_SendGift : PopupAnimation
 			}
 
             isInit = true;
+			CommonDataCenter.SetFriendInfo(packet);
 			friendsList.SetData ();
 
 		}

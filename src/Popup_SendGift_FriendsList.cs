@@ -28,6 +28,7 @@ public class Popup_SendGift_FriendsList : LazyLoadingGrid
 	}
 
 	public void SetData () {
+		friendsList = CommonDataCenter.m_FriendInfoList.friend_info_list;
 		Reposition(friendsList.Count);
 	}
 

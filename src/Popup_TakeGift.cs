@@ -14,7 +14,7 @@ public class Popup_TakeGift : ItemPopup
 
 	public void SetData(MailItemInfo item)
 	{
-		eItemType itemIndex = (eItemType)item.itemIndex;
+		eItemType itemIndex = IndexSystem.ToItemType(IndexSystem.GetType(item.itemIndex));
 		if (itemIndex != eItemType.EQUIP)
 		{
 			return;

@@ -117,6 +117,7 @@ namespace GARVEDEX
         public List<EventInfoTicketSale> m_TicketSales = new List<EventInfoTicketSale>();
         public Dictionary<int, EventInfoChargeCash> m_ChargeCashEvents = new Dictionary<int, EventInfoChargeCash>();
         public Dictionary<int, EventInfoPackage> m_PackageEvents = new Dictionary<int, EventInfoPackage>();
+        public List<EventBannerInfo> m_BannerInfoList = new List<EventBannerInfo>();
 
         public SC_GetEventList(long _seq) { packet_sequence = _seq; }
         public SC_GetEventList() { }

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using GARVEDEX;
+using Shared;
 using UnityEngine;
 using Xunit;
 
@@ -53,5 +56,61 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Assert.Equal(string.Format(Localization.Get("MAIN_DESC_LEVEL"), 2), main.levelbox.Text_Level.text);
         Assert.Equal("150 / 300", main.levelbox.Text_Exp.text);
         Assert.Equal(0.5f, main.levelbox.Slider_Exp.value);
+    }
+
+    [Fact]
+    public void TransitToTheLobbyLoadsThePlayersCharacterAndTheEventPanelShowsTheServersBanners()
+    {
+        GameServerFixture.LoggedIn();
+        var player = new SC_GetPlayerInfo();
+        player.characterInst.character = new ItemIdentifier { index = 3002, seq = 1 };
+        var events = new SC_GetEventList();
+        events.m_BannerInfoList.Add(new EventBannerInfo { m_DispOrder = 2, m_CDNUri = "spring" });
+        events.m_BannerInfoList.Add(new EventBannerInfo { m_DispOrder = 1, m_CDNUri = "summer" });
+        GameServerFixture.Answers(("LOBBY/GetPlayerInfo", player), ("LOBBY/TransitScene", new SC_TransitScene { scene_num = (int)eTransitSceneType.MAIN_LOBBY }),
+            ("EVENT/GetEventList", events));
+        System.Action own = Application.scenes["Scene_MainGlobal"];
+        Application.scenes["Scene_MainGlobal"] = () =>
+        {
+            own();
+            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_EventList)));
+            pf.GetComponent<Panel_EventList>().Banner.gameObject.AddComponent<UIDragScrollView>();
+            PanelManager.CreatePanel(pf, "Panel_EventList", true, eCameraType.UI);     // the scene's pfPanelEventList
+            PanelManager.ShowPanel("Panel_EventList", false);
+        };
+        try
+        {
+            CommonDataCenter.SendTransitScene();
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal" && ScreenRig.Requests.Contains("EVENT/GetEventList"), 20f));
+            Engine.RunFrames(5);
+        }
+        finally { Application.scenes["Scene_MainGlobal"] = own; }
+        Assert.Equal(3002, CommonDataCenter.GetCharacterDetail().character_index);     // the character the lobby loads
+
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Event"));
+        Engine.RunFrames(2);
+        var list = PanelManager.GetPanel("Panel_EventList").GetComponent<Panel_EventList>();
+        Assert.False(list.Text_NoEvent.enabled);
+        Assert.Equal(Localization.Get("EVENT_DESC_SUMMER"), list.Text_EventDesc.text);  // the first in display order
+    }
+
+    [Fact]
+    public void FileIntegrityToolOfALobbySceneChecksTheServedFilesAndWritesItsLog()
+    {
+        GameServerFixture.LoggedIn();
+        byte[] sound = File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "game", "Dev", "resource", "sound", "android", "SoundBundle.khs"));
+        string served = "\t" + System.BitConverter.ToInt32(sound, 0) + "\t" + (sound.Length - 4);
+        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,     // the Android sound files the table names
+            "SoundBundle" + served + served + "\t1\t8", "NoSuchSound" + served + served + "\t1\t8"));
+        ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
+            ((Loader_MainGlobal)c).pfPopupFileIntegrityPanel = Program.Prefab(typeof(UIPanel), typeof(Popup_FileIntegrity))));
+        var tool = PanelManager.GetPanel("Popup_FileIntegrity").GetComponent<Popup_FileIntegrity>();
+        Assert.True(tool.gameObject.activeSelf);
+
+        Assert.True(ScreenRig.Tap(tool, "OnClick_ConfirmButton"));
+        Assert.True(Engine.RunUntil(() => tool.description_Label.text.StartsWith("무결성 검사가 끝났습니다"), 10f));
+        Assert.Equal(("1", "1"), (tool.cleanFileNum_Label.text, tool.notFoundFileNum_Label.text));
+        string log = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Caching")).Single();
+        Assert.Contains("Sound : NoSuchSound", File.ReadAllText(log));
     }
 }

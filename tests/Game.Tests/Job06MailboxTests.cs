@@ -68,4 +68,45 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
         Assert.Contains(Localization.Get("MAIN_MSG_RETURN_TO_LOGIN"), ScreenRig.PopupTexts());
     }
+
+    [Fact]
+    public void GiftPopupOfTheTopMenuAsksTheServerForTheFriendsAndListsThem()
+    {
+        GameServerFixture.LoggedIn();
+        var friends = new SC_GetFriendInfoList();
+        friends.friend_info_list.Add(new FriendInfo { game_nickname = "Kim" });
+        friends.friend_info_list.Add(new FriendInfo { game_nickname = "Lee" });
+        GameServerFixture.Answers(("SOCIAL/GetFriendInfoList", friends));
+        var go = new GameObject("Popup_SendGift");     // the popup the top menu holds, with a row of its list
+        go.SetActive(false);
+        var gift = go.AddComponent<Popup_SendGift>();
+        Program.Fill(gift, 3);
+        var row = new GameObject("Row").AddComponent<Popup_SendGift_FriendsListItem>();
+        Program.Fill(row, 2);
+        gift.friendsList.listItemPrefab = row.gameObject;
+        go.SetActive(true);
+
+        Assert.True(ScreenRig.Tap(gift, "Show"));     // CommonTopMenuGlobal.OnButton_Present
+        Assert.True(ScreenRig.Await("SOCIAL/GetFriendInfoList"));
+        Assert.True(gift.isInit);
+        Assert.Equal(2, gift.friendsList.m_ItemDic.Count);
+    }
+
+    [Fact]
+    public void TakenGiftPopupShowsACostumeByItsIndexRangeAndNothingElse()
+    {
+        ScreenRig.Reset();
+        // one costume (foot, index 18000) that character 3001 may wear: the same row serves both of the table's files
+        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<EquipItemTable>.Instance, "DATAROW\t18000\t3001\timg\tmodel\tdesc\topt\t1\t5\t0\t0\t0\t0\t0\t0\t0"));
+        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_ClothesItemTable>.Instance,     // and its image
+            "DATAROW\t18000\tshoes\tshoes_img\tshoes_model\t5\t0\t1\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\tprop\tdesc\tNONE"));
+        Program.Root(typeof(ResourceManager), null);       // the item image comes through it
+        var popup = new GameObject("TakeGiftPopup").AddComponent<Popup_TakeGift>();
+        Program.Fill(popup, 2);
+        popup.SetData(new MailItemInfo { itemIndex = 3001 });      // a character: not a costume
+        Assert.Equal(string.Empty, popup.label_Title.text);
+        popup.SetData(new MailItemInfo { itemIndex = 18000 });
+        Assert.Equal("3001 획득!", popup.label_Title.text);
+        Assert.False(popup.area_ClothDesc.activeSelf);
+    }
 }

@@ -41,20 +41,46 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
         try
         {
             Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<ProhibitChatWordTable>.Instance, "badword"));
-            Say(chat, "first");     // not connected: dropped, and the connector connects
+            Say(chat, "first");     // dropped if the lobby found no chat server yet; the connector connects
             Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));
             Assert.Equal(1, ChatConnector.Instance.m_RecentlyChannelID);   // the channel the server gave
 
             string heard = Job02TableTests.Heard(() =>
             {
                 Say(chat, "hi badword");
-                Assert.True(Engine.RunUntil(() => main.Label_Chat.text != string.Empty, 10f));
+                Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("hi"), 10f));
             });
             Assert.Contains("CHAT <- CS_SendChatReq {", heard);     // the server read the sealed line
             Assert.Equal("[deb887]Golfer[-] > hi **", main.Label_Chat.text);
             string[] lines = chat.chattingTextList.textLabel.text.Split('\n');
             Assert.EndsWith("]Golfer > hi **", lines.Last());
-            Assert.DoesNotContain(lines, l => l.Contains("first"));
+        }
+        finally { ChatConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
+    public void TheLobbyConnectsTheChatAsItOpensSoTheFirstLineIsSentAndACommonChatPanelHearsIt()
+    {
+        ScreenRig.Reset();
+        bool loaded = false;
+        GameServerInfo.DoRequest(_ => loaded = true);      // the chat servers the login's server info names
+        Assert.True(Engine.RunUntil(() => loaded, 10f));
+        ChatConnector.Instance.Disconnect();
+        LobbyChat chat = Lobby(out Panel_MainGlobal main);
+        try
+        {
+            Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));    // before the player says anything
+            var go = new GameObject("Panel_CommonChat");
+            go.SetActive(false);
+            var panel = go.AddComponent<Panel_CommonChat>();
+            Program.Fill(panel, 2);
+            go.SetActive(true);
+            var heard = new System.Collections.Generic.List<string>();
+            panel.setRecvChatMsgFunc((text, color) => heard.Add(text));
+
+            Say(chat, "first");
+            Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("first"), 10f));
+            Assert.Equal(new[] { "Golfer > first" }, heard);
         }
         finally { ChatConnector.Instance.Disconnect(); }
     }
