@@ -12,11 +12,12 @@ public class Panel_MainEquip_Ball : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads the ball list and character detail; nothing is passed to the wrap content here.
+	/// Hands the player's balls to the wrap content, four to a row.
 	/// </summary>
 	public void RefreshWrapContentByCurrentPlayerBall()
 	{
 		List<long> ballSeqs = CommonDataCenter.m_Inventory.GetPlayerBalls();
 		Shared.CharacterInstanceDetail characterDetail = CommonDataCenter.GetCharacterDetail();
+		WrapContent_BallItem.UpdateSeqsList(ballSeqs, 4);
 	}
 }

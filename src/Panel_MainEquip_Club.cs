@@ -57,6 +57,7 @@ public class Panel_MainEquip_Club : MonoBehaviour
             }
 		}
 
+		WrapContent_ClubBagItem.UpdateSeqsList(unEquippedClubSeqs, 4);
 	}
 
 	public void OnButton_CategoryAll()

@@ -261,8 +261,8 @@ public class Panel_PVPRanking : MonoBehaviour {
 				}
 			}
 				
-			SetRankingData();
 			MyRankingRefresh();
+			SetRankingData();
 		}
 	}
 	//////////////////////////////////////////////////////////////////////////

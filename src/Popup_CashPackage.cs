@@ -53,6 +53,7 @@ public class Popup_CashPackage : PopupAnimation {
             Destroy(event_img);
             event_img = null;
         }
+        event_img = CDNImageDrawer.instance.MakeEventObject(CDNImageDrawer.eEventImageDrawerType.EVENT_MAIN, m_ecp.m_EventCashProductName, m_CDNParent, CDNCallback);
     }
 
     /// <summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// First-purchase offer. Show only starts a loading overlay; the popup becomes visible in
-/// CDNCallbackAction.
+/// First-purchase offer. Show starts a loading overlay and asks for the event image; the popup
+/// becomes visible in CDNCallbackAction, when the image has come.
 /// </summary>
 public class Popup_FirstBuy : MonoBehaviour
 {
@@ -26,6 +26,8 @@ public class Popup_FirstBuy : MonoBehaviour
             // Looked up once and cached; OnBtn_Buy relies on this object existing.
             target = GameObject.Find("CommonTopMenu");
         }
+
+        CDNImageDrawer.instance.MakeEventObject(CDNImageDrawer.eEventImageDrawerType.EVENT_MAIN, event_img_name, event_img, CDNCallbackAction);
     }
 
     public void SetCallback(GameObject _callback_target, string _callback_string)

@@ -330,12 +330,12 @@ public class ShopGlobal_Main : MonoBehaviour
         SceneChanger.instance.LoadLevel("Scene_LockerRoom");
     }
 
-    /// <summary>
-    /// Only plays the click sound and opens no panel.
-    /// </summary>
+    //장비 상점
     public void OnClick_EquipShopButton()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
+
+        OpenStorePanel(eShopPanel.SHOP_EQUIP);
     }
 
     public void OnClick_CostumeShopButton()

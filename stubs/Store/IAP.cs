@@ -1,7 +1,8 @@
 // Stand-in for the DraveLio store SDK (the IAP class the game calls and its data types; the interface and
 // IAPResult are the game's own, in src/DraveLio). There is no store here: every call answers through its
-// listener on the next frame. The queries (create, initialize, SKU list, pending purchases, consume) succeed
-// with empty lists; a purchase answers unpaid (a plain IAPResult: not a success, response 0) with no purchase.
+// listener on the next frame. The queries (create, initialize, pending purchases, consume) succeed with empty
+// lists; the SKU list holds the products the game sells for gems (the market item IDs of its gem table), each at
+// its table price; a purchase answers unpaid (a plain IAPResult: not a success, response 0) with no purchase.
 // Only a test's own TestResult / TestPurchase changes those answers.
 using System;
 using System.Collections.Generic;
@@ -84,7 +85,20 @@ namespace DraveLio.IAP
 
 		public static void skuList(string skuInfo, OnSkuDelegate listener)
 		{
-			IAPListener.Post(() => listener(Result(), new List<IAPSku>()));
+			var skus = new List<IAPSku>();
+			foreach (string country in Shared.ChargeInfoTable_GEM.GetStoreCountryCodeList())
+				foreach (Shared.ChargeInfo_GEM gem in Shared.ChargeInfoTable_GEM.GetOnSaleTrophyItem(country, Shared.eMarketCode.GOOGLE_PLAY))
+				{
+					if (skus.Exists(s => s.getProductId() == gem.billingName)) continue;
+					var sku = new IAPSku();
+					sku.setProductId(gem.billingName);
+					sku.setItemId(gem.billingName);
+					sku.setDispName(gem.billingName);
+					sku.setAmount(gem.item_price[(int)Shared.eMarketCode.GOOGLE_PLAY]);
+					sku.setDispAmount(gem.item_price[(int)Shared.eMarketCode.GOOGLE_PLAY]);
+					skus.Add(sku);
+				}
+			IAPListener.Post(() => listener(Result(), skus));
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Shared;
@@ -8,7 +9,7 @@ using Xunit;
 // Popup_QuickBuy, IAPManager and ProductPayment; the store stand-in answers unpaid.
 public class Job09ShopTests
 {
-    static ShopGlobal_Main OpenShop()
+    static ShopGlobal_Main OpenShop(System.Action<Loader_ShopGlobal> more = null)
     {
         ScreenRig.Reset();
         ScreenRig.Load("Scene_ShopGlobal", () => Program.Root(typeof(Loader_ShopGlobal), c =>
@@ -18,6 +19,7 @@ public class Job09ShopTests
             l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(ShopGlobal_Main)));
             l.pfPanel_ShopPackage = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopNew)));
             l.pfCashShopPopup = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop)));
+            more?.Invoke(l);
         }));
         return PanelManager.GetPanel("Shop_Main").GetComponent<ShopGlobal_Main>();
     }
@@ -170,5 +172,68 @@ public class Job09ShopTests
         pay.SetProduct(new BaseShopProduct { deduct_gold = 0, deduct_trophy = 7 });
         Assert.False(pay.SalesByGold);
         Assert.Equal(7, pay.DeductAmount);
+    }
+
+    [Fact]
+    public void EquipShopButtonOpensTheEquipmentShop()
+    {
+        ShopGlobal_Main main = OpenShop(l => l.pfShopEquipPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopEquipment))));
+        Assert.False(PanelManager.PanelVisible("Shop_Equipment"));
+        Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
+        Assert.True(PanelManager.PanelVisible("Shop_Equipment"));
+        Assert.Equal(Localization.Get("SHOP_TITLE_EQUIPMENT"), main.Label_Title.text);
+    }
+
+    [Fact]
+    public void GemTabListsTheStoresProductsAndARowLeadsToAStorePurchase()
+    {
+        Assert.True(ScreenRig.LoadTable(ChargeInfoTable_GEM.Instance,      // the game's gem products, sold in the US store
+            "DATAROW\t1\tGEM_10\tgem1\t10\tus\tgolfg_gem_10\t1.99\t1.99", "DATAROW\t2\tGEM_50\tgem2\t50\tus\tgolfg_gem_50\t7.99\t7.99"));
+        OpenShop();
+        ScreenRig.Server();
+        var shop = PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>();
+        shop.gameObject.SetActive(true);
+        Assert.True(ScreenRig.Tap(shop, "OnBtn_Gem"));
+        CashShop_Item[] rows = shop.parent.GetComponentsInChildren<CashShop_Item>();
+        Assert.Equal(new[] { "1.99", "7.99" }, rows.Select(r => r.Label_Btn.text));
+
+        Assert.True(ScreenRig.Tap(rows[0], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
+        Assert.True(Engine.RunUntil(() => ScreenRig.Logged("[IAP] purchase golfg_gem_10"), 5f));
+    }
+
+    [Fact]
+    public void FirstBuyAndCashPackageOffersShowOnceTheirEventImageHasCome()
+    {
+        byte[] image = System.BitConverter.GetBytes(1).Concat(new byte[] { 0x89, 0x50, 0x4E, 0x47 }).ToArray();
+        ScreenRig.Reset();
+        Job02TableTests.Served(dir =>
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "game", "Dev", "resource", "image"));
+            foreach (string name in new[] { "banner_big_", "banner_big_PACK_1" })      // the first-buy image has no name of its own
+                File.WriteAllBytes(Path.Combine(dir, "game", "Dev", "resource", "image", name + ".moo"), image);
+        }, () =>
+        {
+            TableLoader.m_bFinished = false;       // the tables in, as the login leaves them: resources are fetched only then
+            Program.Root(typeof(ResourceManager), null);
+            new GameObject("Social_Manager").AddComponent<Social_Manager>();
+            TableLoader.Instance.LoadTableStart();
+            Assert.True(Engine.RunUntil(TableLoader.IsInitialized, 10f));
+            Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,
+                "banner_big_\t1\t0\t1\t4\t3\t6", "banner_big_PACK_1\t1\t0\t1\t4\t3\t6"));
+            CommonDataCenter.m_MyEventCashPackageInfoList.Add(new EventCashPackageInfo { m_EventCashProductName = "PACK_1", m_Cash = 10 });
+            var first = new GameObject("Popup_FirstBuy").AddComponent<Popup_FirstBuy>();
+            var package = new GameObject("Popup_CashPackage").AddComponent<Popup_CashPackage>();
+            foreach (MonoBehaviour popup in new MonoBehaviour[] { first, package })
+            {
+                Program.Fill(popup, 1);
+                popup.gameObject.SetActive(false);
+            }
+            first.Show();
+            package.Show();
+            Assert.True(Engine.RunUntil(() => first.gameObject.activeSelf && package.gameObject.activeSelf, 10f));
+        });
+        CommonDataCenter.m_MyEventCashPackageInfoList.Clear();
     }
 }

@@ -82,4 +82,46 @@ public class Job11ProfileTests
         refresh.Invoke(panel, null);   // nothing changed: the list is left as it is
         Assert.Equal(9, list[3].rank);
     }
+
+    static RankingItem Row(Transform parent)
+    {
+        var row = new GameObject("RankingItem").AddComponent<RankingItem>();
+        row.transform.SetParent(parent, false);
+        Program.Fill(row, 1);
+        row.sprite_Info.gameObject.AddComponent<UIButton>();
+        return row;
+    }
+
+    [Fact]
+    public void RankingAnswerIsShownAfterMyChangedPrizeMoneyReranksIt()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        PacketManager.Instance.userCode.Set(42);
+        CommonDataCenter.m_userInfo.gameNick = "Me";
+        CommonDataCenter.m_userInfo.golfTournament.prizeMoney = 900;
+        var answer = new GARVEDEX.SC_GetRanking { myRank = new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } };
+        answer.ranks.AddRange(new[] { new Global_RankData { userCode = 7, nickName = "Kim", rank = 1, rankValue = 500 },
+            new Global_RankData { userCode = 9, nickName = "Lee", rank = 2, rankValue = 300 }, new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } });
+        GameServerFixture.Answers(("RANKING/GetRanking", answer));
+        var go = new GameObject("Panel_PVPRanking");     // the lobby's ranking panel, its rows as the scene file's
+        go.SetActive(false);
+        go.AddComponent<TweenScale>();
+        go.AddComponent<TweenAlpha>();
+        var panel = go.AddComponent<Panel_PVPRanking>();
+        panel.labelTexts = Enumerable.Range(0, 14).Select(_ => new GameObject("label").AddComponent<UILabel>()).ToArray();
+        panel.btnRankingKinds = Enumerable.Range(0, 5).Select(_ => new GameObject("tab").AddComponent<UIButton>()).ToArray();
+        panel.myRanking = Row(go.transform);
+        Program.Fill(panel, 2);
+        panel.wrapContentOther.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        panel.pfRankingListItem = Row(new GameObject("Prefabs").transform);
+        go.SetActive(true);
+
+        panel.GetRanking();
+        Assert.True(ScreenRig.Await("RANKING/GetRanking"));
+        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().OrderBy(r => -r.transform.localPosition.y).ToArray();
+        Assert.Equal(new[] { "Me", "Kim", "Lee" }, rows.Select(r => r.label_Name.text));
+        Assert.Equal(string.Format("{0:n0}", 900), rows[0].label_Prize.text);
+        Assert.Equal((string.Format("{0:n0}", 900), false), (panel.myRanking.label_Prize.text, panel.myRanking.label_Ranking.gameObject.activeSelf));   // first: a medal, no number
+    }
 }
