@@ -1,10 +1,24 @@
 // The start's stand-in for what the round's asset bundles hold (ground...): blank placeholders, as start/Assets.cs.
+// A ground file's bundle holds the course object the ground loaders take out by name and the lightmaps its head names.
 using UnityEngine;
 
 public static partial class Program
 {
+	static GameObject ground;
+
 	static Object RoundAsset(byte[] bytes, string name, System.Type type)
 	{
+		if (name == GroundResouceLoader.LOADING_OBJ_NAME && type == typeof(GameObject))
+		{
+			if (ground == null)
+			{
+				ground = new GameObject(name);
+				ground.transform.SetParent(prefabs.transform, false);
+			}
+			return ground;
+		}
+		if (name.StartsWith("Lightmap") && type.IsAssignableFrom(typeof(Texture2D)))
+			return new Texture2D(1, 1) { name = name };
 		return null;
 	}
 }
