@@ -371,6 +371,11 @@ public class TableLoader : MonoBehaviour, IScriptContext
 		Regist(Shared.ThreadSafeSingleton<Global_CountryInfoTable>.Instance);
 		Regist(Shared.ThreadSafeSingleton<Global_UpdateNoticeTable>.Instance);
 
+		Regist(Shared.ThreadSafeSingleton<Global_TourModeTable>.Instance);
+		Regist(Shared.ThreadSafeSingleton<Global_TourMapTable>.Instance);
+		Regist(Shared.ThreadSafeSingleton<Global_TourRankingRewardTable>.Instance);
+		Regist(Shared.ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance);
+
 		foreach (var classInst in mappedClassTable.Values)
 		{
 			classInst.LastError = string.Empty;
