@@ -46,17 +46,7 @@ namespace GameServerStandIn
 		{
 			var ms = new MemoryStream();
 			string v;
-			if (headers.TryGetValue("transfer-encoding", out v) && v.ToLowerInvariant().Contains("chunked"))
-			{
-				while (true)
-				{
-					int n = Convert.ToInt32(ReadLine(s).Split(';')[0].Trim(), 16);
-					if (n == 0) { while (!string.IsNullOrEmpty(ReadLine(s))) { } break; }
-					Copy(s, ms, n);
-					ReadLine(s);
-				}
-			}
-			else if (headers.TryGetValue("content-length", out v))
+			if (headers.TryGetValue("content-length", out v))
 				Copy(s, ms, int.Parse(v));
 			return ms.ToArray();
 		}
@@ -97,7 +87,7 @@ namespace GameServerStandIn
 
 					int status = 200;
 					string type = "application/octet-stream";
-					byte[] answer = Route(line[0], path, body, headers, ref status, ref type);
+					byte[] answer = Route(line[0], path, body, ref status, ref type);
 					string head = string.Format("HTTP/1.1 {0} {1}\r\nContent-Type: {2}\r\nContent-Length: {3}\r\nConnection: close\r\n\r\n",
 						status, status == 200 ? "OK" : "Not Found", type, answer.Length);
 					byte[] hb = Encoding.ASCII.GetBytes(head);
@@ -111,17 +101,16 @@ namespace GameServerStandIn
 			}
 		}
 
-		static byte[] Route(string method, string path, byte[] body, Dictionary<string, string> headers, ref int status, ref string type)
+		static byte[] Route(string method, string path, byte[] body, ref int status, ref string type)
 		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (name.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))
 			{
 				string[] parts = path.Trim('/').Split('/');
 				string route = parts.Length >= 2 ? parts[parts.Length - 2] + "/" + name.Substring(0, name.Length - 5) : name;
-				string ctype;
-				headers.TryGetValue("content-type", out ctype);
 				type = "text/plain; charset=utf-8";
-				return Encoding.UTF8.GetBytes(Packets.Answer(route, RequestText(body, ctype)));
+				// the packet text as the client posts it: the plain body
+				return Encoding.UTF8.GetBytes(Packets.Answer(route, Encoding.UTF8.GetString(body)));
 			}
 
 			byte[] data = null;
@@ -140,30 +129,6 @@ namespace GameServerStandIn
 			}
 			Program.Log(string.Format("{0} {1} -> {2} bytes", method, path, data.Length));
 			return data;
-		}
-
-		/// <summary>The packet text as the client posted it: a raw body, or the first field of a form.</summary>
-		static string RequestText(byte[] body, string contentType)
-		{
-			string text = Encoding.UTF8.GetString(body);
-			contentType = (contentType ?? string.Empty).ToLowerInvariant();
-			if (contentType.StartsWith("application/x-www-form-urlencoded"))
-			{
-				string first = text.Split('&')[0];
-				int i = first.IndexOf('=');
-				return WebUtility.UrlDecode(i >= 0 ? first.Substring(i + 1) : first);
-			}
-			if (contentType.StartsWith("multipart/form-data"))
-			{
-				int start = text.IndexOf("\r\n\r\n");
-				if (start >= 0)
-				{
-					start += 4;
-					int end = text.IndexOf("\r\n--", start);
-					return end > start ? text.Substring(start, end - start) : text.Substring(start);
-				}
-			}
-			return text;
 		}
 	}
 }
