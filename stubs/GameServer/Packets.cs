@@ -1,6 +1,7 @@
 // Stand-in for the game server's packet handling: reads each request with the game's own JsonMapper
-// (DecodePacketJson then ToObject, as ToPacketObject does) and answers with ToPacketJson of the response class the caller reads
-// (files/routes.txt, else SC_<page>), filled with empty values, the request's same-named values and no error.
+// (DecodePacketJson then ToObject, as ToPacketObject does) into the request class the caller sends (files/routes.txt, else
+// CS_<page>) and answers with ToPacketJson of the response class the caller reads (files/routes.txt, else SC_<page>), filled
+// with empty values, the request's same-named values and no error, then with the player's (GameRoutes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,12 +19,11 @@ namespace GameServerStandIn
 		public static bool Compress = false;
 		public static long AccessToken;
 		public static long UserCode = 1;
-		public static bool Created;     // the player made a character (LOGIN/CreateNewPlayer): later logins are USAGE, not ISSUED
 	}
 
 	public static class Packets
 	{
-		static readonly Dictionary<string, string> routes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, string[]> routes = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 		static readonly Assembly game = typeof(ServerInfo).Assembly;
 		// Answers these callers read with plain JsonMapper.ToObject, not ToPacketObject (Login_Main).
 		static readonly string[] plainJson = { "LOGIN/Authentification", "LOGIN/Login" };
@@ -33,7 +33,7 @@ namespace GameServerStandIn
 			foreach (string line in File.ReadAllLines(file))
 			{
 				string[] p = line.Split('\t');
-				if (p.Length == 2 && !line.StartsWith("#")) routes[p[0]] = p[1].Trim();
+				if (p.Length >= 2 && !line.StartsWith("#")) routes[p[0]] = p.Skip(1).Select(n => n.Trim()).ToArray();
 			}
 		}
 
@@ -68,9 +68,10 @@ namespace GameServerStandIn
 		public static string Answer(string route, string text)
 		{
 			string page = route.Substring(route.IndexOf('/') + 1);
-			string typeName;
-			Type resType = FindType(routes.TryGetValue(route, out typeName) ? typeName : "SC_" + page);
-			Type reqType = FindType("CS_" + page);
+			string[] names;
+			routes.TryGetValue(route, out names);
+			Type resType = FindType(names != null ? names[0] : "SC_" + page);
+			Type reqType = FindType(names != null && names.Length > 1 ? names[1] : "CS_" + page);
 			object req = Decode(reqType, text, route.StartsWith("LOGIN/", StringComparison.OrdinalIgnoreCase));
 			Program.Log(string.Format("POST {0} <- {1} {2}", route, reqType != null ? reqType.Name : "(no request class)",
 				req != null ? JsonMapper.ToJson(req) : text.Length > 200 ? text.Substring(0, 200) + "..." : text));
@@ -78,7 +79,6 @@ namespace GameServerStandIn
 			object res = resType != null ? Activator.CreateInstance(resType) : new GenericAnswer();
 			Fill(res, req, 0);
 			if (route.Equals("LOGIN/Login", StringComparison.OrdinalIgnoreCase)) Login(res);
-			if (route.Equals("LOGIN/CreateNewPlayer", StringComparison.OrdinalIgnoreCase)) Session.Created = true;
 			// Nothing is sold here: the store's start gives out a transaction number (the store stand-in then answers
 			// unpaid), every other billing step answers that the purchase failed.
 			if (page.Equals("BillingInitialize", StringComparison.OrdinalIgnoreCase))
@@ -90,12 +90,18 @@ namespace GameServerStandIn
 				SetErrorCode(res, "ERR_PURCHASE_FAIL");
 
 			bool plain = plainJson.Any(r => r.Equals(route, StringComparison.OrdinalIgnoreCase));
-			string answer = plain ? JsonMapper.ToJson(res) : Encode(res, Session.Asy, Session.Compress);
-			Program.Log(string.Format("      {0} -> {1} {2}", route, res.GetType().Name, JsonMapper.ToJson(res)));
+			string answer, json;
+			lock (typeof(GameRoutes))	// the one player, changed and written out one answer at a time
+			{
+				GameRoutes.Answer(route, req, res);
+				answer = plain ? JsonMapper.ToJson(res) : Encode(res, Session.Asy, Session.Compress);
+				json = JsonMapper.ToJson(res);
+			}
+			Program.Log(string.Format("      {0} -> {1} {2}", route, res.GetType().Name, json));
 			return answer;
 		}
 
-		/// <summary>A new session: a packet key from the game's own PacketEncrypt, and the player as a new account.</summary>
+		/// <summary>A new session: a packet key from the game's own PacketEncrypt, and the player's account as new or made.</summary>
 		static void Login(object res)
 		{
 			Session.Asy = PacketEncrypt.GetAESKey();
@@ -109,7 +115,8 @@ namespace GameServerStandIn
 			Set(res, "sharedNode", 0);
 			Set(res, "recommendPvpServer", string.Format("{0}:{1}", Program.Host, Program.PvpPort));
 			Set(res, "recommendChatServer", string.Format("{0}:{1}", Program.Host, Program.ChatPort));
-			Set(res, "accountStatus", Session.Created ? EnumValue("AccountStatCode", "USAGE", 2) : EnumValue("AccountStatCode", "ISSUED", 1));
+			// a player that has made its character (LOGIN/CreateNewPlayer) goes on to the lobby, a new one to character creation
+			Set(res, "accountStatus", Player.Current.userInfo.gameNick.Length > 0 ? EnumValue("AccountStatCode", "USAGE", 2) : EnumValue("AccountStatCode", "ISSUED", 1));
 		}
 
 		static object EnumValue(string enumName, string member, int fallback)
@@ -128,7 +135,7 @@ namespace GameServerStandIn
 			f.SetValue(o, value);
 		}
 
-		static void SetErrorCode(object res, string code)
+		public static void SetErrorCode(object res, string code)
 		{
 			FieldInfo info = res.GetType().GetField("error_info");
 			if (info == null || info.GetValue(res) == null) return;

@@ -1,7 +1,8 @@
 // Stand-in for the game server and its PVP and chat servers: a plain local program listening on 127.0.0.1 only.
 // It serves the files the login flow downloads (server info, language file, table bundle) and answers the .aspx
-// routes and the PVP/chat sockets with the game's own packet classes and encoding (LitJson.JsonMapper, NetLib).
-// Nothing is sold: billing answers unpaid. Every request and answer is logged to the console.
+// routes and the PVP/chat sockets with the game's own packet classes and encoding (LitJson.JsonMapper, NetLib), from
+// the one player it keeps for its run (files/player.json). Nothing is sold: billing answers unpaid. Every request and
+// answer is logged to the console.
 // Run: dotnet run --project stubs/GameServer -- [httpPort=8580] [pvpPort=8581] [chatPort=32101]
 using System;
 using System.IO;
@@ -42,6 +43,8 @@ namespace GameServerStandIn
 			ChatPort = chatPort;
 			Files = Path.Combine(AppContext.BaseDirectory, "files");
 			Packets.LoadRoutes(Path.Combine(Files, "routes.txt"));
+			Player.LoadTables();
+			Player.Load();
 
 			new HttpStandIn(HttpPort).Start();
 			new SocketStandIn("PVP", PvpPort).Start();

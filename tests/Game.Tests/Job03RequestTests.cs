@@ -51,6 +51,30 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ABuyIsPaidFromWhatTheServerKeepsAndRefusedWithTheGamesCodeWhenItFallsShort()
+    {
+        GameServerFixture.LoggedIn();
+        Popups();
+        Assert.True(ScreenRig.LoadTable(Global_BuyItemTable.Instance, "DATAROW\t501\t401\t10\t10\t50\t50\t0\t0\t0"));   // 10 stones for 50 gems
+        UserInfo held = GameServerStandIn.Player.Current.userInfo;
+        held.trophy = 60;
+        CommonDataCenter.SetCASH(60);
+        var card = new GameObject("card").AddComponent<ShopNew_EnchantStone>();
+        card.product_id = 501;
+        card.OnBtn_Buy();
+        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
+        Assert.Equal((10, 10), (held.trophy, CommonDataCenter.GetCASH()));   // the server took the price and answered what is left
+        ItemInstance stones = GameServerStandIn.Player.Current.enchantStoneItems.Single(i => i.item_index == 401);
+        Assert.Equal(stones.remain_count, NSUtils.GetRemainEnchantStoneCount());   // and the stones it holds now
+
+        CommonDataCenter.SetCASH(60);   // the client counts enough, the server's 10 fall short
+        card.OnBtn_Buy();
+        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
+        Assert.Contains(Localization.Get("ERR_NOT_ENOUGH_CASH"), ScreenRig.PopupTexts());
+        Assert.Equal(10, held.trophy);
+    }
+
+    [Fact]
     public void ADeadServerEndsTheRequestQuietlyAndFreesItsUrlForTheNextTry()
     {
         GameServerFixture.LoggedIn();

@@ -107,10 +107,14 @@ public class Job09ShopTests
         Assert.Equal(string.Format(Localization.Get("POPUP2_45"), Localization.Get("ALL_NAME_GOLD"), 500), ask.contentLabel.text);
         Assert.DoesNotContain("SHOP/BuyGameAsset", ScreenRig.Requests);
 
+        ChargeInfo_Gold product = ChargeInfoTable_BaseObject.GetGoldInfo(3);
+        UserInfo held = GameServerStandIn.Player.Current.userInfo;
+        held.trophy = (short)product.deduct_trophy;   // the server's player has just the gems it costs
+        int gold = held.gold;
         Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
         Assert.True(ScreenRig.Await("SHOP/BuyGameAsset"));
         Assert.Contains(Localization.Get("POPUP1_194"), ScreenRig.PopupTexts());
-        Assert.Equal(0, CommonDataCenter.GetGOLD());   // the balance is the server's answer, not a local sum
+        Assert.Equal((gold + product.charge_amount, 0), (CommonDataCenter.GetGOLD(), (int)CommonDataCenter.GetCASH()));   // the server's balances, not a local sum
     }
 
     [Fact]
@@ -153,10 +157,11 @@ public class Job09ShopTests
         Assert.Empty(ScreenRig.PopupTexts());
 
         CommonDataCenter.SetCASH(60);
+        GameServerStandIn.Player.Current.userInfo.trophy = 60;   // the server's player holds the same
         card.product_id = 501;
         card.OnBtn_Buy();
         Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
-        Assert.Equal(0, CommonDataCenter.GetCASH());   // the server's balance replaces the local one
+        Assert.Equal(10, CommonDataCenter.GetCASH());   // the server's balance less the 50 the stone costs replaces the local one
     }
 
     [Fact]

@@ -48,11 +48,12 @@ public class Job13StageTests
     {
         Panel_SelectStep step = OpenStep();
         CommonDataCenter.SetTEEPEG(9);
+        GameServerStandIn.Player.Current.userInfo.teepeg = 9;   // the server's player holds the same
         Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart"));
         Assert.True(ScreenRig.Await("GAME/StartStage"));
         Assert.Equal(eGameModeGlobal.STAGE, CommonDataCenter.GameModeGlobal);
         Assert.Equal(110120, CommonDataCenter.m_GlobalStageModeData.game_idx);
-        Assert.Equal(0, CommonDataCenter.GetTEEPEG());   // the token count the server answered
+        Assert.Equal(9 - ThreadSafeSingleton<Global_StageTable>.Instance.GetStepInfo(110120).playToken, CommonDataCenter.GetTEEPEG());   // the server's tokens less the step's
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 5f));
     }
 

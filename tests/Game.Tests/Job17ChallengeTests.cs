@@ -76,6 +76,7 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
         Program.Fill(pf.AddComponent<Popup_ChallengeRecharge>(), 2);
         new GameObject("PopupManager").AddComponent<PopupManager>().pfPopupChallengeRecharge = pf;
         CommonDataCenter.SetCASH(30);
+        GameServerStandIn.Player.Current.userInfo.trophy = 30;   // the server's player holds the same
         CommonDataCenter.m_ChallengeInfo = new GARVEDEX.SC_GetChallengeInfo { costItemQty = 20, remainPlayCount = 0 };
 
         bool bought = false, cancelled = false;
@@ -88,7 +89,7 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => bought, 10f));
         Assert.False(cancelled);
         Assert.False(popup.gameObject.activeSelf);
-        Assert.Equal(0, CommonDataCenter.GetCASH());   // the balance the server answered
+        Assert.Equal(30 - GameServerStandIn.Player.Current.costItemQty, CommonDataCenter.GetCASH());   // the server's balance less its recharge cost
     }
 
     [Fact]

@@ -1,0 +1,276 @@
+// Stand-in for the game server's game rules: the routes the jobs' buttons send that spend or give change the one player
+// (Player) by what the request names, at the price or amount of the served table rows, refusing with the game's own error
+// code what the player cannot pay; every answer then carries the player's values under their names (item lists, mails,
+// friends, licences, challenge plays, balances). A round keeps its step, maps and shots, so that its shot results and its
+// end carry what the client reads to go on.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GARVEDEX;
+using Shared;
+
+namespace GameServerStandIn
+{
+	public static class GameRoutes
+	{
+		static readonly Dictionary<string, Action<object, object>> routes = new Dictionary<string, Action<object, object>>(StringComparer.OrdinalIgnoreCase);
+		// the round in play: its score (step id and holes played), its maps and the shots of the hole in play
+		static Global_StageStep round = new Global_StageStep();
+		static List<int> maps = new List<int>();
+		static byte shots;
+		static long gameSeq;
+
+		static Player P { get { return Player.Current; } }
+
+		static void On<TReq, TRes>(string route, Action<TReq, TRes> answer)
+		{
+			routes[route] = (q, a) => answer((TReq)q, (TRes)a);
+		}
+
+		static GameRoutes()
+		{
+			On<CS_CreateNewPlayer, SC_CreateNewPlayer>("LOGIN/CreateNewPlayer", (q, a) => P.Create(q));
+
+			// gold and tee pegs are bought with gems (gems themselves only through the store)
+			On<CS_BuyGameAsset, SC_BuyGameAsset>("SHOP/BuyGameAsset", (q, a) =>
+			{
+				ChargeInfo_Gold gold = q.assetType == eGlobal_ItemType.GOLD ? ChargeInfoTable_BaseObject.GetGoldInfo(q.assetProductID) : null;
+				ChargeInfo_Teepeg tee = q.assetType == eGlobal_ItemType.PLAY_TOKEN ? ChargeInfoTable_BaseObject.GetGolfballInfo(q.assetProductID) : null;
+				if (gold == null && tee == null)
+					Packets.SetErrorCode(a, "ERR_INCORRECT_ASSET_TYPE");
+				else if (P.Spend(a, eGlobal_ItemType.CASH, gold != null ? gold.deduct_trophy : tee.deduct_trophy))
+				{
+					a.getAsset[(int)q.assetType - 10] = gold != null ? gold.charge_amount : tee.charge_amount;
+					P.Balance(q.assetType, a.getAsset[(int)q.assetType - 10]);
+				}
+				a.assets = new int[] { P.userInfo.trophy, P.userInfo.gold, P.userInfo.teepeg, P.userInfo.star };
+			});
+			On<CS_BuyEnchantStoneItem, SC_BuyEnchantStoneItem>("ITEM/BuyEnchantStoneItem", (q, a) => a.enchant_stone_item = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)));
+			On<CS_BuyClubSkinItem, SC_BuyClubSkinItem>("ITEM/BuyClubSkinItem", (q, a) => a.instance = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)) as Global_ClubSkinItemInstance);
+			On<CS_BuyBuffItem, SC_BuyBuffItem>("ITEM/BuyBuffItem", (q, a) => a.buffItem = Buy(a, Global_BuyItemTable.GetInfoByItemIndex(q.itemIndex)));
+
+			// each raised option costs the stones of its enchant cost rows from its level to the new one, taken from the stones held
+			On<CS_EnchantBaseClubItem, SC_EnchantBaseClubItem>("ITEM/EnchantBaseClubItem", (q, a) =>
+			{
+				Global_BaseClubItemInstance club = P.baseClubs.Find(c => c.item_seq == q.item_seq);
+				ItemInstance stones = P.enchantStoneItems.FirstOrDefault();
+				var costs = Global_BaseClubEnchantCostTable.GetInfo(q.item_index) ?? new List<Global_BaseClubEnchantCostInfo>();
+				int count = club != null ? Math.Min(club.option_cd.Count, q.enchant_count.Count) : 0;
+				int need = Enumerable.Range(0, count).Sum(i => costs.Where(c => c.option_cd == club.option_cd[i] && c.option_lv >= club.option_lv[i]
+					&& c.option_lv < club.option_lv[i] + q.enchant_count[i]).Sum(c => c.need_enchant_stone));
+				if (club == null)
+					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
+				else if (stones == null || stones.remain_count < need)
+					Packets.SetErrorCode(a, "ERR_NOT_ENOUGH_ENCHANT_STONE");
+				else
+				{
+					stones.remain_count -= need;
+					for (int i = 0; i < count; i++)
+						club.option_lv[i] += q.enchant_count[i];
+				}
+				a.club_item_instance = club;
+				a.enchant_stone_item_instance = stones;
+			});
+
+			On<CS_TakeMailOne, SC_TakeMailOne>("MAIL/TakeMailOne", (q, a) =>
+			{
+				MailInfo mail = P.mails.Find(m => m.seqMailID == q.seqMailID);
+				if (mail == null)
+					Packets.SetErrorCode(a, "ERR_NOT_EXIST_MAIL");
+				else
+					a.mailItem = new MailItemInfo { mailType = mail.mailType, itemIndex = mail.itemIndex, itemQty = mail.itemQty, itemSeq = Take(mail),
+						postStringKey = mail.postStringKey, postStringParam = mail.postStringParam };
+			});
+			On<CS_TakeMailAll, SC_TakeMailAll>("MAIL/TakeMailAll", (q, a) =>
+			{
+				foreach (MailInfo mail in P.mails.Where(m => m.mailCategory == q.category).ToList())
+					a.rewards.Add(new MailRewardInfo { seqMailID = mail.seqMailID, index = mail.itemIndex, qty = mail.itemQty, seq = Take(mail) });
+			});
+
+			// the gold the licences charged since the last take, as the licence popup counts it: whole minutes of the 720 that fill it
+			On<CS_GiveLicenceReward, SC_GiveLicenceReward>("GAME/GiveLicenceReward", (q, a) =>
+			{
+				int gold = P.ownedLicence > 0 ? (int)(P.licenceMaxReward * Math.Min(1.0, Math.Floor((DateTime.UtcNow - P.standardTime).TotalMinutes) / 720)) : 0;
+				if (gold <= 0)
+					Packets.SetErrorCode(a, "ERR_NOT_EXISTS_LICENCE_REWARD");
+				else
+				{
+					P.Balance(eGlobal_ItemType.GOLD, gold);
+					P.standardTime = DateTime.UtcNow;
+				}
+			});
+
+			On<CS_StartStageGlobal, SC_StartStageGlobal>("GAME/StartStage", (q, a) => a.gameSeq = Start(a, q.gameId, q.mode == eGameModeGlobal.CHALLENGE));
+			On<CS_RestartStageGame, SC_RestartStageGame>("GAME/RestartStage", (q, a) => Start(a, round.id, false));
+			On<CS_StageModeShotResult, SC_StageModeShotResult>("GAME/StageShotResult", (q, a) =>
+			{
+				Shot(q, a);
+				a.globalScore = round;
+				a.mission_complete = a.is_hole_ended == 1;
+			});
+			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
+			On<CS_ShotResult, SC_ShotResult>("GAME/BattleShotResult", Shot);
+			// the licence's progress moves on when its step in progress is cleared
+			On<CS_EndGame, SC_EndGame>("GAME/EndGame", (q, a) =>
+			{
+				round.isClear = q.isClear;
+				string licence = GlobalStageModeData.transfer_gameidx(round.id, GlobalStageModeData.StageGameDigit.LICENSE).ToString();
+				int progress;
+				if (!P.licenceProgress.TryGetValue(licence, out progress))
+					progress = 1;
+				if (q.isClear && GlobalStageModeData.get_gameidx_number(round.id, GlobalStageModeData.StageGameDigit.STEP) == progress)
+					P.licenceProgress[licence] = ++progress;
+				a.progress = (byte)progress;
+				a.score = round;
+				a.gameSeq = gameSeq;
+			});
+
+			On<CS_PayTourGame, SC_PayTourGame>("TOUR/PayTourGame", (q, a) =>
+			{
+				Global_TourMode_Info tour = Global_TourModeTable.GetInfo(q.tour_index);
+				if (tour != null && P.Spend(a, eGlobal_ItemType.GOLD, tour.enter_cost))
+					a.is_pay = 1;
+			});
+			On<CS_StartTour, SC_StartTour>("TOUR/StartTour", (q, a) =>
+			{
+				Global_TourMode_Info tour = Global_TourModeTable.GetInfo(q.tourIndex);
+				if (tour != null && P.Spend(a, eGlobal_ItemType.PLAY_TOKEN, tour.consume_tee))
+					a.gameSeq = Begin(q.tourIndex, Global_TourMapTable.GetMapList(tour.map_pattern));
+			});
+
+			On<CS_RechargeChallengePlayCount, SC_RechargeChallengePlayCount>("GAME/RechargeChallengePlayCount", (q, a) =>
+			{
+				if (P.Spend(a, NSUtils.GetItemTypeFromIndex(P.costItemIndex), P.costItemQty))
+				{
+					P.remainPlayCount = P.maxPlayCount;
+					P.rechargeCount++;
+				}
+			});
+			On<CS_RequestBettingOnChallenge, SC_RequestBettingOnChallenge>("GAME/RequestBettingOnChallenge", (q, a) =>
+			{
+				ChallengeBettingInfo bet = ThreadSafeSingleton<Global_ChallengeTable>.Instance.GetAllChallengeInfo()
+					.SelectMany(c => c.levelInfos).SelectMany(l => l.bettings).FirstOrDefault(b => b.bettingIndex == q.bettingIndex);
+				if (bet != null)
+					P.Spend(a, NSUtils.GetItemTypeFromIndex(bet.bettingItemIndex), bet.bettingItemQty);
+			});
+
+			On<CS_SocialAcceptFriend, SC_SocialAcceptFriend>("SOCIAL/AcceptFriend", (q, a) =>
+			{
+				FriendInfoWaiting asking = P.m_waitingFriendList.Find(f => f.nickName == q.nickname);
+				if (asking == null)
+					return;
+				P.m_waitingFriendList.Remove(asking);
+				P.m_acceptedFriendList.Add(a.new_friend = new FriendInfoAccepted { nickName = asking.nickName, gameLevel = asking.gameLevel });
+			});
+			On<CS_SocialDeleteFriend, SC_SocialRequestFriend>("SOCIAL/DeleteFriend", (q, a) => P.m_acceptedFriendList.RemoveAll(f => f.nickName == q.nickname));
+
+			// the player's own statistics when asked for (self), its play counts when the record asked for is its own
+			On<CS_GetPersonalRecord, SC_GetPersonalRecord>("RECORD/GetPersonalRecord", (q, a) =>
+			{
+				if (q.self == 1)
+				{
+					a.contain_self = 1;
+					a.myRecord = P.personalRecord;
+				}
+				if (q.nickName == P.userInfo.gameNick)
+					a.playcount = P.playCounts;
+			});
+		}
+
+		/// <summary>The route's change to the player, then the player's values under the answer's names.</summary>
+		public static void Answer(string route, object req, object res)
+		{
+			Action<object, object> change;
+			if (req != null && routes.TryGetValue(route, out change))
+				change(req, res);
+			foreach (FieldInfo f in res.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				FieldInfo own = typeof(Player).GetField(f.Name);
+				if (own != null && f.FieldType.IsAssignableFrom(own.FieldType))
+					f.SetValue(res, own.GetValue(P));
+			}
+			// the balances, under each name an answer gives them
+			foreach (string name in new[] { "cash", "trophy" })
+				Packets.Set(res, name, P.userInfo.trophy);
+			foreach (string name in new[] { "game_money", "gameMoney", "money", "gold", "after_gold" })
+				Packets.Set(res, name, P.userInfo.gold);
+			foreach (string name in new[] { "token", "teepeg" })
+				Packets.Set(res, name, P.userInfo.teepeg);
+			Packets.Set(res, "star", P.userInfo.star);
+		}
+
+		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>
+		static ItemInstance Buy(object answer, BuyItemInfo product)
+		{
+			if (product == null)
+				Packets.SetErrorCode(answer, "ERR_NOT_EXISTS_PRODUCT");
+			else if (P.Spend(answer, (eGlobal_ItemType)product.buy_asset_type, product.buy_price))
+				return P.Give(product.item_index, product.give_count);
+			return null;
+		}
+
+		/// <summary>A mail's item given and the mail gone; the number of the item it went to.</summary>
+		static long Take(MailInfo mail)
+		{
+			P.mails.Remove(mail);
+			ItemInstance item = P.Give(mail.itemIndex, mail.itemQty);
+			return item != null ? item.item_seq : 0;
+		}
+
+		/// <summary>A stage step started, paid in its tee pegs (a challenge also in one of its plays); the game's number.</summary>
+		static long Start(object answer, int step, bool challenge)
+		{
+			StageStepInfo info = ThreadSafeSingleton<Global_StageTable>.Instance.GetStepInfo(step);
+			if (info == null)
+				Packets.SetErrorCode(answer, "ERR_NOT_EXISTS_GAME_INDEX");
+			else if (challenge && P.remainPlayCount <= 0)
+				Packets.SetErrorCode(answer, "ERR_USE_PLAY_COUNT_UP");
+			else if (P.Spend(answer, eGlobal_ItemType.PLAY_TOKEN, info.playToken))
+			{
+				if (challenge)
+					P.remainPlayCount--;
+				return Begin(step, info.map);
+			}
+			return 0;
+		}
+
+		/// <summary>A new round of these maps; the game's number.</summary>
+		public static long Begin(long id, List<int> holes)
+		{
+			lock (typeof(GameRoutes))	// a PVP match begins from its socket
+			{
+				round = new Global_StageStep { id = (int)id };
+				maps = holes;
+				shots = 0;
+				return ++gameSeq;
+			}
+		}
+
+		/// <summary>
+		/// A shot of the round: its count in the hole, the score types it earned (the ground it stopped on as its
+		/// eGlobalScoreType, shot_type 2 and 3 nice and perfect shot), and, when the ball is in, the hole's score and
+		/// whether the round is over.
+		/// </summary>
+		static void Shot(CS_ShotResult q, SC_ShotResult a)
+		{
+			eShotResultType result = (eShotResultType)q.shot_result;
+			bool holed = result == eShotResultType.HOLE_IN || result == eShotResultType.SUCCESS;
+			shots++;
+			a.current_hole_score = new HoleScoreList.HoleScore(round.id, (byte)(shots + 1), shots, 0);
+			int[] scores = new int[(int)eGlobalScoreType.MAX];
+			eGlobalScoreType ground;
+			if (Enum.TryParse(result.ToString(), out ground))
+				scores[(int)ground] = 1;
+			if (q.shot_type >= 2)
+				scores[q.shot_type - 1] = 1;
+			a.scores = scores.ToList();
+			if (!holed)
+				return;
+			round.scores.Add(new Global_StageScore { mapId = round.scores.Count < maps.Count ? maps[round.scores.Count] : 0, shotCount = shots });
+			shots = 0;
+			a.is_hole_ended = 1;
+			a.isGameEnd = (byte)(round.scores.Count >= maps.Count ? 1 : 0);
+		}
+	}
+}

@@ -1,0 +1,192 @@
+// Stand-in for the game server's player store: the one player of its run, read from files/player.json (its assets,
+// owned items, mails, friends, licences, challenge plays and records, in the game's own classes and under the names the
+// answers give them) and made a character by LOGIN/CreateNewPlayer. The prices, amounts and default items come from the
+// tables the stand-in serves (files/table), read with the game's own table classes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GARVEDEX;
+using LitJson;
+using Shared;
+
+namespace GameServerStandIn
+{
+	public class Player
+	{
+		public static Player Current = new Player();
+		static long seq = DateTime.UtcNow.Ticks;	// item numbers past any in the data file
+
+		// LOBBY/GetPlayerInfo
+		public UserInfo userInfo = new UserInfo();
+		public CharacterCustomize customizeInfo = new CharacterCustomize();
+		public CharacterInstance characterInst = new CharacterInstance();
+		public string langCd = string.Empty;
+		// ITEM/GetUser*List
+		public List<Global_BaseClubItemInstance> baseClubs = new List<Global_BaseClubItemInstance>();
+		public List<Global_BallItemInstance> balls = new List<Global_BallItemInstance>();
+		public List<Global_ClubSkinItemInstance> clubSkinItemInstanceList = new List<Global_ClubSkinItemInstance>();
+		public List<Global_ClothesItemInstance> clothesItems = new List<Global_ClothesItemInstance>();
+		public List<ItemInstance> beautyItems = new List<ItemInstance>(), buffItems = new List<ItemInstance>(), enchantStoneItems = new List<ItemInstance>(),
+			drawItems = new List<ItemInstance>(), clothesPackItemInstanceList = new List<ItemInstance>();
+		// MAIL/GetMailList, SOCIAL/GetInfo
+		public List<MailInfo> mails = new List<MailInfo>();
+		public List<FriendInfoAccepted> m_acceptedFriendList = new List<FriendInfoAccepted>();
+		public List<FriendInfoWaiting> m_waitingFriendList = new List<FriendInfoWaiting>(), m_requestFriendList = new List<FriendInfoWaiting>();
+		// stage licences (GAME/GiveLicenceReward, GAME/EndGame), keyed progress per licence index
+		public byte ownedLicence;
+		public int licenceMaxReward;
+		public DateTime standardTime = DateTime.UtcNow;
+		public Dictionary<string, int> licenceProgress = new Dictionary<string, int>();
+		// GAME/GetChallengeInfo
+		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
+		// RECORD/GetPersonalRecord
+		public int[] playCounts = new int[3];
+		public PlayerRecordStatistics personalRecord = new PlayerRecordStatistics();
+
+		/// <summary>The player as files/player.json starts it.</summary>
+		public static void Load()
+		{
+			Current = JsonMapper.ToObject<Player>(File.ReadAllText(Path.Combine(Program.Files, "player.json")));
+		}
+
+		/// <summary>The served tables the rules read, into the game's own table classes (their own reader put back after).</summary>
+		public static void LoadTables()
+		{
+			var served = new TableFiles();
+			foreach (IScriptTable table in new IScriptTable[] { ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance,
+				ThreadSafeSingleton<Global_BaseClubItemTable>.Instance, ThreadSafeSingleton<Global_ClubSkinItemTable>.Instance,
+				ThreadSafeSingleton<Global_BallItemTable>.Instance, ThreadSafeSingleton<Global_BeautyItemTable>.Instance,
+				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
+				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
+				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance })
+			{
+				IScriptContext own = table.GetContext();
+				table.SetContext(served);
+				if (!table.OnReload())
+					Program.Log(string.Format("table {0} not read: {1}", table.ClassName, table.LastError));
+				table.SetContext(own);
+			}
+		}
+
+		class TableFiles : IScriptContext
+		{
+			public string PhysicalPath { get { return string.Empty; } }
+			public bool LoadFile(string[] names, out string[] rows)
+			{
+				rows = names.Select(n => Path.Combine(Program.Files, "table", n)).Where(File.Exists).Select(File.ReadAllText).ToArray();
+				return rows.Length == names.Length;
+			}
+			public bool IsCompleted(out string[] failed) { failed = new string[0]; return true; }
+			public void Regist(IScriptTable table) { }
+			public void WriteLog(string msg) { Program.Log(msg); }
+		}
+
+		/// <summary>The player's balance of an asset after adding to it.</summary>
+		public int Balance(eGlobal_ItemType type, int add = 0)
+		{
+			switch (type)
+			{
+				case eGlobal_ItemType.CASH: return userInfo.trophy += (short)add;
+				case eGlobal_ItemType.GOLD: return userInfo.gold += add;
+				case eGlobal_ItemType.PLAY_TOKEN: return userInfo.teepeg += (short)add;
+				case eGlobal_ItemType.EXP: return userInfo.exp += add;
+				case eGlobal_ItemType.STAR: return userInfo.star += add;
+			}
+			return 0;
+		}
+
+		/// <summary>Takes a price; false, with the game's error code for the want of it in the answer, when the player holds too little.</summary>
+		public bool Spend(object answer, eGlobal_ItemType type, int price)
+		{
+			if (Balance(type) < price)
+			{
+				Packets.SetErrorCode(answer, type == eGlobal_ItemType.CASH ? "ERR_NOT_ENOUGH_CASH" : type == eGlobal_ItemType.GOLD ? "ERR_NOT_ENOUGH_GOLD" : "ERR_NOT_ENOUGH_PLAY_TOKEN");
+				return false;
+			}
+			Balance(type, -price);
+			return true;
+		}
+
+		/// <summary>
+		/// Gives an item by its index, of the kind the game reads from it (NSUtils.GetItemTypeFromIndex): an asset adds to its
+		/// balance, stones, buffs and packs add to the one held, anything else is a new owned item. Returns the item it went to.
+		/// </summary>
+		public ItemInstance Give(int index, int qty)
+		{
+			eGlobal_ItemType type = NSUtils.GetItemTypeFromIndex(index);
+			switch (type)
+			{
+				case eGlobal_ItemType.ENCHANT_STONE: return Stack(enchantStoneItems, index, qty);
+				case eGlobal_ItemType.BUFF: return Stack(buffItems, index, qty);
+				case eGlobal_ItemType.CLOTHE_PACK: return Stack(clothesPackItemInstanceList, index, qty);
+				case eGlobal_ItemType.CLOTHES_DRAW: return Stack(drawItems, index, qty);
+				case eGlobal_ItemType.BASE_CLUB:
+					// an enchantable option at level 0 for each option its enchant costs name
+					var club = New(baseClubs, new Global_BaseClubItemInstance(), index);
+					club.option_cd = (Global_BaseClubEnchantCostTable.GetInfo(index) ?? new List<Global_BaseClubEnchantCostInfo>()).Select(c => c.option_cd).Distinct().ToList();
+					club.option_lv = club.option_cd.Select(c => 0).ToList();
+					return club;
+				case eGlobal_ItemType.BALL: return New(balls, new Global_BallItemInstance(), index);
+				case eGlobal_ItemType.CLUB_SKIN: return New(clubSkinItemInstanceList, new Global_ClubSkinItemInstance(), index);
+				case eGlobal_ItemType.CLOTHES: return New(clothesItems, new Global_ClothesItemInstance(), index);
+				case eGlobal_ItemType.BEAUTY: return New(beautyItems, new ItemInstance(), index);
+			}
+			Balance(type, qty);
+			return null;
+		}
+
+		static ItemInstance Stack(List<ItemInstance> held, int index, int qty)
+		{
+			ItemInstance item = held.FirstOrDefault(i => i.item_index == index) ?? New(held, new ItemInstance(), index);
+			item.remain_count += qty;
+			return item;
+		}
+
+		static T New<T>(List<T> owned, T item, int index) where T : ItemInstance
+		{
+			item.item_seq = Interlocked.Increment(ref seq);
+			item.item_index = index;
+			item.create_time = DateTime.UtcNow;
+			owned.Add(item);
+			return item;
+		}
+
+		/// <summary>
+		/// The character the player makes: its name, look, caddie and language, and what a round needs, worn: the
+		/// character's default equipment, a wood and a putter, the first club skin and ball, and the body of its look.
+		/// </summary>
+		public void Create(CS_CreateNewPlayer q)
+		{
+			userInfo.gameNick = q.gameNickname;
+			userInfo.caddieCode = q.caddieCode;
+			customizeInfo = q.customize ?? customizeInfo;
+			langCd = q.langCd;
+			int character = (int)customizeInfo.char_cd;
+			userInfo.active_character_index = character;
+			characterInst.character.index = character;
+			var equipment = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipTable(character);
+			foreach (CharacterDefaultEquipItem e in equipment != null ? equipment.Values : Enumerable.Empty<CharacterDefaultEquipItem>())
+				WearFirst(e.equipCode.ToString().ToLowerInvariant(), new[] { e.itemIndex });
+			foreach (eClubModelType kind in new[] { eClubModelType.WOOD, eClubModelType.PUTTER })
+				WearFirst("club", Global_BaseClubItemTable.GetAllInfos().Values.Where(c => c.club_kind_cd == (byte)kind).Select(c => c.item_index));
+			WearFirst("club_skin", Global_ClubSkinItemTable.GetAllInfos().Keys);
+			WearFirst("ball", Global_BallItemTable.GetAllInfos().Keys);
+			BodyStyle body = Global_BeautyItemTable.GetBodyInfo(new ItemKey(character, customizeInfo.body_preset, (byte)eEquipType.BODY));
+			WearFirst("body", body != null ? new[] { body.item_index } : new int[0]);
+		}
+
+		/// <summary>Gives the lowest of these item indexes and puts it on in the character's slot of that name (cloth_up, ball,
+		/// body...); none for a slot the character lacks (clubs are carried, not worn).</summary>
+		void WearFirst(string slot, IEnumerable<int> indexes)
+		{
+			if (!indexes.Any()) return;
+			ItemInstance item = Give(indexes.Min(), 1);
+			var f = typeof(CharacterInstance).GetField(slot);
+			if (f != null)
+				f.SetValue(characterInst, new ItemIdentifier { index = item.item_index, seq = item.item_seq });
+		}
+	}
+}
