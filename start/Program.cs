@@ -32,84 +32,483 @@ public static partial class Program
 		GameServerInfo.BasePath = server + "serverinfo/";	// the server info names the login, game, PVP and chat servers
 		Resources.folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		Application.scenes["Scene_Login"] = () =>
-		{
-			Root(typeof(Loader_Login), c =>
-			{
-				var l = (Loader_Login)c;
-				l.pfLoginPanel = Prefab(typeof(UIPanel), typeof(Login_Main));
-				l.pfLogoPanel = Prefab(typeof(UIPanel), typeof(StartLogo));
-				l.pfLogoPanel.GetComponent<StartLogo>().m_Fenreto1.m_spriteNames = new[] { "BI_0" };	// the logo's frames (scene data)
-				l.pfAgreementPanel = Prefab(typeof(UIPanel), typeof(Panel_Agreement));
-				l.pfUpdateNoticePanel = Prefab(typeof(UIPanel), typeof(Panel_Notice));
-			});
-			// the scene's own managers, started before Login_Main's first Update
-			new GameObject("Social_Manager").AddComponent<Social_Manager>();
-			new GameObject("ResourceManager").AddComponent<ResourceManager>();
-			new GameObject("Tutorial_Manager").AddComponent<Tutorial_Manager>().obTutorial = Prefab(typeof(UIPanel), typeof(Tutorial_Processor));
-			Assets();	// what the CDN stand-in's bundles hold (start/Assets.cs)
-			// The log of the states: the scene, AppManager's state, Login_Main's and Panel_MainGlobal's, each time one changes.
-			System.Collections.IEnumerator Trace()
-			{
-				var state = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
-				string last = null;
-				while (true)
-				{
-					var login = UnityEngine.Object.FindObjectOfType<Login_Main>();
-					var lobby = UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>();
-					string now = Application.loadedLevelName + ": AppManager " + AppManager.Instance.GetState() + (login != null ? ", Login_Main " + state.GetValue(login) : "")
-						+ (lobby != null ? ", Panel_MainGlobal " + typeof(Panel_MainGlobal).GetField("_MainGlobalState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby) : "");
-					if (now != last) Debug.Log("[state] " + (last = now));
-					yield return null;
-				}
-			}
-			AppManager.Instance.StartCoroutine(Trace());
-		};
+		Application.scenes["Scene_Login"] = Login;
 		Application.scenes["Scene_Empty"] = () => { };
-		Application.scenes["Scene_PVPMainGlobal"] = () => Root(typeof(Loader_PVPMainGlobal), c => ((Loader_PVPMainGlobal)c).pfPvpMain = Prefab(typeof(UIPanel), typeof(PVP_MainGlobal)));
-		foreach (var (scene, loader, gm, ui) in new[] {
-			("Scene_InGameGlobal", typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal)),
-			("Scene_InGameGlobal_AI", typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI)) })
-			Application.scenes[scene] = () => Root(loader, c =>
+		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
+			((Loader_CreateCharacterGlobal)c).pfMainPanel = Panel<CreateCharacterGlobal_Main>(m =>
 			{
-				new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
-				loader.GetField(gm.Name).SetValue(c, Wake(gm, null));	// the round's own root object, awake before the loader starts it
-				loader.GetField("pfInGameUIGlobalPanel").SetValue(c, Prefab(typeof(UIPanel), ui));
-			});
+				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
+				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
+			}));
+		Application.scenes["Scene_MainGlobal"] = Lobby;
+		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
+		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
+		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));
+		Application.scenes["Scene_InGameGlobal_AI"] = () => Round(typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI), "CameraManager_AI", typeof(BallManager_AI), typeof(HoleCupEffect_AI));
 		Application.scenes["Scene_ShopGlobal"] = () => Root(typeof(Loader_ShopGlobal), c =>
 		{
 			var l = (Loader_ShopGlobal)c;
-			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(ShopGlobal_Main));
-			l.pfPanel_ShopPackage = Prefab(typeof(UIPanel), typeof(Panel_ShopNew));
-			l.pfCashShopPopup = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop));
+			l.pfMainPanel = Panel<ShopGlobal_Main>(p => Add(p.Text_NpcDesc, typeof(DSTypewriterEffect), typeof(CheckDescriptor)));
+			l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p => Clear(ref p.parent));	// the loader hands over the shop's main panel
+			l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p => Clear(ref p.parent));
+			l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
+			l.pfPopupCostumeList = Panel<Popup_CostumeList>();
+			l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
+			l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
+			l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
+			l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
+			l.pfMailBox = MailBox();
+			l.Prefab_Popup_BaseClubInfo = Panel<Popup_BaseClubInfo>();
+			l.Prefab_Popup_ChangeClub = Panel<Popup_ChangeClub>();
+			l.Prefab_Popup_ClubDiff = Panel<Popup_ClubDiff>();
+			l.pfPanelEventList = EventList();
+			l.pfPanel_ShopPackage = Panel<Panel_ShopNew>(p =>
+			{
+				p.Category = ShopPages();
+				p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(Btn_ShopNewCategory));
+				p.ButtonGroup_Category.buttons = new UIButton[0];	// a button a product page, added as the pages are made: none selected at the start
+				p.ButtonGroup_Category.startingState = false;
+			});
+			l.pfPopup_CardPackResult = Panel<Popup_CardPackResult>();
+			l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
+			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
+			l.pfPopupShopNew = ShopNew();
+			l.pfCashShopPopup = Popup<Panel_CashShop>();
 		});
 		Application.scenes["Scene_LockerRoom"] = () => Root(typeof(Loader_LockerRoom), c =>
 		{
 			var l = (Loader_LockerRoom)c;
-			l.pfMainPanel = Prefab(typeof(UIPanel), typeof(Panel_MainLockerRoom));
-			l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
+			l.pfMainPanel = Panel<Panel_MainLockerRoom>(p =>
+			{
+				Add(p.GameObject_MainCostume, typeof(Panel_MainCostume));
+				Rows<Slot_CostumeManage>(p.GameObject_MainCostume.GetComponent<Panel_MainCostume>().WC_CostumeManage);
+				Rows<Slot_ClubList>(p.GameObject_MainEquip.WrapContent_ClubList);
+				p.GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
+			});
+			l.pfCostumeInfoPopup = Panel<Popup_CostumeInfo>();
+			l.pfCostumeManagePanel = Panel<ShopCostume_Manage>();
+			l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>();
+			l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
+			l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
+			l.pfPopupEquipItemList = Panel<Popup_EquipItemList>();
+			l.pfPopupBaseClubInfo = Panel<Popup_BaseClubInfo>();
+			l.pfPopupBallInfo = Panel<Popup_BallInfo>();
+			l.pfPanelClubSkinChange = ClubSkinChange();
+			l.pfPopupClubSkinSkillInfo = Panel<Popup_ClubSkinSkillInfo>();
+			l.pfPopupClubSkinSkillUpgrade = Panel<Popup_ClubSkinSkillUpgrade>();
+			l.pfPopupBuyClubSkin = Panel<Popup_BuyClubSkin>();
+			l.pfPopupBaseClubUpgrade = Panel<Popup_BaseClubUpgrade>();
+			l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
+			l.pfPanelEventList = EventList();
+			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
+			l.pfCashShopPopup = Popup<Panel_CashShop>();
 		});
 		Application.scenes["Scene_ProfileInfo"] = () => Root(typeof(Loader_ProfileInfo), c =>
 		{
 			var l = (Loader_ProfileInfo)c;
-			l.pfInfoMain = Prefab(typeof(UIPanel), typeof(Panel_ProfileInfo));
-			Array.Resize(ref l.pfInfoMain.GetComponent<Panel_ProfileInfo>().myInfo_Record.labelTexts, 3);	// its three record slots
+			l.pfInfoMain = Panel<Panel_ProfileInfo>(p =>
+			{
+				Array.Resize(ref p.myInfo_Record.labelTexts, 3);	// its three record slots
+				Rows<UIWrapContent_MyRecordItem>(p.myInfo_Record.Wrap_Record);
+				p.myInfo_Record.Wrap_Record.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+			});
+			l.pfInfo_Popup_Stat = Popup<Panel_TotalHelp>();
+			l.pfInfo_Popup_Cloth = Panel<Popup_CostumeInfo>();
+			l.pfInfo_Popup_Help = Popup<Popup_RecoreHelp>(p => Rows<UIWrapContent_RecoreHelpItem>(p.grid));
+			l.pfPopupViewRanking = ViewRanking();
+			l.pfCashShopPopup = Popup<Panel_CashShop>();
 		});
-		// The stage map's scene: a plain Loader sets the cameras, the step panel is registered for the map's holes.
-		Application.scenes["Scene_GameChoice"] = () => Root(typeof(StageGlobal_Main), c =>
+		Application.scenes["Scene_GameChoice"] = Map;
+	}
+
+	/// <summary>A scene without a loader of its own: a plain Loader sets the cameras, then its panels are registered by the
+	/// names the code looks them up with (the first one shown, the rest hidden), with the top menu if given.</summary>
+	static void Scene(Action menu, params (GameObject pf, string name)[] panels)
+	{
+		Root(typeof(Loader), null);
+		foreach (var (pf, name) in panels)
 		{
-			new GameObject("Loader").AddComponent<Loader>();
-			PanelManager.CreatePanel(Prefab(typeof(UIPanel), typeof(Panel_SelectStep)), "Panel_ClassicMode");
+			PanelManager.CreatePanel(pf, name);
+			PanelManager.ShowPanel(name, name == panels[0].name);
+		}
+		menu?.Invoke();
+	}
+
+	/// <summary>The stage map: its holes, the step panel, the licence and download popups and the panels it opens by name.</summary>
+	static void Map()
+	{
+		Scene(TopMenu,
+			(Panel<StageGlobal_Main>(p => Add(p.Hole_Item.sprite_HoleImg, typeof(UIButton), typeof(BoxCollider))), "Panel_StageGlobal_Main"),
+			(Panel<Panel_SelectStep>(p =>
+			{
+				Add(p.Btn_Step, typeof(Btn_Step), typeof(UIButton), typeof(UIDragCamera));	// the step button template
+				Add(p.Obj_ViewCamera, typeof(UIDraggableCamera));
+				p.ButtonGroup.buttons = new UIButton[0];	// a button a step, added as the steps are made: none selected at the start
+				p.ButtonGroup.startingState = false;
+				Group(p.Mission.ButtonGroup, p.Mission.Btns_Mission);
+				p.PopUp_InputBotSeq.pfBotInfoItem = Prefab(typeof(BotInfoDescItem)).GetComponent<BotInfoDescItem>();
+			}), "Panel_ClassicMode"),
+			(Popup<Popup_License>(p =>
+			{
+				p.pf_Bling_Effect = Child(p, "Bling_Effect");	// the popup's own effects, despite their names
+				p.pf_Hit_Effect = Child(p, "Hit_Effect");
+				p.pf_Get_Effect = Child(p, "Get_Effect");
+			}), "Popup_License"),
+			(Panel<Popup_GetLicense>(), "Popup_GetLicense"),
+			(Popup<Popup_ViewLicense>(), "Popup_ViewLicense"),
+			(Popup<Popup_ResourceDownload>(), "Panel_ResourceDownload"),
+			(Popup<Panel_ThemePopup>(), "Panel_ThemePopup"),
+			(MailBox(), "Panel_MailBox"),
+			(ClubSkinChange(), "Panel_ClubSkinChange"),
+			(Panel<Popup_ClubSkinSkillInfo>(), "Popup_ClubSkinSkillInfo"),
+			(Panel<Popup_ClubSkinSkillUpgrade>(), "Popup_ClubSkinSkillUpgrade"),
+			(Panel<Panel_ChallengeMode>(), "Panel_ChallengeMode"),
+			(Panel<Panel_ChallengeModeLevel>(p => Group(p.ButtonGroup, p.Slot_Levels)), "Panel_ChallengeModeLevel"),
+			(Panel<Panel_ChallengeBetting>(), "Panel_ChallengeBetting"),
+			(Panel<Panel_ChallengeResult>(), "Panel_ChallengeResult"),
+			(ShopNew(), "Popup_ShopNew"),
+			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
+			(Popup<Panel_TotalHelp>(), "Panel_TotalHelp"),
+			(Popup<Panel_CashShop>(), "CashShopPopup"));
+	}
+
+	/// <summary>
+	/// A round's scene (the stage round's and the AI match's): the loader with its panels and the one UI it hands to the round's
+	/// GameManager, the GameManager with the pieces its code fetches, and the ball, hole cup, effect and course object managers
+	/// under InGameObjects.
+	/// </summary>
+	static void Round(Type loader, Type gm, Type ui, string camera, Type balls, Type cup)
+	{
+		Root(loader, c =>
+		{
+			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
+			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
+			foreach (var (path, types) in new[] {
+				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
+				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
+				("ShotGauge.Penalty_Bar", new[] { typeof(UISprite) }),
+				("WindMeter.wind_arrow", new[] { typeof(MeshRenderer), typeof(TweenPosition), typeof(TweenScale) }),
+				("WindMeter", new[] { typeof(MeshRenderer) }), ("WindMeter.Effect_Blur", new[] { typeof(TweenAlpha) }), ("WindMeter.sprite_bg", new[] { typeof(TweenRotation) }) })
+				if (Part(hud, path) != null) Add(Part(hud, path), types);
+			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
+			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
+			gauge.thumb = Child(gauge, "thumb").transform;
+			var meter = Part(hud, "WindMeter");
+			meter.GetType().GetField("arrow_material").SetValue(meter, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });	// a colour a wind band
+			loader.GetField(gm.Name).SetValue(c, Wake(gm, g =>
+			{
+				gm.GetField("InGameUI").SetValue(g, hud);	// the loader's UI, handed over as the loader wakes
+				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
+				Fill(g, 8);
+				Add(Part(g, camera), typeof(Camera));
+				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
+				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));
+				Part(g, "PuttingGrid").gameObject.SetActive(false);	// shown on the green
+				((Renderer)Part(g, "ShotPredictor.lineRenderer")).sharedMaterial = new Material((Shader)null);
+				var area = Part(g, "ShotPredictor.landingArea");	// the landing area: its collider and mesh, the marker and the arrow over it
+				Add(area, typeof(MeshRenderer), typeof(BoxCollider));
+				Add(Child(area, "marker"), typeof(MeshRenderer), typeof(TweenScale));
+				Child(area, "arrow");
+				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>()) effect.gameObject.SetActive(false);	// shown in a PVP round
+			}));
+			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
+			foreach (var (field, pf) in new[] {
+				("pfItemAlarmPanel", Panel<Panel_ItemAlarm>()), ("pfGiftConfirmPopupPanel", Panel<Panel_GiftConfirmPopup>()),
+				("pfGiftBoxPopupPanel", Popup<Panel_GiftBoxPopup>()), ("pfBlackPanel", Panel<Panel_Black>()),
+				("pfScoreBoard3Panel", Scoreboard()), ("pfScoreBoard9Panel", Scoreboard()),
+				("pfPVPScoreboardPanel", Panel<Panel_PVPScoreTotal>(p => Size(p.ResultPoint, ref p.ResultPoint.Img_TotalScore, 6))),	// six digits
+				("pfStageResult", Panel<InGameUI_StageResult>(p => Array.Resize(ref p.labelTexts, 2))),	// again, exit
+				("pfPVPResult", Panel<InGameUI_PVPResult>()), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
+				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>()),
+				("pfPopup_MissionInfo", Popup<InGameUI_Popup_MissionInfo>(p => Unparent(p.MissionSlot))), ("pfPopup_Loading", Panel<InGame_Popup_Loading>()),
+				("pfPopup_Equip", Panel<InGame_Popup_Equip>()), ("pfPopupViewMission", ViewMission()),
+				("pfPopupExitGameGlobal", Popup<InGame_Popup_ExitGame>()), ("pfPopupAdvice", Panel<InGame_Popup_Advice>()),
+				("pfPopupWind", Popup<InGame_Popup_Wind>()), ("pfPopup_PVPProgress", Panel<InGame_Popup_PVPProgress>()),
+				("pfPopup_Feedback", Popup<InGame_Popup_FailFeedBack>()), ("pfPopup_Cheat", Panel<CheatWorld>()),
+				("pfPopup_EventReward", Panel<Popup_EventReward>()) })
+				loader.GetField(field)?.SetValue(c, pf);
 		});
-		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
-			((Loader_CreateCharacterGlobal)c).pfMainPanel = Prefab(typeof(UIPanel), typeof(CreateCharacterGlobal_Main)));
-		Application.scenes["Scene_MainGlobal"] = () => Root(typeof(Loader_MainGlobal), c =>
+		var objects = new GameObject("InGameObjects").transform;	// the round's world objects, found by this name, awake once set up
+		objects.gameObject.SetActive(false);
+		foreach (var type in new[] { balls, cup, typeof(EffectGenerator), typeof(Flying_ItemManager) })
+		{
+			var go = new GameObject(type.Name);
+			go.transform.SetParent(objects, false);
+			if (type == cup) go.AddComponent<MeshRenderer>();	// the beam over the cup
+			Fill(go.AddComponent(type), 8);
+		}
+		foreach (Transform template in objects.GetComponentInChildren<Flying_ItemManager>().transform.Cast<Transform>().ToList())
+			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
+		objects.gameObject.SetActive(true);
+	}
+
+	/// <summary>The widget at a path of fields below a script ("ShotGauge.Penalty_Bar"), or null where a field is missing.</summary>
+	static Component Part(Component root, string path)
+	{
+		object at = root;
+		foreach (var name in path.Split('.')) at = at?.GetType().GetField(name)?.GetValue(at);
+		return at as Component ?? (at as GameObject)?.transform;
+	}
+
+	/// <summary>The PVP lobby: Loader_PVPMainGlobal's panels and popups, with the tour list and its popups by name.</summary>
+	static void PVPLobby()
+	{
+		Root(typeof(Loader_PVPMainGlobal), c =>
+		{
+			var l = (Loader_PVPMainGlobal)c;
+			l.pfPvpMain = Panel<PVP_MainGlobal>(p =>
+			{
+				for (int i = 0; i < p.startObjects.Length; i++) p.startObjects[i].slot = i;	// the 3-hole, 9-hole and friendly starts
+			});
+			l.pfPvpFriendly = Panel<PVP_Friendly>(p =>
+			{
+				p.pfFriendItem = Prefab(typeof(PVP_FriendItem)).GetComponent<PVP_FriendItem>();
+				Add(p.sprite_selectedTheme, typeof(UIButton));
+				foreach (GameObject invite in p.inviteObjs) Add(invite, typeof(UIButton));
+			});
+			l.pfPopupPVPReward = Panel<Popup_PVPReward>();
+			l.pfPopupViewRanking = ViewRanking();
+			l.pfpopupViewResult = Panel<PVP_Popup_ViewResult>(p =>
+			{
+				p.pfResultItem = Prefab(typeof(PVP_ResultListItem)).GetComponent<PVP_ResultListItem>();
+				Array.Resize(ref p.labelTexts, 3);	// title, remaining time, close
+				Clear(ref p.pvpMain);	// the PVP lobby hands itself over as it opens the popup
+				Clear(ref p.pfResultItem.pvpMain);
+			});
+			l.pfPopupViewMission = ViewMission();
+			l.pfScoreBoard3Panel = Scoreboard();
+			l.pfScoreBoard9Panel = Scoreboard();
+			l.pfPVPRanking = Ranking();
+			l.pfPopupMatch = Panel<PVP_Popup_Match>();
+			l.pfPopupUpdateNotice = Panel<Popup_UpdateNotice>();
+			l.pfCashShopPopup = Popup<Panel_CashShop>();
+		});
+		foreach (var (pf, name) in new[] {
+			(Panel<Popup_TourGameList>(p => Rows<Slot_TourGame>(p.WrapContent_GameList)), "Popup_TourGameList"),
+			(Panel<Popup_PVPTourGameInfo>(), "Popup_PVPTourGameInfo"),
+			(Panel<Popup_PVPTourGameRankingInfo>(), "Popup_PVPTourGameRankingInfo"),
+			(Panel<Popup_PVPTourGameRewardInfo>(), "Popup_PVPTourGameRewardInfo"),
+			(Panel<Popup_PVPTourGameDetail>(), "Popup_PVPTourGameDetail"),
+			(Panel<Popup_PVPTourGameHelp>(), "Popup_PVPTourGameHelp") })
+		{
+			PanelManager.CreatePanel(pf, name, true, eCameraType.POPUP);
+			PanelManager.ShowPanel(name, false);
+		}
+	}
+
+	/// <summary>The login scene: Loader_Login's panels, and the managers that live on through the scenes.</summary>
+	static void Login()
+	{
+		Root(typeof(Loader_Login), c =>
+		{
+			var l = (Loader_Login)c;
+			l.pfLoginPanel = Prefab(typeof(UIPanel), typeof(Login_Main));
+			l.pfLogoPanel = Panel<StartLogo>(p => p.m_Fenreto1.m_spriteNames = new[] { "BI_0" });	// the logo's frames (scene data)
+			l.pfAgreementPanel = Prefab(typeof(UIPanel), typeof(Panel_Agreement));
+			l.pfUpdateNoticePanel = Prefab(typeof(UIPanel), typeof(Panel_Notice));
+		});
+		// the scene's own managers, started before Login_Main's first Update
+		new GameObject("Social_Manager").AddComponent<Social_Manager>();
+		new GameObject("ResourceManager").AddComponent<ResourceManager>();
+		Wake(typeof(SoundManager), c =>
+		{
+			var m = (SoundManager)c;	// blank clips: the music of each theme (StageModeProcessor: 11), the lobby's and the map's
+			m.bgm = m.bg = Enumerable.Range(0, 11).Select(_ => new AudioClip()).ToArray();
+			m.bgmLobby = m.bgmStageMain = m.audio_JalmeTec = m.audio_FenretoBI = new AudioClip();
+		});
+		Wake(typeof(StoryScriptManager), c => ((StoryScriptManager)c).pStoryScript = Panel<Panel_StoryScript>(p =>
+		{
+			foreach (StoryScriptUI ui in new[] { p.CharacterSmall, p.CharacterLeft, p.CharacterRight })
+				Add(ui.Text_Desc, typeof(CheckDescriptor));	// the text box's "more" mark
+		}));
+		Wake(typeof(LabelManager), null);	// with its Text_Origin label template
+		Wake(typeof(Tutorial_Manager), c => ((Tutorial_Manager)c).obTutorial = Panel<Tutorial_Processor>(p =>
+		{
+			foreach (UILabel label in p.obCaddy.label_text) Add(label, typeof(DSTypewriterEffect), typeof(CheckDescriptor));
+			Add(p.point_drag, typeof(Tutorial_BtnDrag));
+			Add(p.obBtn.sprite_hand, typeof(TweenPosition));
+			p.obBackground.tutorialRects.AddRange(new Rect[48]);	// a target rect per tutorial view (Tutorial_Background's indices 0 to 47)
+		}));
+		Assets();	// what the CDN stand-in's bundles hold (start/Assets.cs)
+		// The log of the states: the scene, AppManager's state, Login_Main's and Panel_MainGlobal's, each time one changes.
+		System.Collections.IEnumerator Trace()
+		{
+			var state = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
+			string last = null;
+			while (true)
+			{
+				var login = UnityEngine.Object.FindObjectOfType<Login_Main>();
+				var lobby = UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>();
+				string now = Application.loadedLevelName + ": AppManager " + AppManager.Instance.GetState() + (login != null ? ", Login_Main " + state.GetValue(login) : "")
+					+ (lobby != null ? ", Panel_MainGlobal " + typeof(Panel_MainGlobal).GetField("_MainGlobalState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby) : "");
+				if (now != last) Debug.Log("[state] " + (last = now));
+				yield return null;
+			}
+		}
+		AppManager.Instance.StartCoroutine(Trace());
+	}
+
+	/// <summary>The lobby: Loader_MainGlobal's panels and popups, with the top menu.</summary>
+	static void Lobby()
+	{
+		Root(typeof(Loader_MainGlobal), c =>
 		{
 			var l = (Loader_MainGlobal)c;
-			l.pfMainMenuPanel = Prefab(typeof(UIPanel), typeof(Panel_MainGlobal));
-			l.pfMailBox = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_MailBox));
-			l.pfPopupFriendsInfo = Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Popup_FriendsInfo));
+			l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
+			l.pfPopupFileIntegrityPanel = Panel<Popup_FileIntegrity>();
+			l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
+			l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
+			l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>
+			{
+				Add(p.mainSetting_Game.Slider_BGM, typeof(BoxCollider));
+				Add(p.mainSetting_Game.Slider_EffectSound, typeof(BoxCollider));
+			});
+			l.pfMailBox = MailBox();
+			l.pfPVPRanking = Ranking();
+			l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
+			l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
+			{
+				Add(p.rouletteObj, typeof(TweenRotation));
+				Add(p.sprite_TouchHand, typeof(TweenPosition), typeof(TweenScale));
+			});
+			l.pfAttendanceReward = Panel<Panel_AttendanceReward>();
+			l.pfPanelEventList = EventList();
+			l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
+			l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
+			l.pfPopup_CardPackResult = Panel<Popup_CardPackResult>();
+			l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
+			l.pfPopupInviteSocialFriends = Popup<Popup_InviteSocialFriends>();
+			l.pfPanelCredit = Panel<Panel_Credit>();
+			l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
+			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
+			l.pfPopupShopNew = ShopNew();
+			l.pfCashShopPopup = Popup<Panel_CashShop>();
 		});
+		TopMenu();
+	}
+
+	/// <summary>A panel prefab with its script, the script's own pieces set up as the scene file holds them.</summary>
+	static GameObject Panel<T>(Action<T> set = null) where T : Component
+	{
+		var pf = Prefab(typeof(UIPanel), typeof(T));
+		set?.Invoke(pf.GetComponent<T>());
+		return pf;
+	}
+
+	/// <summary>A popup's prefab: a panel whose script plays its own scale and alpha tweens as it opens and closes.</summary>
+	static GameObject Popup<T>(Action<T> set = null) where T : Component
+	{
+		var pf = Panel(set);
+		pf.AddComponent<TweenScale>();
+		pf.AddComponent<TweenAlpha>();
+		return pf;
+	}
+
+	/// <summary>The PVP ranking popup (the lobby's and the PVP lobby's): its five tabs and fourteen labels, its row prefabs.</summary>
+	static GameObject Ranking()
+	{
+		return Popup<Panel_PVPRanking>(p =>
+		{
+			Size(p, ref p.btnRankingKinds, 5);
+			Size(p, ref p.labelTexts, 14);
+			p.pfRankingListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
+			p.pfRankingFriendListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
+		});
+	}
+
+	/// <summary>The mailbox (the lobby's, the shop's and the map's) with its rows.</summary>
+	static GameObject MailBox() => Popup<Panel_MailBox>(p => Rows<MailBoxItem>(p.WrapContent_MailBox));
+
+	/// <summary>The events popup, whose banners scroll its banner list.</summary>
+	static GameObject EventList() => Popup<Panel_EventList>(p => Add(p.Banner, typeof(UIDragScrollView)));
+
+	/// <summary>A product page prefab for each package category (eCategoryShopPackage's order).</summary>
+	static ShopNew_Base[] ShopPages() => new[] { typeof(ShopNew_Premium), typeof(ShopNew_CostumePack), typeof(ShopNew_EnchantStone), typeof(ShopNew_Package), typeof(ShopNew_Package) }
+		.Select(t => (ShopNew_Base)Prefab(t).GetComponent(t)).ToArray();
+
+	/// <summary>The package offer popup, with its product pages.</summary>
+	static GameObject ShopNew() => Panel<Popup_ShopNew>(p => p.Category = ShopPages());
+
+	/// <summary>The club skin changer, with its skin card prefab.</summary>
+	static GameObject ClubSkinChange() => Panel<Panel_ClubSkinChange>(p => p.Prefab_ClubSkinCard = Prefab(typeof(ClubSkinCard)));
+
+	/// <summary>The grade ranking popup (the profile's and the PVP lobby's), with its row prefab.</summary>
+	static GameObject ViewRanking() => Panel<PVP_Popup_ViewRanking>(p => p.pfGradeListItem = Prefab(typeof(PVP_GradeListItem)).GetComponent<PVP_GradeListItem>());
+
+	/// <summary>The PVP missions popup (the PVP lobby's and the round's): the title, four missions' texts, four reward buttons'.</summary>
+	static GameObject ViewMission() => Panel<PVP_Popup_ViewMission>(p =>
+	{
+		Size(p, ref p.labelTexts, 9);
+		foreach (UIButton reward in p.btn_Rwards) Add(reward, typeof(UISprite));
+	});
+
+	/// <summary>The scoreboard (the round's and the PVP lobby's), its mission rows outside a stage result.</summary>
+	static GameObject Scoreboard() => Panel<Panel_Scoreboard>(p => Unparent(p.MissionInfo.Slot_Mission));
+
+	/// <summary>Mission rows outside the stage result: they have no result to hand their turn on to.</summary>
+	static void Unparent(Slot_SimpleMission[] slots)
+	{
+		foreach (var slot in slots) Clear(ref slot.parent);
+	}
+
+	/// <summary>A reference the scene file leaves empty (the code sets it, or the widget sits where it has none): no stand-in.</summary>
+	static void Clear<T>(ref T field) where T : Component
+	{
+		UnityEngine.Object.DestroyImmediate(field.gameObject);
+		field = null;
+	}
+
+	/// <summary>A radio group whose buttons are the given members' own.</summary>
+	static void Group(RadioButton group, Component[] members)
+	{
+		group.buttons = members.Select(m => m.GetComponent<UIButton>() ?? m.gameObject.AddComponent<UIButton>()).ToArray();
+	}
+
+	/// <summary>A child object of the widget, under the given name.</summary>
+	static GameObject Child(Component parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	/// <summary>Components the code fetches from a widget's object (a label's typewriter, a sprite's button...).</summary>
+	static void Add(Component widget, params Type[] types)
+	{
+		foreach (var t in types)
+		{
+			var c = widget.gameObject.AddComponent(t);
+			if (c is Renderer r) r.sharedMaterial = new Material((Shader)null);	// missing art: a blank material
+			Fill(c, 2);
+		}
+	}
+
+	static void Add(GameObject widget, params Type[] types) => Add(widget.transform, types);
+
+	/// <summary>A widget array as long as the code indexes it, filled.</summary>
+	static void Size<T>(Component owner, ref T[] array, int length)
+	{
+		Array.Resize(ref array, length);
+		Fill(owner, 2);
+	}
+
+	/// <summary>A list's row objects under its wrap content (or grid), as the scene file holds them.</summary>
+	static void Rows<T>(Component list, Action<T> set = null, int count = 4) where T : Component
+	{
+		for (int i = 0; i < count; i++)
+		{
+			var go = new GameObject(typeof(T).Name + i);
+			go.transform.SetParent(list.transform, false);
+			var row = go.AddComponent<T>();
+			set?.Invoke(row);
+			Fill(row, 2);
+		}
+	}
+
+	/// <summary>The top menu (tee pegs, gems, gold, the PVP invitations) of the lobby scenes, found by its name.</summary>
+	static void TopMenu()
+	{
+		Wake(typeof(CommonTopMenuGlobal), null).name = "CommonTopMenu";
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>
@@ -124,9 +523,24 @@ public static partial class Program
 		pm.pfPopupType2 = pm.pfBluePopupType2 = Prefab(typeof(UIPanel), typeof(Popup2));
 		pm.pfPopupAgreeAlarm = Prefab(typeof(UIPanel), typeof(Popup_AgreeAlarm));
 		pm.pfPopupAskTutorial = Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
+		pm.pfInvitePopup = Panel<Popup_PVPInvite>();
+		pm.pfCommonBlindPanel = Panel<Panel_CommonBlindTop>();
+		pm.pfNoticePopup = Panel<Popup_Notice>();
+		pm.pfInGameNotify = Panel<Popup_InGameNotify>(p => Add(p.notifyLabel, typeof(TweenPosition)));
+		pm.pfPopupUseGold = Panel<Popup_UseGold>();
+		pm.pfPopupUseWealth = Panel<Popup_UseWealth>();
+		pm.pfPopupTextBox = Panel<Popup_TextBox>();
+		pm.pfPopupChannelOption = Panel<Popup_SelectChannelOption>();
+		pm.pfPopupChallengeRecharge = Panel<Popup_ChallengeRecharge>();
+		var loading = Prefab(typeof(LoadingPanelManager)).GetComponent<LoadingPanelManager>();	// the loaders' shared one, with its loading screens
+		loading.pfLoadingTipPanel = Panel<LoadingUI>();
+		loading.pfLoadingCostumePanel = Panel<LoadingUI_Costume>();
+		loading.pfLoadingResultTipPanel = Panel<LoadingUI_ResultTip>();
+		loading.pfLoadingSkillTipPanel = Panel<LoadingUI_SkillTip>();
+		loading.pfLoadingMiniPanel = Prefab(typeof(UIPanel));
 		Wake(type, c =>
 		{
-			c.GetType().GetField("pfLoadingPanelManager")?.SetValue(c, Prefab(typeof(LoadingPanelManager)));	// the loaders' shared one
+			c.GetType().GetField("pfLoadingPanelManager")?.SetValue(c, loading.gameObject);
 			set?.Invoke(c);
 		});
 	}
@@ -155,7 +569,8 @@ public static partial class Program
 	/// <summary>
 	/// Stands in for the scene file's references: each empty serialized widget field (a GameObject or a component,
 	/// not a pf* prefab) gets the object above it holding one, or else a child object holding it; so does each empty
-	/// slot of a widget array (an empty array gets four), down to the given depth; an NGUI list sits in a scroll view.
+	/// slot of a widget array (an empty array gets four), down to the given depth; an NGUI list sits in a scroll view. An array
+	/// of plain serializable records is never null in a scene file: it gets an empty one.
 	/// </summary>
 	public static void Fill(Component c, int depth)
 	{
@@ -164,6 +579,7 @@ public static partial class Program
 			{
 				var ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 				var v = f.GetValue(c) as Array;
+				if (v == null && f.FieldType.IsArray && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly != typeof(string).Assembly && f.IsPublic) f.SetValue(c, Array.CreateInstance(ft, 0));	// a list of plain records: empty
 				if (!(f.GetValue(c) == null || v != null && (v.Length == 0 || Array.IndexOf(v, null) >= 0)) || f.IsInitOnly || f.Name.StartsWith("pf") || ft.IsAbstract
 					|| !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
 				var up = f.FieldType == ft && typeof(MonoBehaviour).IsAssignableFrom(ft) ? c.gameObject.GetComponentsInParent(ft, true).FirstOrDefault() : null;

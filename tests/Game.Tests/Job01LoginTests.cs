@@ -153,13 +153,13 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
             {
                 ScreenRig.Reset();
                 Application.systemLanguage = lang;
-                Program.Root(typeof(StartLogo), null);
+                Application.LoadLevel("Scene_Login");
                 Engine.Step();
                 Assert.Equal(chosen, Localization.language);
                 Assert.Equal(chosen, DataManager.GetData_String(Panel_MainSetting.KEY_SETTING_LANGUAGE));
             }
             Application.systemLanguage = SystemLanguage.Thai;       // a later start keeps the saved choice
-            Program.Root(typeof(StartLogo), null);
+            Application.LoadLevel("Scene_Login");
             Engine.Step();
             Assert.Equal("Korean", Localization.language);
         }

@@ -59,14 +59,14 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
         GameServerInfo.ServerAddress = new Uri(Path.Combine(Path.GetTempPath(), "t5-" + Guid.NewGuid().ToString("N"))).AbsoluteUri + "/";
 
         CommonDataCenter.SendTransitScene();
-        var shop = new GameObject("CashShop").AddComponent<Panel_CashShop>();
+        var shop = UnityEngine.Object.Instantiate(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop))).GetComponent<Panel_CashShop>();
         shop.CheckMaxiumAsset(1, 1);
         shop.CheckMaxiumAsset(1, 1);   // the same page while the first waits: dropped
         Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
         Assert.Equal(new[] { "LOBBY/GetPlayerInfo", "ITEM/GetUserAsset" }, ScreenRig.Requests);
         Assert.True(ScreenRig.Logged("duplicate request dropped"));
         Assert.Empty(ScreenRig.PopupTexts());
-        Assert.Equal("", Application.loadedLevelName);
+        Assert.Equal("Scene_Empty", Application.loadedLevelName);   // as the login left it
 
         shop.CheckMaxiumAsset(1, 1);   // the failed one no longer holds the page
         Engine.RunFrames(3);

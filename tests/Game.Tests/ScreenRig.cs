@@ -5,16 +5,34 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
+[assembly: ScreenRig.NoGameException]
+
 // For the screen tests of jobs 9 to 13: a fresh engine and save file, a scene loaded under its own name with a builder
 // made of start's Program.Root/Prefab/Fill, and what the game sent and showed.
 static class ScreenRig
 {
     static readonly List<string> log = new List<string>();
     static readonly Dictionary<string, int> awaited = new Dictionary<string, int>();
+    static readonly List<string> exceptions = new List<string>();
 
     static ScreenRig()
     {
-        Debug.logged += (message, stack, type) => { lock (log) log.Add(message); };
+        Debug.logged += (message, stack, type) =>
+        {
+            lock (log) log.Add(message);
+            if (type == LogType.Exception) lock (exceptions) exceptions.Add(message);
+        };
+    }
+
+    /// <summary>Fails a test whose run put an exception in the game's log (the engine logs a script's exception and goes on).</summary>
+    public class NoGameException : Xunit.Sdk.BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo test) { lock (exceptions) exceptions.Clear(); }
+        public override void After(MethodInfo test)
+        {
+            lock (exceptions)
+                if (exceptions.Count > 0) throw new Xunit.Sdk.XunitException("The game logged an exception:\n" + string.Join("\n", exceptions));
+        }
     }
 
     /// <summary>The routes the game posted to since the last Reset ("SHOP/BuyGameAsset"...).</summary>
@@ -44,6 +62,8 @@ static class ScreenRig
         NMSession.CreateSession();   // the sign-in session the login opens
         CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
+        Application.LoadLevel("Scene_Login");   // the managers of start's login scene, which live on through the scenes
+        Application.LoadLevel("Scene_Empty");
         lock (log) log.Clear();
         awaited.Clear();
     }
