@@ -164,7 +164,13 @@ public static partial class Program
 			(Panel<Popup_ClubSkinSkillUpgrade>(), "Popup_ClubSkinSkillUpgrade"),
 			(Panel<Panel_ChallengeMode>(), "Panel_ChallengeMode"),
 			(Panel<Panel_ChallengeModeLevel>(p => Group(p.ButtonGroup, p.Slot_Levels)), "Panel_ChallengeModeLevel"),
-			(Panel<Panel_ChallengeBetting>(), "Panel_ChallengeBetting"),
+			(Panel<Panel_ChallengeBetting>(p =>
+			{
+				Size(p, ref p.Slot_Betting, 3);	// three stakes, their rewards in a column 76 apart
+				Size(p, ref p.Slot_Reward, 3);
+				for (int i = 0; i < 3; i++) p.Slot_Reward[i].transform.localPosition = new Vector3(0f, -76f * i, 0f);
+				p.popup_confirm.gameObject.SetActive(false);
+			}), "Panel_ChallengeBetting"),
 			(Panel<Panel_ChallengeResult>(), "Panel_ChallengeResult"),
 			(ShopNew(), "Popup_ShopNew"),
 			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
@@ -209,7 +215,7 @@ public static partial class Program
 				Add(area, typeof(MeshRenderer), typeof(BoxCollider));
 				Add(Child(area, "marker"), typeof(MeshRenderer), typeof(TweenScale));
 				Child(area, "arrow");
-				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>()) effect.gameObject.SetActive(false);	// shown in a PVP round
+				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>(true)) effect.gameObject.SetActive(false);	// shown in a PVP round
 			}));
 			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
 			foreach (var (field, pf) in new[] {
@@ -219,7 +225,7 @@ public static partial class Program
 				("pfPVPScoreboardPanel", Panel<Panel_PVPScoreTotal>(p => Size(p.ResultPoint, ref p.ResultPoint.Img_TotalScore, 6))),	// six digits
 				("pfStageResult", Panel<InGameUI_StageResult>(p => Array.Resize(ref p.labelTexts, 2))),	// again, exit
 				("pfPVPResult", Panel<InGameUI_PVPResult>()), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
-				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>()),
+				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
 				("pfPopup_MissionInfo", Popup<InGameUI_Popup_MissionInfo>(p => Unparent(p.MissionSlot))), ("pfPopup_Loading", Panel<InGame_Popup_Loading>()),
 				("pfPopup_Equip", Panel<InGame_Popup_Equip>()), ("pfPopupViewMission", ViewMission()),
 				("pfPopupExitGameGlobal", Popup<InGame_Popup_ExitGame>()), ("pfPopupAdvice", Panel<InGame_Popup_Advice>()),
@@ -237,7 +243,10 @@ public static partial class Program
 			if (type == cup) go.AddComponent<MeshRenderer>();	// the beam over the cup
 			Fill(go.AddComponent(type), 8);
 		}
-		foreach (Transform template in objects.GetComponentInChildren<Flying_ItemManager>().transform.Cast<Transform>().ToList())
+		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
+		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
+		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
+		foreach (Transform template in items.transform.Cast<Transform>().ToList())
 			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
 		objects.gameObject.SetActive(true);
 	}
@@ -310,12 +319,12 @@ public static partial class Program
 		// the scene's own managers, started before Login_Main's first Update
 		new GameObject("Social_Manager").AddComponent<Social_Manager>();
 		new GameObject("ResourceManager").AddComponent<ResourceManager>();
-		Wake(typeof(SoundManager), c =>
+		UnityEngine.Object.DontDestroyOnLoad(Wake(typeof(SoundManager), c =>	// kept from the first, as its Start keeps it
 		{
 			var m = (SoundManager)c;	// blank clips: the music of each theme (StageModeProcessor: 11), the lobby's and the map's
 			m.bgm = m.bg = Enumerable.Range(0, 11).Select(_ => new AudioClip()).ToArray();
 			m.bgmLobby = m.bgmStageMain = m.audio_JalmeTec = m.audio_FenretoBI = new AudioClip();
-		});
+		}).gameObject);
 		Wake(typeof(StoryScriptManager), c => ((StoryScriptManager)c).pStoryScript = Panel<Panel_StoryScript>(p =>
 		{
 			foreach (StoryScriptUI ui in new[] { p.CharacterSmall, p.CharacterLeft, p.CharacterRight })

@@ -11,7 +11,7 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
         GameServerFixture.LoggedIn();
         Application.LoadLevel("Scene_CreateCharacterGlobal");
         Engine.RunFrames(3);
-        return ScreenRig.Complete(PanelManager.GetPanel("CreateCharacter_Main").gameObject).GetComponent<CreateCharacterGlobal_Main>();
+        return PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>();
     }
 
     [Fact]

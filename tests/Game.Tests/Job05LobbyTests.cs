@@ -6,8 +6,7 @@ using Xunit;
 // bonus, events and notices, level and VIP, achievements, credits.
 public class Job05LobbyTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby as the start builds it, for a logged-in player named Golfer, with the server's answers if given;
-    /// the scene file's widget arrays and friend list rows filled in before its first frame.</summary>
+    /// <summary>The lobby as the start builds it, for a logged-in player named Golfer, with the server's answers if given.</summary>
     public static Panel_MainGlobal Open(params (string route, object packet)[] answers)
     {
         GameServerFixture.LoggedIn();
@@ -19,15 +18,6 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         if (answers.Length > 0) GameServerFixture.Answers(answers);
         CommonDataCenter.m_Main.user_info.gameNick = "Golfer";
         Application.LoadLevel("Scene_MainGlobal");
-        foreach (string panel in new[] { "Main_Main", "Panel_MailBox", "Popup_FriendsInfo" })
-            ScreenRig.Complete(PanelManager.GetPanel(panel).gameObject);
-        var friends = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>().Info_FriendsList;
-        friends.gameObject.AddComponent<UIPanel>();         // the friend list's scrolling frame and a row of it
-        friends.gameObject.AddComponent<UIScrollView>();
-        var row = new GameObject("Slot").AddComponent<Slot_FriendList_Normal>();
-        row.transform.SetParent(friends.WC_FriendList.transform, false);
-        Program.Fill(row, 1);
-        row.parent = friends.gameObject;
         Engine.RunFrames(3);
         return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
     }

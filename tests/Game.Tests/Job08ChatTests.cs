@@ -6,7 +6,7 @@ using Xunit;
 // lobby's chat line (Panel_MainGlobal).
 public class Job08ChatTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby with its chat popup's LobbyChat (widgets as the scene file's), the server info loaded.</summary>
+    /// <summary>The lobby with its chat popup's LobbyChat, the server info loaded.</summary>
     static LobbyChat Lobby(out Panel_MainGlobal main)
     {
         if (GameServerStandIn.Session.Asy == string.Empty)
@@ -19,13 +19,9 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
         bool loaded = false;
         GameServerInfo.DoRequest(_ => loaded = true);
         Assert.True(Engine.RunUntil(() => loaded, 10f));
-        var go = new GameObject("Main_LobbyChat");
-        go.SetActive(false);
-        var chat = go.AddComponent<LobbyChat>();
-        Program.Fill(chat, 2);
-        go.SetActive(true);
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Chat"));
         Engine.RunFrames(2);
-        return chat;
+        return PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>().chatObject;
     }
 
     static void Say(LobbyChat chat, string text)

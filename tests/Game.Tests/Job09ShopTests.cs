@@ -11,14 +11,8 @@ public class Job09ShopTests
     static ShopGlobal_Main OpenShop()
     {
         ScreenRig.Reset();
-        ScreenRig.Load("Scene_ShopGlobal", () => Program.Root(typeof(Loader_ShopGlobal), c =>
-        {
-            var l = (Loader_ShopGlobal)c;
-            l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
-            l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(ShopGlobal_Main)));
-            l.pfPanel_ShopPackage = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopNew)));
-            l.pfCashShopPopup = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop)));
-        }));
+        Application.LoadLevel("Scene_ShopGlobal");
+        Engine.RunFrames(3);
         return PanelManager.GetPanel("Shop_Main").GetComponent<ShopGlobal_Main>();
     }
 

@@ -8,19 +8,8 @@ public class Job10LockerRoomTests
 {
     static Panel_MainLockerRoom OpenLocker()
     {
-        ScreenRig.Load("Scene_LockerRoom", () => Program.Root(typeof(Loader_LockerRoom), c =>
-        {
-            var l = (Loader_LockerRoom)c;
-            l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
-            l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_MainLockerRoom)));
-            l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.gameObject.SetActive(false);
-            Transform clubs = l.pfMainPanel.GetComponent<Panel_MainLockerRoom>().GameObject_MainEquip.WrapContent_ClubList.transform;
-            var scroll = new GameObject("ClubScroll");   // the club list sits in a scroll view
-            scroll.AddComponent<UIPanel>();
-            scroll.AddComponent<UIScrollView>();
-            scroll.transform.SetParent(clubs.parent, false);
-            clubs.SetParent(scroll.transform, false);
-        }));
+        Application.LoadLevel("Scene_LockerRoom");
+        Engine.RunFrames(3);
         return PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
     }
 
@@ -29,6 +18,7 @@ public class Job10LockerRoomTests
         ScreenRig.Reset();
         CommonDataCenter.m_Inventory = new Inventory();
         CommonDataCenter.m_userInfo.gameNick = "Me";
+        DataManager.PutData_Byte("TUTO_COSTUME_Me", 1);   // past the costume tutorial, which the costume tab offers first
     }
 
     [Fact]

@@ -15,13 +15,8 @@ public class Job11ProfileTests
         ScreenRig.Server();
         CommonDataCenter.m_userInfo.gameNick = "Me";
         CommonDataCenter.selectUserNickname = nick;   // what a ranking or friend row leaves before loading the scene
-        ScreenRig.Load("Scene_ProfileInfo", () => Program.Root(typeof(Loader_ProfileInfo), c =>
-        {
-            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ProfileInfo)));
-            Info_Record record = pf.GetComponent<Panel_ProfileInfo>().myInfo_Record;
-            record.labelTexts = record.labelTexts.Take(3).ToArray();   // its three record slots
-            ((Loader_ProfileInfo)c).pfInfoMain = pf;
-        }));
+        Application.LoadLevel("Scene_ProfileInfo");
+        Engine.RunFrames(3);
         return PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
     }
 

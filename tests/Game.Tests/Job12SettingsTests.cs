@@ -14,15 +14,9 @@ public class Job12SettingsTests
             ScreenRig.Reset();
             ScreenRig.Server();
         }
-        ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
-        {
-            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_MainSetting)));
-            MainSetting_Game game = pf.GetComponent<Panel_MainSetting>().mainSetting_Game;
-            game.Slider_BGM.gameObject.AddComponent<BoxCollider>();
-            game.Slider_EffectSound.gameObject.AddComponent<BoxCollider>();
-            ((Loader_MainGlobal)c).pfMainSettingPanel = pf;
-        }));
-        PanelManager.ShowPanel("Panel_MainSetting", true);
+        Application.LoadLevel("Scene_MainGlobal");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Setting"));
         Engine.RunFrames(2);
         return PanelManager.GetPanel("Panel_MainSetting").GetComponent<Panel_MainSetting>();
     }
@@ -107,17 +101,9 @@ public class Job12SettingsTests
         stage.reward_max = 1000;
         Time_Handler.ServerTime = System.DateTime.UtcNow;
         stage.reward_standard_time = Time_Handler.ServerTime.AddHours(-13);   // longer than the 12 hours a full charge takes
-        ScreenRig.Load("Scene_GameChoice", () => Program.Root(typeof(StageGlobal_Main), c =>
-        {
-            PanelManager.SetCamera();
-            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Popup_License)));
-            var view = pf.GetComponent<Popup_License>();
-            view.pf_Bling_Effect = new GameObject("bling");
-            view.pf_Hit_Effect = new GameObject("hit");
-            view.pf_Get_Effect = new GameObject("get");
-            PanelManager.CreatePanel(pf, "Popup_License", true, eCameraType.POPUP);
-            PanelManager.ShowPanel("Popup_License", false);
-        }));
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_License"));
         return StageGlobal_Main.instance;
     }
 

@@ -32,12 +32,8 @@ public class Job13StageTests
         ScreenRig.Reset();
         ScreenRig.Server();
         CommonDataCenter.m_GlobalStageModeData.aquired_star = 3;   // past the first-play tutorial
-        ScreenRig.Load("Scene_GameChoice", () => Program.Root(typeof(StageGlobal_Main), c =>
-        {
-            PanelManager.SetCamera();
-            GameObject pf = ScreenRig.Complete(ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_SelectStep))));
-            PanelManager.CreatePanel(pf, "Panel_ClassicMode", false, eCameraType.UI);
-        }));
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
         var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
         step.SetStepInfo(new StageStepInfo { index = 110120, playToken = 1 }, false);
         return step;

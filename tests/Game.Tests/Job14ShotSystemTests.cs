@@ -7,12 +7,13 @@ using Xunit;
 // boost item popup (InGame_Popup_Item) and the club skin's skills (InGameUI_SkillChanger).
 public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>A round's GameManager with the scene's references, a one-club bag (a wood reaching 200 m) handed over by
-    /// the club changer, and the tee at the origin aiming at the given point.</summary>
+    /// <summary>The start's round scene, waiting at INIT for its hole, with a one-club bag (a wood reaching 200 m) handed over by
+    /// the club changer, the player's ball, and the tee at the origin aiming at the given point.</summary>
     static GameManager Round(Vector3 aim)
     {
         ScreenRig.Reset();
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
+        CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
         // index, name, short name, image, model, v-angle, max distance, usable x5, gauge speed x2, A, B, C, rough x4, bunker x4, gravity, force
         Assert.True(ScreenRig.LoadTable(ClubListTable.Instance, "H2", "1\tDriver\tDR\tdr\t1\t12\t250\t1\t1\t1\t0\t0\t1\t1\t0.01\t1\t0\t0.1\t0.1\t0.2\t0.1\t0.2\t0.2\t0.3\t0.2\t0\t0"));
         Assert.True(ScreenRig.LoadTable(Global_InGameStatVarsTable.Instance,
@@ -21,39 +22,28 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
             $"DATAROW\t3\t{(int)eEnchantBonusType.GB_INC_DISTANCE_METER}\t0.1\t0.1",
             $"DATAROW\t4\t{(int)eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE}\t0.01\t0.01",
             $"DATAROW\t5\t{(int)eEnchantBonusType.GB_INC_PUTTING_GUIDE_LENGTH}\t0.01\t0.01"));
+        ScreenRig.StageRound();
         CommonDataCenter.m_Inventory = new Inventory();
         // item, kind, club index, distance, gauge speed, landing factor, nice zone, penalty cut, putting guide, auto putt, image, model
         Assert.True(ScreenRig.LoadTable(Global_BaseClubItemTable.Instance, "DATAROW\t101\t1\t1\t200\t1.2\t1\t25\t0\t8\t0\tdr\tdr"));
         Assert.True(ScreenRig.LoadTable(Global_BaseClubPassiveOptionTable.Instance, "DATAROW\t101\t99\t99\t1\t0"));   // a passive far above its level
         Assert.True(CommonDataCenter.m_Inventory.AddBaseClubFromInstance(new Global_BaseClubItemInstance { item_seq = 11, item_index = 101 }));
-        new GameObject("Flying_ItemManager").AddComponent<Flying_ItemManager>();   // the course's objects and the player's ball
-        var ballGo = new GameObject("Ball");
+        Assert.True(CommonDataCenter.m_Inventory.AddBuffItemFromInstance(new ItemInstance { item_seq = 21, item_index = 31, remain_count = 0 }));   // the boost item, none left
+        Application.LoadLevel("Scene_InGameGlobal");
+        var ballGo = new GameObject("Ball");   // the player's ball, as the round loads it
         foreach (var t in new[] { typeof(SphereCollider), typeof(Rigidbody), typeof(FS_ShadowSimple), typeof(BallEffect) }) ballGo.AddComponent(t);
         Ball.instance = BallManager.cur_ball = ballGo.AddComponent<Ball>();
         Ball.instance.BallTrailObj = new GameObject("trail");
-        var go = new GameObject("GameManager");
-        go.SetActive(false);
-        GameManager gm = go.AddComponent<GameManager>();
-        Program.Fill(gm, 2);
-        foreach (var t in new[] { typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer) })   // the putting guide ball's parts
-            gm.PuttingBallPredictor.gameObject.AddComponent(t);
-        gm.CameraManager.gameObject.AddComponent<Camera>();
-        go.SetActive(true);
-        OwnWidgets(ScreenRig.Complete(ScreenRig.Complete(go)));
+        GameManager gm = GameManager.instance;
         gm.CurrentAbilities = new int[4];
         CommonDataCenter.m_currentCharacterInstance.body.index = 9000;   // the player's body, and its stance values that INIT sets
         gm.InitCustomizeCorrectionValue();
         Engine.Step();
         GameManager.shot_start_pos = Vector3.zero;
         GameManager.recommended_dest = aim;
-        gm.InGameUI.ClubChanger.item.gameObject.AddComponent<UIWidget>();   // the bag items' widgets
-        gm.InGameUI.ClubChanger.selected_club.gameObject.AddComponent<UIWidget>();
-        InGameUI_ShotGauge g = gm.InGameUI.ShotGauge;   // the gauge's sliders and their sprites
-        g.Penalty_Bar.foregroundWidget = g.Penalty_Bar.gameObject.AddComponent<UISprite>();
-        g.Penalty_Bar.foregroundWidget.width = 100;
-        g.Penalty_Bar.thumb = new GameObject("thumb").AddComponent<UISprite>().transform;
-        g.Sprite_NiceShotZone.gameObject.AddComponent<UISlider>();
-        g.Sprite_GoodShotZone.gameObject.AddComponent<UISlider>();
+        foreach (Component ui in new Component[] { gm.InGameUI.ShotGauge, gm.InGameUI.ClubChanger, gm.InGameUI.SKillChanger })
+            ui.gameObject.SetActive(true);   // as the round shows them at its first shot
+        Engine.Step();
         gm.InGameUI.ClubChanger.Init();
         return gm;
     }
@@ -234,22 +224,8 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
     public void ABoostItemMustBeOwnedIsAskedOfTheServerWidensTheNiceZoneOncePerShotAndComesOffAfter()
     {
         GameManager gm = Round(new Vector3(0f, 0f, -150f));
-        Program.Root(typeof(BallManager), null);   // the scene's camera, popups and ball manager
-        PanelManager.SetCamera();
-        new GameObject("EffectGenerator").AddComponent<EffectGenerator>();
-        // index, name, name key, option, value, image, description key, shown
-        Assert.True(ScreenRig.LoadTable(Global_BuffItemTable.Instance,
-            $"DATAROW\t31\tNice\tITEM_NICE\t{(int)eEnchantBonusType.GB_INC_NICE_SHOT_ZONE_LENGTH_BUFF}\t10\timg\tITEM_NICE_DESC\t1"));
-        Assert.True(ScreenRig.LoadTable(Global_BuyItemTable.Instance, "DATAROW\t601\t31\t1\t1\t5\t5\t0\t0\t0"));
-        Assert.True(CommonDataCenter.m_Inventory.AddBuffItemFromInstance(new ItemInstance { item_seq = 21, item_index = 31, remain_count = 0 }));
-        var go = new GameObject("InGame_Popup_Item");
-        go.SetActive(false);
-        go.transform.SetParent(gm.InGameUI.transform, false);
-        go.AddComponent<TweenScale>();
-        go.AddComponent<TweenAlpha>();
-        InGame_Popup_Item popup = go.AddComponent<InGame_Popup_Item>();
-        Program.Fill(popup, 2);
-        go.SetActive(true);
+        PanelManager.ShowPanel("Popup_Item", true);
+        InGame_Popup_Item popup = PanelManager.GetPanel("Popup_Item").GetComponent<InGame_Popup_Item>();
         Engine.Step();
         Assert.Equal(("ITEM_NICE", "5"), (popup.label_item_name.text, popup.label_item_price.text));   // the first shown item, selected
 

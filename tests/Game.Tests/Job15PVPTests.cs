@@ -19,12 +19,8 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
             GameServerInfo.DoRequest(_ => loaded = true);
             Assert.True(Engine.RunUntil(() => loaded, 10f));
         });
-        ScreenRig.Load("Scene_PVPMainGlobal", () => Program.Root(typeof(Loader_PVPMainGlobal), c =>
-        {
-            var l = (Loader_PVPMainGlobal)c;
-            l.pfPvpMain = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(PVP_MainGlobal)));
-            l.pfPopupMatch = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(PVP_Popup_Match)));
-        }));
+        Application.LoadLevel("Scene_PVPMainGlobal");
+        Engine.RunFrames(3);
         return PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
     }
 

@@ -9,11 +9,9 @@ public class Job16TourTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TourListAsksTheServerAndListsWhatItAnswers()
     {
-        Engine.Reset();
-        ScreenRig.Server();   // the server and packet key as the login leaves them
-        var popup = new GameObject("Popup_TourGameList").AddComponent<Popup_TourGameList>();
-        Program.Fill(popup, 2);
-        popup.gameObject.SetActive(false);
+        GameServerFixture.LoggedIn();
+        Application.LoadLevel("Scene_PVPMainGlobal");
+        var popup = PanelManager.GetPanel("Popup_TourGameList").GetComponent<Popup_TourGameList>();
         Engine.Step();
         Assert.Equal(0, popup.WrapContent_GameList.minIndex);
 

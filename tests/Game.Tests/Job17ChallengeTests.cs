@@ -13,22 +13,15 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
         return c;
     }
 
+    /// <summary>The stage map as the start builds it, its betting panel shown.</summary>
     static Panel_ChallengeBetting Panel()
     {
-        Engine.Reset();
-        ScreenRig.Server();   // the server and packet key as the login leaves them
-        var panel = Widget<Panel_ChallengeBetting>("Panel_ChallengeBetting");
-        panel.Slot_Betting = new Slot_BettingButton[3];
-        panel.Slot_Reward = new Slot_BettingReward[3];
-        for (int i = 0; i < 3; i++)
-        {
-            panel.Slot_Betting[i] = Widget<Slot_BettingButton>("bet" + i);
-            panel.Slot_Reward[i] = Widget<Slot_BettingReward>("reward" + i);
-            panel.Slot_Reward[i].transform.localPosition = new Vector3(0f, -76f * i, 0f);
-        }
-        panel.popup_confirm.gameObject.SetActive(false);
+        GameServerFixture.LoggedIn();
+        CommonDataCenter.m_GlobalStageModeData.aquired_star = 3;   // past the first-play tutorial
+        Application.LoadLevel("Scene_GameChoice");
+        PanelManager.ShowPanel("Panel_ChallengeBetting", true);
         Engine.Step();
-        return panel;
+        return PanelManager.GetPanel("Panel_ChallengeBetting").GetComponent<Panel_ChallengeBetting>();
     }
 
     [Fact]
@@ -63,18 +56,7 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
     [Fact]
     public void RechargeBuysPlaysFromTheServerAndCannotBeClosedWhileItAsks()
     {
-        Engine.Reset();
-        ScreenRig.Server();   // the server and packet key as the login leaves them
-        PanelManager.OnSceneChanging();
-        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
-        PanelManager.SetCamera();
-        var prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var pf = new GameObject("Popup_ChallengeRecharge");
-        pf.transform.SetParent(prefabs.transform, false);
-        pf.AddComponent<UIPanel>();
-        Program.Fill(pf.AddComponent<Popup_ChallengeRecharge>(), 2);
-        new GameObject("PopupManager").AddComponent<PopupManager>().pfPopupChallengeRecharge = pf;
+        Panel();   // the map, whose popup manager holds the recharge popup
         CommonDataCenter.SetCASH(30);
         CommonDataCenter.m_ChallengeInfo = new GARVEDEX.SC_GetChallengeInfo { costItemQty = 20, remainPlayCount = 0 };
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,27 +5,15 @@ using Xunit;
 // Popup_AskTutorial offer that PopupManager opens.
 public class Job18TutorialTests
 {
-    static GameObject prefabs;
-
+    /// <summary>The login's tutorial manager with its tutorial prefab, in a scene with its UI camera and popups, as the start
+    /// builds them, for a player with this nickname and stars.</summary>
     static Tutorial_Manager Manager(string nick, int stars)
     {
-        Engine.Reset();
-        Application.rootFolder = Path.Combine(Path.GetTempPath(), "t4-tuto-" + Guid.NewGuid().ToString("N"));
-        DataManager.Load();
+        ScreenRig.Reset();
         CommonDataCenter.m_userInfo.gameNick = nick;
         CommonDataCenter.m_GlobalStageModeData.aquired_star = stars;
-        PanelManager.OnSceneChanging();
-        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
-        PanelManager.SetCamera();
-        prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var pf = new GameObject("Global_Tutorial");
-        pf.transform.SetParent(prefabs.transform, false);
-        pf.AddComponent<UIPanel>();
-        Program.Fill(pf.AddComponent<Tutorial_Processor>(), 2);
-        Tutorial_Manager m = Tutorial_Manager.Instance;
-        m.obTutorial = pf;
-        return m;
+        Program.Root(typeof(Loader), null);
+        return Tutorial_Manager.Instance;
     }
 
     [Fact]
@@ -70,11 +56,6 @@ public class Job18TutorialTests
     public void TheTutorialOfferAnswersOnceAndCloses()
     {
         Manager("asker", 3);
-        var pf = new GameObject("Popup_AskTutorial");
-        pf.transform.SetParent(prefabs.transform, false);
-        pf.AddComponent<UIPanel>();
-        Program.Fill(pf.AddComponent<Popup_AskTutorial>(), 2);
-        new GameObject("PopupManager").AddComponent<PopupManager>().pfPopupAskTutorial = pf;
         string answer = null;
         PopupManager.ViewAskTutorial("POPUP_ASKTUTORIAL_CLUB_UPGRADE", () => answer = "yes", () => answer = "no");
         Popup_AskTutorial ask = UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>();

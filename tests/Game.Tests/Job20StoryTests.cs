@@ -29,29 +29,14 @@ public class Job20StoryTests
         return table;
     }
 
+    /// <summary>The login's story manager with its story panel prefab, in a scene with its UI camera, as the start builds them.</summary>
     static StoryScriptManager Manager(eGameModeGlobal mode)
     {
-        Engine.Reset();
+        ScreenRig.Reset();
         CommonDataCenter.GameModeGlobal = mode;
         Assert.True(Load(TwoPages).OnReload());
-        PanelManager.OnSceneChanging();
-        new GameObject("UI Camera") { tag = "CAMERA_UI" }.AddComponent<Camera>();
-        PanelManager.SetCamera();
-        var prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        var pf = new GameObject("Panel_StoryScript");
-        pf.transform.SetParent(prefabs.transform, false);
-        pf.AddComponent<UIPanel>();
-        Panel_StoryScript panel = pf.AddComponent<Panel_StoryScript>();
-        Program.Fill(panel, 2);
-        foreach (StoryScriptUI ui in new[] { panel.CharacterSmall, panel.CharacterLeft, panel.CharacterRight })
-        {
-            ui.m_parent = panel;
-            Program.Fill(ui.Text_Desc.gameObject.AddComponent<CheckDescriptor>(), 1);   // the text box's "more" mark
-        }
-        StoryScriptManager m = StoryScriptManager.Instance;
-        m.pStoryScript = pf;
-        return m;
+        Program.Root(typeof(Loader), null);
+        return StoryScriptManager.Instance;
     }
 
     [Fact]

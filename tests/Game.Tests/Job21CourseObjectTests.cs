@@ -104,21 +104,12 @@ public class Job21CourseObjectTests
         Assert.Equal(Vector3.zero, ball.rigidbody.velocity);
     }
 
-    static T Prefab<T>(GameObject holder, float yaw = 0f) where T : Flying_Object
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(holder.transform, false);
-        go.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
-        go.AddComponent<SphereCollider>();
-        T c = go.AddComponent<T>();
-        Program.Fill(c, 1);
-        return c;
-    }
-
     [Fact]
     public void WarpsAndPipesSendTheBallToTheExitTheirSubTypeNames()
     {
-        Engine.Reset();
+        ScreenRig.Reset();
+        ScreenRig.StageRound();   // the round of map 77, waiting at INIT for its hole
+        CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
         // map, idx, x, y, z, type, sub type, visible, once, scale xyz, rotation xyz, reward
         var table = new FlyingObjTable();
         table.SetContext(new Job20StoryTests.StoryFile { Text =
@@ -128,17 +119,8 @@ public class Job21CourseObjectTests
             "DATAROW\t77\t4\t60\t0\t0\t18\t0\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" });   // pipe out, speed kept
         Assert.True(table.OnReload());
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
-        CommonDataCenter.m_GlobalStageModeData.map_info = new List<int> { 77 };
-        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
-        new GameObject("GameManager").AddComponent<GameManager>();
-
-        var holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        var items = new GameObject("Flying_ItemManager").AddComponent<Flying_ItemManager>();
-        items.Warpin_Object = Prefab<WarpIn>(holder);
-        items.WarpOut_Object = Prefab<WarpOut>(holder, 90f);
-        items.PipeIn_Object = Prefab<PipeIn>(holder);
-        items.PipeOut_Object = Prefab<PipeOut>(holder);
+        Application.LoadLevel("Scene_InGameGlobal");   // its course objects' manager and prefabs, as the start builds them
+        Object.FindObjectOfType<Flying_ItemManager>().WarpOut_Object.transform.rotation = Quaternion.Euler(0f, 90f, 0f);   // this course's exit, turned a quarter
         Ball ball = NewBall(new Vector3(0f, 10f, 0f));
         Engine.Step();
         Flying_ItemManager.CreateRemainingCoins();

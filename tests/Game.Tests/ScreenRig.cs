@@ -7,8 +7,8 @@ using UnityEngine;
 
 [assembly: ScreenRig.NoGameException]
 
-// For the screen tests of jobs 9 to 13: a fresh engine and save file, a scene loaded under its own name with a builder
-// made of start's Program.Root/Prefab/Fill, and what the game sent and showed.
+// For the screen tests: a fresh engine and save file with the managers of start's login scene, the rows a round reads where
+// the shipped tables have none, what the game sent and showed, and no exception in the game's log.
 static class ScreenRig
 {
     static readonly List<string> log = new List<string>();
@@ -77,52 +77,14 @@ static class ScreenRig
         PacketManager.Instance.compressCD = GameServerStandIn.Session.Compress;
     }
 
-    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards), with the resource manager the login
-    /// scene leaves.</summary>
+    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards).</summary>
     public static void Load(string scene, Action build)
     {
         Application.scenes.TryGetValue(scene, out Action own);
-        Application.scenes[scene] = () => { new GameObject("ResourceManager").AddComponent<ResourceManager>(); build(); Popups(); };
+        Application.scenes[scene] = build;
         try { Application.LoadLevel(scene); }
         finally { if (own != null) Application.scenes[scene] = own; else Application.scenes.Remove(scene); }
         Engine.RunFrames(3);
-    }
-
-    /// <summary>
-    /// Stands in for the rest of the scene file's references, below the depth Program.Fill stops at: every game script
-    /// under the object gets its empty widget fields filled one level down, and each empty widget array four child objects.
-    /// </summary>
-    public static GameObject Complete(GameObject go)
-    {
-        foreach (var m in go.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            if ((m.GetType().Name.StartsWith("UI") && !m.GetType().Name.Contains("_")) || m is UITweener) continue;   // NGUI's own widgets keep their defaults
-            Program.Fill(m, 1);
-            for (var t = m.GetType(); t.Assembly != typeof(Component).Assembly; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    Type e = f.FieldType.GetElementType();
-                    if (!f.FieldType.IsArray || f.GetValue(m) != null || e.IsAbstract || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))
-                        || !(e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e))) continue;
-                    Array a = Array.CreateInstance(e, 4);
-                    for (int i = 0; i < a.Length; i++)
-                    {
-                        var child = new GameObject(f.Name + i);
-                        child.transform.SetParent(m.transform, false);
-                        a.SetValue(e == typeof(GameObject) ? child : (object)child.AddComponent(e), i);
-                    }
-                    f.SetValue(m, a);
-                }
-        }
-        return go;
-    }
-
-    /// <summary>The popup prefabs start's scene root leaves out (its PopupManager holds the one- and two-button ones).</summary>
-    static void Popups()
-    {
-        var pm = UnityEngine.Object.FindObjectOfType<PopupManager>();
-        if (pm != null && pm.pfPopupAskTutorial == null)
-            pm.pfPopupAskTutorial = Program.Prefab(typeof(UIPanel), typeof(Popup_AskTutorial));
     }
 
     /// <summary>The texts of the open one- and two-button popups.</summary>
@@ -155,16 +117,53 @@ static class ScreenRig
     /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
     public static bool LoadTable(Shared.IScriptTable table, params string[] rows)
     {
-        table.SetContext(new Rows(string.Join("\n", new[] { "HEADER" }.Concat(rows))));
+        table.SetContext(new Rows(rows));
         return table.OnReload();
+    }
+
+    /// <summary>A table of several files (Global_MapTable...): each file's rows, in the table's order of files.</summary>
+    public static bool LoadFiles(Shared.IScriptTable table, params string[][] files)
+    {
+        table.SetContext(new Rows(files));
+        return table.OnReload();
+    }
+
+    /// <summary>
+    /// The rows the start's round scene reads as it loads, where the shipped tables have none today: a loading tip, a boost
+    /// item on sale (the item popup lists it), and map 77 of theme 110000, which the stage data is set to play.
+    /// </summary>
+    public static void StageRound()
+    {
+        // tip: index, category, sub category and its description, title, text, image, a loading tip
+        Assert(LoadTable(Shared.Global_GameTipTable.Instance, "1\tGAMEPLAY\tTIP\tTIP\tTIP\tTIP_1\ttip\t1"));
+        // boost item: index, name, name key, option, value, image, description key, shown; on sale for 5
+        Assert(LoadTable(Shared.Global_BuffItemTable.Instance, $"DATAROW\t31\tNice\tITEM_NICE\t{(int)Shared.eEnchantBonusType.GB_INC_NICE_SHOT_ZONE_LENGTH_BUFF}\t10\timg\tITEM_NICE_DESC\t1"));
+        Assert(LoadTable(Shared.Global_BuyItemTable.Instance, "DATAROW\t601\t31\t1\t1\t5\t5\t0\t0\t0"));
+        // map: its constants (theme, par 4, model, tee and hole, green, 300 m...), its options and the map of both; no putting or step rows
+        Assert(LoadFiles(Shared.Global_MapTable.Instance, new[] { "DATAROW\t7\t110000\t4\tmap701\tmini\t0\t0\t0\t300\t0\tgreen\t0\t0\t1\t300\t0\t0\t0\t10\t0" },
+            new[] { "DATAROW\t7\t0\t0\tNONE\t0\t0" }, new[] { "DATAROW\t77\t7\t7" }, new string[0], new string[0]));
+        // theme: index, names, images, position, description, valid, ability and its four values, loading image; no licence, step, mission or condition rows
+        Assert(LoadFiles(Shared.Global_StageTable.Instance, new[] { "DATAROW\t110000\tTheme\tTHEME\tTHEME_DESC\timg\tmini\tbg\ticon\t0\t0\tTHEME_SPEC\t1\t0\t0\t0\t0\t0\tloading" },
+            new string[0], new string[0], new string[0], new string[0]));
+        CommonDataCenter.m_GlobalStageModeData.map_info = new List<int> { 77 };
+        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
+    }
+
+    static void Assert(bool loaded)
+    {
+        if (!loaded) throw new InvalidOperationException("a table's rows did not load");
     }
 
     class Rows : Shared.IScriptContext
     {
-        readonly string text;
-        public Rows(string text) { this.text = text; }
+        readonly string[][] files;
+        public Rows(params string[][] files) { this.files = files; }
         public string PhysicalPath => string.Empty;
-        public bool LoadFile(string[] sourceName, out string[] tableRowData) { tableRowData = sourceName.Select(_ => text).ToArray(); return true; }
+        public bool LoadFile(string[] sourceName, out string[] tableRowData)
+        {
+            tableRowData = sourceName.Select((_, i) => string.Join("\n", new[] { "HEADER" }.Concat(files[Math.Min(i, files.Length - 1)]))).ToArray();
+            return true;
+        }
         public bool IsCompleted(out string[] failedFileList) { failedFileList = new string[0]; return true; }
         public void Regist(Shared.IScriptTable classInst) { }
         public void WriteLog(string msg) { }

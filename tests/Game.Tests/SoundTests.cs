@@ -12,21 +12,14 @@ public class SoundTests : IDisposable
     readonly string root = Application.rootFolder;
     public void Dispose() { Application.rootFolder = root; DataManager.Load(); }   // leaves the save data as it found it
 
+    /// <summary>The login scene's sound manager as the start builds it, started with this saved music volume.</summary>
     static SoundManager Manager(float savedMusicVolume)
     {
-        Engine.Reset();
-        Application.rootFolder = Path.Combine(Path.GetTempPath(), "t1-sound-" + Guid.NewGuid().ToString("N"));
-        DataManager.Load();
+        ScreenRig.Reset();
         DataManager.PutData_Float("Volume_BGM", savedMusicVolume);
         SoundManager.InitSoundList();
-        var go = new GameObject("SoundManager");
-        SoundManager m = go.AddComponent<SoundManager>();
-        m.bgmAudio = go.AddComponent<AudioSource>();
-        m.bgAudio = go.AddComponent<AudioSource>();
-        m.bgm = new[] { new AudioClip { length = 60f } };
-        m.bg = new[] { new AudioClip { length = 60f } };
         Engine.Step();
-        return m;
+        return UnityEngine.Object.FindObjectOfType<SoundManager>();
     }
 
     [Fact]
