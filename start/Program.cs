@@ -1,6 +1,7 @@
-// The start: does the engine's part and no more. It builds the Login scene's root objects with their real
-// components, registers the builders of the scenes that Application.LoadLevel names, and runs the frame loop;
-// the game's log goes to the console.
+// The start: does the engine's part and no more. It builds each scene as its scene file would (its root objects with
+// their real components, each loader's prefabs, the panels the code looks up by name, the components it fetches from a
+// widget, the rows of its lists), registers the builders of the scenes that Application.LoadLevel names, and runs the
+// frame loop; the game's log goes to the console.
 // Run: dotnet run --project start -- [frames]   (no frames: runs until Application.Quit)
 // Setting: GAME_SERVER=host:port, the game server stand-in (stubs/GameServer), default 127.0.0.1:8580.
 using System;
@@ -40,85 +41,98 @@ public static partial class Program
 				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
 				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
 			}));
-		Application.scenes["Scene_MainGlobal"] = Lobby;
+		Application.scenes["Scene_MainGlobal"] = () => Lobby(typeof(Loader_MainGlobal), MainLobby);
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
 		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));
 		Application.scenes["Scene_InGameGlobal_AI"] = () => Round(typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI), "CameraManager_AI", typeof(BallManager_AI), typeof(HoleCupEffect_AI));
-		Application.scenes["Scene_ShopGlobal"] = () => Root(typeof(Loader_ShopGlobal), c =>
+		Application.scenes["Scene_ShopGlobal"] = () => Lobby(typeof(Loader_ShopGlobal), Shop);
+		Application.scenes["Scene_LockerRoom"] = () =>
 		{
-			var l = (Loader_ShopGlobal)c;
-			l.pfMainPanel = Panel<ShopGlobal_Main>(p => Add(p.Text_NpcDesc, typeof(DSTypewriterEffect), typeof(CheckDescriptor)));
-			l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p => Clear(ref p.parent));	// the loader hands over the shop's main panel
-			l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p => Clear(ref p.parent));
-			l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
-			l.pfPopupCostumeList = Panel<Popup_CostumeList>();
-			l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
-			l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
-			l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
-			l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
-			l.pfMailBox = MailBox();
-			l.Prefab_Popup_BaseClubInfo = Panel<Popup_BaseClubInfo>();
-			l.Prefab_Popup_ChangeClub = Panel<Popup_ChangeClub>();
-			l.Prefab_Popup_ClubDiff = Panel<Popup_ClubDiff>();
-			l.pfPanelEventList = EventList();
-			l.pfPanel_ShopPackage = Panel<Panel_ShopNew>(p =>
-			{
-				p.Category = ShopPages();
-				p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(Btn_ShopNewCategory));
-				p.ButtonGroup_Category.buttons = new UIButton[0];	// a button a product page, added as the pages are made: none selected at the start
-				p.ButtonGroup_Category.startingState = false;
-			});
-			l.pfPopup_CardPackResult = Panel<Popup_CardPackResult>();
-			l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
-			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
-			l.pfPopupShopNew = ShopNew();
-			l.pfCashShopPopup = Popup<Panel_CashShop>();
-		});
-		Application.scenes["Scene_LockerRoom"] = () => Root(typeof(Loader_LockerRoom), c =>
-		{
-			var l = (Loader_LockerRoom)c;
-			l.pfMainPanel = Panel<Panel_MainLockerRoom>(p =>
-			{
-				Add(p.GameObject_MainCostume, typeof(Panel_MainCostume));
-				Rows<Slot_CostumeManage>(p.GameObject_MainCostume.GetComponent<Panel_MainCostume>().WC_CostumeManage);
-				Rows<Slot_ClubList>(p.GameObject_MainEquip.WrapContent_ClubList);
-				p.GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
-			});
-			l.pfCostumeInfoPopup = Panel<Popup_CostumeInfo>();
-			l.pfCostumeManagePanel = Panel<ShopCostume_Manage>();
-			l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>();
-			l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
-			l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
-			l.pfPopupEquipItemList = Panel<Popup_EquipItemList>();
-			l.pfPopupBaseClubInfo = Panel<Popup_BaseClubInfo>();
-			l.pfPopupBallInfo = Panel<Popup_BallInfo>();
-			l.pfPanelClubSkinChange = ClubSkinChange();
-			l.pfPopupClubSkinSkillInfo = Panel<Popup_ClubSkinSkillInfo>();
-			l.pfPopupClubSkinSkillUpgrade = Panel<Popup_ClubSkinSkillUpgrade>();
-			l.pfPopupBuyClubSkin = Panel<Popup_BuyClubSkin>();
-			l.pfPopupBaseClubUpgrade = Panel<Popup_BaseClubUpgrade>();
-			l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
-			l.pfPanelEventList = EventList();
-			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
-			l.pfCashShopPopup = Popup<Panel_CashShop>();
-		});
-		Application.scenes["Scene_ProfileInfo"] = () => Root(typeof(Loader_ProfileInfo), c =>
-		{
-			var l = (Loader_ProfileInfo)c;
-			l.pfInfoMain = Panel<Panel_ProfileInfo>(p =>
-			{
-				Array.Resize(ref p.myInfo_Record.labelTexts, 3);	// its three record slots
-				Rows<UIWrapContent_MyRecordItem>(p.myInfo_Record.Wrap_Record);
-				p.myInfo_Record.Wrap_Record.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-			});
-			l.pfInfo_Popup_Stat = Popup<Panel_TotalHelp>();
-			l.pfInfo_Popup_Cloth = Panel<Popup_CostumeInfo>();
-			l.pfInfo_Popup_Help = Popup<Popup_RecoreHelp>(p => Rows<UIWrapContent_RecoreHelpItem>(p.grid));
-			l.pfPopupViewRanking = ViewRanking();
-			l.pfCashShopPopup = Popup<Panel_CashShop>();
-		});
+			Lobby(typeof(Loader_LockerRoom), Locker);
+			Named((Panel<Popup_Skill>(), "SkillPopup"));	// the club popups' skill view
+		};
+		Application.scenes["Scene_ProfileInfo"] = () => Lobby(typeof(Loader_ProfileInfo), Profile);
 		Application.scenes["Scene_GameChoice"] = Map;
+	}
+
+	/// <summary>The shop's panels and popups.</summary>
+	static void Shop(Component c)
+	{
+		var l = (Loader_ShopGlobal)c;
+		l.pfMainPanel = Panel<ShopGlobal_Main>(p => Add(p.Text_NpcDesc, typeof(DSTypewriterEffect), typeof(CheckDescriptor)));
+		l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p => Clear(ref p.parent));	// the loader hands over the shop's main panel
+		l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p => Clear(ref p.parent));
+		l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
+		l.pfPopupCostumeList = Panel<Popup_CostumeList>();
+		l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
+		l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
+		l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
+		l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
+		l.pfMailBox = MailBox();
+		l.Prefab_Popup_BaseClubInfo = Panel<Popup_BaseClubInfo>();
+		l.Prefab_Popup_ChangeClub = Panel<Popup_ChangeClub>();
+		l.Prefab_Popup_ClubDiff = Panel<Popup_ClubDiff>();
+		l.pfPanelEventList = EventList();
+		l.pfPanel_ShopPackage = Panel<Panel_ShopNew>(p =>
+		{
+			p.Category = ShopPages();
+			p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(Btn_ShopNewCategory));
+			p.ButtonGroup_Category.buttons = new UIButton[0];	// a button a product page, added as the pages are made: none selected at the start
+			p.ButtonGroup_Category.startingState = false;
+		});
+		l.pfPopup_CardPackResult = CardPackResult();
+		l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
+		l.pfPanelTotalHelp = TotalHelp();
+		l.pfPopupShopNew = ShopNew();
+		l.pfCashShopPopup = Popup<Panel_CashShop>();
+	}
+
+	/// <summary>The profile's panels and popups.</summary>
+	static void Profile(Component c)
+	{
+		var l = (Loader_ProfileInfo)c;
+		l.pfInfoMain = Panel<Panel_ProfileInfo>(p =>
+		{
+			Array.Resize(ref p.myInfo_Record.labelTexts, 3);	// its three record slots
+			Rows<UIWrapContent_MyRecordItem>(p.myInfo_Record.Wrap_Record);
+			p.myInfo_Record.Wrap_Record.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
+		l.pfInfo_Popup_Stat = TotalHelp();
+		l.pfInfo_Popup_Cloth = Panel<Popup_CostumeInfo>();
+		l.pfInfo_Popup_Help = Popup<Popup_RecoreHelp>(p => Rows<UIWrapContent_RecoreHelpItem>(p.grid));
+		l.pfPopupViewRanking = ViewRanking();
+		l.pfCashShopPopup = Popup<Panel_CashShop>();
+	}
+
+	/// <summary>The locker room's panels and popups.</summary>
+	static void Locker(Component c)
+	{
+		var l = (Loader_LockerRoom)c;
+		l.pfMainPanel = Panel<Panel_MainLockerRoom>(p =>
+		{
+			Add(p.GameObject_MainCostume, typeof(Panel_MainCostume));
+			Rows<Slot_CostumeManage>(p.GameObject_MainCostume.GetComponent<Panel_MainCostume>().WC_CostumeManage);
+			Rows<Slot_ClubList>(p.GameObject_MainEquip.WrapContent_ClubList);
+			p.GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
+		});
+		l.pfCostumeInfoPopup = Panel<Popup_CostumeInfo>();
+		l.pfCostumeManagePanel = Panel<ShopCostume_Manage>();
+		l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>();
+		l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
+		l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
+		l.pfPopupEquipItemList = Panel<Popup_EquipItemList>();
+		l.pfPopupBaseClubInfo = Panel<Popup_BaseClubInfo>();
+		l.pfPopupBallInfo = Panel<Popup_BallInfo>();
+		l.pfPanelClubSkinChange = ClubSkinChange();
+		l.pfPopupClubSkinSkillInfo = Panel<Popup_ClubSkinSkillInfo>();
+		l.pfPopupClubSkinSkillUpgrade = Panel<Popup_ClubSkinSkillUpgrade>();
+		l.pfPopupBuyClubSkin = Panel<Popup_BuyClubSkin>();
+		l.pfPopupBaseClubUpgrade = Panel<Popup_BaseClubUpgrade>();
+		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
+		l.pfPanelEventList = EventList();
+		l.pfPanelTotalHelp = TotalHelp();
+		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>A scene without a loader of its own: a plain Loader sets the cameras, then its panels are registered by the
@@ -126,12 +140,19 @@ public static partial class Program
 	static void Scene(Action menu, params (GameObject pf, string name)[] panels)
 	{
 		Root(typeof(Loader), null);
+		Named(panels);
+		PanelManager.ShowPanel(panels[0].name, true);
+		menu?.Invoke();
+	}
+
+	/// <summary>Panels of the scene file that the code looks up by these names, registered hidden.</summary>
+	static void Named(params (GameObject pf, string name)[] panels)
+	{
 		foreach (var (pf, name) in panels)
 		{
 			PanelManager.CreatePanel(pf, name);
-			PanelManager.ShowPanel(name, name == panels[0].name);
+			PanelManager.ShowPanel(name, false);
 		}
-		menu?.Invoke();
 	}
 
 	/// <summary>The stage map: its holes, the step panel, the licence and download popups and the panels it opens by name.</summary>
@@ -174,7 +195,7 @@ public static partial class Program
 			(Panel<Panel_ChallengeResult>(), "Panel_ChallengeResult"),
 			(ShopNew(), "Popup_ShopNew"),
 			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
-			(Popup<Panel_TotalHelp>(), "Panel_TotalHelp"),
+			(TotalHelp(), "Panel_TotalHelp"),
 			(Popup<Panel_CashShop>(), "CashShopPopup"));
 	}
 
@@ -189,12 +210,12 @@ public static partial class Program
 		{
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
 			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
-			foreach (var (path, types) in new[] {
+			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
-				("ShotGauge.Penalty_Bar", new[] { typeof(UISprite) }),
-				("WindMeter.wind_arrow", new[] { typeof(MeshRenderer), typeof(TweenPosition), typeof(TweenScale) }),
-				("WindMeter", new[] { typeof(MeshRenderer) }), ("WindMeter.Effect_Blur", new[] { typeof(TweenAlpha) }), ("WindMeter.sprite_bg", new[] { typeof(TweenRotation) }) })
+				("ShotGauge.Penalty_Bar", new[] { typeof(UISprite) }), ("SKillChanger.effectObject", new[] { typeof(MeshRenderer) }),
+				("WindMeter", new[] { typeof(MeshRenderer) }), ("WindMeter.wind_arrow", new[] { typeof(MeshRenderer), typeof(TweenPosition), typeof(TweenScale) }),
+				("WindMeter.Effect_Blur", new[] { typeof(TweenAlpha) }), ("WindMeter.sprite_bg", new[] { typeof(TweenRotation) }) })
 				if (Part(hud, path) != null) Add(Part(hud, path), types);
 			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
@@ -220,17 +241,26 @@ public static partial class Program
 			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
 			foreach (var (field, pf) in new[] {
 				("pfItemAlarmPanel", Panel<Panel_ItemAlarm>()), ("pfGiftConfirmPopupPanel", Panel<Panel_GiftConfirmPopup>()),
-				("pfGiftBoxPopupPanel", Popup<Panel_GiftBoxPopup>()), ("pfBlackPanel", Panel<Panel_Black>()),
+				("pfGiftBoxPopupPanel", Popup<Panel_GiftBoxPopup>(p =>
+				{
+					foreach (UISprite box in p.Sprite_GiftBoxes) Add(box, typeof(BoxCollider), typeof(TweenAlpha), typeof(TweenScale), typeof(UIButtonScale));
+				})), ("pfBlackPanel", Panel<Panel_Black>()),
 				("pfScoreBoard3Panel", Scoreboard()), ("pfScoreBoard9Panel", Scoreboard()),
 				("pfPVPScoreboardPanel", Panel<Panel_PVPScoreTotal>(p => Size(p.ResultPoint, ref p.ResultPoint.Img_TotalScore, 6))),	// six digits
 				("pfStageResult", Panel<InGameUI_StageResult>(p => Array.Resize(ref p.labelTexts, 2))),	// again, exit
-				("pfPVPResult", Panel<InGameUI_PVPResult>()), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
+				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
+				{
+					foreach (var rank in p.ranks) foreach (GameObject scale in rank.scaleObjs) Add(scale, typeof(TweenScale));
+				})), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
 				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
 				("pfPopup_MissionInfo", Popup<InGameUI_Popup_MissionInfo>(p => Unparent(p.MissionSlot))), ("pfPopup_Loading", Panel<InGame_Popup_Loading>()),
 				("pfPopup_Equip", Panel<InGame_Popup_Equip>()), ("pfPopupViewMission", ViewMission()),
 				("pfPopupExitGameGlobal", Popup<InGame_Popup_ExitGame>()), ("pfPopupAdvice", Panel<InGame_Popup_Advice>()),
-				("pfPopupWind", Popup<InGame_Popup_Wind>()), ("pfPopup_PVPProgress", Panel<InGame_Popup_PVPProgress>()),
-				("pfPopup_Feedback", Popup<InGame_Popup_FailFeedBack>()), ("pfPopup_Cheat", Panel<CheatWorld>()),
+				("pfPopupWind", Popup<InGame_Popup_Wind>()), ("pfPopup_PVPProgress", Panel<InGame_Popup_PVPProgress>(p =>
+				{
+					foreach (var row in p.ranking_items) Add(row.Sprite_Bg, typeof(UIButton));
+				})),
+				("pfPopup_Feedback", Popup<InGame_Popup_FailFeedBack>(p => Add(p.item_grid, typeof(UICenterOnChild)))), ("pfPopup_Cheat", Panel<CheatWorld>()),
 				("pfPopup_EventReward", Panel<Popup_EventReward>()) })
 				loader.GetField(field)?.SetValue(c, pf);
 		});
@@ -272,6 +302,7 @@ public static partial class Program
 			l.pfPvpFriendly = Panel<PVP_Friendly>(p =>
 			{
 				p.pfFriendItem = Prefab(typeof(PVP_FriendItem)).GetComponent<PVP_FriendItem>();
+				Add(p.pfFriendItem.sprite_InviteButton, typeof(UIButton));
 				Add(p.sprite_selectedTheme, typeof(UIButton));
 				foreach (GameObject invite in p.inviteObjs) Add(invite, typeof(UIButton));
 			});
@@ -289,20 +320,16 @@ public static partial class Program
 			l.pfScoreBoard9Panel = Scoreboard();
 			l.pfPVPRanking = Ranking();
 			l.pfPopupMatch = Panel<PVP_Popup_Match>();
+			l.pfPopupThemeChange = Panel<PVP_Popup_Theme>(p => Size(p, ref p.sprite_Themes, 5));	// a carousel of five themes
 			l.pfPopupUpdateNotice = Panel<Popup_UpdateNotice>();
 			l.pfCashShopPopup = Popup<Panel_CashShop>();
 		});
-		foreach (var (pf, name) in new[] {
-			(Panel<Popup_TourGameList>(p => Rows<Slot_TourGame>(p.WrapContent_GameList)), "Popup_TourGameList"),
+		Named((Panel<Popup_TourGameList>(p => Rows<Slot_TourGame>(p.WrapContent_GameList)), "Popup_TourGameList"),
 			(Panel<Popup_PVPTourGameInfo>(), "Popup_PVPTourGameInfo"),
 			(Panel<Popup_PVPTourGameRankingInfo>(), "Popup_PVPTourGameRankingInfo"),
 			(Panel<Popup_PVPTourGameRewardInfo>(), "Popup_PVPTourGameRewardInfo"),
 			(Panel<Popup_PVPTourGameDetail>(), "Popup_PVPTourGameDetail"),
-			(Panel<Popup_PVPTourGameHelp>(), "Popup_PVPTourGameHelp") })
-		{
-			PanelManager.CreatePanel(pf, name, true, eCameraType.POPUP);
-			PanelManager.ShowPanel(name, false);
-		}
+			(Panel<Popup_PVPTourGameHelp>(), "Popup_PVPTourGameHelp"));
 	}
 
 	/// <summary>The login scene: Loader_Login's panels, and the managers that live on through the scenes.</summary>
@@ -330,7 +357,7 @@ public static partial class Program
 			foreach (StoryScriptUI ui in new[] { p.CharacterSmall, p.CharacterLeft, p.CharacterRight })
 				Add(ui.Text_Desc, typeof(CheckDescriptor));	// the text box's "more" mark
 		}));
-		Wake(typeof(LabelManager), null);	// with its Text_Origin label template
+		((LabelManager)Wake(typeof(LabelManager), null)).Text_Origin.enabled = false;	// its label template, shown in each copy
 		Wake(typeof(Tutorial_Manager), c => ((Tutorial_Manager)c).obTutorial = Panel<Tutorial_Processor>(p =>
 		{
 			foreach (UILabel label in p.obCaddy.label_text) Add(label, typeof(DSTypewriterEffect), typeof(CheckDescriptor));
@@ -357,43 +384,47 @@ public static partial class Program
 		AppManager.Instance.StartCoroutine(Trace());
 	}
 
-	/// <summary>The lobby: Loader_MainGlobal's panels and popups, with the top menu.</summary>
-	static void Lobby()
+	/// <summary>A lobby scene (the lobby, shop, locker room, profile): its loader, and the top menu whose charge buttons open
+	/// the loader's cash shop.</summary>
+	static void Lobby(Type loader, Action<Component> set)
 	{
-		Root(typeof(Loader_MainGlobal), c =>
-		{
-			var l = (Loader_MainGlobal)c;
-			l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
-			l.pfPopupFileIntegrityPanel = Panel<Popup_FileIntegrity>();
-			l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
-			l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
-			l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>
-			{
-				Add(p.mainSetting_Game.Slider_BGM, typeof(BoxCollider));
-				Add(p.mainSetting_Game.Slider_EffectSound, typeof(BoxCollider));
-			});
-			l.pfMailBox = MailBox();
-			l.pfPVPRanking = Ranking();
-			l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
-			l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
-			{
-				Add(p.rouletteObj, typeof(TweenRotation));
-				Add(p.sprite_TouchHand, typeof(TweenPosition), typeof(TweenScale));
-			});
-			l.pfAttendanceReward = Panel<Panel_AttendanceReward>();
-			l.pfPanelEventList = EventList();
-			l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
-			l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
-			l.pfPopup_CardPackResult = Panel<Popup_CardPackResult>();
-			l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
-			l.pfPopupInviteSocialFriends = Popup<Popup_InviteSocialFriends>();
-			l.pfPanelCredit = Panel<Panel_Credit>();
-			l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
-			l.pfPanelTotalHelp = Popup<Panel_TotalHelp>();
-			l.pfPopupShopNew = ShopNew();
-			l.pfCashShopPopup = Popup<Panel_CashShop>();
-		});
+		Root(loader, set);
 		TopMenu();
+	}
+
+	/// <summary>The lobby's panels and popups.</summary>
+	static void MainLobby(Component c)
+	{
+		var l = (Loader_MainGlobal)c;
+		l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
+		l.pfPopupFileIntegrityPanel = Panel<Popup_FileIntegrity>();
+		l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
+		l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
+		l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>
+		{
+			Add(p.mainSetting_Game.Slider_BGM, typeof(BoxCollider));
+			Add(p.mainSetting_Game.Slider_EffectSound, typeof(BoxCollider));
+		});
+		l.pfMailBox = MailBox();
+		l.pfPVPRanking = Ranking();
+		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
+		l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
+		{
+			Add(p.rouletteObj, typeof(TweenRotation));
+			Add(p.sprite_TouchHand, typeof(TweenPosition), typeof(TweenScale));
+		});
+		l.pfAttendanceReward = Panel<Panel_AttendanceReward>();
+		l.pfPanelEventList = EventList();
+		l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
+		l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
+		l.pfPopup_CardPackResult = CardPackResult();
+		l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
+		l.pfPopupInviteSocialFriends = Popup<Popup_InviteSocialFriends>();
+		l.pfPanelCredit = Panel<Panel_Credit>();
+		l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
+		l.pfPanelTotalHelp = TotalHelp();
+		l.pfPopupShopNew = ShopNew();
+		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>A panel prefab with its script, the script's own pieces set up as the scene file holds them.</summary>
@@ -422,8 +453,23 @@ public static partial class Program
 			Size(p, ref p.labelTexts, 14);
 			p.pfRankingListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
 			p.pfRankingFriendListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
+			foreach (var row in new[] { p.pfRankingListItem, p.pfRankingFriendListItem, p.myRanking }) Add(row.sprite_Info, typeof(UIButton));	// its info button
 		});
 	}
+
+	/// <summary>The help popup, its tips centred in their grid.</summary>
+	static GameObject TotalHelp() => Popup<Panel_TotalHelp>(p => Add(p.item_grid, typeof(UICenterOnChild)));
+
+	/// <summary>The card pack result (the lobby's and the shop's): each card's button sprite and its animation controller a state
+	/// (blank: missing art).</summary>
+	static GameObject CardPackResult() => Panel<Popup_CardPackResult>(p =>
+	{
+		foreach (var card in p.Slot_CardPacks.Append(p.Slot_CardPack))	// the five-card pack's and the single card's
+		{
+			Add(card.Button_CardPack, typeof(UISprite));
+			card.Controller_CardPack = Enumerable.Range(0, (int)eStateCardPackAnimation.MAX).Select(_ => new RuntimeAnimatorController()).ToArray();
+		}
+	});
 
 	/// <summary>The mailbox (the lobby's, the shop's and the map's) with its rows.</summary>
 	static GameObject MailBox() => Popup<Panel_MailBox>(p => Rows<MailBoxItem>(p.WrapContent_MailBox));
@@ -439,7 +485,11 @@ public static partial class Program
 	static GameObject ShopNew() => Panel<Popup_ShopNew>(p => p.Category = ShopPages());
 
 	/// <summary>The club skin changer, with its skin card prefab.</summary>
-	static GameObject ClubSkinChange() => Panel<Panel_ClubSkinChange>(p => p.Prefab_ClubSkinCard = Prefab(typeof(ClubSkinCard)));
+	static GameObject ClubSkinChange() => Panel<Panel_ClubSkinChange>(p =>
+	{
+		p.Prefab_ClubSkinCard = Prefab(typeof(ClubSkinCard));
+		Add(p.Prefab_ClubSkinCard.GetComponent<ClubSkinCard>().Sprite_Blur, typeof(UIButton));
+	});
 
 	/// <summary>The grade ranking popup (the profile's and the PVP lobby's), with its row prefab.</summary>
 	static GameObject ViewRanking() => Panel<PVP_Popup_ViewRanking>(p => p.pfGradeListItem = Prefab(typeof(PVP_GradeListItem)).GetComponent<PVP_GradeListItem>());

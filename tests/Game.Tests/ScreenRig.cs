@@ -24,14 +24,17 @@ static class ScreenRig
         };
     }
 
-    /// <summary>Fails a test whose run put an exception in the game's log (the engine logs a script's exception and goes on).</summary>
+    /// <summary>Fails a test whose run put an exception in the game's log (the engine logs a script's exception and goes on);
+    /// then tears down what the test left, which belongs to no test's run (a scene left before its first frame).</summary>
     public class NoGameException : Xunit.Sdk.BeforeAfterTestAttribute
     {
         public override void Before(MethodInfo test) { lock (exceptions) exceptions.Clear(); }
         public override void After(MethodInfo test)
         {
-            lock (exceptions)
-                if (exceptions.Count > 0) throw new Xunit.Sdk.XunitException("The game logged an exception:\n" + string.Join("\n", exceptions));
+            string[] logged;
+            lock (exceptions) logged = exceptions.ToArray();
+            Engine.Reset();
+            if (logged.Length > 0) throw new Xunit.Sdk.XunitException("The game logged an exception:\n" + string.Join("\n", logged));
         }
     }
 
