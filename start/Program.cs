@@ -85,7 +85,6 @@ public static partial class Program
 		l.pfPopupRewardDetail = Panel<Popup_RewardDetail>();
 		l.pfPanelTotalHelp = TotalHelp();
 		l.pfPopupShopNew = ShopNew();
-		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>The profile's panels and popups.</summary>
@@ -102,7 +101,6 @@ public static partial class Program
 		l.pfInfo_Popup_Cloth = Panel<Popup_CostumeInfo>();
 		l.pfInfo_Popup_Help = Popup<Popup_RecoreHelp>(p => Rows<UIWrapContent_RecoreHelpItem>(p.grid));
 		l.pfPopupViewRanking = ViewRanking();
-		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>The locker room's panels and popups.</summary>
@@ -132,7 +130,6 @@ public static partial class Program
 		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
 		l.pfPanelEventList = EventList();
 		l.pfPanelTotalHelp = TotalHelp();
-		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>A scene without a loader of its own: a plain Loader sets the cameras, then its panels are registered by the
@@ -322,8 +319,7 @@ public static partial class Program
 			l.pfPopupMatch = Panel<PVP_Popup_Match>();
 			l.pfPopupThemeChange = Panel<PVP_Popup_Theme>(p => Size(p, ref p.sprite_Themes, 5));	// a carousel of five themes
 			l.pfPopupUpdateNotice = Panel<Popup_UpdateNotice>();
-			l.pfCashShopPopup = Popup<Panel_CashShop>();
-		});
+			});
 		Named((Panel<Popup_TourGameList>(p => Rows<Slot_TourGame>(p.WrapContent_GameList)), "Popup_TourGameList"),
 			(Panel<Popup_PVPTourGameInfo>(), "Popup_PVPTourGameInfo"),
 			(Panel<Popup_PVPTourGameRankingInfo>(), "Popup_PVPTourGameRankingInfo"),
@@ -424,7 +420,6 @@ public static partial class Program
 		l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
 		l.pfPanelTotalHelp = TotalHelp();
 		l.pfPopupShopNew = ShopNew();
-		l.pfCashShopPopup = Popup<Panel_CashShop>();
 	}
 
 	/// <summary>A panel prefab with its script, the script's own pieces set up as the scene file holds them.</summary>
@@ -600,6 +595,7 @@ public static partial class Program
 		Wake(type, c =>
 		{
 			c.GetType().GetField("pfLoadingPanelManager")?.SetValue(c, loading.gameObject);
+			if (c is Loader l) l.pfCashShopPopup = Popup<Panel_CashShop>();	// the cash shop a loader loads (Loader.LoadCashShopPopup)
 			set?.Invoke(c);
 		});
 	}
