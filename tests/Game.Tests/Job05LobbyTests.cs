@@ -9,8 +9,7 @@ using Xunit;
 // bonus, events and notices, level and VIP, achievements, credits.
 public class Job05LobbyTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby as the start builds it, for a logged-in player named Golfer, with the server's answers if given;
-    /// the scene file's widget arrays and friend list rows filled in before its first frame.</summary>
+    /// <summary>The lobby as the start builds it, for a logged-in player named Golfer, with the server's answers if given.</summary>
     public static Panel_MainGlobal Open(params (string route, object packet)[] answers)
     {
         GameServerFixture.LoggedIn();
@@ -22,15 +21,6 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         if (answers.Length > 0) GameServerFixture.Answers(answers);
         CommonDataCenter.m_Main.user_info.gameNick = "Golfer";
         Application.LoadLevel("Scene_MainGlobal");
-        foreach (string panel in new[] { "Main_Main", "Panel_MailBox", "Popup_FriendsInfo" })
-            ScreenRig.Complete(PanelManager.GetPanel(panel).gameObject);
-        var friends = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>().Info_FriendsList;
-        friends.gameObject.AddComponent<UIPanel>();         // the friend list's scrolling frame and a row of it
-        friends.gameObject.AddComponent<UIScrollView>();
-        var row = new GameObject("Slot").AddComponent<Slot_FriendList_Normal>();
-        row.transform.SetParent(friends.WC_FriendList.transform, false);
-        Program.Fill(row, 1);
-        row.parent = friends.gameObject;
         Engine.RunFrames(3);
         return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
     }
@@ -69,22 +59,9 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         events.m_BannerInfoList.Add(new EventBannerInfo { m_DispOrder = 1, m_CDNUri = "summer" });
         GameServerFixture.Answers(("LOBBY/GetPlayerInfo", player), ("LOBBY/TransitScene", new SC_TransitScene { scene_num = (int)eTransitSceneType.MAIN_LOBBY }),
             ("EVENT/GetEventList", events));
-        System.Action own = Application.scenes["Scene_MainGlobal"];
-        Application.scenes["Scene_MainGlobal"] = () =>
-        {
-            own();
-            GameObject pf = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_EventList)));
-            pf.GetComponent<Panel_EventList>().Banner.gameObject.AddComponent<UIDragScrollView>();
-            PanelManager.CreatePanel(pf, "Panel_EventList", true, eCameraType.UI);     // the scene's pfPanelEventList
-            PanelManager.ShowPanel("Panel_EventList", false);
-        };
-        try
-        {
-            CommonDataCenter.SendTransitScene();
-            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal" && ScreenRig.Requests.Contains("EVENT/GetEventList"), 20f));
-            Engine.RunFrames(5);
-        }
-        finally { Application.scenes["Scene_MainGlobal"] = own; }
+        CommonDataCenter.SendTransitScene();
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal" && ScreenRig.Requests.Contains("EVENT/GetEventList"), 20f));
+        Engine.RunFrames(5);
         Assert.Equal(3002, CommonDataCenter.GetCharacterDetail().character_index);     // the character the lobby loads
 
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Event"));
@@ -102,8 +79,8 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         string served = "\t" + System.BitConverter.ToInt32(sound, 0) + "\t" + (sound.Length - 4);
         Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,     // the Android sound files the table names
             "SoundBundle" + served + served + "\t1\t8", "NoSuchSound" + served + served + "\t1\t8"));
-        ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
-            ((Loader_MainGlobal)c).pfPopupFileIntegrityPanel = Program.Prefab(typeof(UIPanel), typeof(Popup_FileIntegrity))));
+        Application.LoadLevel("Scene_MainGlobal");
+        Engine.RunFrames(3);
         var tool = PanelManager.GetPanel("Popup_FileIntegrity").GetComponent<Popup_FileIntegrity>();
         Assert.True(tool.gameObject.activeSelf);
 

@@ -9,18 +9,11 @@ using Xunit;
 // Popup_QuickBuy, IAPManager and ProductPayment; the store stand-in answers unpaid.
 public class Job09ShopTests
 {
-    static ShopGlobal_Main OpenShop(System.Action<Loader_ShopGlobal> more = null)
+    static ShopGlobal_Main OpenShop()
     {
         ScreenRig.Reset();
-        ScreenRig.Load("Scene_ShopGlobal", () => Program.Root(typeof(Loader_ShopGlobal), c =>
-        {
-            var l = (Loader_ShopGlobal)c;
-            l.pfLoadingPanelManager = Program.Prefab(typeof(LoadingPanelManager));
-            l.pfMainPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(ShopGlobal_Main)));
-            l.pfPanel_ShopPackage = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopNew)));
-            l.pfCashShopPopup = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(TweenScale), typeof(TweenAlpha), typeof(Panel_CashShop)));
-            more?.Invoke(l);
-        }));
+        Application.LoadLevel("Scene_ShopGlobal");
+        Engine.RunFrames(3);
         return PanelManager.GetPanel("Shop_Main").GetComponent<ShopGlobal_Main>();
     }
 
@@ -182,7 +175,7 @@ public class Job09ShopTests
     [Fact]
     public void EquipShopButtonOpensTheEquipmentShop()
     {
-        ShopGlobal_Main main = OpenShop(l => l.pfShopEquipPanel = ScreenRig.Complete(Program.Prefab(typeof(UIPanel), typeof(Panel_ShopEquipment))));
+        ShopGlobal_Main main = OpenShop();
         Assert.False(PanelManager.PanelVisible("Shop_Equipment"));
         Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
         Assert.True(PanelManager.PanelVisible("Shop_Equipment"));
