@@ -17,7 +17,8 @@ public class GoldCoinTests
         Assert.True(go.collider.isTrigger);
 
         coin.m_InitVelocity = new Vector3(0f, 6f, 2f);
-        Engine.Step();
+        Engine.Step();   // the launch is seen
+        Engine.Step(0f);   // and Fly entered
         Assert.Equal(eGoldCoinState.Fly, coin.GetState());
         Assert.Equal(6f, body.velocity.y);
         Engine.RunFrames(5);

@@ -163,6 +163,7 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Ball ball = Ball.instance;
         GameObject go = ball.gameObject;
         ball.Initialize(eBallState.Fly);
+        Engine.Step(0f);   // the ball's update enters the state
         float speed = Mathf.Sqrt(150f * 9.81f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
         Vector3 launch = new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * speed;
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.01f);
@@ -303,5 +304,25 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Assert.Equal(25f, InGameUI_ShotGauge.niceshot_zone_length);
         Assert.Equal(("bt_icon05", "2"), (bar.selected_skill_item.Sprite_Skill.spriteName, bar.selected_skill_item.Label_Num.text));
         Assert.False(bar.sprite_SkillActive.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheIntroLaysTheConePathBeforeTheCameraEntersItsIntroAndOpensTheLoadingPopup()
+    {
+        GameManager gm = Round(new Vector3(0f, 0f, -150f));
+        var loading = new GameObject("Popup_Loading");   // Loader_InGame's popup, hidden
+        Program.Fill(loading.AddComponent<InGame_Popup_Loading>(), 2);
+        PanelManager.SetPanel(loading.AddComponent<UIPanel>(), "Popup_Loading");
+        loading.SetActive(false);
+        GameManager.mainChar = new GameObject("MainChar").AddComponent<MainChar>();   // the player and ball, as RESOURCE_LOADING leaves them
+        GameManager.ball = Ball.instance;
+        Program.Fill(new GameObject("InGame_Popup_Item").AddComponent<InGame_Popup_Item>(), 2);   // Loader_InGame's Popup_Item
+        gm.pointList = new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(0f, 0f, -100f) };
+        gm.SetState(InGameState.INTRO);
+        Engine.RunFrames(2);
+        Assert.Equal(InGameState.INTRO, gm.GetState());
+        Assert.Equal(eCameraState.Intro, gm.CameraManager.GetState());
+        Assert.False(ScreenRig.Logged("HoleGuideCone"));   // the camera found the cone's path laid
+        Assert.True(PanelManager.GetPanel("Popup_Loading").gameObject.activeSelf);   // the intro's last step ran
     }
 }

@@ -42,9 +42,10 @@ public class Job18TutorialTests
         Assert.Equal(1, DataManager.GetData_Byte("rookie"));   // marked before the intro plays
 
         proc.Process_Step();
+        Engine.Step();   // each step is entered on the processor's next update
         Assert.Equal(eTutorialState_Global.INTRO_MAIN_STARTBTN, proc.GetState());
         m.Stop_Tutorial();
-        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
+        Engine.Step();
         Assert.False(m.is_tutorial);
         Assert.False(proc.gameObject.activeSelf);
         Assert.False(m.TutorialCheck());
@@ -57,12 +58,15 @@ public class Job18TutorialTests
         Assert.False(m.TutorialCheck());
         CommonDataCenter.m_GlobalStageModeData.game_idx = 110030;   // step 3 of the first licence
         m.Start_Tutorial();
+        Engine.Step();
         Tutorial_Processor proc = Tutorial_Processor.instance;
         Assert.Equal(eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING, proc.GetState());
 
         proc.Activate(eTutorialState_Global.INGAME_STEP2_ONGREEN);
+        Engine.Step();
         proc.Process_Step();   // the last step of a segment ends the run
-        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
+        Engine.Step();
+        Assert.False(proc.gameObject.activeSelf);
         Assert.False(m.is_tutorial);
     }
 
