@@ -139,7 +139,7 @@ public static class CommonDataCenter
 	public static LastShotInfo m_LastShotInfo = new LastShotInfo();
 	public static GameEnvironment game_environment = new GameEnvironment();
 	public static List<byte> m_obtained_object_list = new List<byte>();
-	public static bool m_shot_progressed;
+	public static bool m_shot_progressed = true;	// 이어하기로 받은 샷을 다시 보여 줄 동안만 false
 	public static bool m_IsGetResultInGame;
 	#endregion
 
@@ -577,6 +577,7 @@ public static class CommonDataCenter
 		if (!CheckError(www, spacket.error_info)) yield break;
 
 		m_Main.user_info = spacket.userInfo;
+		m_GlobalStageModeData.aquired_star = spacket.userInfo.star;
 		m_characterCustomize = spacket.customizeInfo;
 		m_currentCharacterInstance = spacket.characterInst;
 
@@ -600,6 +601,7 @@ public static class CommonDataCenter
 		m_slog_GameSeq = spacket.gameSeq;
 		SetCharacterDetailInstance(m_currentCharacterInstance);
 		UpdateAbilities(CollectAbilityConfig());
+		SendPKGetStageProgress();
 		if ((eTransitSceneType)spacket.scene_num == eTransitSceneType.CHARACTER_CREATE)
 			SceneChanger.instance.LoadLevel("Scene_CreateCharacterGlobal");
 		else
@@ -623,6 +625,7 @@ public static class CommonDataCenter
 				m_BotDataList = data.botDatas.Values.ToList();
 				m_progressHoleScore = data.progress_hole_score;
 				m_progressGameInfo = ShotProgress_Secure.OriginToSecure(data.shot_info);
+				m_shot_progressed = false;
 				m_progressGameInfo.shot_init.remain_skill_count = data.usableSkillCount;
 				game_environment.wind_dir = data.shot_info.shot_init.wind_dir;
 				game_environment.wind_speed = data.shot_info.shot_init.wind_speed;
@@ -694,6 +697,24 @@ public static class CommonDataCenter
 	static T Parse<T>(WWW www)
 	{
 		return LitJson.JsonMapper.ToPacketObject<T>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+	}
+
+	// 테마, 라이센스, 스텝의 진행과 보유 라이센스, 라이센스 보상
+	public static void SendPKGetStageProgress()
+	{
+		Request("GAME/GetStageProgress.aspx", new CS_GetStageProgress(), StageProgressResponse);
+	}
+
+	static IEnumerator StageProgressResponse(WWW www)
+	{
+		yield return www;
+		if (www.error != null) yield break;
+		SC_GetStageProgress spacket = Parse<SC_GetStageProgress>(www);
+		if (!CheckError(www, spacket.error_info)) yield break;
+		m_GlobalStageModeData.theme_progress = spacket.progress;
+		m_GlobalStageModeData.aquired_license = spacket.ownedLicence;
+		m_GlobalStageModeData.reward_max = spacket.licenceMaxReward;
+		m_GlobalStageModeData.reward_standard_time = spacket.standardTime;
 	}
 
 	public static void SendPKGetUserClubSkinItemList()

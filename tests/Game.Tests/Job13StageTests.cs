@@ -112,4 +112,26 @@ public class Job13StageTests
         popup.OnBtn_BuyOneMore_Last();
         Assert.Empty(ScreenRig.PopupTexts());
     }
+
+    [Fact]
+    public void AReturningPlayersStarsAndStageProgressComeWithTheLoginsPlayerDataAndSkipTheBeginnerIntro()
+    {
+        GameServerFixture.LoggedIn();
+        var player = new GARVEDEX.SC_GetPlayerInfo();
+        player.userInfo.gameNick = "veteran";
+        player.userInfo.star = 12;
+        var progress = new GARVEDEX.SC_GetStageProgress { ownedLicence = 2, licenceMaxReward = 1200 };
+        progress.progress["110000"] = new Global_StageTheme();
+        var transit = new GARVEDEX.SC_TransitScene { scene_num = (byte)eTransitSceneType.CHARACTER_CREATE };
+        GameServerFixture.Answers(("LOBBY/GetPlayerInfo", player), ("LOBBY/TransitScene", transit), ("GAME/GetStageProgress", progress));
+        Tutorial_Manager.Instance.is_tutorial = false;
+        CommonDataCenter.m_GlobalStageModeData.aquired_star = 0;
+
+        CommonDataCenter.SendTransitScene();
+        Assert.True(ScreenRig.Await("GAME/GetStageProgress"));
+        Assert.Equal(12, CommonDataCenter.m_GlobalStageModeData.aquired_star);
+        Assert.Equal((2, 1200), (CommonDataCenter.m_GlobalStageModeData.aquired_license, CommonDataCenter.m_GlobalStageModeData.reward_max));
+        Assert.True(CommonDataCenter.m_GlobalStageModeData.theme_progress.ContainsKey("110000"));
+        Assert.False(Tutorial_Manager.Instance.TutorialCheck());
+    }
 }

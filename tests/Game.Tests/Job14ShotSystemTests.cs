@@ -325,4 +325,13 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Assert.False(ScreenRig.Logged("HoleGuideCone"));   // the camera found the cone's path laid
         Assert.True(PanelManager.GetPanel("Popup_Loading").gameObject.activeSelf);   // the intro's last step ran
     }
+
+    [Fact]
+    public void ARoundsFirstShotWaitsForThePlayersAim()
+    {
+        GameManager gm = Round(new Vector3(0f, 0f, -150f));
+        gm.SetState(InGameState.SHOT_STEP_1);
+        Engine.RunFrames(3);
+        Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // no stored shot to replay: the player aims and shoots
+    }
 }
