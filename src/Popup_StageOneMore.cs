@@ -89,6 +89,11 @@ public class Popup_StageOneMore : MonoBehaviour
 
 	void SendPK_CS_USE_STAGE_SKILL_IN_SHOT(byte current_game_state)
 	{
+		GARVEDEX.CS_UseRetryItemGlobal packet = new GARVEDEX.CS_UseRetryItemGlobal();
+		packet.current_game_state = current_game_state;
+
+		string json = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
+		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "GAME/UseRetryItem.aspx", json, UseStageSkillResponseFunc);
 	}
 
 	IEnumerator UseStageSkillResponseFunc(WWW www)

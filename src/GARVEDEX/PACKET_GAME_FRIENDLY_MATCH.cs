@@ -134,6 +134,12 @@ namespace GARVEDEX
 
     //------------------------------------------------------------------------
     // 인게임 아이템 : 다시 치기, 랜덤 스킬
+    public class CS_UseRetryItemGlobal : CSPacket
+    {
+        public byte current_game_state;     // 0: 샷 중, 1: 마지막 샷
+        public CS_UseRetryItemGlobal() { }
+    }
+
     public class SC_UseRetryItemGlobal : SCPacket
     {
         public ErrorInfo error_info = new ErrorInfo();

@@ -109,8 +109,10 @@ public class Job13StageTests
 
         Object.FindObjectOfType<Popup1>().OnButton_Confirm();
         CommonDataCenter.SetCASH(5);
+        ScreenRig.Server();
         popup.OnBtn_BuyOneMore_Last();
         Assert.Empty(ScreenRig.PopupTexts());
+        Assert.Equal(new[] { "GAME/UseRetryItem" }, ScreenRig.Requests);   // the paid retry is asked of the server
     }
 
     [Fact]
