@@ -102,7 +102,7 @@ public static class CommonDataCenter
 	public static SC_EnterStageModeHoleCheck m_StageModeData = new SC_EnterStageModeHoleCheck();
 	public static SC_EnterAmaModeHoleCheck m_AmaModeData;
 	public static SC_EnterProModeHoleCheck m_ProModeData;
-	public static SC_GetChallengeInfo m_ChallengeInfo;
+	public static SC_GetChallengeInfo m_ChallengeInfo = new SC_GetChallengeInfo();	// 도전 목록이 열리면 기간이 끝난 것으로 보고 서버에 묻는다
 	public static SC_TransitScene m_TransitSceneData;
 	public static BattleGameType m_BattleGameType = BattleGameType.UNKNOWN;
 	public static int m_licence_idx;

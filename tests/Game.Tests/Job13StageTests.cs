@@ -123,7 +123,7 @@ public class Job13StageTests
         player.userInfo.gameNick = "veteran";
         player.userInfo.star = 12;
         var progress = new GARVEDEX.SC_GetStageProgress { ownedLicence = 2, licenceMaxReward = 1200 };
-        progress.progress["110000"] = new Global_StageTheme();
+        progress.progress["110000"] = new Global_StageTheme { id = 110000, licences = new Dictionary<string, Global_StageLicence>() };
         var transit = new GARVEDEX.SC_TransitScene { scene_num = (byte)eTransitSceneType.CHARACTER_CREATE };
         GameServerFixture.Answers(("LOBBY/GetPlayerInfo", player), ("LOBBY/TransitScene", transit), ("GAME/GetStageProgress", progress));
         Tutorial_Manager.Instance.is_tutorial = false;

@@ -24,6 +24,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.Equal("StageMode", processor.modeName);   // INIT's enter ran the processor's hole setup
         Assert.Equal(-1, gm.PacketResult[(int)eInGameProcessType.HOLE_META]);
         Assert.Equal(InGameState.INIT, gm.GetState());   // a failed hole check keeps the round waiting
+        Assert.IsType<StageModeProcessor>(ModeFactory.CreateProcessor(eGameModeGlobal.CHALLENGE));   // a challenge round is a stage round
     }
 
     [Fact]

@@ -110,4 +110,17 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
         Engine.Step();
         Assert.Equal("50", betting.Label_num.text);   // no effect: straight to the value
     }
+
+    [Fact]
+    public void TheChallengeListAsksTheServerForTheRunningPeriodWhenItOpens()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        Time_Handler.ServerTime = System.DateTime.UtcNow;   // the server's clock as the login set it
+        var list = Widget<Panel_ChallengeMode>("Panel_ChallengeMode");   // as the map's scene holds it, opened before any period is known
+        list.Slot_Challenges = new Slot_ChallengeMode[0];
+        Engine.Step();
+        Assert.True(ScreenRig.Await("GAME/GetChallengeInfo"));   // the unknown period counts as ended
+        Assert.NotEqual(default(System.DateTime), CommonDataCenter.m_ChallengeInfo.now);   // the server's period and clock kept
+    }
 }
