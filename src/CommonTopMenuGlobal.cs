@@ -914,6 +914,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		CommonDataCenter.SetTEEPEG((short)spacket.m_Assets[2]);
 
 		CommonDataCenter.GameModeGlobal = eGameModeGlobal.PVP;
+		CommonDataCenter.GameMode = eGameMode.PvpModeGame;
 
 		CommonDataCenter.m_PVPModeData.Init();
 

@@ -231,6 +231,9 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
             // m_ProcessCallBack do not count as liveness.
             heartbeatWatch = 0;
             m_ProcessFunc[packet.m_SUB](packet.m_Message);
+            // A room's creation is also the top menu's to read: the game mode and the room index.
+            if (sub == PVPServer.PVPPacket.SUB.SC_CreateRoomRes && m_ProcessCallBack != null)
+                m_ProcessCallBack(packet);
         }
         else
         {

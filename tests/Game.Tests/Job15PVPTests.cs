@@ -101,4 +101,28 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
         }
         finally { Open(); }   // the served server info back for the tests after
     }
+
+    /// <summary>A packet from the PVP server, handed to PVPConnector as its socket's queue hands it.</summary>
+    static void Deliver(PVPServer.PVPPacket.SUB sub, object body)
+    {
+        var packet = new NetLib.Packet((int)sub) { m_Message = LitJson.JsonMapper.ToPacketJson(body, PacketManager.Instance.asy, PacketManager.Instance.compressCD) };
+        typeof(PVPConnector).GetMethod("ProcessPacket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(PVPConnector.Instance, new object[] { packet });
+    }
+
+    [Fact]
+    public void ACreatedRoomAndAStartedMatchPutTheGameInPVPMode()
+    {
+        GameServerFixture.LoggedIn();
+        Program.Fill(new GameObject("CommonTopMenuGlobal").AddComponent<CommonTopMenuGlobal>(), 2);   // the scene's top menu, listening
+        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
+        Deliver(PVPServer.PVPPacket.SUB.SC_CreateRoomRes, new PVPServer.SC_CreateRoomRes(PVPServer.ePVPErrorCode.SUCCESS) { m_SeqRoomID = 77 });
+        Assert.Equal((Shared.eGameMode.PvpModeGame, 77L), (CommonDataCenter.GameMode, CommonDataCenter.m_PVPRoomIndex));
+
+        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
+        var match = new PVPServer.SC_StartMatchNoti { m_ErrorCode = PVPServer.ePVPErrorCode.SUCCESS, m_HoleCount = 3, m_SeqRoomID = 78 };
+        match.m_MapIDs.Add(701);
+        Deliver(PVPServer.PVPPacket.SUB.SC_StartMatchNoti, match);
+        Assert.True(Engine.RunUntil(() => CommonDataCenter.m_ConnectedRoomIndex == 78, 10f));   // after the notice's three seconds
+        Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
+    }
 }
