@@ -205,11 +205,10 @@ public class PVP_MainGlobal : MonoBehaviour {
 		Text_CumulativePrize.text = string.Format("{0:n0}", v_prizeMoney);
 
 		string rate = string.Empty;
-		// Rate is wins divided by losses, not by games played: 6 wins and 3 losses shows 200.0%.
-		// With no wins or no losses it shows 0%.
-		if( tournament.playcount[(int)eBattleWinLose.LOSE] > 0 && tournament.playcount[(int)eBattleWinLose.WIN] > 0 )
+		// Rate is wins over games played: 6 wins in 9 games shows 66.7%. With no wins it shows 0%.
+		if( tournament.playcount[(int)eBattleWinLose.PLAY] > 0 && tournament.playcount[(int)eBattleWinLose.WIN] > 0 )
 		{
-			rate = string.Format("[FFFF00]{0:0.0}%[FFFFFF]", ( tournament.playcount[(int)eBattleWinLose.WIN] * 100f ) / tournament.playcount[(int)eBattleWinLose.LOSE] );
+			rate = string.Format("[FFFF00]{0:0.0}%[FFFFFF]", ( tournament.playcount[(int)eBattleWinLose.WIN] * 100f ) / tournament.playcount[(int)eBattleWinLose.PLAY] );
 		}
 		else
 		{
@@ -307,6 +306,7 @@ public class PVP_MainGlobal : MonoBehaviour {
 				}
 				
 				List<Global_BattleRecord> records = packet.records;
+				pvpRecordList = records;
 				// Descending by order, so the largest order value is listed first.
 				records.Sort(new RecordOrderComparer());
 

@@ -1,9 +1,9 @@
 /// <summary>
-/// Index into GolfTournament.playcount (3 slots): wins, losses, draws.
+/// Index into GolfTournament.playcount (3 slots): games played, wins, losses, the order Info_Record reads.
 /// </summary>
 public enum eBattleWinLose
 {
-	WIN = 0,
-	LOSE = 1,
-	DRAW = 2,
+	PLAY = 0,
+	WIN = 1,
+	LOSE = 2,
 }

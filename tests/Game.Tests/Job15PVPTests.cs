@@ -125,4 +125,21 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => CommonDataCenter.m_ConnectedRoomIndex == 78, 10f));   // after the notice's three seconds
         Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
     }
+
+    [Fact]
+    public void TheLobbyShowsWinsOverGamesPlayedAndLightsTheRecordBadgeForAnUnclaimedReward()
+    {
+        PVP_MainGlobal main = Open();
+        Localization.LoadCSV(System.Text.Encoding.UTF8.GetBytes("KEY,English\nPVP_MAIN_WIN,{0} wins {1}"), true);
+        CommonDataCenter.m_userInfo.golfTournament.playcount = new[] { 9, 6, 3 };   // games, wins, losses, as the profile's record reads them
+        main.SetInfoData();
+        Assert.Equal("6 wins [FFFF00]66.7%[FFFFFF]", main.Text_WinCount.text);
+
+        var records = new GARVEDEX.SC_GetRecords();
+        records.records.Add(new Shared.Global_BattleRecord { order = 1, seqGameID = 5, takeEnable = true });
+        GameServerFixture.Answers(("RECORD/GetRecords", records), ("MISSION/PVPMissionInfoGet", new GARVEDEX.SC_PVPMissionInfoGet()));
+        main.SendPKS_CS_GetPVPRecords();
+        Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));
+        Assert.True(main.newRecordObject.activeSelf);
+    }
 }
