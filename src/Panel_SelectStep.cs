@@ -102,10 +102,10 @@ public class Panel_SelectStep : MonoBehaviour
 		if( data == 0 ||
 		  StoryScriptManager.Instance.isFirstVisit == true )
 		{
-			DataManager.PutData_Byte( string.Format("{0}_FIRST_VISIT_LICENSE_{1}", CommonDataCenter.m_userInfo.gameNick, m_licence_idx ), 1 );
-			
 			StoryScriptManager.Instance.InitStory( eStoryScriptShowType.FIRST_VISIT_LICENSE, m_licence_idx);
 			StoryScriptManager.Instance.ShowStory( eStoryScriptShowType.FIRST_VISIT_LICENSE, m_licence_idx );
+			
+			DataManager.PutData_Byte( string.Format("{0}_FIRST_VISIT_LICENSE_{1}", CommonDataCenter.m_userInfo.gameNick, m_licence_idx ), 1 );
 			DataManager.Save();
 		}
 		else if ( !StoryScriptManager.Instance.IsStoryActive() )

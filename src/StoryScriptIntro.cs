@@ -88,6 +88,8 @@ public class StoryScriptIntro : MonoBehaviour
     }
     public void SetStoryScript(StoryScript script)
     {
+        // OnBtn_Next reads m_script later to decide whether an END animation must play first.
+        m_script = script;
         this.gameObject.SetActive(true);
         
         #region animation
@@ -201,8 +203,7 @@ public class StoryScriptIntro : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
-        // m_script is never assigned in this class, so this branch runs only if the field is set
-        // some other way.
+        // An END page plays its outro first; Update moves on once it has finished.
         if (m_script != null && m_script.animationType == eStoryScriptAnimationType.END)
         {
             PlayAnimation(m_script.animationName, m_script.animationType);

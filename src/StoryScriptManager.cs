@@ -199,6 +199,10 @@ public class StoryScriptManager : MonoBehaviour
 
     public void ShowEditUI()
     {
+        // The story panel opens on its edit screen alone; its Start fills the type and index pickers.
+        GetStoryPanel().HideAll();
+        panel_story.EditUI.gameObject.SetActive(true);
+        panel_story.gameObject.SetActive(true);
     }
     #endregion
 }

@@ -7,10 +7,11 @@ public class USMessageEvent : USEventBase
 	public string message = "Default Message";
 	
 	/// <summary>
-	/// Neither handler changes anything in the scene.
+	/// Firing writes the message to the log; neither handler changes anything in the scene.
 	/// </summary>
 	public override void FireEvent()
 	{
+		Debug.Log(message);
 	}
 	
 	public override void ProcessEvent(float deltaTime)

@@ -133,4 +133,78 @@ public class Job20StoryTests
         Assert.Equal(rig.transform, cam.transform.parent);
         Assert.True(Vector3.Angle(cam.transform.forward, Vector3.right) < 1f);   // turned to the point above the cup
     }
+
+    [Fact]
+    public void TheLobbysEditButtonOpensTheStoryPanelOnItsEditScreen()
+    {
+        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
+        m.ShowEditUI();   // Panel_MainGlobal.OnBtn_ShowEditUI
+        Engine.Step();
+        Panel_StoryScript panel = m.GetStoryPanel();
+        Assert.True(panel.gameObject.activeSelf && panel.EditUI.gameObject.activeSelf);
+        Assert.False(panel.CharacterSmall.gameObject.activeSelf);
+        Assert.Equal("FIRST_VISIT_LICENSE-1", panel.EditUI.Text_Info.text);   // the first story type picked
+    }
+
+    [Fact]
+    public void AnIntroPageEndingInAnOutroPlaysItBeforeTheNextPage()
+    {
+        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
+        Assert.True(Load(Header
+            + "DATAROW\tSTART_GAME\t6\t1\tINTRO_STORY\t\tSTORY_ONCE\t\t0\tEND\toutro\t0\n"
+            + "DATAROW\tSTART_GAME\t6\t2\tINTRO_STORY\t\tSTORY_AFTER\t\t0\tNONE\t\t0\n").OnReload());
+        StoryScriptIntro intro = m.GetStoryPanel().IntroStory;
+        var outro = new AnimationClip();
+        outro.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, 0.5f, 1f));
+        intro.m_animation.AddClip(outro, "outro");
+        m.InitStory(eStoryScriptShowType.START_GAME, 6);
+        m.ShowStory(eStoryScriptShowType.START_GAME, 6);
+        Assert.Equal("STORY_ONCE", intro.Text_IntroStory.text);
+
+        intro.OnBtn_Next();
+        Assert.True(intro.m_animation.isPlaying);
+        Assert.Equal("STORY_ONCE", intro.Text_IntroStory.text);   // the page stays while its outro plays
+        Engine.RunFrames(40);
+        Assert.Equal("STORY_AFTER", intro.Text_IntroStory.text);
+    }
+
+    [Fact]
+    public void AFirstVisitToALicenceIsMarkedOnlyOnceItsStoryHasOpened()
+    {
+        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
+        Assert.True(Load(Header + "DATAROW\tFIRST_VISIT_LICENSE\t111000\t1\tSMALL\tCADDIE\tSTORY_WELCOME\t\t0\tNONE\t\t0\n").OnReload());
+        CommonDataCenter.m_userInfo.gameNick = "visitor";
+        string key = "visitor_FIRST_VISIT_LICENSE_111000";
+        DataManager.PutData_Byte(key, 0);
+        GameObject pf = m.pStoryScript;
+        m.pStoryScript = null;   // no story panel to open
+        var step = ScreenRig.Complete(new GameObject("Panel_ClassicMode")).AddComponent<Panel_SelectStep>();
+        Program.Fill(step, 2);
+        Assert.ThrowsAny<Exception>(() => step.InitMain(111000));
+        Assert.Equal(0, DataManager.GetData_Byte(key));   // shown next time
+
+        m.pStoryScript = pf;
+        step.InitMain(111000);
+        Assert.Equal("STORY_WELCOME", m.GetStoryPanel().CharacterSmall.Text_Desc.text);
+        Assert.Equal(1, DataManager.GetData_Byte(key));
+    }
+
+    [Fact]
+    public void ALogMessageEventWritesItsMessageWhenItsTimeComes()
+    {
+        Engine.Reset();
+        var seq = new GameObject("seq").AddComponent<USSequencer>();
+        var line = new GameObject("line").AddComponent<USTimelineContainer>();
+        line.transform.SetParent(seq.transform, false);
+        var log = new GameObject("log").AddComponent<USMessageEvent>();
+        log.transform.SetParent(line.transform, false);
+        log.FireTime = 0.2f;
+        log.message = "cut-scene marker 7";
+        string heard = Job02TableTests.Heard(() =>
+        {
+            seq.Play();
+            Engine.RunFrames(20);
+        });
+        Assert.Contains("cut-scene marker 7", heard);
+    }
 }
