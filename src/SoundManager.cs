@@ -341,9 +341,8 @@ public class SoundManager : MonoBehaviour
         source.volume = EffectVolume;
         source.clip = audio;
         source.loop = isLoop;
-        source.Play((ulong)delay);
+        source.PlayDelayed(delay);
         m_effectSoundLoopDic.Add(effect, source);
-        m_effectSoundLoopDic[effect].Play();
     }
 
     public static void StopEffectSoundLoop(eEffectSound effect)

@@ -106,4 +106,19 @@ public class SoundTests : IDisposable
         }
         finally { AssetBundle.loader = before; }
     }
+
+    [Fact]
+    public void AnEffectAskedForWithADelayStartsThatLate()
+    {
+        Manager(1f);
+        var clip = new AudioClip { length = 1f };
+        new GameObject("SoundBundle").AddComponent<SoundBundle>().clips = new[] { new AudioClip(), clip };
+        Engine.Step();
+        SoundManager.PlayEffectSoundLoop(eEffectSound.BUY_GOLD, 0.5f, false);   // as a shot's flight sound is asked for, once
+        AudioSource source = Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.gameObject.name == "effectSound");
+        Engine.RunFrames(36);   // 1.2 s: a second's clip started 0.5 s late still plays
+        Assert.True(source.isPlaying);
+        Engine.RunFrames(12);
+        Assert.False(source.isPlaying);
+    }
 }
