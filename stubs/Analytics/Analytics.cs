@@ -27,6 +27,8 @@ public static class GrowMobileSDK
 
 public static class CrittercismAndroid
 {
+	public static void Init(string appId) { AnalyticsLog.Add("[Crittercism] init " + appId); }
+	public static void SetUsername(string name) { AnalyticsLog.Add("[Crittercism] user " + name); }
 	public static void LogHandledException(Exception e) { AnalyticsLog.Add("[Crittercism] handled exception " + e); }
 }
 

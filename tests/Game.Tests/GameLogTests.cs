@@ -24,4 +24,15 @@ public class GameLogTests
         Assert.Contains("\"GetGold\":500", sent);
         Assert.Contains("\"RStageResult\":\"CLEAR\"", sent);
     }
+
+    [Fact]
+    public void TheAppsStartOpensTheCrashReportsUnderThePlayer()
+    {
+        ScreenRig.Reset();   // with the sign-in session the login opens
+        AnalyticsLog.Reported.Clear();
+        AppManager.Instance.Init();
+        Engine.RunFrames(2);
+        Assert.Contains(AnalyticsLog.Reported, l => l.StartsWith("[Crittercism] init "));
+        Assert.Contains("[Crittercism] user " + NMSession.GetInstance().GetPlayerID(), AnalyticsLog.Reported);
+    }
 }
