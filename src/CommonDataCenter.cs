@@ -107,7 +107,7 @@ public static class CommonDataCenter
 	public static BattleGameType m_BattleGameType = BattleGameType.UNKNOWN;
 	public static int m_licence_idx;
 	public static int appointGameIndex;
-	public static int[] aiGameIndexs = new int[0];
+	public static int[] aiGameIndexs = new int[] { 701, 702 };	// AI 대전 맵 (Global_MapConstantData 의 index)
 	public static long game_uid;
 	public static bool is_finished_ninehole;
 	#endregion
@@ -177,7 +177,7 @@ public static class CommonDataCenter
 	public static int aiContinuesWinCount;
 	public static List<string> aiResultList = new List<string>();
 	public static string lastAiNick = string.Empty;
-	public static string[] _oppenentNickNames = new string[0];
+	public static string[] _oppenentNickNames = new string[] { "Birdie", "Eagle" };	// AI 대전 상대 (서버가 기록을 내주는 유저)
 	public static bool isEditingBotData;
 	#endregion
 

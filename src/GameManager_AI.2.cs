@@ -324,7 +324,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SetCharStanceByClubModel(selected_club.model_type);
         }
         
-        if(Tutorial_Manager.Instance.is_tutorial)
+        if(Tutorial_Manager_AI.Instance.is_tutorial)
         {
             eTutorialState_Global tutorial_state = Tutorial_Processor_AI.instance.GetState();
             if(tutorial_state == eTutorialState_Global.INGAME_STEP1_SHOT_LOADING ||

@@ -502,7 +502,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void OnExit_FLYING_END()
     {
-        if (Tutorial_Manager.Instance.is_tutorial == true)
+        if (Tutorial_Manager_AI.Instance.is_tutorial == true)
         {
             eTutorialState_Global state = Tutorial_Processor_AI.instance.GetState();
             if (state == eTutorialState_Global.INGAME_STEP1_SHOT_LOADING ||
@@ -597,7 +597,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             }
         }
 
-        if (Tutorial_Manager.Instance.is_tutorial == true)
+        if (Tutorial_Manager_AI.Instance.is_tutorial == true)
         {
             Tutorial_Processor_AI.instance.Process_ShotAngle(ref ShotInfo);
             SetReadyToShotAngle();
@@ -636,7 +636,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         UnityEngine.Physics.bounceThreshold = 0.1f;
 
-        if (Tutorial_Manager.Instance.is_tutorial == true)
+        if (Tutorial_Manager_AI.Instance.is_tutorial == true)
         {
             eTutorialState_Global state = Tutorial_Processor_AI.instance.GetState();
             if (state == eTutorialState_Global.INGAME_STEP4_PUTTING_LOADING ||
@@ -818,7 +818,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                 ShotInfo.shot_angle += rotation * 60f * Time.deltaTime;
                 ArrangementMoveUpdate();
 
-                if (Tutorial_Manager.Instance.is_tutorial == true && Tutorial_Processor_AI.instance.GetState() == eTutorialState_Global.INGAME_STEP4_PUTTING_LEFTMOVE)
+                if (Tutorial_Manager_AI.Instance.is_tutorial == true && Tutorial_Processor_AI.instance.GetState() == eTutorialState_Global.INGAME_STEP4_PUTTING_LEFTMOVE)
                 {
                     // In the left-move tutorial step, the angle is clamped at 3.315, then the
                     // button is released and the tutorial moves on.

@@ -48,4 +48,37 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
         Assert.Equal(new HashSet<int> { 0, 1, 2 }, speeds);
         Assert.Equal(new HashSet<int>(System.Linq.Enumerable.Range(0, 8)), dirs);
     }
+
+    [Fact]
+    public void TheLobbysAIMatchAsksForAListedOpponentAndPicksAListedMap()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        CommonDataCenter.lastAiNick = "Birdie";   // the last match's opponent is not drawn again
+        main.OnBtn_AIGame();   // its button shows in the editor only
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Assert.Equal("Eagle", CommonDataCenter.oppenentAiData.nick);   // the opponent the server answered for
+        Assert.Contains(CommonDataCenter.m_AIModeData.game_idx, new[] { 701, 702 });
+    }
+
+    [Fact]
+    public void TheLobbysTutorialRunningDoesNotReachIntoTheAIRoundsShots()
+    {
+        Engine.Reset();
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.AI;
+        GameManager_AI gm = new GameObject("GameManager_AI").AddComponent<GameManager_AI>();
+        Program.Fill(gm, 1);
+        Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running
+        var thrown = new List<string>();
+        System.Action<string, string, LogType> heard = (m, stack, t) => { if (t == LogType.Exception) thrown.Add(stack); };
+        Debug.logged += heard;
+        try
+        {
+            gm.SetState(InGameState.FLYING_END);
+            Engine.Step();
+            gm.SetState(InGameState.SHOT_RESULT);   // the shot's answer came
+            Engine.Step();
+        }
+        finally { Debug.logged -= heard; Tutorial_Manager.Instance.is_tutorial = false; }
+        Assert.DoesNotContain(thrown, s => s.Contains("OnExit_FLYING_END"));
+    }
 }
