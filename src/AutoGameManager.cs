@@ -70,7 +70,9 @@ public class AutoGameManager : MonoBehaviour {
         typeValue = (typeValue + 1) % 3;
         _autoGameType = (eAutoGameType)typeValue;
 
-        InGameUIGlobal.instance.AutoTypeLabel.text = _autoGameType.ToString();
+        // The AI round has its own UI and GameManager_AI; the stage ones are not there.
+        UILabel label = InGameUIGlobal.instance != null ? InGameUIGlobal.instance.AutoTypeLabel : InGameUIGlobal_AI.instance.AutoTypeLabel;
+        label.text = _autoGameType.ToString();
     }
 
     public void AutoShot()
@@ -92,17 +94,19 @@ public class AutoGameManager : MonoBehaviour {
 
     private void SemiAutoShot()
     {
-        if (GameManager.instance.isRunAutoPutting == true) {
+        // The AI round runs GameManager_AI in place of the stage GameManager.
+        bool ai = GameManager.instance == null;
+        if (ai ? GameManager_AI.instance.isRunAutoPutting : GameManager.instance.isRunAutoPutting) {
             return;
         }
 
-        float shotMaxDistance = GameManager.shot_max_distance;
-        float startToHoleDistance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, GameManager.shot_start_pos);
+        float shotMaxDistance = ai ? GameManager_AI.shot_max_distance : GameManager.shot_max_distance;
+        float startToHoleDistance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, ai ? GameManager_AI.shot_start_pos : GameManager.shot_start_pos);
         // Power scales with distance to the hole. For example, 150 to the hole with a max distance
         // of 300 gives 0.5, and anything at or beyond the max is capped at 1.
         float clampedDistance = Mathf.Clamp01(startToHoleDistance / shotMaxDistance);
 
-        float shotAngle = GameManager.current_angle;
+        float shotAngle = ai ? GameManager_AI.current_angle : GameManager.current_angle;
         float powerRatio = clampedDistance;
         float sideProgress = 0f;
 
@@ -114,9 +118,9 @@ public class AutoGameManager : MonoBehaviour {
         bool isStraightShot = false;
         if (sideProgress > -0.1f && sideProgress < 0.1f) isStraightShot = true;
 
-        byte shotClubType = (byte)GameManager.selected_club_kind_detail;
+        byte shotClubType = (byte)(ai ? GameManager_AI.selected_club_kind_detail : GameManager.selected_club_kind_detail);
 
-        float landingAreaValue = GameManager.instance.ShotPredictor.landingAreaValue;
+        float landingAreaValue = ai ? GameManager_AI.instance.ShotPredictor.landingAreaValue : GameManager.instance.ShotPredictor.landingAreaValue;
 
         // With the ratio above, 300 × 0.5 = 150, so the landing distance equals the distance to
         // the hole unless it is capped.
@@ -139,18 +143,24 @@ public class AutoGameManager : MonoBehaviour {
         }
 
         // [패킷 전송]
-        GameManager.instance.SendPK_CS_DO_SHOT(
-            (byte)Ball.RayCastGroundTagEnum_Static(), shotAngle, powerRatio, sideProgress, shotDirection,
-            landingDist, isStraightShot, shotClubType, landingAreaValue);
+        if (ai)
+            GameManager_AI.instance.SendPK_CS_DO_SHOT(
+                (byte)Ball_AI.RayCastGroundTagEnum_Static(), shotAngle, powerRatio, sideProgress, shotDirection,
+                landingDist, isStraightShot, shotClubType, landingAreaValue);
+        else
+            GameManager.instance.SendPK_CS_DO_SHOT(
+                (byte)Ball.RayCastGroundTagEnum_Static(), shotAngle, powerRatio, sideProgress, shotDirection,
+                landingDist, isStraightShot, shotClubType, landingAreaValue);
 
         // The shot packet is sent first, then the local auto action that matches the current step.
-        if (GameManager.instance.GetState() == InGameState.PUTT_STEP_1)
+        InGameState state = ai ? GameManager_AI.GetCurrentState() : GameManager.instance.GetState();
+        if (state == InGameState.PUTT_STEP_1)
         {
-            GameManager.instance.AutoPutt();
+            if (ai) GameManager_AI.instance.AutoPutt(); else GameManager.instance.AutoPutt();
         }
-        else if (GameManager.instance.GetState() == InGameState.SHOT_STEP_1)
+        else if (state == InGameState.SHOT_STEP_1)
         {
-            GameManager.instance.AutoShot();
+            if (ai) GameManager_AI.instance.AutoShot(); else GameManager.instance.AutoShot();
         }
     }
 

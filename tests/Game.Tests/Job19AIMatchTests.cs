@@ -81,4 +81,25 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
         finally { Debug.logged -= heard; Tutorial_Manager.Instance.is_tutorial = false; }
         Assert.DoesNotContain(thrown, s => s.Contains("OnExit_FLYING_END"));
     }
+
+    [Fact]
+    public void TheAIRoundsAutoButtonsWorkTheAIRound()
+    {
+        Engine.Reset();
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.AI;
+        CommonDataCenter.m_AIModeData.map_info = new List<int> { 999999 };
+        CommonDataCenter.m_AIModeData.maplist_idx = 0;
+        Application.LoadLevel("Scene_InGameGlobal_AI");
+        Engine.RunFrames(3);
+        InGameUIGlobal_AI ui = InGameUIGlobal_AI.instance;
+        try
+        {
+            ui.OnPress_Btn_Auto();
+            Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
+            GameManager_AI.instance.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
+            ui.OnPress_Btn_Hit();
+            Assert.Equal(InGameState.INIT, GameManager_AI.GetCurrentState());
+        }
+        finally { AutoGameManager.Instance.SetAutoGameType(eAutoGameType.MANUAL); }
+    }
 }
