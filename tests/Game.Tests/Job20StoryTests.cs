@@ -163,8 +163,9 @@ public class Job20StoryTests
         DataManager.PutData_Byte(key, 0);
         GameObject pf = m.pStoryScript;
         m.pStoryScript = null;   // no story panel to open
-        var step = ScreenRig.Complete(new GameObject("Panel_ClassicMode")).AddComponent<Panel_SelectStep>();
-        Program.Fill(step, 2);
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
         Assert.ThrowsAny<Exception>(() => step.InitMain(111000));
         Assert.Equal(0, DataManager.GetData_Byte(key));   // shown next time
 
