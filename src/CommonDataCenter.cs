@@ -582,14 +582,16 @@ public static class CommonDataCenter
 		m_characterCustomize = spacket.customizeInfo;
 		m_currentCharacterInstance = spacket.characterInst;
 
-		// 인벤토리 목록 6개를 받은 뒤(CountList) 씬 전환을 묻는다
-		s_pendingLists = 6;
+		// 인벤토리 목록 8개를 받은 뒤(CountList) 씬 전환을 묻는다
+		s_pendingLists = 8;
 		SendPKGetUserBaseClubItemList();
 		SendPKGetUserBallItemList();
 		SendPKGetUserClubSkinItemList();
 		SendPKGetUserClothesItemList(null);
 		SendPKGetUserBeautyItemList();
 		SendPKGetUserBuffItemList();
+		SendPKGetUserEnchantStoneItemList(-1);
+		SendPKGetUserClothesPackItemList();
 	}
 
 	static IEnumerator TransitSceneResponseFunc(WWW www)
