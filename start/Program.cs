@@ -46,10 +46,15 @@ public static partial class Program
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
 		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));
 		Application.scenes["Scene_InGameGlobal_AI"] = () => Round(typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI), "CameraManager_AI", typeof(BallManager_AI), typeof(HoleCupEffect_AI));
-		Application.scenes["Scene_ShopGlobal"] = () => Lobby(typeof(Loader_ShopGlobal), Shop);
+		Application.scenes["Scene_ShopGlobal"] = () =>
+		{
+			Lobby(typeof(Loader_ShopGlobal), Shop);
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();	// the costume views' character camera
+		};
 		Application.scenes["Scene_LockerRoom"] = () =>
 		{
 			Lobby(typeof(Loader_LockerRoom), Locker);
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();	// the character's camera, placed as it loads
 			Named((Panel<Popup_Skill>(), "SkillPopup"));	// the club popups' skill view
 		};
 		Application.scenes["Scene_ProfileInfo"] = () => Lobby(typeof(Loader_ProfileInfo), Profile);
