@@ -20,6 +20,7 @@ namespace GameServerStandIn
 		static List<int> maps = new List<int>();
 		static byte shots;
 		static long gameSeq;
+		static readonly Random draw = new Random();
 
 		static Player P { get { return Player.Current; } }
 
@@ -49,6 +50,24 @@ namespace GameServerStandIn
 			On<CS_BuyEnchantStoneItem, SC_BuyEnchantStoneItem>("ITEM/BuyEnchantStoneItem", (q, a) => a.enchant_stone_item = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)));
 			On<CS_BuyClubSkinItem, SC_BuyClubSkinItem>("ITEM/BuyClubSkinItem", (q, a) => a.instance = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)) as Global_ClubSkinItemInstance);
 			On<CS_BuyBuffItem, SC_BuyBuffItem>("ITEM/BuyBuffItem", (q, a) => a.buffItem = Buy(a, Global_BuyItemTable.GetInfoByItemIndex(q.itemIndex)));
+			// a costume pack: one held is opened, else its product is paid; it opens into its amount of the character's costumes, drawn at random
+			On<CS_UseClothesPackItemItem, SC_UseClothesPackItemItem>("ITEM/UseClothesPackItem", (q, a) =>
+			{
+				BuyItemInfo product = Global_BuyItemTable.GetBuyItemInfo(q.product_index);
+				Global_ClothesPackItemInfo pack = product != null ? Global_ClothesPackItemTable.GetItemInfo(product.item_index) : null;
+				ItemInstance held = pack != null ? P.clothesPackItemInstanceList.Find(p => p.item_index == pack.item_index) : null;
+				if (pack == null)
+					Packets.SetErrorCode(a, "ERR_NOT_EXISTS_PRODUCT");
+				else if (held != null || P.Spend(a, (eGlobal_ItemType)product.buy_asset_type, product.buy_price))
+				{
+					if (held != null && --held.remain_count <= 0)
+						P.clothesPackItemInstanceList.Remove(held);
+					a.clothes_pack_item_instance = held != null && held.remain_count > 0 ? held : null;	// none left: the client drops the pack
+					var costumes = Global_ClothesItemTable.GetAllItemInfo().Values.Where(c => c.gender == (int)P.customizeInfo.char_cd - 3000).ToList();
+					for (int i = 0; i < pack.clothes_amount && costumes.Count > 0; i++)
+						a.clothes_item_instance_list.Add((Global_ClothesItemInstance)P.Give(costumes[draw.Next(costumes.Count)].item_index, 1));
+				}
+			});
 
 			// each raised option costs the stones of its enchant cost rows from its level to the new one, taken from the stones held
 			On<CS_EnchantBaseClubItem, SC_EnchantBaseClubItem>("ITEM/EnchantBaseClubItem", (q, a) =>

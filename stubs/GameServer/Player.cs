@@ -61,7 +61,8 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
-				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance })
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance,
+				ThreadSafeSingleton<Global_ClothesItemTable>.Instance, ThreadSafeSingleton<Global_ClothesPackItemTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);
