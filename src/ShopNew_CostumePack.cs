@@ -170,11 +170,11 @@ public class ShopNew_CostumePack : ShopNew_Base
                     CommonDataCenter.SetGOLD(spacket.game_money);
 		            CommonTopMenuGlobal.UpdateTopMenu();
 
-                    // If the server returns the pack instance, it is added to the inventory. If
-                    // not, the pack identified by m_draw_index is removed.
+                    // If the server returns the pack instance, it replaces the one held. If not,
+                    // the pack identified by m_draw_index is removed.
                     if (spacket.clothes_pack_item_instance != null)
                     {
-                        CommonDataCenter.m_Inventory.AddClothesPackItemFromInstance(spacket.clothes_pack_item_instance);
+                        CommonDataCenter.m_Inventory.AddClothesPackItemFromInstance(spacket.clothes_pack_item_instance, true);
                     }
                     else
                     {

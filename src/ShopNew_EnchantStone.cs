@@ -94,7 +94,7 @@ public class ShopNew_EnchantStone : ShopNew_Base
                     // fallback popup below would then read a null instance.
                     if (spacket.enchant_stone_item != null)
                     {
-                        CommonDataCenter.m_Inventory.AddEnchantStoneFromInstance(spacket.enchant_stone_item);
+                        CommonDataCenter.m_Inventory.AddEnchantStoneFromInstance(spacket.enchant_stone_item, true);
                     }
 
                     // Uses the card's product_id field at response time, not the id the request
