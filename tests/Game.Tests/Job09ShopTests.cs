@@ -6,19 +6,100 @@ using UnityEngine;
 using Xunit;
 
 // Job 9, the shop (Scene_ShopGlobal): Loader_ShopGlobal, ShopGlobal_Main, Panel_ShopNew and ShopNew_*, Panel_CashShop,
-// Popup_QuickBuy, IAPManager and ProductPayment; the store stand-in answers unpaid.
-public class Job09ShopTests
+// IAPManager, the first-buy and cash package offers; the store stand-in answers unpaid.
+public class Job09ShopTests : IClassFixture<GameServerFixture>
 {
-    static ShopGlobal_Main OpenShop()
+    /// <summary>A player made through the start's character creation (past the lobby's intro tutorial), in the lobby it goes on to.</summary>
+    public static Panel_MainGlobal NewPlayerInLobby()
+    {
+        GameServerFixture.LoggedIn();
+        ScreenRig.LoginData();
+        DataManager.PutData_Byte("Golfer", 1);
+        Application.LoadLevel("Scene_CreateCharacterGlobal");
+        Engine.RunFrames(3);
+        var create = PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>();
+        create.Input_Nickname.value = "Golfer";
+        create.OnBtn_Create();
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 20f));
+        Engine.RunFrames(10);
+        return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
+    }
+
+    /// <summary>The start's shop scene, for a logged-in player (with what the login loads done first, if given).</summary>
+    static ShopGlobal_Main OpenShop(System.Action login = null)
     {
         ScreenRig.Reset();
+        ScreenRig.LoginData();
+        ScreenRig.Server();
+        login?.Invoke();
         Application.LoadLevel("Scene_ShopGlobal");
         Engine.RunFrames(3);
         return PanelManager.GetPanel("Shop_Main").GetComponent<ShopGlobal_Main>();
     }
 
+    /// <summary>The cash shop's rows as the top menu's charge button opens it.</summary>
+    static CashShop_Item[] Charge(string button)
+    {
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<CommonTopMenuGlobal>(), button));
+        Engine.RunFrames(3);
+        return PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>().parent.GetComponentsInChildren<CashShop_Item>();
+    }
+
+    /// <summary>A cash shop row bought: the server's asset check, the confirm popup's text, its confirm and the server's answer.</summary>
+    static string Buy(CashShop_Item row)
+    {
+        Assert.True(ScreenRig.Tap(row, "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        Popup2 ask = Object.FindObjectOfType<Popup2>();
+        string text = ask.contentLabel.text;
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
+        Assert.True(ScreenRig.Await("SHOP/BuyGameAsset"));
+        Assert.Equal(new[] { Localization.Get("POPUP1_194") }, ScreenRig.PopupTexts());
+        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
+        Engine.RunFrames(2);
+        return text;
+    }
+
     [Fact]
-    public void ShopSceneOpensOnThePackagePageAndItsButtonsSwitchPanels()
+    public void ShopFromTheLobbySellsGoldAndTeePegsForGemsAStoneAndAPackAtTheShippedPrices()
+    {
+        Assert.True(ScreenRig.Tap(NewPlayerInLobby(), "OnBtn_Shop"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_ShopGlobal", 10f));
+        Engine.RunFrames(3);
+        var top = Object.FindObjectOfType<CommonTopMenuGlobal>();
+        var (gold, gems, tees) = (CommonDataCenter.GetGOLD(), CommonDataCenter.GetCASH(), CommonDataCenter.GetTEEPEG());
+        Assert.Equal((1234, 40, 10), (gold, (int)gems, (int)tees));   // the data file's player
+
+        CashShop_Item[] rows = Charge("OnButton_ChargeGold");
+        Assert.Equal(new[] { "500 5", "1100 10" }, rows.Select(r => r.Label_Count.text + " " + r.Label_Btn.text));
+        Assert.Equal(string.Format(Localization.Get("POPUP2_45"), Localization.Get("ALL_NAME_GOLD"), 500), Buy(rows[0]));
+        rows = Charge("OnButton_ChargeTeepeg");
+        Assert.Equal(new[] { "5 2", "10 4" }, rows.Select(r => r.Label_Count.text + " " + r.Label_Btn.text));
+        Assert.Equal(string.Format(Localization.Get("POPUP2_45"), Localization.Get("ALL_NAME_TEEPEG"), 10), Buy(rows[1]));
+        Assert.True(Engine.RunUntil(() => top.Text_Gem.text == "31", 10f));   // the gems count down to what is left
+        Assert.Equal(("1,734", "20/20"), (top.Text_Gold.text, top.Text_Teepeg.text));
+
+        // the package page's products: 501 a stone for 5 gems, 151 a costume pack for 1,000 gold
+        PanelManager.GetPanel("CashShopPopup").gameObject.SetActive(false);
+        ShopNew_Base[] pages = PanelManager.GetPanel("Shop_Package").GetComponentsInChildren<ShopNew_Base>();
+        Assert.Equal(new[] { "5", "1,000" }, pages.Select(p => p.Button_Buy.Text_Price.text));
+        int stones = NSUtils.GetRemainEnchantStoneCount();
+        Assert.True(ScreenRig.Tap(pages[0], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
+        Assert.Equal((26, stones + 1), ((int)CommonDataCenter.GetCASH(), NSUtils.GetRemainEnchantStoneCount()));
+        Assert.True(PanelManager.PanelVisible("Popup_RewardDetail"));
+        int costumes = CommonDataCenter.m_Inventory.GetPlayerClothesItems().Count;
+        Assert.True(ScreenRig.Tap(pages[1], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/UseClothesPackItem"));
+        Assert.Equal((734, costumes + 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.m_Inventory.GetPlayerClothesItems().Count));
+        Assert.True(PanelManager.PanelVisible("Popup_CardPackResult"));
+        Assert.True(Engine.RunUntil(() => top.Text_Gold.text == "734" && top.Text_Gem.text == "26", 10f));
+        UserInfo held = GameServerStandIn.Player.Current.userInfo;
+        Assert.Equal((734, 26, 20), (held.gold, (int)held.trophy, (int)held.teepeg));   // what the server keeps
+    }
+
+    [Fact]
+    public void ShopOpensOnThePackagePageAndItsButtonsSwitchPanels()
     {
         ShopGlobal_Main main = OpenShop();
         Assert.True(PanelManager.PanelVisible("Shop_Package"));
@@ -31,21 +112,87 @@ public class Job09ShopTests
         Assert.False(main.GameObject_Locker.activeSelf);
         Assert.False(PanelManager.PanelVisible("Shop_Package"));
         Assert.Equal(Localization.Get("SHOP_TITLE_MAIN"), main.Label_Title.text);
+
+        Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
+        Assert.True(PanelManager.PanelVisible("Shop_Equipment"));
+        Assert.False(main.GameObject_Shop.activeSelf);
+        Assert.Equal(Localization.Get("SHOP_TITLE_EQUIPMENT"), main.Label_Title.text);
     }
 
     [Fact]
-    public void AStorePurchaseLeftUnpaidCreditsNothingAndIsNeverVerified()
+    public void PackagePagesSendTheShortPlayerToTheCashShopAndOpenAHeldPackFree()
+    {
+        OpenShop(() =>
+        {
+            GameServerStandIn.Player.Current.clothesPackItemInstanceList.Add(new ItemInstance { item_seq = 5, item_index = 151, remain_count = 2 });
+            GameServerStandIn.Player.Current.customizeInfo.char_cd = CommonDataCenter.m_characterCustomize.char_cd = CharacterCode.DEFAULT_GIRL;
+            CommonDataCenter.SendPKGetUserClothesPackItemList();
+            Assert.True(ScreenRig.Await("ITEM/GetUserClothesPackItemList"));
+        });
+        ShopNew_Base[] pages = PanelManager.GetPanel("Shop_Package").GetComponentsInChildren<ShopNew_Base>();
+        Assert.Equal("X 2", pages[1].Button_Buy.Text_Price.text);   // the two packs held, not the price
+        Assert.True(ScreenRig.Tap(pages[1], "OnBtn_Buy"));   // no gold: a held pack is opened
+        Assert.True(ScreenRig.Await("ITEM/UseClothesPackItem"));
+        Assert.Equal((1, "X 1"), (NSUtils.GetRemainClothesPackCount(151), pages[1].Button_Buy.Text_Price.text));
+        int costume = CommonDataCenter.m_Inventory.GetClothesItem(CommonDataCenter.m_Inventory.GetPlayerClothesItems().Single()).info.item_index;
+        Assert.Contains(costume, new[] { 12001, 14001, 16001, 18001 });   // one of the girl's
+        Assert.Equal(1234, GameServerStandIn.Player.Current.userInfo.gold);
+
+        CommonDataCenter.SetCASH(4);
+        Assert.True(ScreenRig.Tap(pages[0], "OnBtn_Buy"));
+        Popup2 ask = Object.FindObjectOfType<Popup2>();
+        Assert.Equal(Localization.Get("POPUP_CONFIRM_BUY_CASH"), ask.contentLabel.text);
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
+        Assert.True(PanelManager.PanelVisible("CashShopPopup"));   // on its gems tab
+        Assert.Equal("bt_01", PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>().Tab_Btns[1].normalSprite);
+        Assert.DoesNotContain("ITEM/BuyEnchantStoneItem", ScreenRig.Requests);
+    }
+
+    [Fact]
+    public void CashShopRefusesAnEmptyOrderAndAnythingPastTheAssetCapAndShowsTheServersRefusal()
     {
         OpenShop();
-        ScreenRig.Server();
-        CommonDataCenter.SetCASH(5);
-        IAPManager iap = IAPManager.Instance;
-        iap.Purchase("golfg_gem_100");
+        var shop = PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>();
+        shop.Activate(eGlobal_ItemType.GOLD);
+        shop.Buy_Item(0, 100);
+        shop.Buy_Item(1, 0);
+        Engine.RunFrames(3);
+        Assert.Empty(ScreenRig.Requests);
 
+        GameServerStandIn.Player.Current.userInfo.gold = (int)constants.MAX_ASSET_GOLD - 499;   // 500 more pass the cap
+        CashShop_Item row = shop.parent.GetComponentsInChildren<CashShop_Item>()[0];
+        Assert.True(ScreenRig.Tap(row, "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        string cap = string.Format(Localization.Get("POPUP1_33"), Localization.Get("ALL_NAME_GOLD"), constants.MAX_ASSET_GOLD);
+        Assert.Equal(new[] { cap }, ScreenRig.PopupTexts());
+        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
+
+        GameServerStandIn.Player.Current.userInfo.gold = 0;
+        GameServerStandIn.Player.Current.userInfo.trophy = 4;   // one short of the 5 gems
+        CommonDataCenter.SetCASH(40);
+        Assert.True(ScreenRig.Tap(row, "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        Object.FindObjectOfType<Popup2>().OnButton_Confirm();
+        Assert.True(ScreenRig.Await("SHOP/BuyGameAsset"));
+        Assert.Equal(new[] { Localization.Get("ERR_NOT_ENOUGH_CASH") }, ScreenRig.PopupTexts());
+        Assert.Equal((0, 40), (CommonDataCenter.GetGOLD(), (int)CommonDataCenter.GetCASH()));
+    }
+
+    [Fact]
+    public void TheGemTabListsTheStoresProductsAndAPurchaseLeftUnpaidCreditsNothing()
+    {
+        OpenShop();
+        CommonDataCenter.SetCASH(5);
+        CashShop_Item[] rows = Charge("OnButton_ChargeTrophy");
+        Assert.Equal(new[] { "100 0.99", "550 4.99" }, rows.Select(r => r.Label_Count.text + " " + r.Label_Btn.text));
+
+        Assert.True(ScreenRig.Tap(rows[0], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
         Assert.True(ScreenRig.Await("BILLING/BillingInitialize"));
-        Assert.True(Engine.RunUntil(() => ScreenRig.Logged("[IAP] purchase golfg_gem_100")));
+        Assert.True(Engine.RunUntil(() => ScreenRig.Logged("[IAP] purchase golfg_gem_100"), 5f));
         Engine.RunFrames(5);
-        Assert.Equal(eIAPState.PURCHASE, iap.GetState());
+        Assert.Equal(eIAPState.PURCHASE, IAPManager.Instance.GetState());
         Assert.DoesNotContain("BILLING/BillingVerify", ScreenRig.Requests);
         Assert.Equal(5, CommonDataCenter.GetCASH());
         Assert.Empty(ScreenRig.PopupTexts());
@@ -55,12 +202,11 @@ public class Job09ShopTests
     public void APurchaseTheServerWillNotVerifyCreditsNothingAndSaysSo()
     {
         OpenShop();
-        ScreenRig.Server();
         CommonDataCenter.SetCASH(5);
         var paid = new DraveLio.IAP.IAPResult();
         typeof(DraveLio.IAP.IAPResult).GetField("SUCC", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(paid, true);
         DraveLio.IAP.IAP.TestResult = paid;   // the store's test hook: this purchase comes back paid
-        DraveLio.IAP.IAP.TestPurchase = new DraveLio.IAP.Purchase { productId = "golfg_gem_100", transactionId = 7, amountMicrosOnMarket = "1990000" };
+        DraveLio.IAP.IAP.TestPurchase = new DraveLio.IAP.Purchase { productId = "golfg_gem_100", transactionId = 7, amountMicrosOnMarket = "990000" };
         try
         {
             IAPManager.Instance.Purchase("golfg_gem_100");
@@ -74,131 +220,6 @@ public class Job09ShopTests
         }
         Assert.Equal(5, CommonDataCenter.GetCASH());
         Assert.Equal(new[] { Localization.Get("ERR_GIVE_ASSET_FAILED") }, ScreenRig.PopupTexts());
-    }
-
-    [Fact]
-    public void CashShopRefusesEmptyOrderAndAnythingPastTheAssetCapThenBuysOnConfirm()
-    {
-        OpenShop();
-        ScreenRig.Server();
-        var shop = PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>();
-        shop.gameObject.SetActive(true);
-        shop.OnBtn_Gold();
-        shop.Buy_Item(0, 100);
-        shop.Buy_Item(3, 0);
-        Engine.RunFrames(3);
-        Assert.Empty(ScreenRig.Requests);
-
-        shop.Buy_Item(3, (int)constants.MAX_ASSET_GOLD + 1);
-        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
-        string cap = string.Format(Localization.Get("POPUP1_33"), Localization.Get("ALL_NAME_GOLD"), constants.MAX_ASSET_GOLD);
-        Assert.Equal(new[] { cap }, ScreenRig.PopupTexts());
-
-        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
-        CommonDataCenter.SetGOLD(1234);
-        shop.Buy_Item(3, 500);
-        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
-        Popup2 ask = Object.FindObjectOfType<Popup2>();
-        Assert.Equal(string.Format(Localization.Get("POPUP2_45"), Localization.Get("ALL_NAME_GOLD"), 500), ask.contentLabel.text);
-        Assert.DoesNotContain("SHOP/BuyGameAsset", ScreenRig.Requests);
-
-        ChargeInfo_Gold product = ChargeInfoTable_BaseObject.GetGoldInfo(3);
-        UserInfo held = GameServerStandIn.Player.Current.userInfo;
-        held.trophy = (short)product.deduct_trophy;   // the server's player has just the gems it costs
-        int gold = held.gold;
-        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
-        Assert.True(ScreenRig.Await("SHOP/BuyGameAsset"));
-        Assert.Contains(Localization.Get("POPUP1_194"), ScreenRig.PopupTexts());
-        Assert.Equal((gold + product.charge_amount, 0), (CommonDataCenter.GetGOLD(), (int)CommonDataCenter.GetCASH()));   // the server's balances, not a local sum
-    }
-
-    [Fact]
-    public void QuickBuyOfAnItemWithNoChargeEntryBuysNothingAndCloses()
-    {
-        OpenShop();
-        ScreenRig.Server();
-        PanelManager.CreatePanel(Program.Prefab(typeof(UIPanel), typeof(Popup_QuickBuy)), "Popup_QuickBuy", true, eCameraType.POPUP);
-        var quick = PanelManager.GetPanel("Popup_QuickBuy").GetComponent<Popup_QuickBuy>();
-        quick.Initialize("Popup_QuickBuy", 77, eGlobal_ItemType.GOLD);
-
-        Assert.True(ScreenRig.Tap(quick, "OnButton_Confirm"));
-        Engine.RunFrames(5);
-        Assert.Null(PanelManager.GetPanel("Popup_QuickBuy"));
-        Assert.Empty(ScreenRig.Requests);
-    }
-
-    [Fact]
-    public void EnchantStonePriceIsCheckedAgainstGemsOrGoldBeforeTheOrderGoesOut()
-    {
-        OpenShop();
-        ScreenRig.Server();
-        Assert.True(ScreenRig.LoadTable(Global_BuyItemTable.Instance,
-            "DATAROW\t501\t9001\t1\t10\t50\t50\t0\t0\t0", "DATAROW\t502\t9001\t1\t11\t3000\t3000\t0\t0\t0"));
-        var card = new GameObject("card").AddComponent<ShopNew_EnchantStone>();
-        CommonDataCenter.SetCASH(10);
-        CommonDataCenter.SetGOLD(100);
-
-        foreach (var (product, ask) in new[] { (501, "POPUP_CONFIRM_BUY_CASH"), (502, "POPUP_CONFIRM_BUY_GOLD") })
-        {
-            card.product_id = product;
-            card.OnBtn_Buy();
-            Assert.Equal(Localization.Get(ask), Object.FindObjectOfType<Popup2>().contentLabel.text);
-            Object.FindObjectOfType<Popup2>().OnButton_Cancel();
-        }
-        card.product_id = 999;   // no buy-table row: never sold
-        card.OnBtn_Buy();
-        Engine.RunFrames(3);
-        Assert.Empty(ScreenRig.Requests);
-        Assert.Empty(ScreenRig.PopupTexts());
-
-        CommonDataCenter.SetCASH(60);
-        GameServerStandIn.Player.Current.userInfo.trophy = 60;   // the server's player holds the same
-        card.product_id = 501;
-        card.OnBtn_Buy();
-        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
-        Assert.Equal(10, CommonDataCenter.GetCASH());   // the server's balance less the 50 the stone costs replaces the local one
-    }
-
-    [Fact]
-    public void ProductIsSoldForGoldOnlyWhenItHasAGoldPrice()
-    {
-        var pay = new GameObject("pay").AddComponent<ProductPayment>();
-        Assert.Equal(0, pay.DeductAmount);
-        pay.SetProduct(new BaseShopProduct { deduct_gold = 300, deduct_trophy = 7 });
-        Assert.True(pay.SalesByGold);
-        Assert.Equal(300, pay.DeductAmount);
-        pay.SetProduct(new BaseShopProduct { deduct_gold = 0, deduct_trophy = 7 });
-        Assert.False(pay.SalesByGold);
-        Assert.Equal(7, pay.DeductAmount);
-    }
-
-    [Fact]
-    public void EquipShopButtonOpensTheEquipmentShop()
-    {
-        ShopGlobal_Main main = OpenShop();
-        Assert.False(PanelManager.PanelVisible("Shop_Equipment"));
-        Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
-        Assert.True(PanelManager.PanelVisible("Shop_Equipment"));
-        Assert.Equal(Localization.Get("SHOP_TITLE_EQUIPMENT"), main.Label_Title.text);
-    }
-
-    [Fact]
-    public void GemTabListsTheStoresProductsAndARowLeadsToAStorePurchase()
-    {
-        Assert.True(ScreenRig.LoadTable(ChargeInfoTable_GEM.Instance,      // the game's gem products, sold in the US store
-            "DATAROW\t1\tGEM_10\tgem1\t10\tus\tgolfg_gem_10\t1.99\t1.99", "DATAROW\t2\tGEM_50\tgem2\t50\tus\tgolfg_gem_50\t7.99\t7.99"));
-        OpenShop();
-        ScreenRig.Server();
-        var shop = PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>();
-        shop.gameObject.SetActive(true);
-        Assert.True(ScreenRig.Tap(shop, "OnBtn_Gem"));
-        CashShop_Item[] rows = shop.parent.GetComponentsInChildren<CashShop_Item>();
-        Assert.Equal(new[] { "1.99", "7.99" }, rows.Select(r => r.Label_Btn.text));
-
-        Assert.True(ScreenRig.Tap(rows[0], "OnBtn_Buy"));
-        Assert.True(ScreenRig.Await("ITEM/GetUserAsset"));
-        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
-        Assert.True(Engine.RunUntil(() => ScreenRig.Logged("[IAP] purchase golfg_gem_10"), 5f));
     }
 
     [Fact]

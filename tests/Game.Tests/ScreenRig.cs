@@ -65,10 +65,21 @@ static class ScreenRig
         NMSession.CreateSession();   // the sign-in session the login opens
         CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
+        GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Application.LoadLevel("Scene_Login");   // the managers of start's login scene, which live on through the scenes
         Application.LoadLevel("Scene_Empty");
         lock (log) log.Clear();
         awaited.Clear();
+    }
+
+    /// <summary>The shipped tables and the served language file, as the login leaves them (no rows an earlier test loaded of
+    /// its own); run before the scene is loaded.</summary>
+    public static void LoginData()
+    {
+        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);
+        TableLoader.m_bFinished = false;
+        TableLoader.Instance.LoadTableStart();
+        Engine.RunUntil(TableLoader.IsInitialized, 10f);
     }
 
     /// <summary>Points the game at the game server stand-in, with the packet key of its session, as the login leaves it.</summary>
