@@ -132,7 +132,11 @@ public static partial class Program
 		l.pfPopupClubSkinSkillUpgrade = Panel<Popup_ClubSkinSkillUpgrade>();
 		l.pfPopupBuyClubSkin = Panel<Popup_BuyClubSkin>();
 		l.pfPopupBaseClubUpgrade = Panel<Popup_BaseClubUpgrade>();
-		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
+		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>(p =>
+		{
+			Rows<Slot_PassiveList>(p.WrapContent_Passive);	// the club's passive options, a row each down the list
+			p.WrapContent_Passive.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
 		l.pfPanelEventList = EventList();
 		l.pfPanelTotalHelp = TotalHelp();
 	}
