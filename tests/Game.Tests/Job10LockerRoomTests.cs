@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // Job 10, the locker room and equipment (Scene_LockerRoom): Loader_LockerRoom, Panel_MainLockerRoom's tabs and new-item
-// markers, Panel_MainEquip's gear score, enchant stone count and club tutorial offer.
-public class Job10LockerRoomTests
+// markers, Panel_MainEquip's gear score, enchant stone count and club tutorial offer, Popup_BaseClubUpgrade's enchant.
+public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
 {
     static Panel_MainLockerRoom OpenLocker()
     {
@@ -19,6 +19,54 @@ public class Job10LockerRoomTests
         CommonDataCenter.m_Inventory = new Inventory();
         CommonDataCenter.m_userInfo.gameNick = "Me";
         DataManager.PutData_Byte("TUTO_COSTUME_Me", 1);   // past the costume tutorial, which the costume tab offers first
+    }
+
+    [Fact]
+    public void LockerFromTheLobbyEnchantsAClubThroughItsUpgradePopupWithTheStonesHeld()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial, which the costume tab offers first
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        var ask = Object.FindObjectOfType<Popup_AskTutorial>();
+        Assert.Equal(Localization.Get("POPUP_ASKTUTORIAL_CLUB_UPGRADE"), ask.contentLabel.text);
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Cancel"));
+        Engine.RunFrames(2);   // the club list lays out its rows
+        Panel_MainEquip equip = locker.GameObject_MainEquip;
+        Slot_ClubList wood = equip.WrapContent_ClubList.GetComponentsInChildren<Slot_ClubList>()[0];
+        Assert.Equal(("Lv.0", "Distance 200", "30"), (wood.Label_Level.text, wood.Label_Distance.text, equip.Label_EnchantStoneCount.text));
+
+        Assert.True(ScreenRig.Tap(wood, "OnButton_Upgrade"));
+        var upgrade = PanelManager.GetPanel("Popup_BaseClubUpgrade").GetComponent<Popup_BaseClubUpgrade>();
+        Assert.Equal(("ITEM_NAME_40001", "Lv.0", "30"), (upgrade.Label_BaseClubName.text, upgrade.Label_Level.text, upgrade.Label_RemainStoneCount.text));
+        Assert.False(upgrade.Button_EnchantBaseClub.isEnabled);
+        StatUpgradeBox distance = upgrade.StatBox[0];
+        Assert.True(ScreenRig.Tap(distance, "OnClick_Plus", distance.Button_PlusLevel));
+        Assert.True(ScreenRig.Tap(distance, "OnClick_Plus", distance.Button_PlusLevel));   // two levels: the stones of levels 0 and 1
+        Assert.Equal(("Lv.2 after enchanting", "2"), (upgrade.Label_Level.text, upgrade.Label_AmountStoneCount.text));
+        Assert.True(ScreenRig.Tap(upgrade, "OnButton_Passive"));
+        Slot_PassiveList passive = PanelManager.GetPanel("Popup_PassiveOptionInfo").GetComponentInChildren<Slot_PassiveList>();
+        Assert.Equal("Opens at Lv.10", passive.Label_NotActivatedInfo.text);
+        PanelManager.GetPanel("Popup_PassiveOptionInfo").GetComponent<Popup_PassiveOptionInfo>().OnButton_Close();
+
+        Assert.True(ScreenRig.Tap(upgrade, "OnButton_Upgrade", upgrade.Button_EnchantBaseClub));
+        Popup2 confirm = Object.FindObjectOfType<Popup2>();
+        Assert.Equal("Enchant the club with 2 stones?", confirm.contentLabel.text);
+        Assert.True(ScreenRig.Tap(confirm, "OnButton_Confirm"));
+        Assert.True(ScreenRig.Await("ITEM/EnchantBaseClubItem"));
+        Assert.True(Engine.RunUntil(() => upgrade.Label_Level.text == "Lv.2", 5f));   // after the upgrade effect
+        Assert.Equal("28", upgrade.Label_RemainStoneCount.text);
+        Assert.True(ScreenRig.Tap(upgrade, "OnButton_Close"));
+        Assert.Equal(("Lv.2", "Distance 202", "28"), (wood.Label_Level.text, wood.Label_Distance.text, equip.Label_EnchantStoneCount.text));
+        Assert.Equal(new[] { 2 }, GameServerStandIn.Player.Current.baseClubs.Find(c => c.item_index == 40001).option_lv);
+        Assert.Equal(28, GameServerStandIn.Player.Current.enchantStoneItems[0].remain_count);
+
+        locker.OnClick_Costume();
+        locker.OnClick_Equip();
+        Assert.Null(Object.FindObjectOfType<Popup_AskTutorial>());   // declined once, and a club is upgraded now
     }
 
     [Fact]
@@ -44,22 +92,6 @@ public class Job10LockerRoomTests
         DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL, 1);
         ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip);   // the open tab's button is off
         Assert.Equal(1, DataManager.GetData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL));
-    }
-
-    [Fact]
-    public void ClubTutorialIsOfferedUntilDeclinedOnce()
-    {
-        NewPlayer();
-        Panel_MainLockerRoom locker = OpenLocker();
-        locker.OnClick_Equip();
-        var ask = Object.FindObjectOfType<Popup_AskTutorial>();
-        Assert.Equal(Localization.Get("POPUP_ASKTUTORIAL_CLUB_UPGRADE"), ask.contentLabel.text);
-        Assert.True(ScreenRig.Tap(ask, "OnButton_Cancel"));
-        Assert.Equal(1, DataManager.GetData_Int(Panel_MainEquip.KEY_CLUB_TUTORIAL));
-
-        locker.OnClick_Costume();
-        locker.OnClick_Equip();
-        Assert.Null(Object.FindObjectOfType<Popup_AskTutorial>());
     }
 
     [Fact]

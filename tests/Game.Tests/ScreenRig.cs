@@ -65,6 +65,8 @@ static class ScreenRig
         NMSession.CreateSession();   // the sign-in session the login opens
         CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
+        foreach (string waiting in new[] { "_CharacterLoadState", "CharacterLoadCallback" })   // nor a screen waiting for its character
+            typeof(CharacterManager).GetField(waiting, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Application.LoadLevel("Scene_Login");   // the managers of start's login scene, which live on through the scenes
         Application.LoadLevel("Scene_Empty");
