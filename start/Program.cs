@@ -451,7 +451,7 @@ public static partial class Program
 		return pf;
 	}
 
-	/// <summary>The PVP ranking popup (the lobby's and the PVP lobby's): its five tabs and fourteen labels, its row prefabs.</summary>
+	/// <summary>The PVP ranking popup (the lobby's and the PVP lobby's): its five tabs and fourteen labels, its row prefabs and vertical lists.</summary>
 	static GameObject Ranking()
 	{
 		return Popup<Panel_PVPRanking>(p =>
@@ -461,6 +461,7 @@ public static partial class Program
 			p.pfRankingListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
 			p.pfRankingFriendListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
 			foreach (var row in new[] { p.pfRankingListItem, p.pfRankingFriendListItem, p.myRanking }) Add(row.sprite_Info, typeof(UIButton));	// its info button
+			foreach (var list in new[] { p.wrapContentOther, p.wrapContentFriends }) list.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down
 		});
 	}
 
