@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // Job 11, profile, records and ranking (Scene_ProfileInfo): Loader_ProfileInfo, Panel_ProfileInfo with Info_*, and
-// Panel_PVPRanking's ranking order.
-public class Job11ProfileTests
+// Panel_PVPRanking (the PVP lobby's ranking button) and its ranking order.
+public class Job11ProfileTests : IClassFixture<GameServerFixture>
 {
     static Panel_ProfileInfo OpenProfile(string nick)
     {
@@ -38,16 +38,24 @@ public class Job11ProfileTests
     }
 
     [Fact]
-    public void OwnProfileHasNoFriendRequest()
+    public void OwnProfileFromTheLobbyShowsTheServersRecordsAndNoFriendRequest()
     {
-        Panel_ProfileInfo profile = OpenProfile("Me");
+        Assert.True(ScreenRig.Tap(Job09ShopTests.NewPlayerInLobby(), "OnBtn_MyInfo"));
         Assert.True(ScreenRig.Await("RECORD/GetPersonalRecord"));
+        Panel_ProfileInfo profile = PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
         Assert.Equal(Localization.Get("MAIN_TITLE_BUTTON_MY_INFO"), profile.text_InfoName.text);
         Assert.False(profile.btn_FriendRequests.gameObject.activeSelf);
+        Info_Record record = profile.myInfo_Record;
+        Assert.Equal(("4", "1", "0"), (record.Text_GameNum.text, record.Text_WinNum.text, record.Text_LoseNum.text));   // games, wins, losses
+
+        Assert.True(ScreenRig.Tap(profile, "OnBtn_Record"));
+        Engine.RunFrames(3);
+        UIWrapContent_MyRecordItem longest = record.Wrap_Record.GetComponentsInChildren<UIWrapContent_MyRecordItem>().OrderBy(r => -r.transform.localPosition.y).First();
+        Assert.Equal((Localization.Get("PROFILE_INFO_RECORD_TYPE_01"), "231.5 m"), (longest.Text_RecordType.text, longest.Text_MyRecord.text));
+        Assert.Equal(231.5f, CommonDataCenter.m_myStatistics.longest_drive_dist);   // kept: the next profile asks without self
         profile.OnClick_InviteFriends();
         Engine.RunFrames(3);
         Assert.DoesNotContain("SOCIAL/RequestFriend", ScreenRig.Requests);
-        Assert.Equal(string.Empty, CommonDataCenter.selectUserNickname);   // the hand-off is read once
     }
 
     static Global_RankData Rank(int user, int value) => new Global_RankData { userCode = user, rankValue = value, rank = 9 };
@@ -78,45 +86,27 @@ public class Job11ProfileTests
         Assert.Equal(9, list[3].rank);
     }
 
-    static RankingItem Row(Transform parent)
-    {
-        var row = new GameObject("RankingItem").AddComponent<RankingItem>();
-        row.transform.SetParent(parent, false);
-        Program.Fill(row, 1);
-        row.sprite_Info.gameObject.AddComponent<UIButton>();
-        return row;
-    }
-
     [Fact]
-    public void RankingAnswerIsShownAfterMyChangedPrizeMoneyReranksIt()
+    public void PVPRankingButtonShowsTheServersRanksAfterMyChangedPrizeMoneyReranksThem()
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
+        GameServerFixture.LoggedIn();
+        ScreenRig.LoginData();
         PacketManager.Instance.userCode.Set(42);
         CommonDataCenter.m_userInfo.gameNick = "Me";
         CommonDataCenter.m_userInfo.golfTournament.prizeMoney = 900;
+        Application.LoadLevel("Scene_PVPMainGlobal");
+        Engine.RunFrames(3);
         var answer = new GARVEDEX.SC_GetRanking { myRank = new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } };
         answer.ranks.AddRange(new[] { new Global_RankData { userCode = 7, nickName = "Kim", rank = 1, rankValue = 500 },
             new Global_RankData { userCode = 9, nickName = "Lee", rank = 2, rankValue = 300 }, new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } });
         GameServerFixture.Answers(("RANKING/GetRanking", answer));
-        var go = new GameObject("Panel_PVPRanking");     // the lobby's ranking panel, its rows as the scene file's
-        go.SetActive(false);
-        go.AddComponent<TweenScale>();
-        go.AddComponent<TweenAlpha>();
-        var panel = go.AddComponent<Panel_PVPRanking>();
-        panel.labelTexts = Enumerable.Range(0, 14).Select(_ => new GameObject("label").AddComponent<UILabel>()).ToArray();
-        panel.btnRankingKinds = Enumerable.Range(0, 5).Select(_ => new GameObject("tab").AddComponent<UIButton>()).ToArray();
-        panel.myRanking = Row(go.transform);
-        Program.Fill(panel, 2);
-        panel.wrapContentOther.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-        panel.pfRankingListItem = Row(new GameObject("Prefabs").transform);
-        go.SetActive(true);
 
-        panel.GetRanking();
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>(), "OnClick_Ranking"));
         Assert.True(ScreenRig.Await("RANKING/GetRanking"));
+        var panel = PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
         RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().OrderBy(r => -r.transform.localPosition.y).ToArray();
-        Assert.Equal(new[] { "Me", "Kim", "Lee" }, rows.Select(r => r.label_Name.text));
-        Assert.Equal(string.Format("{0:n0}", 900), rows[0].label_Prize.text);
+        Assert.Equal(new[] { "Me 900 icon_rank_01", "Kim 500 icon_rank_02", "Lee 300 icon_rank_03" },
+            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + r.sprite_Ranking.spriteName));
         Assert.Equal((string.Format("{0:n0}", 900), false), (panel.myRanking.label_Prize.text, panel.myRanking.label_Ranking.gameObject.activeSelf));   // first: a medal, no number
     }
 }
