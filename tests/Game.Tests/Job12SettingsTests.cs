@@ -4,15 +4,19 @@ using Xunit;
 // Job 12, the settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
 // server on close, channel linking through AppManager/AppProcessor.ConnectToChannel, and the licence view (Popup_License
 // on the stage map), whose licence check stays in force.
-public class Job12SettingsTests
+public class Job12SettingsTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby with its settings panel, opened as the lobby's settings button does.</summary>
+    /// <summary>The lobby with its settings panel, opened as the lobby's settings button does, for a logged-in player past the
+    /// lobby's intro tutorial.</summary>
     static Panel_MainSetting OpenSettings(bool fresh = true)
     {
         if (fresh)
         {
-            ScreenRig.Reset();
-            ScreenRig.Server();
+            GameServerFixture.LoggedIn();
+            ScreenRig.LoginData();
+            CommonDataCenter.m_userInfo.gameNick = "Golfer";
+            DataManager.PutData_Byte("Golfer", 1);
+            DataManager.Save();
         }
         Application.LoadLevel("Scene_MainGlobal");
         Engine.RunFrames(3);
@@ -58,7 +62,6 @@ public class Job12SettingsTests
         game.OnSlider_EffectSound();
         ScreenRig.Tap(settings, "OnBtn_Close");
         Assert.True(ScreenRig.Await("LOBBY/ChangeGameSetting"));
-
         game = OpenSettings(false).mainSetting_Game;
         Assert.Equal(Localization.Get("ALL_TITLE_BUTTON_OFF"), game.Text_BGM.text);
         Assert.False(game.Slider_BGM.collider.enabled);
@@ -94,8 +97,8 @@ public class Job12SettingsTests
 
     static StageGlobal_Main OpenMapWithLicenceView(int licences)
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
+        GameServerFixture.LoggedIn();
+        ScreenRig.LoginData();
         var stage = CommonDataCenter.m_GlobalStageModeData;
         stage.aquired_license = licences;
         stage.reward_max = 1000;
@@ -116,6 +119,10 @@ public class Job12SettingsTests
         Assert.True(map.sprite_GoldNoti.activeSelf);
         view.OnBtn_GetLicenseReward();
         Assert.True(ScreenRig.Await("GAME/GiveLicenceReward"));
+        Assert.True(ScreenRig.Tap(view, "OnBtn_ViewLicense"));
+        var licences = PanelManager.GetPanel("Popup_ViewLicense").GetComponent<Popup_ViewLicense>();
+        Assert.True(licences.gameObject.activeSelf);
+        Assert.Equal("[FFFF00]1[FFFFFF] / 3", licences.Text_ClearLicenseTotal.text);   // of the three shipped licences
 
         map = OpenMapWithLicenceView(0);
         view = PanelManager.GetPanel("Popup_License").GetComponent<Popup_License>();
