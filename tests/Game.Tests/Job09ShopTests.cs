@@ -15,9 +15,11 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         GameServerFixture.LoggedIn();
         ScreenRig.LoginData();
         DataManager.PutData_Byte("Golfer", 1);
+        DataManager.Save();
         Application.LoadLevel("Scene_CreateCharacterGlobal");
         Engine.RunFrames(3);
         var create = PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>();
+        create.OnBtn_Guy();   // the lobby plays his idle once the male animations are in (it waits for no others)
         create.Input_Nickname.value = "Golfer";
         create.OnBtn_Create();
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 20f));

@@ -26,6 +26,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     {
         Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
         DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial, which the costume tab offers first
+        DataManager.Save();
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
         Engine.RunFrames(3);
