@@ -46,10 +46,15 @@ public static partial class Program
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
 		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));
 		Application.scenes["Scene_InGameGlobal_AI"] = () => Round(typeof(Loader_InGame_AI), typeof(GameManager_AI), typeof(InGameUIGlobal_AI), "CameraManager_AI", typeof(BallManager_AI), typeof(HoleCupEffect_AI));
-		Application.scenes["Scene_ShopGlobal"] = () => Lobby(typeof(Loader_ShopGlobal), Shop);
+		Application.scenes["Scene_ShopGlobal"] = () =>
+		{
+			Lobby(typeof(Loader_ShopGlobal), Shop);
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();	// the costume views' character camera
+		};
 		Application.scenes["Scene_LockerRoom"] = () =>
 		{
 			Lobby(typeof(Loader_LockerRoom), Locker);
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();	// the character's camera, placed as it loads
 			Named((Panel<Popup_Skill>(), "SkillPopup"));	// the club popups' skill view
 		};
 		Application.scenes["Scene_ProfileInfo"] = () => Lobby(typeof(Loader_ProfileInfo), Profile);
@@ -127,7 +132,11 @@ public static partial class Program
 		l.pfPopupClubSkinSkillUpgrade = Panel<Popup_ClubSkinSkillUpgrade>();
 		l.pfPopupBuyClubSkin = Panel<Popup_BuyClubSkin>();
 		l.pfPopupBaseClubUpgrade = Panel<Popup_BaseClubUpgrade>();
-		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>();
+		l.pfPopupPassiveOptionInfo = Panel<Popup_PassiveOptionInfo>(p =>
+		{
+			Rows<Slot_PassiveList>(p.WrapContent_Passive);	// the club's passive options, a row each down the list
+			p.WrapContent_Passive.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
 		l.pfPanelEventList = EventList();
 		l.pfPanelTotalHelp = TotalHelp();
 	}
@@ -442,7 +451,7 @@ public static partial class Program
 		return pf;
 	}
 
-	/// <summary>The PVP ranking popup (the lobby's and the PVP lobby's): its five tabs and fourteen labels, its row prefabs.</summary>
+	/// <summary>The PVP ranking popup (the lobby's and the PVP lobby's): its five tabs and fourteen labels, its row prefabs and vertical lists.</summary>
 	static GameObject Ranking()
 	{
 		return Popup<Panel_PVPRanking>(p =>
@@ -452,6 +461,7 @@ public static partial class Program
 			p.pfRankingListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
 			p.pfRankingFriendListItem = Prefab(typeof(RankingItem)).GetComponent<RankingItem>();
 			foreach (var row in new[] { p.pfRankingListItem, p.pfRankingFriendListItem, p.myRanking }) Add(row.sprite_Info, typeof(UIButton));	// its info button
+			foreach (var list in new[] { p.wrapContentOther, p.wrapContentFriends }) list.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down
 		});
 	}
 
