@@ -57,7 +57,10 @@ static class ScreenRig
     public static void Reset()
     {
         _ = GameServerFixture.Url;   // the game set up as start sets it up
+        GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Engine.Reset();
+        var load = typeof(CharacterManager).GetField("_CharacterLoadState", BindingFlags.NonPublic | BindingFlags.Static);
+        load.SetValue(null, Enum.ToObject(load.FieldType, 0));   // the character loader waits for nothing, as at a new start
         PanelManager.OnSceneChanging();
         Application.rootFolder = Path.Combine(Path.GetTempPath(), "t3-" + Guid.NewGuid().ToString("N"));
         DataManager.Load();
@@ -115,6 +118,15 @@ static class ScreenRig
         button.onClick.Clear();
         button.onClick.Add(new EventDelegate(target, handler));
         return UICamera.Click(button.gameObject);
+    }
+
+    /// <summary>The shipped tables, read from the stand-in's table bundle by the game's TableLoader as the login reads them.</summary>
+    public static void Tables()
+    {
+        TableLoader.m_bFinished = false;
+        new GameObject("Social_Manager").AddComponent<Social_Manager>();   // the login scene's, which the loader reports to
+        TableLoader.Instance.LoadTableStart();
+        Assert(Engine.RunUntil(TableLoader.IsInitialized, 10f));
     }
 
     /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
