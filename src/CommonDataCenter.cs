@@ -326,6 +326,11 @@ public static class CommonDataCenter
 			if (item != null)
 				detail.costume_item_list.Add(item.instance);
 		}
+		// 헤어(head)와 얼굴(face)은 미용 아이템 목록에서 찾는다(아이템 번호가 키)
+		detail.beauty_item_list.Clear();
+		foreach (ItemIdentifier beauty in new ItemIdentifier[] { ci.head, ci.face })
+			if (m_Inventory.GetBeautyItem(beauty.index) != null)
+				detail.beauty_item_list.Add(m_Inventory.GetBeautyItem(beauty.index).instance);
 		m_slog_EquipSkin = ci.club_skin.index;
 	}
 

@@ -20,6 +20,7 @@ public class CreateCharacterGlobal_Main : MonoBehaviour
 	CharacterCustomize m_custom = new CharacterCustomize();
 	CharacterCustomize m_backup;
 	bool m_isSending;
+	bool m_isWaitingCharacter;
 
 	void Start()
 	{
@@ -44,11 +45,19 @@ public class CreateCharacterGlobal_Main : MonoBehaviour
 		SetMainMenu();
 	}
 
+	// 모델을 받는 중이면 캐릭터가 생긴 뒤(Update) 입힌다
 	void ApplyCustom()
 	{
 		Character character = CharacterManager.GetCharacter();
+		m_isWaitingCharacter = character == null;
 		if (character != null)
 			character.SetCustom(m_custom);
+	}
+
+	void Update()
+	{
+		if (m_isWaitingCharacter && CharacterManager.GetCharacter() != null)
+			ApplyCustom();
 	}
 
 	#region 꾸미기

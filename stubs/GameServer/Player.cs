@@ -30,6 +30,8 @@ namespace GameServerStandIn
 		public List<Global_ClothesItemInstance> clothesItems = new List<Global_ClothesItemInstance>();
 		public List<ItemInstance> beautyItems = new List<ItemInstance>(), buffItems = new List<ItemInstance>(), enchantStoneItems = new List<ItemInstance>(),
 			drawItems = new List<ItemInstance>(), clothesPackItemInstanceList = new List<ItemInstance>();
+		// EVENT/GetEventList
+		public List<EventBannerInfo> m_BannerInfoList = new List<EventBannerInfo>();
 		// MAIL/GetMailList, SOCIAL/GetInfo
 		public List<MailInfo> mails = new List<MailInfo>();
 		public List<FriendInfoAccepted> m_acceptedFriendList = new List<FriendInfoAccepted>();
@@ -156,7 +158,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The character the player makes: its name, look, caddie and language, and what a round needs, worn: the
-		/// character's default equipment, a wood and a putter, the first club skin and ball, and the body of its look.
+		/// character's default equipment, a wood and a putter, the first club skin and ball, and the hair, face, skin and
+		/// body of its look.
 		/// </summary>
 		public void Create(CS_CreateNewPlayer q)
 		{
@@ -174,6 +177,13 @@ namespace GameServerStandIn
 				WearFirst("club", Global_BaseClubItemTable.GetAllInfos().Values.Where(c => c.club_kind_cd == (byte)kind).Select(c => c.item_index));
 			WearFirst("club_skin", Global_ClubSkinItemTable.GetAllInfos().Keys);
 			WearFirst("ball", Global_BallItemTable.GetAllInfos().Keys);
+			foreach (var (slot, part, preset) in new[] { ("head", eEquipType.HEAD, customizeInfo.hair_preset), ("face", eEquipType.FACE, customizeInfo.face_preset) })
+			{
+				Global_BeautyItemInfo look = Global_BeautyItemTable.GetItemInfo(new ItemKey(character, preset, (byte)part));
+				WearFirst(slot, look != null ? new[] { look.item_index } : new int[0]);
+			}
+			SkinColor skin = Global_BeautyItemTable.GetSkinInfo(new ItemKey(character, customizeInfo.skin_preset, (byte)eEquipType.SKIN));
+			WearFirst("skin", skin != null ? new[] { skin.item_index } : new int[0]);
 			BodyStyle body = Global_BeautyItemTable.GetBodyInfo(new ItemKey(character, customizeInfo.body_preset, (byte)eEquipType.BODY));
 			WearFirst("body", body != null ? new[] { body.item_index } : new int[0]);
 		}

@@ -1,4 +1,5 @@
 using System.Linq;
+using Shared;
 using UnityEngine;
 using Xunit;
 
@@ -9,20 +10,39 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
     static CreateCharacterGlobal_Main Open()
     {
         GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
         Application.LoadLevel("Scene_CreateCharacterGlobal");
         Engine.RunFrames(3);
         return PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>();
     }
 
+    /// <summary>The hair and face items of a look.</summary>
+    static int[] HairAndFace(CharacterCustomize look)
+    {
+        return new[] { (look.hair_preset, eEquipType.HEAD), (look.face_preset, eEquipType.FACE) }
+            .Select(p => Global_BeautyItemTable.GetItemInfo(new ItemKey((int)look.char_cd, p.Item1, (byte)p.Item2)).item_index).ToArray();
+    }
+
     [Fact]
-    public void NewPlayerIsCreatedOnTheServerAndTakenOnToTheLobby()
+    public void NewPlayerIsCreatedWithItsLookAndTheNextLoginTakesItToTheLobby()
     {
         CreateCharacterGlobal_Main main = Open();
+        // the first look, drawn at random, is put on once the model has come
+        Assert.True(Engine.RunUntil(() => new[] { 5001, 5002 }.Any(hair => CharacterManager.GetCharacter()?.WearCostume(hair) == true), 10f));
         main.Input_Nickname.value = " Golfer ";
-        main.OnBtn_Create();
-        Assert.True(Engine.RunUntil(() => ScreenRig.Requests.Contains("LOBBY/GetPlayerInfo"), 10f));   // the lobby's data asked for
-        Assert.Equal("Golfer", CommonDataCenter.m_userInfo.gameNick);
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Create"));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 20f));
+        CharacterInstanceDetail detail = CommonDataCenter.GetCharacterDetail();
+        Assert.Equal(("Golfer", 3001), (CommonDataCenter.m_userInfo.gameNick, detail.character_index));
+        Assert.Equal(HairAndFace(CommonDataCenter.m_characterCustomize), detail.beauty_item_list.Select(i => i.item_index));   // the lobby's character wears them
+
+        GameServerStandIn.Player created = GameServerStandIn.Player.Current;
+        ScreenRig.Reset();          // a next start of the game, against the same server
+        GameServerStandIn.Player.Current = created;
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 30f));
+        Assert.DoesNotContain("LOGIN/CreateNewPlayer", ScreenRig.Requests);
+        Assert.Equal(("Golfer", 3001), (CommonDataCenter.m_userInfo.gameNick, CommonDataCenter.GetCharacterDetail().character_index));
     }
 
     [Fact]
@@ -48,10 +68,9 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
     public void EmptyOrProhibitedNicknamesAreNotSent()
     {
         CreateCharacterGlobal_Main main = Open();
-        Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<ProhibitWordTable>.Instance, "badword"));
         main.Input_Nickname.value = "   ";
         main.OnBtn_Create();
-        main.Input_Nickname.value = "xBadWordx";
+        main.Input_Nickname.value = "xAdminx";      // a shipped prohibited word within it
         main.OnBtn_Create();
         Engine.RunFrames(10);
         Assert.Empty(ScreenRig.Requests);
