@@ -41,7 +41,16 @@ public static partial class Program
 				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
 				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
 			}));
-		Application.scenes["Scene_MainGlobal"] = () => Lobby(typeof(Loader_MainGlobal), MainLobby);
+		Application.scenes["Scene_MainGlobal"] = () =>
+		{
+			Lobby(typeof(Loader_MainGlobal), MainLobby);
+			// the level box's button fills and shows the level detail (wired on the panel the loader made: the stand-in's
+			// Instantiate does not copy an onClick list)
+			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
+			var box = main.levelbox.gameObject.AddComponent<UIButton>();
+			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
+			box.onClick.Add(new EventDelegate(main.LevelDetail, "Show"));
+		};
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
 		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));

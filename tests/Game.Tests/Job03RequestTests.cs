@@ -11,7 +11,7 @@ using Xunit;
 public class Job03RequestTests : IClassFixture<GameServerFixture>
 {
     [Fact]
-    public void TransitAfterLoginAsksForThePlayerAndItemListsThenOpensTheSceneTheServerNames()
+    public void TransitAfterLoginAsksForThePlayerItemListsAndEventsThenOpensTheSceneTheServerNames()
     {
         GameServerFixture.LoggedIn();
         UserInfo before = CommonDataCenter.m_userInfo;
@@ -24,6 +24,7 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
         Assert.Equal("LOBBY/GetPlayerInfo", sent[0]);
         Assert.Equal(6, sent.Skip(1).TakeWhile(r => r.StartsWith("ITEM/GetUser")).Distinct().Count());
         Assert.Equal("LOBBY/TransitScene", sent[7]);
+        Assert.Equal(new[] { "EVENT/GetEventList", "GAME/GetStageProgress" }, sent.Skip(8).Take(2));    // the lobby's events and the stages
         Assert.Contains("POST LOBBY/GetPlayerInfo <- CS_GetPlayerInfo {", heard);   // the server read the sealed request
         Assert.NotSame(before, CommonDataCenter.m_userInfo);                          // the answer read back
     }

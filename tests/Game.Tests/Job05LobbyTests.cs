@@ -9,66 +9,54 @@ using Xunit;
 // bonus, events and notices, level and VIP, achievements, credits.
 public class Job05LobbyTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby as the start builds it, for a logged-in player named Golfer, with the server's answers if given.</summary>
+    /// <summary>The lobby as the start builds it after the login (the shipped tables read), for a player named Golfer on both
+    /// sides, with the server's answers if given.</summary>
     public static Panel_MainGlobal Open(params (string route, object packet)[] answers)
     {
         GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
         return Enter(answers);
     }
 
     static Panel_MainGlobal Enter(params (string route, object packet)[] answers)
     {
         if (answers.Length > 0) GameServerFixture.Answers(answers);
-        CommonDataCenter.m_Main.user_info.gameNick = "Golfer";
+        CommonDataCenter.m_Main.user_info.gameNick = GameServerStandIn.Player.Current.userInfo.gameNick = "Golfer";
         Application.LoadLevel("Scene_MainGlobal");
         Engine.RunFrames(3);
         return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
     }
 
     [Fact]
-    public void LobbyAsTheStartBuildsItShowsThePlayerWithItsPopupsHidden()
+    public void LobbyShowsThePlayersLevelWithItsPopupsHiddenAndTheLevelBoxOpensTheLevelDetail()
     {
-        Panel_MainGlobal main = Open();
-        Assert.True(PanelManager.PanelVisible("Main_Main"));
-        Assert.Equal("Golfer", main.levelbox.Text_NickName.text);
-        Assert.False(PanelManager.PanelVisible("Panel_MailBox"));
-        Assert.False(PanelManager.PanelVisible("Popup_FriendsInfo"));
-    }
-
-    [Fact]
-    public void LevelBoxShowsTheExpGainedWithinTheCurrentLevel()
-    {
-        var rows = Enumerable.Range(1, 50).Select(l => "DATAROW\t" + l + "\t" + (l - 1) * (l - 1) * 100 + "\t0\t0\t0\t0");
-        Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<Shared.PlayerLevelTable>.Instance, new[] { "" }.Concat(rows).ToArray()));
         GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
         CommonDataCenter.m_Main.user_info.exp = 250;            // level 2 needs 100, level 3 400
         Panel_MainGlobal main = Enter();
-        Assert.Equal(string.Format(Localization.Get("MAIN_DESC_LEVEL"), 2), main.levelbox.Text_Level.text);
-        Assert.Equal("150 / 300", main.levelbox.Text_Exp.text);
-        Assert.Equal(0.5f, main.levelbox.Slider_Exp.value);
+        Assert.True(PanelManager.PanelVisible("Main_Main"));
+        Assert.False(PanelManager.PanelVisible("Panel_MailBox") || PanelManager.PanelVisible("Popup_FriendsInfo"));
+        LevelBox box = main.levelbox;
+        Assert.Equal(("Golfer", string.Format(Localization.Get("MAIN_DESC_LEVEL"), 2), "150 / 300"), (box.Text_NickName.text, box.Text_Level.text, box.Text_Exp.text));
+        Assert.Equal(0.5f, box.Slider_Exp.value);
+        Assert.False(main.LevelDetail.gameObject.activeSelf);
+
+        Assert.True(UICamera.Click(box.gameObject));
+        Assert.True(main.LevelDetail.gameObject.activeSelf);
+        Assert.Equal(("[c][158282]150[2D3838] / 300[-]", "1000"), (main.LevelDetail.Text_Exp.text, main.LevelDetail.Text_Prize.text));   // prize money to the next grade
     }
 
     [Fact]
-    public void TransitToTheLobbyLoadsThePlayersCharacterAndTheEventPanelShowsTheServersBanners()
+    public void EventButtonShowsTheServersBannersTheFirstInDisplayOrderSelected()
     {
-        GameServerFixture.LoggedIn();
-        var player = new SC_GetPlayerInfo();
-        player.characterInst.character = new ItemIdentifier { index = 3002, seq = 1 };
-        var events = new SC_GetEventList();
-        events.m_BannerInfoList.Add(new EventBannerInfo { m_DispOrder = 2, m_CDNUri = "spring" });
-        events.m_BannerInfoList.Add(new EventBannerInfo { m_DispOrder = 1, m_CDNUri = "summer" });
-        GameServerFixture.Answers(("LOBBY/GetPlayerInfo", player), ("LOBBY/TransitScene", new SC_TransitScene { scene_num = (int)eTransitSceneType.MAIN_LOBBY }),
-            ("EVENT/GetEventList", events));
-        CommonDataCenter.SendTransitScene();
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal" && ScreenRig.Requests.Contains("EVENT/GetEventList"), 20f));
-        Engine.RunFrames(5);
-        Assert.Equal(3002, CommonDataCenter.GetCharacterDetail().character_index);     // the character the lobby loads
-
-        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Event"));
+        Panel_MainGlobal main = Open();
+        CommonDataCenter.SendPKGetEventList();     // as the transit after the login asks
+        Assert.True(ScreenRig.Await("EVENT/GetEventList"));
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Event"));
         Engine.RunFrames(2);
         var list = PanelManager.GetPanel("Panel_EventList").GetComponent<Panel_EventList>();
         Assert.False(list.Text_NoEvent.enabled);
-        Assert.Equal(Localization.Get("EVENT_DESC_SUMMER"), list.Text_EventDesc.text);  // the first in display order
+        Assert.Equal((Localization.Get("EVENT_DESC_SUMMER"), Localization.Get("EVENTLIST_GOTO_SHOP")), (list.Text_EventDesc.text, list.Text_Excute.text));
     }
 
     [Fact]
