@@ -571,10 +571,12 @@ public static partial class Program
 		}
 	}
 
-	/// <summary>The top menu (tee pegs, gems, gold, the PVP invitations) of the lobby scenes, found by its name.</summary>
+	/// <summary>The top menu (tee pegs, gems, gold, the gift popup, the PVP invitations) of the lobby scenes, found by its name.</summary>
 	static void TopMenu()
 	{
-		Wake(typeof(CommonTopMenuGlobal), null).name = "CommonTopMenu";
+		var menu = (CommonTopMenuGlobal)Wake(typeof(CommonTopMenuGlobal), null);
+		menu.name = "CommonTopMenu";
+		menu.popup_SendGift.friendsList.listItemPrefab = Prefab(typeof(Popup_SendGift_FriendsListItem));	// the gift popup's friend row
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>

@@ -164,6 +164,9 @@ namespace GameServerStandIn
 				P.m_acceptedFriendList.Add(a.new_friend = new FriendInfoAccepted { nickName = asking.nickName, gameLevel = asking.gameLevel });
 			});
 			On<CS_SocialDeleteFriend, SC_SocialRequestFriend>("SOCIAL/DeleteFriend", (q, a) => P.m_acceptedFriendList.RemoveAll(f => f.nickName == q.nickname));
+			// the friends a gift can go to: the accepted ones, by nickname
+			On<CS_GetFriendInfoList, SC_GetFriendInfoList>("SOCIAL/GetFriendInfoList", (q, a) =>
+				a.friend_info_list = P.m_acceptedFriendList.Select(f => new FriendInfo { game_nickname = f.nickName }).ToList());
 
 			// the player's own statistics when asked for (self), its play counts when the record asked for is its own
 			On<CS_GetPersonalRecord, SC_GetPersonalRecord>("RECORD/GetPersonalRecord", (q, a) =>

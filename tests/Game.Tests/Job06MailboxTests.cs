@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GARVEDEX;
 using Shared;
 using UnityEngine;
@@ -8,53 +9,38 @@ using Xunit;
 public class Job06MailboxTests : IClassFixture<GameServerFixture>
 {
     [Fact]
-    public void LobbyMailButtonOpensTheMailboxWithTheServersList()
+    public void LobbyMailButtonListsTheServersGiftsAndTakingGoldAddsItToTheTopMenu()
     {
         Panel_MainGlobal main = Job05LobbyTests.Open();
+        CommonDataCenter.SetGOLD(GameServerStandIn.Player.Current.userInfo.gold);     // as the login left it: 1234
+        var menu = GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>();
+        CommonTopMenuGlobal.UpdateTopMenu();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Mail"));
         Assert.True(ScreenRig.Await("MAIL/GetMailList"));
         var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
-        Assert.True(box.gameObject.activeSelf);
-        Assert.Equal(Localization.Get("MAIL_BOX_EMPTY"), box.label_empty.text);
-        Assert.True(box.label_empty.gameObject.activeSelf);     // the stand-in's new player has no mail
-    }
-
-    static readonly MailInfo gift = new MailInfo { seqMailID = 77, mailCategory = (byte)eMailCategory.GIFT, mailType = (short)eMailType.GIFTBOX, itemIndex = (int)eGlobal_ItemType.GOLD, itemQty = 50, expireTime = DateTime.Now.AddDays(7) };
-
-    /// <summary>The gift tab holding one gift of 50 gold, and the answer the server gives to taking it.</summary>
-    static Panel_MailBox GiftTab(SC_TakeMailOne take)
-    {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
-        var list = new SC_MailList();
-        list.mails.Add(gift);
-        GameServerFixture.Answers(("MAIL/GetMailList", list), ("MAIL/TakeMailOne", take));
-        main.OnBtn_Mail();
-        Assert.True(ScreenRig.Await("MAIL/GetMailList"));
-        var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
-        box.OnBtn_GiftTap();
+        Assert.True(ScreenRig.Tap(box, "OnBtn_GiftTap"));
         Assert.False(box.label_empty.gameObject.activeSelf);
-        CommonDataCenter.SetGOLD(300);
-        return box;
-    }
-
-    [Fact]
-    public void TakenGoldGiftIsAddedToTheWalletAndLeavesTheGiftTab()
-    {
-        var take = new SC_TakeMailOne { mailItem = new MailItemInfo { mailType = (short)eMailType.GIFTBOX, itemIndex = gift.itemIndex, itemQty = 50 } };
-        Panel_MailBox box = GiftTab(take);
-        box.SEND_TAKEMAIL_PACKET(gift);
+        var row = box.WrapContent_MailBox.GetComponentsInChildren<MailBoxItem>().Single(r => r.Label_Content.text.StartsWith(Localization.Get("ALL_NAME_GOLD")));   // the data file's 300 gold
+        Assert.True(ScreenRig.Tap(row, "OnBtn_OK"));
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
-        Assert.Equal(350, CommonDataCenter.GetGOLD());
-        Assert.True(box.label_empty.gameObject.activeSelf);
-        Assert.Contains(string.Format(Localization.Get("MAIL_BOX_GETALL_MESSAGE"), Localization.Get("ALL_NAME_GOLD"), 50), ScreenRig.PopupTexts());
+        Assert.Equal((1534, 1534, 1534), (menu.Gold, CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
+        Assert.Contains(string.Format(Localization.Get("MAIL_BOX_GETALL_MESSAGE"), Localization.Get("ALL_NAME_GOLD"), 300), ScreenRig.PopupTexts());
     }
 
     [Fact]
     public void RefusedGiftStaysInTheTabAndALostServerSessionSendsThePlayerToLogin()
     {
+        var gift = new MailInfo { seqMailID = 77, mailCategory = (byte)eMailCategory.GIFT, mailType = (short)eMailType.GIFTBOX, itemIndex = (int)eGlobal_ItemType.GOLD, itemQty = 50, expireTime = DateTime.Now.AddDays(7) };
+        var list = new SC_MailList();
+        list.mails.Add(gift);
         var take = new SC_TakeMailOne { mailItem = new MailItemInfo() };
         take.error_info.error_code = eErrorCode.ERR_ALREADY_TAKE_MAIL;
-        Panel_MailBox box = GiftTab(take);
+        Panel_MainGlobal main = Job05LobbyTests.Open(("MAIL/GetMailList", list), ("MAIL/TakeMailOne", take));
+        main.OnBtn_Mail();
+        Assert.True(ScreenRig.Await("MAIL/GetMailList"));
+        var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
+        box.OnBtn_GiftTap();
+        CommonDataCenter.SetGOLD(300);
         box.SEND_TAKEMAIL_PACKET(gift);
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
         Assert.Equal(300, CommonDataCenter.GetGOLD());
@@ -70,26 +56,15 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void GiftPopupOfTheTopMenuAsksTheServerForTheFriendsAndListsThem()
+    public void GiftButtonOfTheTopMenuAsksTheServerForTheFriendsAndListsThem()
     {
-        GameServerFixture.LoggedIn();
-        var friends = new SC_GetFriendInfoList();
-        friends.friend_info_list.Add(new FriendInfo { game_nickname = "Kim" });
-        friends.friend_info_list.Add(new FriendInfo { game_nickname = "Lee" });
-        GameServerFixture.Answers(("SOCIAL/GetFriendInfoList", friends));
-        var go = new GameObject("Popup_SendGift");     // the popup the top menu holds, with a row of its list
-        go.SetActive(false);
-        var gift = go.AddComponent<Popup_SendGift>();
-        Program.Fill(gift, 3);
-        var row = new GameObject("Row").AddComponent<Popup_SendGift_FriendsListItem>();
-        Program.Fill(row, 2);
-        gift.friendsList.listItemPrefab = row.gameObject;
-        go.SetActive(true);
-
-        Assert.True(ScreenRig.Tap(gift, "Show"));     // CommonTopMenuGlobal.OnButton_Present
+        Job05LobbyTests.Open();
+        var menu = GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>();
+        Assert.True(ScreenRig.Tap(menu, "OnButton_Present"));
         Assert.True(ScreenRig.Await("SOCIAL/GetFriendInfoList"));
-        Assert.True(gift.isInit);
-        Assert.Equal(2, gift.friendsList.m_ItemDic.Count);
+        Assert.True(menu.popup_SendGift.isInit);
+        Assert.Equal(new[] { "Birdie", "Albatross", "Condor" }, CommonDataCenter.m_FriendInfoList.friend_info_list.Select(f => f.game_nickname));
+        Assert.Equal(3, menu.popup_SendGift.friendsList.m_ItemDic.Count);
     }
 
     [Fact]
