@@ -24,68 +24,39 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void LobbyFriendButtonOpensFriendsAndTheListTabShowsTheServersFriends()
+    public void LobbyFriendButtonListsTheServersFriendsByLevelAndKeepsTheOrderAfterADelete()
     {
         Popup_FriendsInfo_FriendsList list = FriendsList();
-        Assert.True(list.gameObject.activeSelf);
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 0", 10f));   // the stand-in's new player has none
+        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 3", 10f));      // the data file's three
+        var row = list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>();
+        Assert.Equal("Albatross", row.Label_Nickname.text);       // by level, highest first
+        row.OnButton_Delete();
+        Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
+        Assert.Equal(("Friends 2", "Condor"), (list.Label_Acceptance.text, row.Label_Nickname.text));     // Condor (5) before Birdie (3)
+        Assert.Contains(Localization.Get("POPUP_DESC_FRIEND_DELETE_SUCCESS"), ScreenRig.PopupTexts());
+        Assert.DoesNotContain(GameServerStandIn.Player.Current.m_acceptedFriendList, f => f.nickName == "Albatross");
     }
 
     [Fact]
-    public void DeletedFriendLeavesTheListUnlessTheServerRefuses()
+    public void AFriendTheServerRefusesToDeleteStaysInTheList()
     {
         var friends = new SC_SocialGetInfo();
-        foreach (string nick in new[] { "Kim", "Lee" })
-            friends.m_acceptedFriendList.Add(new FriendInfoAccepted { nickName = nick });
+        friends.m_acceptedFriendList.Add(new FriendInfoAccepted { nickName = "Kim" });
         var refused = new SC_SocialRequestFriend();
         refused.error_info.error_code = eErrorCode.ERR_SOCIAL_PENDING_ACCEPT;
         Popup_FriendsInfo_FriendsList list = FriendsList(("SOCIAL/GetInfo", friends), ("SOCIAL/DeleteFriend", refused));
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 2", 10f));
-
-        var row = list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>();
-        Assert.Contains(row.Label_Nickname.text, new[] { "Kim", "Lee" });      // a row showing one of the friends
-        row.OnButton_Delete();
-        Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
-        Assert.Equal("Friends 2", list.Label_Acceptance.text);
-        Assert.Contains(Localization.Get("ERR_SOCIAL_PENDING_ACCEPT"), ScreenRig.PopupTexts());
-
-        GameServerFixture.Answers(("SOCIAL/DeleteFriend", new SC_SocialRequestFriend()));
-        row.OnButton_Delete();
+        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 1", 10f));
+        list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>().OnButton_Delete();
         Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
         Assert.Equal("Friends 1", list.Label_Acceptance.text);
-        Assert.Contains(Localization.Get("POPUP_DESC_FRIEND_DELETE_SUCCESS"), ScreenRig.PopupTexts());
-    }
-
-    [Fact]
-    public void ListKeepsItsSortOrderAfterADelete()
-    {
-        var friends = new SC_SocialGetInfo();
-        foreach (var (nick, level) in new[] { ("Kim", 1), ("Lee", 3), ("Park", 2) })
-            friends.m_acceptedFriendList.Add(new FriendInfoAccepted { nickName = nick, gameLevel = level });
-        Popup_FriendsInfo_FriendsList list = FriendsList(("SOCIAL/GetInfo", friends), ("SOCIAL/DeleteFriend", new SC_SocialRequestFriend()));
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 3", 10f));
-        var row = list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>();
-        Assert.Equal("Lee", row.Label_Nickname.text);       // by level, highest first
-        row.OnButton_Delete();
-        Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
-        Assert.Equal("Friends 2", list.Label_Acceptance.text);
-        Assert.Equal("Park", row.Label_Nickname.text);
+        Assert.Contains(Localization.Get("ERR_SOCIAL_PENDING_ACCEPT"), ScreenRig.PopupTexts());
     }
 
     [Fact]
     public void FriendshipLottoOfTheLobbyShowsTheGiftWonInTheGiftConfirmPopup()
     {
-        GameServerFixture.LoggedIn();
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_GiftBoxRewardTable>.Instance, "DATAROW\t5\t11\t11\t50"));
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_ItemTable>.Instance, "DATAROW\t11\tGold\t11\t0\t0"));
-        GameServerFixture.Answers(("LOBBY/FriendShipPointLotto", new SC_TakeGiftByFriendPoint { gift_item_index = 5, result_friendoint = 50 }));
-        ScreenRig.Load("Scene_MainGlobal", () => Program.Root(typeof(Loader_MainGlobal), c =>
-        {
-            var l = (Loader_MainGlobal)c;      // the base Loader's gift popups, as the scene file sets them
-            l.pfTakeGiftPopup = Program.Prefab(typeof(UIPanel), typeof(Popup_TakeGift));
-            l.pfGiftConfirmPopup = Program.Prefab(typeof(UIPanel), typeof(Panel_GiftConfirmPopup));
-            l.pfFriendshipPointLottoPopup = Program.Prefab(typeof(UIPanel), typeof(Popup_FriendshipPointLotto));
-        }));
+        Job05LobbyTests.Open(("LOBBY/FriendShipPointLotto", new SC_TakeGiftByFriendPoint { gift_item_index = 5, result_friendoint = 50 }));
+        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_GiftBoxRewardTable>.Instance, "DATAROW\t5\t11\t11\t50"));   // gift 5: 50 gold (no shipped table: nothing opens the lotto)
         Assert.NotNull(PanelManager.GetPanel("TakeGiftPopup"));
         Assert.False(PanelManager.PanelVisible("ConfirmGiftPopup"));
         PanelManager.ShowPanel("FriendshipPointLotto", true);
@@ -97,7 +68,7 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("LOBBY/FriendShipPointLotto"));
         Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("ConfirmGiftPopup"), 5f));
         var confirm = PanelManager.GetPanel("ConfirmGiftPopup").GetComponent<Panel_GiftConfirmPopup>();
-        Assert.Equal(("Gold 획득!", string.Format("골드 {0:n0}", 50)), (confirm.Text_Name.text, confirm.Text_Desc.text));
+        Assert.Equal(("ALL_NAME_GOLD 획득!", string.Format("골드 {0:n0}", 50)), (confirm.Text_Name.text, confirm.Text_Desc.text));   // the item's name as the table holds it
         Assert.Equal((50, 150), (CommonDataCenter.m_userInfo.friendpoint, CommonDataCenter.GetGOLD()));
     }
 }
