@@ -47,7 +47,7 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
                 Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("hi"), 10f));
             });
             Assert.Contains("CHAT <- CS_SendChatReq {", heard);     // the server read the sealed line
-            Assert.Equal("[deb887]Golfer[-] > hi **", main.Label_Chat.text);
+            Assert.Equal("[b4d6f6]Golfer[-] > hi **", main.Label_Chat.text);    // in the own lines' colour: the server signed in Golfer
             string[] lines = chat.chattingTextList.textLabel.text.Split('\n');
             Assert.EndsWith("]Golfer > hi **", lines.Last());
         }
