@@ -164,6 +164,14 @@ namespace GameServerStandIn
 				P.m_acceptedFriendList.Add(a.new_friend = new FriendInfoAccepted { nickName = asking.nickName, gameLevel = asking.gameLevel });
 			});
 			On<CS_SocialDeleteFriend, SC_SocialRequestFriend>("SOCIAL/DeleteFriend", (q, a) => P.m_acceptedFriendList.RemoveAll(f => f.nickName == q.nickname));
+			// the day's attendance is the data file's; its gold the served bonus of each friend and continuous day, times the
+			// roulette slot's operand
+			On<CS_SocialAttendance, SC_SocialAttendance>("SOCIAL/Attendance", (q, a) =>
+			{
+				RouletteItem slot = ThreadSafeSingleton<AttendanceRouletteTable>.Instance.GetInfo(P.pickedRouletteSeq);
+				if (slot != null)
+					a.finalAmount = (P.recommendFriendCnt * ConstantTable.GetInt("ATTENDANCE_FRIEND_BONUS") + P.continuousCnt * ConstantTable.GetInt("ATTENDANCE_CONTINUOUS_BONUS")) * slot.operand;
+			});
 			// the friends a gift can go to: the accepted ones, by nickname
 			On<CS_GetFriendInfoList, SC_GetFriendInfoList>("SOCIAL/GetFriendInfoList", (q, a) =>
 				a.friend_info_list = P.m_acceptedFriendList.Select(f => new FriendInfo { game_nickname = f.nickName }).ToList());

@@ -30,6 +30,10 @@ namespace GameServerStandIn
 		public List<Global_ClothesItemInstance> clothesItems = new List<Global_ClothesItemInstance>();
 		public List<ItemInstance> beautyItems = new List<ItemInstance>(), buffItems = new List<ItemInstance>(), enchantStoneItems = new List<ItemInstance>(),
 			drawItems = new List<ItemInstance>(), clothesPackItemInstanceList = new List<ItemInstance>();
+		// SOCIAL/Attendance: the day's attendance (its reward table, the day of it, the friends and continuous days it counts,
+		// the roulette slot drawn)
+		public byte userType, accruedCnt;
+		public int recommendFriendCnt, continuousCnt, pickedRouletteSeq;
 		// EVENT/GetEventList
 		public List<EventBannerInfo> m_BannerInfoList = new List<EventBannerInfo>();
 		// MAIL/GetMailList, SOCIAL/GetInfo
@@ -63,7 +67,8 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
-				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance })
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance,
+				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);

@@ -60,6 +60,32 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheDaysFirstLobbySpinsTheDailyBonusToTheServersGoldThenShowsTheAttendanceReward()
+    {
+        GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
+        GameServerStandIn.Player.Current.Create(new CS_CreateNewPlayer { gameNickname = "Golfer",
+            customize = new CharacterCustomize { char_cd = CharacterCode.DEFAULT_GIRL, hair_preset = 1, face_preset = 1, skin_preset = 1, body_preset = 1 } });
+        DataManager.PutData_Byte("Golfer", 1);                 // its tutorial done on this device
+        DataManager.Save();
+        CommonDataCenter.is_SocialAttendancePass = false;       // the first lobby since the game started
+        CommonDataCenter.SendTransitScene();
+        Assert.True(Engine.RunUntil(() => PanelManager.GetPanel("Panel_DailyBonus") != null && PanelManager.PanelVisible("Panel_DailyBonus"), 20f));
+        var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
+        Assert.True(ScreenRig.Tap(daily, "OnClick_RouletteStart"));     // spin
+        Assert.True(ScreenRig.Tap(daily, "OnClick_RouletteStart"));     // and stop
+        Assert.True(Engine.RunUntil(() => daily.rewardObj.activeSelf, 10f));
+        // the data file's 1 friend at 100 and 2 days at 200, times 2 on the slot drawn
+        Assert.Equal(("100", "400", "1000", string.Format(Localization.Get("DAILY_BONUS_REWARD"), 1000)),
+            (daily.text_friends_SUM.text, daily.text_return_SUM.text, daily.text_total_SUM.text, daily.text_reward.text));
+
+        Assert.True(ScreenRig.Tap(daily, "OnClick_OK"));
+        var reward = PanelManager.GetPanel("Panel_AttendanceReward").GetComponent<Panel_AttendanceReward>();
+        Assert.True(Engine.RunUntil(() => reward.gameObject.activeSelf, 5f));
+        Assert.Equal(Localization.Get("MAIN_ATTENDANCE_REWARD_TITLE"), reward.text_Title.text);
+    }
+
+    [Fact]
     public void FileIntegrityToolOfALobbySceneChecksTheServedFilesAndWritesItsLog()
     {
         GameServerFixture.LoggedIn();
