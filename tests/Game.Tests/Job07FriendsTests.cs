@@ -1,4 +1,4 @@
-using System.Text;
+using System.IO;
 using GARVEDEX;
 using Shared;
 using UnityEngine;
@@ -11,7 +11,7 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     /// <summary>The lobby's friends popup on its list tab, with the server's answers if given.</summary>
     static Popup_FriendsInfo_FriendsList FriendsList(params (string route, object packet)[] answers)
     {
-        Localization.LoadCSV(Encoding.UTF8.GetBytes("KEY,English\nMAIN_FRIENDS_DESC_FRIENDS_LIST_COUNT,Friends {0}"), true);
+        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // the served texts
         Localization.language = "English";
         Panel_MainGlobal main = Job05LobbyTests.Open(answers);
         Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
@@ -27,12 +27,12 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     public void LobbyFriendButtonListsTheServersFriendsByLevelAndKeepsTheOrderAfterADelete()
     {
         Popup_FriendsInfo_FriendsList list = FriendsList();
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 3", 10f));      // the data file's three
+        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "3 friends", 10f));      // the data file's three
         var row = list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>();
         Assert.Equal("Albatross", row.Label_Nickname.text);       // by level, highest first
         row.OnButton_Delete();
         Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
-        Assert.Equal(("Friends 2", "Condor"), (list.Label_Acceptance.text, row.Label_Nickname.text));     // Condor (5) before Birdie (3)
+        Assert.Equal(("2 friends", "Condor"), (list.Label_Acceptance.text, row.Label_Nickname.text));     // Condor (5) before Birdie (3)
         Assert.Contains(Localization.Get("POPUP_DESC_FRIEND_DELETE_SUCCESS"), ScreenRig.PopupTexts());
         Assert.DoesNotContain(GameServerStandIn.Player.Current.m_acceptedFriendList, f => f.nickName == "Albatross");
     }
@@ -45,10 +45,10 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
         var refused = new SC_SocialRequestFriend();
         refused.error_info.error_code = eErrorCode.ERR_SOCIAL_PENDING_ACCEPT;
         Popup_FriendsInfo_FriendsList list = FriendsList(("SOCIAL/GetInfo", friends), ("SOCIAL/DeleteFriend", refused));
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "Friends 1", 10f));
+        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "1 friends", 10f));
         list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>().OnButton_Delete();
         Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
-        Assert.Equal("Friends 1", list.Label_Acceptance.text);
+        Assert.Equal("1 friends", list.Label_Acceptance.text);
         Assert.Contains(Localization.Get("ERR_SOCIAL_PENDING_ACCEPT"), ScreenRig.PopupTexts());
     }
 
