@@ -36,14 +36,13 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
         LobbyChat chat = Lobby(out Panel_MainGlobal main);
         try
         {
-            Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<ProhibitChatWordTable>.Instance, "badword"));
             Say(chat, "first");     // dropped if the lobby found no chat server yet; the connector connects
             Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));
             Assert.Equal(1, ChatConnector.Instance.m_RecentlyChannelID);   // the channel the server gave
 
             string heard = Job02TableTests.Heard(() =>
             {
-                Say(chat, "hi badword");
+                Say(chat, "hi badword");       // a shipped chat word
                 Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("hi"), 10f));
             });
             Assert.Contains("CHAT <- CS_SendChatReq {", heard);     // the server read the sealed line
