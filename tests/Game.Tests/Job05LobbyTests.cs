@@ -62,15 +62,14 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheDaysFirstLobbySpinsTheDailyBonusToTheServersGoldThenShowsTheAttendanceReward()
     {
-        GameServerFixture.LoggedIn();
-        ScreenRig.Tables();
+        ScreenRig.Reset();
         GameServerStandIn.Player.Current.Create(new CS_CreateNewPlayer { gameNickname = "Golfer",
             customize = new CharacterCustomize { char_cd = CharacterCode.DEFAULT_GIRL, hair_preset = 1, face_preset = 1, skin_preset = 1, body_preset = 1 } });
         DataManager.PutData_Byte("Golfer", 1);                 // its tutorial done on this device
         DataManager.Save();
         CommonDataCenter.is_SocialAttendancePass = false;       // the first lobby since the game started
-        CommonDataCenter.SendTransitScene();
-        Assert.True(Engine.RunUntil(() => PanelManager.GetPanel("Panel_DailyBonus") != null && PanelManager.PanelVisible("Panel_DailyBonus"), 20f));
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => PanelManager.GetPanel("Panel_DailyBonus") != null && PanelManager.PanelVisible("Panel_DailyBonus"), 30f));
         var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
         Assert.True(ScreenRig.Tap(daily, "OnClick_RouletteStart"));     // spin
         Assert.True(ScreenRig.Tap(daily, "OnClick_RouletteStart"));     // and stop
