@@ -21,9 +21,8 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         Assert.Equal(GameServerFixture.Url, GameServerInfo.ServerAddress);     // the server info it downloaded names the servers
         Assert.Equal("Getting language file", Localization.Get("LOGIN_MSG_LANG_FILE_DOWN_ENTER"));  // the language file merged
         Assert.Equal(GameServerInfo.clientInfo.ToString(), UnityEngine.Object.FindObjectOfType<Login_Main>().Label_VersionInfo.text);
-        // tables and resources in, it logs in to the game server and leaves for the new player's character or the lobby
-        var next = new[] { "Scene_CreateCharacterGlobal", "Scene_MainGlobal" };
-        Assert.True(Engine.RunUntil(() => next.Contains(Application.loadedLevelName), 20f));
+        // tables and resources in, it logs in to the game server and leaves for character creation (the data file's player has none)
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_CreateCharacterGlobal", 20f));
         Assert.Equal(new[] { "LOGIN/Authentification", "LOGIN/Login" }, ScreenRig.Requests.Take(2));
         Assert.True(ResourceManager.RequestVersionMatch("MaleCharacterAni", Shared.eResourceGroup.CharacterAni));   // saved: not fetched again
     }
