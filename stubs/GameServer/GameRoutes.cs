@@ -172,9 +172,11 @@ namespace GameServerStandIn
 				if (slot != null)
 					a.finalAmount = (P.recommendFriendCnt * ConstantTable.GetInt("ATTENDANCE_FRIEND_BONUS") + P.continuousCnt * ConstantTable.GetInt("ATTENDANCE_CONTINUOUS_BONUS")) * slot.operand;
 			});
-			// the friends a gift can go to: the accepted ones, by nickname
+			// the friends a gift can go to: the accepted ones, by nickname (in the answer's own FriendInfo, marked obsolete)
+#pragma warning disable CS0618
 			On<CS_GetFriendInfoList, SC_GetFriendInfoList>("SOCIAL/GetFriendInfoList", (q, a) =>
 				a.friend_info_list = P.m_acceptedFriendList.Select(f => new FriendInfo { game_nickname = f.nickName }).ToList());
+#pragma warning restore CS0618
 
 			// the player's own statistics when asked for (self), its play counts when the record asked for is its own
 			On<CS_GetPersonalRecord, SC_GetPersonalRecord>("RECORD/GetPersonalRecord", (q, a) =>
