@@ -41,7 +41,18 @@ public static partial class Program
 				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
 				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
 			}));
-		Application.scenes["Scene_MainGlobal"] = () => Lobby(typeof(Loader_MainGlobal), MainLobby);
+		Application.scenes["Scene_MainGlobal"] = () =>
+		{
+			Lobby(typeof(Loader_MainGlobal), MainLobby);
+			// wired on the panels the loader made (the stand-in's Instantiate copies no onClick or onFinished list): the level
+			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward
+			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
+			var box = main.levelbox.gameObject.AddComponent<UIButton>();
+			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
+			box.onClick.Add(new EventDelegate(main.LevelDetail, "Show"));
+			var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
+			daily.rouletteObj.GetComponent<TweenRotation>().onFinished.Add(new EventDelegate(daily, "OnFinished_Roulette"));
+		};
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
 		Application.scenes["Scene_InGameGlobal"] = () => Round(typeof(Loader_InGame), typeof(GameManager), typeof(InGameUIGlobal), "CameraManager", typeof(BallManager), typeof(HoleCupEffect));
@@ -572,10 +583,12 @@ public static partial class Program
 		}
 	}
 
-	/// <summary>The top menu (tee pegs, gems, gold, the PVP invitations) of the lobby scenes, found by its name.</summary>
+	/// <summary>The top menu (tee pegs, gems, gold, the gift popup, the PVP invitations) of the lobby scenes, found by its name.</summary>
 	static void TopMenu()
 	{
-		Wake(typeof(CommonTopMenuGlobal), null).name = "CommonTopMenu";
+		var menu = (CommonTopMenuGlobal)Wake(typeof(CommonTopMenuGlobal), null);
+		menu.name = "CommonTopMenu";
+		menu.popup_SendGift.friendsList.listItemPrefab = Prefab(typeof(Popup_SendGift_FriendsListItem));	// the gift popup's friend row
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>
