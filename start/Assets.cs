@@ -54,13 +54,15 @@ public static partial class Program
 		}
 		else
 			Mesh<MeshRenderer>(go, model);
+		if (name == Ball_Loader.LOADING_OBJ_NAME)
+			Ball(go);
 		return built[name + model] = go;
 	}
 
 	/// <summary>The body: the bones the game finds by name under Bip001, and its skinned mesh with the skin tint.</summary>
 	static void Character(GameObject go)
 	{
-		go.AddComponent<CharacterSequencer>();
+		go.AddComponent<CharacterSequencer>().animationSequencer = new GameObject[0];	// its ceremonies are the round camera's clips, no sequencer prefabs
 		var bones = new List<Transform>();
 		Transform Bone(string name, Transform parent)
 		{

@@ -225,6 +225,7 @@ public static partial class Program
 				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
 				Fill(g, 8);
 				Add(Part(g, camera), typeof(Camera));
+				Part(g, camera).gameObject.tag = "MainCamera";	// the round's view (Camera.main)
 				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
 				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));
 				Part(g, "PuttingGrid").gameObject.SetActive(false);	// shown on the green
@@ -234,6 +235,9 @@ public static partial class Program
 				Add(Child(area, "marker"), typeof(MeshRenderer), typeof(TweenScale));
 				Child(area, "arrow");
 				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>(true)) effect.gameObject.SetActive(false);	// shown in a PVP round
+				var eventBall = Part(g, "eventObject");	// the event ball's effect with its animation, shown for that ball
+				Add(Child(eventBall, "effect"), typeof(Animation));
+				eventBall.gameObject.SetActive(false);
 			}));
 			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
 			foreach (var (field, pf) in new[] {
@@ -273,6 +277,7 @@ public static partial class Program
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
 		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
 		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
+		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coins, faded by the camera
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())
 			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
 		objects.gameObject.SetActive(true);
@@ -500,7 +505,11 @@ public static partial class Program
 	});
 
 	/// <summary>The scoreboard (the round's and the PVP lobby's), its mission rows outside a stage result.</summary>
-	static GameObject Scoreboard() => Panel<Panel_Scoreboard>(p => Unparent(p.MissionInfo.Slot_Mission));
+	static GameObject Scoreboard() => Panel<Panel_Scoreboard>(p =>
+	{
+		Unparent(p.MissionInfo.Slot_Mission);
+		foreach (var row in p.UserRanks) Add(row.scoreboard_gloss02_EF, typeof(RenderQueueModifier));	// the current hole's gloss, drawn over its cell
+	});
 
 	/// <summary>Mission rows outside the stage result: they have no result to hand their turn on to.</summary>
 	static void Unparent(Slot_SimpleMission[] slots)
