@@ -6,13 +6,14 @@ using GARVEDEX;
 /// <summary>
 /// 스코어보드 패널(InGame_Scoreboard3 / InGame_Scoreboard9): 홀별 파와 유저별 홀 스코어(파 대비 타수),
 /// 합계와 점수를 보여준다. 스테이지에서는 미션 진행도 같이 보여준다.
-/// 닫히면(OnClick_Next) 인게임 상태가 다음으로 넘어간다.
+/// 닫히면(OnClick_Next) 인게임 상태가 다음으로 넘어간다 (스테이지의 마지막 홀이면 스테이지 결과로).
 /// </summary>
 public class Panel_Scoreboard : MonoBehaviour
 {
 	public UILabel[] label_HolePars;				// 홀별 파, 마지막 칸은 파 합계
 	public Scoreboard_UserRank[] UserRanks;		// 순위별 줄
 	public Scoreboard_MissionInfo MissionInfo;	// 스테이지 미션 (없을 수 있음)
+	bool isGameEnd;								// 스테이지의 마지막 홀: 닫히면 스테이지 결과로
 
 	class Row
 	{
@@ -30,6 +31,7 @@ public class Panel_Scoreboard : MonoBehaviour
 		List<int> maps = CommonDataCenter.Provider.GetMapIndices(0, -1);
 		int[] holePars = SetHolePars(maps);
 
+		isGameEnd = packet != null && packet.isGameEnd == 1;
 		Row row = new Row();
 		row.nickname = CommonDataCenter.m_userInfo.gameNick;
 		row.pars = new int[maps.Count];
@@ -58,7 +60,7 @@ public class Panel_Scoreboard : MonoBehaviour
 			}
 		}
 
-		SetRows(new List<Row> { row }, CommonDataCenter.Provider.FinishHoleCount - 1);
+		SetRows(new List<Row> { row }, CommonDataCenter.Provider.CurrentHoleOrder - 1);	// 방금 끝난 홀 (다음 홀로는 나간 뒤에 넘어간다)
 	}
 
 	// PVP, AI 대전: 방의 유저 목록(홀별 타수 count, 점수 score)으로 보여준다
@@ -152,6 +154,8 @@ public class Panel_Scoreboard : MonoBehaviour
 	public void OnClick_Next()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0.0f);
+		if (isGameEnd)
+			GameManager.isNeedToShowResult = true;
 		gameObject.SetActive(false);
 	}
 

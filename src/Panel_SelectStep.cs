@@ -554,6 +554,7 @@ public class Panel_SelectStep : MonoBehaviour
 			CommonDataCenter.m_progressGameInfo.shot_init.remain_skill_count = pks_info.usableSkillCount;
 			CommonDataCenter.m_progressHoleScore.Reset((int)CommonDataCenter.m_StageModeData.current_hole_idx);
 			CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
+			CommonDataCenter.m_GlobalStageModeData.SetMapIndices( Global_StageTable.Instance.GetStepInfo( m_game_idx ).map );	// 로딩 화면이 첫 맵의 테마를 읽는다
 			CommonDataCenter.m_licence_idx = m_licence_idx;
 			
 			CommonDataCenter.game_environment.wind_dir 				= pks_info.gameEnvironment.wind_dir;

@@ -161,6 +161,7 @@ public static partial class Program
 			{
 				Add(p.Btn_Step, typeof(Btn_Step), typeof(UIButton), typeof(UIDragCamera));	// the step button template
 				Add(p.Obj_ViewCamera, typeof(UIDraggableCamera));
+				Add(p.Btn_StartStep.Btn_Go, typeof(UIButton));	// the step's start button
 				p.ButtonGroup.buttons = new UIButton[0];	// a button a step, added as the steps are made: none selected at the start
 				p.ButtonGroup.startingState = false;
 				Group(p.Mission.ButtonGroup, p.Mission.Btns_Mission);
@@ -248,7 +249,11 @@ public static partial class Program
 				})), ("pfBlackPanel", Panel<Panel_Black>()),
 				("pfScoreBoard3Panel", Scoreboard()), ("pfScoreBoard9Panel", Scoreboard()),
 				("pfPVPScoreboardPanel", Panel<Panel_PVPScoreTotal>(p => Size(p.ResultPoint, ref p.ResultPoint.Img_TotalScore, 6))),	// six digits
-				("pfStageResult", Panel<InGameUI_StageResult>(p => Array.Resize(ref p.labelTexts, 2))),	// again, exit
+				("pfStageResult", Panel<InGameUI_StageResult>(p =>
+				{
+					Array.Resize(ref p.labelTexts, 2);	// again, exit
+					foreach (GameObject button in p.btnObj) Add(button, typeof(UIButton));
+				})),
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
 				{
 					foreach (var rank in p.ranks) foreach (GameObject scale in rank.scaleObjs) Add(scale, typeof(TweenScale));

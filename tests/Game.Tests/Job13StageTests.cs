@@ -27,42 +27,57 @@ public class Job13StageTests
         Assert.False(map.Sprite_Line.gameObject.activeSelf);   // the line template never shows
     }
 
-    static Panel_SelectStep OpenStep()
+    /// <summary>
+    /// The lobby as the player reaches it: the server's player (from its data file) made a character with these stars, the
+    /// shipped tables, and the login's transit with the player's data, until the lobby has its character.
+    /// </summary>
+    internal static Panel_MainGlobal Lobby(int stars)
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
-        CommonDataCenter.m_GlobalStageModeData.aquired_star = 3;   // past the first-play tutorial
-        Application.LoadLevel("Scene_GameChoice");
+        GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
+        GameServerStandIn.Player.Load();
+        GameServerStandIn.Player.Current.Create(new GARVEDEX.CS_CreateNewPlayer { gameNickname = "Golfer", caddieCode = 1,
+            customize = new CharacterCustomize { char_cd = CharacterCode.DEFAULT_GIRL, hair_preset = 1, face_preset = 1, body_preset = 1 } });
+        GameServerStandIn.Player.Current.userInfo.star = stars;
+        CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck();   // no failed hole check a round test left
+        CommonDataCenter.SendTransitScene();   // as the login does
+        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() != null, 10f));
         Engine.RunFrames(3);
-        var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
-        step.SetStepInfo(new StageStepInfo { index = 110120, playToken = 1 }, false);
-        return step;
+        return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
+    }
+
+    /// <summary>The map opened from the lobby's stage button, and the step panel opened from a licence's hole, the first of its theme.</summary>
+    internal static Panel_SelectStep OpenLicence(int stars, int theme = 110000)
+    {
+        Panel_MainGlobal lobby = Lobby(stars);
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_GameStart", lobby.Button_GameStart));
+        Assert.True(Engine.RunUntil(() => StageGlobal_Main.instance != null, 10f));
+        Engine.RunFrames(3);
+        StageGlobal_HoleItemNew hole = StageGlobal_Main.instance.get_holeitem(theme);
+        Assert.True(ScreenRig.Tap(hole, "OnBtn_Stage", hole.sprite_HoleImg.GetComponent<UIButton>()));
+        return PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
     }
 
     [Fact]
-    public void StartingAStepEntersStageModeWithTheServersTokensAndLoadsTheRound()
+    public void TheLobbysStageButtonOpensTheMapAndALicencesHoleItsStepsOnTheStepInProgress()
     {
-        Panel_SelectStep step = OpenStep();
-        CommonDataCenter.SetTEEPEG(9);
-        GameServerStandIn.Player.Current.userInfo.teepeg = 9;   // the server's player holds the same
-        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart"));
-        Assert.True(ScreenRig.Await("GAME/StartStage"));
-        Assert.Equal(eGameModeGlobal.STAGE, CommonDataCenter.GameModeGlobal);
-        Assert.Equal(110120, CommonDataCenter.m_GlobalStageModeData.game_idx);
-        Assert.Equal(9 - ThreadSafeSingleton<Global_StageTable>.Instance.GetStepInfo(110120).playToken, CommonDataCenter.GetTEEPEG());   // the server's tokens less the step's
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 5f));
+        Panel_SelectStep step = OpenLicence(3);
+        Assert.Equal("Scene_GameChoice", Application.loadedLevelName);
+        Assert.True(step.gameObject.activeSelf);
+        Assert.Equal(("STEP 1. STAGE_STEP_111010", "2"), (step.Text_StepTitle.text, step.Text_PlayHoleNum.text));   // its two holes
+        Assert.Equal("STAGE_MISSION_111011", step.Mission.Text_MainMissionDesc.text);   // the step's essential mission
+        Assert.Equal("X 1", step.Btn_StartStep.Text_PlayToken.text);
+        Assert.True(step.Btn_StartStep.Btn_Go.activeSelf);
     }
 
     [Fact]
     public void AStartRefusedForWantOfTokensSaysSoAndStaysOnTheMap()
     {
-        Panel_SelectStep step = OpenStep();
-        var refused = new GARVEDEX.SC_StartStageGlobal();
-        refused.error_info.error_code = eErrorCode.ERR_NOT_ENOUGH_PLAY_TOKEN;
-        GameServerFixture.Answers(("GAME/StartStage", refused));
+        Panel_SelectStep step = OpenLicence(3);
+        GameServerStandIn.Player.Current.userInfo.teepeg = 0;   // the server's player has no tee pegs left
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.UNDEFINED;
 
-        step.OnBtn_GameStart();
+        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
         Assert.True(ScreenRig.Await("GAME/StartStage"));
         Assert.Equal(new[] { Localization.Get("ERR_NOT_ENOUGH_PLAY_TOKEN") }, ScreenRig.PopupTexts());
         Assert.Equal(eGameModeGlobal.UNDEFINED, CommonDataCenter.GameModeGlobal);

@@ -4,27 +4,65 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the in-game round (Scene_InGameGlobal): Loader_InGame, GameManager and its StateMachine, ModeFactory and
-// ModeProcessor, Ball's and the Caddie's states, the wind meter (InGameUI_WindMiter), score and hole result (NSUtils.GetShotName, HoleResult).
+// Job 14: the in-game round (Scene_InGameGlobal): a step's round from its start on the map through its shots, scoreboards
+// and result back to the map (Loader_InGame, GameManager and its StateMachine, ModeFactory and ModeProcessor), Ball's and the
+// Caddie's states, the wind meter (InGameUI_WindMiter), score and hole result (NSUtils.GetShotName, HoleResult).
 public class Job14InGameTests : IClassFixture<GameServerFixture>
 {
-    [Fact]
-    public void InGameSceneWakesTheGameManagerWithTheStageProcessorAndRunsItsInitState()
+    /// <summary>
+    /// The round's next shot as the player makes it: held on the shot button (InGameUIGlobal's press and release handlers, the
+    /// gauge in its press mode) until the marker is on the gauge's recommended pin; then the ball, flying, drops into the cup,
+    /// as the physics the engine stand-in leaves out would have it for a perfect shot.
+    /// </summary>
+    static void HoleInOne(GameManager gm)
     {
-        Engine.Reset();
-        CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
-        CommonDataCenter.m_StageModeData = new SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
-        Application.LoadLevel("Scene_InGameGlobal");
-        Engine.RunFrames(3);
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 20f));
+        InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
+        gm.InGameUI.OnPress_Btn_Hit();
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
+        gm.InGameUI.OnRelease_Btn_Hit();
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.FLYING, 5f));
+        Ball.instance.transform.localPosition = Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD, 20f));
+    }
 
+    [Fact]
+    public void AStepsRoundWaitsForThePlayersShotsAndEndsOnItsResultAndTheMap()
+    {
+        Panel_SelectStep step = Job13StageTests.OpenLicence(3);   // step 111010: maps 701 and 702, one tee peg
+        GameServerStandIn.Player.Current.userInfo.teepeg = 9;
+        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
+        Assert.True(ScreenRig.Await("GAME/StartStage"));
+        Assert.Equal((eGameModeGlobal.STAGE, 111010, 8), (CommonDataCenter.GameModeGlobal, CommonDataCenter.m_GlobalStageModeData.game_idx, (int)CommonDataCenter.GetTEEPEG()));
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.READY_TO_SHOT, 20f));
         GameManager gm = GameManager.instance;
-        Assert.NotNull(gm);
-        var processor = (ModeProcessor)typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm);
-        Assert.IsType<StageModeProcessor>(processor);
-        Assert.Equal("StageMode", processor.modeName);   // INIT's enter ran the processor's hole setup
-        Assert.Equal(-1, gm.PacketResult[(int)eInGameProcessType.HOLE_META]);
-        Assert.Equal(InGameState.INIT, gm.GetState());   // a failed hole check keeps the round waiting
+        Assert.IsType<StageModeProcessor>(typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
         Assert.IsType<StageModeProcessor>(ModeFactory.CreateProcessor(eGameModeGlobal.CHALLENGE));   // a challenge round is a stage round
+        Engine.RunFrames(30);
+        Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
+        Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
+
+        HoleInOne(gm);
+        Assert.Contains("GAME/StageDoShot", ScreenRig.Requests);
+        var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
+        Assert.True(board.UserRanks[0].sprite_CurrentHoles[0].gameObject.activeSelf);   // the hole just played
+        Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance != gm, 10f));   // the next hole
+        gm = GameManager.instance;
+        Assert.Equal(702, CommonDataCenter.Provider.CurrentMapID());
+
+        HoleInOne(gm);
+        Assert.Contains("GAME/EndGame", ScreenRig.Requests);
+        board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
+        Assert.True(board.UserRanks[0].sprite_CurrentHoles[1].gameObject.activeSelf);
+        Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD_RESULT, 5f));   // the last hole's board leads to the step's result
+        var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
+        Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));
+        Assert.Equal("ob_21", result.sprite_StageState.spriteName);   // cleared
+        Assert.True(ScreenRig.Tap(result, "OnClick_OK", result.btnObj[1].GetComponent<UIButton>()));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice" && StageGlobal_Main.instance != null, 10f));
+        Engine.RunFrames(10);
     }
 
     [Fact]
@@ -40,7 +78,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void HoleResultShowsEffectsForParOrBetterAndASpriteOtherwise()
     {
-        Engine.Reset();
+        ScreenRig.Reset();
         var result = new GameObject("HoleResult").AddComponent<HoleResult>();
         result.sprite_HoleResult = new GameObject("sprite").AddComponent<UISprite>();
         result.resultEffect_Objs = new GameObject[5];
@@ -63,7 +101,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void WindMeterFollowsTheRoundsWindBySpeedBand()
     {
-        Engine.Reset();
+        ScreenRig.Reset();
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         new GameObject("GameManager").AddComponent<GameManager>();
         var meter = new GameObject("WindMeter").AddComponent<InGameUI_WindMiter>();
@@ -95,7 +133,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ARollingBallThatCreepsUnderOneIsStoppedThreeSecondsLater()
     {
-        Engine.Reset();
+        ScreenRig.Reset();
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         new GameObject("GameManager").AddComponent<GameManager>();   // the round the ball reads its skill from
         var go = new GameObject("Ball");
@@ -120,7 +158,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheCaddieTakesOffChasesTheLandedBallAndSettlesWhenItRolls()
     {
-        Engine.Reset();
+        ScreenRig.Reset();
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         new GameObject("GameManager").AddComponent<GameManager>();
         var ballGo = new GameObject("Ball");

@@ -7,11 +7,16 @@ using Xunit;
 // boost item popup (InGame_Popup_Item) and the club skin's skills (InGameUI_SkillChanger).
 public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The start's round scene, waiting at INIT for its hole, with a one-club bag (a wood reaching 200 m) handed over by
-    /// the club changer, the player's ball, and the tee at the origin aiming at the given point.</summary>
+    /// <summary>The start's round scene on the shipped tables and step 111010, waiting at INIT for its hole, with a one-club bag (a
+    /// test wood reaching 200 m, the shipped clubs having no putting guide) handed over by the club changer, the player's ball,
+    /// and the tee at the origin aiming at the given point.</summary>
     static GameManager Round(Vector3 aim)
     {
         ScreenRig.Reset();
+        ScreenRig.Tables();
+        CommonDataCenter.m_GlobalStageModeData.game_idx = 111010;
+        CommonDataCenter.m_GlobalStageModeData.SetMapIndices(ThreadSafeSingleton<Global_StageTable>.Instance.GetStepInfo(111010).map);
+        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
         // index, name, short name, image, model, v-angle, max distance, usable x5, gauge speed x2, A, B, C, rough x4, bunker x4, gravity, force
@@ -22,13 +27,12 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
             $"DATAROW\t3\t{(int)eEnchantBonusType.GB_INC_DISTANCE_METER}\t0.1\t0.1",
             $"DATAROW\t4\t{(int)eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE}\t0.01\t0.01",
             $"DATAROW\t5\t{(int)eEnchantBonusType.GB_INC_PUTTING_GUIDE_LENGTH}\t0.01\t0.01"));
-        ScreenRig.StageRound();
         CommonDataCenter.m_Inventory = new Inventory();
         // item, kind, club index, distance, gauge speed, landing factor, nice zone, penalty cut, putting guide, auto putt, image, model
         Assert.True(ScreenRig.LoadTable(Global_BaseClubItemTable.Instance, "DATAROW\t101\t1\t1\t200\t1.2\t1\t25\t0\t8\t0\tdr\tdr"));
         Assert.True(ScreenRig.LoadTable(Global_BaseClubPassiveOptionTable.Instance, "DATAROW\t101\t99\t99\t1\t0"));   // a passive far above its level
         Assert.True(CommonDataCenter.m_Inventory.AddBaseClubFromInstance(new Global_BaseClubItemInstance { item_seq = 11, item_index = 101 }));
-        Assert.True(CommonDataCenter.m_Inventory.AddBuffItemFromInstance(new ItemInstance { item_seq = 21, item_index = 31, remain_count = 0 }));   // the boost item, none left
+        Assert.True(CommonDataCenter.m_Inventory.AddBuffItemFromInstance(new ItemInstance { item_seq = 21, item_index = 202, remain_count = 0 }));   // the nice-zone boost, none left
         Application.LoadLevel("Scene_InGameGlobal");
         var ballGo = new GameObject("Ball");   // the player's ball, as the round loads it
         foreach (var t in new[] { typeof(SphereCollider), typeof(Rigidbody), typeof(FS_ShadowSimple), typeof(BallEffect) }) ballGo.AddComponent(t);
@@ -150,11 +154,12 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         gm.ShotInfo.decided_shot_distance = 150f;
         GameManager.wind_speed = 6;
         GameManager.wind_dir = eWindDir.RIGHT;
+        Physics.gravity = new Vector3(0f, -10f, 0f);   // as the round sets it for its shots (OnEnter_READY_TO_SHOT)
         Ball ball = Ball.instance;
         GameObject go = ball.gameObject;
         ball.Initialize(eBallState.Fly);
         Engine.Step(0f);   // the ball's update enters the state
-        float speed = Mathf.Sqrt(150f * 9.81f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
+        float speed = Mathf.Sqrt(150f * 10f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
         Vector3 launch = new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * speed;
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.01f);
 
@@ -228,19 +233,22 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         PanelManager.ShowPanel("Popup_Item", true);
         InGame_Popup_Item popup = PanelManager.GetPanel("Popup_Item").GetComponent<InGame_Popup_Item>();
         Engine.Step();
-        Assert.Equal(("ITEM_NICE", "5"), (popup.label_item_name.text, popup.label_item_price.text));   // the first shown item, selected
+        Assert.Equal(("ITEM_NAME_201", "1"), (popup.label_item_name.text, popup.label_item_price.text));   // the first shown item, selected
+        InGame_Popup_ItemList_Item nice = popup.parent.GetComponentsInChildren<InGame_Popup_ItemList_Item>()[1];
+        Assert.True(ScreenRig.Tap(nice, "OnBtn_Click"));   // the nice-zone boost
+        Assert.Equal(("ITEM_NAME_202", "2"), (popup.label_item_name.text, popup.label_item_price.text));
 
         popup.OnBtn_UseItem();
         Assert.Contains("INGAME_ITEM_NO_ITEM", ScreenRig.PopupTexts());   // none owned: it offers to buy one
         Assert.DoesNotContain("ITEM/UseBuffItem", ScreenRig.Requests);
-        CommonDataCenter.m_Inventory.GetBuffItem(31).instance.remain_count = 2;
+        CommonDataCenter.m_Inventory.GetBuffItem(202).instance.remain_count = 2;
         popup.OnBtn_UseItem();
         Assert.Contains("ITEM/UseBuffItem", ScreenRig.Requests);
 
-        popup.Apply_Buff_Item(31);   // as the round does when the answer tells it an item was used
+        popup.Apply_Buff_Item(202);   // as the round does when the answer tells it an item was used
         Assert.Equal(35f, InGameUI_ShotGauge.niceshot_zone_length);   // the wood's 25 and the item's 10
         Assert.Equal(35, gm.InGameUI.ShotGauge.Sprite_NiceShotZone.width);
-        popup.Apply_Buff_Item(31);
+        popup.Apply_Buff_Item(202);
         Assert.Equal(35f, InGameUI_ShotGauge.niceshot_zone_length);   // once a shot
         popup.OnBtn_UseItem();
         Assert.Contains("INGAME_ITEM_USE_ONE", ScreenRig.PopupTexts());
@@ -280,34 +288,5 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Assert.Equal(25f, InGameUI_ShotGauge.niceshot_zone_length);
         Assert.Equal(("bt_icon05", "2"), (bar.selected_skill_item.Sprite_Skill.spriteName, bar.selected_skill_item.Label_Num.text));
         Assert.False(bar.sprite_SkillActive.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void TheIntroLaysTheConePathBeforeTheCameraEntersItsIntroAndOpensTheLoadingPopup()
-    {
-        GameManager gm = Round(new Vector3(0f, 0f, -150f));
-        var loading = new GameObject("Popup_Loading");   // Loader_InGame's popup, hidden
-        Program.Fill(loading.AddComponent<InGame_Popup_Loading>(), 2);
-        PanelManager.SetPanel(loading.AddComponent<UIPanel>(), "Popup_Loading");
-        loading.SetActive(false);
-        GameManager.mainChar = new GameObject("MainChar").AddComponent<MainChar>();   // the player and ball, as RESOURCE_LOADING leaves them
-        GameManager.ball = Ball.instance;
-        Program.Fill(new GameObject("InGame_Popup_Item").AddComponent<InGame_Popup_Item>(), 2);   // Loader_InGame's Popup_Item
-        gm.pointList = new System.Collections.Generic.List<Vector3> { Vector3.zero, new Vector3(0f, 0f, -100f) };
-        gm.SetState(InGameState.INTRO);
-        Engine.RunFrames(2);
-        Assert.Equal(InGameState.INTRO, gm.GetState());
-        Assert.Equal(eCameraState.Intro, gm.CameraManager.GetState());
-        Assert.False(ScreenRig.Logged("HoleGuideCone"));   // the camera found the cone's path laid
-        Assert.True(PanelManager.GetPanel("Popup_Loading").gameObject.activeSelf);   // the intro's last step ran
-    }
-
-    [Fact]
-    public void ARoundsFirstShotWaitsForThePlayersAim()
-    {
-        GameManager gm = Round(new Vector3(0f, 0f, -150f));
-        gm.SetState(InGameState.SHOT_STEP_1);
-        Engine.RunFrames(3);
-        Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // no stored shot to replay: the player aims and shoots
     }
 }

@@ -108,15 +108,17 @@ public class Job21CourseObjectTests
     public void WarpsAndPipesSendTheBallToTheExitTheirSubTypeNames()
     {
         ScreenRig.Reset();
-        ScreenRig.StageRound();   // the round of map 77, waiting at INIT for its hole
+        ScreenRig.Tables();
+        CommonDataCenter.m_GlobalStageModeData.SetMapIndices(new List<int> { 701 });   // the round of map 701, waiting at INIT for its hole
+        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
         CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
         // map, idx, x, y, z, type, sub type, visible, once, scale xyz, rotation xyz, reward
         var table = new FlyingObjTable();
         table.SetContext(new Job20StoryTests.StoryFile { Text =
-            "DATAROW\t77\t1\t0\t10\t0\t10\t2\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // warp in, to exit idx 2
-            "DATAROW\t77\t2\t0\t5\t-40\t12\t15\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +    // warp out, launch speed 15
-            "DATAROW\t77\t3\t20\t0\t0\t17\t4\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // pipe in, to exit idx 4
-            "DATAROW\t77\t4\t60\t0\t0\t18\t0\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" });   // pipe out, speed kept
+            "DATAROW\t701\t1\t0\t10\t0\t10\t2\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // warp in, to exit idx 2
+            "DATAROW\t701\t2\t0\t5\t-40\t12\t15\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +    // warp out, launch speed 15
+            "DATAROW\t701\t3\t20\t0\t0\t17\t4\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // pipe in, to exit idx 4
+            "DATAROW\t701\t4\t60\t0\t0\t18\t0\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" });   // pipe out, speed kept
         Assert.True(table.OnReload());
         CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         Application.LoadLevel("Scene_InGameGlobal");   // its course objects' manager and prefabs, as the start builds them

@@ -7,8 +7,8 @@ using UnityEngine;
 
 [assembly: ScreenRig.NoGameException]
 
-// For the screen tests: a fresh engine and save file with the managers of start's login scene, the rows a round reads where
-// the shipped tables have none, what the game sent and showed, and no exception in the game's log.
+// For the screen tests: a fresh engine and save file with the managers of start's login scene, the shipped tables, what the
+// game sent and showed, and no exception in the game's log.
 static class ScreenRig
 {
     static readonly List<string> log = new List<string>();
@@ -131,30 +131,17 @@ static class ScreenRig
         return table.OnReload();
     }
 
-    /// <summary>
-    /// The rows the start's round scene reads as it loads, where the shipped tables have none today: a loading tip, a boost
-    /// item on sale (the item popup lists it), and map 77 of theme 110000, which the stage data is set to play.
-    /// </summary>
-    public static void StageRound()
+    /// <summary>The shipped tables, through the game's own TableLoader as the login loads them (in place of any test's own rows).</summary>
+    public static void Tables()
     {
-        // tip: index, category, sub category and its description, title, text, image, a loading tip
-        Assert(LoadTable(Shared.Global_GameTipTable.Instance, "1\tGAMEPLAY\tTIP\tTIP\tTIP\tTIP_1\ttip\t1"));
-        // boost item: index, name, name key, option, value, image, description key, shown; on sale for 5
-        Assert(LoadTable(Shared.Global_BuffItemTable.Instance, $"DATAROW\t31\tNice\tITEM_NICE\t{(int)Shared.eEnchantBonusType.GB_INC_NICE_SHOT_ZONE_LENGTH_BUFF}\t10\timg\tITEM_NICE_DESC\t1"));
-        Assert(LoadTable(Shared.Global_BuyItemTable.Instance, "DATAROW\t601\t31\t1\t1\t5\t5\t0\t0\t0"));
-        // map: its constants (theme, par 4, model, tee and hole, green, 300 m...), its options and the map of both; no putting or step rows
-        Assert(LoadFiles(Shared.Global_MapTable.Instance, new[] { "DATAROW\t7\t110000\t4\tmap701\tmini\t0\t0\t0\t300\t0\tgreen\t0\t0\t1\t300\t0\t0\t0\t10\t0" },
-            new[] { "DATAROW\t7\t0\t0\tNONE\t0\t0" }, new[] { "DATAROW\t77\t7\t7" }, new string[0], new string[0]));
-        // theme: index, names, images, position, description, valid, ability and its four values, loading image; no licence, step, mission or condition rows
-        Assert(LoadFiles(Shared.Global_StageTable.Instance, new[] { "DATAROW\t110000\tTheme\tTHEME\tTHEME_DESC\timg\tmini\tbg\ticon\t0\t0\tTHEME_SPEC\t1\t0\t0\t0\t0\t0\tloading" },
-            new string[0], new string[0], new string[0], new string[0]));
-        CommonDataCenter.m_GlobalStageModeData.map_info = new List<int> { 77 };
-        CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
+        TableLoader.m_bFinished = false;
+        TableLoader.Instance.LoadTableStart();
+        Assert(Engine.RunUntil(TableLoader.IsInitialized, 10f));
     }
 
     static void Assert(bool loaded)
     {
-        if (!loaded) throw new InvalidOperationException("a table's rows did not load");
+        if (!loaded) throw new InvalidOperationException("the tables did not load");
     }
 
     class Rows : Shared.IScriptContext
