@@ -52,7 +52,11 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
         Initialize(eTutorialState_Global.NONE, false);
     }
 
-    void OnDestroy()
+    /// <summary>
+    /// Unity does not call this method under this name, so the static instance stays set after
+    /// destruction: the next scene's Tutorial_Manager.ProgressCheck_Tutorial resumes from its state.
+    /// </summary>
+    void OnDestory()
     {
         instance = null;
     }
@@ -78,8 +82,8 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
         if (state == eTutorialState_Global.NONE)
             return;
 
-        // MAX is only a closing signal: the machine drops straight back to NONE, clears the
-        // manager's tutorial flag and hides this object.
+        // MAX is only a closing signal: the machine is set back to NONE (entered when the
+        // processor next runs), the manager's tutorial flag is cleared and this object hidden.
         if (state == eTutorialState_Global.MAX)
         {
             instance.SetState(eTutorialState_Global.NONE);

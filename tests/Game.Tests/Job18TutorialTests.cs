@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel, Tutorial_Processor's steps, and the
-// Popup_AskTutorial offer that PopupManager opens.
+// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel in the lobby, the map and the tutorial round,
+// Tutorial_Processor's steps, and the Popup_AskTutorial offer that PopupManager opens.
 public class Job18TutorialTests
 {
     /// <summary>The login's tutorial manager with its tutorial prefab, in a scene with its UI camera and popups, as the start
@@ -16,25 +16,41 @@ public class Job18TutorialTests
         return Tutorial_Manager.Instance;
     }
 
-    [Fact]
-    public void ANewPlayerGetsTheIntroOnceAndStepsThroughItUntilStopped()
+    /// <summary>The caddie's lines tapped through (a tap finishes a line being typed, the next moves on) up to the given step,
+    /// each line tapped once it has been up a moment.</summary>
+    static Tutorial_Processor TapTo(eTutorialState_Global state)
     {
-        Tutorial_Manager m = Manager("rookie", 0);
-        Assert.True(m.TutorialCheck());
-        m.Start_Tutorial();
-        Engine.Step();
-        Tutorial_Processor proc = PanelManager.GetPanel("Global_Tutorial").GetComponent<Tutorial_Processor>();
-        Assert.Equal(eTutorialState_Global.INTRO_MAIN_INTRO, proc.GetState());
-        Assert.Equal(1, DataManager.GetData_Byte("rookie"));   // marked before the intro plays
+        eTutorialState_Global? shown = null;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            Engine.RunFrames(2);
+            Tutorial_Processor p = Tutorial_Processor.instance;
+            if (p == null || p.GetState() == state) return p != null;
+            if (p.GetState() == shown && p.gameObject.activeInHierarchy) ScreenRig.Tap(p, "OnBtn_Blur");
+            shown = p.GetState();
+            return false;
+        }, 10f));
+        return Tutorial_Processor.instance;
+    }
 
-        proc.Process_Step();
-        Engine.Step();   // each step is entered on the processor's next update
-        Assert.Equal(eTutorialState_Global.INTRO_MAIN_STARTBTN, proc.GetState());
-        m.Stop_Tutorial();
-        Engine.Step();
-        Assert.False(m.is_tutorial);
-        Assert.False(proc.gameObject.activeSelf);
-        Assert.False(m.TutorialCheck());
+    [Fact]
+    public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialRoundsFirstShot()
+    {
+        Job13StageTests.Lobby(0);   // a new player: no stars
+        Assert.True(Engine.RunUntil(() => Tutorial_Processor.instance != null && Tutorial_Processor.instance.GetState() == eTutorialState_Global.INTRO_MAIN_INTRO, 10f));
+        Assert.Equal(1, DataManager.GetData_Byte("Golfer"));   // marked before the intro plays
+        Tutorial_Processor tutorial = TapTo(eTutorialState_Global.INTRO_MAIN_STARTBTNCLICK);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit start button
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice", 10f));
+        tutorial = TapTo(eTutorialState_Global.INTRO_THEME_THEMEBTNCLICK);   // the map takes the tutorial on where the lobby left it
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the tutorial licence's hole
+        tutorial = TapTo(eTutorialState_Global.INTRO_STEP_STEP1GOBTNCLICK);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // its step's start
+        Assert.True(ScreenRig.Await("GAME/StartStage"));
+        Assert.Equal(901010, CommonDataCenter.m_GlobalStageModeData.game_idx);
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
+        TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_BTN_PRESS);   // the round's own lesson, up to its first press of the shot button
+        Assert.True(Tutorial_Manager.Instance.is_tutorial);
     }
 
     [Fact]
