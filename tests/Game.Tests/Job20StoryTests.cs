@@ -3,8 +3,8 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 20: story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript, StoryScriptUI pages,
-// and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
+// Job 20: story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript (from a licence's hole on the
+// map), StoryScriptUI pages, and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
 public class Job20StoryTests
 {
     internal class StoryFile : IScriptContext   // a table file's text, as TableLoader hands it over (job 21 loads its course with it)
@@ -40,28 +40,24 @@ public class Job20StoryTests
     }
 
     [Fact]
-    public void AStageStoryShowsItsPagesInOrderAndCallsBackAtTheEnd()
+    public void ALicencesFirstVisitFromItsHoleTellsItsStoryPageByPageAndIsMarked()
     {
-        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
-        bool done = false;
-        Assert.True(m.InitStory(eStoryScriptShowType.START_GAME, 5, () => done = true));
-        m.ShowStory(eStoryScriptShowType.START_GAME, 5);
-        Engine.Step();
+        Job13StageTests.OpenLicence(3);   // licence 111000, whose shipped story has a small and a big page
+        StoryScriptManager m = StoryScriptManager.Instance;
         Panel_StoryScript panel = m.GetStoryPanel();
         Assert.True(m.IsStoryActive());
         Assert.True(panel.CharacterSmall.gameObject.activeSelf);
         Assert.False(panel.CharacterLeft.gameObject.activeSelf);
-        Assert.Equal("STORY_HELLO", panel.CharacterSmall.Text_Desc.text);
+        Assert.Equal("STORY_111000_1", panel.CharacterSmall.Text_Desc.text);
+        Assert.Equal(1, DataManager.GetData_Byte("Golfer_FIRST_VISIT_LICENSE_111000"));
 
         panel.CharacterSmall.OnBtn_Next();   // the first tap finishes the typing
         Assert.True(panel.CharacterSmall.gameObject.activeSelf);
         panel.CharacterSmall.OnBtn_Next();
         Assert.False(panel.CharacterSmall.gameObject.activeSelf);
-        Assert.Equal("STORY_BYE", panel.CharacterLeft.Text_Desc.text);
-        Assert.False(done);
+        Assert.Equal("STORY_111000_2", panel.CharacterLeft.Text_Desc.text);
         Engine.RunFrames(60);   // typed out
         panel.CharacterLeft.OnBtn_Next();
-        Assert.True(done);
         Assert.False(m.IsStoryActive());
     }
 
@@ -154,25 +150,18 @@ public class Job20StoryTests
     }
 
     [Fact]
-    public void AFirstVisitToALicenceIsMarkedOnlyOnceItsStoryHasOpened()
+    public void AFirstVisitToALicenceIsNotMarkedWhenItsStoryFailsToOpen()
     {
-        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
-        Assert.True(Load(Header + "DATAROW\tFIRST_VISIT_LICENSE\t111000\t1\tSMALL\tCADDIE\tSTORY_WELCOME\t\t0\tNONE\t\t0\n").OnReload());
+        ScreenRig.Reset();
+        ScreenRig.Tables();   // licence 111000's first-visit story
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
         CommonDataCenter.m_userInfo.gameNick = "visitor";
-        string key = "visitor_FIRST_VISIT_LICENSE_111000";
-        DataManager.PutData_Byte(key, 0);
-        GameObject pf = m.pStoryScript;
-        m.pStoryScript = null;   // no story panel to open
+        StoryScriptManager.Instance.pStoryScript = null;   // no story panel to open
         Application.LoadLevel("Scene_GameChoice");
         Engine.RunFrames(3);
         var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
         Assert.ThrowsAny<Exception>(() => step.InitMain(111000));
-        Assert.Equal(0, DataManager.GetData_Byte(key));   // shown next time
-
-        m.pStoryScript = pf;
-        step.InitMain(111000);
-        Assert.Equal("STORY_WELCOME", m.GetStoryPanel().CharacterSmall.Text_Desc.text);
-        Assert.Equal(1, DataManager.GetData_Byte(key));
+        Assert.Equal(0, DataManager.GetData_Byte("visitor_FIRST_VISIT_LICENSE_111000"));   // shown next time
     }
 
     [Fact]
