@@ -623,6 +623,7 @@ public static class CommonDataCenter
 				GameModeGlobal = eGameModeGlobal.STAGE;
 				m_GlobalStageModeData.game_idx = m_userInfo.resentlyStageIndex;
 				m_GlobalStageModeData.maplist_idx = data.mapOrder;
+				m_GlobalStageModeData.SetMapIndices(Global_StageTable.Instance.GetStepInfo(m_GlobalStageModeData.game_idx).map);
 				m_PlayerOrder = data.playerOrder;
 				m_BotDataList = data.botDatas.Values.ToList();
 				m_progressHoleScore = data.progress_hole_score;

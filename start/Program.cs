@@ -225,7 +225,7 @@ public static partial class Program
 				gm.GetField("InGameUI").SetValue(g, hud);	// the loader's UI, handed over as the loader wakes
 				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
 				Fill(g, 8);
-				Add(Part(g, camera), typeof(Camera));
+				Add(Part(g, camera), typeof(Camera), typeof(Animation));	// the view, and its clips (nice shots, the podium)
 				Part(g, camera).gameObject.tag = "MainCamera";	// the round's view (Camera.main)
 				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
 				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));

@@ -66,6 +66,19 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ARoundLeftUnfinishedGoesOnAtItsHoleAndReplaysItsStoredShot()
+    {
+        Job13StageTests.Lobby(3);
+        CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
+        CommonDataCenter.m_TransitSceneData = new SC_TransitScene { scene_num = (byte)eTransitSceneType.GO_ON_STAGEMODE, mapOrder = 1 };   // the login's answer: left on its second hole
+        CommonDataCenter.TransitScene();   // as the lobby's check for a game to go on with does
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
+        Assert.Equal(702, CommonDataCenter.Provider.CurrentMapID());
+        Assert.True(Engine.RunUntil(() => GameManager.instance.GetState() == InGameState.NICE_SHOT_FLYING, 5f));   // no aim: the stored shot flies
+        Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
+    }
+
+    [Fact]
     public void ShotTitlesFollowStrokesAgainstParUpToFiveEitherWay()
     {
         Assert.Equal("ALL_TITLE_GIVE_UP", NSUtils.GetShotName(0, 4));   // no strokes: gave up
