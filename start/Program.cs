@@ -225,8 +225,11 @@ public static partial class Program
 				gm.GetField("InGameUI").SetValue(g, hud);	// the loader's UI, handed over as the loader wakes
 				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
 				Fill(g, 8);
-				Add(Part(g, camera), typeof(Camera), typeof(Animation));	// the view, and its clips (nice shots, the podium)
+				Add(Part(g, camera), typeof(Camera), typeof(Animation));
 				Part(g, camera).gameObject.tag = "MainCamera";	// the round's view (Camera.main)
+				var clips = Part(g, camera).GetComponent<Animation>();	// its blank clips: the nice shots' (the first plays by default) and the podium's
+				foreach (string clip in new[] { "Camera", "Camera2", "Camera3", "PVP_award" }) clips.AddClip(new AnimationClip { name = clip }, clip);
+				clips.clip = clips.GetClip("Camera");
 				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
 				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));
 				Part(g, "PuttingGrid").gameObject.SetActive(false);	// shown on the green
