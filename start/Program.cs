@@ -249,7 +249,8 @@ public static partial class Program
 				{
 					foreach (var rank in p.ranks) foreach (GameObject scale in rank.scaleObjs) Add(scale, typeof(TweenScale));
 				})), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
-				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
+				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>(p => Array.ForEach(p.effectRenderers, r => r.sharedMaterial = new Material((Shader)null)))),	// its effects faded once drawn
+				("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
 				("pfPopup_MissionInfo", Popup<InGameUI_Popup_MissionInfo>(p => Unparent(p.MissionSlot))), ("pfPopup_Loading", Panel<InGame_Popup_Loading>()),
 				("pfPopup_Equip", Panel<InGame_Popup_Equip>()), ("pfPopupViewMission", ViewMission()),
 				("pfPopupExitGameGlobal", Popup<InGame_Popup_ExitGame>()), ("pfPopupAdvice", Panel<InGame_Popup_Advice>()),

@@ -61,7 +61,7 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
-				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance })
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance, Fees })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);
@@ -69,6 +69,17 @@ namespace GameServerStandIn
 					Program.Log(string.Format("table {0} not read: {1}", table.ClassName, table.LastError));
 				table.SetContext(own);
 			}
+		}
+
+		/// <summary>The PVP entrance fee table, internal to the game's assembly: reached by its name.</summary>
+		static readonly IScriptTable Fees = (IScriptTable)typeof(ThreadSafeSingleton<>).MakeGenericType(typeof(BattleFeeKey).Assembly.GetType("Shared.Global_BattleFeeRewardTable")).GetProperty("Instance").GetValue(null);
+
+		/// <summary>Takes a match's entrance fee (gold and tee pegs) of its kind and hole count.</summary>
+		public void PayFee(BattleGameType kind, int holes)
+		{
+			var fee = (BattleFeeValue)Fees.GetType().GetMethod("GetFeeValue").Invoke(Fees, new object[] { new BattleFeeKey(kind, holes) });
+			Balance(eGlobal_ItemType.GOLD, -fee.goldFee);
+			Balance(eGlobal_ItemType.PLAY_TOKEN, -fee.teePegFee);
 		}
 
 		class TableFiles : IScriptContext

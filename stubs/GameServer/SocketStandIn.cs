@@ -158,7 +158,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// SC_StartMatchNoti to each player of the match (a null one is the bot): its room and game, the PVP maps of the
-		/// served map table (those not kept out of battles) for its holes, the players in slot order, each its own self.
+		/// served map table (those not kept out of battles) for its holes, the players in slot order, each its own self, and the
+		/// assets left after the entrance fees.
 		/// </summary>
 		void StartMatch(byte holes, params Peer[] seats)
 		{
@@ -167,6 +168,8 @@ namespace GameServerStandIn
 			long room = Interlocked.Increment(ref rooms);
 			UserInfo u = Player.Current.userInfo;
 			GameRoutes.Begin(room, maps);
+			foreach (Peer payer in seats.Where(p => p != null))
+				Player.Current.PayFee(BattleGameType.MATCH, holes);	// each player's entrance fee (the one player's), taken as the match starts
 			foreach (Peer to in seats.Where(p => p != null))
 				Send(to, "SC_StartMatchNoti", new SC_StartMatchNoti
 				{
