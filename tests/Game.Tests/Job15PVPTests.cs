@@ -7,12 +7,33 @@ using Xunit;
 
 // Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
 // PVPNetwork.PVPClient on the game server stand-in's PVP socket.
-public class Job15PVPTests : IClassFixture<GameServerFixture>
+public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 {
+    /// <summary>
+    /// The start's login run through to the lobby for the server's player, made a character that has stars (past the first-play
+    /// tutorial): the tables, resources, assets and items as the login leaves them. The server's player goes back to its data
+    /// file when the test is over (Dispose).
+    /// </summary>
+    internal static void LoginToLobby()
+    {
+        ScreenRig.Reset();
+        GameServerStandIn.Player.Load();
+        GameServerStandIn.Player.Current.Create(new GARVEDEX.CS_CreateNewPlayer { gameNickname = "Golfer", customize = new Shared.CharacterCustomize { char_cd = Shared.CharacterCode.DEFAULT_GIRL } });
+        GameServerStandIn.Player.Current.userInfo.star = 3;
+        Application.LoadLevel("Scene_Login");
+        var state = typeof(Panel_MainGlobal).GetField("_MainGlobalState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal lobby
+            && (eMainGlobalState)state.GetValue(lobby) > eMainGlobalState.SET_CLUB, 30f));   // the player's character and clubs in
+    }
+
+    public void Dispose() => GameServerStandIn.Player.Load();
+
     /// <summary>The PVP lobby as its loader builds it, with the server info (naming the PVP servers) as served, or changed.</summary>
     static PVP_MainGlobal Open(Action<string> change = null)
     {
         GameServerFixture.LoggedIn();
+        CommonDataCenter.SetGOLD(1234);   // the assets the login leaves (files/player.json): the entrance fees paid
+        CommonDataCenter.SetTEEPEG(10);
         bool loaded = false;
         Job02TableTests.Served(change ?? (_ => { }), () =>
         {
@@ -22,6 +43,38 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
         Application.LoadLevel("Scene_PVPMainGlobal");
         Engine.RunFrames(3);
         return PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+    }
+
+    [Fact]
+    public void AThreeHoleStartIsPaidMatchedWithTheStandInsBotAndPlayedToTheFirstShot()
+    {
+        LoginToLobby();
+        SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");   // as the map's PVP button loads it
+        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 10f));
+        Engine.RunFrames(2);
+        var main = PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+        Assert.Equal("100", main.startObjects[0].label_GoldCount.text);   // the 3-hole entrance fee
+        try
+        {
+            string heard = Job02TableTests.Heard(() =>
+            {
+                Assert.True(ScreenRig.Tap(main, "OnClick_3HoleStart"));
+                Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 20f));   // the bot's after three seconds
+                GameManager gm = GameManager.instance;
+                Assert.IsType<PvpModeProcessor>(typeof(GameManager).GetField("m_Processor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm));
+                Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
+                Assert.Equal((1234 - 100, 10 - 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.GetTEEPEG()));   // the match's assets: the fees taken
+
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.PVP_ORDER_DRAW, 20f));
+                var draw = PanelManager.GetPanel("InGameUI_PVPOrderDraw").GetComponent<InGameUI_PVPOrderDraw>();
+                Assert.True(Engine.RunUntil(() => draw.effectRenderers[0].sharedMaterial.color.a == 0f, 10f));   // the balls in, the effects faded
+                Assert.True(ScreenRig.Tap(draw, "OnClick_Item1", draw.btn_Orders[0]));   // the player picks a ball
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // the first turn is the player's
+            });
+            Assert.Contains("PVP <- CS_MatchEntranceReq {\"m_HoleCount\":3", heard);   // read with the session's key
+            Assert.Contains("PVP -> SC_StartMatchNoti", heard);
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
     }
 
     [Fact]
@@ -106,20 +159,13 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void ACreatedRoomAndAStartedMatchPutTheGameInPVPMode()
+    public void ACreatedRoomPutsTheGameInPVPMode()
     {
         GameServerFixture.LoggedIn();
         Program.Fill(new GameObject("CommonTopMenuGlobal").AddComponent<CommonTopMenuGlobal>(), 2);   // the scene's top menu, listening
         CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
         Deliver(PVPServer.PVPPacket.SUB.SC_CreateRoomRes, new PVPServer.SC_CreateRoomRes(PVPServer.ePVPErrorCode.SUCCESS) { m_SeqRoomID = 77 });
         Assert.Equal((Shared.eGameMode.PvpModeGame, 77L), (CommonDataCenter.GameMode, CommonDataCenter.m_PVPRoomIndex));
-
-        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
-        var match = new PVPServer.SC_StartMatchNoti { m_ErrorCode = PVPServer.ePVPErrorCode.SUCCESS, m_HoleCount = 3, m_SeqRoomID = 78 };
-        match.m_MapIDs.Add(701);
-        Deliver(PVPServer.PVPPacket.SUB.SC_StartMatchNoti, match);
-        Assert.True(Engine.RunUntil(() => CommonDataCenter.m_ConnectedRoomIndex == 78, 10f));   // after the notice's three seconds
-        Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
     }
 
     [Fact]
