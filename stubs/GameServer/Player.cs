@@ -41,6 +41,8 @@ namespace GameServerStandIn
 		public Dictionary<string, int> licenceProgress = new Dictionary<string, int>();
 		// GAME/GetChallengeInfo
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
+		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0)
+		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>();
 		// RECORD/GetPersonalRecord
 		public int[] playCounts = new int[3];
 		public PlayerRecordStatistics personalRecord = new PlayerRecordStatistics();

@@ -28,6 +28,16 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 
     public void Dispose() => GameServerStandIn.Player.Load();
 
+    /// <summary>The PVP lobby after the start's login, loaded as the map's PVP button loads it.</summary>
+    static PVP_MainGlobal Entered()
+    {
+        LoginToLobby();
+        SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");
+        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 10f));
+        Engine.RunFrames(2);
+        return PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+    }
+
     /// <summary>The PVP lobby as its loader builds it, with the server info (naming the PVP servers) as served, or changed.</summary>
     static PVP_MainGlobal Open(Action<string> change = null)
     {
@@ -48,11 +58,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     [Fact]
     public void AThreeHoleStartIsPaidMatchedWithTheStandInsBotAndPlayedToTheFirstShot()
     {
-        LoginToLobby();
-        SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");   // as the map's PVP button loads it
-        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 10f));
-        Engine.RunFrames(2);
-        var main = PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+        PVP_MainGlobal main = Entered();
         Assert.Equal("100", main.startObjects[0].label_GoldCount.text);   // the 3-hole entrance fee
         try
         {
@@ -151,27 +157,37 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
         finally { Open(); }   // the served server info back for the tests after
     }
 
-    /// <summary>A packet from the PVP server, handed to PVPConnector as its socket's queue hands it.</summary>
-    static void Deliver(PVPServer.PVPPacket.SUB sub, object body)
-    {
-        var packet = new NetLib.Packet((int)sub) { m_Message = LitJson.JsonMapper.ToPacketJson(body, PacketManager.Instance.asy, PacketManager.Instance.compressCD) };
-        typeof(PVPConnector).GetMethod("ProcessPacket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(PVPConnector.Instance, new object[] { packet });
-    }
-
     [Fact]
-    public void ACreatedRoomPutsTheGameInPVPMode()
+    public void TheLobbysButtonsOpenItsRecordsRankingsMissionsAndAFriendlyRoom()
     {
-        GameServerFixture.LoggedIn();
-        Program.Fill(new GameObject("CommonTopMenuGlobal").AddComponent<CommonTopMenuGlobal>(), 2);   // the scene's top menu, listening
-        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
-        Deliver(PVPServer.PVPPacket.SUB.SC_CreateRoomRes, new PVPServer.SC_CreateRoomRes(PVPServer.ePVPErrorCode.SUCCESS) { m_SeqRoomID = 77 });
-        Assert.Equal((Shared.eGameMode.PvpModeGame, 77L), (CommonDataCenter.GameMode, CommonDataCenter.m_PVPRoomIndex));
+        PVP_MainGlobal main = Entered();
+        try
+        {
+            Assert.True(Engine.RunUntil(() => CommonDataCenter.m_dailyMission.Count > 0, 10f));   // as it opens: the records, then the day's missions
+            foreach (var (button, panel) in new[] { ("OnClick_Result", "Popup_ViewResult"), ("OnClick_Ranking", "Panel_PVPRanking"),
+                ("OnClick_ViewRanking", "Popup_ViewRanking"), ("OnClick_ViewMission", "Popup_ViewMission") })
+            {
+                Assert.True(ScreenRig.Tap(main, button));
+                Engine.RunFrames(3);
+                Assert.True(PanelManager.PanelVisible(panel), panel);
+            }
+            var missions = PanelManager.GetPanel("Popup_ViewMission").GetComponent<PVP_Popup_ViewMission>();
+            Assert.Equal((Localization.Get("PVP_MISSION_1"), "0 / 1"), (missions.labelTexts[1].text, missions.label_Progress[0].text));   // the server's first mission, its table goal
+
+            Assert.True(ScreenRig.Tap(main, "OnClick_FriendlyStart"));
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_Friendly"), 15f));   // the created room's info
+            Assert.False(main.gameObject_Left.activeSelf);
+            Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);   // the top menu heard the room's creation
+            Assert.NotEqual(0L, CommonDataCenter.m_PVPRoomIndex);
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
     }
 
     [Fact]
     public void TheLobbyShowsWinsOverGamesPlayedAndLightsTheRecordBadgeForAnUnclaimedReward()
     {
         PVP_MainGlobal main = Open();
+        Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));   // the lobby's own records and missions, as it opens
         Localization.LoadCSV(System.Text.Encoding.UTF8.GetBytes("KEY,English\nPVP_MAIN_WIN,{0} wins {1}"), true);
         CommonDataCenter.m_userInfo.golfTournament.playcount = new[] { 9, 6, 3 };   // games, wins, losses, as the profile's record reads them
         main.SetInfoData();
