@@ -464,7 +464,7 @@ public class UserResourceRequest
         character.SetMeshRenderer(body_meshRenderer);
         character.SetMainChar();
 
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+        if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
         {
             GameManager.mainChar = character.MainChar;
             GameManager.mainChar.Dict_Tools = new Dictionary<eClubDetailType, GameObject>();
@@ -534,7 +534,7 @@ public class UserResourceRequest
                 return;
             }
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
             {
                 if (!BallManager.instance.ball_list.ContainsKey(status.index))
                 {
@@ -609,7 +609,7 @@ public class UserResourceRequest
             }
 
             Transform[] mainCharTransArr = null;
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
             {
                 if (GameManager.mainChar != null)
                 {
@@ -654,7 +654,7 @@ public class UserResourceRequest
             ClubEffect clubEff = club.AddComponent<ClubEffect>();
             eClubDetailType detailType = (eClubDetailType)status.type;
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
             {
                 if (!GameManager.mainChar.Dict_Tools.ContainsKey(detailType))
                 {
@@ -741,7 +741,7 @@ public class UserResourceRequest
 
             Character character = null;
 
-            if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+            if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
             {
                 if (GameManager.mainChar != null)
                 {
@@ -784,7 +784,7 @@ public class UserResourceRequest
             }
         }
 
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+        if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
         {
             if (GameManager.character != null)
             {

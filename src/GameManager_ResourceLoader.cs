@@ -32,10 +32,9 @@ public class GameManager_ResourceLoader
     {
         loadingCount = 0;
 		
-        // Four loading units per player: one player outside PVP or versus, else four per entry in
-        // the PVP user list. Another mode with isVsMode false leaves targetCount at its previous
-        // value.
-        if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && !GameManager.instance.isVsMode)
+        // Four loading units per player: one player outside PVP or versus (a stage, challenge or
+        // tour round), else four per entry in the PVP user list.
+        if (CommonDataCenter.GameModeGlobal != eGameModeGlobal.PVP && !GameManager.instance.isVsMode)
             targetCount = 4;
         else if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP || GameManager.instance.isVsMode)
             targetCount = 4 * (CommonDataCenter.m_PVPUserInfoUI_ItemList.Count);

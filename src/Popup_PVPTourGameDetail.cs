@@ -324,6 +324,7 @@ public class Popup_PVPTourGameDetail : MonoBehaviour
                     CommonDataCenter.m_progressHoleScore.Reset((int)CommonDataCenter.m_StageModeData.current_hole_idx);
 
                     CommonDataCenter.m_TourModeData.maplist_idx = 0;
+                    CommonDataCenter.m_TourModeData.map_info = Global_TourMapTable.GetMapList(Global_TourModeTable.GetInfo(curInfo.tour_index).map_pattern);	// the holes, which the loading screen shows before the round reads them
                     // The rank dictionary is cleared, then holds the player and, when one was
                     // picked, the opponent.
                     CommonDataCenter.m_TourModeData.playerRankDict.Clear();

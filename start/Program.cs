@@ -234,6 +234,8 @@ public static partial class Program
 				Add(Child(area, "marker"), typeof(MeshRenderer), typeof(TweenScale));
 				Child(area, "arrow");
 				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>(true)) effect.gameObject.SetActive(false);	// shown in a PVP round
+				Add(Child(Part(g, "eventObject"), "trail"), typeof(Animation));	// an event ball's shot effect: its animated trail, shown with that ball
+				Part(g, "eventObject").gameObject.SetActive(false);
 			}));
 			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
 			foreach (var (field, pf) in new[] {

@@ -126,11 +126,17 @@ namespace GameServerStandIn
 				a.gameSeq = gameSeq;
 			});
 
+			// the live tours: the served schedule's, open between its times, paid for when the player paid
+			On<CS_GetTourList, SC_GetTourList>("TOUR/GetTourList", (q, a) => a.tour_list = Global_TourModeScheduleTable.GetAllInfos().Values.Select(t => new TourLiveInfo { tour_index = t.tour_index,
+				open_time = t.open_time, close_time = t.close_time, is_open = t.open_time < DateTime.UtcNow && DateTime.UtcNow < t.close_time ? 1 : 0, is_pay = P.paidTours.Contains(t.tour_index) ? 1 : 0 }).ToList());
 			On<CS_PayTourGame, SC_PayTourGame>("TOUR/PayTourGame", (q, a) =>
 			{
 				Global_TourMode_Info tour = Global_TourModeTable.GetInfo(q.tour_index);
 				if (tour != null && P.Spend(a, eGlobal_ItemType.GOLD, tour.enter_cost))
+				{
 					a.is_pay = 1;
+					P.paidTours.Add(q.tour_index);
+				}
 			});
 			On<CS_StartTour, SC_StartTour>("TOUR/StartTour", (q, a) =>
 			{

@@ -43,6 +43,8 @@ namespace GameServerStandIn
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
 		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0)
 		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>();
+		// TOUR/GetTourList: the tours paid for
+		public List<int> paidTours = new List<int>();
 		// RECORD/GetPersonalRecord
 		public int[] playCounts = new int[3];
 		public PlayerRecordStatistics personalRecord = new PlayerRecordStatistics();
@@ -63,7 +65,8 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
-				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance, Fees })
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance, Fees,
+				ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);

@@ -29,7 +29,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     public void Dispose() => GameServerStandIn.Player.Load();
 
     /// <summary>The PVP lobby after the start's login, loaded as the map's PVP button loads it.</summary>
-    static PVP_MainGlobal Entered()
+    internal static PVP_MainGlobal Entered()
     {
         LoginToLobby();
         SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");
