@@ -41,6 +41,7 @@ namespace GameServerStandIn
 		public Dictionary<string, int> licenceProgress = new Dictionary<string, int>();
 		// GAME/GetChallengeInfo
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
+		public DateTime endTime;	// the challenge period's end
 		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0)
 		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>();
 		// TOUR/GetTourList: the tours paid for

@@ -2,7 +2,8 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 17: challenge mode: Panel_ChallengeBetting with Popup_BettingConfirm (the bet goes to the game server),
+// Job 17: challenge mode: the map's challenge list and level (Panel_ChallengeMode, Panel_ChallengeModeLevel) starting a
+// challenge round on the game server, Panel_ChallengeBetting with Popup_BettingConfirm (the bet goes to the game server),
 // Popup_ChallengeRecharge opened by PopupManager, and Betting, the counter the challenge screens show gold with.
 public class Job17ChallengeTests : IClassFixture<GameServerFixture>
 {
@@ -95,15 +96,29 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void TheChallengeListAsksTheServerForTheRunningPeriodWhenItOpens()
+    public void AChallengeFromTheMapsListIsStartedAtItsLevelAndPlayedToTheFirstShot()
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
-        Time_Handler.ServerTime = System.DateTime.UtcNow;   // the server's clock as the login set it
-        var list = Widget<Panel_ChallengeMode>("Panel_ChallengeMode");   // as the map's scene holds it, opened before any period is known
-        list.Slot_Challenges = new Slot_ChallengeMode[0];
-        Engine.Step();
-        Assert.True(ScreenRig.Await("GAME/GetChallengeInfo"));   // the unknown period counts as ended
-        Assert.NotEqual(default(System.DateTime), CommonDataCenter.m_ChallengeInfo.now);   // the server's period and clock kept
+        Job15PVPTests.LoginToLobby();
+        try
+        {
+            SceneChanger.instance.LoadLevel("Scene_GameChoice");
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Panel_StageGlobal_Main"), 10f));
+            PanelManager.ShowPanel("Panel_ChallengeMode", true);   // nothing in the game opens it
+            Assert.True(ScreenRig.Await("GAME/GetChallengeInfo"));   // no period known yet: it counts as ended
+            Assert.Equal(new System.DateTime(2099, 12, 31), CommonDataCenter.m_ChallengeInfo.endTime.ToUniversalTime());   // the server's period kept
+
+            var list = PanelManager.GetPanel("Panel_ChallengeMode").GetComponent<Panel_ChallengeMode>();
+            Assert.True(ScreenRig.Tap(list.Slot_Challenges[0], "OnBtn_Go"));   // challenge 112000, the one shipped
+            var level = PanelManager.GetPanel("Panel_ChallengeModeLevel").GetComponent<Panel_ChallengeModeLevel>();
+            Assert.True(level.gameObject.activeSelf);
+            Assert.True(ScreenRig.Tap(level, "OnBtn_GameStart"));   // its first level, 112010
+            Object.FindObjectOfType<Popup2>().OnButton_Confirm();   // the notice that the default clothes are worn, once
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 10f));
+            Assert.Equal((2, 10 - 1), (CommonDataCenter.m_ChallengeInfo.remainPlayCount, CommonDataCenter.GetTEEPEG()));   // a play and the step's tee peg
+            GameManager gm = GameManager.instance;
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // a stage round of the level's step
+            Assert.Equal(new System.Collections.Generic.List<int> { 703, 701 }, CommonDataCenter.m_GlobalStageModeData.map_info);
+        }
+        finally { GameServerStandIn.Player.Load(); }
     }
 }
