@@ -207,6 +207,7 @@ public static partial class Program
 		{
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
 			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
+			if (hud is InGameUIGlobal_AI ai) Clear(ref ai.cameraController);	// the AI round's camera is dragged by its CameraDrag_AI
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -276,6 +277,7 @@ public static partial class Program
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
 		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
 		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
+		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coin, faded while the camera flies
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())
 			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
 		objects.gameObject.SetActive(true);
