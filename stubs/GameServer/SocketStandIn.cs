@@ -84,7 +84,13 @@ namespace GameServerStandIn
 
 			string resName = name == "CS_UserNotify" ? "SC_UserNotifyBroadCast"
 				: "SC_" + (name.EndsWith("Req") ? name.Substring(3, name.Length - 6) + "Res" : name.Substring(3));
-			object res = Reply(peer, resName, req, peer);
+			object res;
+			lock (waiting)	// a match entrance is answered and queued at once, so the next entrance finds it waiting
+			{
+				res = Reply(peer, resName, req, peer);
+				if (req is CS_MatchEntranceReq)
+					Enter(peer, ((CS_MatchEntranceReq)req).m_HoleCount);
+			}
 			// A chat line goes out to every listener of the channel, as the real servers broadcast it.
 			if (name == "CS_SendChatReq" || name == "CS_SendRoomChatReq")
 			{
@@ -95,8 +101,6 @@ namespace GameServerStandIn
 			else if (res is SC_CreateRoomRes)
 				Send(peer, "SC_RoomInfoRes", new SC_RoomInfoRes { m_SeqRoomID = ((SC_CreateRoomRes)res).m_SeqRoomID, m_ErrorCode = ePVPErrorCode.SUCCESS,
 					m_Players = { Seat(0, peer, peer) }, m_SlotState = { eSlotState.FILL } });
-			else if (req is CS_MatchEntranceReq)
-				Enter(peer, ((CS_MatchEntranceReq)req).m_HoleCount);
 			else if (req is CS_MatchCancelReq)
 				lock (waiting) waiting.Remove(peer);
 		}

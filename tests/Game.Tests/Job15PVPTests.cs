@@ -17,13 +17,17 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     internal static void LoginToLobby()
     {
         ScreenRig.Reset();
+        GameServerStandIn.Player.LoadTables();   // the clubs, clothes and balls it gives from its served tables, whatever rows an earlier test loaded
         GameServerStandIn.Player.Load();
         GameServerStandIn.Player.Current.Create(new GARVEDEX.CS_CreateNewPlayer { gameNickname = "Golfer", customize = new Shared.CharacterCustomize { char_cd = Shared.CharacterCode.DEFAULT_GIRL } });
         GameServerStandIn.Player.Current.userInfo.star = 3;
+        TableLoader.m_bFinished = false;   // a new start: the login reads the shipped tables, whatever an earlier test loaded,
+        CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck();   // and no failed hole check is left (the round tests leave one)
         Application.LoadLevel("Scene_Login");
         var state = typeof(Panel_MainGlobal).GetField("_MainGlobalState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal lobby
-            && (eMainGlobalState)state.GetValue(lobby) > eMainGlobalState.SET_CLUB, 30f));   // the player's character and clubs in
+            && (eMainGlobalState)state.GetValue(lobby) > eMainGlobalState.SET_CLUB, 30f), "at " + Application.loadedLevelName + " "
+            + (UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal at ? state.GetValue(at) : ""));   // the player's character and clubs in
     }
 
     public void Dispose() => GameServerStandIn.Player.Load();
@@ -188,10 +192,10 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     {
         PVP_MainGlobal main = Open();
         Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));   // the lobby's own records and missions, as it opens
-        Localization.LoadCSV(System.Text.Encoding.UTF8.GetBytes("KEY,English\nPVP_MAIN_WIN,{0} wins {1}"), true);
+        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // as the login merges it
         CommonDataCenter.m_userInfo.golfTournament.playcount = new[] { 9, 6, 3 };   // games, wins, losses, as the profile's record reads them
         main.SetInfoData();
-        Assert.Equal("6 wins [FFFF00]66.7%[FFFFFF]", main.Text_WinCount.text);
+        Assert.Equal("6 wins ([FFFF00]66.7%[FFFFFF])", main.Text_WinCount.text);   // the rate written with its percent sign
 
         var records = new GARVEDEX.SC_GetRecords();
         records.records.Add(new Shared.Global_BattleRecord { order = 1, seqGameID = 5, takeEnable = true });

@@ -116,7 +116,7 @@ public class Job17ChallengeTests : IClassFixture<GameServerFixture>
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 10f));
             Assert.Equal((2, 10 - 1), (CommonDataCenter.m_ChallengeInfo.remainPlayCount, CommonDataCenter.GetTEEPEG()));   // a play and the step's tee peg
             GameManager gm = GameManager.instance;
-            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // a stage round of the level's step
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f), gm.GetState().ToString());   // a stage round of the level's step
             Assert.Equal(new System.Collections.Generic.List<int> { 703, 701 }, CommonDataCenter.m_GlobalStageModeData.map_info);
         }
         finally { GameServerStandIn.Player.Load(); }

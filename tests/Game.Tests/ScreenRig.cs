@@ -120,15 +120,22 @@ static class ScreenRig
     /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
     public static bool LoadTable(Shared.IScriptTable table, params string[] rows)
     {
-        table.SetContext(new Rows(rows));
-        return table.OnReload();
+        return Load(table, new Rows(rows));
     }
 
     /// <summary>A table of several files (Global_MapTable...): each file's rows, in the table's order of files.</summary>
     public static bool LoadFiles(Shared.IScriptTable table, params string[][] files)
     {
-        table.SetContext(new Rows(files));
-        return table.OnReload();
+        return Load(table, new Rows(files));
+    }
+
+    /// <summary>The rows read by the table's own reader; its own source (TableLoader's) put back, so a later login reads the shipped rows.</summary>
+    static bool Load(Shared.IScriptTable table, Rows rows)
+    {
+        Shared.IScriptContext own = table.GetContext();
+        table.SetContext(rows);
+        try { return table.OnReload(); }
+        finally { table.SetContext(own); }
     }
 
     /// <summary>
