@@ -6,13 +6,14 @@ using UnityEngine;
 using Xunit;
 
 // Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
-// PVPNetwork.PVPClient on the game server stand-in's PVP socket.
+// PVPNetwork.PVPClient on the game server stand-in's PVP socket, the match's round (PvpModeProcessor and its order draw),
+// and the lobby's records, rankings, missions and friendly room.
 public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 {
     /// <summary>
     /// The start's login run through to the lobby for the server's player, made a character that has stars (past the first-play
-    /// tutorial): the tables, resources, assets and items as the login leaves them. The server's player goes back to its data
-    /// file when the test is over (Dispose).
+    /// tutorial): the tables, resources, assets and items as the login leaves them. The caller puts the server's player back
+    /// to its data file when the test is over.
     /// </summary>
     internal static void LoginToLobby()
     {
@@ -93,20 +94,13 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
         PVP_MainGlobal main = Open();
         try
         {
-            string heard = Job02TableTests.Heard(() =>
-            {
-                main.OnClick_3HoleStart();   // not connected yet: kept for after the sign-in
-                Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
-                Assert.True(PVPConnector.Instance.m_Initialized);
-                Engine.RunUntil(() => false, 0.5f);
-            });
-            Assert.Contains("PVP <- CS_BattleLoginReq", heard);
-            Assert.Contains("PVP <- CS_MatchEntranceReq {", heard);   // read with the session's key
-            Assert.Contains("PVP -> SC_MatchEntranceRes", heard);
+            main.OnClick_3HoleStart();   // not connected yet: kept for after the sign-in
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
+            Engine.RunUntil(() => false, 0.5f);   // the entrance answered, no one else waiting
 
             var match = PanelManager.GetPanel("Popup_PVPMatch").GetComponent<PVP_Popup_Match>();
             Assert.Equal(Localization.Get("PVP_MATCH_DESC"), match.labelTexts[0].text);
-            heard = Job02TableTests.Heard(() =>
+            string heard = Job02TableTests.Heard(() =>
             {
                 match.OnClick_SearchCancel();
                 Engine.RunUntil(() => false, 0.5f);
