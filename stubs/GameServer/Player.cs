@@ -30,6 +30,12 @@ namespace GameServerStandIn
 		public List<Global_ClothesItemInstance> clothesItems = new List<Global_ClothesItemInstance>();
 		public List<ItemInstance> beautyItems = new List<ItemInstance>(), buffItems = new List<ItemInstance>(), enchantStoneItems = new List<ItemInstance>(),
 			drawItems = new List<ItemInstance>(), clothesPackItemInstanceList = new List<ItemInstance>();
+		// SOCIAL/Attendance: the day's attendance (its reward table, the day of it, the friends and continuous days it counts,
+		// the roulette slot drawn)
+		public byte userType, accruedCnt;
+		public int recommendFriendCnt, continuousCnt, pickedRouletteSeq;
+		// EVENT/GetEventList
+		public List<EventBannerInfo> m_BannerInfoList = new List<EventBannerInfo>();
 		// MAIL/GetMailList, SOCIAL/GetInfo
 		public List<MailInfo> mails = new List<MailInfo>();
 		public List<FriendInfoAccepted> m_acceptedFriendList = new List<FriendInfoAccepted>();
@@ -66,7 +72,9 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<ChargeInfoTable_BaseObject>.Instance, ThreadSafeSingleton<Global_BuyItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubEnchantCostTable>.Instance, ThreadSafeSingleton<Global_StageTable>.Instance,
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
-				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance, Fees,
+				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance,
+				ThreadSafeSingleton<Global_ClothesItemTable>.Instance, ThreadSafeSingleton<Global_ClothesPackItemTable>.Instance,
+				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance, Fees,
 				ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
@@ -173,7 +181,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The character the player makes: its name, look, caddie and language, and what a round needs, worn: the
-		/// character's default equipment, a wood and a putter, the first club skin and ball, and the body of its look.
+		/// character's default equipment, a wood and a putter, the first club skin and ball, and the hair, face, skin and
+		/// body of its look.
 		/// </summary>
 		public void Create(CS_CreateNewPlayer q)
 		{
@@ -191,6 +200,13 @@ namespace GameServerStandIn
 				WearFirst("club", Global_BaseClubItemTable.GetAllInfos().Values.Where(c => c.club_kind_cd == (byte)kind).Select(c => c.item_index));
 			WearFirst("club_skin", Global_ClubSkinItemTable.GetAllInfos().Keys);
 			WearFirst("ball", Global_BallItemTable.GetAllInfos().Keys);
+			foreach (var (slot, part, preset) in new[] { ("head", eEquipType.HEAD, customizeInfo.hair_preset), ("face", eEquipType.FACE, customizeInfo.face_preset) })
+			{
+				Global_BeautyItemInfo look = Global_BeautyItemTable.GetItemInfo(new ItemKey(character, preset, (byte)part));
+				WearFirst(slot, look != null ? new[] { look.item_index } : new int[0]);
+			}
+			SkinColor skin = Global_BeautyItemTable.GetSkinInfo(new ItemKey(character, customizeInfo.skin_preset, (byte)eEquipType.SKIN));
+			WearFirst("skin", skin != null ? new[] { skin.item_index } : new int[0]);
 			BodyStyle body = Global_BeautyItemTable.GetBodyInfo(new ItemKey(character, customizeInfo.body_preset, (byte)eEquipType.BODY));
 			WearFirst("body", body != null ? new[] { body.item_index } : new int[0]);
 		}

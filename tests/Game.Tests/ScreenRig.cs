@@ -57,7 +57,10 @@ static class ScreenRig
     public static void Reset()
     {
         _ = GameServerFixture.Url;   // the game set up as start sets it up
+        GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Engine.Reset();
+        var load = typeof(CharacterManager).GetField("_CharacterLoadState", BindingFlags.NonPublic | BindingFlags.Static);
+        load.SetValue(null, Enum.ToObject(load.FieldType, 0));   // the character loader waits for nothing, as at a new start
         PanelManager.OnSceneChanging();
         Application.rootFolder = Path.Combine(Path.GetTempPath(), "t3-" + Guid.NewGuid().ToString("N"));
         DataManager.Load();
@@ -65,10 +68,23 @@ static class ScreenRig
         NMSession.CreateSession();   // the sign-in session the login opens
         CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
+        foreach (string waiting in new[] { "_CharacterLoadState", "CharacterLoadCallback" })   // nor a screen waiting for its character
+            typeof(CharacterManager).GetField(waiting, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Application.LoadLevel("Scene_Login");   // the managers of start's login scene, which live on through the scenes
         Application.LoadLevel("Scene_Empty");
         lock (log) log.Clear();
         awaited.Clear();
+    }
+
+    /// <summary>The shipped tables and the served language file, as the login leaves them (no rows an earlier test loaded of
+    /// its own); run before the scene is loaded.</summary>
+    public static void LoginData()
+    {
+        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);
+        TableLoader.m_bFinished = false;
+        TableLoader.Instance.LoadTableStart();
+        Engine.RunUntil(TableLoader.IsInitialized, 10f);
     }
 
     /// <summary>Points the game at the game server stand-in, with the packet key of its session, as the login leaves it.</summary>
@@ -115,6 +131,15 @@ static class ScreenRig
         button.onClick.Clear();
         button.onClick.Add(new EventDelegate(target, handler));
         return UICamera.Click(button.gameObject);
+    }
+
+    /// <summary>The shipped tables, read from the stand-in's table bundle by the game's TableLoader as the login reads them.</summary>
+    public static void Tables()
+    {
+        TableLoader.m_bFinished = false;
+        new GameObject("Social_Manager").AddComponent<Social_Manager>();   // the login scene's, which the loader reports to
+        TableLoader.Instance.LoadTableStart();
+        Assert(Engine.RunUntil(TableLoader.IsInitialized, 10f));
     }
 
     /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
