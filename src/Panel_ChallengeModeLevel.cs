@@ -442,7 +442,7 @@ public class Panel_ChallengeModeLevel : MonoBehaviour
 			CommonDataCenter.m_progressGameInfo.shot_init.remain_skill_count = packet.usableSkillCount;
 			CommonDataCenter.m_progressHoleScore.Reset(CommonDataCenter.m_StageModeData.current_hole_idx);
 			CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
-			CommonDataCenter.m_GlobalStageModeData.map_info = Shared.ThreadSafeSingleton<Shared.Global_StageTable>.Instance.GetStepInfo(m_game_idx).map;	// the holes, which the loading screen shows before the round reads them
+			CommonDataCenter.m_GlobalStageModeData.SetMapIndices(Shared.Global_StageTable.Instance.GetStepInfo(m_game_idx).map);	// the holes, which the loading screen shows before the round reads them
 			CommonDataCenter.m_licence_idx = m_challenge_info.index;
 			
 			CommonDataCenter.game_environment.wind_dir = packet.gameEnvironment.wind_dir;

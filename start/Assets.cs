@@ -36,6 +36,8 @@ public static partial class Program
 		}
 		go = new GameObject(model);
 		go.transform.SetParent(models.transform, false);
+		if (name == ClubLoader.LOADING_OBJ_NAME)
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find(model));	// a club's own renderer, whose material ClubEffect tints
 		if (name == CharacterLoader.LOADING_OBJ_NAME)
 			Character(go);
 		else if (name == CostumeLoader.LOADING_OBJ_NAME)
@@ -52,15 +54,10 @@ public static partial class Program
 				if (a != Shared.eAnimation.MAX)
 					animation.AddClip(new AnimationClip(), (model.StartsWith("Female") ? "g_01_" : "b_01_") + a);
 		}
-		else if (name == ClubLoader.LOADING_OBJ_NAME)
-			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find(model));	// a club is its own mesh (ClubEffect tints its material)
 		else
-		{
 			Mesh<MeshRenderer>(go, model);
-			go.AddComponent<Rigidbody>();	// the ball's body, collider and shadow, which Ball reads as it wakes
-			go.AddComponent<SphereCollider>();
-			go.AddComponent<FS_ShadowSimple>();
-		}
+		if (name == Ball_Loader.LOADING_OBJ_NAME)
+			Ball(go);
 		return built[name + model] = go;
 	}
 

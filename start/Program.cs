@@ -255,8 +255,9 @@ public static partial class Program
 				Add(Child(area, "marker"), typeof(MeshRenderer), typeof(TweenScale));
 				Child(area, "arrow");
 				foreach (var effect in g.GetComponentsInChildren<PvpUserEffect>(true)) effect.gameObject.SetActive(false);	// shown in a PVP round
-				Add(Child(Part(g, "eventObject"), "trail"), typeof(Animation));	// an event ball's shot effect: its animated trail, shown with that ball
-				Part(g, "eventObject").gameObject.SetActive(false);
+				var eventBall = Part(g, "eventObject");	// the event ball's effect with its animation, shown for that ball
+				Add(Child(eventBall, "effect"), typeof(Animation));
+				eventBall.gameObject.SetActive(false);
 			}));
 			loader.GetField("pfInGameUIGlobalPanel").SetValue(c, hud.gameObject);
 			foreach (var (field, pf) in new[] {
@@ -297,7 +298,7 @@ public static partial class Program
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
 		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
 		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
-		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coin, faded while the camera flies
+		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coins, faded by the camera
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())
 			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
 		objects.gameObject.SetActive(true);

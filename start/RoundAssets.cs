@@ -1,5 +1,6 @@
 // The start's stand-in for what the round's asset bundles hold (ground...): blank placeholders, as start/Assets.cs.
-// A ground file's bundle holds the course object the ground loaders take out by name and the lightmaps its head names.
+// A ground file's bundle holds the course object the ground loaders take out by name and the lightmaps its head names;
+// a ball's, the ball with its body.
 using UnityEngine;
 
 public static partial class Program
@@ -20,5 +21,13 @@ public static partial class Program
 		if (name.StartsWith("Lightmap") && type.IsAssignableFrom(typeof(Texture2D)))
 			return new Texture2D(1, 1) { name = name };
 		return null;
+	}
+
+	/// <summary>The ball: the body, collider and blob shadow that Ball takes from its own object.</summary>
+	static void Ball(GameObject go)
+	{
+		go.AddComponent<SphereCollider>();
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<FS_ShadowSimple>();
 	}
 }
