@@ -36,6 +36,8 @@ public static partial class Program
 		}
 		go = new GameObject(model);
 		go.transform.SetParent(models.transform, false);
+		if (name == ClubLoader.LOADING_OBJ_NAME)
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find(model));	// a club's own renderer, whose material ClubEffect tints
 		if (name == CharacterLoader.LOADING_OBJ_NAME)
 			Character(go);
 		else if (name == CostumeLoader.LOADING_OBJ_NAME)

@@ -228,6 +228,7 @@ public static partial class Program
 		{
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
 			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
+			if (hud is InGameUIGlobal_AI ai) Clear(ref ai.cameraController);	// the AI round's camera is dragged by its CameraDrag_AI
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -281,7 +282,8 @@ public static partial class Program
 				{
 					foreach (var rank in p.ranks) foreach (GameObject scale in rank.scaleObjs) Add(scale, typeof(TweenScale));
 				})), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
-				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>()), ("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
+				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>(p => Array.ForEach(p.effectRenderers, r => r.sharedMaterial = new Material((Shader)null)))),	// its effects faded once drawn
+				("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),
 				("pfPopup_MissionInfo", Popup<InGameUI_Popup_MissionInfo>(p => Unparent(p.MissionSlot))), ("pfPopup_Loading", Panel<InGame_Popup_Loading>()),
 				("pfPopup_Equip", Panel<InGame_Popup_Equip>()), ("pfPopupViewMission", ViewMission()),
 				("pfPopupExitGameGlobal", Popup<InGame_Popup_ExitGame>()), ("pfPopupAdvice", Panel<InGame_Popup_Advice>()),

@@ -47,6 +47,11 @@ namespace GameServerStandIn
 		public Dictionary<string, int> licenceProgress = new Dictionary<string, int>();
 		// GAME/GetChallengeInfo
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
+		public DateTime endTime;	// the challenge period's end
+		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0)
+		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>();
+		// TOUR/GetTourList: the tours paid for
+		public List<int> paidTours = new List<int>();
 		// RECORD/GetPersonalRecord
 		public int[] playCounts = new int[3];
 		public PlayerRecordStatistics personalRecord = new PlayerRecordStatistics();
@@ -69,7 +74,8 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
 				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance,
 				ThreadSafeSingleton<Global_ClothesItemTable>.Instance, ThreadSafeSingleton<Global_ClothesPackItemTable>.Instance,
-				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance })
+				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance, Fees,
+				ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);
@@ -77,6 +83,17 @@ namespace GameServerStandIn
 					Program.Log(string.Format("table {0} not read: {1}", table.ClassName, table.LastError));
 				table.SetContext(own);
 			}
+		}
+
+		/// <summary>The PVP entrance fee table, internal to the game's assembly: reached by its name.</summary>
+		static readonly IScriptTable Fees = (IScriptTable)typeof(ThreadSafeSingleton<>).MakeGenericType(typeof(BattleFeeKey).Assembly.GetType("Shared.Global_BattleFeeRewardTable")).GetProperty("Instance").GetValue(null);
+
+		/// <summary>Takes a match's entrance fee (gold and tee pegs) of its kind and hole count.</summary>
+		public void PayFee(BattleGameType kind, int holes)
+		{
+			var fee = (BattleFeeValue)Fees.GetType().GetMethod("GetFeeValue").Invoke(Fees, new object[] { new BattleFeeKey(kind, holes) });
+			Balance(eGlobal_ItemType.GOLD, -fee.goldFee);
+			Balance(eGlobal_ItemType.PLAY_TOKEN, -fee.teePegFee);
 		}
 
 		class TableFiles : IScriptContext

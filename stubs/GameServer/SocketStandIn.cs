@@ -84,7 +84,13 @@ namespace GameServerStandIn
 
 			string resName = name == "CS_UserNotify" ? "SC_UserNotifyBroadCast"
 				: "SC_" + (name.EndsWith("Req") ? name.Substring(3, name.Length - 6) + "Res" : name.Substring(3));
-			object res = Reply(peer, resName, req, peer);
+			object res;
+			lock (waiting)	// a match entrance is answered and queued at once, so the next entrance finds it waiting
+			{
+				res = Reply(peer, resName, req, peer);
+				if (req is CS_MatchEntranceReq)
+					Enter(peer, ((CS_MatchEntranceReq)req).m_HoleCount);
+			}
 			// A chat line goes out to every listener of the channel, as the real servers broadcast it.
 			if (name == "CS_SendChatReq" || name == "CS_SendRoomChatReq")
 			{
@@ -95,8 +101,6 @@ namespace GameServerStandIn
 			else if (res is SC_CreateRoomRes)
 				Send(peer, "SC_RoomInfoRes", new SC_RoomInfoRes { m_SeqRoomID = ((SC_CreateRoomRes)res).m_SeqRoomID, m_ErrorCode = ePVPErrorCode.SUCCESS,
 					m_Players = { Seat(0, peer, peer) }, m_SlotState = { eSlotState.FILL } });
-			else if (req is CS_MatchEntranceReq)
-				Enter(peer, ((CS_MatchEntranceReq)req).m_HoleCount);
 			else if (req is CS_MatchCancelReq)
 				lock (waiting) waiting.Remove(peer);
 		}
@@ -158,7 +162,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// SC_StartMatchNoti to each player of the match (a null one is the bot): its room and game, the PVP maps of the
-		/// served map table (those not kept out of battles) for its holes, the players in slot order, each its own self.
+		/// served map table (those not kept out of battles) for its holes, the players in slot order, each its own self, and the
+		/// assets left after the entrance fees.
 		/// </summary>
 		void StartMatch(byte holes, params Peer[] seats)
 		{
@@ -167,6 +172,8 @@ namespace GameServerStandIn
 			long room = Interlocked.Increment(ref rooms);
 			UserInfo u = Player.Current.userInfo;
 			GameRoutes.Begin(room, maps);
+			foreach (Peer payer in seats.Where(p => p != null))
+				Player.Current.PayFee(BattleGameType.MATCH, holes);	// each player's entrance fee (the one player's), taken as the match starts
 			foreach (Peer to in seats.Where(p => p != null))
 				Send(to, "SC_StartMatchNoti", new SC_StartMatchNoti
 				{

@@ -6,13 +6,49 @@ using UnityEngine;
 using Xunit;
 
 // Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
-// PVPNetwork.PVPClient on the game server stand-in's PVP socket.
-public class Job15PVPTests : IClassFixture<GameServerFixture>
+// PVPNetwork.PVPClient on the game server stand-in's PVP socket, the match's round (PvpModeProcessor and its order draw),
+// and the lobby's records, rankings, missions and friendly room.
+public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 {
+    /// <summary>
+    /// The start's login run through to the lobby for the server's player, made a character that has stars (past the first-play
+    /// tutorial): the tables, resources, assets and items as the login leaves them. The caller puts the server's player back
+    /// to its data file when the test is over.
+    /// </summary>
+    internal static void LoginToLobby()
+    {
+        ScreenRig.Reset();
+        GameServerStandIn.Player.LoadTables();   // the clubs, clothes and balls it gives from its served tables, whatever rows an earlier test loaded
+        GameServerStandIn.Player.Load();
+        GameServerStandIn.Player.Current.Create(new GARVEDEX.CS_CreateNewPlayer { gameNickname = "Golfer", customize = new Shared.CharacterCustomize { char_cd = Shared.CharacterCode.DEFAULT_GIRL } });
+        GameServerStandIn.Player.Current.userInfo.star = 3;
+        TableLoader.m_bFinished = false;   // a new start: the login reads the shipped tables, whatever an earlier test loaded,
+        CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck();   // and no failed hole check is left (the round tests leave one)
+        Application.LoadLevel("Scene_Login");
+        var state = typeof(Panel_MainGlobal).GetField("_MainGlobalState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal lobby
+            && (eMainGlobalState)state.GetValue(lobby) > eMainGlobalState.SET_CLUB, 30f), "at " + Application.loadedLevelName + " "
+            + (UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal at ? state.GetValue(at) : ""));   // the player's character and clubs in
+    }
+
+    public void Dispose() => GameServerStandIn.Player.Load();
+
+    /// <summary>The PVP lobby after the start's login, loaded as the map's PVP button loads it.</summary>
+    internal static PVP_MainGlobal Entered()
+    {
+        LoginToLobby();
+        SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");
+        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 10f));
+        Engine.RunFrames(2);
+        return PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+    }
+
     /// <summary>The PVP lobby as its loader builds it, with the server info (naming the PVP servers) as served, or changed.</summary>
     static PVP_MainGlobal Open(Action<string> change = null)
     {
         GameServerFixture.LoggedIn();
+        CommonDataCenter.SetGOLD(1234);   // the assets the login leaves (files/player.json): the entrance fees paid
+        CommonDataCenter.SetTEEPEG(10);
         bool loaded = false;
         Job02TableTests.Served(change ?? (_ => { }), () =>
         {
@@ -25,25 +61,46 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AThreeHoleStartIsPaidMatchedWithTheStandInsBotAndPlayedToTheFirstShot()
+    {
+        PVP_MainGlobal main = Entered();
+        Assert.Equal("100", main.startObjects[0].label_GoldCount.text);   // the 3-hole entrance fee
+        try
+        {
+            string heard = Job02TableTests.Heard(() =>
+            {
+                Assert.True(ScreenRig.Tap(main, "OnClick_3HoleStart"));
+                Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 20f));   // the bot's after three seconds
+                GameManager gm = GameManager.instance;
+                Assert.IsType<PvpModeProcessor>(typeof(GameManager).GetField("m_Processor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm));
+                Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
+                Assert.Equal((1234 - 100, 10 - 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.GetTEEPEG()));   // the match's assets: the fees taken
+
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.PVP_ORDER_DRAW, 20f));
+                var draw = PanelManager.GetPanel("InGameUI_PVPOrderDraw").GetComponent<InGameUI_PVPOrderDraw>();
+                Assert.True(Engine.RunUntil(() => draw.effectRenderers[0].sharedMaterial.color.a == 0f, 10f));   // the balls in, the effects faded
+                Assert.True(ScreenRig.Tap(draw, "OnClick_Item1", draw.btn_Orders[0]));   // the player picks a ball
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // the first turn is the player's
+            });
+            Assert.Contains("PVP <- CS_MatchEntranceReq {\"m_HoleCount\":3", heard);   // read with the session's key
+            Assert.Contains("PVP -> SC_StartMatchNoti", heard);
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
     public void ThreeHoleStartConnectsSignsInAndWaitsForAMatchUntilCancelled()
     {
         PVP_MainGlobal main = Open();
         try
         {
-            string heard = Job02TableTests.Heard(() =>
-            {
-                main.OnClick_3HoleStart();   // not connected yet: kept for after the sign-in
-                Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
-                Assert.True(PVPConnector.Instance.m_Initialized);
-                Engine.RunUntil(() => false, 0.5f);
-            });
-            Assert.Contains("PVP <- CS_BattleLoginReq", heard);
-            Assert.Contains("PVP <- CS_MatchEntranceReq {", heard);   // read with the session's key
-            Assert.Contains("PVP -> SC_MatchEntranceRes", heard);
+            main.OnClick_3HoleStart();   // not connected yet: kept for after the sign-in
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
+            Engine.RunUntil(() => false, 0.5f);   // the entrance answered, no one else waiting
 
             var match = PanelManager.GetPanel("Popup_PVPMatch").GetComponent<PVP_Popup_Match>();
             Assert.Equal(Localization.Get("PVP_MATCH_DESC"), match.labelTexts[0].text);
-            heard = Job02TableTests.Heard(() =>
+            string heard = Job02TableTests.Heard(() =>
             {
                 match.OnClick_SearchCancel();
                 Engine.RunUntil(() => false, 0.5f);
@@ -98,38 +155,41 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>
         finally { Open(); }   // the served server info back for the tests after
     }
 
-    /// <summary>A packet from the PVP server, handed to PVPConnector as its socket's queue hands it.</summary>
-    static void Deliver(PVPServer.PVPPacket.SUB sub, object body)
-    {
-        var packet = new NetLib.Packet((int)sub) { m_Message = LitJson.JsonMapper.ToPacketJson(body, PacketManager.Instance.asy, PacketManager.Instance.compressCD) };
-        typeof(PVPConnector).GetMethod("ProcessPacket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(PVPConnector.Instance, new object[] { packet });
-    }
-
     [Fact]
-    public void ACreatedRoomAndAStartedMatchPutTheGameInPVPMode()
+    public void TheLobbysButtonsOpenItsRecordsRankingsMissionsAndAFriendlyRoom()
     {
-        GameServerFixture.LoggedIn();
-        Program.Fill(new GameObject("CommonTopMenuGlobal").AddComponent<CommonTopMenuGlobal>(), 2);   // the scene's top menu, listening
-        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
-        Deliver(PVPServer.PVPPacket.SUB.SC_CreateRoomRes, new PVPServer.SC_CreateRoomRes(PVPServer.ePVPErrorCode.SUCCESS) { m_SeqRoomID = 77 });
-        Assert.Equal((Shared.eGameMode.PvpModeGame, 77L), (CommonDataCenter.GameMode, CommonDataCenter.m_PVPRoomIndex));
+        PVP_MainGlobal main = Entered();
+        try
+        {
+            Assert.True(Engine.RunUntil(() => CommonDataCenter.m_dailyMission.Count > 0, 10f));   // as it opens: the records, then the day's missions
+            foreach (var (button, panel) in new[] { ("OnClick_Result", "Popup_ViewResult"), ("OnClick_Ranking", "Panel_PVPRanking"),
+                ("OnClick_ViewRanking", "Popup_ViewRanking"), ("OnClick_ViewMission", "Popup_ViewMission") })
+            {
+                Assert.True(ScreenRig.Tap(main, button));
+                Engine.RunFrames(3);
+                Assert.True(PanelManager.PanelVisible(panel), panel);
+            }
+            var missions = PanelManager.GetPanel("Popup_ViewMission").GetComponent<PVP_Popup_ViewMission>();
+            Assert.Equal((Localization.Get("PVP_MISSION_1"), "0 / 1"), (missions.labelTexts[1].text, missions.label_Progress[0].text));   // the server's first mission, its table goal
 
-        CommonDataCenter.GameMode = Shared.eGameMode.StageModeGame;
-        var match = new PVPServer.SC_StartMatchNoti { m_ErrorCode = PVPServer.ePVPErrorCode.SUCCESS, m_HoleCount = 3, m_SeqRoomID = 78 };
-        match.m_MapIDs.Add(701);
-        Deliver(PVPServer.PVPPacket.SUB.SC_StartMatchNoti, match);
-        Assert.True(Engine.RunUntil(() => CommonDataCenter.m_ConnectedRoomIndex == 78, 10f));   // after the notice's three seconds
-        Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
+            Assert.True(ScreenRig.Tap(main, "OnClick_FriendlyStart"));
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_Friendly"), 15f));   // the created room's info
+            Assert.False(main.gameObject_Left.activeSelf);
+            Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);   // the top menu heard the room's creation
+            Assert.NotEqual(0L, CommonDataCenter.m_PVPRoomIndex);
+        }
+        finally { PVPConnector.Instance.Disconnect(); }
     }
 
     [Fact]
     public void TheLobbyShowsWinsOverGamesPlayedAndLightsTheRecordBadgeForAnUnclaimedReward()
     {
         PVP_MainGlobal main = Open();
-        Localization.LoadCSV(System.Text.Encoding.UTF8.GetBytes("KEY,English\nPVP_MAIN_WIN,{0} wins {1}"), true);
+        Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));   // the lobby's own records and missions, as it opens
+        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // as the login merges it
         CommonDataCenter.m_userInfo.golfTournament.playcount = new[] { 9, 6, 3 };   // games, wins, losses, as the profile's record reads them
         main.SetInfoData();
-        Assert.Equal("6 wins [FFFF00]66.7%[FFFFFF]", main.Text_WinCount.text);
+        Assert.Equal("6 wins ([FFFF00]66.7%[FFFFFF])", main.Text_WinCount.text);   // the rate written with its percent sign
 
         var records = new GARVEDEX.SC_GetRecords();
         records.records.Add(new Shared.Global_BattleRecord { order = 1, seqGameID = 5, takeEnable = true });
