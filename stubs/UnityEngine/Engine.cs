@@ -61,7 +61,8 @@ namespace UnityEngine
         /// <summary>Destroys every object and resets time, invokes and the quit flag (for tests).</summary>
         public static void Reset()
         {
-            foreach (var g in objects.ToArray()) if (g.transform.parent == null) g.DestroyNow();
+            for (int round = 0; round < 3 && objects.Any(g => !g.destroyed); round++)   // and what a script's OnDestroy made
+                foreach (var g in objects.ToArray()) if (g.transform.parent == null) g.DestroyNow();
             objects.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             quit = false; pendingLevel = null; pendingOp = null;
             Time.Reset();

@@ -22,9 +22,9 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
         });
         string[] sent = ScreenRig.Requests;
         Assert.Equal("LOBBY/GetPlayerInfo", sent[0]);
-        Assert.Equal(6, sent.Skip(1).TakeWhile(r => r.StartsWith("ITEM/GetUser")).Distinct().Count());
-        Assert.Equal("LOBBY/TransitScene", sent[7]);
-        Assert.Equal(new[] { "EVENT/GetEventList", "GAME/GetStageProgress" }, sent.Skip(8).Take(2));    // the lobby's events and the stages
+        Assert.Equal(8, sent.Skip(1).TakeWhile(r => r.StartsWith("ITEM/GetUser")).Distinct().Count());
+        Assert.Equal("LOBBY/TransitScene", sent[9]);
+        Assert.Equal(new[] { "EVENT/GetEventList", "GAME/GetStageProgress" }, sent.Skip(10).Take(2));    // the lobby's events and the stages
         Assert.Contains("POST LOBBY/GetPlayerInfo <- CS_GetPlayerInfo {", heard);   // the server read the sealed request
         Assert.NotSame(before, CommonDataCenter.m_userInfo);                          // the answer read back
     }

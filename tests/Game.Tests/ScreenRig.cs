@@ -57,10 +57,7 @@ static class ScreenRig
     public static void Reset()
     {
         _ = GameServerFixture.Url;   // the game set up as start sets it up
-        GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Engine.Reset();
-        var load = typeof(CharacterManager).GetField("_CharacterLoadState", BindingFlags.NonPublic | BindingFlags.Static);
-        load.SetValue(null, Enum.ToObject(load.FieldType, 0));   // the character loader waits for nothing, as at a new start
         PanelManager.OnSceneChanging();
         Application.rootFolder = Path.Combine(Path.GetTempPath(), "t3-" + Guid.NewGuid().ToString("N"));
         DataManager.Load();
@@ -70,6 +67,8 @@ static class ScreenRig
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
         foreach (string waiting in new[] { "_CharacterLoadState", "CharacterLoadCallback" })   // nor a screen waiting for its character
             typeof(CharacterManager).GetField(waiting, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        foreach (var queue in typeof(ResourceManager).GetFields(BindingFlags.Static | BindingFlags.Public).Concat(typeof(WebManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic)))
+            { (queue.GetValue(null) as System.Collections.IDictionary)?.Clear(); (queue.GetValue(null) as System.Collections.IList)?.Clear(); }   // nor a download of an earlier test
         GameServerStandIn.Player.Load();   // the server's player as its data file starts it
         Application.LoadLevel("Scene_Login");   // the managers of start's login scene, which live on through the scenes
         Application.LoadLevel("Scene_Empty");
@@ -82,9 +81,7 @@ static class ScreenRig
     public static void LoginData()
     {
         Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);
-        TableLoader.m_bFinished = false;
-        TableLoader.Instance.LoadTableStart();
-        Engine.RunUntil(TableLoader.IsInitialized, 10f);
+        Tables();
     }
 
     /// <summary>Points the game at the game server stand-in, with the packet key of its session, as the login leaves it.</summary>
@@ -131,15 +128,6 @@ static class ScreenRig
         button.onClick.Clear();
         button.onClick.Add(new EventDelegate(target, handler));
         return UICamera.Click(button.gameObject);
-    }
-
-    /// <summary>The shipped tables, read from the stand-in's table bundle by the game's TableLoader as the login reads them.</summary>
-    public static void Tables()
-    {
-        TableLoader.m_bFinished = false;
-        new GameObject("Social_Manager").AddComponent<Social_Manager>();   // the login scene's, which the loader reports to
-        TableLoader.Instance.LoadTableStart();
-        Assert(Engine.RunUntil(TableLoader.IsInitialized, 10f));
     }
 
     /// <summary>A table's rows handed to the game's own table reader, as the table bundle's loader does.</summary>
