@@ -267,9 +267,17 @@ public class CharacterManager : SingletonComponent<CharacterManager>
             return;
         }
 
-        // Only the male request's completion sets the flag and calls back, so readiness does not
-        // wait for the female set if it arrives later.
+        // Whichever set comes in last sets the flag and calls back, so both sets are ready.
         loadCharacAnimation = onComplete;
+        Action bothLoaded = () =>
+        {
+            if (m_CharAnimationDic.Count < 2)
+                return;
+            m_isAnimationSetting = true;
+
+            if (loadCharacAnimation != null)
+                loadCharacAnimation();
+        };
         for (int i = 0; i < 2; i++)
         {
             if (i == 0)
@@ -278,7 +286,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     ResourceManager.RequestResource_CharAnimation("FemaleCharacterAni", (response) =>
                     {
 
-                        StartCoroutine(_LoadAnimation(CharacterLoader.LoadAnimationRequest_Compressed(response.data), null));
+                        StartCoroutine(_LoadAnimation(CharacterLoader.LoadAnimationRequest_Compressed(response.data), bothLoaded));
 
                     });
             }
@@ -287,15 +295,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     ResourceManager.RequestResource_CharAnimation("MaleCharacterAni", (response) =>
                     {
 
-                        StartCoroutine(_LoadAnimation(CharacterLoader.LoadAnimationRequest_Compressed(response.data), () =>
-                        {
-
-                            m_isAnimationSetting = true;
-
-                            if (loadCharacAnimation != null)
-                                loadCharacAnimation();
-
-                        }));
+                        StartCoroutine(_LoadAnimation(CharacterLoader.LoadAnimationRequest_Compressed(response.data), bothLoaded));
 
 
                     });

@@ -130,7 +130,7 @@ namespace GameServerStandIn
 			});
 			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
 			On<CS_ShotResult, SC_ShotResult>("GAME/BattleShotResult", Shot);
-			// the licence's progress moves on when its step in progress is cleared
+			// the licence's progress moves on when its step in progress is cleared, and the player earns its missions' stars
 			On<CS_EndGame, SC_EndGame>("GAME/EndGame", (q, a) =>
 			{
 				round.isClear = q.isClear;
@@ -139,7 +139,14 @@ namespace GameServerStandIn
 				if (!P.licenceProgress.TryGetValue(licence, out progress))
 					progress = 1;
 				if (q.isClear && GlobalStageModeData.get_gameidx_number(round.id, GlobalStageModeData.StageGameDigit.STEP) == progress)
+				{
 					P.licenceProgress[licence] = ++progress;
+					foreach (StageMissionInfo mission in Global_StageTable.Instance.GetStepInfo(round.id).mission)	// its missions, cleared as the hole ended, each worth its level in stars
+					{
+						round.missions.Add(new Global_StageMission { id = mission.index, isClear = true, star = (byte)mission.level });
+						P.userInfo.star += mission.level;
+					}
+				}
 				a.progress = (byte)progress;
 				a.score = round;
 				a.gameSeq = gameSeq;
