@@ -35,6 +35,16 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             ui.OnPress_Btn_Hit();
             Engine.RunFrames(3);
             Assert.Equal(InGameState.SHOT_STEP_1, GameManager_AI.GetCurrentState());
+
+            var step = typeof(GlobalStageModeData).GetField("m_step_idx", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (bool tutorial in new[] { false, true })   // a nice shot come to rest on the course: the camera zooms in on it,
+            {                                                  // but for the first step of a tutorial round
+                CommonDataCenter.m_GlobalStageModeData.game_idx = tutorial ? 901010 : 111010;
+                step.SetValue(CommonDataCenter.m_GlobalStageModeData, 1);
+                CameraManager_AI.SetState_Static(eCameraState.Shot_Bounce_Rolling_NiceShot);
+                Engine.RunFrames(3);
+                Assert.Equal(tutorial ? eCameraState.Shot_Bounce_Rolling_NiceShot : eCameraState.Shot_ZoomIn, CameraManager_AI.GetCurrentState());
+            }
         }
         finally
         {
