@@ -45,7 +45,6 @@ namespace GameServerStandIn
 					a.getAsset[(int)q.assetType - 10] = gold != null ? gold.charge_amount : tee.charge_amount;
 					P.Balance(q.assetType, a.getAsset[(int)q.assetType - 10]);
 				}
-				a.assets = new int[] { P.userInfo.trophy, P.userInfo.gold, P.userInfo.teepeg, P.userInfo.star };
 			});
 			On<CS_BuyEnchantStoneItem, SC_BuyEnchantStoneItem>("ITEM/BuyEnchantStoneItem", (q, a) => a.enchant_stone_item = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)));
 			On<CS_BuyClubSkinItem, SC_BuyClubSkinItem>("ITEM/BuyClubSkinItem", (q, a) => a.instance = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)) as Global_ClubSkinItemInstance);
@@ -129,6 +128,14 @@ namespace GameServerStandIn
 				a.mission_complete = a.is_hole_ended == 1;
 			});
 			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
+			// a shot retried for the five gems the retry popup asks, the putting guide for the 500 gold its button asks
+			On<CS_UseRetryItemGlobal, SC_UseRetryItemGlobal>("GAME/UseRetryItem", (q, a) => P.Spend(a, eGlobal_ItemType.CASH, 5));
+			On<CS_UsePuttingGuide, SC_UsePuttingGuide>("GAME/UsePuttingGuide", (q, a) =>
+			{
+				a.before_value = P.userInfo.gold;
+				P.Spend(a, eGlobal_ItemType.GOLD, 500);
+				a.after_value = P.userInfo.gold;
+			});
 			On<CS_ShotResult, SC_ShotResult>("GAME/BattleShotResult", Shot);
 			// the licence's progress moves on when its step in progress is cleared, and the player earns its missions' stars
 			On<CS_EndGame, SC_EndGame>("GAME/EndGame", (q, a) =>
@@ -243,6 +250,7 @@ namespace GameServerStandIn
 			foreach (string name in new[] { "token", "teepeg" })
 				Packets.Set(res, name, P.userInfo.teepeg);
 			Packets.Set(res, "star", P.userInfo.star);
+			Packets.Set(res, "assets", new int[] { P.userInfo.trophy, P.userInfo.gold, P.userInfo.teepeg, P.userInfo.star });
 		}
 
 		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>

@@ -128,6 +128,23 @@ public class Job13StageTests
     }
 
     [Fact]
+    public void ThePuttingGuideAndARetriedShotInAStepsRoundArePaidAtTheServerAndTheTopMenuShowsWhatIsLeft()
+    {
+        Panel_SelectStep step = OpenLicence(3);
+        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.READY_TO_SHOT, 20f));
+        Assert.True(ScreenRig.Tap(GameManager.instance.InGameUI, "OnBtn_PuttingGuide"));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup_UseGold>(), "OnButton_Buy"));
+        Assert.True(ScreenRig.Await("GAME/UsePuttingGuide"));
+        Assert.Empty(ScreenRig.PopupTexts());   // the server's balance before it matched the player's
+        Assert.Equal((1234 - 500, 1234 - 500), (CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
+
+        Program.Prefab(typeof(Popup_StageOneMore)).GetComponent<Popup_StageOneMore>().OnBtn_BuyOneMore();   // the retry popup, which nothing opens yet
+        Assert.True(ScreenRig.Await("GAME/UseRetryItem"));
+        Assert.Equal((40 - 5, 40 - 5), ((int)CommonDataCenter.GetCASH(), (int)GameServerStandIn.Player.Current.userInfo.trophy));
+    }
+
+    [Fact]
     public void AReturningPlayersStarsAndStageProgressComeWithTheLoginsPlayerDataAndSkipTheBeginnerIntro()
     {
         GameServerFixture.LoggedIn();
