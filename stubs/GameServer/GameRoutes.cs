@@ -141,20 +141,23 @@ namespace GameServerStandIn
 			On<CS_EndGame, SC_EndGame>("GAME/EndGame", (q, a) =>
 			{
 				round.isClear = q.isClear;
-				string licence = GlobalStageModeData.transfer_gameidx(round.id, GlobalStageModeData.StageGameDigit.LICENSE).ToString();
-				int progress;
-				if (!P.licenceProgress.TryGetValue(licence, out progress))
-					progress = 1;
-				if (q.isClear && GlobalStageModeData.get_gameidx_number(round.id, GlobalStageModeData.StageGameDigit.STEP) == progress)
+				int themeIdx = GlobalStageModeData.transfer_gameidx(round.id, GlobalStageModeData.StageGameDigit.THEME), licenceIdx = GlobalStageModeData.transfer_gameidx(round.id, GlobalStageModeData.StageGameDigit.LICENSE);
+				Global_StageTheme theme;
+				if (!P.progress.TryGetValue(themeIdx.ToString(), out theme))
+					P.progress[themeIdx.ToString()] = theme = new Global_StageTheme { id = themeIdx };
+				theme.Add(new Global_StageLicence { id = licenceIdx, progress = 1, steps = new Dictionary<string, Global_StageStep>() });
+				Global_StageLicence licence = theme.licences[licenceIdx.ToString()];
+				if (q.isClear && GlobalStageModeData.get_gameidx_number(round.id, GlobalStageModeData.StageGameDigit.STEP) == licence.progress)
 				{
-					P.licenceProgress[licence] = ++progress;
+					licence.progress++;
+					licence.Update(round);
 					foreach (StageMissionInfo mission in Global_StageTable.Instance.GetStepInfo(round.id).mission)	// its missions, cleared as the hole ended, each worth its level in stars
 					{
 						round.missions.Add(new Global_StageMission { id = mission.index, isClear = true, star = (byte)mission.level });
 						P.userInfo.star += mission.level;
 					}
 				}
-				a.progress = (byte)progress;
+				a.progress = licence.progress;
 				a.score = round;
 				a.gameSeq = gameSeq;
 			});

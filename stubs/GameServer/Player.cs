@@ -40,11 +40,11 @@ namespace GameServerStandIn
 		public List<MailInfo> mails = new List<MailInfo>();
 		public List<FriendInfoAccepted> m_acceptedFriendList = new List<FriendInfoAccepted>();
 		public List<FriendInfoWaiting> m_waitingFriendList = new List<FriendInfoWaiting>(), m_requestFriendList = new List<FriendInfoWaiting>();
-		// stage licences (GAME/GiveLicenceReward, GAME/EndGame), keyed progress per licence index
+		// stage licences (GAME/GiveLicenceReward), and the themes' licences and steps played (GAME/EndGame, GAME/GetStageProgress)
 		public byte ownedLicence;
 		public int licenceMaxReward;
 		public DateTime standardTime = DateTime.UtcNow;
-		public Dictionary<string, int> licenceProgress = new Dictionary<string, int>();
+		public Dictionary<string, Global_StageTheme> progress = new Dictionary<string, Global_StageTheme>();
 		// GAME/GetChallengeInfo
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
 		public DateTime endTime;	// the challenge period's end

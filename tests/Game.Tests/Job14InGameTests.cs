@@ -64,6 +64,10 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(result, "OnClick_OK", result.btnObj[1].GetComponent<UIButton>()));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice" && StageGlobal_Main.instance != null, 10f));
         Engine.RunFrames(10);
+        CommonDataCenter.m_GlobalStageModeData.theme_progress.Clear();
+        CommonDataCenter.SendPKGetStageProgress();   // as the next login asks: the licence goes on at its next step
+        Assert.True(ScreenRig.Await("GAME/GetStageProgress"));
+        Assert.Equal(2, CommonDataCenter.m_GlobalStageModeData.get_license_info(111000).progress);
     }
 
     [Fact]
