@@ -27,6 +27,28 @@ public class Job13StageTests
         Assert.False(map.Sprite_Line.gameObject.activeSelf);   // the line template never shows
     }
 
+    [Fact]
+    public void AfterAPromotionStepTheMapShowsTheLicenceGainedAndItsCloseGoesOnToTheNewMailCheck()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        ScreenRig.Tables();
+        CommonDataCenter.m_licence_idx = 111000;   // as a cleared promotion step leaves the round
+        StageModeProcessor.instance = (StageModeProcessor)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(StageModeProcessor));
+        StageGlobal_Main.SetLicensePopup(true);
+        try
+        {
+            Application.LoadLevel("Scene_GameChoice");
+            Engine.RunFrames(10);
+            var popup = PanelManager.GetPanel("Popup_GetLicense").GetComponent<Popup_GetLicense>();
+            Assert.True(popup.gameObject.activeInHierarchy);
+            Assert.True(ScreenRig.Tap(popup, "OnBtn_Close"));
+            Assert.True(ScreenRig.Await("LOBBY/CheckNewIcon"));
+            Assert.Equal(0, CommonDataCenter.m_licence_idx);
+        }
+        finally { StageModeProcessor.instance = null; }
+    }
+
     /// <summary>
     /// The lobby as the player reaches it: the server's player (from its data file) made a character with these stars, the
     /// shipped tables, and the login's transit with the player's data, until the lobby has its character.
