@@ -842,6 +842,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     public void ExitGame(string nextScene = null)
     {
+        _nextScene = nextScene;
+        ExitScene();
     }
 
     void ExitScene()

@@ -45,6 +45,9 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
                 Engine.RunFrames(3);
                 Assert.Equal(tutorial ? eCameraState.Shot_Bounce_Rolling_NiceShot : eCameraState.Shot_ZoomIn, CameraManager_AI.GetCurrentState());
             }
+
+            Assert.True(ScreenRig.Tap(ui, "PVPGoToMain"));   // the round's way out leads back to the lobby
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 10f));
         }
         finally
         {
