@@ -90,11 +90,8 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     public void ShippedTablesHoldTheRowsTheJobsReadAndEveryServedModelPassesItsVersionCheck()
     {
         ScreenRig.Reset();
-        TableLoader.m_bFinished = false;
         Program.Root(typeof(ResourceManager), null);
-        new GameObject("Social_Manager").AddComponent<Social_Manager>();
-        TableLoader.Instance.LoadTableStart();
-        Assert.True(Engine.RunUntil(TableLoader.IsInitialized, 10f));
+        ScreenRig.Tables();
         foreach (CharacterCode c in new[] { CharacterCode.DEFAULT_GIRL, CharacterCode.DEFAULT_GUY })
         {
             // two presets of each kind to choose from, and the default clothes the lobby puts on
@@ -156,11 +153,8 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
             File.WriteAllBytes(Path.Combine(dir, "game", "Dev", "resource", "image", "Hole7.moo"), BitConverter.GetBytes(1).Concat(png).ToArray());
         }, () =>
         {
-            TableLoader.m_bFinished = false;
             Program.Root(typeof(ResourceManager), null);
-            new GameObject("Social_Manager").AddComponent<Social_Manager>();   // kept from the login scene
-            TableLoader.Instance.LoadTableStart();
-            Assert.True(Engine.RunUntil(TableLoader.IsInitialized, 10f));
+            ScreenRig.Tables();
             parent = new GameObject("Hole");
             drawn = CDNImageDrawer.instance.MakeHoleImageObject("Hole7", CDNImageDrawer.eHoleImageDrawerType.WHOLE, parent, 3);
             missing = CDNImageDrawer.instance.MakeHoleImageObject("Hole8", CDNImageDrawer.eHoleImageDrawerType.WHOLE, parent);

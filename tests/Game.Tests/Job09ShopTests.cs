@@ -236,11 +236,8 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
                 File.WriteAllBytes(Path.Combine(dir, "game", "Dev", "resource", "image", name + ".moo"), image);
         }, () =>
         {
-            TableLoader.m_bFinished = false;       // the tables in, as the login leaves them: resources are fetched only then
             Program.Root(typeof(ResourceManager), null);
-            new GameObject("Social_Manager").AddComponent<Social_Manager>();
-            TableLoader.Instance.LoadTableStart();
-            Assert.True(Engine.RunUntil(TableLoader.IsInitialized, 10f));
+            ScreenRig.Tables();   // the tables in, as the login leaves them: resources are fetched only then
             Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,
                 "banner_big_\t1\t0\t1\t4\t3\t6", "banner_big_PACK_1\t1\t0\t1\t4\t3\t6"));
             CommonDataCenter.m_MyEventCashPackageInfoList.Add(new EventCashPackageInfo { m_EventCashProductName = "PACK_1", m_Cash = 10 });
