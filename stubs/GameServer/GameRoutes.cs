@@ -15,6 +15,8 @@ namespace GameServerStandIn
 	public static class GameRoutes
 	{
 		static readonly Dictionary<string, Action<object, object>> routes = new Dictionary<string, Action<object, object>>(StringComparer.OrdinalIgnoreCase);
+		// the routes that answer about another user: run after the player's values, so that the user's own stand
+		static readonly HashSet<string> ofAUser = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 		// the round in play: its score (step id and holes played), its maps and the shots of the hole in play
 		static Global_StageStep round = new Global_StageStep();
 		static List<int> maps = new List<int>();
@@ -24,14 +26,38 @@ namespace GameServerStandIn
 
 		static Player P { get { return Player.Current; } }
 
-		static void On<TReq, TRes>(string route, Action<TReq, TRes> answer)
+		static void On<TReq, TRes>(string route, Action<TReq, TRes> answer, bool ofAnotherUser = false)
 		{
 			routes[route] = (q, a) => answer((TReq)q, (TRes)a);
+			if (ofAnotherUser)
+				ofAUser.Add(route);
 		}
 
 		static GameRoutes()
 		{
 			On<CS_CreateNewPlayer, SC_CreateNewPlayer>("LOGIN/CreateNewPlayer", (q, a) => P.Create(q));
+			// a restricted account is refused until its restriction ends
+			On<CS_Login, SC_Login>("LOGIN/Login", (q, a) =>
+			{
+				if (P.account == AccountStatCode.RESTRICTED && P.restrictedExpireTime > DateTime.UtcNow)
+				{
+					Packets.SetErrorCode(a, "ERR_RESTRICTED_USER");
+					a.accountStatus = P.account;
+				}
+			});
+			// a costume put on is worn in the slot of its kind
+			On<CS_PutOnItem, SC_PutOnItem>("ITEM/PutOnItem", (q, a) =>
+			{
+				Global_ClothesItemInstance item = P.clothesItems.Find(c => c.item_seq == q.itemSeq);
+				if (item == null)
+				{
+					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
+					return;
+				}
+				eEquipType slot = IndexSystem.GetCostumeType(item.item_index);
+				P.Wear(slot == eEquipType.CLUBBAG ? "club_bag" : slot.ToString().ToLowerInvariant(), item);
+				a.char_equip_instance = new Global_CharEquipInstance { equip_cd = { (byte)slot }, seq_item_id = { item.item_seq } };
+			});
 
 			// gold and tee pegs are bought with gems (gems themselves only through the store)
 			On<CS_BuyGameAsset, SC_BuyGameAsset>("SHOP/BuyGameAsset", (q, a) =>
@@ -128,8 +154,7 @@ namespace GameServerStandIn
 				a.mission_complete = a.is_hole_ended == 1;
 			});
 			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
-			// a shot retried for the five gems the retry popup asks, the putting guide for the 500 gold its button asks
-			On<CS_UseRetryItemGlobal, SC_UseRetryItemGlobal>("GAME/UseRetryItem", (q, a) => P.Spend(a, eGlobal_ItemType.CASH, 5));
+			// the putting guide for the 500 gold its button asks
 			On<CS_UsePuttingGuide, SC_UsePuttingGuide>("GAME/UsePuttingGuide", (q, a) =>
 			{
 				a.before_value = P.userInfo.gold;
@@ -138,6 +163,7 @@ namespace GameServerStandIn
 			});
 			On<CS_ShotResult, SC_ShotResult>("GAME/BattleShotResult", Shot);
 			// the licence's progress moves on when its step in progress is cleared, and the player earns its missions' stars
+			// (and a licence for a promotion step)
 			On<CS_EndGame, SC_EndGame>("GAME/EndGame", (q, a) =>
 			{
 				round.isClear = q.isClear;
@@ -151,7 +177,10 @@ namespace GameServerStandIn
 				{
 					licence.progress++;
 					licence.Update(round);
-					foreach (StageMissionInfo mission in Global_StageTable.Instance.GetStepInfo(round.id).mission)	// its missions, cleared as the hole ended, each worth its level in stars
+					StageStepInfo step = Global_StageTable.Instance.GetStepInfo(round.id);
+					if (step.isPromotion)
+						P.ownedLicence++;
+					foreach (StageMissionInfo mission in step.mission)	// its missions, cleared as the hole ended, each worth its level in stars
 					{
 						round.missions.Add(new Global_StageMission { id = mission.index, isClear = true, star = (byte)mission.level });
 						P.userInfo.star += mission.level;
@@ -206,13 +235,61 @@ namespace GameServerStandIn
 				P.m_acceptedFriendList.Add(a.new_friend = new FriendInfoAccepted { nickName = asking.nickName, gameLevel = asking.gameLevel });
 			});
 			On<CS_SocialDeleteFriend, SC_SocialRequestFriend>("SOCIAL/DeleteFriend", (q, a) => P.m_acceptedFriendList.RemoveAll(f => f.nickName == q.nickname));
-			// the day's attendance is the data file's; its gold the served bonus of each friend and continuous day, times the
-			// roulette slot's operand
+			// the first attendance of the run is the data file's, a later day's counts one day more (continuous when the last was the
+			// day before); its gold, the served bonus of each friend and continuous day times the roulette slot's operand, is given
+			// once a day
 			On<CS_SocialAttendance, SC_SocialAttendance>("SOCIAL/Attendance", (q, a) =>
 			{
+				if (P.attended.Date == DateTime.UtcNow.Date)
+				{
+					Packets.SetErrorCode(a, "ERR_SOCIAL_ATTENDANCE_ALREADY_TAKEN");
+					return;
+				}
+				if (P.attended != default(DateTime))
+				{
+					P.accruedCnt++;
+					P.continuousCnt = P.attended.Date == DateTime.UtcNow.Date.AddDays(-1) ? P.continuousCnt + 1 : 1;
+				}
+				P.attended = DateTime.UtcNow;
 				RouletteItem slot = ThreadSafeSingleton<AttendanceRouletteTable>.Instance.GetInfo(P.pickedRouletteSeq);
 				if (slot != null)
 					a.finalAmount = (P.recommendFriendCnt * ConstantTable.GetInt("ATTENDANCE_FRIEND_BONUS") + P.continuousCnt * ConstantTable.GetInt("ATTENDANCE_CONTINUOUS_BONUS")) * slot.operand;
+				P.Balance(eGlobal_ItemType.GOLD, a.finalAmount);
+			});
+			// the player's missions of the day and the week, renewed at the next midnight and the next Monday (UTC)
+			On<CS_GameMissionInfoGet, SC_GameMissionInfoGet>("MISSION/GameMissionInfoGet", (q, a) =>
+			{
+				a.serverTime = DateTime.UtcNow;
+				a.dailyRefresh = DateTime.UtcNow.Date.AddDays(1);
+				a.weeklyRefresh = DateTime.UtcNow.Date.AddDays(7 - ((int)DateTime.UtcNow.DayOfWeek + 6) % 7);
+			});
+
+			// a user the stand-in knows is found, recommended once, or asked to be a friend (the request waits on its list)
+			On<CS_SocialFindUser, SC_SocialFindUser>("SOCIAL/FindUser", (q, a) =>
+			{
+				User user = Known(a, q.nickname);
+				if (user != null)
+					a.gameLevel = PlayerLevelTable.CalcLevel(user.experience);
+			});
+			On<CS_SocialRecommendUser, SC_SocialRecommendUser>("SOCIAL/RecommendUser", (q, a) =>
+			{
+				if (Known(a, q.nickname) == null)
+					return;
+				if (q.nickname == P.userInfo.gameNick)
+					Packets.SetErrorCode(a, "ERR_SOCIAL_SELF_RELATION");
+				else if (P.recommended.Contains(q.nickname))
+					Packets.SetErrorCode(a, "ERR_SOCIAL_ALREADY_RECOMMENDED_USER");
+				else
+					P.recommended.Add(q.nickname);
+				a.to_reward_count = P.recommended.Count;
+			});
+			On<CS_SocialRequestFriend, SC_SocialRequestFriend>("SOCIAL/RequestFriend", (q, a) =>
+			{
+				User user = Known(a, q.nickname);
+				if (user == null || user.m_waitingFriendList.Exists(f => f.nickName == P.userInfo.gameNick))
+					return;
+				user.m_waitingFriendList.Add(new FriendInfoWaiting { nickName = P.userInfo.gameNick, gameLevel = P.userInfo.GetLevel() });
+				P.m_requestFriendList.Add(new FriendInfoWaiting { nickName = user.nickName, gameLevel = PlayerLevelTable.CalcLevel(user.experience) });
 			});
 			// the friends a gift can go to: the accepted ones, by nickname (in the answer's own FriendInfo, marked obsolete)
 #pragma warning disable CS0618
@@ -220,7 +297,7 @@ namespace GameServerStandIn
 				a.friend_info_list = P.m_acceptedFriendList.Select(f => new FriendInfo { game_nickname = f.nickName }).ToList());
 #pragma warning restore CS0618
 
-			// the player's own statistics when asked for (self), its play counts when the record asked for is its own
+			// the player's own statistics when asked for (self), and the play counts of the user asked for
 			On<CS_GetPersonalRecord, SC_GetPersonalRecord>("RECORD/GetPersonalRecord", (q, a) =>
 			{
 				if (q.self == 1)
@@ -228,16 +305,63 @@ namespace GameServerStandIn
 					a.contain_self = 1;
 					a.myRecord = P.personalRecord;
 				}
-				if (q.nickName == P.userInfo.gameNick)
-					a.playcount = P.playCounts;
+				User user = P.Find(q.nickName);
+				if (user != null)
+					a.playcount = user.playcount;
+			});
+			// a user's profile: its level, experience, gear score, character and prize money, and whether it is a friend
+			On<CS_GetPersonalData, SC_GetPersonalData>("RECORD/GetPersonalData", (q, a) =>
+			{
+				User user = P.Find(q.nickName);
+				if (user == null)
+				{
+					Packets.SetErrorCode(a, "ERR_NOT_EXISTS_ACCOUNT");
+					return;
+				}
+				foreach (FieldInfo f in typeof(User).GetFields())
+					Packets.Set(a, f.Name, f.GetValue(user));
+				a.level = (byte)PlayerLevelTable.CalcLevel(user.experience);
+				a.isFriend = (byte)(P.IsFriend(user.nickName) ? 1 : 0);
+			}, true);
+			On<CS_GetRanking, SC_GetRanking>("RANKING/GetRanking", (q, a) =>
+			{
+				a.ranks = Ranking(q.rankSubType);
+				a.myRank = a.ranks.Find(r => r.nickName == P.userInfo.gameNick);
 			});
 		}
 
-		/// <summary>The route's change to the player, then the player's values under the answer's names.</summary>
+		/// <summary>
+		/// The user of this nickname the stand-in knows (the player, its friends and the other users of files/player.json); null,
+		/// with the game's not-found error code in the answer, for another.
+		/// </summary>
+		static User Known(object answer, string nick)
+		{
+			User user = P.Find(nick);
+			if (user == null)
+				Packets.SetErrorCode(answer, "ERR_SOCIAL_TARG_USER_NOT_FOUND");
+			return user;
+		}
+
+		/// <summary>The player and its friends, best first by the value of the rank type (ties share a rank).</summary>
+		public static List<Global_RankData> Ranking(RankSubType type)
+		{
+			var users = new[] { P.Find(P.userInfo.gameNick) }.Where(u => u != null).Concat(P.users.Where(u => P.IsFriend(u.nickName)));
+			Func<User, float> value = u => type == RankSubType.DRIVE_DIST ? u.myRecord.longest_drive_dist : type == RankSubType.CHIPIN_DIST ? u.myRecord.longest_chipin_dist
+				: type == RankSubType.PUTT_DIST ? u.myRecord.longest_putt_dist : type == RankSubType.PERFECTSHOT_CNT ? u.myRecord.perfectshot_cnt : u.prizeMoney;
+			var ranks = users.OrderByDescending(value).Select(u => new Global_RankData { nickName = u.nickName, rankValue = (int)value(u),
+				userCode = u.nickName == P.userInfo.gameNick ? (int)Session.UserCode : 1000 + P.users.IndexOf(u) }).ToList();
+			for (int i = 0; i < ranks.Count; i++)
+				ranks[i].rank = i > 0 && ranks[i].rankValue == ranks[i - 1].rankValue ? ranks[i - 1].rank : i + 1;
+			return ranks;
+		}
+
+		/// <summary>The route's change to the player, then the player's values under the answer's names (a route about another
+		/// user last).</summary>
 		public static void Answer(string route, object req, object res)
 		{
 			Action<object, object> change;
-			if (req != null && routes.TryGetValue(route, out change))
+			bool ofAnotherUser = ofAUser.Contains(route);
+			if (req != null && routes.TryGetValue(route, out change) && !ofAnotherUser)
 				change(req, res);
 			foreach (FieldInfo f in res.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
@@ -254,6 +378,8 @@ namespace GameServerStandIn
 				Packets.Set(res, name, P.userInfo.teepeg);
 			Packets.Set(res, "star", P.userInfo.star);
 			Packets.Set(res, "assets", new int[] { P.userInfo.trophy, P.userInfo.gold, P.userInfo.teepeg, P.userInfo.star });
+			if (req != null && ofAnotherUser)
+				routes[route](req, res);
 		}
 
 		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game server's player store: the one player of its run, read from files/player.json (its assets,
-// owned items, mails, friends, licences, challenge plays and records, in the game's own classes and under the names the
-// answers give them) and made a character by LOGIN/CreateNewPlayer. The prices, amounts and default items come from the
+// owned items, mails, friends, licences, challenge plays, missions, records and the other users it knows, in the game's own
+// classes and under the names the answers give them) and made a character by LOGIN/CreateNewPlayer. The prices, amounts and default items come from the
 // tables the stand-in serves (files/table), read with the game's own table classes.
 using System;
 using System.Collections.Generic;
@@ -31,15 +31,19 @@ namespace GameServerStandIn
 		public List<ItemInstance> beautyItems = new List<ItemInstance>(), buffItems = new List<ItemInstance>(), enchantStoneItems = new List<ItemInstance>(),
 			drawItems = new List<ItemInstance>(), clothesPackItemInstanceList = new List<ItemInstance>();
 		// SOCIAL/Attendance: the day's attendance (its reward table, the day of it, the friends and continuous days it counts,
-		// the roulette slot drawn)
+		// the roulette slot drawn), and when the player last attended
 		public byte userType, accruedCnt;
 		public int recommendFriendCnt, continuousCnt, pickedRouletteSeq;
+		public DateTime attended;
 		// EVENT/GetEventList
 		public List<EventBannerInfo> m_BannerInfoList = new List<EventBannerInfo>();
 		// MAIL/GetMailList, SOCIAL/GetInfo
 		public List<MailInfo> mails = new List<MailInfo>();
 		public List<FriendInfoAccepted> m_acceptedFriendList = new List<FriendInfoAccepted>();
 		public List<FriendInfoWaiting> m_waitingFriendList = new List<FriendInfoWaiting>(), m_requestFriendList = new List<FriendInfoWaiting>();
+		// the other users the stand-in knows (the friends' and others'), and those the player recommended (SOCIAL/RecommendUser)
+		public List<User> users = new List<User>();
+		public List<string> recommended = new List<string>();
 		// stage licences (GAME/GiveLicenceReward), and the themes' licences and steps played (GAME/EndGame, GAME/GetStageProgress)
 		public byte ownedLicence;
 		public int licenceMaxReward;
@@ -48,13 +52,17 @@ namespace GameServerStandIn
 		// GAME/GetChallengeInfo
 		public int maxPlayCount, remainPlayCount, rechargeCount, costItemIndex, costItemQty;
 		public DateTime endTime;	// the challenge period's end
-		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0)
-		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>();
+		// MISSION/PVPMissionInfoGet: the day's PVP missions, the last the claim-all one (mission 0); MISSION/GameMissionInfoGet:
+		// the day's and the week's missions
+		public List<MissionDailyUserData> missions = new List<MissionDailyUserData>(), daily = new List<MissionDailyUserData>(), weekly = new List<MissionDailyUserData>();
 		// TOUR/GetTourList: the tours paid for
 		public List<int> paidTours = new List<int>();
-		// RECORD/GetPersonalRecord
-		public int[] playCounts = new int[3];
+		// RECORD/GetPersonalRecord (its play counts are userInfo.golfTournament's), RECORD/GetRecords: the PVP matches played
 		public PlayerRecordStatistics personalRecord = new PlayerRecordStatistics();
+		public List<Global_BattleRecord> records = new List<Global_BattleRecord>();
+		// LOGIN/Login: a restriction of the account, until its end
+		public AccountStatCode account;
+		public DateTime restrictedExpireTime;
 
 		/// <summary>The player as files/player.json starts it.</summary>
 		public static void Load()
@@ -74,8 +82,8 @@ namespace GameServerStandIn
 				ThreadSafeSingleton<Global_ChallengeTable>.Instance, ThreadSafeSingleton<Global_TourModeTable>.Instance,
 				ThreadSafeSingleton<Global_TourMapTable>.Instance, ThreadSafeSingleton<Global_MapTable>.Instance,
 				ThreadSafeSingleton<Global_ClothesItemTable>.Instance, ThreadSafeSingleton<Global_ClothesPackItemTable>.Instance,
-				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance, Fees,
-				ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance })
+				ThreadSafeSingleton<AttendanceRouletteTable>.Instance, ThreadSafeSingleton<ConstantTable>.Instance, SocketStandIn.Fees,
+				ThreadSafeSingleton<Global_TourModeScheduleTable>.Instance, ThreadSafeSingleton<PlayerLevelTable>.Instance })
 			{
 				IScriptContext own = table.GetContext();
 				table.SetContext(served);
@@ -85,13 +93,10 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>The PVP entrance fee table, internal to the game's assembly: reached by its name.</summary>
-		static readonly IScriptTable Fees = (IScriptTable)typeof(ThreadSafeSingleton<>).MakeGenericType(typeof(BattleFeeKey).Assembly.GetType("Shared.Global_BattleFeeRewardTable")).GetProperty("Instance").GetValue(null);
-
 		/// <summary>Takes a match's entrance fee (gold and tee pegs) of its kind and hole count.</summary>
 		public void PayFee(BattleGameType kind, int holes)
 		{
-			var fee = (BattleFeeValue)Fees.GetType().GetMethod("GetFeeValue").Invoke(Fees, new object[] { new BattleFeeKey(kind, holes) });
+			var fee = (BattleFeeValue)SocketStandIn.Fees.GetType().GetMethod("GetFeeValue").Invoke(SocketStandIn.Fees, new object[] { new BattleFeeKey(kind, holes) });
 			Balance(eGlobal_ItemType.GOLD, -fee.goldFee);
 			Balance(eGlobal_ItemType.PLAY_TOKEN, -fee.teePegFee);
 		}
@@ -211,15 +216,46 @@ namespace GameServerStandIn
 			WearFirst("body", body != null ? new[] { body.item_index } : new int[0]);
 		}
 
-		/// <summary>Gives the lowest of these item indexes and puts it on in the character's slot of that name (cloth_up, ball,
-		/// body...); none for a slot the character lacks (clubs are carried, not worn).</summary>
+		/// <summary>Gives the lowest of these item indexes and puts it on.</summary>
 		void WearFirst(string slot, IEnumerable<int> indexes)
 		{
-			if (!indexes.Any()) return;
-			ItemInstance item = Give(indexes.Min(), 1);
+			if (indexes.Any())
+				Wear(slot, Give(indexes.Min(), 1));
+		}
+
+		/// <summary>Puts an owned item on in the character's slot of that name (cloth_up, ball, body...); none for a slot the
+		/// character lacks (clubs are carried, not worn).</summary>
+		public void Wear(string slot, ItemInstance item)
+		{
 			var f = typeof(CharacterInstance).GetField(slot);
 			if (f != null)
 				f.SetValue(characterInst, new ItemIdentifier { index = item.item_index, seq = item.item_seq });
 		}
+
+		/// <summary>The user of this nickname, the player itself as one, or null when the stand-in knows none.</summary>
+		public User Find(string nick)
+		{
+			if (nick == userInfo.gameNick && nick.Length > 0)
+				return new User { nickName = nick, characterCode = userInfo.active_character_index, experience = userInfo.exp, characterInst = characterInst,
+					gear_score = baseClubs.Sum(c => c.GetLevel()), prizeMoney = userInfo.golfTournament.prizeMoney, playcount = userInfo.golfTournament.playcount, myRecord = personalRecord };
+			return users.Find(u => u.nickName == nick);
+		}
+
+		public bool IsFriend(string nick)
+		{
+			return m_acceptedFriendList.Exists(f => f.nickName == nick);
+		}
+	}
+
+	/// <summary>Another user the stand-in knows, as files/player.json lists it: what its profile, records, ranking and search
+	/// answer (under the answers' names), and the friend requests it waits on.</summary>
+	public class User
+	{
+		public string nickName = string.Empty;
+		public int characterCode, experience, gear_score, prizeMoney;
+		public CharacterInstance characterInst = new CharacterInstance();
+		public int[] playcount = new int[3];
+		public PlayerRecordStatistics myRecord = new PlayerRecordStatistics();
+		public List<FriendInfoWaiting> m_waitingFriendList = new List<FriendInfoWaiting>();
 	}
 }

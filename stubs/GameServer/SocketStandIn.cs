@@ -1,7 +1,10 @@
 // Stand-in for the PVP and chat servers: sockets on 127.0.0.1 in NetLib's own framing (NetLib.Connection),
 // answering each request packet CS_xxxReq with its SC_xxxRes, built by the game's PVPPacket/ChatPacket, and carrying the
 // sender's nickname and user code from its sign-in. A PVP match entrance is paired with the next one of its hole count,
-// or, when none comes within BotWait, with a bot the stand-in names; both get SC_StartMatchNoti.
+// or, when none comes within BotWait, with a bot the stand-in names; both get SC_StartMatchNoti. The match is then played
+// out: each shot result goes to its players, a hole ends for all once each player has ended it (the bot plays each hole in
+// its par, its shots sent ahead), the next hole follows, and after the last the game ends by strokes, its reward paid and
+// its record kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +63,9 @@ namespace GameServerStandIn
 			public int Code;                       // the player's, from the sign-in
 			public string Nick = string.Empty;
 			public byte Holes;                     // the hole count of the match it waits for
+			public Match Match;                    // the match it plays, in its seat of it
+			public int Slot;
+			public readonly List<int> Strokes = new List<int>();   // its strokes of each hole it ended
 			public Peer(SocketStandIn server) { this.server = server; }
 			protected override void ProcessPacket(NetLib.Packet packet)
 			{
@@ -100,9 +106,11 @@ namespace GameServerStandIn
 			}
 			else if (res is SC_CreateRoomRes)
 				Send(peer, "SC_RoomInfoRes", new SC_RoomInfoRes { m_SeqRoomID = ((SC_CreateRoomRes)res).m_SeqRoomID, m_ErrorCode = ePVPErrorCode.SUCCESS,
-					m_Players = { Seat(0, peer, peer) }, m_SlotState = { eSlotState.FILL } });
+					m_Players = { Seat(0, peer, peer, null, 0) }, m_SlotState = { eSlotState.FILL } });
 			else if (req is CS_MatchCancelReq)
 				lock (waiting) waiting.Remove(peer);
+			else if (req is CS_UserShotResultReq && peer.Match != null)
+				Shot(peer, (CS_UserShotResultReq)req);
 		}
 
 		object Reply(Peer to, string resName, object req, Peer from)
@@ -170,30 +178,149 @@ namespace GameServerStandIn
 			List<int> pvp = Global_MapTable.GetContainer().Values.Where(m => m.excludeBattleMap == 0).Select(m => m.index).OrderBy(i => i).ToList();
 			List<int> maps = Enumerable.Range(0, pvp.Count > 0 ? holes : 0).Select(i => pvp[i % pvp.Count]).ToList();
 			long room = Interlocked.Increment(ref rooms);
+			var match = new Match { Room = room, Maps = maps, Seats = seats };
 			UserInfo u = Player.Current.userInfo;
 			GameRoutes.Begin(room, maps);
-			foreach (Peer payer in seats.Where(p => p != null))
-				Player.Current.PayFee(BattleGameType.MATCH, holes);	// each player's entrance fee (the one player's), taken as the match starts
+			for (int i = 0; i < seats.Length; i++)
+				if (seats[i] != null)
+				{
+					Player.Current.PayFee(BattleGameType.MATCH, holes);	// each player's entrance fee (the one player's), taken as the match starts
+					seats[i].Match = match;
+					seats[i].Slot = i;
+					seats[i].Strokes.Clear();
+				}
 			foreach (Peer to in seats.Where(p => p != null))
 				Send(to, "SC_StartMatchNoti", new SC_StartMatchNoti
 				{
 					m_SeqRoomID = room, m_SeqGameID = room, m_GameType = BattleGameType.MATCH, m_HoleCount = holes, m_MapIDs = maps,
 					m_Theme = maps.Count > 0 ? Global_MapTable.GetGlobalMapInfo(maps[0]).themeCode : 0, m_ErrorCode = ePVPErrorCode.SUCCESS,
-					m_Players = Enumerable.Range(0, seats.Length).Select(i => Seat(i, seats[i], to)).ToList(),
+					m_Players = Enumerable.Range(0, seats.Length).Select(i => Seat(i, seats[i], to, match, 0)).ToList(),
 					m_PlayerOrder = Enumerable.Range(0, seats.Length).ToList(),
 					m_Assets = new int[] { u.trophy, u.gold, u.teepeg, u.star },
 				});
 		}
 
-		/// <summary>A player in a slot as the receiver sees it: the player's own character and bag, named as it signed in, or the bot.</summary>
-		static RoomUserInfo Seat(int slot, Peer peer, Peer to)
+		/// <summary>A player in a slot as the receiver sees it: the player's own character and bag, named as it signed in, or the
+		/// bot with its play of the hole.</summary>
+		static RoomUserInfo Seat(int slot, Peer peer, Peer to, Match match, int hole)
 		{
 			Player p = Player.Current;
-			return new RoomUserInfo
+			var seat = new RoomUserInfo
 			{
 				slotnum = slot, self = peer == to, bot = peer == null, ucode = peer != null ? peer.Code : 0, nick = peer != null ? peer.Nick : "Bot",
 				exp = p.userInfo.exp, equips = p.characterInst, clubs = p.baseClubs.Select(c => c.item_index).ToList(), balls = p.balls.Select(b => b.item_index).ToList(),
 			};
+			if (peer == null)
+			{
+				seat.shots = match.BotShots(hole);
+				seat.sumshotcount = seat.shots.Count;
+			}
+			return seat;
 		}
+
+		/// <summary>A match in play: its room, maps and seats (a null one the bot's).</summary>
+		public class Match
+		{
+			public long Room;
+			public List<int> Maps;
+			public Peer[] Seats;
+
+			public int Par(int hole) { return Global_MapTable.GetGlobalMapInfo(Maps[hole]).par; }
+
+			/// <summary>The bot's strokes of each hole: the hole's par.</summary>
+			public List<int> Strokes(Peer seat) { return seat != null ? seat.Strokes : Enumerable.Range(0, Maps.Count).Select(Par).ToList(); }
+
+			/// <summary>The bot's shots of a hole, its par of them, from the tee on a line to the cup (the map table's minimap
+			/// spots), the last holed.</summary>
+			public List<SC_UserShotResultNotify> BotShots(int hole)
+			{
+				GlobalMapInfo map = Global_MapTable.GetGlobalMapInfo(Maps[hole]);
+				int par = map.par, before = Enumerable.Range(0, hole).Sum(Par);
+				Func<int, Vec3> spot = i => new Vec3(map.teeshotX + (map.holeX - map.teeshotX) * i / (float)par, 0f, map.teeshotY + (map.holeY - map.teeshotY) * i / (float)par);
+				return Enumerable.Range(1, par).Select(i => new SC_UserShotResultNotify { holenum = hole + 1, shotnum = i, shotcnt = i, sumshotcnt = before + i,
+					spos = spot(i - 1), epos = spot(i), ground = i == par ? eShotResultType.HOLE_IN : i == par - 1 ? eShotResultType.GREEN : eShotResultType.FAIRWAY }).ToList();
+			}
+		}
+
+		/// <summary>
+		/// A player's shot: its result to each player of the match; a holed one ends the player's hole, and once every player
+		/// has ended it, each one's end of the hole goes to all, then the next hole (with the bot's play of it) or the end of
+		/// the game.
+		/// </summary>
+		void Shot(Peer peer, CS_UserShotResultReq q)
+		{
+			Match match = peer.Match;
+			Peer[] players = match.Seats.Where(p => p != null).ToArray();
+			var shot = new SC_UserShotResultNotify { uc = peer.Code, holenum = q.holenum, shotnum = q.shotnum, shotcnt = q.shotcnt, sumscore = q.sumscore,
+				sumshotcnt = q.sumshotcnt, spos = q.spos, epos = q.epos, groundbefore = q.groundbefore, ground = q.ground, shottype = q.shottype, buff = q.buff,
+				skill = q.skill, skill_level = q.skill_level, club = q.club, clubIndex = q.clubIndex, ballIndex = q.ballIndex };
+			foreach (Peer to in players)
+				Send(to, "SC_UserShotResultNotiAll", shot);
+			if (q.endgame != 1)
+				return;
+			peer.Strokes.Add(q.shotcnt);
+			int ended = peer.Strokes.Count;
+			if (players.Any(p => p.Strokes.Count < ended))
+				return;
+			foreach (Peer p in players)
+				foreach (Peer to in players)
+					Send(to, "SC_UserEndHoleNotiAll", new SC_UserEndHoleNotiAll { m_ErrorCode = ePVPErrorCode.SUCCESS, m_EndHoleUserCode = p.Code, m_RoomSlotNumber = p.Slot,
+						m_CurrentHoleCount = ended, m_CurrentMapIndex = match.Maps[ended - 1], m_ShotScore = p.Strokes[ended - 1], m_CurrExp = Player.Current.userInfo.exp });
+			if (ended < match.Maps.Count)
+			{
+				int bot = Array.IndexOf(match.Seats, null);
+				foreach (Peer to in players)
+					Send(to, "SC_NextHoleNoti", new SC_NextHoleNoti { m_ErrorCode = ePVPErrorCode.SUCCESS, m_PlayHoleCount = ended, m_NextMapID = match.Maps[ended],
+						m_Bots = bot >= 0 ? new List<RoomUserInfo> { Seat(bot, null, to, match, ended) } : new List<RoomUserInfo>() });
+			}
+			else
+				End(match, players);
+		}
+
+		/// <summary>
+		/// The end of a match: ranked by strokes (the bot's its pars), each player's end of the game, then the result to all: the
+		/// prize of the player's rank (the served battle reward) paid in gold and prize money, its win or loss counted and the
+		/// match kept as its record.
+		/// </summary>
+		void End(Match match, Peer[] players)
+		{
+			Player p = Player.Current;
+			int[] strokes = match.Seats.Select(s => match.Strokes(s).Sum()).ToArray();
+			Func<int, int> rank = i => 1 + strokes.Count(s => s < strokes[i]);
+			var noti = new SC_EndGameNotiAll { m_ErrorCode = ePVPErrorCode.SUCCESS };
+			lock (typeof(GameRoutes))
+			{
+				noti.m_PrevRank = GameRoutes.Ranking(RankSubType.PRIZE_MONEY).Find(r => r.nickName == p.userInfo.gameNick) ?? new Global_RankData();
+				foreach (Peer player in players)
+				{
+					int won = ((BattleRewardValue)Fees.GetType().GetMethod("GetRewardValue").Invoke(Fees, new object[] { new BattleRewardKey { mode = BattleGameType.MATCH, hole = match.Maps.Count, rank = rank(player.Slot) } })).prizeMoney;
+					p.Balance(eGlobal_ItemType.GOLD, won);
+					p.userInfo.golfTournament.prizeMoney += won;
+					p.userInfo.golfTournament.playcount[(int)eBattleWinLose.PLAY]++;
+					p.userInfo.golfTournament.playcount[(int)(rank(player.Slot) == 1 ? eBattleWinLose.WIN : eBattleWinLose.LOSE)]++;
+					p.records.Add(new Global_BattleRecord { order = p.records.Count + 1, seqGameID = match.Room, gameType = (byte)BattleGameType.MATCH, holeCnt = (byte)match.Maps.Count,
+						gameRank = (byte)rank(player.Slot), totalScore = won, totalShotCnt = (byte)strokes[player.Slot], finishDT = DateTime.UtcNow, battleResult = BattleResultType.COMPLETE });
+				}
+				noti.m_PrizeMoney = p.userInfo.golfTournament.prizeMoney;
+				noti.m_RankList = GameRoutes.Ranking(RankSubType.PRIZE_MONEY);
+				noti.m_ListGameResults = Enumerable.Range(0, match.Seats.Length).Select(i => new UserGameResult { m_UserCode = match.Seats[i] != null ? match.Seats[i].Code : 0,
+					m_UserNick = match.Seats[i] != null ? match.Seats[i].Nick : "Bot", m_IsBot = match.Seats[i] == null, m_SlotNumber = i, m_GameID = match.Room, m_Rank = rank(i),
+					m_SumShot = strokes[i], m_HoleShotCounts = match.Strokes(match.Seats[i]), m_PlayHoleCount = match.Maps.Count, m_PrizeMoney = p.userInfo.golfTournament.prizeMoney,
+					m_PlayStatistics = p.userInfo.golfTournament.playcount }).ToList();
+			}
+			foreach (Peer player in players)
+				foreach (Peer to in players)
+					Send(to, "SC_UserEndGameNotiAll", new SC_UserEndGameNotiAll { m_ErrorCode = ePVPErrorCode.SUCCESS, m_EndGameUserCode = player.Code, m_RoomSlotNumber = player.Slot,
+						m_PlayHoleCount = match.Maps.Count, m_SumShotScore = strokes[player.Slot], m_Exp = p.userInfo.exp, m_PlayMode = match.Maps.Count == 9 ? ePlayMode.PVP_9_HOLE : ePlayMode.PVP_3_HOLE,
+						m_Statistics = new PlayerRecordStatistics { hole_cnt = match.Maps.Count, shot_cnt = strokes[player.Slot] } });
+			foreach (Peer to in players)
+			{
+				Send(to, "SC_EndGameNotiAll", noti);
+				to.Match = null;
+			}
+		}
+
+		/// <summary>The PVP entrance fee and reward table, internal to the game's assembly: reached by its name.</summary>
+		public static readonly IScriptTable Fees = (IScriptTable)typeof(ThreadSafeSingleton<>).MakeGenericType(typeof(BattleFeeKey).Assembly.GetType("Shared.Global_BattleFeeRewardTable")).GetProperty("Instance").GetValue(null);
 	}
 }

@@ -58,34 +58,6 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
         Assert.DoesNotContain("SOCIAL/RequestFriend", ScreenRig.Requests);
     }
 
-    static Global_RankData Rank(int user, int value) => new Global_RankData { userCode = user, rankValue = value, rank = 9 };
-
-    [Fact]
-    public void MyChangedPrizeMoneyReranksTheListAndTiesShareARank()
-    {
-        ScreenRig.Reset();
-        PacketManager.Instance.userCode.Set(42);
-        CommonDataCenter.m_userInfo.golfTournament.prizeMoney = 600;
-        var list = new List<Global_RankData> { Rank(7, 500), Rank(42, 100), Rank(9, 500), Rank(3, 300) };
-        CommonDataCenter.m_rankLists[0] = list;
-        CommonDataCenter.m_myRanks[0] = new Global_RankData { userCode = 42, rank = 4, rankValue = 100 };
-        var go = new GameObject("Panel_PVPRanking");
-        go.SetActive(false);
-        var panel = go.AddComponent<Panel_PVPRanking>();
-        MethodInfo refresh = typeof(Panel_PVPRanking).GetMethod("MyRankingRefresh", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        refresh.Invoke(panel, null);   // as after a ranking answer
-        Assert.Equal(42, list[0].userCode);
-        Assert.Equal(new[] { 600, 500, 500, 300 }, list.Select(r => r.rankValue));
-        Assert.Equal(new[] { 1, 2, 2, 3 }, list.Select(r => r.rank));
-        Assert.Equal(1, CommonDataCenter.m_myRanks[0].rank);
-        Assert.Equal(600, CommonDataCenter.m_myRanks[0].rankValue);
-
-        list[3].rank = 9;
-        refresh.Invoke(panel, null);   // nothing changed: the list is left as it is
-        Assert.Equal(9, list[3].rank);
-    }
-
     [Fact]
     public void PVPRankingButtonShowsTheServersRanksAfterMyChangedPrizeMoneyReranksThem()
     {

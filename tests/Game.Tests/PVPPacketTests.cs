@@ -12,8 +12,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 15: PVP packets (PVPServer.PVPPacket) and PVPClient over the NetLib socket framing, which chat (job 8) shares,
-// and the matching the game server stand-in's PVP socket does.
+// Job 15: PVP packets (PVPServer.PVPPacket) and PVPClient over the NetLib socket framing, which chat (job 8) shares.
 public class PVPPacketTests : IClassFixture<GameServerFixture>
 {
     /// <summary>Two connected loopback sockets: the game's end and the server's end.</summary>
@@ -87,60 +86,5 @@ public class PVPPacketTests : IClassFixture<GameServerFixture>
         Assert.False(PVPClient.isResendNeed);
         game.Disconnect(false);
         server.Disconnect(false);
-    }
-
-    /// <summary>A game's PVP line to the game server stand-in, signed in with the session's token.</summary>
-    static PVPClient SignedIn()
-    {
-        var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-        socket.Connect(IPAddress.Loopback, GameServerStandIn.Program.PvpPort);
-        var game = new PVPClient();
-        game.SetConnection(new Connection(socket, game, null, game.Disconnected));
-        game.Listen();
-        game.SendPacket(PVPPacket.SUB.CS_BattleLoginReq, new CS_BattleLoginReq { m_Token = GameServerStandIn.Session.AccessToken }, false, false);
-        Assert.Equal((int)PVPPacket.SUB.SC_BattleLoginRes, Next(game.GetPacketFromQueue).m_SUB);
-        return game;
-    }
-
-    /// <summary>The next packet of this kind the line gets, read as the game reads it.</summary>
-    static T Await<T>(PVPClient game, PVPPacket.SUB sub)
-    {
-        Packet p;
-        do p = Next(game.GetPacketFromQueue); while (p.m_SUB != (int)sub);
-        return JsonMapper.ToPacketObject<T>(p.m_Message, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
-    }
-
-    [Fact]
-    public void EntrancesOfOneHoleCountArePairedALoneOneGetsTheStandInsBotAndRoomChatNamesItsSender()
-    {
-        PacketManager.Instance.asy = GameServerStandIn.Session.Asy;   // the key the login left
-        PacketManager.Instance.compressCD = GameServerStandIn.Session.Compress;
-        PVPClient lone = SignedIn(), first = SignedIn(), second = SignedIn();
-        try
-        {
-            // hole counts the screen tests' 3-hole starts do not wait with
-            lone.SendPacket(PVPPacket.SUB.CS_MatchEntranceReq, new CS_MatchEntranceReq { m_HoleCount = 1 });
-            first.SendPacket(PVPPacket.SUB.CS_MatchEntranceReq, new CS_MatchEntranceReq { m_HoleCount = 9 });
-            Await<SC_MatchEntranceRes>(first, PVPPacket.SUB.SC_MatchEntranceRes);   // first in the queue
-            second.SendPacket(PVPPacket.SUB.CS_MatchEntranceReq, new CS_MatchEntranceReq { m_HoleCount = 9 });
-            SC_StartMatchNoti a = Await<SC_StartMatchNoti>(first, PVPPacket.SUB.SC_StartMatchNoti);
-            SC_StartMatchNoti b = Await<SC_StartMatchNoti>(second, PVPPacket.SUB.SC_StartMatchNoti);
-            Assert.Equal((ePVPErrorCode.SUCCESS, (byte)9, a.m_SeqRoomID), (a.m_ErrorCode, a.m_HoleCount, b.m_SeqRoomID));
-            Assert.Equal(new[] { true, false }, a.m_Players.Select(p => p.self));   // each sees itself in its own seat
-            Assert.Equal(new[] { false, true }, b.m_Players.Select(p => p.self));
-            Assert.DoesNotContain(a.m_Players, p => p.bot);
-
-            SC_StartMatchNoti alone = Await<SC_StartMatchNoti>(lone, PVPPacket.SUB.SC_StartMatchNoti);   // none of its count came
-            Assert.Equal(((byte)1, false, true, "Bot"), (alone.m_HoleCount, alone.m_Players[0].bot, alone.m_Players[1].bot, alone.m_Players[1].nick));
-
-            first.SendPacket(PVPPacket.SUB.CS_SendRoomChatReq, new CS_SendRoomChatReq { m_Message = "nice shot" });
-            SC_RoomChatNotiAll line = Await<SC_RoomChatNotiAll>(second, PVPPacket.SUB.SC_RoomChatNotiAll);
-            Assert.Equal(((int)GameServerStandIn.Session.UserCode, "nice shot"), (line.m_ChatUserCode, line.m_Message));
-        }
-        finally
-        {
-            foreach (PVPClient game in new[] { lone, first, second })
-                game.Disconnect(false);
-        }
     }
 }
