@@ -244,8 +244,11 @@ public static partial class Program
 			loader.GetField(gm.Name).SetValue(c, Wake(gm, g =>
 			{
 				gm.GetField("InGameUI").SetValue(g, hud);	// the loader's UI, handed over as the loader wakes
-				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
+				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());
+				gm.GetField("BallTrailMat")?.SetValue(g, Enumerable.Range(0, 4).Select(i => new Material((Shader)null)).ToArray());	// a replayed shot's trail a slot	// a green a level
 				Fill(g, 8);
+				Add(Part(g, "splash_EF"), typeof(EnableThisTimed));	// the turn's effect, which hides itself after its time
+				Add(Part(g, "BallTrailObjPvp"), typeof(TrailRenderer));	// the trail of a replayed PVP shot
 				Add(Part(g, camera), typeof(Camera), typeof(Animation));
 				Part(g, camera).gameObject.tag = "MainCamera";	// the round's view (Camera.main)
 				var clips = Part(g, camera).GetComponent<Animation>();	// its blank clips: the nice shots' (the first plays by default) and the podium's
@@ -281,6 +284,7 @@ public static partial class Program
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
 				{
 					foreach (var rank in p.ranks) foreach (GameObject scale in rank.scaleObjs) Add(scale, typeof(TweenScale));
+					p.text_DetailRecords = Enumerable.Range(0, 6).Select(i => Child(p, "record" + i).AddComponent<UILabel>()).ToArray();	// the match's six rates
 				})), ("pfPVPRewardPanel", Panel<Popup_PVPReward>()),
 				("pfPVPOrderDraw", Panel<InGameUI_PVPOrderDraw>(p => Array.ForEach(p.effectRenderers, r => r.sharedMaterial = new Material((Shader)null)))),	// its effects faded once drawn
 				("pfPopup_Item", Popup<InGame_Popup_Item>(p => Add(p.label_ItemName, typeof(TweenAlpha)))),

@@ -23,11 +23,15 @@ public static partial class Program
 		return null;
 	}
 
-	/// <summary>The ball: the body, collider and blob shadow that Ball takes from its own object.</summary>
+	/// <summary>The ball: the body, collider, blob shadow and effects that Ball takes from its own object, and its renderer,
+	/// whose material a replayed shot's trail copies.</summary>
 	static void Ball(GameObject go)
 	{
+		Material body = go.GetComponentInChildren<MeshRenderer>(true).sharedMaterial;
+		go.AddComponent<MeshRenderer>().sharedMaterial = body;
 		go.AddComponent<SphereCollider>();
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<FS_ShadowSimple>();
+		go.AddComponent<BallEffect>();	// its effects (none in the placeholder), which a replayed shot's drop resets
 	}
 }

@@ -320,6 +320,7 @@ namespace GameServerStandIn
 				}
 				foreach (FieldInfo f in typeof(User).GetFields())
 					Packets.Set(a, f.Name, f.GetValue(user));
+				a.characterCode = user.characterInst.character.index;
 				a.level = (byte)PlayerLevelTable.CalcLevel(user.experience);
 				a.isFriend = (byte)(P.IsFriend(user.nickName) ? 1 : 0);
 			}, true);

@@ -236,7 +236,7 @@ namespace GameServerStandIn
 		public User Find(string nick)
 		{
 			if (nick == userInfo.gameNick && nick.Length > 0)
-				return new User { nickName = nick, characterCode = userInfo.active_character_index, experience = userInfo.exp, characterInst = characterInst,
+				return new User { nickName = nick, experience = userInfo.exp, characterInst = characterInst,
 					gear_score = baseClubs.Sum(c => c.GetLevel()), prizeMoney = userInfo.golfTournament.prizeMoney, playcount = userInfo.golfTournament.playcount, myRecord = personalRecord };
 			return users.Find(u => u.nickName == nick);
 		}
@@ -252,7 +252,7 @@ namespace GameServerStandIn
 	public class User
 	{
 		public string nickName = string.Empty;
-		public int characterCode, experience, gear_score, prizeMoney;
+		public int experience, gear_score, prizeMoney;
 		public CharacterInstance characterInst = new CharacterInstance();
 		public int[] playcount = new int[3];
 		public PlayerRecordStatistics myRecord = new PlayerRecordStatistics();

@@ -231,14 +231,19 @@ namespace GameServerStandIn
 			public List<int> Strokes(Peer seat) { return seat != null ? seat.Strokes : Enumerable.Range(0, Maps.Count).Select(Par).ToList(); }
 
 			/// <summary>The bot's shots of a hole, its par of them, from the tee on a line to the cup (the map table's minimap
-			/// spots), the last holed.</summary>
+			/// spots), the last holed with the putter, the others with the wood of the bag it carries (the player's) and its ball.</summary>
 			public List<SC_UserShotResultNotify> BotShots(int hole)
 			{
 				GlobalMapInfo map = Global_MapTable.GetGlobalMapInfo(Maps[hole]);
 				int par = map.par, before = Enumerable.Range(0, hole).Sum(Par);
 				Func<int, Vec3> spot = i => new Vec3(map.teeshotX + (map.holeX - map.teeshotX) * i / (float)par, 0f, map.teeshotY + (map.holeY - map.teeshotY) * i / (float)par);
+				Func<eClubModelType, Global_BaseClubItemInfo> club = kind => Player.Current.baseClubs.Select(c => Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(c.item_index))
+					.FirstOrDefault(c => c != null && c.club_kind_cd == (byte)kind) ?? new Global_BaseClubItemInfo();
+				int ball = Player.Current.balls.Select(b => b.item_index).FirstOrDefault();
 				return Enumerable.Range(1, par).Select(i => new SC_UserShotResultNotify { holenum = hole + 1, shotnum = i, shotcnt = i, sumshotcnt = before + i,
-					spos = spot(i - 1), epos = spot(i), ground = i == par ? eShotResultType.HOLE_IN : i == par - 1 ? eShotResultType.GREEN : eShotResultType.FAIRWAY }).ToList();
+					spos = spot(i - 1), epos = spot(i), ground = i == par ? eShotResultType.HOLE_IN : i == par - 1 ? eShotResultType.GREEN : eShotResultType.FAIRWAY,
+					clubIndex = club(i == par && par > 1 ? eClubModelType.PUTTER : eClubModelType.WOOD).item_index, club = club(i == par && par > 1 ? eClubModelType.PUTTER : eClubModelType.WOOD).club_detail_kind_cd,
+					ballIndex = ball }).ToList();
 			}
 		}
 

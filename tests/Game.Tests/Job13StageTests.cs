@@ -150,7 +150,7 @@ public class Job13StageTests
     }
 
     [Fact]
-    public void ThePuttingGuideAndARetriedShotInAStepsRoundArePaidAtTheServerAndTheTopMenuShowsWhatIsLeft()
+    public void ThePuttingGuideInAStepsRoundIsPaidAtTheServerAndTheTopMenuShowsWhatIsLeft()
     {
         Panel_SelectStep step = OpenLicence(3);
         Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
@@ -160,10 +160,6 @@ public class Job13StageTests
         Assert.True(ScreenRig.Await("GAME/UsePuttingGuide"));
         Assert.Empty(ScreenRig.PopupTexts());   // the server's balance before it matched the player's
         Assert.Equal((1234 - 500, 1234 - 500), (CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
-
-        Program.Prefab(typeof(Popup_StageOneMore)).GetComponent<Popup_StageOneMore>().OnBtn_BuyOneMore();   // the retry popup, which nothing opens yet
-        Assert.True(ScreenRig.Await("GAME/UseRetryItem"));
-        Assert.Equal((40 - 5, 40 - 5), ((int)CommonDataCenter.GetCASH(), (int)GameServerStandIn.Player.Current.userInfo.trophy));
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     /// gauge in its press mode) until the marker is on the gauge's recommended pin; then the ball, flying, drops into the cup,
     /// as the physics the engine stand-in leaves out would have it for a perfect shot.
     /// </summary>
-    static void HoleInOne(GameManager gm)
+    internal static void HoleInOne(GameManager gm, InGameState until = InGameState.SCOREBOARD)
     {
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 20f));
         InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
@@ -23,7 +23,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         gm.InGameUI.OnRelease_Btn_Hit();
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.FLYING, 5f));
         Ball.instance.transform.localPosition = Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
-        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD, 20f));
+        Assert.True(Engine.RunUntil(() => gm.GetState() == until, 20f));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +16,10 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     /// tutorial): the tables, resources, assets and items as the login leaves them. The caller puts the server's player back
     /// to its data file when the test is over.
     /// </summary>
-    internal static void LoginToLobby()
+    internal static void LoginToLobby(bool attendance = false)
     {
         ScreenRig.Reset();
+        CommonDataCenter.is_SocialAttendancePass = !attendance;   // the game's first lobby of the day asks for the attendance
         GameServerStandIn.Player.LoadTables();   // the clubs, clothes and balls it gives from its served tables, whatever rows an earlier test loaded
         GameServerStandIn.Player.Load();
         GameServerStandIn.Player.Current.Create(new GARVEDEX.CS_CreateNewPlayer { gameNickname = "Golfer", customize = new Shared.CharacterCustomize { char_cd = Shared.CharacterCode.DEFAULT_GIRL } });
@@ -34,9 +36,9 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     public void Dispose() => GameServerStandIn.Player.Load();
 
     /// <summary>The PVP lobby after the start's login, loaded as the map's PVP button loads it.</summary>
-    internal static PVP_MainGlobal Entered()
+    internal static PVP_MainGlobal Entered(bool attendance = false)
     {
-        LoginToLobby();
+        LoginToLobby(attendance);
         SceneChanger.instance.LoadLevelAndPushStack("Scene_PVPMainGlobal");
         Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 10f));
         Engine.RunFrames(2);
@@ -61,9 +63,9 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     }
 
     [Fact]
-    public void AThreeHoleStartIsPaidMatchedWithTheStandInsBotAndPlayedToTheFirstShot()
+    public void AThreeHoleMatchWithTheBotIsPaidPlayedToItsResultAndRewardAndKeptInTheLobbysRecords()
     {
-        PVP_MainGlobal main = Entered();
+        PVP_MainGlobal main = Entered(true);
         Assert.Equal("100", main.startObjects[0].label_GoldCount.text);   // the 3-hole entrance fee
         try
         {
@@ -73,17 +75,45 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 20f));   // the bot's after three seconds
                 GameManager gm = GameManager.instance;
                 Assert.IsType<PvpModeProcessor>(typeof(GameManager).GetField("m_Processor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm));
-                Assert.Equal(Shared.eGameMode.PvpModeGame, CommonDataCenter.GameMode);
-                Assert.Equal((1234 - 100, 10 - 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.GetTEEPEG()));   // the match's assets: the fees taken
+                Assert.Equal((1234 + 1000 - 100, 10 - 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.GetTEEPEG()));   // the data file's gold and the day's attendance, less the fees
 
                 Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.PVP_ORDER_DRAW, 20f));
                 var draw = PanelManager.GetPanel("InGameUI_PVPOrderDraw").GetComponent<InGameUI_PVPOrderDraw>();
-                Assert.True(Engine.RunUntil(() => draw.effectRenderers[0].sharedMaterial.color.a == 0f, 10f));   // the balls in, the effects faded
-                Assert.True(ScreenRig.Tap(draw, "OnClick_Item1", draw.btn_Orders[0]));   // the player picks a ball
+                Assert.True(Engine.RunUntil(() => ScreenRig.Tap(draw, "OnClick_Item1", draw.btn_Orders[0]) && draw.myOrder_Effects[0].activeSelf, 10f));   // a ball tapped until the draw takes it
                 Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // the first turn is the player's
+                for (int hole = 1; hole <= 3; hole++)
+                {
+                    Job14InGameTests.HoleInOne(gm, InGameState.PVP_USER_SHOT_SCENE);   // the hole's end heard: the bot's shots
+                    Assert.True(Engine.RunUntil(() => gm.InGameUI.sprite_PVPShotSkip.gameObject.activeInHierarchy, 10f));
+                    Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPShotSkip"));
+                    Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD, 10f));
+                    Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
+                    var progress = PanelManager.GetPanel("InGame_PVPProgress").GetComponent<InGame_Popup_PVPProgress>();
+                    Assert.True(Engine.RunUntil(() => progress.gameObject.activeSelf && progress.btn_next.activeInHierarchy, 20f));
+                    Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
+                    if (hole < 3)
+                        Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance != null, 20f));   // the next hole
+                    gm = GameManager.instance;
+                }
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD_RESULT, 20f));
+                var result = PanelManager.GetPanel("InGameUI_PVPResult").GetComponent<InGameUI_PVPResult>();
+                Assert.Equal(("icon_rank_01", "+300"), (result.sprite_ResultGrade.spriteName, result.text_PrizeMoney.text));   // 3 strokes to the bot's 9: first, the served reward
+                Assert.True(Engine.RunUntil(() => result.text_PrizeMoney.text == "+0", 20f));
+                Assert.Equal(1234 + 1000 - 100 + 300, CommonDataCenter.GetGOLD());
+                Assert.True(ScreenRig.Tap(result, "OnClick_OK"));
+                Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.PVP_PODIUM, 10f));
+                Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPGoToMain"));
+                Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 20f));
             });
-            Assert.Contains("PVP <- CS_MatchEntranceReq {\"m_HoleCount\":3", heard);   // read with the session's key
-            Assert.Contains("PVP -> SC_StartMatchNoti", heard);
+            Assert.Contains("PVP -> SC_UserEndGameNotiAll", heard);
+
+            main = PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
+            Assert.True(ScreenRig.Await("RECORD/GetRecords"));
+            Assert.Equal("2 wins ([FFFF00]40.0%[FFFFFF])", main.Text_WinCount.text);   // the data file's 1 win of 4, and this one
+            Assert.True(ScreenRig.Tap(main, "OnClick_Result"));
+            Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_ViewResult"), 5f));
+            var row = PanelManager.GetPanel("Popup_ViewResult").GetComponentsInChildren<PVP_ResultListItem>().Single();
+            Assert.Equal("[FFFF00]3S [FFFFFF]/ 300P", row.text_GameScore.text);
         }
         finally { PVPConnector.Instance.Disconnect(); }
     }

@@ -64,6 +64,7 @@ static class ScreenRig
         GameServerInfo.ParseClientInfo();
         NMSession.CreateSession();   // the sign-in session the login opens
         CommonDataCenter.Clear();    // no player data of an earlier test, as the return to the login leaves it
+        CommonDataCenter.is_SocialAttendancePass = true;   // the day's attendance taken, whatever test ran first (its tests ask for the first)
         CommonDataCenter.GetCharacterDetail().club_skin_instance = new Shared.Global_ClubSkinItemInstance();   // and the player it loads
         foreach (string waiting in new[] { "_CharacterLoadState", "CharacterLoadCallback" })   // nor a screen waiting for its character
             typeof(CharacterManager).GetField(waiting, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
