@@ -442,7 +442,11 @@ public static partial class Program
 		});
 		l.pfMailBox = MailBox();
 		l.pfPVPRanking = Ranking();
-		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
+		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p =>
+		{
+			Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject);
+			Rows<Slot_FriendSearch>(p.Info_AddFriends.WC_SearchFriend, r => r.parent = p.Info_AddFriends);	// a searched user's row
+		});
 		l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
 		{
 			Add(p.rouletteObj, typeof(TweenRotation));

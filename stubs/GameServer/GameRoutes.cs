@@ -237,24 +237,23 @@ namespace GameServerStandIn
 			On<CS_SocialDeleteFriend, SC_SocialRequestFriend>("SOCIAL/DeleteFriend", (q, a) => P.m_acceptedFriendList.RemoveAll(f => f.nickName == q.nickname));
 			// the first attendance of the run is the data file's, a later day's counts one day more (continuous when the last was the
 			// day before); its gold, the served bonus of each friend and continuous day times the roulette slot's operand, is given
-			// once a day
+			// once a day (the day's attendance answered again after)
 			On<CS_SocialAttendance, SC_SocialAttendance>("SOCIAL/Attendance", (q, a) =>
 			{
-				if (P.attended.Date == DateTime.UtcNow.Date)
+				bool taken = P.attended.Date == DateTime.UtcNow.Date;
+				if (!taken && P.attended != default(DateTime))
 				{
-					Packets.SetErrorCode(a, "ERR_SOCIAL_ATTENDANCE_ALREADY_TAKEN");
-					return;
+					a.accruedCnt = ++P.accruedCnt;
+					a.continuousCnt = P.continuousCnt = P.attended.Date == DateTime.UtcNow.Date.AddDays(-1) ? P.continuousCnt + 1 : 1;
 				}
-				if (P.attended != default(DateTime))
-				{
-					P.accruedCnt++;
-					P.continuousCnt = P.attended.Date == DateTime.UtcNow.Date.AddDays(-1) ? P.continuousCnt + 1 : 1;
-				}
-				P.attended = DateTime.UtcNow;
 				RouletteItem slot = ThreadSafeSingleton<AttendanceRouletteTable>.Instance.GetInfo(P.pickedRouletteSeq);
 				if (slot != null)
 					a.finalAmount = (P.recommendFriendCnt * ConstantTable.GetInt("ATTENDANCE_FRIEND_BONUS") + P.continuousCnt * ConstantTable.GetInt("ATTENDANCE_CONTINUOUS_BONUS")) * slot.operand;
-				P.Balance(eGlobal_ItemType.GOLD, a.finalAmount);
+				if (taken)
+					Packets.SetErrorCode(a, "ERR_SOCIAL_ATTENDANCE_ALREADY_TAKEN");
+				else
+					P.Balance(eGlobal_ItemType.GOLD, a.finalAmount);
+				P.attended = DateTime.UtcNow;
 			});
 			// the player's missions of the day and the week, renewed at the next midnight and the next Monday (UTC)
 			On<CS_GameMissionInfoGet, SC_GameMissionInfoGet>("MISSION/GameMissionInfoGet", (q, a) =>

@@ -27,6 +27,38 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         Assert.True(ResourceManager.RequestVersionMatch("MaleCharacterAni", Shared.eResourceGroup.CharacterAni));   // saved: not fetched again
     }
 
+    [Fact]
+    public void ARestrictedPlayerIsRefusedAtTheLoginWithTheRestrictionsEnd()
+    {
+        ScreenRig.Reset();
+        GameServerStandIn.Player.Current.account = Shared.AccountStatCode.RESTRICTED;   // as the data file restricts it
+        GameServerStandIn.Player.Current.restrictedExpireTime = new DateTime(2099, 1, 1);
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Length > 0, 20f));
+        Assert.StartsWith(Localization.Get("POPUP1_6").Replace("{0}", ""), ScreenRig.PopupTexts().Single());
+        Assert.Contains("2099", ScreenRig.PopupTexts().Single());
+        Engine.RunFrames(30);
+        Assert.Equal("Scene_Login", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ACostumePutOnInTheLockerIsWornAtTheNextLogin()
+    {
+        Job15PVPTests.LoginToLobby();
+        Shared.ItemInstance top = GameServerStandIn.Player.Current.Give(12001, 1);   // a second of the girl's tops, held by the next login
+        Job15PVPTests.Login();
+        Application.LoadLevel("Scene_LockerRoom");
+        Engine.RunFrames(3);
+        var info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
+        info.ShowPopup(top.item_seq);   // as its card in the locker's list opens it
+        Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));
+        Assert.True(ScreenRig.Await("ITEM/PutOnItem"));
+
+        Job15PVPTests.Login();
+        Assert.Equal(top.item_seq, CommonDataCenter.m_currentCharacterInstance.cloth_up.seq);
+        GameServerStandIn.Player.Load();
+    }
+
     /// <summary>A folder serving the stand-in's server info with values changed, as the base path of GameServerInfo.</summary>
     static string InfoFolder(params (string from, string to)[] changes)
     {

@@ -82,6 +82,27 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         var reward = PanelManager.GetPanel("Panel_AttendanceReward").GetComponent<Panel_AttendanceReward>();
         Assert.True(Engine.RunUntil(() => reward.gameObject.activeSelf, 5f));
         Assert.Equal(Localization.Get("MAIN_ATTENDANCE_REWARD_TITLE"), reward.text_Title.text);
+
+        CommonDataCenter.Clear();                               // the game started again the same day: its gold is in, once
+        CommonDataCenter.is_SocialAttendancePass = false;
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => ScreenRig.Requests.Count(r => r == "SOCIAL/Attendance") == 2, 30f));
+        Assert.True(ScreenRig.Await("SOCIAL/Attendance"));
+        Assert.Equal((1234 + 1000, 1234 + 1000), (GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>().Gold, GameServerStandIn.Player.Current.userInfo.gold));
+    }
+
+    [Fact]
+    public void TheAchievementsListThePlayersMissionsOfTheDayUntilMidnight()
+    {
+        Panel_MainGlobal main = Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Mission"));
+        Assert.True(ScreenRig.Await("MISSION/GameMissionInfoGet"));
+        var list = PanelManager.GetPanel("Main_Achievement").GetComponent<Panel_AchievementList>();
+        Assert.True(ScreenRig.Tap(list, "OnClick_DailyMButton"));
+        Engine.RunFrames(3);
+        var rows = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y);
+        Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).Distinct().OrderBy(t => t));   // the data file's missions 1 and 2, their table goals
+        Assert.Equal(System.DateTime.UtcNow.Date.AddDays(1), typeof(Panel_AchievementList).GetField("Time_RefreshDailyMission", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list));   // renewed at midnight
     }
 
     [Fact]

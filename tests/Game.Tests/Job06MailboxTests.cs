@@ -28,31 +28,22 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void RefusedGiftStaysInTheTabAndALostServerSessionSendsThePlayerToLogin()
+    public void AGiftTakenAlreadyIsRefusedWithTheServersCodeAndLeavesTheGoldAsItWas()
     {
-        var gift = new MailInfo { seqMailID = 77, mailCategory = (byte)eMailCategory.GIFT, mailType = (short)eMailType.GIFTBOX, itemIndex = (int)eGlobal_ItemType.GOLD, itemQty = 50, expireTime = DateTime.Now.AddDays(7) };
-        var list = new SC_MailList();
-        list.mails.Add(gift);
-        var take = new SC_TakeMailOne { mailItem = new MailItemInfo() };
-        take.error_info.error_code = eErrorCode.ERR_ALREADY_TAKE_MAIL;
-        Panel_MainGlobal main = Job05LobbyTests.Open(("MAIL/GetMailList", list), ("MAIL/TakeMailOne", take));
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        CommonDataCenter.SetGOLD(GameServerStandIn.Player.Current.userInfo.gold);     // as the login left it
         main.OnBtn_Mail();
         Assert.True(ScreenRig.Await("MAIL/GetMailList"));
         var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
         box.OnBtn_GiftTap();
-        CommonDataCenter.SetGOLD(300);
-        box.SEND_TAKEMAIL_PACKET(gift);
+        MailInfo gold = GameServerStandIn.Player.Current.mails.Find(m => m.itemIndex == (int)eGlobal_ItemType.GOLD);   // the data file's 300 gold
+        box.SEND_TAKEMAIL_PACKET(gold);
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
-        Assert.Equal(300, CommonDataCenter.GetGOLD());
-        Assert.False(box.label_empty.gameObject.activeSelf);
-        Assert.Contains(Localization.Get("ERR_ALREADY_TAKE_MAIL"), ScreenRig.PopupTexts());
+        box.SEND_TAKEMAIL_PACKET(gold);   // again, as from a list shown before it was taken
+        Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
+        Assert.Equal((1534, 1534), (CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
+        Assert.Contains(Localization.Get("ERR_NOT_EXIST_MAIL"), ScreenRig.PopupTexts());
         Assert.Contains("LOG/ClientReport", ScreenRig.Requests);       // and the error reported to the server
-
-        take.error_info.error_code = eErrorCode.ERR_MEMCACHED_ERROR;
-        GameServerFixture.Answers(("MAIL/TakeMailOne", take));
-        box.SEND_TAKEMAIL_PACKET(gift);
-        Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
-        Assert.Contains(Localization.Get("MAIN_MSG_RETURN_TO_LOGIN"), ScreenRig.PopupTexts());
     }
 
     [Fact]

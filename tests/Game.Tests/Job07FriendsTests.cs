@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GARVEDEX;
 using Shared;
 using UnityEngine;
@@ -38,18 +39,27 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void AFriendTheServerRefusesToDeleteStaysInTheList()
+    public void ASearchFindsAUserTheServerKnowsWhoKeepsTheRequestAndAnUnknownNameIsNotFound()
     {
-        var friends = new SC_SocialGetInfo();
-        friends.m_acceptedFriendList.Add(new FriendInfoAccepted { nickName = "Kim" });
-        var refused = new SC_SocialRequestFriend();
-        refused.error_info.error_code = eErrorCode.ERR_SOCIAL_PENDING_ACCEPT;
-        Popup_FriendsInfo_FriendsList list = FriendsList(("SOCIAL/GetInfo", friends), ("SOCIAL/DeleteFriend", refused));
-        Assert.True(Engine.RunUntil(() => list.Label_Acceptance.text == "1 friends", 10f));
-        list.WC_FriendList.GetComponentInChildren<Slot_FriendList_Normal>().OnButton_Delete();
-        Assert.True(ScreenRig.Await("SOCIAL/DeleteFriend"));
-        Assert.Equal("1 friends", list.Label_Acceptance.text);
-        Assert.Contains(Localization.Get("ERR_SOCIAL_PENDING_ACCEPT"), ScreenRig.PopupTexts());
+        Popup_FriendsInfo_FriendsList list = FriendsList();
+        var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
+        info.OnButton_Category_AddFriends();
+        Engine.RunFrames(3);
+        Popup_FriendsInfo_AddFriends add = info.Info_AddFriends;
+        add.Input_SearchFriend.value = "Nobody";
+        Assert.True(ScreenRig.Tap(add, "OnButton_Search"));
+        Assert.True(ScreenRig.Await("SOCIAL/FindUser"));
+        Assert.Equal(new[] { Localization.Get("ERR_SOCIAL_TARG_USER_NOT_FOUND") }, ScreenRig.PopupTexts());
+
+        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
+        add.Input_SearchFriend.value = "Rival";   // another user of the data file
+        Assert.True(ScreenRig.Tap(add, "OnButton_Search"));
+        Assert.True(ScreenRig.Await("SOCIAL/FindUser"));
+        Slot_FriendSearch row = add.WC_SearchFriend.GetComponentsInChildren<Slot_FriendSearch>().Single(r => r.gameObject.activeSelf);
+        Assert.True(ScreenRig.Tap(row, "OnButton_Request"));
+        Assert.True(ScreenRig.Await("SOCIAL/RequestFriend"));
+        Assert.Contains(Localization.Get("POPUP_DESC_SUCCESS_INVITE"), ScreenRig.PopupTexts());
+        Assert.Equal(new[] { "Golfer" }, GameServerStandIn.Player.Current.users.Find(u => u.nickName == "Rival").m_waitingFriendList.Select(f => f.nickName));   // waiting on its list
     }
 
     [Fact]

@@ -45,6 +45,8 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
         Panel_ProfileInfo profile = PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
         Assert.Equal(Localization.Get("MAIN_TITLE_BUTTON_MY_INFO"), profile.text_InfoName.text);
         Assert.False(profile.btn_FriendRequests.gameObject.activeSelf);
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Assert.Equal(string.Format(Localization.Get("MAIN_DESC_LEVEL"), 1), profile.myInfo_Profile.levelBox.Text_Level.text);   // the lobby's level
         Info_Record record = profile.myInfo_Record;
         Assert.Equal(("4", "1", "0"), (record.Text_GameNum.text, record.Text_WinNum.text, record.Text_LoseNum.text));   // games, wins, losses
 
@@ -59,26 +61,27 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void PVPRankingButtonShowsTheServersRanksAfterMyChangedPrizeMoneyReranksThem()
+    public void AFriendsProfileShowsItsOwnLevelGearScoreAndCharacter()
     {
-        GameServerFixture.LoggedIn();
-        ScreenRig.LoginData();
-        PacketManager.Instance.userCode.Set(42);
-        CommonDataCenter.m_userInfo.gameNick = "Me";
-        CommonDataCenter.m_userInfo.golfTournament.prizeMoney = 900;
-        Application.LoadLevel("Scene_PVPMainGlobal");
-        Engine.RunFrames(3);
-        var answer = new GARVEDEX.SC_GetRanking { myRank = new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } };
-        answer.ranks.AddRange(new[] { new Global_RankData { userCode = 7, nickName = "Kim", rank = 1, rankValue = 500 },
-            new Global_RankData { userCode = 9, nickName = "Lee", rank = 2, rankValue = 300 }, new Global_RankData { userCode = 42, nickName = "Me", rank = 3, rankValue = 100 } });
-        GameServerFixture.Answers(("RANKING/GetRanking", answer));
+        Panel_ProfileInfo profile = OpenProfile("Birdie");   // a friend of the data file
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Info_Profile info = profile.myInfo_Profile;
+        Assert.Equal((string.Format(Localization.Get("MAIN_DESC_LEVEL"), 3), "6"), (info.levelBox.Text_Level.text, info.clubBox.label_gearscore.text));
+        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() != null, 10f));
+        Assert.Equal(CharacterCode.DEFAULT_GUY, CharacterManager.GetCharacter().character_code);
+        Assert.False(profile.btn_FriendRequests.enabled);   // a friend already
+    }
 
-        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>(), "OnClick_Ranking"));
+    [Fact]
+    public void PVPRankingButtonRanksThePlayerAndItsFriendsByPrizeMoney()
+    {
+        PVP_MainGlobal main = Job15PVPTests.Entered();
+        Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
         Assert.True(ScreenRig.Await("RANKING/GetRanking"));
         var panel = PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
-        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().OrderBy(r => -r.transform.localPosition.y).ToArray();
-        Assert.Equal(new[] { "Me 900 icon_rank_01", "Kim 500 icon_rank_02", "Lee 300 icon_rank_03" },
-            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + r.sprite_Ranking.spriteName));
-        Assert.Equal((string.Format("{0:n0}", 900), false), (panel.myRanking.label_Prize.text, panel.myRanking.label_Ranking.gameObject.activeSelf));   // first: a medal, no number
+        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y).ToArray();
+        Assert.Equal(new[] { "Albatross 1,200 icon_rank_01", "Birdie 500 icon_rank_02", "Golfer 300 icon_rank_03", "Condor 100 4" },
+            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text)));
+        Assert.Equal(string.Format("{0:n0}", 300), panel.myRanking.label_Prize.text);
     }
 }

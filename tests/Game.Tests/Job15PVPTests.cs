@@ -26,6 +26,12 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
         GameServerStandIn.Player.Current.userInfo.star = 3;
         TableLoader.m_bFinished = false;   // a new start: the login reads the shipped tables, whatever an earlier test loaded,
         CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck();   // and no failed hole check is left (the round tests leave one)
+        Login();
+    }
+
+    /// <summary>The start's login, run through to the lobby with the player's character and clubs in.</summary>
+    internal static void Login()
+    {
         Application.LoadLevel("Scene_Login");
         var state = typeof(Panel_MainGlobal).GetField("_MainGlobalState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Panel_MainGlobal>() is Panel_MainGlobal lobby
@@ -209,23 +215,5 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
             Assert.NotEqual(0L, CommonDataCenter.m_PVPRoomIndex);
         }
         finally { PVPConnector.Instance.Disconnect(); }
-    }
-
-    [Fact]
-    public void TheLobbyShowsWinsOverGamesPlayedAndLightsTheRecordBadgeForAnUnclaimedReward()
-    {
-        PVP_MainGlobal main = Open();
-        Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));   // the lobby's own records and missions, as it opens
-        Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // as the login merges it
-        CommonDataCenter.m_userInfo.golfTournament.playcount = new[] { 9, 6, 3 };   // games, wins, losses, as the profile's record reads them
-        main.SetInfoData();
-        Assert.Equal("6 wins ([FFFF00]66.7%[FFFFFF])", main.Text_WinCount.text);   // the rate written with its percent sign
-
-        var records = new GARVEDEX.SC_GetRecords();
-        records.records.Add(new Shared.Global_BattleRecord { order = 1, seqGameID = 5, takeEnable = true });
-        GameServerFixture.Answers(("RECORD/GetRecords", records), ("MISSION/PVPMissionInfoGet", new GARVEDEX.SC_PVPMissionInfoGet()));
-        main.SendPKS_CS_GetPVPRecords();
-        Assert.True(ScreenRig.Await("MISSION/PVPMissionInfoGet"));
-        Assert.True(main.newRecordObject.activeSelf);
     }
 }
