@@ -236,6 +236,12 @@ public static partial class Program
 				("WindMeter", new[] { typeof(MeshRenderer) }), ("WindMeter.wind_arrow", new[] { typeof(MeshRenderer), typeof(TweenPosition), typeof(TweenScale) }),
 				("WindMeter.Effect_Blur", new[] { typeof(TweenAlpha) }), ("WindMeter.sprite_bg", new[] { typeof(TweenRotation) }) })
 				if (Part(hud, path) != null) Add(Part(hud, path), types);
+			if (Part(hud, "Effect_SlowMotion") is Component slowMotion)	// the screen effect of a putt's slow motion near the cup
+			{
+				var effect = slowMotion.gameObject.AddComponent<InGameUI_SlowEffect>();
+				Fill(effect, 2);
+				Add(effect.effectObject, typeof(MeshRenderer));
+			}
 			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
 			gauge.thumb = Child(gauge, "thumb").transform;
@@ -251,7 +257,8 @@ public static partial class Program
 				var clips = Part(g, camera).GetComponent<Animation>();	// its blank clips: the nice shots' (the first plays by default) and the podium's
 				foreach (string clip in new[] { "Camera", "Camera2", "Camera3", "PVP_award" }) clips.AddClip(new AnimationClip { name = clip }, clip);
 				clips.clip = clips.GetClip("Camera");
-				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
+				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));	// the putting guide ball
+				Add(Part(g, "BallTrailObj"), typeof(TrailRenderer));	// the putt's trail behind the ball
 				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));
 				Part(g, "PuttingGrid").gameObject.SetActive(false);	// shown on the green
 				((Renderer)Part(g, "ShotPredictor.lineRenderer")).sharedMaterial = new Material((Shader)null);

@@ -11,11 +11,11 @@ public static partial class Program
 	{
 		if (name == GroundResouceLoader.LOADING_OBJ_NAME && type == typeof(GameObject))
 		{
-			if (ground == null)
-			{
-				ground = new GameObject(name);
-				ground.transform.SetParent(prefabs.transform, false);
-			}
+			if (ground != null)
+				Object.DestroyImmediate(ground);
+			ground = new GameObject(name);
+			ground.transform.SetParent(prefabs.transform, false);
+			Course(ground.transform, Ground.TEE_POSITION, Ground.HOLECUP_POSITION);
 			return ground;
 		}
 		if (name.StartsWith("Lightmap") && type.IsAssignableFrom(typeof(Texture2D)))
@@ -23,10 +23,40 @@ public static partial class Program
 		return null;
 	}
 
-	/// <summary>The ball: the body, collider and blob shadow that Ball takes from its own object.</summary>
+	/// <summary>
+	/// The course model's ground in its plainest form, at the height of the cup the ground file's head places (read before
+	/// its bundle): a 30 m square green on layer 8 around the cup, open over the cup's 0.4 m square down to its floor
+	/// 0.2 m below, and the fairway around the green, reaching 100 m past the tee and the cup.
+	/// </summary>
+	static void Course(Transform parent, Vector3 tee, Vector3 cup)
+	{
+		void Box(string tag, Vector3 from, Vector3 to)
+		{
+			var go = new GameObject(tag) { tag = tag, layer = 8 };
+			go.transform.SetParent(parent, false);
+			var box = go.AddComponent<BoxCollider>();
+			box.center = (from + to) * 0.5f;
+			box.size = new Vector3(Mathf.Abs(to.x - from.x), Mathf.Abs(to.y - from.y), Mathf.Abs(to.z - from.z));
+		}
+		// four boxes filling the square ring between the inner and outer half sizes around the cup, from the top down to depth
+		void Ring(string tag, float inner, float outerX0, float outerX1, float outerZ0, float outerZ1, float depth)
+		{
+			Box(tag, cup + new Vector3(outerX0, 0f, outerZ0), cup + new Vector3(-inner, -depth, outerZ1));
+			Box(tag, cup + new Vector3(inner, 0f, outerZ0), cup + new Vector3(outerX1, -depth, outerZ1));
+			Box(tag, cup + new Vector3(-inner, 0f, outerZ0), cup + new Vector3(inner, -depth, -inner));
+			Box(tag, cup + new Vector3(-inner, 0f, inner), cup + new Vector3(inner, -depth, outerZ1));
+		}
+		const float green = 15f, reach = 100f;
+		Ring("Green", 0.2f, -green, green, -green, green, 10f);
+		Ring("Fairway", green, Mathf.Min(tee.x - cup.x, 0f) - reach, Mathf.Max(tee.x - cup.x, 0f) + reach,
+			Mathf.Min(tee.z - cup.z, 0f) - reach, Mathf.Max(tee.z - cup.z, 0f) + reach, 10f);
+		Box("HoleCup", cup + new Vector3(-0.2f, -0.2f, -0.2f), cup + new Vector3(0.2f, -10f, 0.2f));
+	}
+
+	/// <summary>The ball: the body, collider (a golf ball's 4.3 cm) and blob shadow that Ball takes from its own object.</summary>
 	static void Ball(GameObject go)
 	{
-		go.AddComponent<SphereCollider>();
+		go.AddComponent<SphereCollider>().radius = 0.0214f;
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<FS_ShadowSimple>();
 	}

@@ -314,6 +314,7 @@ namespace GameServerStandIn
 			bool holed = result == eShotResultType.HOLE_IN || result == eShotResultType.SUCCESS;
 			shots++;
 			a.current_hole_score = new HoleScoreList.HoleScore(round.id, (byte)(shots + 1), shots, 0);
+			a.shot_info.shot_init.shot_number = (byte)(shots + 1);	// the next shot, which goes on from where the ball stopped
 			int[] scores = new int[(int)eGlobalScoreType.MAX];
 			eGlobalScoreType ground;
 			if (Enum.TryParse(result.ToString(), out ground))

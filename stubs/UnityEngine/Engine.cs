@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the player loop that runs the scripts (lifecycle, coroutines, Invoke, destroy, scene loads).
+// Stand-in for the Unity engine: the player loop that runs the scripts (lifecycle, coroutines, Invoke, destroy, scene loads)
+// and each fixed step's physics.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,6 +94,7 @@ namespace UnityEngine
             {
                 Time.fixedTime += fixedDt; Time.deltaTime = fixedDt;
                 foreach (var m in Live()) if (m.started && Alive(m)) Call(m, "FixedUpdate");
+                Physics.Simulate(fixedDt);
                 Resume(c => c.wait is WaitForFixedUpdate);
             }
             Time.deltaTime = frameDt;
