@@ -312,7 +312,18 @@ public static partial class Program
 			Fill(go.AddComponent(type), 8);
 		}
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
-		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
+		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object })
+		{
+			Add(warp, typeof(SphereCollider));	// the mouth it sizes
+			warp.collider.isTrigger = true;
+			var mouth = Child(warp, "WarpCollider").AddComponent<WarpCollider>();	// the trigger that sends a ball in, 3 m round
+			mouth.warp_in = warp;
+			var inside = mouth.gameObject.AddComponent<SphereCollider>();
+			inside.isTrigger = true;
+			inside.radius = 3f;
+		}
+		foreach (Flying_Object trigger in new Flying_Object[] { items.PipeIn_Object, items.gold_coin, items.silver_coin, items.bronze_coin })
+			trigger.gameObject.AddComponent<SphereCollider>().isTrigger = true;	// a pipe's mouth and a coin, passed through by the ball
 		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
 		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coins, faded by the camera
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())

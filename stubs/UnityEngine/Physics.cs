@@ -238,9 +238,12 @@ namespace UnityEngine
         /// colliders; then the collision and trigger messages are sent.</summary>
         internal static void Simulate(float dt)
         {
-            var statics = Engine.AllObjects(typeof(Collider), false).Cast<Collider>().Where(c => c.enabled && c.attachedRigidbody == null).ToList();
+            var all = Engine.AllObjects(typeof(Component), false).ToList();
+            var bodies = all.OfType<Rigidbody>().Where(b => !b.isKinematic && !b.IsSleeping()).ToList();
+            if (bodies.Count == 0) return;
+            var statics = all.OfType<Collider>().Where(c => c.enabled && c.attachedRigidbody == null).ToList();
             var messages = new List<(GameObject to, string message, object arg)>();
-            foreach (Rigidbody body in Engine.AllObjects(typeof(Rigidbody), false).ToList()) body.Step(dt, statics, messages);
+            foreach (Rigidbody body in bodies) body.Step(dt, statics, messages);
             foreach (var (to, message, arg) in messages) if (to) to.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 

@@ -10,20 +10,27 @@ using Xunit;
 public class Job14InGameTests : IClassFixture<GameServerFixture>
 {
     /// <summary>
-    /// The round's next shot as the player makes it: held on the shot button (InGameUIGlobal's press and release handlers, the
-    /// gauge in its press mode) until the marker is on the gauge's recommended pin; then the ball, flying, drops into the cup,
-    /// as the physics the engine stand-in leaves out would have it for a perfect shot.
+    /// The hole played as the player plays it, shot after shot from where the ball rests until the hole's scoreboard: each
+    /// held on the shot button (InGameUIGlobal's press and release handlers, the gauge in its press mode) until the marker is
+    /// on the gauge's recommended pin; a putt near the cup, which the round plays itself, waited for. Stops after the given
+    /// shots; gives the strokes taken.
     /// </summary>
-    static void HoleInOne(GameManager gm)
+    internal static int PlayHole(GameManager gm, int shots = 8)
     {
-        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 20f));
-        InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
-        gm.InGameUI.OnPress_Btn_Hit();
-        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
-        gm.InGameUI.OnRelease_Btn_Hit();
-        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.FLYING, 5f));
-        Ball.instance.transform.localPosition = Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
-        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD, 20f));
+        for (int strokes = 0; ; strokes++)
+        {
+            Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1 or InGameState.SCOREBOARD, 60f));
+            if (gm.GetState() == InGameState.SCOREBOARD || strokes == shots) return strokes;
+            Assert.True(strokes < 8);
+            InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
+            if (!gm.isRunAutoPutting)
+            {
+                gm.InGameUI.OnPress_Btn_Hit();
+                Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_2 or InGameState.PUTT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
+                gm.InGameUI.OnRelease_Btn_Hit();
+            }
+            Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.FLYING or InGameState.NICE_SHOT_FLYING or InGameState.PUTT_ROLLING, 5f));
+        }
     }
 
     [Fact]
@@ -42,19 +49,24 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
         Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
 
-        HoleInOne(gm);
+        int strokes = PlayHole(gm);   // from the tee to the green, putted into the cup
         Assert.Contains("GAME/StageDoShot", ScreenRig.Requests);
         var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
         Assert.True(board.UserRanks[0].sprite_CurrentHoles[0].gameObject.activeSelf);   // the hole just played
+        Assert.Equal((strokes - 3).ToString("+0;-0;0"), board.UserRanks[0].label_Holes[0].text);   // its strokes against par 3
         Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance != gm, 10f));   // the next hole
         gm = GameManager.instance;
         Assert.Equal(702, CommonDataCenter.Provider.CurrentMapID());
 
-        HoleInOne(gm);
+        Assert.Equal(1, PlayHole(gm, 1));   // the tee shot, through map 702's warp by the tee, out at its exit 54 m on
+        Assert.True(CommonDataCenter.m_LastShotInfo.last_shot_z > 200f);   // past where a tee shot stops (about 175)
+        strokes = 1 + PlayHole(gm);
+        Assert.True(ScreenRig.Logged("\"obtained_object_list\":[1]"));   // its coin over the cup, taken as the ball went in
         Assert.Contains("GAME/EndGame", ScreenRig.Requests);
         board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
         Assert.True(board.UserRanks[0].sprite_CurrentHoles[1].gameObject.activeSelf);
+        Assert.Equal((strokes - 3).ToString("+0;-0;0"), board.UserRanks[0].label_Holes[1].text);
         Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD_RESULT, 5f));   // the last hole's board leads to the step's result
         var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
@@ -161,6 +173,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         go.transform.position = new Vector3(0f, 5f, 0f);
         Ball ball = Ball.instance = go.AddComponent<Ball>();
         ball.Initialize(eBallState.Rolling);
+        body.useGravity = false;   // as on flat ground
         body.velocity = new Vector3(0f, 0f, 2f);
         Engine.RunFrames(120);
         Assert.Equal(eBallState.Rolling, ball.GetState());   // still rolling fast: no timer

@@ -157,12 +157,14 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Physics.gravity = new Vector3(0f, -10f, 0f);   // as the round sets it for its shots (OnEnter_READY_TO_SHOT)
         Ball ball = Ball.instance;
         GameObject go = ball.gameObject;
+        go.transform.position = Vector3.up;   // in the air
         ball.Initialize(eBallState.Fly);
         Engine.Step(0f);   // the ball's update enters the state
         float speed = Mathf.Sqrt(150f * 10f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
         Vector3 launch = new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * speed;
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.01f);
 
+        ball.rigidbody.useGravity = false;   // the wind alone changes the velocity
         go.transform.position = new Vector3(0f, 5f, -20f);
         Engine.Step(1f / 30f);
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.001f);   // low: no wind
@@ -182,12 +184,11 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         PuttingBallPredictor guide = gm.PuttingBallPredictor;
         guide.Activate();
         Engine.Step(0.2f);
-        Assert.Equal(GameManager.shot_start_pos + Vector3.up * 0.05f, guide.transform.position);   // held on the ball for 0.3 s
-        Assert.Equal(Vector3.zero, guide.rigidbody.velocity);
-        Engine.Step(0.2f);
-        // the putt's speed solves A t^2 + B t + C = 10 with the club's A 0.01, B 1, C 0, slowed by 1.5
+        Assert.True(Vector3.Distance(GameManager.shot_start_pos + Vector3.up * 0.05f, guide.transform.position) < 0.01f);   // held on the ball for 0.3 s
+        Engine.Step(0.12f);
+        // the putt's speed solves A t^2 + B t + C = 10 with the club's A 0.01, B 1, C 0, slowed by 1.5 (and a step's drag since)
         float t = (-1f + Mathf.Sqrt(1f + 0.4f)) / 0.02f / 1.5f;
-        Assert.True(Vector3.Distance(new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * t, guide.rigidbody.velocity) < 0.001f);
+        Assert.True(Mathf.Abs(t * Mathf.Cos(12f * Mathf.Deg2Rad) + guide.rigidbody.velocity.z) < 0.1f && guide.rigidbody.velocity.x == 0f);
 
         guide.transform.position = GameManager.shot_start_pos + new Vector3(0f, 0.05f, -5f);
         Engine.Step(0.02f);
@@ -298,6 +299,7 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         var step = typeof(GlobalStageModeData).GetField("m_step_idx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         step.SetValue(CommonDataCenter.m_GlobalStageModeData, 31);   // the step the check names, which no game index of this version gives (a multiple of ten)
         Ball ball = Ball.instance;
+        ball.transform.position = new Vector3(0f, 10f, 0f);   // in the air
         ball.Initialize(eBallState.Fly);
         Engine.RunFrames(2);
         Assert.True(Vector3.Distance(Ground.HOLECUP_POSITION, ball.transform.position) > 1f);   // a stage round's ball flies on
