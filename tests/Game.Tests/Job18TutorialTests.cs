@@ -51,6 +51,13 @@ public class Job18TutorialTests
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
         TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_BTN_PRESS);   // the round's own lesson, up to its first press of the shot button
         Assert.True(Tutorial_Manager.Instance.is_tutorial);
+        GameManager gm = GameManager.instance;
+        gm.InGameUI.OnPress_Btn_Hit();   // the lesson's shot: the gauge rises and stops itself, the release shoots
+        TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_STOP);
+        gm.InGameUI.OnRelease_Btn_Hit();
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.NICE_SHOT_FLYING, 10f));
+        TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY_INTRO);   // the ball lands, and the lesson goes on from where it rests
+        Assert.True(GameManager.shot_start_pos.z > 100f);
     }
 
     [Fact]
