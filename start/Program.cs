@@ -506,7 +506,11 @@ public static partial class Program
 	});
 
 	/// <summary>The mailbox (the lobby's, the shop's and the map's) with its rows.</summary>
-	static GameObject MailBox() => Popup<Panel_MailBox>(p => Rows<MailBoxItem>(p.WrapContent_MailBox));
+	static GameObject MailBox() => Popup<Panel_MailBox>(p =>
+	{
+		Rows<MailBoxItem>(p.WrapContent_MailBox);
+		p.WrapContent_MailBox.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down
+	});
 
 	/// <summary>The events popup, whose banners scroll its banner list.</summary>
 	static GameObject EventList() => Popup<Panel_EventList>(p => Add(p.Banner, typeof(UIDragScrollView)));

@@ -20,7 +20,9 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
         var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
         Assert.True(ScreenRig.Tap(box, "OnBtn_GiftTap"));
         Assert.False(box.label_empty.gameObject.activeSelf);
-        var row = box.WrapContent_MailBox.GetComponentsInChildren<MailBoxItem>().Single(r => r.Label_Content.text.StartsWith(Localization.Get("ALL_NAME_GOLD")));   // the data file's 300 gold
+        MailBoxItem[] rows = box.WrapContent_MailBox.GetComponentsInChildren<MailBoxItem>();
+        Assert.Equal(2, rows.Length);      // the data file's two gifts, a row each
+        var row = rows.Single(r => r.Label_Content.text.StartsWith(Localization.Get("ALL_NAME_GOLD")));   // the data file's 300 gold
         Assert.True(ScreenRig.Tap(row, "OnBtn_OK"));
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
         Assert.Equal((1534, 1534, 1534), (menu.Gold, CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
