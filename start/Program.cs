@@ -438,7 +438,12 @@ public static partial class Program
 		});
 		l.pfMailBox = MailBox();
 		l.pfPVPRanking = Ranking();
-		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
+		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p =>
+		{
+			Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject);
+			Rows<Slot_FriendWaiting>(p.Info_AddFriends.WC_WaitingFriend);	// the add tab's requests and search results, under their tab
+			Rows<Slot_FriendSearch>(p.Info_AddFriends.WC_SearchFriend);
+		});
 		l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
 		{
 			Add(p.rouletteObj, typeof(TweenRotation));

@@ -38,6 +38,23 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheAddTabListsTheWaitingFriendAndAcceptingMakesHimAFriend()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
+        var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
+        Engine.RunFrames(3);                // it starts on the invite tab
+        Assert.True(ScreenRig.Tap(info, "OnButton_Category_AddFriends"));
+        Assert.True(ScreenRig.Await("SOCIAL/GetInfo"));
+        Slot_FriendWaiting row = info.Info_AddFriends.WC_WaitingFriend.GetComponentInChildren<Slot_FriendWaiting>();
+        Assert.Equal("Eagle", row.Label_Nickname.text);      // the data file's waiting friend
+        Assert.True(ScreenRig.Tap(row, "OnButton_Accept"));
+        Assert.True(ScreenRig.Await("SOCIAL/AcceptFriend"));
+        Assert.Null(info.Info_AddFriends.WC_WaitingFriend.GetComponentInChildren<Slot_FriendWaiting>());
+        Assert.Contains(GameServerStandIn.Player.Current.m_acceptedFriendList, f => f.nickName == "Eagle");
+    }
+
+    [Fact]
     public void AFriendTheServerRefusesToDeleteStaysInTheList()
     {
         var friends = new SC_SocialGetInfo();
