@@ -45,13 +45,16 @@ public static partial class Program
 		{
 			Lobby(typeof(Loader_MainGlobal), MainLobby);
 			// wired on the panels the loader made (the stand-in's Instantiate copies no onClick or onFinished list): the level
-			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward
+			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward, the chat popup's
+			// scale tween ends in its close
 			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
 			var box = main.levelbox.gameObject.AddComponent<UIButton>();
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "Show"));
 			var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
 			daily.rouletteObj.GetComponent<TweenRotation>().onFinished.Add(new EventDelegate(daily, "OnFinished_Roulette"));
+			var chat = PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>();
+			chat.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(chat, "FinishTweenScale"));
 		};
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)

@@ -54,6 +54,17 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheChatPopupsCloseButtonHidesItOnceItsTweenEnds()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Chat"));
+        Engine.RunFrames(2);
+        Assert.True(PanelManager.PanelVisible("Main_LobbyChat"));
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>(), "OnBtn_Close"));
+        Assert.True(Engine.RunUntil(() => !PanelManager.PanelVisible("Main_LobbyChat"), 5f));
+    }
+
+    [Fact]
     public void TheLobbyConnectsTheChatAsItOpensSoTheFirstLineIsSentAndACommonChatPanelHearsIt()
     {
         ScreenRig.Reset();
