@@ -80,8 +80,22 @@ public static partial class Program
 	{
 		var l = (Loader_ShopGlobal)c;
 		l.pfMainPanel = Panel<ShopGlobal_Main>(p => Add(p.Text_NpcDesc, typeof(DSTypewriterEffect), typeof(CheckDescriptor)));
-		l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p => Clear(ref p.parent));	// the loader hands over the shop's main panel
-		l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p => Clear(ref p.parent));
+		l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p =>
+		{
+			Clear(ref p.parent);	// the loader hands over the shop's main panel
+			Add(p.GameObject_Club, typeof(Panel_ShopEquipment_Club));	// its club, ball and bag pages with their product rows
+			Add(p.GameObject_Ball, typeof(Panel_ShopEquipment_Ball));
+			Add(p.GameObject_Bag, typeof(Panel_ShopEquipment_ClubBag));
+			Rows<ContentCell_Club>(p.GameObject_Club.GetComponent<Panel_ShopEquipment_Club>().WrapContent_Club);
+			Rows<ContentCell_Ball>(p.GameObject_Ball.GetComponent<Panel_ShopEquipment_Ball>().WrapContent_Ball);
+			Rows<ContentCell_ClubBag>(p.GameObject_Bag.GetComponent<Panel_ShopEquipment_ClubBag>().WrapContent_ClubBag);
+		});
+		l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p =>
+		{
+			Clear(ref p.parent);
+			foreach (GameObject tab in new[] { p.ShopCostume_RandomPick.gameObject, p.GameObject_Mix, p.ShopCostume_Package.gameObject })
+				tab.SetActive(false);	// its tabs hidden until the shop opens one
+		});
 		l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
 		l.pfPopupCostumeList = Panel<Popup_CostumeList>();
 		l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
@@ -96,7 +110,7 @@ public static partial class Program
 		l.pfPanel_ShopPackage = Panel<Panel_ShopNew>(p =>
 		{
 			p.Category = ShopPages();
-			p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(Btn_ShopNewCategory));
+			p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(UIButton), typeof(Btn_ShopNewCategory));	// its button on itself, as the group selects it
 			p.ButtonGroup_Category.buttons = new UIButton[0];	// a button a product page, added as the pages are made: none selected at the start
 			p.ButtonGroup_Category.startingState = false;
 		});

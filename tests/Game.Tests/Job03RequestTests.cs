@@ -61,7 +61,7 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
         held.trophy = 8;
         CommonDataCenter.SetCASH(8);
         var card = new GameObject("card").AddComponent<ShopNew_EnchantStone>();
-        card.product_id = 501;      // a stone for 5 gems
+        card.product_id = 401;      // a stone for 5 gems
         card.OnBtn_Buy();
         Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
         Assert.Equal((3, 3), (held.trophy, CommonDataCenter.GetCASH()));   // the server took the price and answered what is left

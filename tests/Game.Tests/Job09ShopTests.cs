@@ -47,6 +47,14 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         return PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>().parent.GetComponentsInChildren<CashShop_Item>();
     }
 
+    /// <summary>The package shop's product page that its category button shows (the one page shown).</summary>
+    static ShopNew_Base Page(int category)
+    {
+        var shop = PanelManager.GetPanel("Shop_Package").GetComponent<Panel_ShopNew>();
+        Assert.True(UICamera.Click(shop.ButtonGroup_Category.buttons[category].gameObject));
+        return shop.GetComponentsInChildren<ShopNew_Base>().Single();
+    }
+
     /// <summary>A cash shop row bought: the server's asset check, the confirm popup's text, its confirm and the server's answer.</summary>
     static string Buy(CashShop_Item row)
     {
@@ -81,17 +89,17 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => top.Text_Gem.text == "31", 10f));   // the gems count down to what is left
         Assert.Equal(("1,734", "20/20"), (top.Text_Gold.text, top.Text_Teepeg.text));
 
-        // the package page's products: 501 a stone for 5 gems, 151 a costume pack for 1,000 gold
+        // the package page's products: 401 a stone for 5 gems, 151 a costume pack for 1,000 gold
         PanelManager.GetPanel("CashShopPopup").gameObject.SetActive(false);
-        ShopNew_Base[] pages = PanelManager.GetPanel("Shop_Package").GetComponentsInChildren<ShopNew_Base>();
+        ShopNew_Base[] pages = { Page(0), Page(1) };
         Assert.Equal(new[] { "5", "1,000" }, pages.Select(p => p.Button_Buy.Text_Price.text));
         int stones = NSUtils.GetRemainEnchantStoneCount();
-        Assert.True(ScreenRig.Tap(pages[0], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Tap(Page(0), "OnBtn_Buy"));
         Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
         Assert.Equal((26, stones + 1), ((int)CommonDataCenter.GetCASH(), NSUtils.GetRemainEnchantStoneCount()));
         Assert.True(PanelManager.PanelVisible("Popup_RewardDetail"));
         int costumes = CommonDataCenter.m_Inventory.GetPlayerClothesItems().Count;
-        Assert.True(ScreenRig.Tap(pages[1], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Tap(Page(1), "OnBtn_Buy"));
         Assert.True(ScreenRig.Await("ITEM/UseClothesPackItem"));
         Assert.Equal((734, costumes + 1), (CommonDataCenter.GetGOLD(), CommonDataCenter.m_Inventory.GetPlayerClothesItems().Count));
         Assert.True(PanelManager.PanelVisible("Popup_CardPackResult"));
@@ -122,6 +130,27 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void CostumeShopOpensOnTheDrawTabWithItsPricesAndTheEquipmentShopListsItsClubAndBall()
+    {
+        ShopGlobal_Main main = OpenShop();
+        Assert.True(ScreenRig.Tap(main, "OnClick_CostumeShopButton"));
+        Engine.RunFrames(2);
+        var costume = PanelManager.GetPanel("Shop_Costume").GetComponent<Panel_ShopCostume>();
+        Assert.Equal((true, false, false), (costume.ShopCostume_RandomPick.isActive(), costume.GameObject_Mix.activeSelf, costume.ShopCostume_Package.gameObject.activeSelf));
+        ShopCostume_RoulettePick draw = costume.ShopCostume_RandomPick;
+        Assert.Equal(("10", "6", "4"), (draw.Text_AllRandom.text, draw.Text_CostumeRandom.text, draw.Text_AccRandom.text));   // the draws' gem prices
+
+        Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
+        Engine.RunFrames(2);
+        var equip = PanelManager.GetPanel("Shop_Equipment").GetComponent<Panel_ShopEquipment>();
+        var club = equip.GameObject_Club.GetComponentInChildren<ContentCell_Club>();
+        Assert.Equal(("500", Localization.Get("ALL_DESC_CLUB_DISTANCE")), (club.Label_Price.text, club.Label_Description.text.Split('\n')[0]));
+        Assert.True(ScreenRig.Tap(equip, "OnClick_BallButton"));
+        Engine.RunFrames(2);
+        Assert.Equal("300", equip.GameObject_Ball.GetComponentInChildren<ContentCell_Ball>().Label_Price.text);
+    }
+
+    [Fact]
     public void PackagePagesSendTheShortPlayerToTheCashShopAndOpenAHeldPackFree()
     {
         OpenShop(() =>
@@ -131,7 +160,7 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
             CommonDataCenter.SendPKGetUserClothesPackItemList();
             Assert.True(ScreenRig.Await("ITEM/GetUserClothesPackItemList"));
         });
-        ShopNew_Base[] pages = PanelManager.GetPanel("Shop_Package").GetComponentsInChildren<ShopNew_Base>();
+        ShopNew_Base[] pages = { Page(0), Page(1) };
         Assert.Equal("X 2", pages[1].Button_Buy.Text_Price.text);   // the two packs held, not the price
         Assert.True(ScreenRig.Tap(pages[1], "OnBtn_Buy"));   // no gold: a held pack is opened
         Assert.True(ScreenRig.Await("ITEM/UseClothesPackItem"));
@@ -141,7 +170,7 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         Assert.Equal(1234, GameServerStandIn.Player.Current.userInfo.gold);
 
         CommonDataCenter.SetCASH(4);
-        Assert.True(ScreenRig.Tap(pages[0], "OnBtn_Buy"));
+        Assert.True(ScreenRig.Tap(Page(0), "OnBtn_Buy"));
         Popup2 ask = Object.FindObjectOfType<Popup2>();
         Assert.Equal(Localization.Get("POPUP_CONFIRM_BUY_CASH"), ask.contentLabel.text);
         Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
