@@ -149,7 +149,11 @@ public static partial class Program
 		});
 		l.pfCostumeInfoPopup = Panel<Popup_CostumeInfo>();
 		l.pfCostumeManagePanel = Panel<ShopCostume_Manage>();
-		l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>();
+		l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>(p =>
+		{
+			Rows<Container_EnchantCostume>(p.Wrap_EnchantCostume, r => Fill(r, 4));	// the costumes to pick, four cards a row down the list
+			p.Wrap_EnchantCostume.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
 		l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
 		l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
 		l.pfPopupEquipItemList = Panel<Popup_EquipItemList>();

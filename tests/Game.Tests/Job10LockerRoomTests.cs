@@ -71,6 +71,27 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void LockerListsTheOwnedCostumesAndOneIsPickedToEnchant()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume and enchant tutorials
+        DataManager.PutData_Byte("TUTO_ENCHNAT_Golfer", 1);
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        var costume = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>().GameObject_MainCostume.GetComponent<Panel_MainCostume>();
+        CostumeCard_BigNew card = costume.WC_CostumeManage.GetComponentInChildren<CostumeCard_BigNew>();
+        Assert.Equal(22008, CommonDataCenter.m_Inventory.GetClothesItem(card.GetSeq()).info.item_index);   // the data file's top
+
+        Assert.True(ScreenRig.Tap(costume, "OnButton_UpgradeCostume"));
+        var enchant = PanelManager.GetPanel("Panel_CostumeEnchant").GetComponent<ShopCostume_Enchant>();
+        Engine.RunFrames(2);
+        Slot_EnchantCostume slot = enchant.Wrap_EnchantCostume.GetComponentInChildren<Slot_EnchantCostume>();
+        Assert.True(ScreenRig.Tap(slot, "OnBtn_ToggleSelect"));
+        Assert.Equal(("T", true), (slot.Text_Num.text, slot.Obj_Selected.activeSelf));   // the enchant's target
+    }
+
+    [Fact]
     public void LockerOpensOnCostumesAndEachTabClearsItsOwnNewMarkers()
     {
         NewPlayer();
