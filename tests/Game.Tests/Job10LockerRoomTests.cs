@@ -92,6 +92,28 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheSkinChangerBuysTheNextSkinForGemsAndAsksToPutItOn()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Cancel"));
+        Assert.True(ScreenRig.Tap(locker.GameObject_MainEquip, "OnButton_SkinChange"));
+        var skins = PanelManager.GetPanel("Panel_ClubSkinChange").GetComponent<Panel_ClubSkinChange>();
+        Assert.True(ScreenRig.Tap(skins, "OnButton_Right"));   // skin 1001, for 20 gems
+        Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Popup_BuyClubSkin").GetComponent<Popup_BuyClubSkin>(), "OnButton_OK"));
+        Assert.True(ScreenRig.Await("ITEM/BuyClubSkinItem"));
+        Assert.Equal(20, (int)CommonDataCenter.GetCASH());
+        Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));   // now owned: put on
+        Assert.True(ScreenRig.Await("ITEM/PutOnClubSkinItem"));
+    }
+
+    [Fact]
     public void LockerOpensOnCostumesAndEachTabClearsItsOwnNewMarkers()
     {
         NewPlayer();
