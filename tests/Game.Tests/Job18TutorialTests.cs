@@ -54,6 +54,28 @@ public class Job18TutorialTests
     }
 
     [Fact]
+    public void TheLockersCostumeAndClubTutorialsRunTheirStepsAsTheirButtonsAreTapped()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the costume tab's offer
+        Tutorial_Processor tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_SELECT);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit costume
+        Assert.True(ScreenRig.Tap(TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_INFO_EQUIP).obBtn, "OnBtn_Click"));   // its lit equip button
+        tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_LAST);
+        Assert.True(Engine.RunUntil(() => ScreenRig.Tap(tutorial, "OnBtn_Blur") && !Tutorial_Manager.Instance.is_tutorial, 5f));   // its last line read, it ends
+
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the club tab's offer
+        tutorial = TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_SHOW_UPGRADE_POPUP);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit upgrade button
+        TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_BUTTON_PLUS_1);
+    }
+
+    [Fact]
     public void AReturningPlayerResumesTheStepOfTheStageAndAnEndingStepClosesTheTutorial()
     {
         Tutorial_Manager m = Manager("veteran", 3);
