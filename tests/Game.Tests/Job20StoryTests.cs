@@ -62,6 +62,17 @@ public class Job20StoryTests
     }
 
     [Fact]
+    public void TheSettingsIntroAgainButtonPlaysTheIntroStory()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Setting"));
+        Engine.RunFrames(2);
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Panel_MainSetting").GetComponent<Panel_MainSetting>().mainSetting_Game, "OnBtn_IntroAgain"));
+        Assert.True(StoryScriptManager.Instance.IsStoryActive());
+        Assert.Equal("STORY_INTRO_1", StoryScriptManager.Instance.GetStoryPanel().CharacterSmall.Text_Desc.text);   // the shipped intro's page
+    }
+
+    [Fact]
     public void InGameStoriesPlayOnlyInStageModeAndAMissingStoryCallsBackAtOnce()
     {
         StoryScriptManager m = Manager(eGameModeGlobal.PVP);
