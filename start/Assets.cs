@@ -13,12 +13,20 @@ public static partial class Program
 
 	static void Assets()
 	{
-		// the sound bundle's one prefab
+		// the sound bundle's one prefab: a blank clip for each effect, and each caddie's voice clip, by the number the code plays
+		// it (none where the voices' numbering skips), named after it
 		var sound = Prefab(typeof(SoundBundle));
 		sound.name = SoundLoader.LOADING_OBJ_NAME;
-		sound.GetComponent<SoundBundle>().clips = new AudioClip[0];
+		var bundle = sound.GetComponent<SoundBundle>();
+		bundle.clips = Enumerable.Range(0, (int)eEffectSound.MAX).Select(i => Clip(((eEffectSound)i).ToString())).ToArray();
+		foreach (var (voices, caddie) in new[] { (bundle.characterSoundBundle_Male, "Male_"), (bundle.characterSoundBundle_Female, "Female_") })
+			voices.CharacterVoiceClips = Enumerable.Range(0, (int)eCharacterVoiceSound.MAX).Select(i => new CharacterSoundBundle.CharacterVoiceClip
+				{ clips = System.Enum.IsDefined(typeof(eCharacterVoiceSound), i) ? new[] { Clip(caddie + (eCharacterVoiceSound)i) } : new AudioClip[0] }).ToArray();
 		AssetBundle.loader = (bytes, name, type) => name == sound.name && type == typeof(GameObject) ? sound : Model(bytes, name) ?? RoundAsset(bytes, name, type);
 	}
+
+	/// <summary>A blank sound clip under the name the code plays it by.</summary>
+	static AudioClip Clip(string name) => new AudioClip { name = name };
 
 	/// <summary>The placeholder of a character, costume, animation set, club or ball bundle, built once per model.</summary>
 	static GameObject Model(byte[] bytes, string name)

@@ -400,9 +400,10 @@ public static partial class Program
 		new GameObject("ResourceManager").AddComponent<ResourceManager>();
 		UnityEngine.Object.DontDestroyOnLoad(Wake(typeof(SoundManager), c =>	// kept from the first, as its Start keeps it
 		{
-			var m = (SoundManager)c;	// blank clips: the music of each theme (StageModeProcessor: 11), the lobby's and the map's
-			m.bgm = m.bg = Enumerable.Range(0, 11).Select(_ => new AudioClip()).ToArray();
-			m.bgmLobby = m.bgmStageMain = m.audio_JalmeTec = m.audio_FenretoBI = new AudioClip();
+			var m = (SoundManager)c;	// blank clips, each its own: the music and background of each theme (StageModeProcessor: 11), the lobby's, the map's, the logos'
+			m.bgm = Enumerable.Range(0, 11).Select(i => Clip("bgm" + i)).ToArray();
+			m.bg = Enumerable.Range(0, 11).Select(i => Clip("bg" + i)).ToArray();
+			(m.bgmLobby, m.bgmStageMain, m.audio_JalmeTec, m.audio_FenretoBI) = (Clip("bgmLobby"), Clip("bgmStageMain"), Clip("audio_JalmeTec"), Clip("audio_FenretoBI"));
 		}).gameObject);
 		Wake(typeof(StoryScriptManager), c => ((StoryScriptManager)c).pStoryScript = Panel<Panel_StoryScript>(p =>
 		{

@@ -80,6 +80,23 @@ public class SoundTests : IDisposable
     }
 
     [Fact]
+    public void TheStartsSoundBundleGivesEachEffectAndVoiceItsClipAndTheLobbyAndMapTheirOwnMusic()
+    {
+        ScreenRig.Reset();
+        TableLoader.m_bFinished = false;
+        Application.LoadLevel("Scene_Login");   // the first start downloads the sound bundle
+        Assert.True(Engine.RunUntil(SoundBundle.isLoaded, 20f));
+        Assert.Equal(("BASIC_BUTTON", "STAGE_NEXT_SCRIPT"), (SoundBundle.GetAudioClip(eEffectSound.BASIC_BUTTON).name, SoundBundle.GetAudioClip(eEffectSound.STAGE_NEXT_SCRIPT).name));
+        SoundBundle.SetCharacterSoundBundle(2);   // the caddie the lobby sets
+        Assert.Equal("Female_CEREMONY_BIRDIE", SoundBundle.GetAudioClip(eCharacterVoiceSound.CEREMONY_BIRDIE).name);
+        SoundManager m = UnityEngine.Object.FindObjectOfType<SoundManager>();
+        SoundManager.StartBGMLobby();
+        Assert.Equal("bgmLobby", m.bgmAudio.clip.name);
+        SoundManager.StartBGMStageMain();
+        Assert.Equal("bgmStageMain", m.bgmAudio.clip.name);
+    }
+
+    [Fact]
     public void CompressedSoundPackLoadsItsSoundObject()
     {
         Engine.Reset();
