@@ -27,13 +27,27 @@ namespace UnityEngine
     }
 
     // No Java VM runs here: every call is answered with the type's default (a Java object is a handle to nothing), but
-    // for what the plug-ins read from the device: its network state is this machine's, and a permission is held
-    // (granted at install, as before Android 6).
+    // for what the plug-ins read from the device: its network state is this machine's, a permission is held (granted at
+    // install, as before Android 6), and a StatFs of a folder answers the free space of this machine's disk holding it, in
+    // blocks of 4 KB (the common file system block; .NET does not give the disk's own).
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        readonly string className;
+        readonly object[] args;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; this.args = args; }
         static T Default<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
-        public T Call<T>(string methodName, params object[] args) => Default<T>();
+        public T Call<T>(string methodName, params object[] args) =>
+            className == "android.os.StatFs" && typeof(T) == typeof(int) && (methodName == "getBlockSize" || methodName == "getAvailableBlocks") ? (T)(object)StatFs(methodName) : Default<T>();
+
+        int StatFs(string methodName)
+        {
+            const int block = 4096;
+            if (methodName == "getBlockSize") return block;
+            var folder = new System.IO.DirectoryInfo((string)this.args[0]);
+            while (!folder.Exists && folder.Parent != null) folder = folder.Parent;   // the save folder may not be made yet
+            return (int)Math.Min(int.MaxValue, new System.IO.DriveInfo(folder.FullName).AvailableFreeSpace / block);
+        }
+
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) =>
             methodName == "getNetworkReachability" && typeof(T) == typeof(int) ? (T)(object)(int)Application.internetReachability

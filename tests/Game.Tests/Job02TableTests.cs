@@ -170,6 +170,24 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheMapsDownloadButtonFetchesAThemesMapsIntoTheSaveFolder()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        ScreenRig.Tables();
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
+        ResourceDown_Item theme = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>().parent.GetComponentInChildren<ResourceDown_Item>();
+        Assert.True(ScreenRig.Tap(theme, "OnBtn_Download"));   // theme 110000's three maps, with the disk's room checked
+        Popup2 ask = UnityEngine.Object.FindObjectOfType<Popup2>();
+        Assert.NotNull(ask);   // asks, not refuses for want of room
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
+        Assert.True(Engine.RunUntil(() => DataManager.LoadFile("resource/ground/map703.hsd", out _, false), 10f));
+        Assert.True(DataManager.LoadFile("resource/ground/map701.hsd", out _, false));
+    }
+
+    [Fact]
     public void AMapDownloadRefusesASecondOneAndClosingItAsksThenCancels()
     {
         ScreenRig.Reset();
