@@ -1158,7 +1158,7 @@ public class ResourceManager : MonoBehaviour
 		modelName = GetFileName(modelName, eResourceGroup.Club);
 
 		_instance.sb.Length = 0;
-		_instance.sb.AppendFormat("Resource/Club/{0}.kkr",modelName);
+		_instance.sb.AppendFormat("resource/club/{0}.kkr",modelName);
 
 		byte[] buff = null;
 

@@ -188,6 +188,24 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheNextLobbyReadsTheCharactersClubFromTheSavedFile()
+    {
+        string first = Heard(() => Job09ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
+        Assert.Contains("/resource/club/android/M_Basic_wd.kkr", first);
+        Assert.True(DataManager.LoadFile("resource/club/M_Basic_wd.kkr", out _, false));
+        string root = Application.rootFolder;
+        Engine.Reset();
+        Application.rootFolder = root;   // the same device, started again
+        DataManager.Load();
+        string next = Heard(() =>
+        {
+            Assert.True(Start(() => Application.loadedLevelName == "Scene_MainGlobal"));
+            Engine.RunFrames(30);   // the lobby's character takes its club
+        });
+        Assert.DoesNotContain("/resource/club/", next);
+    }
+
+    [Fact]
     public void AMapDownloadRefusesASecondOneAndClosingItAsksThenCancels()
     {
         ScreenRig.Reset();
