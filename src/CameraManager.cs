@@ -3245,8 +3245,8 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
     public static void Transit_RobotHandMoving(Vector3 viewPoint)
     {
         instance.SetState(eCameraState.RobotHandMoving);
-		// The start and target points are stored before the camera's next update enters the state.
-		// Position eases over 1 s.
+		// SetState runs OnEnter first, then the start and target points are stored. Position eases
+		// over 1 s.
 		instance.OnEnter_RobotHandMoving(viewPoint);
     }
 	

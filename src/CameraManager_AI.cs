@@ -2496,8 +2496,8 @@ public class CameraManager_AI : StateMachine<eCameraState, eCameraMessage> {
 
     public static void Transit_RobotHandMoving(Vector3 viewPoint)
     {
-        // The state is entered on the camera's next update; the start and end points stored here
-        // are what the Lerp in OnUpdate uses.
+        // SetState runs OnEnter first. The start and end points are stored afterward, so the Lerp
+        // in OnUpdate uses them.
         instance.SetState(eCameraState.RobotHandMoving);
         instance.OnEnter_RobotHandMoving(viewPoint);
     }

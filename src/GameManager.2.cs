@@ -178,12 +178,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         mainChar.gameObject.SetActive(false);
         PuttingGrid.gameObject.SetActive(false);
 
+        holeGuideCone.Init(pointList);
+
         // 인 게임 시작전의 카메라 줌인은 inGameUI.PanelAniSetAlphaKey 에서 호출
         CameraManager.SendMessage(eCameraMessage.Transit_Intro);
 
         InGameUI.OnMsg_Intro();
-
-        holeGuideCone.Init(pointList);
 
         ShotPredictor.Deactivate();
 

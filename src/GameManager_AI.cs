@@ -737,9 +737,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
         PuttingGrid.gameObject.SetActive(false);
 
+        holeGuideCone.Init(pointList);
         CameraManager_AI.SendMessage(eCameraMessage.Transit_Intro);
         InGameUI.OnMsg_Intro();
-        holeGuideCone.Init(pointList);
 
         ShotPredictor.Deactivate(false);
         PanelManager.GetPanel("Popup_Loading").GetComponent<InGame_Popup_Loading>().Activate();

@@ -202,8 +202,8 @@ Loader_InGame : Loader
         // The tip is shown after all panels exist and before the game state is initialized.
         LoadingPanelManager.ShowLoadingTip();
 
-        // InGameUI is set before Initialize is called, so the INIT state, entered on the manager's
-        // first update, already sees the global UI component. The global panel prefab must carry
+        // InGameUI is set before Initialize is called, so anything Initialize runs in the INIT
+        // state already sees the global UI component. The global panel prefab must carry
         // InGameUIGlobal for this to be set.
         GameManager.InGameUI = globalPanel.GetComponent<InGameUIGlobal>();
         GameManager.Initialize(InGameState.INIT, false);

@@ -303,8 +303,8 @@ public class LoadingPanelManager : StateMachine<eLoadingPanelManagerState, eLoad
 			}
 
 			// This runs after the fade step, so a Hide that drops the count to zero mid-fade
-			// asks for HIDE on the same frame, entered on the next update. It also catches the case
-			// where the fade has just finished.
+			// switches to HIDE on the same frame. It also catches the case where the fade has just
+			// finished.
 			if( m_showCount == 0 ) {
 				SetState( eLoadingPanelManagerState.HIDE );
 			}

@@ -2,35 +2,40 @@ using UnityEngine;
 
 /// <summary>
 /// 상태 머신 베이스. GameManager, Ball, CameraManager, Caddie 등이 상속한다.
-/// SetState 는 다음 상태를 정해 두고, 다음 Update 에서 OnExit(이전) -> OnEnter(새 상태) 순서로 불린 뒤 매 프레임 OnUpdate 가 불린다.
-/// 그래서 OnEnter 안에서 다른 머신에 메시지를 보내도 그 머신의 OnEnter 는 이 OnEnter 가 끝난 뒤에 돈다.
+/// SetState 로 상태가 바뀌면 OnExit(이전) -> OnEnter(새 상태) 순서로 불리고, 매 프레임 OnUpdate 가 불린다.
 /// SendMessage(message) 는 즉시 OnMessage 로 전달된다.
 /// </summary>
 public class StateMachine<TState, TMessage> : MonoBehaviour
 {
 	private TState	m_State;
-	private TState	m_NextState;
-	private bool	m_Changing;
 	private float	m_StateEnterTime;
 	private bool	m_Started;
 
 	private bool	m_LogStates;
 
 	/// <summary>
-	/// 시작 상태를 정한다 (OnEnter 는 다음 Update 에서 불린다). logStates 가 true 이면 상태 변경을 로그로 남긴다.
+	/// 시작 상태로 들어간다 (OnEnter 도 불린다). logStates 가 true 이면 상태 변경을 로그로 남긴다.
 	/// </summary>
 	public void Initialize(TState initialState, bool logStates = false)
 	{
 		m_LogStates = logStates;
 		m_State = initialState;
-		m_Started = false;
-		SetState(initialState);
+		m_StateEnterTime = Time.time;
+		m_Started = true;
+		OnEnter(initialState);
 	}
 
 	public void SetState(TState state)
 	{
-		m_NextState = state;
-		m_Changing = true;
+		if (m_Started)
+			OnExit(m_State);
+
+		if (m_LogStates)
+			Debug.Log(string.Format("{0}: {1} -> {2}", name, m_State, state));
+		m_Started = true;
+		m_State = state;
+		m_StateEnterTime = Time.time;
+		OnEnter(state);
 	}
 
 	public TState GetState()
@@ -53,19 +58,6 @@ public class StateMachine<TState, TMessage> : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (m_Changing)
-		{
-			m_Changing = false;
-			if (m_Started)
-				OnExit(m_State);
-
-			if (m_LogStates)
-				Debug.Log(string.Format("{0}: {1} -> {2}", name, m_State, m_NextState));
-			m_Started = true;
-			m_State = m_NextState;
-			m_StateEnterTime = Time.time;
-			OnEnter(m_State);
-		}
 		OnUpdate();
 	}
 

@@ -82,8 +82,8 @@ public partial class Tutorial_Processor : StateMachine<eTutorialState_Global, eT
         if (state == eTutorialState_Global.NONE)
             return;
 
-        // MAX is only a closing signal: the machine is set back to NONE (entered when the
-        // processor next runs), the manager's tutorial flag is cleared and this object hidden.
+        // MAX is only a closing signal: the machine drops straight back to NONE, clears the
+        // manager's tutorial flag and hides this object.
         if (state == eTutorialState_Global.MAX)
         {
             instance.SetState(eTutorialState_Global.NONE);

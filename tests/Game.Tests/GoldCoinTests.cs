@@ -17,8 +17,7 @@ public class GoldCoinTests
         Assert.True(go.collider.isTrigger);
 
         coin.m_InitVelocity = new Vector3(0f, 6f, 2f);
-        Engine.Step();   // the launch is seen
-        Engine.Step(0f);   // and Fly entered
+        Engine.Step();
         Assert.Equal(eGoldCoinState.Fly, coin.GetState());
         Assert.Equal(6f, body.velocity.y);
         Engine.RunFrames(5);

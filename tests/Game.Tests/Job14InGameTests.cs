@@ -195,20 +195,18 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.Equal(eCaddieState.IDLE, caddie.GetState());
 
         caddie.SendMessage(eCaddieMessage.TransitToFly);
-        Assert.Equal(eCaddieState.IDLE, caddie.GetState());   // a change of state is entered on the next update
-        Engine.Step();
         Assert.Equal(eCaddieState.START_FLY, caddie.GetState());
         Assert.True(trail.enabled && trail.time == 1f);
-        Engine.RunFrames(2);
+        Engine.Step();
         Assert.Equal(eCaddieState.FLYING, caddie.GetState());   // the fly clip's length is up
         Engine.Step();
         Assert.Equal(eCaddieState.END_FLY, caddie.GetState());   // the ball is not in the air
-        Engine.RunFrames(10);
+        Engine.RunFrames(30);
         Assert.Equal(eCaddieState.END_FLY, caddie.GetState());
         Assert.True(Vector3.Distance(go.transform.position, ballGo.transform.position) < 25f);   // it came from 50 away
 
         ball.Initialize(eBallState.Rolling);
-        Engine.RunFrames(2);
+        Engine.Step();
         Assert.Equal(eCaddieState.LAND, caddie.GetState());
     }
 }

@@ -158,7 +158,6 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Ball ball = Ball.instance;
         GameObject go = ball.gameObject;
         ball.Initialize(eBallState.Fly);
-        Engine.Step(0f);   // the ball's update enters the state
         float speed = Mathf.Sqrt(150f * 10f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
         Vector3 launch = new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * speed;
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.01f);

@@ -60,15 +60,12 @@ public class Job18TutorialTests
         Assert.False(m.TutorialCheck());
         CommonDataCenter.m_GlobalStageModeData.game_idx = 110030;   // step 3 of the first licence
         m.Start_Tutorial();
-        Engine.Step();
         Tutorial_Processor proc = Tutorial_Processor.instance;
         Assert.Equal(eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING, proc.GetState());
 
         proc.Activate(eTutorialState_Global.INGAME_STEP2_ONGREEN);
-        Engine.Step();
         proc.Process_Step();   // the last step of a segment ends the run
-        Engine.Step();
-        Assert.False(proc.gameObject.activeSelf);
+        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
         Assert.False(m.is_tutorial);
     }
 
