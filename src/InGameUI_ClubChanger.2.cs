@@ -39,7 +39,7 @@ public class InGameUI_ClubChanger : MonoBehaviour
     int selectedIdx = -1;
     bool isInitialize = false;
 
-    void Start()
+    void Awake()
     {
         instance = this;
     }

@@ -115,7 +115,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 	// 인덱스 저장
 	Dictionary<int, InGameUI_ClubChangerItem_AI> club_obj_list = new Dictionary<int, InGameUI_ClubChangerItem_AI>();
 
-	void Start()
+	void Awake()
 	{
 		instance = this;
 	}

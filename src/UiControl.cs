@@ -26,7 +26,7 @@ public class InGameUI_SkillChanger : MonoBehaviour
 		get { return selected_skill; }
 	}
 	// Use this for initialization
-	void Start()
+	void Awake()
 	{
 		instance = this;
 	}

@@ -17,6 +17,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     static void HoleInOne(GameManager gm)
     {
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 20f));
+        Engine.Step();   // the press comes on a frame after the gauge is shown, as a player's does
         InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
         gm.InGameUI.OnPress_Btn_Hit();
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
