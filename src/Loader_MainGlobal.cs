@@ -37,14 +37,10 @@ public class Loader_MainGlobal : Loader
 	{
 		base.Awake();
 
-		// The main menu and the file integrity tool (a scene carries it only for a check) are the
-		// only panels created and left visible; every other one is hidden straight after creation.
+		// The main menu is the only panel created and left visible; every other one is hidden
+		// straight after creation.
 		if( null != pfMainMenuPanel ) {
 			PanelManager.CreatePanel( pfMainMenuPanel, "Main_Main", false, eCameraType.UI );
-		}
-
-		if( null != pfPopupFileIntegrityPanel ) {
-			PanelManager.CreatePanel( pfPopupFileIntegrityPanel, "Popup_FileIntegrity", false, eCameraType.UI );
 		}
 
 		if( null != pfPopupLobbyChat ) {

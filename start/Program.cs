@@ -428,7 +428,6 @@ public static partial class Program
 	{
 		var l = (Loader_MainGlobal)c;
 		l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
-		l.pfPopupFileIntegrityPanel = Panel<Popup_FileIntegrity>();
 		l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
 		l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
 		l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>

@@ -83,24 +83,4 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => reward.gameObject.activeSelf, 5f));
         Assert.Equal(Localization.Get("MAIN_ATTENDANCE_REWARD_TITLE"), reward.text_Title.text);
     }
-
-    [Fact]
-    public void FileIntegrityToolOfALobbySceneChecksTheServedFilesAndWritesItsLog()
-    {
-        GameServerFixture.LoggedIn();
-        byte[] sound = File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "game", "Dev", "resource", "sound", "android", "SoundBundle.khs"));
-        string served = "\t" + System.BitConverter.ToInt32(sound, 0) + "\t" + (sound.Length - 4);
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,     // the Android sound files the table names
-            "SoundBundle" + served + served + "\t1\t8", "NoSuchSound" + served + served + "\t1\t8"));
-        Application.LoadLevel("Scene_MainGlobal");
-        Engine.RunFrames(3);
-        var tool = PanelManager.GetPanel("Popup_FileIntegrity").GetComponent<Popup_FileIntegrity>();
-        Assert.True(tool.gameObject.activeSelf);
-
-        Assert.True(ScreenRig.Tap(tool, "OnClick_ConfirmButton"));
-        Assert.True(Engine.RunUntil(() => tool.description_Label.text.StartsWith("무결성 검사가 끝났습니다"), 10f));
-        Assert.Equal(("1", "1"), (tool.cleanFileNum_Label.text, tool.notFoundFileNum_Label.text));
-        string log = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Application.dataPath), "Caching")).Single();
-        Assert.Contains("Sound : NoSuchSound", File.ReadAllText(log));
-    }
 }
