@@ -7,8 +7,7 @@ public class ModeFactory
 	ModeProcessor proModeGame;
 
 	/// <summary>
-	/// Returns null for any mode other than PVP, STAGE (with CHALLENGE, a challenge round being a stage
-	/// round) and TOUR, so callers must check.
+	/// Returns null for any mode other than PVP and STAGE, so callers must check.
 	/// </summary>
 	public static ModeProcessor CreateProcessor(eGameModeGlobal gameMode)
 	{
@@ -17,10 +16,7 @@ public class ModeFactory
 		case eGameModeGlobal.PVP:
 			return new PvpModeProcessor();
 		case eGameModeGlobal.STAGE:
-		case eGameModeGlobal.CHALLENGE:
 			return new StageModeProcessor();
-		case eGameModeGlobal.TOUR:
-			return new TourModeProcessor();
 		default:
 			return null;
 		}

@@ -37,7 +37,6 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.READY_TO_SHOT, 20f));
         GameManager gm = GameManager.instance;
         Assert.IsType<StageModeProcessor>(typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
-        Assert.IsType<StageModeProcessor>(ModeFactory.CreateProcessor(eGameModeGlobal.CHALLENGE));   // a challenge round is a stage round
         Engine.RunFrames(30);
         Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
         Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
