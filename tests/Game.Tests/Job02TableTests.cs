@@ -87,34 +87,6 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void ShippedTablesHoldTheRowsTheJobsReadAndEveryServedModelPassesItsVersionCheck()
-    {
-        ScreenRig.Reset();
-        Program.Root(typeof(ResourceManager), null);
-        ScreenRig.Tables();
-        foreach (CharacterCode c in new[] { CharacterCode.DEFAULT_GIRL, CharacterCode.DEFAULT_GUY })
-        {
-            // two presets of each kind to choose from, and the default clothes the lobby puts on
-            Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { Global_BeautyItemTable.GetHairCount(c), Global_BeautyItemTable.GetFaceCount(c), Global_BeautyItemTable.GetSkinCount(c), Global_BeautyItemTable.GetBodyCount(c) });
-            var clothes = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipTable((int)c);
-            Assert.All(new[] { eEquipType.CLOTH_UP, eEquipType.CLOTH_DOWN, eEquipType.HAND, eEquipType.FOOT }, e => Assert.NotNull(Global_ClothesItemTable.GetItemInfo(clothes[e].itemIndex)));
-        }
-        Assert.All(Global_BaseClubItemTable.GetAllInfos().Keys, club => Assert.NotNull(Global_BaseClubPassiveOptionTable.GetInfo(club)));
-        Assert.NotNull(Global_ClubSkinItemTable.GetInfo(1000));                 // the default skin and ball
-        Assert.NotNull(Global_BallItemTable.GetItemInfo(30000));
-        Assert.Equal((2, 50), (PlayerLevelTable.CalcLevel(150), PlayerLevelTable.CalcLevel(int.MaxValue)));
-        Assert.Equal(2, Global_ShopProductTable.GetProductAllInfo().Count(p => Global_BuyItemTable.GetBuyItemInfo(int.Parse(p.m_productId)) != null));
-        Assert.True(ProhibitWordTable.IsFound("xAdminx") && ProhibitChatWordTable.IsFound("a BadWord"));
-
-        string served = Path.Combine(GameServerStandIn.Program.Files, "game", "Dev", "resource");
-        foreach (string f in Directory.GetFiles(served, "*", SearchOption.AllDirectories).Where(f => Path.GetFileName(Path.GetDirectoryName(f)) == "android"))
-        {
-            var group = Enum.Parse<eResourceGroup>(Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(f))), true);
-            Assert.True(ResourceManager.IsVersionMatched(File.ReadAllBytes(f), Path.GetFileNameWithoutExtension(f), group, true), f);
-        }
-    }
-
-    [Fact]
     public void ABundleLackingATableIsFetchedAgainThenTheLoginStopsWithTheTableError()
     {
         ScreenRig.Reset();

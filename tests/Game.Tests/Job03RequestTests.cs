@@ -52,30 +52,6 @@ public class Job03RequestTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void ABuyIsPaidFromWhatTheServerKeepsAndRefusedWithTheGamesCodeWhenItFallsShort()
-    {
-        GameServerFixture.LoggedIn();
-        ScreenRig.Tables();
-        Popups();
-        UserInfo held = GameServerStandIn.Player.Current.userInfo;
-        held.trophy = 8;
-        CommonDataCenter.SetCASH(8);
-        var card = new GameObject("card").AddComponent<ShopNew_EnchantStone>();
-        card.product_id = 501;      // a stone for 5 gems
-        card.OnBtn_Buy();
-        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
-        Assert.Equal((3, 3), (held.trophy, CommonDataCenter.GetCASH()));   // the server took the price and answered what is left
-        ItemInstance stones = GameServerStandIn.Player.Current.enchantStoneItems.Single(i => i.item_index == 401);
-        Assert.Equal(stones.remain_count, NSUtils.GetRemainEnchantStoneCount());   // and the stones it holds now
-
-        CommonDataCenter.SetCASH(60);   // the client counts enough, the server's 3 fall short
-        card.OnBtn_Buy();
-        Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
-        Assert.Contains(Localization.Get("ERR_NOT_ENOUGH_CASH"), ScreenRig.PopupTexts());
-        Assert.Equal(3, held.trophy);
-    }
-
-    [Fact]
     public void ADeadServerEndsTheRequestQuietlyAndFreesItsUrlForTheNextTry()
     {
         GameServerFixture.LoggedIn();

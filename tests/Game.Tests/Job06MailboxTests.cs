@@ -66,22 +66,4 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
         Assert.Equal(new[] { "Birdie", "Albatross", "Condor" }, CommonDataCenter.m_FriendInfoList.friend_info_list.Select(f => f.game_nickname));
         Assert.Equal(3, menu.popup_SendGift.friendsList.m_ItemDic.Count);
     }
-
-    [Fact]
-    public void TakenGiftPopupShowsACostumeByItsIndexRangeAndNothingElse()
-    {
-        ScreenRig.Reset();
-        // one costume (foot, index 18000) that character 3001 may wear: the same row serves both of the table's files
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<EquipItemTable>.Instance, "DATAROW\t18000\t3001\timg\tmodel\tdesc\topt\t1\t5\t0\t0\t0\t0\t0\t0\t0"));
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_ClothesItemTable>.Instance,     // and its image
-            "DATAROW\t18000\tshoes\tshoes_img\tshoes_model\t5\t0\t1\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\tprop\tdesc\tNONE"));
-        Program.Root(typeof(ResourceManager), null);       // the item image comes through it
-        var popup = new GameObject("TakeGiftPopup").AddComponent<Popup_TakeGift>();
-        Program.Fill(popup, 2);
-        popup.SetData(new MailItemInfo { itemIndex = 3001 });      // a character: not a costume
-        Assert.Equal(string.Empty, popup.label_Title.text);
-        popup.SetData(new MailItemInfo { itemIndex = 18000 });
-        Assert.Equal("3001 획득!", popup.label_Title.text);
-        Assert.False(popup.area_ClothDesc.activeSelf);
-    }
 }

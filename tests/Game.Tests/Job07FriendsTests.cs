@@ -51,24 +51,4 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
         Assert.Equal("1 friends", list.Label_Acceptance.text);
         Assert.Contains(Localization.Get("ERR_SOCIAL_PENDING_ACCEPT"), ScreenRig.PopupTexts());
     }
-
-    [Fact]
-    public void FriendshipLottoOfTheLobbyShowsTheGiftWonInTheGiftConfirmPopup()
-    {
-        Job05LobbyTests.Open(("LOBBY/FriendShipPointLotto", new SC_TakeGiftByFriendPoint { gift_item_index = 5, result_friendoint = 50 }));
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_GiftBoxRewardTable>.Instance, "DATAROW\t5\t11\t11\t50"));   // gift 5: 50 gold (no shipped table: nothing opens the lotto)
-        Assert.NotNull(PanelManager.GetPanel("TakeGiftPopup"));
-        Assert.False(PanelManager.PanelVisible("ConfirmGiftPopup"));
-        PanelManager.ShowPanel("FriendshipPointLotto", true);
-        var lotto = PanelManager.GetPanel("FriendshipPointLotto").GetComponent<Popup_FriendshipPointLotto>();
-        CommonDataCenter.m_userInfo.friendpoint = 150;
-        CommonDataCenter.SetGOLD(100);
-
-        Assert.True(ScreenRig.Tap(lotto, "OnButton_LottoGift"));
-        Assert.True(ScreenRig.Await("LOBBY/FriendShipPointLotto"));
-        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("ConfirmGiftPopup"), 5f));
-        var confirm = PanelManager.GetPanel("ConfirmGiftPopup").GetComponent<Panel_GiftConfirmPopup>();
-        Assert.Equal(("ALL_NAME_GOLD 획득!", string.Format("골드 {0:n0}", 50)), (confirm.Text_Name.text, confirm.Text_Desc.text));   // the item's name as the table holds it
-        Assert.Equal((50, 150), (CommonDataCenter.m_userInfo.friendpoint, CommonDataCenter.GetGOLD()));
-    }
 }

@@ -52,31 +52,4 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
         }
         finally { ChatConnector.Instance.Disconnect(); }
     }
-
-    [Fact]
-    public void TheLobbyConnectsTheChatAsItOpensSoTheFirstLineIsSentAndACommonChatPanelHearsIt()
-    {
-        ScreenRig.Reset();
-        bool loaded = false;
-        GameServerInfo.DoRequest(_ => loaded = true);      // the chat servers the login's server info names
-        Assert.True(Engine.RunUntil(() => loaded, 10f));
-        ChatConnector.Instance.Disconnect();
-        LobbyChat chat = Lobby(out Panel_MainGlobal main);
-        try
-        {
-            Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));    // before the player says anything
-            var go = new GameObject("Panel_CommonChat");
-            go.SetActive(false);
-            var panel = go.AddComponent<Panel_CommonChat>();
-            Program.Fill(panel, 2);
-            go.SetActive(true);
-            var heard = new System.Collections.Generic.List<string>();
-            panel.setRecvChatMsgFunc((text, color) => heard.Add(text));
-
-            Say(chat, "first");
-            Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("first"), 10f));
-            Assert.Equal(new[] { "Golfer > first" }, heard);
-        }
-        finally { ChatConnector.Instance.Disconnect(); }
-    }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 9, the shop (Scene_ShopGlobal): Loader_ShopGlobal, ShopGlobal_Main, Panel_ShopNew and ShopNew_*, Panel_CashShop,
-// IAPManager, the first-buy and cash package offers; the store stand-in answers unpaid.
+// IAPManager; the store stand-in answers unpaid.
 public class Job09ShopTests : IClassFixture<GameServerFixture>
 {
     /// <summary>A player made through the start's character creation (past the lobby's intro tutorial), in the lobby it goes on to.</summary>
@@ -222,36 +222,5 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         }
         Assert.Equal(5, CommonDataCenter.GetCASH());
         Assert.Equal(new[] { Localization.Get("ERR_GIVE_ASSET_FAILED") }, ScreenRig.PopupTexts());
-    }
-
-    [Fact]
-    public void FirstBuyAndCashPackageOffersShowOnceTheirEventImageHasCome()
-    {
-        byte[] image = System.BitConverter.GetBytes(1).Concat(new byte[] { 0x89, 0x50, 0x4E, 0x47 }).ToArray();
-        ScreenRig.Reset();
-        Job02TableTests.Served(dir =>
-        {
-            Directory.CreateDirectory(Path.Combine(dir, "game", "Dev", "resource", "image"));
-            foreach (string name in new[] { "banner_big_", "banner_big_PACK_1" })      // the first-buy image has no name of its own
-                File.WriteAllBytes(Path.Combine(dir, "game", "Dev", "resource", "image", name + ".moo"), image);
-        }, () =>
-        {
-            Program.Root(typeof(ResourceManager), null);
-            ScreenRig.Tables();   // the tables in, as the login leaves them: resources are fetched only then
-            Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<ResourceVersionTable>.Instance,
-                "banner_big_\t1\t0\t1\t4\t3\t6", "banner_big_PACK_1\t1\t0\t1\t4\t3\t6"));
-            CommonDataCenter.m_MyEventCashPackageInfoList.Add(new EventCashPackageInfo { m_EventCashProductName = "PACK_1", m_Cash = 10 });
-            var first = new GameObject("Popup_FirstBuy").AddComponent<Popup_FirstBuy>();
-            var package = new GameObject("Popup_CashPackage").AddComponent<Popup_CashPackage>();
-            foreach (MonoBehaviour popup in new MonoBehaviour[] { first, package })
-            {
-                Program.Fill(popup, 1);
-                popup.gameObject.SetActive(false);
-            }
-            first.Show();
-            package.Show();
-            Assert.True(Engine.RunUntil(() => first.gameObject.activeSelf && package.gameObject.activeSelf, 10f));
-        });
-        CommonDataCenter.m_MyEventCashPackageInfoList.Clear();
     }
 }

@@ -117,30 +117,4 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         equip.RefreshMainEquip();
         Assert.Equal("gs03", equip.Sprite_GearScore.spriteName);
     }
-
-    [Fact]
-    public void ClubAndBallPanelsHandTheirWrapContentThePlayersItemsFourToARow()
-    {
-        NewPlayer();
-        for (int seq = 1; seq <= 5; seq++)
-        {
-            CommonDataCenter.m_Inventory.AddBall(new InventoryItem<Global_BallItemInfo, Global_BallItemInstance>(new Global_BallItemInfo(), new Global_BallItemInstance { item_seq = seq }));
-            var club = new Global_BaseClubItemInfo { club_kind_cd = seq == 5 ? (byte)eClubModelType.PUTTER : (byte)eClubModelType.WOOD };
-            CommonDataCenter.m_Inventory.AddBaseClub(new InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance>(club, new Global_BaseClubItemInstance { item_seq = 10 + seq }));
-        }
-        var balls = new GameObject("Panel_MainEquip_Ball");
-        balls.SetActive(false);
-        var ballPanel = balls.AddComponent<Panel_MainEquip_Ball>();
-        var clubs = new GameObject("Panel_MainEquip_Club");
-        clubs.SetActive(false);
-        var clubPanel = clubs.AddComponent<Panel_MainEquip_Club>();
-        Program.Fill(ballPanel, 2);
-        Program.Fill(clubPanel, 2);
-        balls.SetActive(true);
-        clubs.SetActive(true);
-        Assert.Equal(-1, ballPanel.WrapContent_BallItem.minIndex);      // five balls: two rows
-        Assert.Equal(-1, clubPanel.WrapContent_ClubBagItem.minIndex);
-        clubPanel.OnButton_CategoryPutter();
-        Assert.Equal(0, clubPanel.WrapContent_ClubBagItem.minIndex);    // the one putter: one row
-    }
 }

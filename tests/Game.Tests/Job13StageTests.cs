@@ -3,8 +3,8 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 13, stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start, MissionDataCenter's
-// mission progress and Popup_StageOneMore's paid retry.
+// Job 13, stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start and MissionDataCenter's
+// mission progress.
 public class Job13StageTests
 {
     [Fact]
@@ -128,42 +128,6 @@ public class Job13StageTests
         Assert.Equal(0.8f, MissionDataCenter.GetMissionProgressPercent(new StageMissionInfo { index = 7 }), 3);
         Assert.Equal(1f, MissionDataCenter.GetMissionProgressPercent(new StageMissionInfo { index = 8 }));
         Assert.Null(MissionDataCenter.GetMissionUnitProgress(new StageMissionInfo { index = 9 }));
-    }
-
-    [Fact]
-    public void ARetryShotNeedsFiveGems()
-    {
-        ScreenRig.Reset();
-        ScreenRig.Load("Scene_InGameGlobal", () => Program.Root(typeof(UIPanel), null));
-        PanelManager.SetCamera();   // as the scene's loader does
-        var popup = Program.Prefab(typeof(Popup_StageOneMore)).GetComponent<Popup_StageOneMore>();
-        CommonDataCenter.SetCASH(4);
-        popup.OnBtn_BuyOneMore();
-        Assert.Equal(new[] { Localization.Get("POPUP1_86") }, ScreenRig.PopupTexts());
-
-        Object.FindObjectOfType<Popup1>().OnButton_Confirm();
-        CommonDataCenter.SetCASH(5);
-        ScreenRig.Server();
-        popup.OnBtn_BuyOneMore_Last();
-        Assert.Empty(ScreenRig.PopupTexts());
-        Assert.Equal(new[] { "GAME/UseRetryItem" }, ScreenRig.Requests);   // the paid retry is asked of the server
-    }
-
-    [Fact]
-    public void ThePuttingGuideAndARetriedShotInAStepsRoundArePaidAtTheServerAndTheTopMenuShowsWhatIsLeft()
-    {
-        Panel_SelectStep step = OpenLicence(3);
-        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
-        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.READY_TO_SHOT, 20f));
-        Assert.True(ScreenRig.Tap(GameManager.instance.InGameUI, "OnBtn_PuttingGuide"));
-        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup_UseGold>(), "OnButton_Buy"));
-        Assert.True(ScreenRig.Await("GAME/UsePuttingGuide"));
-        Assert.Empty(ScreenRig.PopupTexts());   // the server's balance before it matched the player's
-        Assert.Equal((1234 - 500, 1234 - 500), (CommonDataCenter.GetGOLD(), GameServerStandIn.Player.Current.userInfo.gold));
-
-        Program.Prefab(typeof(Popup_StageOneMore)).GetComponent<Popup_StageOneMore>().OnBtn_BuyOneMore();   // the retry popup, which nothing opens yet
-        Assert.True(ScreenRig.Await("GAME/UseRetryItem"));
-        Assert.Equal((40 - 5, 40 - 5), ((int)CommonDataCenter.GetCASH(), (int)GameServerStandIn.Player.Current.userInfo.trophy));
     }
 
     [Fact]

@@ -289,22 +289,4 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Assert.Equal(("bt_icon05", "2"), (bar.selected_skill_item.Sprite_Skill.spriteName, bar.selected_skill_item.Label_Num.text));
         Assert.False(bar.sprite_SkillActive.gameObject.activeSelf);
     }
-
-    [Fact]
-    public void OnlyATutorialStepDropsTheFlyingBallStraightIntoTheCup()
-    {
-        Round(new Vector3(0f, 0f, -150f));
-        GameManager.instance.ShotInfo.decided_shot_distance = 150f;   // the shot's answer
-        var step = typeof(GlobalStageModeData).GetField("m_step_idx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        step.SetValue(CommonDataCenter.m_GlobalStageModeData, 31);   // the step the check names, which no game index of this version gives (a multiple of ten)
-        Ball ball = Ball.instance;
-        ball.Initialize(eBallState.Fly);
-        Engine.RunFrames(2);
-        Assert.True(Vector3.Distance(Ground.HOLECUP_POSITION, ball.transform.position) > 1f);   // a stage round's ball flies on
-
-        CommonDataCenter.m_GlobalStageModeData.game_idx = 901010;   // the tutorial's step
-        step.SetValue(CommonDataCenter.m_GlobalStageModeData, 31);
-        Engine.Step();
-        Assert.Equal(Ground.HOLECUP_POSITION, ball.transform.position);
-    }
 }

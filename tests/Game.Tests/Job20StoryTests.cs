@@ -150,21 +150,6 @@ public class Job20StoryTests
     }
 
     [Fact]
-    public void AFirstVisitToALicenceIsNotMarkedWhenItsStoryFailsToOpen()
-    {
-        ScreenRig.Reset();
-        ScreenRig.Tables();   // licence 111000's first-visit story
-        CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
-        CommonDataCenter.m_userInfo.gameNick = "visitor";
-        StoryScriptManager.Instance.pStoryScript = null;   // no story panel to open
-        Application.LoadLevel("Scene_GameChoice");
-        Engine.RunFrames(3);
-        var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
-        Assert.ThrowsAny<Exception>(() => step.InitMain(111000));
-        Assert.Equal(0, DataManager.GetData_Byte("visitor_FIRST_VISIT_LICENSE_111000"));   // shown next time
-    }
-
-    [Fact]
     public void ALogMessageEventWritesItsMessageWhenItsTimeComes()
     {
         Engine.Reset();

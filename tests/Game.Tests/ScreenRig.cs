@@ -93,16 +93,6 @@ static class ScreenRig
         PacketManager.Instance.compressCD = GameServerStandIn.Session.Compress;
     }
 
-    /// <summary>Loads the scene with this builder in place of start's own (put back afterwards).</summary>
-    public static void Load(string scene, Action build)
-    {
-        Application.scenes.TryGetValue(scene, out Action own);
-        Application.scenes[scene] = build;
-        try { Application.LoadLevel(scene); }
-        finally { if (own != null) Application.scenes[scene] = own; else Application.scenes.Remove(scene); }
-        Engine.RunFrames(3);
-    }
-
     /// <summary>The texts of the open one- and two-button popups.</summary>
     public static string[] PopupTexts()
     {
@@ -134,12 +124,6 @@ static class ScreenRig
     public static bool LoadTable(Shared.IScriptTable table, params string[] rows)
     {
         return Load(table, new Rows(rows));
-    }
-
-    /// <summary>A table of several files (Global_MapTable...): each file's rows, in the table's order of files.</summary>
-    public static bool LoadFiles(Shared.IScriptTable table, params string[][] files)
-    {
-        return Load(table, new Rows(files));
     }
 
     /// <summary>The rows read by the table's own reader; its own source (TableLoader's) put back, so a later login reads the shipped rows.</summary>
