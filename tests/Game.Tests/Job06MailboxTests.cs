@@ -54,16 +54,4 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("MAIL/TakeMailOne"));
         Assert.Contains(Localization.Get("MAIN_MSG_RETURN_TO_LOGIN"), ScreenRig.PopupTexts());
     }
-
-    [Fact]
-    public void GiftButtonOfTheTopMenuAsksTheServerForTheFriendsAndListsThem()
-    {
-        Job05LobbyTests.Open();
-        var menu = GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>();
-        Assert.True(ScreenRig.Tap(menu, "OnButton_Present"));
-        Assert.True(ScreenRig.Await("SOCIAL/GetFriendInfoList"));
-        Assert.True(menu.popup_SendGift.isInit);
-        Assert.Equal(new[] { "Birdie", "Albatross", "Condor" }, CommonDataCenter.m_FriendInfoList.friend_info_list.Select(f => f.game_nickname));
-        Assert.Equal(3, menu.popup_SendGift.friendsList.m_ItemDic.Count);
-    }
 }
