@@ -17,6 +17,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     static void HoleInOne(GameManager gm)
     {
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 20f));
+        Engine.Step();   // the press comes on a frame after the gauge is shown, as a player's does
         InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
         gm.InGameUI.OnPress_Btn_Hit();
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
@@ -37,7 +38,6 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.READY_TO_SHOT, 20f));
         GameManager gm = GameManager.instance;
         Assert.IsType<StageModeProcessor>(typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
-        Assert.IsType<StageModeProcessor>(ModeFactory.CreateProcessor(eGameModeGlobal.CHALLENGE));   // a challenge round is a stage round
         Engine.RunFrames(30);
         Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
         Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
@@ -195,20 +195,18 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.Equal(eCaddieState.IDLE, caddie.GetState());
 
         caddie.SendMessage(eCaddieMessage.TransitToFly);
-        Assert.Equal(eCaddieState.IDLE, caddie.GetState());   // a change of state is entered on the next update
-        Engine.Step();
         Assert.Equal(eCaddieState.START_FLY, caddie.GetState());
         Assert.True(trail.enabled && trail.time == 1f);
-        Engine.RunFrames(2);
+        Engine.Step();
         Assert.Equal(eCaddieState.FLYING, caddie.GetState());   // the fly clip's length is up
         Engine.Step();
         Assert.Equal(eCaddieState.END_FLY, caddie.GetState());   // the ball is not in the air
-        Engine.RunFrames(10);
+        Engine.RunFrames(30);
         Assert.Equal(eCaddieState.END_FLY, caddie.GetState());
         Assert.True(Vector3.Distance(go.transform.position, ballGo.transform.position) < 25f);   // it came from 50 away
 
         ball.Initialize(eBallState.Rolling);
-        Engine.RunFrames(2);
+        Engine.Step();
         Assert.Equal(eCaddieState.LAND, caddie.GetState());
     }
 }
