@@ -45,13 +45,16 @@ public static partial class Program
 		{
 			Lobby(typeof(Loader_MainGlobal), MainLobby);
 			// wired on the panels the loader made (the stand-in's Instantiate copies no onClick or onFinished list): the level
-			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward
+			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward, the chat popup's
+			// scale tween ends in its close
 			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
 			var box = main.levelbox.gameObject.AddComponent<UIButton>();
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "Show"));
 			var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
 			daily.rouletteObj.GetComponent<TweenRotation>().onFinished.Add(new EventDelegate(daily, "OnFinished_Roulette"));
+			var chat = PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>();
+			chat.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(chat, "FinishTweenScale"));
 		};
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
@@ -77,8 +80,22 @@ public static partial class Program
 	{
 		var l = (Loader_ShopGlobal)c;
 		l.pfMainPanel = Panel<ShopGlobal_Main>(p => Add(p.Text_NpcDesc, typeof(DSTypewriterEffect), typeof(CheckDescriptor)));
-		l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p => Clear(ref p.parent));	// the loader hands over the shop's main panel
-		l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p => Clear(ref p.parent));
+		l.pfShopEquipPanel = Panel<Panel_ShopEquipment>(p =>
+		{
+			Clear(ref p.parent);	// the loader hands over the shop's main panel
+			Add(p.GameObject_Club, typeof(Panel_ShopEquipment_Club));	// its club, ball and bag pages with their product rows
+			Add(p.GameObject_Ball, typeof(Panel_ShopEquipment_Ball));
+			Add(p.GameObject_Bag, typeof(Panel_ShopEquipment_ClubBag));
+			Rows<ContentCell_Club>(p.GameObject_Club.GetComponent<Panel_ShopEquipment_Club>().WrapContent_Club);
+			Rows<ContentCell_Ball>(p.GameObject_Ball.GetComponent<Panel_ShopEquipment_Ball>().WrapContent_Ball);
+			Rows<ContentCell_ClubBag>(p.GameObject_Bag.GetComponent<Panel_ShopEquipment_ClubBag>().WrapContent_ClubBag);
+		});
+		l.pfShopCostumePanel = Panel<Panel_ShopCostume>(p =>
+		{
+			Clear(ref p.parent);
+			foreach (GameObject tab in new[] { p.ShopCostume_RandomPick.gameObject, p.GameObject_Mix, p.ShopCostume_Package.gameObject })
+				tab.SetActive(false);	// its tabs hidden until the shop opens one
+		});
 		l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
 		l.pfPopupCostumeList = Panel<Popup_CostumeList>();
 		l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
@@ -93,7 +110,7 @@ public static partial class Program
 		l.pfPanel_ShopPackage = Panel<Panel_ShopNew>(p =>
 		{
 			p.Category = ShopPages();
-			p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(Btn_ShopNewCategory));
+			p.Button_ShopNewCategory = Prefab(typeof(UIDragScrollView), typeof(UIButton), typeof(Btn_ShopNewCategory));	// its button on itself, as the group selects it
 			p.ButtonGroup_Category.buttons = new UIButton[0];	// a button a product page, added as the pages are made: none selected at the start
 			p.ButtonGroup_Category.startingState = false;
 		});
@@ -132,7 +149,11 @@ public static partial class Program
 		});
 		l.pfCostumeInfoPopup = Panel<Popup_CostumeInfo>();
 		l.pfCostumeManagePanel = Panel<ShopCostume_Manage>();
-		l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>();
+		l.pfCostumeEnchantPanel = Panel<ShopCostume_Enchant>(p =>
+		{
+			Rows<Container_EnchantCostume>(p.Wrap_EnchantCostume, r => Fill(r, 4));	// the costumes to pick, four cards a row down the list
+			p.Wrap_EnchantCostume.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
 		l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();
 		l.pfPopupMiniProfile = Panel<Popup_MiniProfile>();
 		l.pfPopupEquipItemList = Panel<Popup_EquipItemList>();
@@ -397,9 +418,10 @@ public static partial class Program
 		new GameObject("ResourceManager").AddComponent<ResourceManager>();
 		UnityEngine.Object.DontDestroyOnLoad(Wake(typeof(SoundManager), c =>	// kept from the first, as its Start keeps it
 		{
-			var m = (SoundManager)c;	// blank clips: the music of each theme (StageModeProcessor: 11), the lobby's and the map's
-			m.bgm = m.bg = Enumerable.Range(0, 11).Select(_ => new AudioClip()).ToArray();
-			m.bgmLobby = m.bgmStageMain = m.audio_JalmeTec = m.audio_FenretoBI = new AudioClip();
+			var m = (SoundManager)c;	// blank clips, each its own: the music and background of each theme (StageModeProcessor: 11), the lobby's, the map's, the logos'
+			m.bgm = Enumerable.Range(0, 11).Select(i => Clip("bgm" + i)).ToArray();
+			m.bg = Enumerable.Range(0, 11).Select(i => Clip("bg" + i)).ToArray();
+			(m.bgmLobby, m.bgmStageMain, m.audio_JalmeTec, m.audio_FenretoBI) = (Clip("bgmLobby"), Clip("bgmStageMain"), Clip("audio_JalmeTec"), Clip("audio_FenretoBI"));
 		}).gameObject);
 		Wake(typeof(StoryScriptManager), c => ((StoryScriptManager)c).pStoryScript = Panel<Panel_StoryScript>(p =>
 		{
@@ -446,7 +468,6 @@ public static partial class Program
 	{
 		var l = (Loader_MainGlobal)c;
 		l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
-		l.pfPopupFileIntegrityPanel = Panel<Popup_FileIntegrity>();
 		l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
 		l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
 		l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>
@@ -456,7 +477,12 @@ public static partial class Program
 		});
 		l.pfMailBox = MailBox();
 		l.pfPVPRanking = Ranking();
-		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p => Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject));
+		l.pfPopupFriendsInfo = Popup<Popup_FriendsInfo>(p =>
+		{
+			Rows<Slot_FriendList_Normal>(p.Info_FriendsList.WC_FriendList, r => r.parent = p.Info_FriendsList.gameObject);
+			Rows<Slot_FriendWaiting>(p.Info_AddFriends.WC_WaitingFriend);	// the add tab's requests and search results, under their tab
+			Rows<Slot_FriendSearch>(p.Info_AddFriends.WC_SearchFriend);
+		});
 		l.pfDailyBonus = Panel<Panel_DailyBonus>(p =>
 		{
 			Add(p.rouletteObj, typeof(TweenRotation));
@@ -524,7 +550,11 @@ public static partial class Program
 	});
 
 	/// <summary>The mailbox (the lobby's, the shop's and the map's) with its rows.</summary>
-	static GameObject MailBox() => Popup<Panel_MailBox>(p => Rows<MailBoxItem>(p.WrapContent_MailBox));
+	static GameObject MailBox() => Popup<Panel_MailBox>(p =>
+	{
+		Rows<MailBoxItem>(p.WrapContent_MailBox);
+		p.WrapContent_MailBox.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down
+	});
 
 	/// <summary>The events popup, whose banners scroll its banner list.</summary>
 	static GameObject EventList() => Popup<Panel_EventList>(p => Add(p.Banner, typeof(UIDragScrollView)));

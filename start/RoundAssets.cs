@@ -26,7 +26,7 @@ public static partial class Program
 	/// <summary>
 	/// The course model's ground in its plainest form, at the height of the cup the ground file's head places (read before
 	/// its bundle): a 30 m square green on layer 8 around the cup, open over the cup's 0.4 m square down to its floor
-	/// 0.2 m below, and the fairway around the green, reaching 100 m past the tee and the cup.
+	/// 0.2 m below, and the fairway around the green, reaching 150 m past the tee and the cup.
 	/// </summary>
 	static void Course(Transform parent, Vector3 tee, Vector3 cup)
 	{
@@ -46,7 +46,7 @@ public static partial class Program
 			Box(tag, cup + new Vector3(-inner, 0f, outerZ0), cup + new Vector3(inner, -depth, -inner));
 			Box(tag, cup + new Vector3(-inner, 0f, inner), cup + new Vector3(inner, -depth, outerZ1));
 		}
-		const float green = 15f, reach = 100f;
+		const float green = 15f, reach = 150f;
 		Ring("Green", 0.2f, -green, green, -green, green, 10f);
 		Ring("Fairway", green, Mathf.Min(tee.x - cup.x, 0f) - reach, Mathf.Max(tee.x - cup.x, 0f) + reach,
 			Mathf.Min(tee.z - cup.z, 0f) - reach, Mathf.Max(tee.z - cup.z, 0f) + reach, 10f);

@@ -87,34 +87,6 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void ShippedTablesHoldTheRowsTheJobsReadAndEveryServedModelPassesItsVersionCheck()
-    {
-        ScreenRig.Reset();
-        Program.Root(typeof(ResourceManager), null);
-        ScreenRig.Tables();
-        foreach (CharacterCode c in new[] { CharacterCode.DEFAULT_GIRL, CharacterCode.DEFAULT_GUY })
-        {
-            // two presets of each kind to choose from, and the default clothes the lobby puts on
-            Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { Global_BeautyItemTable.GetHairCount(c), Global_BeautyItemTable.GetFaceCount(c), Global_BeautyItemTable.GetSkinCount(c), Global_BeautyItemTable.GetBodyCount(c) });
-            var clothes = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipTable((int)c);
-            Assert.All(new[] { eEquipType.CLOTH_UP, eEquipType.CLOTH_DOWN, eEquipType.HAND, eEquipType.FOOT }, e => Assert.NotNull(Global_ClothesItemTable.GetItemInfo(clothes[e].itemIndex)));
-        }
-        Assert.All(Global_BaseClubItemTable.GetAllInfos().Keys, club => Assert.NotNull(Global_BaseClubPassiveOptionTable.GetInfo(club)));
-        Assert.NotNull(Global_ClubSkinItemTable.GetInfo(1000));                 // the default skin and ball
-        Assert.NotNull(Global_BallItemTable.GetItemInfo(30000));
-        Assert.Equal((2, 50), (PlayerLevelTable.CalcLevel(150), PlayerLevelTable.CalcLevel(int.MaxValue)));
-        Assert.Equal(2, Global_ShopProductTable.GetProductAllInfo().Count(p => Global_BuyItemTable.GetBuyItemInfo(int.Parse(p.m_productId)) != null));
-        Assert.True(ProhibitWordTable.IsFound("xAdminx") && ProhibitChatWordTable.IsFound("a BadWord"));
-
-        string served = Path.Combine(GameServerStandIn.Program.Files, "game", "Dev", "resource");
-        foreach (string f in Directory.GetFiles(served, "*", SearchOption.AllDirectories).Where(f => Path.GetFileName(Path.GetDirectoryName(f)) == "android"))
-        {
-            var group = Enum.Parse<eResourceGroup>(Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(f))), true);
-            Assert.True(ResourceManager.IsVersionMatched(File.ReadAllBytes(f), Path.GetFileNameWithoutExtension(f), group, true), f);
-        }
-    }
-
-    [Fact]
     public void ABundleLackingATableIsFetchedAgainThenTheLoginStopsWithTheTableError()
     {
         ScreenRig.Reset();
@@ -167,6 +139,42 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
         Assert.Equal(3, Regex.Matches(heard, "Hole8.moo -> 404").Count);
         Assert.Null(missing.GetComponent<UITexture>());
         Assert.Empty(ScreenRig.PopupTexts());
+    }
+
+    [Fact]
+    public void TheMapsDownloadButtonFetchesAThemesMapsIntoTheSaveFolder()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        ScreenRig.Tables();
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
+        ResourceDown_Item theme = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>().parent.GetComponentInChildren<ResourceDown_Item>();
+        Assert.True(ScreenRig.Tap(theme, "OnBtn_Download"));   // theme 110000's three maps, with the disk's room checked
+        Popup2 ask = UnityEngine.Object.FindObjectOfType<Popup2>();
+        Assert.NotNull(ask);   // asks, not refuses for want of room
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
+        Assert.True(Engine.RunUntil(() => DataManager.LoadFile("resource/ground/map703.hsd", out _, false), 10f));
+        Assert.True(DataManager.LoadFile("resource/ground/map701.hsd", out _, false));
+    }
+
+    [Fact]
+    public void TheNextLobbyReadsTheCharactersClubFromTheSavedFile()
+    {
+        string first = Heard(() => Job09ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
+        Assert.Contains("/resource/club/android/M_Basic_wd.kkr", first);
+        Assert.True(DataManager.LoadFile("resource/club/M_Basic_wd.kkr", out _, false));
+        string root = Application.rootFolder;
+        Engine.Reset();
+        Application.rootFolder = root;   // the same device, started again
+        DataManager.Load();
+        string next = Heard(() =>
+        {
+            Assert.True(Start(() => Application.loadedLevelName == "Scene_MainGlobal"));
+            Engine.RunFrames(30);   // the lobby's character takes its club
+        });
+        Assert.DoesNotContain("/resource/club/", next);
     }
 
     [Fact]

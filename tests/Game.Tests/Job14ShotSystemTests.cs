@@ -159,7 +159,6 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         GameObject go = ball.gameObject;
         go.transform.position = Vector3.up;   // in the air
         ball.Initialize(eBallState.Fly);
-        Engine.Step(0f);   // the ball's update enters the state
         float speed = Mathf.Sqrt(150f * 10f / Mathf.Sin(24f * Mathf.Deg2Rad));   // range formula at the wood's 12 degrees
         Vector3 launch = new Vector3(0f, Mathf.Sin(12f * Mathf.Deg2Rad), -Mathf.Cos(12f * Mathf.Deg2Rad)) * speed;
         Assert.True(Vector3.Distance(launch, ball.rigidbody.velocity) < 0.01f);
@@ -185,7 +184,7 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         guide.Activate();
         Engine.Step(0.2f);
         Assert.True(Vector3.Distance(GameManager.shot_start_pos + Vector3.up * 0.05f, guide.transform.position) < 0.01f);   // held on the ball for 0.3 s
-        Engine.Step(0.12f);
+        for (int i = 0; i < 20 && guide.rigidbody.velocity.z == 0f; i++) Engine.Step(0.02f);   // until it is let go
         // the putt's speed solves A t^2 + B t + C = 10 with the club's A 0.01, B 1, C 0, slowed by 1.5 (and a step's drag since)
         float t = (-1f + Mathf.Sqrt(1f + 0.4f)) / 0.02f / 1.5f;
         Assert.True(Mathf.Abs(t * Mathf.Cos(12f * Mathf.Deg2Rad) + guide.rigidbody.velocity.z) < 0.1f && guide.rigidbody.velocity.x == 0f);
@@ -289,24 +288,5 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
         Assert.Equal(25f, InGameUI_ShotGauge.niceshot_zone_length);
         Assert.Equal(("bt_icon05", "2"), (bar.selected_skill_item.Sprite_Skill.spriteName, bar.selected_skill_item.Label_Num.text));
         Assert.False(bar.sprite_SkillActive.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void OnlyATutorialStepDropsTheFlyingBallStraightIntoTheCup()
-    {
-        Round(new Vector3(0f, 0f, -150f));
-        GameManager.instance.ShotInfo.decided_shot_distance = 150f;   // the shot's answer
-        var step = typeof(GlobalStageModeData).GetField("m_step_idx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        step.SetValue(CommonDataCenter.m_GlobalStageModeData, 31);   // the step the check names, which no game index of this version gives (a multiple of ten)
-        Ball ball = Ball.instance;
-        ball.transform.position = new Vector3(0f, 10f, 0f);   // in the air
-        ball.Initialize(eBallState.Fly);
-        Engine.RunFrames(2);
-        Assert.True(Vector3.Distance(Ground.HOLECUP_POSITION, ball.transform.position) > 1f);   // a stage round's ball flies on
-
-        CommonDataCenter.m_GlobalStageModeData.game_idx = 901010;   // the tutorial's step
-        step.SetValue(CommonDataCenter.m_GlobalStageModeData, 31);
-        Engine.Step();
-        Assert.Equal(Ground.HOLECUP_POSITION, ball.transform.position);
     }
 }

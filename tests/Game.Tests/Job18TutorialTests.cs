@@ -61,21 +61,40 @@ public class Job18TutorialTests
     }
 
     [Fact]
+    public void TheLockersCostumeAndClubTutorialsRunTheirStepsAsTheirButtonsAreTapped()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the costume tab's offer
+        Tutorial_Processor tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_SELECT);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit costume
+        Assert.True(ScreenRig.Tap(TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_INFO_EQUIP).obBtn, "OnBtn_Click"));   // its lit equip button
+        tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_LAST);
+        Assert.True(Engine.RunUntil(() => ScreenRig.Tap(tutorial, "OnBtn_Blur") && !Tutorial_Manager.Instance.is_tutorial, 5f));   // its last line read, it ends
+
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the club tab's offer
+        tutorial = TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_SHOW_UPGRADE_POPUP);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit upgrade button
+        TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_BUTTON_PLUS_1);
+    }
+
+    [Fact]
     public void AReturningPlayerResumesTheStepOfTheStageAndAnEndingStepClosesTheTutorial()
     {
         Tutorial_Manager m = Manager("veteran", 3);
         Assert.False(m.TutorialCheck());
         CommonDataCenter.m_GlobalStageModeData.game_idx = 110030;   // step 3 of the first licence
         m.Start_Tutorial();
-        Engine.Step();
         Tutorial_Processor proc = Tutorial_Processor.instance;
         Assert.Equal(eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING, proc.GetState());
 
         proc.Activate(eTutorialState_Global.INGAME_STEP2_ONGREEN);
-        Engine.Step();
         proc.Process_Step();   // the last step of a segment ends the run
-        Engine.Step();
-        Assert.False(proc.gameObject.activeSelf);
+        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
         Assert.False(m.is_tutorial);
     }
 

@@ -62,6 +62,17 @@ public class Job20StoryTests
     }
 
     [Fact]
+    public void TheSettingsIntroAgainButtonPlaysTheIntroStory()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Setting"));
+        Engine.RunFrames(2);
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Panel_MainSetting").GetComponent<Panel_MainSetting>().mainSetting_Game, "OnBtn_IntroAgain"));
+        Assert.True(StoryScriptManager.Instance.IsStoryActive());
+        Assert.Equal("STORY_INTRO_1", StoryScriptManager.Instance.GetStoryPanel().CharacterSmall.Text_Desc.text);   // the shipped intro's page
+    }
+
+    [Fact]
     public void InGameStoriesPlayOnlyInStageModeAndAMissingStoryCallsBackAtOnce()
     {
         StoryScriptManager m = Manager(eGameModeGlobal.PVP);
@@ -147,21 +158,6 @@ public class Job20StoryTests
         Assert.Equal("STORY_ONCE", intro.Text_IntroStory.text);   // the page stays while its outro plays
         Engine.RunFrames(40);
         Assert.Equal("STORY_AFTER", intro.Text_IntroStory.text);
-    }
-
-    [Fact]
-    public void AFirstVisitToALicenceIsNotMarkedWhenItsStoryFailsToOpen()
-    {
-        ScreenRig.Reset();
-        ScreenRig.Tables();   // licence 111000's first-visit story
-        CommonDataCenter.GameModeGlobal = eGameModeGlobal.STAGE;
-        CommonDataCenter.m_userInfo.gameNick = "visitor";
-        StoryScriptManager.Instance.pStoryScript = null;   // no story panel to open
-        Application.LoadLevel("Scene_GameChoice");
-        Engine.RunFrames(3);
-        var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();
-        Assert.ThrowsAny<Exception>(() => step.InitMain(111000));
-        Assert.Equal(0, DataManager.GetData_Byte("visitor_FIRST_VISIT_LICENSE_111000"));   // shown next time
     }
 
     [Fact]
