@@ -750,7 +750,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
                             if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP)
                             {
-                                progress_popup.Activate((SC_StageModeShotResult)shot_result_packet, type);
+                                progress_popup.Activate(shot_result_packet as SC_StageModeShotResult, type);
                             }
                             else
                             {

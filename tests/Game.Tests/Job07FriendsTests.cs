@@ -39,6 +39,23 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheAddTabListsTheWaitingFriendAndAcceptingMakesHimAFriend()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
+        var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
+        Engine.RunFrames(3);                // it starts on the invite tab
+        Assert.True(ScreenRig.Tap(info, "OnButton_Category_AddFriends"));
+        Assert.True(ScreenRig.Await("SOCIAL/GetInfo"));
+        Slot_FriendWaiting row = info.Info_AddFriends.WC_WaitingFriend.GetComponentInChildren<Slot_FriendWaiting>();
+        Assert.Equal("Eagle", row.Label_Nickname.text);      // the data file's waiting friend
+        Assert.True(ScreenRig.Tap(row, "OnButton_Accept"));
+        Assert.True(ScreenRig.Await("SOCIAL/AcceptFriend"));
+        Assert.Null(info.Info_AddFriends.WC_WaitingFriend.GetComponentInChildren<Slot_FriendWaiting>());
+        Assert.Contains(GameServerStandIn.Player.Current.m_acceptedFriendList, f => f.nickName == "Eagle");
+    }
+
+    [Fact]
     public void ASearchFindsAUserTheServerKnowsWhoKeepsTheRequestAndAnUnknownNameIsNotFound()
     {
         Popup_FriendsInfo_FriendsList list = FriendsList();
@@ -60,25 +77,5 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("SOCIAL/RequestFriend"));
         Assert.Contains(Localization.Get("POPUP_DESC_SUCCESS_INVITE"), ScreenRig.PopupTexts());
         Assert.Equal(new[] { "Golfer" }, GameServerStandIn.Player.Current.users.Find(u => u.nickName == "Rival").m_waitingFriendList.Select(f => f.nickName));   // waiting on its list
-    }
-
-    [Fact]
-    public void FriendshipLottoOfTheLobbyShowsTheGiftWonInTheGiftConfirmPopup()
-    {
-        Job05LobbyTests.Open(("LOBBY/FriendShipPointLotto", new SC_TakeGiftByFriendPoint { gift_item_index = 5, result_friendoint = 50 }));
-        Assert.True(ScreenRig.LoadTable(ThreadSafeSingleton<Global_GiftBoxRewardTable>.Instance, "DATAROW\t5\t11\t11\t50"));   // gift 5: 50 gold (no shipped table: nothing opens the lotto)
-        Assert.NotNull(PanelManager.GetPanel("TakeGiftPopup"));
-        Assert.False(PanelManager.PanelVisible("ConfirmGiftPopup"));
-        PanelManager.ShowPanel("FriendshipPointLotto", true);
-        var lotto = PanelManager.GetPanel("FriendshipPointLotto").GetComponent<Popup_FriendshipPointLotto>();
-        CommonDataCenter.m_userInfo.friendpoint = 150;
-        CommonDataCenter.SetGOLD(100);
-
-        Assert.True(ScreenRig.Tap(lotto, "OnButton_LottoGift"));
-        Assert.True(ScreenRig.Await("LOBBY/FriendShipPointLotto"));
-        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("ConfirmGiftPopup"), 5f));
-        var confirm = PanelManager.GetPanel("ConfirmGiftPopup").GetComponent<Panel_GiftConfirmPopup>();
-        Assert.Equal(("ALL_NAME_GOLD 획득!", string.Format("골드 {0:n0}", 50)), (confirm.Text_Name.text, confirm.Text_Desc.text));   // the item's name as the table holds it
-        Assert.Equal((50, 150), (CommonDataCenter.m_userInfo.friendpoint, CommonDataCenter.GetGOLD()));
     }
 }

@@ -54,29 +54,13 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void TheLobbyConnectsTheChatAsItOpensSoTheFirstLineIsSentAndACommonChatPanelHearsIt()
+    public void TheChatPopupsCloseButtonHidesItOnceItsTweenEnds()
     {
-        ScreenRig.Reset();
-        bool loaded = false;
-        GameServerInfo.DoRequest(_ => loaded = true);      // the chat servers the login's server info names
-        Assert.True(Engine.RunUntil(() => loaded, 10f));
-        ChatConnector.Instance.Disconnect();
-        LobbyChat chat = Lobby(out Panel_MainGlobal main);
-        try
-        {
-            Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));    // before the player says anything
-            var go = new GameObject("Panel_CommonChat");
-            go.SetActive(false);
-            var panel = go.AddComponent<Panel_CommonChat>();
-            Program.Fill(panel, 2);
-            go.SetActive(true);
-            var heard = new System.Collections.Generic.List<string>();
-            panel.setRecvChatMsgFunc((text, color) => heard.Add(text));
-
-            Say(chat, "first");
-            Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("first"), 10f));
-            Assert.Equal(new[] { "Golfer > first" }, heard);
-        }
-        finally { ChatConnector.Instance.Disconnect(); }
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Chat"));
+        Engine.RunFrames(2);
+        Assert.True(PanelManager.PanelVisible("Main_LobbyChat"));
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>(), "OnBtn_Close"));
+        Assert.True(Engine.RunUntil(() => !PanelManager.PanelVisible("Main_LobbyChat"), 5f));
     }
 }

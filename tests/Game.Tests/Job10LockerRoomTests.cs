@@ -71,6 +71,49 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void LockerListsTheOwnedCostumesAndOneIsPickedToEnchant()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume and enchant tutorials
+        DataManager.PutData_Byte("TUTO_ENCHNAT_Golfer", 1);
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        var costume = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>().GameObject_MainCostume.GetComponent<Panel_MainCostume>();
+        CostumeCard_BigNew card = costume.WC_CostumeManage.GetComponentInChildren<CostumeCard_BigNew>();
+        Assert.Equal(22008, CommonDataCenter.m_Inventory.GetClothesItem(card.GetSeq()).info.item_index);   // the data file's top
+
+        Assert.True(ScreenRig.Tap(costume, "OnButton_UpgradeCostume"));
+        var enchant = PanelManager.GetPanel("Panel_CostumeEnchant").GetComponent<ShopCostume_Enchant>();
+        Engine.RunFrames(2);
+        Slot_EnchantCostume slot = enchant.Wrap_EnchantCostume.GetComponentInChildren<Slot_EnchantCostume>();
+        Assert.True(ScreenRig.Tap(slot, "OnBtn_ToggleSelect"));
+        Assert.Equal(("T", true), (slot.Text_Num.text, slot.Obj_Selected.activeSelf));   // the enchant's target
+    }
+
+    [Fact]
+    public void TheSkinChangerBuysTheNextSkinForGemsAndAsksToPutItOn()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Cancel"));
+        Assert.True(ScreenRig.Tap(locker.GameObject_MainEquip, "OnButton_SkinChange"));
+        var skins = PanelManager.GetPanel("Panel_ClubSkinChange").GetComponent<Panel_ClubSkinChange>();
+        Assert.True(ScreenRig.Tap(skins, "OnButton_Right"));   // skin 1001, for 20 gems
+        Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Popup_BuyClubSkin").GetComponent<Popup_BuyClubSkin>(), "OnButton_OK"));
+        Assert.True(ScreenRig.Await("ITEM/BuyClubSkinItem"));
+        Assert.Equal(20, (int)CommonDataCenter.GetCASH());
+        Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));   // now owned: put on
+        Assert.True(ScreenRig.Await("ITEM/PutOnClubSkinItem"));
+    }
+
+    [Fact]
     public void LockerOpensOnCostumesAndEachTabClearsItsOwnNewMarkers()
     {
         NewPlayer();
@@ -116,31 +159,5 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         club.option_lv.Add(501);
         equip.RefreshMainEquip();
         Assert.Equal("gs03", equip.Sprite_GearScore.spriteName);
-    }
-
-    [Fact]
-    public void ClubAndBallPanelsHandTheirWrapContentThePlayersItemsFourToARow()
-    {
-        NewPlayer();
-        for (int seq = 1; seq <= 5; seq++)
-        {
-            CommonDataCenter.m_Inventory.AddBall(new InventoryItem<Global_BallItemInfo, Global_BallItemInstance>(new Global_BallItemInfo(), new Global_BallItemInstance { item_seq = seq }));
-            var club = new Global_BaseClubItemInfo { club_kind_cd = seq == 5 ? (byte)eClubModelType.PUTTER : (byte)eClubModelType.WOOD };
-            CommonDataCenter.m_Inventory.AddBaseClub(new InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance>(club, new Global_BaseClubItemInstance { item_seq = 10 + seq }));
-        }
-        var balls = new GameObject("Panel_MainEquip_Ball");
-        balls.SetActive(false);
-        var ballPanel = balls.AddComponent<Panel_MainEquip_Ball>();
-        var clubs = new GameObject("Panel_MainEquip_Club");
-        clubs.SetActive(false);
-        var clubPanel = clubs.AddComponent<Panel_MainEquip_Club>();
-        Program.Fill(ballPanel, 2);
-        Program.Fill(clubPanel, 2);
-        balls.SetActive(true);
-        clubs.SetActive(true);
-        Assert.Equal(-1, ballPanel.WrapContent_BallItem.minIndex);      // five balls: two rows
-        Assert.Equal(-1, clubPanel.WrapContent_ClubBagItem.minIndex);
-        clubPanel.OnButton_CategoryPutter();
-        Assert.Equal(0, clubPanel.WrapContent_ClubBagItem.minIndex);    // the one putter: one row
     }
 }

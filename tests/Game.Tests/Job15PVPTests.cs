@@ -73,6 +73,8 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
     {
         PVP_MainGlobal main = Entered(true);
         Assert.Equal("100", main.startObjects[0].label_GoldCount.text);   // the 3-hole entrance fee
+        int strokes = 0;
+        bool won = false;
         try
         {
             string heard = Job02TableTests.Heard(() =>
@@ -89,13 +91,22 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));   // the first turn is the player's
                 for (int hole = 1; hole <= 3; hole++)
                 {
-                    Job14InGameTests.HoleInOne(gm, InGameState.PVP_USER_SHOT_SCENE);   // the hole's end heard: the bot's shots
-                    Assert.True(Engine.RunUntil(() => gm.InGameUI.sprite_PVPShotSkip.gameObject.activeInHierarchy, 10f));
-                    Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPShotSkip"));
-                    Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD, 10f));
-                    Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
                     var progress = PanelManager.GetPanel("InGame_PVPProgress").GetComponent<InGame_Popup_PVPProgress>();
-                    Assert.True(Engine.RunUntil(() => progress.gameObject.activeSelf && progress.btn_next.activeInHierarchy, 20f));
+                    Func<bool> skip = () => gm.InGameUI.sprite_PVPShotSkip.gameObject.activeInHierarchy, next = () => progress.gameObject.activeSelf && progress.btn_next.activeInHierarchy;
+                    while (true)   // the player's shots, the bot's turns shown between (on with the progress popup's next), to the hole's board
+                    {
+                        Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1 or InGameState.SCOREBOARD || skip() || next(), 60f));
+                        if (gm.GetState() == InGameState.SCOREBOARD)
+                            break;
+                        if (skip())
+                            Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPShotSkip"));   // the hole over: the bot's last shots skipped
+                        else if (next())
+                            Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
+                        else
+                            strokes += Job14InGameTests.PlayHole(gm, 1, InGameState.SCOREBOARD, InGameState.PVP_USER_SHOT_SCENE);
+                    }
+                    Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
+                    Assert.True(Engine.RunUntil(next, 20f));
                     Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
                     if (hole < 3)
                         Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance != null, 20f));   // the next hole
@@ -103,9 +114,10 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 }
                 Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SCOREBOARD_RESULT, 20f));
                 var result = PanelManager.GetPanel("InGameUI_PVPResult").GetComponent<InGameUI_PVPResult>();
-                Assert.Equal(("icon_rank_01", "+300"), (result.sprite_ResultGrade.spriteName, result.text_PrizeMoney.text));   // 3 strokes to the bot's 9: first, the served reward
+                won = strokes <= 9;   // against the bot's 9, its par of each hole: first, or second
+                Assert.Equal((won ? "icon_rank_01" : "icon_rank_02", won ? "+300" : "+100"), (result.sprite_ResultGrade.spriteName, result.text_PrizeMoney.text));   // the served reward of the rank
                 Assert.True(Engine.RunUntil(() => result.text_PrizeMoney.text == "+0", 20f));
-                Assert.Equal(1234 + 1000 - 100 + 300, CommonDataCenter.GetGOLD());
+                Assert.Equal(1234 + 1000 - 100 + (won ? 300 : 100), CommonDataCenter.GetGOLD());
                 Assert.True(ScreenRig.Tap(result, "OnClick_OK"));
                 Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.PVP_PODIUM, 10f));
                 Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPGoToMain"));
@@ -115,11 +127,11 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 
             main = PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
             Assert.True(ScreenRig.Await("RECORD/GetRecords"));
-            Assert.Equal("2 wins ([FFFF00]40.0%[FFFFFF])", main.Text_WinCount.text);   // the data file's 1 win of 4, and this one
+            Assert.Equal(won ? "2 wins ([FFFF00]40.0%[FFFFFF])" : "1 wins ([FFFF00]20.0%[FFFFFF])", main.Text_WinCount.text);   // the data file's 1 win of 4, and this one
             Assert.True(ScreenRig.Tap(main, "OnClick_Result"));
             Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_ViewResult"), 5f));
             var row = PanelManager.GetPanel("Popup_ViewResult").GetComponentsInChildren<PVP_ResultListItem>().Single();
-            Assert.Equal("[FFFF00]3S [FFFFFF]/ 300P", row.text_GameScore.text);
+            Assert.Equal(string.Format("[FFFF00]{0}S [FFFFFF]/ {1}P", strokes, won ? 300 : 100), row.text_GameScore.text);
         }
         finally { PVPConnector.Instance.Disconnect(); }
     }

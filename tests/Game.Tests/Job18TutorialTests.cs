@@ -51,6 +51,35 @@ public class Job18TutorialTests
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
         TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_BTN_PRESS);   // the round's own lesson, up to its first press of the shot button
         Assert.True(Tutorial_Manager.Instance.is_tutorial);
+        GameManager gm = GameManager.instance;
+        gm.InGameUI.OnPress_Btn_Hit();   // the lesson's shot: the gauge rises and stops itself, the release shoots
+        TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_STOP);
+        gm.InGameUI.OnRelease_Btn_Hit();
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.NICE_SHOT_FLYING, 10f));
+        TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY_INTRO);   // the ball lands, and the lesson goes on from where it rests
+        Assert.True(GameManager.shot_start_pos.z > 100f);
+    }
+
+    [Fact]
+    public void TheLockersCostumeAndClubTutorialsRunTheirStepsAsTheirButtonsAreTapped()
+    {
+        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the costume tab's offer
+        Tutorial_Processor tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_SELECT);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit costume
+        Assert.True(ScreenRig.Tap(TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_INFO_EQUIP).obBtn, "OnBtn_Click"));   // its lit equip button
+        tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_LAST);
+        Assert.True(Engine.RunUntil(() => ScreenRig.Tap(tutorial, "OnBtn_Blur") && !Tutorial_Manager.Instance.is_tutorial, 5f));   // its last line read, it ends
+
+        Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
+        Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the club tab's offer
+        tutorial = TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_SHOW_UPGRADE_POPUP);
+        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit upgrade button
+        TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_BUTTON_PLUS_1);
     }
 
     [Fact]
@@ -60,15 +89,12 @@ public class Job18TutorialTests
         Assert.False(m.TutorialCheck());
         CommonDataCenter.m_GlobalStageModeData.game_idx = 110030;   // step 3 of the first licence
         m.Start_Tutorial();
-        Engine.Step();
         Tutorial_Processor proc = Tutorial_Processor.instance;
         Assert.Equal(eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING, proc.GetState());
 
         proc.Activate(eTutorialState_Global.INGAME_STEP2_ONGREEN);
-        Engine.Step();
         proc.Process_Step();   // the last step of a segment ends the run
-        Engine.Step();
-        Assert.False(proc.gameObject.activeSelf);
+        Assert.Equal(eTutorialState_Global.NONE, proc.GetState());
         Assert.False(m.is_tutorial);
     }
 
