@@ -10,17 +10,16 @@ using Xunit;
 public class Job05LobbyTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The lobby as the start builds it after the login (the shipped tables read), for a player named Golfer on both
-    /// sides, with the server's answers if given.</summary>
-    public static Panel_MainGlobal Open(params (string route, object packet)[] answers)
+    /// sides.</summary>
+    public static Panel_MainGlobal Open()
     {
         GameServerFixture.LoggedIn();
         ScreenRig.Tables();
-        return Enter(answers);
+        return Enter();
     }
 
-    static Panel_MainGlobal Enter(params (string route, object packet)[] answers)
+    static Panel_MainGlobal Enter()
     {
-        if (answers.Length > 0) GameServerFixture.Answers(answers);
         CommonDataCenter.m_Main.user_info.gameNick = GameServerStandIn.Player.Current.userInfo.gameNick = "Golfer";
         Application.LoadLevel("Scene_MainGlobal");
         Engine.RunFrames(3);

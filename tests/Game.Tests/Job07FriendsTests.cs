@@ -9,12 +9,12 @@ using Xunit;
 // Social_Manager, Popup_MiniProfile.
 public class Job07FriendsTests : IClassFixture<GameServerFixture>
 {
-    /// <summary>The lobby's friends popup on its list tab, with the server's answers if given.</summary>
-    static Popup_FriendsInfo_FriendsList FriendsList(params (string route, object packet)[] answers)
+    /// <summary>The lobby's friends popup on its list tab.</summary>
+    static Popup_FriendsInfo_FriendsList FriendsList()
     {
         Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // the served texts
         Localization.language = "English";
-        Panel_MainGlobal main = Job05LobbyTests.Open(answers);
+        Panel_MainGlobal main = Job05LobbyTests.Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
         var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
         Assert.True(info.gameObject.activeSelf);
