@@ -271,8 +271,8 @@ public static partial class Program
 			loader.GetField(gm.Name).SetValue(c, Wake(gm, g =>
 			{
 				gm.GetField("InGameUI").SetValue(g, hud);	// the loader's UI, handed over as the loader wakes
-				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());
-				gm.GetField("BallTrailMat")?.SetValue(g, Enumerable.Range(0, 4).Select(i => new Material((Shader)null)).ToArray());	// a replayed shot's trail a slot	// a green a level
+				gm.GetField("PMaterial_Green").SetValue(g, Enumerable.Range(0, 4).Select(i => new PhysicMaterial(((Shared.eGreenLevel)i).ToString())).ToArray());	// a green a level
+				gm.GetField("BallTrailMat")?.SetValue(g, Enumerable.Range(0, 4).Select(i => new Material((Shader)null)).ToArray());	// a replayed shot's trail a slot
 				Fill(g, 8);
 				Add(Part(g, "splash_EF"), typeof(EnableThisTimed));	// the turn's effect, which hides itself after its time
 				Add(Part(g, "BallTrailObjPvp"), typeof(TrailRenderer));	// the trail of a replayed PVP shot
