@@ -142,6 +142,42 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheMapsDownloadButtonFetchesAThemesMapsIntoTheSaveFolder()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        ScreenRig.Tables();
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
+        ResourceDown_Item theme = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>().parent.GetComponentInChildren<ResourceDown_Item>();
+        Assert.True(ScreenRig.Tap(theme, "OnBtn_Download"));   // theme 110000's three maps, with the disk's room checked
+        Popup2 ask = UnityEngine.Object.FindObjectOfType<Popup2>();
+        Assert.NotNull(ask);   // asks, not refuses for want of room
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
+        Assert.True(Engine.RunUntil(() => DataManager.LoadFile("resource/ground/map703.hsd", out _, false), 10f));
+        Assert.True(DataManager.LoadFile("resource/ground/map701.hsd", out _, false));
+    }
+
+    [Fact]
+    public void TheNextLobbyReadsTheCharactersClubFromTheSavedFile()
+    {
+        string first = Heard(() => Job09ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
+        Assert.Contains("/resource/club/android/M_Basic_wd.kkr", first);
+        Assert.True(DataManager.LoadFile("resource/club/M_Basic_wd.kkr", out _, false));
+        string root = Application.rootFolder;
+        Engine.Reset();
+        Application.rootFolder = root;   // the same device, started again
+        DataManager.Load();
+        string next = Heard(() =>
+        {
+            Assert.True(Start(() => Application.loadedLevelName == "Scene_MainGlobal"));
+            Engine.RunFrames(30);   // the lobby's character takes its club
+        });
+        Assert.DoesNotContain("/resource/club/", next);
+    }
+
+    [Fact]
     public void AMapDownloadRefusesASecondOneAndClosingItAsksThenCancels()
     {
         ScreenRig.Reset();
