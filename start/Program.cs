@@ -257,6 +257,12 @@ public static partial class Program
 				("WindMeter", new[] { typeof(MeshRenderer) }), ("WindMeter.wind_arrow", new[] { typeof(MeshRenderer), typeof(TweenPosition), typeof(TweenScale) }),
 				("WindMeter.Effect_Blur", new[] { typeof(TweenAlpha) }), ("WindMeter.sprite_bg", new[] { typeof(TweenRotation) }) })
 				if (Part(hud, path) != null) Add(Part(hud, path), types);
+			if (Part(hud, "Effect_SlowMotion") is Component slowMotion)	// the screen effect of a putt's slow motion near the cup
+			{
+				var effect = slowMotion.gameObject.AddComponent<InGameUI_SlowEffect>();
+				Fill(effect, 2);
+				Add(effect.effectObject, typeof(MeshRenderer));
+			}
 			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
 			gauge.thumb = Child(gauge, "thumb").transform;
@@ -272,7 +278,8 @@ public static partial class Program
 				var clips = Part(g, camera).GetComponent<Animation>();	// its blank clips: the nice shots' (the first plays by default) and the podium's
 				foreach (string clip in new[] { "Camera", "Camera2", "Camera3", "PVP_award" }) clips.AddClip(new AnimationClip { name = clip }, clip);
 				clips.clip = clips.GetClip("Camera");
-				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(MeshRenderer));	// the putting guide ball
+				Add(Part(g, "PuttingBallPredictor"), typeof(TrailRenderer), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));	// the putting guide ball
+				Add(Part(g, "BallTrailObj"), typeof(TrailRenderer));	// the putt's trail behind the ball
 				foreach (string grid in new[] { "PuttingGrid", "PuttingGrid.lineObject", "PuttingGrid.quadsObject" }) Add(Part(g, grid), typeof(MeshFilter), typeof(MeshRenderer));
 				Part(g, "PuttingGrid").gameObject.SetActive(false);	// shown on the green
 				((Renderer)Part(g, "ShotPredictor.lineRenderer")).sharedMaterial = new Material((Shader)null);
@@ -326,7 +333,18 @@ public static partial class Program
 			Fill(go.AddComponent(type), 8);
 		}
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
-		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object }) Add(warp, typeof(SphereCollider));	// the mouths it sizes
+		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object })
+		{
+			Add(warp, typeof(SphereCollider));	// the mouth it sizes
+			warp.collider.isTrigger = true;
+			var mouth = Child(warp, "WarpCollider").AddComponent<WarpCollider>();	// the trigger that sends a ball in, 3 m round
+			mouth.warp_in = warp;
+			var inside = mouth.gameObject.AddComponent<SphereCollider>();
+			inside.isTrigger = true;
+			inside.radius = 3f;
+		}
+		foreach (Flying_Object trigger in new Flying_Object[] { items.PipeIn_Object, items.gold_coin, items.silver_coin, items.bronze_coin })
+			trigger.gameObject.AddComponent<SphereCollider>().isTrigger = true;	// a pipe's mouth and a coin, passed through by the ball
 		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
 		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coins, faded by the camera
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())
