@@ -1019,7 +1019,7 @@ public class Character_AI : MonoBehaviour
 				m_animation.Play(m_animations[ani]);
 			}
 			
-			if(face != null)
+			if(face != null && m_animations.ContainsKey(ani))
 			{
 				face.ani_time = m_animation[m_animations[ani]].clip.length;
 			}
