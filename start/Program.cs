@@ -267,6 +267,12 @@ public static partial class Program
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
 			gauge.thumb = Child(gauge, "thumb").transform;
 			var meter = Part(hud, "WindMeter");
+			if (meter is InGameUI_WindMiter_AI)	// the AI round's wind blur, shown as the round opens, ends with its fade (the bot's shot waits for it)
+			{
+				var blur = Part(meter, "Effect_Blur").GetComponent<TweenAlpha>();
+				blur.eventReceiver = meter.gameObject;	// kept by Instantiate, which copies no onFinished list
+				blur.callWhenFinished = "OnFinished_Effect";
+			}
 			meter.GetType().GetField("arrow_material").SetValue(meter, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });	// a colour a wind band
 			loader.GetField(gm.Name).SetValue(c, Wake(gm, g =>
 			{

@@ -27,14 +27,19 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));
 
             Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running: the AI round's shot reads its own
-            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));   // the first shot waits for the player
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));
+            Assert.True(Engine.RunUntil(() => Ball_AI.instance.GetState() == eBallState.Fly, 200f));   // the bot swings the player's first shot
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_RESULT, 20f));   // it flies, lands and comes to rest
+            Assert.True(Ball_AI.GetBallPos().z > 100f && Mathf.Abs(Ball_AI.GetBallPos().y) < 0.5f);   // down the fairway, on the ground
+            Assert.Equal(1, CommonDataCenter.m_AIUserInfoList[0].count[0]);
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));   // the opponent's turn, from the tee
+            Assert.Equal(1, GameManager_AI.aiUserOrder);
             InGameUIGlobal_AI ui = InGameUIGlobal_AI.instance;
             ui.OnPress_Btn_Auto();
             Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
             gm.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
             ui.OnPress_Btn_Hit();
-            Engine.RunFrames(3);
-            Assert.Equal(InGameState.SHOT_STEP_1, GameManager_AI.GetCurrentState());
+            Assert.Equal((int)NetClientLib.ePacketStatus.Idle, gm.PacketResult[(int)NetClientLib.ePACKET_INDEX.PACKET_SC_DO_SHOT]);   // no shot sent
 
             var step = typeof(GlobalStageModeData).GetField("m_step_idx", BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (bool tutorial in new[] { false, true })   // a nice shot come to rest on the course: the camera zooms in on it,
