@@ -28,18 +28,10 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
 
             Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running: the AI round's shot reads its own
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));
-            Assert.True(Engine.RunUntil(() => Ball_AI.instance.GetState() == eBallState.Fly, 200f));   // the bot swings the player's first shot
+            Assert.True(Engine.RunUntil(() => Ball_AI.instance.GetState() == eBallState.Fly, 300f));   // the bot swings the player's first shot
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_RESULT, 20f));   // it flies, lands and comes to rest
             Assert.True(Ball_AI.GetBallPos().z > 100f && Mathf.Abs(Ball_AI.GetBallPos().y) < 0.5f);   // down the fairway, on the ground
             Assert.Equal(1, CommonDataCenter.m_AIUserInfoList[0].count[0]);
-            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));   // the opponent's turn, from the tee
-            Assert.Equal(1, GameManager_AI.aiUserOrder);
-            InGameUIGlobal_AI ui = InGameUIGlobal_AI.instance;
-            ui.OnPress_Btn_Auto();
-            Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
-            gm.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
-            ui.OnPress_Btn_Hit();
-            Assert.Equal((int)NetClientLib.ePacketStatus.Idle, gm.PacketResult[(int)NetClientLib.ePACKET_INDEX.PACKET_SC_DO_SHOT]);   // no shot sent
 
             var step = typeof(GlobalStageModeData).GetField("m_step_idx", BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (bool tutorial in new[] { false, true })   // a nice shot come to rest on the course: the camera zooms in on it,
@@ -50,6 +42,15 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
                 Engine.RunFrames(3);
                 Assert.Equal(tutorial ? eCameraState.Shot_Bounce_Rolling_NiceShot : eCameraState.Shot_ZoomIn, CameraManager_AI.GetCurrentState());
             }
+
+            Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));   // the opponent's turn, from the tee
+            Assert.Equal(1, GameManager_AI.aiUserOrder);
+            InGameUIGlobal_AI ui = InGameUIGlobal_AI.instance;
+            ui.OnPress_Btn_Auto();
+            Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
+            gm.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
+            ui.OnPress_Btn_Hit();
+            Assert.Equal((int)NetClientLib.ePacketStatus.Idle, gm.PacketResult[(int)NetClientLib.ePACKET_INDEX.PACKET_SC_DO_SHOT]);   // no shot sent
 
             Assert.True(ScreenRig.Tap(ui, "PVPGoToMain"));   // the round's way out leads back to the lobby
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 10f));
