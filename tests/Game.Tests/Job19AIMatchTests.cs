@@ -28,7 +28,12 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
 
             Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running: the AI round's shot reads its own
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));
-            Assert.True(Engine.RunUntil(() => Ball_AI.instance.GetState() == eBallState.Fly, 300f));   // the bot swings the player's first shot
+            AIGameManager bot = AIGameManager.Instance;   // the bot swings the player's first shot,
+            Assert.True(Engine.RunUntil(() => bot._ShotState == eAiShotState.SHOT, 10f));
+            bot.shottype = 1;   // waiting for a nice shot: the club's nice zone is met as the gauge first rises
+            Engine.RunFrames(30);
+            Assert.Equal(eAiShotState.NONE, bot._ShotState);
+            Assert.True(Engine.RunUntil(() => Ball_AI.instance.GetState() == eBallState.Fly, 20f));
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_RESULT, 20f));   // it flies, lands and comes to rest
             Assert.True(Ball_AI.GetBallPos().z > 100f && Mathf.Abs(Ball_AI.GetBallPos().y) < 0.5f);   // down the fairway, on the ground
             Assert.Equal(1, CommonDataCenter.m_AIUserInfoList[0].count[0]);
