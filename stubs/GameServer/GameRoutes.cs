@@ -54,9 +54,29 @@ namespace GameServerStandIn
 					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
 					return;
 				}
+				a.char_equip_instance = Wear(IndexSystem.GetCostumeType(item.item_index), item);
+			});
+			// a costume taken off gives its slot back to the character's default costume the player holds, else leaves it empty
+			On<CS_TakeOffItem, SC_TakeOffItem>("ITEM/TakeOffItem", (q, a) =>
+			{
+				Global_ClothesItemInstance item = P.clothesItems.Find(c => c.item_seq == q.itemSeq);
+				if (item == null)
+				{
+					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
+					return;
+				}
 				eEquipType slot = IndexSystem.GetCostumeType(item.item_index);
-				P.Wear(slot == eEquipType.CLUBBAG ? "club_bag" : slot.ToString().ToLowerInvariant(), item);
-				a.char_equip_instance = new Global_CharEquipInstance { equip_cd = { (byte)slot }, seq_item_id = { item.item_seq } };
+				var defaults = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipTable(P.characterInst.character.index);
+				a.char_equip_instance = Wear(slot, defaults != null && defaults.TryGetValue(slot, out CharacterDefaultEquipItem d)
+					? P.clothesItems.Find(c => c.item_index == d.itemIndex && c.item_seq != item.item_seq) : null);
+			});
+			On<CS_PutOnClubSkinItem, SC_PutOnClubSkinItem>("ITEM/PutOnClubSkinItem", (q, a) =>
+			{
+				Global_ClubSkinItemInstance skin = P.clubSkinItemInstanceList.Find(c => c.item_seq == q.itemSeq);
+				if (skin == null)
+					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
+				else
+					a.char_equip_instance = Wear(eEquipType.CLUBSKIN, skin);
 			});
 
 			// gold and tee pegs are bought with gems (gems themselves only through the store)
@@ -383,6 +403,13 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>
+		/// <summary>Puts the item on in its slot (none: the slot left empty) and answers the slot as the client reads it.</summary>
+		static Global_CharEquipInstance Wear(eEquipType slot, ItemInstance item)
+		{
+			P.Wear(slot == eEquipType.CLUBBAG ? "club_bag" : slot == eEquipType.CLUBSKIN ? "club_skin" : slot.ToString().ToLowerInvariant(), item);
+			return new Global_CharEquipInstance { equip_cd = { (byte)slot }, seq_item_id = { item != null ? item.item_seq : 0 } };
+		}
+
 		static ItemInstance Buy(object answer, BuyItemInfo product)
 		{
 			if (product == null)

@@ -223,13 +223,13 @@ namespace GameServerStandIn
 				Wear(slot, Give(indexes.Min(), 1));
 		}
 
-		/// <summary>Puts an owned item on in the character's slot of that name (cloth_up, ball, body...); none for a slot the
-		/// character lacks (clubs are carried, not worn).</summary>
+		/// <summary>Puts an owned item on in the character's slot of that name (cloth_up, ball, body...), or none to empty it;
+		/// nothing for a slot the character lacks (clubs are carried, not worn).</summary>
 		public void Wear(string slot, ItemInstance item)
 		{
 			var f = typeof(CharacterInstance).GetField(slot);
 			if (f != null)
-				f.SetValue(characterInst, new ItemIdentifier { index = item.item_index, seq = item.item_seq });
+				f.SetValue(characterInst, item == null ? new ItemIdentifier() : new ItemIdentifier { index = item.item_index, seq = item.item_seq });
 		}
 
 		/// <summary>The user of this nickname, the player itself as one, or null when the stand-in knows none.</summary>

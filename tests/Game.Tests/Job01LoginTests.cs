@@ -42,7 +42,7 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void ACostumePutOnInTheLockerIsWornAtTheNextLogin()
+    public void ACostumePutOnInTheLockerIsWornAtTheNextLoginAndTakenOffThere()
     {
         Job15PVPTests.LoginToLobby();
         Shared.ItemInstance top = GameServerStandIn.Player.Current.Give(12001, 1);   // a second of the girl's tops, held by the next login
@@ -56,6 +56,13 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
 
         Job15PVPTests.Login();
         Assert.Equal(top.item_seq, CommonDataCenter.m_currentCharacterInstance.cloth_up.seq);
+        Application.LoadLevel("Scene_LockerRoom");
+        Engine.RunFrames(3);
+        info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
+        info.ShowPopup(top.item_seq, true);   // as its card opens it, worn
+        Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));   // taken off
+        Assert.True(ScreenRig.Await("ITEM/TakeOffItem"));
+        Assert.Equal((12001, false), (CommonDataCenter.m_currentCharacterInstance.cloth_up.index, CommonDataCenter.m_currentCharacterInstance.cloth_up.seq == top.item_seq));   // the first top back on
         GameServerStandIn.Player.Load();
     }
 

@@ -92,7 +92,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void TheSkinChangerBuysTheNextSkinForGemsAndAsksToPutItOn()
+    public void TheSkinChangerBuysTheNextSkinForGemsAndPutsItOn()
     {
         Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
         DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial
@@ -111,6 +111,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.Equal(20, (int)CommonDataCenter.GetCASH());
         Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));   // now owned: put on
         Assert.True(ScreenRig.Await("ITEM/PutOnClubSkinItem"));
+        Assert.Equal(1001, CommonDataCenter.m_currentCharacterInstance.club_skin.index);
     }
 
     [Fact]
