@@ -93,13 +93,13 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 {
                     var progress = PanelManager.GetPanel("InGame_PVPProgress").GetComponent<InGame_Popup_PVPProgress>();
                     Func<bool> skip = () => gm.InGameUI.sprite_PVPShotSkip.gameObject.activeInHierarchy, next = () => progress.gameObject.activeSelf && progress.btn_next.activeInHierarchy;
-                    while (true)   // the player's shots, the bot's turns shown between (on with the progress popup's next), to the hole's board
+                    for (int turn = 0; ; turn++)   // the player's shots, the bot's turns shown between (on with the progress popup's next), to the hole's board
                     {
-                        Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1 or InGameState.SCOREBOARD || skip() || next(), 60f));
+                        Assert.True(turn < 20 && Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1 or InGameState.SCOREBOARD || skip() || next(), 60f));
                         if (gm.GetState() == InGameState.SCOREBOARD)
                             break;
                         if (skip())
-                            Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPShotSkip"));   // the hole over: the bot's last shots skipped
+                            Assert.True(ScreenRig.Tap(gm.InGameUI, "OnBtn_PVPShotSkip") && Engine.RunUntil(() => !skip(), 10f));   // the hole over: the bot's last shots skipped
                         else if (next())
                             Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
                         else
