@@ -48,23 +48,16 @@ namespace GameServerStandIn
 			// a costume put on is worn in the slot of its kind
 			On<CS_PutOnItem, SC_PutOnItem>("ITEM/PutOnItem", (q, a) =>
 			{
-				Global_ClothesItemInstance item = P.clothesItems.Find(c => c.item_seq == q.itemSeq);
-				if (item == null)
-				{
-					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
-					return;
-				}
-				a.char_equip_instance = Wear(IndexSystem.GetCostumeType(item.item_index), item);
+				Global_ClothesItemInstance item = Owned(a, P.clothesItems, q.itemSeq);
+				if (item != null)
+					a.char_equip_instance = Wear(IndexSystem.GetCostumeType(item.item_index), item);
 			});
 			// a costume taken off gives its slot back to the character's default costume the player holds, else leaves it empty
 			On<CS_TakeOffItem, SC_TakeOffItem>("ITEM/TakeOffItem", (q, a) =>
 			{
-				Global_ClothesItemInstance item = P.clothesItems.Find(c => c.item_seq == q.itemSeq);
+				Global_ClothesItemInstance item = Owned(a, P.clothesItems, q.itemSeq);
 				if (item == null)
-				{
-					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
 					return;
-				}
 				eEquipType slot = IndexSystem.GetCostumeType(item.item_index);
 				var defaults = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipTable(P.characterInst.character.index);
 				a.char_equip_instance = Wear(slot, defaults != null && defaults.TryGetValue(slot, out CharacterDefaultEquipItem d)
@@ -72,10 +65,8 @@ namespace GameServerStandIn
 			});
 			On<CS_PutOnClubSkinItem, SC_PutOnClubSkinItem>("ITEM/PutOnClubSkinItem", (q, a) =>
 			{
-				Global_ClubSkinItemInstance skin = P.clubSkinItemInstanceList.Find(c => c.item_seq == q.itemSeq);
-				if (skin == null)
-					Packets.SetErrorCode(a, "ERR_NOT_EXIST_ITEM");
-				else
+				Global_ClubSkinItemInstance skin = Owned(a, P.clubSkinItemInstanceList, q.itemSeq);
+				if (skin != null)
 					a.char_equip_instance = Wear(eEquipType.CLUBSKIN, skin);
 			});
 
@@ -402,7 +393,6 @@ namespace GameServerStandIn
 				routes[route](req, res);
 		}
 
-		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>
 		/// <summary>Puts the item on in its slot (none: the slot left empty) and answers the slot as the client reads it.</summary>
 		static Global_CharEquipInstance Wear(eEquipType slot, ItemInstance item)
 		{
@@ -410,6 +400,16 @@ namespace GameServerStandIn
 			return new Global_CharEquipInstance { equip_cd = { (byte)slot }, seq_item_id = { item != null ? item.item_seq : 0 } };
 		}
 
+		/// <summary>The player's item of this number; null, with the game's not-exist error code in the answer, for another.</summary>
+		static T Owned<T>(object answer, List<T> owned, long seq) where T : ItemInstance
+		{
+			T item = owned.Find(i => i.item_seq == seq);
+			if (item == null)
+				Packets.SetErrorCode(answer, "ERR_NOT_EXIST_ITEM");
+			return item;
+		}
+
+		/// <summary>A product of the buy table, paid in its asset; null when it is not sold or not paid.</summary>
 		static ItemInstance Buy(object answer, BuyItemInfo product)
 		{
 			if (product == null)

@@ -240,10 +240,13 @@ namespace GameServerStandIn
 				Func<eClubModelType, Global_BaseClubItemInfo> club = kind => Player.Current.baseClubs.Select(c => Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(c.item_index))
 					.FirstOrDefault(c => c != null && c.club_kind_cd == (byte)kind) ?? new Global_BaseClubItemInfo();
 				int ball = Player.Current.balls.Select(b => b.item_index).FirstOrDefault();
-				return Enumerable.Range(1, par).Select(i => new SC_UserShotResultNotify { holenum = hole + 1, shotnum = i, shotcnt = i, sumshotcnt = before + i,
-					spos = spot(i - 1), epos = spot(i), ground = i == par ? eShotResultType.HOLE_IN : i == par - 1 ? eShotResultType.GREEN : eShotResultType.FAIRWAY,
-					clubIndex = club(i == par && par > 1 ? eClubModelType.PUTTER : eClubModelType.WOOD).item_index, club = club(i == par && par > 1 ? eClubModelType.PUTTER : eClubModelType.WOOD).club_detail_kind_cd,
-					ballIndex = ball }).ToList();
+				return Enumerable.Range(1, par).Select(i =>
+				{
+					Global_BaseClubItemInfo used = club(i == par && par > 1 ? eClubModelType.PUTTER : eClubModelType.WOOD);
+					return new SC_UserShotResultNotify { holenum = hole + 1, shotnum = i, shotcnt = i, sumshotcnt = before + i,
+						spos = spot(i - 1), epos = spot(i), ground = i == par ? eShotResultType.HOLE_IN : i == par - 1 ? eShotResultType.GREEN : eShotResultType.FAIRWAY,
+						clubIndex = used.item_index, club = used.club_detail_kind_cd, ballIndex = ball };
+				}).ToList();
 			}
 		}
 
