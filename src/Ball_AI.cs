@@ -2595,8 +2595,8 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
             GameManager_AI.ball.SendMessage(eBallMessage.TRANSIT_PVP_READY_SHOT);
         }
 
-        // Set after the message; the ready state is entered on the ball's next update, with the
-        // flag already set.
+        // Set after the state change, so the ready state's OnEnter still sees the previous replay
+        // flag.
         is_PVP_Replay = true;
     }
 

@@ -78,10 +78,6 @@ public class Loader_MainGlobal : Loader
 		// The cash shop is created between the friends popup and the daily bonus, so panels keep
 		// this creation order.
 		LoadCashShopPopup();
-		// The base Loader's gift popups, after it: the friendship lotto opens "ConfirmGiftPopup" by name.
-		LoadTakeGiftPopup();
-		LoadConfirmGiftPopup();
-		LoadFriendshipPointLottoPopup();
 
 		// 출석체크 보상
 		if (null != pfDailyBonus) {

@@ -7,7 +7,7 @@ public class ModeFactory
 	ModeProcessor proModeGame;
 
 	/// <summary>
-	/// Returns null for any mode other than PVP, STAGE and TOUR, so callers must check.
+	/// Returns null for any mode other than PVP and STAGE, so callers must check.
 	/// </summary>
 	public static ModeProcessor CreateProcessor(eGameModeGlobal gameMode)
 	{
@@ -17,8 +17,6 @@ public class ModeFactory
 			return new PvpModeProcessor();
 		case eGameModeGlobal.STAGE:
 			return new StageModeProcessor();
-		case eGameModeGlobal.TOUR:
-			return new TourModeProcessor();
 		default:
 			return null;
 		}

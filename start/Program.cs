@@ -509,9 +509,6 @@ public static partial class Program
 		l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
 		l.pfPanelTotalHelp = TotalHelp();
 		l.pfPopupShopNew = ShopNew();
-		l.pfTakeGiftPopup = Panel<Popup_TakeGift>();	// the gift popups Loader's Load*Popup make
-		l.pfGiftConfirmPopup = Panel<Panel_GiftConfirmPopup>();
-		l.pfFriendshipPointLottoPopup = Panel<Popup_FriendshipPointLotto>();
 	}
 
 	/// <summary>A panel prefab with its script, the script's own pieces set up as the scene file holds them.</summary>

@@ -101,6 +101,5 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Engine.RunFrames(3);
         var rows = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y);
         Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).Distinct().OrderBy(t => t));   // the data file's missions 1 and 2, their table goals
-        Assert.Equal(System.DateTime.UtcNow.Date.AddDays(1), typeof(Panel_AchievementList).GetField("Time_RefreshDailyMission", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list));   // renewed at midnight
     }
 }

@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 6: the mailbox and gifts: Panel_MailBox, Popup_SendGift*, Popup_TakeGift, Panel_GiftBoxPopup, Panel_GiftConfirmPopup.
+// Job 6: the mailbox and gifts: Panel_MailBox, Popup_SendGift*.
 public class Job06MailboxTests : IClassFixture<GameServerFixture>
 {
     [Fact]
