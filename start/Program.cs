@@ -45,16 +45,13 @@ public static partial class Program
 		{
 			Lobby(typeof(Loader_MainGlobal), MainLobby);
 			// wired on the panels the loader made (the stand-in's Instantiate copies no onClick or onFinished list): the level
-			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward, the chat popup's
-			// scale tween ends in its close
+			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward
 			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
 			var box = main.levelbox.gameObject.AddComponent<UIButton>();
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "Show"));
 			var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
 			daily.rouletteObj.GetComponent<TweenRotation>().onFinished.Add(new EventDelegate(daily, "OnFinished_Roulette"));
-			var chat = PanelManager.GetPanel("Main_LobbyChat").GetComponent<Panel_LobbyChat>();
-			chat.GetComponent<TweenScale>().onFinished.Add(new EventDelegate(chat, "FinishTweenScale"));
 		};
 		Application.scenes["Scene_PVPMainGlobal"] = PVPLobby;
 		Application.scenes["Scene_ReadyGame"] = () => Scene(null, (Panel<Panel_PVPReadyGame>(), "ReadyGame_Main"));	// the room's ready panel (Popup_UserCharacterInfo's name for it)
@@ -250,6 +247,7 @@ public static partial class Program
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
 			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
 			if (hud is InGameUIGlobal_AI ai) Clear(ref ai.cameraController);	// the AI round's camera is dragged by its CameraDrag_AI
+			if (hud is InGameUIGlobal_AI loss) loss.popupResult.SetActive(false);	// its loss popup, shown by the result
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -308,11 +306,12 @@ public static partial class Program
 				{
 					foreach (UISprite box in p.Sprite_GiftBoxes) Add(box, typeof(BoxCollider), typeof(TweenAlpha), typeof(TweenScale), typeof(UIButtonScale));
 				})), ("pfBlackPanel", Panel<Panel_Black>()),
-				("pfScoreBoard3Panel", Scoreboard()), ("pfScoreBoard9Panel", Scoreboard()),
+				("pfScoreBoard3Panel", Scoreboard(3)), ("pfScoreBoard9Panel", Scoreboard(9)),
 				("pfPVPScoreboardPanel", Panel<Panel_PVPScoreTotal>(p => Size(p.ResultPoint, ref p.ResultPoint.Img_TotalScore, 6))),	// six digits
 				("pfStageResult", Panel<InGameUI_StageResult>(p =>
 				{
 					Array.Resize(ref p.labelTexts, 2);	// again, exit
+					p.savePlayDataBox.pfBotInfoDescItem = Prefab(typeof(BotInfoDescItem)).GetComponent<BotInfoDescItem>();	// the bot-editing round's row a hole
 					foreach (GameObject button in p.btnObj) Add(button, typeof(UIButton));
 				})),
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
@@ -397,8 +396,8 @@ public static partial class Program
 				Clear(ref p.pfResultItem.pvpMain);
 			});
 			l.pfPopupViewMission = ViewMission();
-			l.pfScoreBoard3Panel = Scoreboard();
-			l.pfScoreBoard9Panel = Scoreboard();
+			l.pfScoreBoard3Panel = Scoreboard(3);
+			l.pfScoreBoard9Panel = Scoreboard(9);
 			l.pfPVPRanking = Ranking();
 			l.pfPopupMatch = Panel<PVP_Popup_Match>();
 			l.pfPopupThemeChange = Panel<PVP_Popup_Theme>(p => Size(p, ref p.sprite_Themes, 5));	// a carousel of five themes
@@ -479,7 +478,11 @@ public static partial class Program
 		var l = (Loader_MainGlobal)c;
 		l.pfMainMenuPanel = Panel<Panel_MainGlobal>();
 		l.pfPopupLobbyChat = Popup<Panel_LobbyChat>();
-		l.pfPopupAchievement = Popup<Panel_AchievementList>(p => Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject));
+		l.pfPopupAchievement = Popup<Panel_AchievementList>(p =>
+		{
+			Rows<UIWrapContentCell_Achievement>(p.WrapContent_Achievement, r => r.parent = p.gameObject);
+			p.WrapContent_Achievement.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down
+		});
 		l.pfMainSettingPanel = Panel<Panel_MainSetting>(p =>
 		{
 			Add(p.mainSetting_Game.Slider_BGM, typeof(BoxCollider));
@@ -522,11 +525,13 @@ public static partial class Program
 		return pf;
 	}
 
-	/// <summary>A popup's prefab: a panel whose script plays its own scale and alpha tweens as it opens and closes.</summary>
+	/// <summary>A popup's prefab: a panel whose script plays its own scale and alpha tweens as it opens and closes, the scale's
+	/// end sent to the script's FinishTweenScale where it has one (its close ends there).</summary>
 	static GameObject Popup<T>(Action<T> set = null) where T : Component
 	{
 		var pf = Panel(set);
-		pf.AddComponent<TweenScale>();
+		var scale = pf.AddComponent<TweenScale>();
+		if (typeof(T).GetMethod("FinishTweenScale") != null) (scale.eventReceiver, scale.callWhenFinished) = (pf, "FinishTweenScale");	// kept by Instantiate, which copies no onFinished list
 		pf.AddComponent<TweenAlpha>();
 		return pf;
 	}
@@ -593,11 +598,18 @@ public static partial class Program
 		foreach (UIButton reward in p.btn_Rwards) Add(reward, typeof(UISprite));
 	});
 
-	/// <summary>The scoreboard (the round's and the PVP lobby's), its mission rows outside a stage result.</summary>
-	static GameObject Scoreboard() => Panel<Panel_Scoreboard>(p =>
+	/// <summary>The scoreboard of 3 or 9 holes (the round's and the PVP lobby's), its mission rows outside a stage result: a par
+	/// a hole and their total, and on each player's row a score a hole, the total and points, and a hole's current mark.</summary>
+	static GameObject Scoreboard(int holes) => Panel<Panel_Scoreboard>(p =>
 	{
 		Unparent(p.MissionInfo.Slot_Mission);
-		foreach (var row in p.UserRanks) Add(row.scoreboard_gloss02_EF, typeof(RenderQueueModifier));	// the current hole's gloss, drawn over its cell
+		Size(p, ref p.label_HolePars, holes + 1);
+		foreach (var row in p.UserRanks)
+		{
+			Size(row, ref row.label_Holes, holes + 2);
+			Size(row, ref row.sprite_CurrentHoles, holes);
+			Add(row.scoreboard_gloss02_EF, typeof(RenderQueueModifier));	// the current hole's gloss, drawn over its cell
+		}
 	});
 
 	/// <summary>Mission rows outside the stage result: they have no result to hand their turn on to.</summary>
@@ -666,6 +678,7 @@ public static partial class Program
 		var menu = (CommonTopMenuGlobal)Wake(typeof(CommonTopMenuGlobal), null);
 		menu.name = "CommonTopMenu";
 		menu.popup_SendGift.friendsList.listItemPrefab = Prefab(typeof(Popup_SendGift_FriendsListItem));	// the gift popup's friend row
+		menu.popup_SendGift.gameObject.SetActive(false);	// hidden until the present button shows it
 	}
 
 	/// <summary>A scene's UI camera (PanelManager puts panels under it) and its root object, set up before it wakes.</summary>

@@ -35,6 +35,7 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Panel_MainGlobal main = Enter();
         Assert.True(PanelManager.PanelVisible("Main_Main"));
         Assert.False(PanelManager.PanelVisible("Panel_MailBox") || PanelManager.PanelVisible("Popup_FriendsInfo"));
+        Assert.False(GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>().popup_SendGift.gameObject.activeSelf);   // the top menu's gift popup, until its button
         LevelBox box = main.levelbox;
         Assert.Equal(("Golfer", string.Format(Localization.Get("MAIN_DESC_LEVEL"), 2), "150 / 300"), (box.Text_NickName.text, box.Text_Level.text, box.Text_Exp.text));
         Assert.Equal(0.5f, box.Slider_Exp.value);
@@ -100,7 +101,7 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(list, "OnClick_DailyMButton"));
         Engine.RunFrames(3);
         var rows = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y);
-        Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).Distinct().OrderBy(t => t));   // the data file's missions 1 and 2, their table goals
+        Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).OrderBy(t => t));   // the data file's missions 1 and 2, a row each, their table goals
         Assert.Equal(System.DateTime.UtcNow.Date.AddDays(1), typeof(Panel_AchievementList).GetField("Time_RefreshDailyMission", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list));   // renewed at midnight
     }
 }

@@ -90,7 +90,8 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         Assert.Equal(("1,734", "20/20"), (top.Text_Gold.text, top.Text_Teepeg.text));
 
         // the package page's products: 401 a stone for 5 gems, 151 a costume pack for 1,000 gold
-        PanelManager.GetPanel("CashShopPopup").gameObject.SetActive(false);
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("CashShopPopup").GetComponent<Panel_CashShop>(), "OnBtn_Close"));
+        Assert.True(Engine.RunUntil(() => !PanelManager.PanelVisible("CashShopPopup"), 5f));   // gone as its close tween ends
         ShopNew_Base[] pages = { Page(0), Page(1) };
         Assert.Equal(new[] { "5", "1,000" }, pages.Select(p => p.Button_Buy.Text_Price.text));
         int stones = NSUtils.GetRemainEnchantStoneCount();

@@ -105,7 +105,9 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                         else
                             strokes += Job14InGameTests.PlayHole(gm, 1, InGameState.SCOREBOARD, InGameState.PVP_USER_SHOT_SCENE);
                     }
-                    Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
+                    var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
+                    Assert.Equal(hole, board.UserRanks[0].label_Holes.SkipLast(2).Count(l => l.text != "-"));   // a cell a hole, before the total and points: the holes played
+                    Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
                     Assert.True(Engine.RunUntil(next, 20f));
                     Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
                     if (hole < 3)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Shared;
 using UnityEngine;
@@ -25,6 +26,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             GameManager_AI gm = GameManager_AI.instance;
             Assert.IsType<AIModeProcessor>(typeof(GameManager_AI).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.READY_TO_SHOT, 20f));
+            Assert.False(InGameUIGlobal_AI.instance.popupResult.activeInHierarchy);   // no loss popup before a loss
 
             Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running: the AI round's shot reads its own
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));
@@ -66,6 +68,40 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             AutoGameManager.Instance.SetAutoGameType(eAutoGameType.MANUAL);
             GameServerStandIn.Player.Load();
         }
+    }
+
+    [Fact]
+    public void TheStepPanelsBotEditingRoundSendsTheBotsTypedAtItsResultToTheServerWithTheEndOfTheGame()
+    {
+        Panel_SelectStep step = Job13StageTests.OpenLicence(3);   // step 111010: maps 701 and 702
+        try
+        {
+            Assert.True(ScreenRig.Tap(step, "OnBtn_EditBotData"));
+            foreach (BotInfoDescItem row in step.PopUp_InputBotSeq.wrapContent.GetComponentsInChildren<BotInfoDescItem>())
+                row.input_seq.text = "5";   // the bot to play each hole against, typed in
+            Assert.True(ScreenRig.Tap(step, "OnBtn_StartEditingBotData"));
+            Assert.True(ScreenRig.Await("GAME/StartStage"));
+            for (int hole = 0; hole < 2; hole++)   // each hole played to its board, and on
+            {
+                Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
+                Job14InGameTests.PlayHole(GameManager.instance);
+                Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
+            }
+            var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
+            Assert.True(Engine.RunUntil(() => result.savePlayDataBox.gameObject.activeInHierarchy, 10f));   // the bots of the round's holes asked for
+            var rows = result.savePlayDataBox.wrapContent.GetComponentsInChildren<BotInfoDescItem>();
+            Assert.Equal(new[] { "1H 701", "2H 702" }, rows.Select(r => r.label_order.text + " " + r.label_mapId.text));
+            (rows[0].input_seq.text, rows[0].input_desc.text, rows[1].input_seq.text, rows[1].input_desc.text) = ("7", "short", "8", "long");
+            Assert.DoesNotContain("GAME/EndGame", ScreenRig.Requests);   // the round's end waits for them
+            string heard = Job02TableTests.Heard(() =>
+            {
+                Assert.True(ScreenRig.Tap(result, "OnBtn_SaveBotData"));
+                Assert.True(ScreenRig.Await("GAME/EndGame"));
+            });
+            Assert.Contains("\"modifyDataInfo\":[{\"mapIndex\":701,\"order\":0,\"seq\":7,\"caption\":\"short\"},{\"mapIndex\":702,\"order\":1,\"seq\":8,\"caption\":\"long\"}]", heard);
+            Assert.False(result.savePlayDataBox.gameObject.activeSelf);
+        }
+        finally { CommonDataCenter.isEditingBotData = false; }
     }
 
     [Fact]
