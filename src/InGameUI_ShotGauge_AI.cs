@@ -177,7 +177,7 @@ public class InGameUI_ShotGauge_AI : MonoBehaviour {
     }
 
 	
-	void Start() {
+	void Awake() {
 		isActivated = isPaused = false;
 		gauge_state = ShotGauge_State.Stop;
 		gauge_type = ShotGauge_Type.NONE;

@@ -250,6 +250,7 @@ public static partial class Program
 			new GameObject("ResourceManager").AddComponent<ResourceManager>();	// each scene's own: it takes over from the last one
 			var hud = Prefab(typeof(UIPanel), ui).GetComponent(ui);
 			if (hud is InGameUIGlobal_AI ai) Clear(ref ai.cameraController);	// the AI round's camera is dragged by its CameraDrag_AI
+			Hold(Part(hud, "Btn_Hit"), hud, "OnPress_Btn_Hit", "OnRelease_Btn_Hit");	// the hit button, held while the gauge runs
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -444,6 +445,7 @@ public static partial class Program
 			foreach (UILabel label in p.obCaddy.label_text) Add(label, typeof(DSTypewriterEffect), typeof(CheckDescriptor));
 			Add(p.point_drag, typeof(Tutorial_BtnDrag));
 			Add(p.obBtn.sprite_hand, typeof(TweenPosition));
+			Hold(p.obBtn, p.obBtn, "OnBtn_Press", "OnBtn_Release");	// the lit hotspot, held where a lesson holds a button
 			p.obBackground.tutorialRects.AddRange(new Rect[48]);	// a target rect per tutorial view (Tutorial_Background's indices 0 to 47)
 		}));
 		Assets();	// what the CDN stand-in's bundles hold (start/Assets.cs)
@@ -611,6 +613,17 @@ public static partial class Program
 	{
 		UnityEngine.Object.DestroyImmediate(field.gameObject);
 		field = null;
+	}
+
+	/// <summary>A button held as a finger holds it: its press and its release each sent to the target's handler (a UIButtonMessage each,
+	/// whose target and name Instantiate keeps).</summary>
+	static void Hold(Component button, Component target, string press, string release)
+	{
+		foreach (var (trigger, handler) in new[] { (UIButtonMessage.Trigger.OnPress, press), (UIButtonMessage.Trigger.OnRelease, release) })
+		{
+			var message = button.gameObject.AddComponent<UIButtonMessage>();
+			(message.target, message.functionName, message.trigger) = (target.gameObject, handler, trigger);
+		}
 	}
 
 	/// <summary>A radio group whose buttons are the given members' own.</summary>

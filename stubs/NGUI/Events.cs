@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in: EventDelegate, UICamera (touch state and the Click entry point), buttons, toggles, inputs, drag items and NGUITools.
+// Stand-in for the NGUI plug-in: EventDelegate, UICamera (touch state and the Click, Press and Release entry points), buttons, toggles, inputs, drag items and NGUITools.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -216,9 +216,23 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	/// Does what a tap on the object does: sets the touch state, then sends OnPress(true), OnPress(false) and OnClick to it.
+	/// Does what a tap on the object does: its press and release in one frame (OnPress(true), OnPress(false) and OnClick).
 	/// Returns false when the object is missing or inactive (a tap could not reach it).
 	public static bool Click(GameObject go)
+	{
+		if (!Press(go)) return false;
+		Release(go);
+		return true;
+	}
+
+	/// A finger put down on the object and held there: sets the touch state, then sends OnPress(true) to it.
+	/// Returns false when the object is missing or inactive (a finger could not reach it).
+	public static bool Press(GameObject go) => Touch(go, true);
+
+	/// The held finger lifted on the object: sets the touch state, then sends OnPress(false) and OnClick to it.
+	public static bool Release(GameObject go) => Touch(go, false);
+
+	static bool Touch(GameObject go, bool pressed)
 	{
 		if (go == null || !go.activeInHierarchy) return false;
 		currentTouchID = -1;
@@ -227,9 +241,8 @@ public class UICamera : MonoBehaviour
 		lastWorldPosition = go.transform.position;
 		if (currentCamera != null) lastTouchPosition = currentCamera.WorldToScreenPoint(lastWorldPosition);
 		hoveredObject = selectedObject = go;
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
+		if (!pressed) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		currentTouchID = -100;
 		return true;
 	}
@@ -398,11 +411,17 @@ public class UIButtonScale : MonoBehaviour
 
 public class UIButtonMessage : MonoBehaviour
 {
+	public enum Trigger { OnClick, OnPress, OnRelease }
+
 	public GameObject target;
 	public string functionName;
+	public Trigger trigger = Trigger.OnClick;
 	public bool includeChildren;
 
-	void OnClick()
+	void OnClick() { if (trigger == Trigger.OnClick) Send(); }
+	void OnPress(bool isPressed) { if (trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease)) Send(); }
+
+	void Send()
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		GameObject t = target != null ? target : gameObject;

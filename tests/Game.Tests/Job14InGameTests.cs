@@ -11,10 +11,25 @@ using Xunit;
 public class Job14InGameTests : IClassFixture<GameServerFixture>
 {
     /// <summary>
+    /// The round's hit button pressed a frame after the gauge shows, as a player's finger presses it, held while the gauge's
+    /// marker comes down to the given point and let go there (in frames of 2 ms near it: a finger lets go between frames).
+    /// </summary>
+    internal static void HoldShot(GameManager gm, float x)
+    {
+        GameObject button = gm.InGameUI.Btn_Hit.gameObject;
+        Transform marker = gm.InGameUI.ShotGauge.Accuracy_Arrow;
+        Engine.Step();
+        Assert.True(UICamera.Press(button));
+        Assert.True(Engine.RunUntil(() => marker.localPosition.x <= x + 20f, 5f));
+        for (int i = 0; i < 100 && marker.localPosition.x > x; i++) Engine.Step(0.002f);
+        Assert.True(UICamera.Release(button));
+    }
+
+    /// <summary>
     /// The hole played as the player plays it, shot after shot from where the ball rests until the hole's scoreboard: each
-    /// held on the shot button (InGameUIGlobal's press and release handlers, the gauge in its press mode) until the marker is
-    /// on the gauge's recommended pin; a putt near the cup, which the round plays itself, waited for. Stops after the given
-    /// shots, or at any of the given states (the scoreboard's by default); gives the strokes taken.
+    /// held on the hit button (the gauge in its press mode) until the marker is on the gauge's recommended pin; a putt near the
+    /// cup, which the round plays itself, waited for. Stops after the given shots, or at any of the given states (the
+    /// scoreboard's by default); gives the strokes taken.
     /// </summary>
     internal static int PlayHole(GameManager gm, int shots = 8, params InGameState[] end)
     {
@@ -24,14 +39,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
             Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1 || end.Contains(gm.GetState()), 60f));
             if (end.Contains(gm.GetState()) || strokes == shots) return strokes;
             Assert.True(strokes < 8);
-            InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
-            if (!gm.isRunAutoPutting)
-            {
-                Engine.Step();   // the press comes on a frame after the gauge is shown, as a player's does
-                gm.InGameUI.OnPress_Btn_Hit();
-                Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.SHOT_STEP_2 or InGameState.PUTT_STEP_2 && gauge.Accuracy_Arrow.localPosition.x <= gauge.Shot_Recommend_Pin.localPosition.x + 5f, 5f));
-                gm.InGameUI.OnRelease_Btn_Hit();
-            }
+            if (!gm.isRunAutoPutting) HoldShot(gm, gm.InGameUI.ShotGauge.Shot_Recommend_Pin.localPosition.x + 5f);
             Assert.True(Engine.RunUntil(() => gm.GetState() is InGameState.FLYING or InGameState.NICE_SHOT_FLYING or InGameState.PUTT_ROLLING, 5f));
         }
     }
@@ -49,9 +57,14 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.IsType<StageModeProcessor>(typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
         Engine.RunFrames(30);
         Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
+        InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
+        HoldShot(gm, gauge.Shot_Recommend_Pin.localPosition.x + 50f);   // let go short of the timing zone (43 either side of the pin)
+        Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 5f));   // the tee shot refused
         Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
+        HoldShot(gm, gauge.Shot_Recommend_Pin.localPosition.x + 1f);
+        Assert.True(gauge.Perfect_Shot_Effect.activeSelf);   // let go on the pin: a perfect tee shot
 
-        int strokes = PlayHole(gm);   // from the tee to the green, putted into the cup
+        int strokes = 1 + PlayHole(gm);   // on to the green, putted into the cup
         Assert.Contains("GAME/StageDoShot", ScreenRig.Requests);
         var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
         Assert.True(board.UserRanks[0].sprite_CurrentHoles[0].gameObject.activeSelf);   // the hole just played

@@ -52,9 +52,11 @@ public class Job18TutorialTests
         TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_BTN_PRESS);   // the round's own lesson, up to its first press of the shot button
         Assert.True(Tutorial_Manager.Instance.is_tutorial);
         GameManager gm = GameManager.instance;
-        gm.InGameUI.OnPress_Btn_Hit();   // the lesson's shot: the gauge rises and stops itself, the release shoots
+        GameObject hotspot = Tutorial_Processor.instance.obBtn.gameObject;   // the lit hotspot over the hit button
+        Assert.True(UICamera.Press(hotspot));   // the lesson's shot: held, the gauge rises and stops itself
         TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_STOP);
-        gm.InGameUI.OnRelease_Btn_Hit();
+        Assert.True(UICamera.Release(hotspot));   // let go, the lesson's line tapped on shoots
+        TapTo(eTutorialState_Global.INGAME_STEP1_SHOT_FLY);
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.NICE_SHOT_FLYING, 10f));
         TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY_INTRO);   // the ball lands, and the lesson goes on from where it rests
         Assert.True(GameManager.shot_start_pos.z > 100f);

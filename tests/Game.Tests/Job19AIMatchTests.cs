@@ -54,7 +54,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             ui.OnPress_Btn_Auto();
             Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
             gm.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
-            ui.OnPress_Btn_Hit();
+            Assert.True(UICamera.Press(ui.Btn_Hit.gameObject) && UICamera.Release(ui.Btn_Hit.gameObject));   // the hit button pressed and let go
             Assert.Equal((int)NetClientLib.ePacketStatus.Idle, gm.PacketResult[(int)NetClientLib.ePACKET_INDEX.PACKET_SC_DO_SHOT]);   // no shot sent
 
             Assert.True(ScreenRig.Tap(ui, "PVPGoToMain"));   // the round's way out leads back to the lobby
