@@ -127,6 +127,31 @@ namespace GameServerStandIn
 				a.club_item_instance = club;
 				a.enchant_stone_item_instance = stones;
 			});
+			// a costume takes the experience of its materials, each that of its enchant row at the row's gold, and is at the enchant
+			// level whose row holds its experience; the materials are gone, and the costumes left are answered
+			On<CS_EnchantClothesItem, SC_EnchantClothesItem>("ITEM/EnchantClothesItem", (q, a) =>
+			{
+				Global_ClothesItemInstance item = Owned(a, P.clothesItems, q.item_seq);
+				if (item == null)
+					return;
+				Func<Global_ClothesItemInstance, Global_ClothesItemEnchantInfo> row = c =>
+				{
+					Global_ClothesItemInfo info = Global_ClothesItemTable.GetItemInfo(c.item_index);
+					return NSUtils.GetEnchantInfo(info.clothes_type_cd, info.grade_cd, (int)c.enchant_level);
+				};
+				var materials = P.clothesItems.Where(c => c != item && q.material_item.Contains(c.item_seq)).ToList();
+				if (P.Spend(a, eGlobal_ItemType.GOLD, materials.Sum(m => row(m).material_add_cost)))
+				{
+					Global_ClothesItemInfo kind = Global_ClothesItemTable.GetItemInfo(item.item_index);
+					long exp = row(item).accumulate_exp + item.current_exp + materials.Sum(m => row(m).material_exp);
+					Global_ClothesItemEnchantInfo reached = NSUtils.GetEnchantInfo(kind.clothes_type_cd, kind.grade_cd, exp);
+					item.enchant_level = reached.enchant_level;
+					item.current_exp = (int)(exp - reached.accumulate_exp);
+					P.clothesItems.RemoveAll(materials.Contains);
+				}
+				a.clothes_item_instance = item;
+				a.clothes_list = P.clothesItems;
+			});
 
 			On<CS_TakeMailOne, SC_TakeMailOne>("MAIL/TakeMailOne", (q, a) =>
 			{

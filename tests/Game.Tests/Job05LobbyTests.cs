@@ -102,5 +102,10 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         var rows = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y);
         Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).Distinct().OrderBy(t => t));   // the data file's missions 1 and 2, their table goals
         Assert.Equal(System.DateTime.UtcNow.Date.AddDays(1), typeof(Panel_AchievementList).GetField("Time_RefreshDailyMission", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list));   // renewed at midnight
+
+        Assert.True(ScreenRig.Tap(list, "OnClick_WeeklyMButton"));
+        Engine.RunFrames(3);
+        var weekly = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf);
+        Assert.Equal(new[] { "[FEF100]0[-] / 10", "[FEF100]2[-] / 5" }, weekly.Select(r => r.Label_ProgressCount.text).Distinct().OrderBy(t => t));   // the data file's missions 3 and 4 of the week
     }
 }

@@ -89,6 +89,18 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         Slot_EnchantCostume slot = enchant.Wrap_EnchantCostume.GetComponentInChildren<Slot_EnchantCostume>();
         Assert.True(ScreenRig.Tap(slot, "OnBtn_ToggleSelect"));
         Assert.Equal(("T", true), (slot.Text_Num.text, slot.Obj_Selected.activeSelf));   // the enchant's target
+        Slot_EnchantCostume material = enchant.Wrap_EnchantCostume.GetComponentsInChildren<Slot_EnchantCostume>()[1];   // the data file's bottom
+        Assert.True(ScreenRig.Tap(material, "OnBtn_ToggleSelect"));
+        Assert.Equal(("1", "100", "2"), (material.Text_Num.text, enchant.Button_Upgrade.Text_Price.text, enchant.GradeChange.Text_NextLevel.text));   // at its enchant row's gold, to level 2
+        Assert.True(ScreenRig.Tap(enchant, "OnBtn_Upgrade", enchant.Button_Upgrade.Button_Upgrade));
+        Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
+        Assert.True(ScreenRig.Await("ITEM/EnchantClothesItem"));
+        Assert.True(Engine.RunUntil(() => enchant.GradeChange.Text_CurrentLevel.text == "2", 10f));   // the enchanted top as answered, after the effect
+        long top = card.GetSeq();
+        Job15PVPTests.Login();   // the next login: the top at its next level (the data file's 90 experience and the bottom's 10), the bottom gone
+        Assert.Equal((2, 0, 1234 - 100), ((int)CommonDataCenter.m_Inventory.GetClothesItem(top).instance.enchant_level, CommonDataCenter.m_Inventory.GetClothesItem(top).instance.current_exp, CommonDataCenter.GetGOLD()));
+        Assert.DoesNotContain(CommonDataCenter.m_Inventory.GetPlayerClothesItems(), seq => CommonDataCenter.m_Inventory.GetClothesItem(seq).info.item_index == 24014);
+        GameServerStandIn.Player.Load();
     }
 
     [Fact]
@@ -105,6 +117,10 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(locker.GameObject_MainEquip, "OnButton_SkinChange"));
         var skins = PanelManager.GetPanel("Panel_ClubSkinChange").GetComponent<Panel_ClubSkinChange>();
         Assert.True(ScreenRig.Tap(skins, "OnButton_Right"));   // skin 1001, for 20 gems
+        Assert.True(ScreenRig.Tap(skins, "OnButton_ShowDetail"));   // not owned: its skills from the table, at level 1
+        var detail = PanelManager.GetPanel("Popup_ClubSkinSkillInfo").GetComponent<Popup_ClubSkinSkillInfo>();
+        Assert.Equal(("[412504]" + Localization.Get("SKILL_NAME_201") + " [FF9000]Lv. 1", false), (detail.Array_SkillInfoBox[0].Label_SkillTitle.text, detail.Array_SkillInfoBox[1].gameObject.activeSelf));
+        Assert.True(ScreenRig.Tap(detail, "OnButton_Close"));
         Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Popup_BuyClubSkin").GetComponent<Popup_BuyClubSkin>(), "OnButton_OK"));
         Assert.True(ScreenRig.Await("ITEM/BuyClubSkinItem"));
