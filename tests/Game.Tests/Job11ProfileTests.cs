@@ -61,19 +61,31 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void AFriendsProfileShowsItsOwnLevelGearScoreAndCharacter()
+    public void AFriendsProfileFromTheFriendsListShowsItsOwnLevelGearScoreAndCharacterAndHomeIsTheLobbyAgain()
     {
-        Panel_ProfileInfo profile = OpenProfile("Birdie");   // a friend of the data file
+        Job15PVPTests.LoginToLobby();
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Friend"));
+        var friends = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
+        Engine.RunFrames(3);   // it starts on the invite tab
+        Assert.True(ScreenRig.Tap(friends, "OnButton_Category_FriendsList"));
+        System.Func<Slot_FriendList_Normal> birdie = () => friends.Info_FriendsList.WC_FriendList.GetComponentsInChildren<Slot_FriendList_Normal>().FirstOrDefault(r => r.Label_Nickname.text == "Birdie");
+        Assert.True(Engine.RunUntil(() => birdie() != null, 10f));
+        Assert.True(ScreenRig.Tap(birdie(), "OnButton_Info"));   // a friend of the data file
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_ProfileInfo", 10f));
         Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Panel_ProfileInfo profile = PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
         Info_Profile info = profile.myInfo_Profile;
         Assert.Equal((string.Format(Localization.Get("MAIN_DESC_LEVEL"), 3), "6"), (info.levelBox.Text_Level.text, info.clubBox.label_gearscore.text));
-        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() != null, 10f));
-        Assert.Equal(CharacterCode.DEFAULT_GUY, CharacterManager.GetCharacter().character_code);
+        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() is Character c && c.gameObject.activeSelf, 10f));   // shown once its costumes are in
+        Assert.Equal((CharacterCode.DEFAULT_GUY, true, true), (CharacterManager.GetCharacter().character_code, CharacterManager.GetCharacter().WearCostume(22008), CharacterManager.GetCharacter().WearCostume(6002)));   // Birdie's own top and hair
         Assert.False(profile.btn_FriendRequests.enabled);   // a friend already
+
+        Assert.True(ScreenRig.Tap(profile, "OnBtn_Home"));
+        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() is Character c && c.character_code == CharacterCode.DEFAULT_GIRL && c.gameObject.activeSelf && !CharacterManager.isLoadingCostume(), 20f));   // the player's own, all in
     }
 
     [Fact]
-    public void PVPRankingButtonRanksThePlayerAndItsFriendsByPrizeMoney()
+    public void PVPRankingButtonRanksThePlayerAndItsFriendsByPrizeMoneyAndARankedUsersProfileShowsItsOwnCharacter()
     {
         PVP_MainGlobal main = Job15PVPTests.Entered();
         Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
@@ -83,5 +95,13 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
         Assert.Equal(new[] { "Albatross 1,200 icon_rank_01", "Birdie 500 icon_rank_02", "Golfer 300 icon_rank_03", "Condor 100 4" },
             rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text)));
         Assert.Equal(string.Format("{0:n0}", 300), panel.myRanking.label_Prize.text);
+
+        Assert.True(ScreenRig.Tap(rows[3], "OnClick_UserInfo"));   // Condor, of the player's sex
+        Assert.True(ScreenRig.Await("RECORD/GetPersonalData"));
+        Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() is Character c && c.gameObject.activeSelf, 20f));   // shown once its costumes are in
+        Assert.True(CharacterManager.GetCharacter().WearCostume(5002) && CharacterManager.GetCharacter().WearCostume(7002));   // Condor's own hair and face
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>(), "OnBtn_Back"));
+        Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 20f));
+        Assert.False(CharacterManager.isLoadingCostume());
     }
 }
