@@ -17,10 +17,12 @@ namespace GameServerStandIn
 		static readonly Dictionary<string, Action<object, object>> routes = new Dictionary<string, Action<object, object>>(StringComparer.OrdinalIgnoreCase);
 		// the routes that answer about another user: run after the player's values, so that the user's own stand
 		static readonly HashSet<string> ofAUser = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		// the round in play: its score (step id and holes played), its maps and the shots of the hole in play
+		// the round in play: its score (step id and holes played), its maps, the shots of the hole in play and the ground the ball
+		// lies on (a hole's tee counted as the fairway)
 		static Global_StageStep round = new Global_StageStep();
 		static List<int> maps = new List<int>();
 		static byte shots;
+		static eShotResultType lie;
 		static long gameSeq;
 		static readonly Random draw = new Random();
 
@@ -477,20 +479,24 @@ namespace GameServerStandIn
 				round = new Global_StageStep { id = (int)id };
 				maps = holes;
 				shots = 0;
+				lie = eShotResultType.FAIRWAY;
 				return ++gameSeq;
 			}
 		}
 
 		/// <summary>
-		/// A shot of the round: its count in the hole, the score types it earned (the ground it stopped on as its
-		/// eGlobalScoreType, shot_type 2 and 3 nice and perfect shot), and, when the ball is in, the hole's score and
-		/// whether the round is over.
+		/// A shot of the round: its count in the hole, the ground it was played from and its result, the score types it earned
+		/// (the ground it stopped on as its eGlobalScoreType, shot_type 2 and 3 nice and perfect shot), and, when the ball is
+		/// in, the hole's score and whether the round is over.
 		/// </summary>
 		static void Shot(CS_ShotResult q, SC_ShotResult a)
 		{
 			eShotResultType result = (eShotResultType)q.shot_result;
 			bool holed = result == eShotResultType.HOLE_IN || result == eShotResultType.SUCCESS;
 			shots++;
+			a.ground_before = lie;
+			a.shot_info.shot_result = q.shot_result;
+			lie = holed ? eShotResultType.FAIRWAY : result;
 			a.current_hole_score = new HoleScoreList.HoleScore(round.id, (byte)(shots + 1), shots, 0);
 			a.shot_info.shot_init.shot_number = (byte)(shots + 1);	// the next shot, which goes on from where the ball stopped
 			int[] scores = new int[(int)eGlobalScoreType.MAX];

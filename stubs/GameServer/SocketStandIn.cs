@@ -2,9 +2,9 @@
 // answering each request packet CS_xxxReq with its SC_xxxRes, built by the game's PVPPacket/ChatPacket, and carrying the
 // sender's nickname and user code from its sign-in. A PVP match entrance is paired with the next one of its hole count,
 // or, when none comes within BotWait, with a bot the stand-in names; both get SC_StartMatchNoti. The match is then played
-// out: each shot result goes to its players, a hole ends for all once each player has ended it (the bot plays each hole in
-// its par, its shots sent ahead), the next hole follows, and after the last the game ends by strokes, its reward paid and
-// its record kept.
+// out: each shot result goes to its players and counts in its player's points and statistics, a hole ends for all once
+// each player has ended it (the bot plays each hole in its par, its shots sent ahead), the next hole follows, and after the
+// last the game ends by strokes, its reward paid and its record kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,6 +66,8 @@ namespace GameServerStandIn
 			public Match Match;                    // the match it plays, in its seat of it
 			public int Slot;
 			public readonly List<int> Strokes = new List<int>();   // its strokes of each hole it ended
+			public readonly List<int> Points = new List<int>();    // its points of each hole, the one in play last
+			public readonly PlayerRecordStatisticsHandler Statistics = new PlayerRecordStatisticsHandler();   // its shots and holes counted
 			public Peer(SocketStandIn server) { this.server = server; }
 			protected override void ProcessPacket(NetLib.Packet packet)
 			{
@@ -188,6 +190,8 @@ namespace GameServerStandIn
 					seats[i].Match = match;
 					seats[i].Slot = i;
 					seats[i].Strokes.Clear();
+					seats[i].Points.Clear();
+					seats[i].Statistics.Reset();
 				}
 			foreach (Peer to in seats.Where(p => p != null))
 				Send(to, "SC_StartMatchNoti", new SC_StartMatchNoti
@@ -251,9 +255,10 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A player's shot: its result to each player of the match; a holed one ends the player's hole, and once every player
-		/// has ended it, each one's end of the hole goes to all, then the next hole (with the bot's play of it) or the end of
-		/// the game.
+		/// A player's shot: its result to each player of the match, counted in the player's statistics (the game's own handler)
+		/// and in its points of the hole (those the game shows for the score types it earned); a holed one ends the player's
+		/// hole, and once every player has ended it, each one's end of the hole (its strokes and points) goes to all, then the
+		/// next hole (with the bot's play of it) or the end of the game.
 		/// </summary>
 		void Shot(Peer peer, CS_UserShotResultReq q)
 		{
@@ -264,16 +269,24 @@ namespace GameServerStandIn
 				skill = q.skill, skill_level = q.skill_level, club = q.club, clubIndex = q.clubIndex, ballIndex = q.ballIndex };
 			foreach (Peer to in players)
 				Send(to, "SC_UserShotResultNotiAll", shot);
+			int par = match.Par(peer.Strokes.Count);
+			peer.Statistics.UpdateOnShotStatistics(q.shottype, q.groundbefore, q.ground, par, q.shotnum, Vec3.Length(q.spos, q.epos), q.shot_scores);
+			if (peer.Points.Count == peer.Strokes.Count)
+				peer.Points.Add(0);
+			peer.Points[peer.Strokes.Count] += Points(q.shot_scores, q.shotcnt - par);
 			if (q.endgame != 1)
 				return;
 			peer.Strokes.Add(q.shotcnt);
+			peer.Statistics.UpdateOnHoleStatistics(NSUtils.CalcHoleResult(par, (byte)q.shotcnt, q.ground), peer.Strokes.Count);
+			peer.Statistics.GetStatistics().clear_cnt = peer.Strokes.Count;	// each hole holed out, the base of its average putts
 			int ended = peer.Strokes.Count;
 			if (players.Any(p => p.Strokes.Count < ended))
 				return;
 			foreach (Peer p in players)
 				foreach (Peer to in players)
 					Send(to, "SC_UserEndHoleNotiAll", new SC_UserEndHoleNotiAll { m_ErrorCode = ePVPErrorCode.SUCCESS, m_EndHoleUserCode = p.Code, m_RoomSlotNumber = p.Slot,
-						m_CurrentHoleCount = ended, m_CurrentMapIndex = match.Maps[ended - 1], m_ShotScore = p.Strokes[ended - 1], m_CurrExp = Player.Current.userInfo.exp });
+						m_CurrentHoleCount = ended, m_CurrentMapIndex = match.Maps[ended - 1], m_ShotScore = p.Strokes[ended - 1], m_HoleScore = p.Points[ended - 1],
+						m_CurrExp = Player.Current.userInfo.exp });
 			if (ended < match.Maps.Count)
 			{
 				int bot = Array.IndexOf(match.Seats, null);
@@ -286,9 +299,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The end of a match: ranked by strokes (the bot's its pars), each player's end of the game, then the result to all: the
-		/// prize of the player's rank (the served battle reward) paid in gold and prize money, its win or loss counted and the
-		/// match kept as its record.
+		/// The end of a match: ranked by strokes (the bot's its pars), each player's end of the game with its statistics, then
+		/// the result to all: the prize of the player's rank (the served battle reward) paid in gold and prize money, its win or
+		/// loss counted and the match kept as its record; the bot's row its own prize and play.
 		/// </summary>
 		void End(Match match, Peer[] players)
 		{
@@ -299,9 +312,10 @@ namespace GameServerStandIn
 			lock (typeof(GameRoutes))
 			{
 				noti.m_PrevRank = GameRoutes.Ranking(RankSubType.PRIZE_MONEY).Find(r => r.nickName == p.userInfo.gameNick) ?? new Global_RankData();
+				Func<int, int> prize = i => ((BattleRewardValue)Fees.GetType().GetMethod("GetRewardValue").Invoke(Fees, new object[] { new BattleRewardKey { mode = BattleGameType.MATCH, hole = match.Maps.Count, rank = rank(i) } })).prizeMoney;
 				foreach (Peer player in players)
 				{
-					int won = ((BattleRewardValue)Fees.GetType().GetMethod("GetRewardValue").Invoke(Fees, new object[] { new BattleRewardKey { mode = BattleGameType.MATCH, hole = match.Maps.Count, rank = rank(player.Slot) } })).prizeMoney;
+					int won = prize(player.Slot);
 					p.Balance(eGlobal_ItemType.GOLD, won);
 					p.userInfo.golfTournament.prizeMoney += won;
 					p.userInfo.golfTournament.playcount[(int)eBattleWinLose.PLAY]++;
@@ -313,19 +327,28 @@ namespace GameServerStandIn
 				noti.m_RankList = GameRoutes.Ranking(RankSubType.PRIZE_MONEY);
 				noti.m_ListGameResults = Enumerable.Range(0, match.Seats.Length).Select(i => new UserGameResult { m_UserCode = match.Seats[i] != null ? match.Seats[i].Code : 0,
 					m_UserNick = match.Seats[i] != null ? match.Seats[i].Nick : "Bot", m_IsBot = match.Seats[i] == null, m_SlotNumber = i, m_GameID = match.Room, m_Rank = rank(i),
-					m_SumShot = strokes[i], m_HoleShotCounts = match.Strokes(match.Seats[i]), m_PlayHoleCount = match.Maps.Count, m_PrizeMoney = p.userInfo.golfTournament.prizeMoney,
-					m_PlayStatistics = p.userInfo.golfTournament.playcount }).ToList();
+					m_SumShot = strokes[i], m_HoleShotCounts = match.Strokes(match.Seats[i]), m_PlayHoleCount = match.Maps.Count, m_PrizeMoney = match.Seats[i] != null ? p.userInfo.golfTournament.prizeMoney : prize(i),
+					m_PlayStatistics = match.Seats[i] != null ? p.userInfo.golfTournament.playcount : new[] { 1, rank(i) == 1 ? 1 : 0, rank(i) == 1 ? 0 : 1 } }).ToList();	// the bot's this match alone (played, won, lost)
 			}
 			foreach (Peer player in players)
 				foreach (Peer to in players)
 					Send(to, "SC_UserEndGameNotiAll", new SC_UserEndGameNotiAll { m_ErrorCode = ePVPErrorCode.SUCCESS, m_EndGameUserCode = player.Code, m_RoomSlotNumber = player.Slot,
 						m_PlayHoleCount = match.Maps.Count, m_SumShotScore = strokes[player.Slot], m_Exp = p.userInfo.exp, m_PlayMode = match.Maps.Count == 9 ? ePlayMode.PVP_9_HOLE : ePlayMode.PVP_3_HOLE,
-						m_Statistics = new PlayerRecordStatistics { hole_cnt = match.Maps.Count, shot_cnt = strokes[player.Slot] } });
+						m_Statistics = player.Statistics.GetStatistics() });
 			foreach (Peer to in players)
 			{
 				Send(to, "SC_EndGameNotiAll", noti);
 				to.Match = null;
 			}
+		}
+
+		/// <summary>The points the game shows for the score types a shot earned (InstantScoreList): by eGlobalScoreType, and for a
+		/// hole-in by its strokes against par, from 4 under to par.</summary>
+		static readonly int[] ScorePoints = { 0, 20, 40, -10, -10, 10, 10, 10, 30, 20, 5, 20 }, HoleInPoints = { 650, 250, 160, 100, 0 };
+		static int Points(List<int> scores, int overPar)
+		{
+			return Enumerable.Range(0, scores.Count).Where(i => scores[i] > 0)
+				.Sum(i => i == (int)eGlobalScoreType.HOLE_IN ? HoleInPoints[Math.Min(Math.Max(overPar, -4), 0) + 4] : ScorePoints[i]);
 		}
 
 		/// <summary>The PVP entrance fee and reward table, internal to the game's assembly: reached by its name.</summary>

@@ -116,6 +116,15 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 var result = PanelManager.GetPanel("InGameUI_PVPResult").GetComponent<InGameUI_PVPResult>();
                 won = strokes <= 9;   // against the bot's 9, its par of each hole: first, or second
                 Assert.Equal((won ? "icon_rank_01" : "icon_rank_02", won ? "+300" : "+100"), (result.sprite_ResultGrade.spriteName, result.text_PrizeMoney.text));   // the served reward of the rank
+                string[] rates = result.text_DetailRecords.Select(t => t.text).ToArray();
+                Assert.Matches(@"^\[ffff00\][1-9]\d*\[FFFFFF\]/\d+\(", rates[0]);   // nice shots, of the shots off the green
+                Assert.Matches(@"\[FFFFFF\]/3\(", rates[2]);   // par saves, of the 3 holes
+                int shots = int.Parse(System.Text.RegularExpressions.Regex.Match(rates[0], @"/(\d+)\(").Groups[1].Value), putts = (int)Math.Round(float.Parse(rates[5].Substring(8)) * 3);
+                Assert.Equal(strokes, shots + putts);   // with the putts, 3 holes' average, the strokes played
+                Assert.All(CommonDataCenter.m_PVPUserInfoUI_ItemList.Single(u => u.self).score.Take(3), points => Assert.True(points > 0));   // each hole's points, as the board sums them
+                Shared.UserGameResult bot = CommonDataCenter.m_PVPEndGame.m_ListGameResults.Single(r => r.m_IsBot);
+                Assert.Equal(strokes < 9 ? 100 : 300, bot.m_PrizeMoney);   // the bot's own prize and play
+                Assert.Equal(new[] { 1, strokes < 9 ? 0 : 1, strokes < 9 ? 1 : 0 }, bot.m_PlayStatistics);
                 Assert.True(Engine.RunUntil(() => result.text_PrizeMoney.text == "+0", 20f));
                 Assert.Equal(1234 + 1000 - 100 + (won ? 300 : 100), CommonDataCenter.GetGOLD());
                 Assert.True(ScreenRig.Tap(result, "OnClick_OK"));
