@@ -17,10 +17,12 @@ namespace GameServerStandIn
 		static readonly Dictionary<string, Action<object, object>> routes = new Dictionary<string, Action<object, object>>(StringComparer.OrdinalIgnoreCase);
 		// the routes that answer about another user: run after the player's values, so that the user's own stand
 		static readonly HashSet<string> ofAUser = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		// the round in play: its score (step id and holes played), its maps and the shots of the hole in play
+		// the round in play: its score (step id and holes played), its maps, the shots of the hole in play and the ground the ball
+		// lies on (a hole's tee counted as the fairway)
 		static Global_StageStep round = new Global_StageStep();
 		static List<int> maps = new List<int>();
 		static byte shots;
+		static eShotResultType lie;
 		static long gameSeq;
 		static readonly Random draw = new Random();
 
@@ -126,6 +128,31 @@ namespace GameServerStandIn
 				}
 				a.club_item_instance = club;
 				a.enchant_stone_item_instance = stones;
+			});
+			// a costume takes the experience of its materials, each that of its enchant row at the row's gold, and is at the enchant
+			// level whose row holds its experience; the materials are gone, and the costumes left are answered
+			On<CS_EnchantClothesItem, SC_EnchantClothesItem>("ITEM/EnchantClothesItem", (q, a) =>
+			{
+				Global_ClothesItemInstance item = Owned(a, P.clothesItems, q.item_seq);
+				if (item == null)
+					return;
+				Func<Global_ClothesItemInstance, Global_ClothesItemEnchantInfo> row = c =>
+				{
+					Global_ClothesItemInfo info = Global_ClothesItemTable.GetItemInfo(c.item_index);
+					return NSUtils.GetEnchantInfo(info.clothes_type_cd, info.grade_cd, (int)c.enchant_level);
+				};
+				var materials = P.clothesItems.Where(c => c != item && q.material_item.Contains(c.item_seq)).ToList();
+				if (P.Spend(a, eGlobal_ItemType.GOLD, materials.Sum(m => row(m).material_add_cost)))
+				{
+					Global_ClothesItemInfo kind = Global_ClothesItemTable.GetItemInfo(item.item_index);
+					long exp = row(item).accumulate_exp + item.current_exp + materials.Sum(m => row(m).material_exp);
+					Global_ClothesItemEnchantInfo reached = NSUtils.GetEnchantInfo(kind.clothes_type_cd, kind.grade_cd, exp);
+					item.enchant_level = reached.enchant_level;
+					item.current_exp = (int)(exp - reached.accumulate_exp);
+					P.clothesItems.RemoveAll(materials.Contains);
+				}
+				a.clothes_item_instance = item;
+				a.clothes_list = P.clothesItems;
 			});
 
 			On<CS_TakeMailOne, SC_TakeMailOne>("MAIL/TakeMailOne", (q, a) =>
@@ -452,20 +479,24 @@ namespace GameServerStandIn
 				round = new Global_StageStep { id = (int)id };
 				maps = holes;
 				shots = 0;
+				lie = eShotResultType.FAIRWAY;
 				return ++gameSeq;
 			}
 		}
 
 		/// <summary>
-		/// A shot of the round: its count in the hole, the score types it earned (the ground it stopped on as its
-		/// eGlobalScoreType, shot_type 2 and 3 nice and perfect shot), and, when the ball is in, the hole's score and
-		/// whether the round is over.
+		/// A shot of the round: its count in the hole, the ground it was played from and its result, the score types it earned
+		/// (the ground it stopped on as its eGlobalScoreType, shot_type 2 and 3 nice and perfect shot), and, when the ball is
+		/// in, the hole's score and whether the round is over.
 		/// </summary>
 		static void Shot(CS_ShotResult q, SC_ShotResult a)
 		{
 			eShotResultType result = (eShotResultType)q.shot_result;
 			bool holed = result == eShotResultType.HOLE_IN || result == eShotResultType.SUCCESS;
 			shots++;
+			a.ground_before = lie;
+			a.shot_info.shot_result = q.shot_result;
+			lie = holed ? eShotResultType.FAIRWAY : result;
 			a.current_hole_score = new HoleScoreList.HoleScore(round.id, (byte)(shots + 1), shots, 0);
 			a.shot_info.shot_init.shot_number = (byte)(shots + 1);	// the next shot, which goes on from where the ball stopped
 			int[] scores = new int[(int)eGlobalScoreType.MAX];

@@ -92,7 +92,7 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
-    public void TheAchievementsListEachOfThePlayersMissionsOfTheDayOnce()
+    public void TheAchievementsListEachOfThePlayersMissionsOfTheDayAndOfTheWeekOnce()
     {
         Panel_MainGlobal main = Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Mission"));
@@ -102,5 +102,10 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Engine.RunFrames(3);
         var rows = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y);
         Assert.Equal(new[] { "[FEF100]0[-] / 1", "[FEF100]1[-] / 3" }, rows.Select(r => r.Label_ProgressCount.text).OrderBy(t => t));   // the data file's missions 1 and 2, a row each, their table goals
+
+        Assert.True(ScreenRig.Tap(list, "OnClick_WeeklyMButton"));
+        Engine.RunFrames(3);
+        var weekly = list.WrapContent_Achievement.GetComponentsInChildren<UIWrapContentCell_Achievement>().Where(r => r.gameObject.activeSelf);
+        Assert.Equal(new[] { "[FEF100]0[-] / 10", "[FEF100]2[-] / 5" }, weekly.Select(r => r.Label_ProgressCount.text).OrderBy(t => t));   // the data file's missions 3 and 4 of the week
     }
 }
