@@ -161,7 +161,7 @@ namespace GameServerStandIn
 					return club;
 				case eGlobal_ItemType.BALL: return New(balls, new Global_BallItemInstance(), index);
 				case eGlobal_ItemType.CLUB_SKIN: return New(clubSkinItemInstanceList, new Global_ClubSkinItemInstance(), index);
-				case eGlobal_ItemType.CLOTHES: return New(clothesItems, new Global_ClothesItemInstance(), index);
+				case eGlobal_ItemType.CLOTHES: return New(clothesItems, new Global_ClothesItemInstance { enchant_level = 1 }, index);	// at the enchant table's first level
 				case eGlobal_ItemType.BEAUTY: return New(beautyItems, new ItemInstance(), index);
 			}
 			Balance(type, qty);
