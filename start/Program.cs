@@ -345,8 +345,8 @@ public static partial class Program
 		var items = objects.GetComponentInChildren<Flying_ItemManager>(true);
 		foreach (var warp in new[] { items.Warpin_Object, items.Warpin_Stop_Object })
 		{
-			Add(warp, typeof(SphereCollider));	// the mouth it sizes
-			warp.collider.isTrigger = true;
+			Add(warp, typeof(SphereCollider));	// the sphere it sizes, off: the WarpCollider child alone takes the ball in
+			warp.collider.enabled = false;
 			var mouth = Child(warp, "WarpCollider").AddComponent<WarpCollider>();	// the trigger that sends a ball in, 3 m round
 			mouth.warp_in = warp;
 			var inside = mouth.gameObject.AddComponent<SphereCollider>();

@@ -132,7 +132,7 @@ public class Job21CourseObjectTests
         for (int i = 0; i < 30 && ball.rigidbody.velocity.x < 14f; i++) Engine.Step();
         Assert.True(Vector3.Distance(new Vector3(0f, 5f, -40f), ball.transform.position) < 1f);   // out at the exit
         Assert.Equal(15f, ball.rigidbody.velocity.x, 3);   // along the exit's forward
-        Assert.Contains((byte)1, Flying_ItemManager.GetEatList());
+        Assert.Equal(new byte[] { 1 }, Flying_ItemManager.GetEatList());   // entered once, recorded once
         Assert.Equal(4, Flying_ItemManager.GetObjectList().Count);   // a warp stays for the next ball
 
         ball.transform.position = new Vector3(20f, 0f, -3f);   // rolling through the pipe's mouth
