@@ -353,13 +353,45 @@ public static partial class Program
 			inside.isTrigger = true;
 			inside.radius = 3f;
 		}
-		foreach (Flying_Object trigger in new Flying_Object[] { items.PipeIn_Object, items.gold_coin, items.silver_coin, items.bronze_coin })
-			trigger.gameObject.AddComponent<SphereCollider>().isTrigger = true;	// a pipe's mouth and a coin, passed through by the ball
-		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object }) Add(fan, typeof(BoxCollider));	// the air they blow
+		items.Check_Point = As<Flying_CheckPoint>(items.Check_Point);	// the ring a ball passes through
+		var target = (Target_Object)(items.Target_Horizon = As<Target_Object>(items.Target_Horizon, t => t.BoxColl_mine = t.gameObject.AddComponent<BoxCollider>()));	// the target a ball flies through, its ring 10 armed as the ball enters
+		target.BoxColl_mine.isTrigger = true;
+		target.checkCollider.AddComponent<BoxCollider>().isTrigger = true;
+		target.checkCollider.AddComponent<CheckTarget>().parant = target;
+		target.checkCollider.tag = "Ring_10";
+		target.checkCollider.SetActive(false);
+		foreach (Flying_Object trigger in new Flying_Object[] { items.PipeIn_Object, items.gold_coin, items.silver_coin, items.bronze_coin, items.Skill_box, items.Item_box,
+			items.Ball_Positive, items.Ball_Negative, items.Mark_Question, items.Check_Point })
+			trigger.gameObject.AddComponent<SphereCollider>().isTrigger = true;	// a pipe's mouth, a coin, a box, a ball or mark and a check point, passed through by the ball
+		items.PipeIn_Object.speed = items.PipeOut_Object.speed = 0f;	// the pipes stand still
+		foreach (var fan in new[] { items.fan_Object, items.fan_Two_Object, items.fan_Two_Effect_Object })
+		{
+			Add(fan, typeof(BoxCollider));	// the air they blow, passed through
+			fan.collider.isTrigger = true;
+		}
+		foreach (Flying_Object solid in new[] { items.Pudding, items.ballon }) solid.gameObject.AddComponent<SphereCollider>();	// a pudding and a balloon, which the ball bounces off
+		items.Pudding.Bounce_EF.SetActive(false);	// shown as the ball bounces
+		var hand = (RobotHand)(items.robotHand_Object = As<RobotHand>(items.robotHand_Object, h => h.handCollider = h.gameObject.AddComponent<MeshCollider>()));	// the robot hand that catches the ball, with its machine's catch-and-drop clip
+		Clear(ref hand.ball);
+		hand.handCollider.sharedMesh = new Mesh { vertices = new[] { new Vector3(-2f, -1f, -3f), new Vector3(2f, 1f, 3f) } };	// 4 m wide, 2 m high, 6 m long
+		var catchClip = new AnimationClip();
+		catchClip.SetCurve("", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, 0f, 8f, 0f));
+		hand.parent.AddComponent<Animation>().AddClip(catchClip, "Machin_01");
 		foreach (var coin in new[] { items.gold_coin, items.silver_coin, items.bronze_coin }) Add(coin, typeof(MeshRenderer));	// the coins, faded by the camera
 		foreach (Transform template in items.transform.Cast<Transform>().ToList())
 			template.SetParent(prefabs.transform, false);	// the course objects it places are prefabs
 		objects.gameObject.SetActive(true);
+	}
+
+	/// <summary>A course object's prefab holding its own script in place of the plain one.</summary>
+	static T As<T>(Flying_Object plain, Action<T> set = null) where T : Flying_Object
+	{
+		var go = plain.gameObject;
+		UnityEngine.Object.DestroyImmediate(plain);
+		var own = go.AddComponent<T>();
+		set?.Invoke(own);
+		Fill(own, 2);
+		return own;
 	}
 
 	/// <summary>The widget at a path of fields below a script ("ShotGauge.Penalty_Bar"), or null where a field is missing.</summary>

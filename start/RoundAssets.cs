@@ -53,10 +53,11 @@ public static partial class Program
 		Box("HoleCup", cup + new Vector3(-0.2f, -0.2f, -0.2f), cup + new Vector3(0.2f, -10f, 0.2f));
 	}
 
-	/// <summary>The ball: the body, collider (a golf ball's 4.3 cm), blob shadow and effects that Ball takes from its own object,
-	/// and its renderer, whose material a replayed shot's trail copies.</summary>
+	/// <summary>The ball, the asset its bundle holds under the name it is loaded by: the body, collider (a golf ball's 4.3 cm), blob
+	/// shadow and effects that Ball takes from its own object, and its renderer, whose material a replayed shot's trail copies.</summary>
 	static void Ball(GameObject go)
 	{
+		go.name = Ball_Loader.LOADING_OBJ_NAME;	// a target's rings know the ball by it
 		Material body = go.GetComponentInChildren<MeshRenderer>(true).sharedMaterial;
 		go.AddComponent<MeshRenderer>().sharedMaterial = body;
 		go.AddComponent<SphereCollider>().radius = 0.0214f;

@@ -69,9 +69,10 @@ public class Job13StageTests
     }
 
     /// <summary>The map opened from the lobby's stage button, and the step panel opened from a licence's hole, the first of its theme.</summary>
-    internal static Panel_SelectStep OpenLicence(int stars, int theme = 110000)
+    internal static Panel_SelectStep OpenLicence(int stars, int theme = 110000) => OpenLicence(Lobby(stars), theme);
+
+    internal static Panel_SelectStep OpenLicence(Panel_MainGlobal lobby, int theme = 110000)
     {
-        Panel_MainGlobal lobby = Lobby(stars);
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_GameStart", lobby.Button_GameStart));
         Assert.True(Engine.RunUntil(() => StageGlobal_Main.instance != null, 10f));
         Engine.RunFrames(3);

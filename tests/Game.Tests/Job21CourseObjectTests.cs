@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using Shared;
 using UnityEngine;
 using Xunit;
 
 // Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt, warps and pipes placed by
 // Flying_ItemManager from FlyingObjTable), through their collision handlers under the engine loop.
-public class Job21CourseObjectTests
+public class Job21CourseObjectTests : IClassFixture<GameServerFixture>
 {
     static Ball NewBall(Vector3 at)
     {
@@ -140,5 +141,41 @@ public class Job21CourseObjectTests
         for (int i = 0; i < 30 && ball.transform.position.x < 60f; i++) Engine.Step();
         Assert.Equal(60f, ball.transform.position.x, 3);
         Assert.Equal(7f, ball.rigidbody.velocity.z, 3);   // its speed kept
+    }
+
+    [Fact]
+    public void AStepsRoundMeetsEachCourseObjectOnTheTeeShotOfMap703()
+    {
+        Panel_MainGlobal lobby = Job13StageTests.Lobby(3);
+        var theme = new Global_StageTheme { id = 110000 };
+        theme.Add(new Global_StageLicence { id = 111000, progress = 2, steps = new Dictionary<string, Global_StageStep>() });   // step 111020: maps 702 and 703
+        GameServerStandIn.Player.Current.progress["110000"] = theme;
+        CommonDataCenter.SendPKGetStageProgress();
+        Assert.True(ScreenRig.Await("GAME/GetStageProgress"));
+        Panel_SelectStep step = Job13StageTests.OpenLicence(lobby);
+        Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
+        GameManager gm = GameManager.instance;
+        Job14InGameTests.PlayHole(gm);   // map 702
+        Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
+        Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance?.GetState() == InGameState.SHOT_STEP_1, 20f));
+        gm = GameManager.instance;
+        Assert.Equal(703, CommonDataCenter.Provider.CurrentMapID());
+
+        Job14InGameTests.PlayHole(gm, 1, InGameState.FLYING, InGameState.NICE_SHOT_FLYING);   // the tee shot, flying
+        var winds = new HashSet<byte>();
+        bool caught = false;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            winds.Add(Ball.instance.addWindSpeed);
+            caught |= Ball.instance.isRobotHandWarking;
+            return gm.GetState() == InGameState.SHOT_STEP_1;
+        }, 60f));
+        // through the pickups, the check point and the target, into the pipe, out over the fans into the warp, out onto the
+        // pudding, off the balloon onto the robot hand, which lets it fall under it
+        Assert.True(ScreenRig.Logged("\"obtained_object_list\":[1,2,3,4,5,6,12]"));
+        Assert.Equal(new byte[] { 0, 1, 2, 3 }, winds.OrderBy(w => w));   // blown by the fan and the two fans up
+        Assert.True(caught);
+        Assert.InRange(GameManager.shot_start_pos.z, 111f, 117f);   // let fall under the hand, 6 m long
     }
 }
