@@ -34,7 +34,7 @@ public class Job18TutorialTests
     }
 
     [Fact]
-    public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialRoundsFirstShot()
+    public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialRoundsFirstLessonAndItsResult()
     {
         Job13StageTests.Lobby(0);   // a new player: no stars
         Assert.True(Engine.RunUntil(() => Tutorial_Processor.instance != null && Tutorial_Processor.instance.GetState() == eTutorialState_Global.INTRO_MAIN_INTRO, 10f));
@@ -60,6 +60,15 @@ public class Job18TutorialTests
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.NICE_SHOT_FLYING, 10f));
         TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY_INTRO);   // the ball lands, and the lesson goes on from where it rests
         Assert.True(GameManager.shot_start_pos.z > 100f);
+        TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY);
+        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));   // the player's own shot, on the hit button
+        Assert.Equal(InGameState.PUTT_STEP_1, gm.GetState());   // on the green of map 704, as long as the lesson's shots
+        Assert.False(Tutorial_Manager.Instance.is_tutorial);   // the lesson ended as it landed; the hole goes on as a round
+        Job14InGameTests.PlayHole(gm, 8, InGameState.SCOREBOARD_RESULT);   // putted into the cup, the step's one hole
+        Assert.Contains("GAME/EndGame", ScreenRig.Requests);
+        var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
+        Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));   // its result, with its OK button
+        Assert.Equal("ob_21", result.sprite_StageState.spriteName);   // cleared
     }
 
     [Fact]
