@@ -480,6 +480,8 @@ public static partial class Program
 			Add(p.point_drag, typeof(Tutorial_BtnDrag));
 			Add(p.obBtn.sprite_hand, typeof(TweenPosition));
 			Hold(p.obBtn, p.obBtn, "OnBtn_Press", "OnBtn_Release");	// the lit hotspot, held where a lesson holds a button
+			Message(p.obBtn, p.obBtn, "OnBtn_Click");	// and tapped where it is a button
+			Message(p.blur, p, "OnBtn_Blur");	// the screen behind, tapped on to the next line
 			p.obBackground.tutorialRects.AddRange(new Rect[48]);	// a target rect per tutorial view (Tutorial_Background's indices 0 to 47)
 		}));
 		Assets();	// what the CDN stand-in's bundles hold (start/Assets.cs)
@@ -663,11 +665,15 @@ public static partial class Program
 	/// whose target and name Instantiate keeps).</summary>
 	static void Hold(Component button, Component target, string press, string release)
 	{
-		foreach (var (trigger, handler) in new[] { (UIButtonMessage.Trigger.OnPress, press), (UIButtonMessage.Trigger.OnRelease, release) })
-		{
-			var message = button.gameObject.AddComponent<UIButtonMessage>();
-			(message.target, message.functionName, message.trigger) = (target.gameObject, handler, trigger);
-		}
+		Message(button, target, press, UIButtonMessage.Trigger.OnPress);
+		Message(button, target, release, UIButtonMessage.Trigger.OnRelease);
+	}
+
+	/// <summary>A button's tap (or press, or release) sent to the target's handler, as a UIButtonMessage that Instantiate keeps.</summary>
+	static void Message(Component button, Component target, string handler, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+	{
+		var message = button.gameObject.AddComponent<UIButtonMessage>();
+		(message.target, message.functionName, message.trigger) = (target.gameObject, handler, trigger);
 	}
 
 	/// <summary>A radio group whose buttons are the given members' own.</summary>

@@ -26,7 +26,7 @@ public class Job18TutorialTests
             Engine.RunFrames(2);
             Tutorial_Processor p = Tutorial_Processor.instance;
             if (p == null || p.GetState() == state) return p != null;
-            if (p.GetState() == shown && p.gameObject.activeInHierarchy) ScreenRig.Tap(p, "OnBtn_Blur");
+            if (p.GetState() == shown && p.gameObject.activeInHierarchy) UICamera.Click(p.blur.gameObject);
             shown = p.GetState();
             return false;
         }, 10f));
@@ -40,12 +40,12 @@ public class Job18TutorialTests
         Assert.True(Engine.RunUntil(() => Tutorial_Processor.instance != null && Tutorial_Processor.instance.GetState() == eTutorialState_Global.INTRO_MAIN_INTRO, 10f));
         Assert.Equal(1, DataManager.GetData_Byte("Golfer"));   // marked before the intro plays
         Tutorial_Processor tutorial = TapTo(eTutorialState_Global.INTRO_MAIN_STARTBTNCLICK);
-        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit start button
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the lit start button
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice", 10f));
         tutorial = TapTo(eTutorialState_Global.INTRO_THEME_THEMEBTNCLICK);   // the map takes the tutorial on where the lobby left it
-        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the tutorial licence's hole
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the tutorial licence's hole
         tutorial = TapTo(eTutorialState_Global.INTRO_STEP_STEP1GOBTNCLICK);
-        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // its step's start
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // its step's start
         Assert.True(ScreenRig.Await("GAME/StartStage"));
         Assert.Equal(901010, CommonDataCenter.m_GlobalStageModeData.game_idx);
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
@@ -80,16 +80,16 @@ public class Job18TutorialTests
         Engine.RunFrames(3);
         Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the costume tab's offer
         Tutorial_Processor tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_SELECT);
-        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit costume
-        Assert.True(ScreenRig.Tap(TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_INFO_EQUIP).obBtn, "OnBtn_Click"));   // its lit equip button
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the lit costume
+        Assert.True(UICamera.Click(TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_INFO_EQUIP).obBtn.gameObject));   // its lit equip button
         tutorial = TapTo(eTutorialState_Global.TUTO_LOCKER_COSTUME_LAST);
-        Assert.True(Engine.RunUntil(() => ScreenRig.Tap(tutorial, "OnBtn_Blur") && !Tutorial_Manager.Instance.is_tutorial, 5f));   // its last line read, it ends
+        Assert.True(Engine.RunUntil(() => UICamera.Click(tutorial.blur.gameObject) && !Tutorial_Manager.Instance.is_tutorial, 5f));   // its last line read, it ends
 
         Panel_MainLockerRoom locker = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>();
         Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
         Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup_AskTutorial>(), "OnButton_Confirm"));   // the club tab's offer
         tutorial = TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_SHOW_UPGRADE_POPUP);
-        Assert.True(ScreenRig.Tap(tutorial.obBtn, "OnBtn_Click"));   // the lit upgrade button
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the lit upgrade button
         TapTo(eTutorialState_Global.LOCKER_CLUB_CLICK_BUTTON_PLUS_1);
     }
 

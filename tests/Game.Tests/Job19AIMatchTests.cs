@@ -53,7 +53,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));   // the opponent's turn, from the tee
             Assert.Equal(1, GameManager_AI.aiUserOrder);
             InGameUIGlobal_AI ui = InGameUIGlobal_AI.instance;
-            ui.OnPress_Btn_Auto();
+            Assert.True(ScreenRig.Tap(ui, "OnPress_Btn_Auto"));   // the auto button
             Assert.Equal("SEMI_AUTO", ui.AutoTypeLabel.text);
             gm.isRunAutoPutting = true;   // a putt already rolling: the auto shot waits for it
             Assert.True(UICamera.Press(ui.Btn_Hit.gameObject) && UICamera.Release(ui.Btn_Hit.gameObject));   // the hit button pressed and let go
