@@ -216,8 +216,10 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
+	static GameObject held;   // the object the finger was last put down on
+
 	/// Does what a tap on the object does: its press and release in one frame (OnPress(true), OnPress(false) and OnClick).
-	/// Returns false when the object is missing or inactive (a tap could not reach it).
+	/// Returns false when the object is missing, inactive or its collider disabled (a tap could not reach it).
 	public static bool Click(GameObject go)
 	{
 		if (!Press(go)) return false;
@@ -226,15 +228,23 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// A finger put down on the object and held there: sets the touch state, then sends OnPress(true) to it.
-	/// Returns false when the object is missing or inactive (a finger could not reach it).
-	public static bool Press(GameObject go) => Touch(go, true);
+	/// Returns false when the object is missing, inactive or its collider disabled (a finger could not reach it).
+	public static bool Press(GameObject go)
+	{
+		held = Touch(go, true) ? go : null;
+		return held != null;
+	}
 
-	/// The held finger lifted on the object: sets the touch state, then sends OnPress(false) and OnClick to it.
+	/// The held finger lifted on the object: sets the touch state, then sends OnPress(false) and OnClick to it. Where
+	/// its collider went off while held, the object held gets OnPress(false) alone, as a finger lifted off it does.
 	public static bool Release(GameObject go) => Touch(go, false);
 
 	static bool Touch(GameObject go, bool pressed)
 	{
 		if (go == null || !go.activeInHierarchy) return false;
+		Collider col = go.GetComponent<Collider>();
+		bool reached = col == null || col.enabled;
+		if (!reached && (pressed || go != held)) return false;
 		currentTouchID = -1;
 		currentCamera = NGUITools.FindCameraForLayer(go.layer) ?? mainCamera;
 		current = currentCamera != null ? currentCamera.GetComponent<UICamera>() : null;
@@ -242,7 +252,8 @@ public class UICamera : MonoBehaviour
 		if (currentCamera != null) lastTouchPosition = currentCamera.WorldToScreenPoint(lastWorldPosition);
 		hoveredObject = selectedObject = go;
 		go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
-		if (!pressed) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		if (!pressed && reached) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		if (!pressed) held = null;
 		currentTouchID = -100;
 		return true;
 	}
