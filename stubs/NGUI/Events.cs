@@ -5,10 +5,12 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
+[Serializable]	// as NGUI's: an instantiated copy keeps its onClick and onFinished lists
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	[Serializable]
 	public class Parameter
 	{
 		public Object obj;
