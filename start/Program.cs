@@ -472,6 +472,17 @@ public static partial class Program
 		{
 			foreach (StoryScriptUI ui in new[] { p.CharacterSmall, p.CharacterLeft, p.CharacterRight })
 				Add(ui.Text_Desc, typeof(CheckDescriptor));	// the text box's "more" mark
+			foreach (var (list, handler) in new[] { (p.EditUI.WrapCotent_ShowType, "ChangeStoryType"), (p.EditUI.WrapCotent_Index, "ChangeStoryIndex") })
+			{
+				list.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// the rows run down a clipped view
+				list.transform.parent.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;
+				Rows<UILabel>(list, r =>	// the editor's pickers: each label row's tap hands its label to the picker's handler
+				{
+					var pick = new EventDelegate(p.EditUI, handler);
+					pick.parameters[0] = new EventDelegate.Parameter(r, null);
+					r.gameObject.AddComponent<UIButton>().onClick.Add(pick);
+				});
+			}
 		}));
 		((LabelManager)Wake(typeof(LabelManager), null)).Text_Origin.enabled = false;	// its label template, shown in each copy
 		Wake(typeof(Tutorial_Manager), c => ((Tutorial_Manager)c).obTutorial = Panel<Tutorial_Processor>(p =>

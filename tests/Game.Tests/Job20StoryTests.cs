@@ -127,16 +127,24 @@ public class Job20StoryTests
     }
 
     [Fact]
-    public void TheLobbysEditButtonOpensTheStoryPanelOnItsEditScreen()
+    public void TheLobbysEditButtonPicksAStoryFromTheEditorsRowsAndPlaysIt()
     {
-        StoryScriptManager m = Manager(eGameModeGlobal.STAGE);
-        m.ShowEditUI();   // Panel_MainGlobal.OnBtn_ShowEditUI
+        Assert.True(ScreenRig.Tap(Job05LobbyTests.Open(), "OnBtn_ShowEditUI"));
         Engine.Step();
-        Panel_StoryScript panel = m.GetStoryPanel();
-        Assert.True(panel.gameObject.activeSelf && panel.EditUI.gameObject.activeSelf);
+        Panel_StoryScript panel = StoryScriptManager.Instance.GetStoryPanel();
+        StoryEditUI edit = panel.EditUI;
         Assert.False(panel.CharacterSmall.gameObject.activeSelf);
-        Assert.Equal("FIRST_VISIT_LICENSE-1", panel.EditUI.Text_Info.text);   // the first story type picked
+        Assert.Equal("FIRST_VISIT_LICENSE-111000", edit.Text_Info.text);   // the first type and its first story picked
+        edit.WrapCotent_ShowType.transform.parent.GetComponent<UIScrollView>().MoveRelative(new Vector3(0f, 600f, 0f));   // the types dragged up six rows
+        Assert.True(UICamera.Click(Row(edit.WrapCotent_ShowType, "CREATE_CHARACTER")));
+        Assert.True(UICamera.Click(Row(edit.WrapCotent_Index, "0")));
+        Assert.Equal("CREATE_CHARACTER-0", edit.Text_Info.text);
+        Assert.True(ScreenRig.Tap(edit, "ShowStory"));
+        Assert.False(edit.gameObject.activeSelf);
+        Assert.Equal("STORY_INTRO_1", panel.CharacterSmall.Text_Desc.text);   // the shipped story of the type and index picked
     }
+
+    static GameObject Row(UIWrapContent list, string label) => Array.Find(list.GetComponentsInChildren<UILabel>(), r => r.text == label)?.gameObject;
 
     [Fact]
     public void AnIntroPageEndingInAnOutroPlaysItBeforeTheNextPage()
