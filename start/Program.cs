@@ -35,12 +35,19 @@ public static partial class Program
 
 		Application.scenes["Scene_Login"] = Login;
 		Application.scenes["Scene_Empty"] = () => { };
-		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
-			((Loader_CreateCharacterGlobal)c).pfMainPanel = Panel<CreateCharacterGlobal_Main>(m =>
-			{
-				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
-				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
-			}));
+		Application.scenes["Scene_CreateCharacterGlobal"] = () =>
+		{
+			Root(typeof(Loader_CreateCharacterGlobal), c =>
+				((Loader_CreateCharacterGlobal)c).pfMainPanel = Panel<CreateCharacterGlobal_Main>(m =>
+				{
+					Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
+					foreach (var b in m.SelectOption.OptionButtons) b.transform.SetParent(Child(m.SelectOption, b.name).transform, false);	// each option button in a parent of its own, which the body menu shows or hides
+					Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
+				}));
+			// wired on the panel the loader made (Instantiate copies no onClick list): an option button's tap picks its option
+			foreach (var b in PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>().SelectOption.OptionButtons)
+				b.GetComponent<UIButton>().onClick.Add(new EventDelegate(b, "OnBtn_CreateCharacterOption"));
+		};
 		Application.scenes["Scene_MainGlobal"] = () =>
 		{
 			Lobby(typeof(Loader_MainGlobal), MainLobby);
@@ -141,6 +148,7 @@ public static partial class Program
 		{
 			Add(p.GameObject_MainCostume, typeof(Panel_MainCostume));
 			Rows<Slot_CostumeManage>(p.GameObject_MainCostume.GetComponent<Panel_MainCostume>().WC_CostumeManage);
+			p.GameObject_MainCostume.GetComponent<Panel_MainCostume>().WC_CostumeManage.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;	// four cards a row down the list
 			Rows<Slot_ClubList>(p.GameObject_MainEquip.WrapContent_ClubList);
 			p.GameObject_MainEquip.gameObject.SetActive(false);	// it opens on costumes
 		});

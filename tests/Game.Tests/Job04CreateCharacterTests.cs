@@ -49,7 +49,12 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
     public void CancelledStylingIsUndoneAndConfirmedStylingKept()
     {
         CreateCharacterGlobal_Main main = Open();
+        Btn_CreateCharacterOption[] options = main.SelectOption.OptionButtons;
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Body"));
+        Assert.Equal(new[] { true, true, false, false }, options.Select(o => o.gameObject.activeInHierarchy));   // her two body shapes
+        Assert.True(UICamera.Click(options[1].gameObject));   // the second picked, the menu closed
         main.OnBtn_Hair();
+        Assert.True(options[1].gameObject.activeInHierarchy);   // the hair options shown after it
         main.ChangeHair(7);
         main.OnBtn_Complete();
         main.OnBtn_Face();
@@ -62,6 +67,7 @@ public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => ScreenRig.Requests.Contains("LOBBY/GetPlayerInfo"), 10f));
         Assert.Equal(7, CommonDataCenter.m_characterCustomize.hair_preset);
         Assert.NotEqual(9, CommonDataCenter.m_characterCustomize.face_preset);
+        Assert.Equal(2, GameServerStandIn.Player.Current.customizeInfo.body_preset);   // as the creation sent it
     }
 
     [Fact]

@@ -134,11 +134,14 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     public void LockerOpensOnCostumesAndEachTabClearsItsOwnNewMarkers()
     {
         NewPlayer();
+        ScreenRig.Tables();
+        for (int seq = 1; seq <= 6; seq++) CommonDataCenter.m_Inventory.AddClothesItemFromInstance(new Global_ClothesItemInstance { item_seq = seq, item_index = 22008 });   // six tops
         DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_COSTUME, 1);
         DataManager.PutData_Byte(Panel_MainLockerRoom.KEY_NEW_EQUIP_BALL, 1);
         Panel_MainLockerRoom locker = OpenLocker();
 
         Assert.True(locker.GameObject_MainCostume.activeSelf);
+        Assert.Equal(6, locker.GameObject_MainCostume.GetComponentsInChildren<CostumeCard_BigNew>().Length);   // a card each, four a row down the list
         Assert.False(locker.GameObject_MainEquip.gameObject.activeSelf);
         Assert.False(locker.Button_Costume.isEnabled);
         Assert.False(locker.Sprite_NewIcon_Costume.gameObject.activeSelf);
