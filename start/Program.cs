@@ -35,24 +35,19 @@ public static partial class Program
 
 		Application.scenes["Scene_Login"] = Login;
 		Application.scenes["Scene_Empty"] = () => { };
-		Application.scenes["Scene_CreateCharacterGlobal"] = () =>
-		{
-			Root(typeof(Loader_CreateCharacterGlobal), c =>
-				((Loader_CreateCharacterGlobal)c).pfMainPanel = Panel<CreateCharacterGlobal_Main>(m =>
-				{
-					Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
-					foreach (var b in m.SelectOption.OptionButtons) b.transform.SetParent(Child(m.SelectOption, b.name).transform, false);	// each option button in a parent of its own, which the body menu shows or hides
-					Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
-				}));
-			// wired on the panel the loader made (Instantiate copies no onClick list): an option button's tap picks its option
-			foreach (var b in PanelManager.GetPanel("CreateCharacter_Main").GetComponent<CreateCharacterGlobal_Main>().SelectOption.OptionButtons)
-				b.GetComponent<UIButton>().onClick.Add(new EventDelegate(b, "OnBtn_CreateCharacterOption"));
-		};
+		Application.scenes["Scene_CreateCharacterGlobal"] = () => Root(typeof(Loader_CreateCharacterGlobal), c =>
+			((Loader_CreateCharacterGlobal)c).pfMainPanel = Panel<CreateCharacterGlobal_Main>(m =>
+			{
+				Add(m.Caddie.Text_Desc, typeof(DSTypewriterEffect));
+				foreach (var b in m.SelectOption.OptionButtons) b.transform.SetParent(Child(m.SelectOption, b.name).transform, false);	// each option button in a parent of its own, which the body menu shows or hides
+				Group(m.SelectOption.RadioGroup, m.SelectOption.OptionButtons);
+				foreach (var b in m.SelectOption.OptionButtons) b.GetComponent<UIButton>().onClick.Add(new EventDelegate(b, "OnBtn_CreateCharacterOption"));	// its tap picks its option
+			}));
 		Application.scenes["Scene_MainGlobal"] = () =>
 		{
 			Lobby(typeof(Loader_MainGlobal), MainLobby);
-			// wired on the panels the loader made (the stand-in's Instantiate copies no onClick or onFinished list): the level
-			// box's button fills and shows the level detail, the daily bonus roulette's turn ends in its reward
+			// wired on the panels the loader made: the level box's button fills and shows the level detail, the daily bonus
+			// roulette's turn ends in its reward
 			var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
 			var box = main.levelbox.gameObject.AddComponent<UIButton>();
 			box.onClick.Add(new EventDelegate(main.LevelDetail, "InitLevelDetail"));
@@ -280,7 +275,7 @@ public static partial class Program
 			if (meter is InGameUI_WindMiter_AI)	// the AI round's wind blur, shown as the round opens, ends with its fade (the bot's shot waits for it)
 			{
 				var blur = Part(meter, "Effect_Blur").GetComponent<TweenAlpha>();
-				blur.eventReceiver = meter.gameObject;	// kept by Instantiate, which copies no onFinished list
+				blur.eventReceiver = meter.gameObject;	// kept by Instantiate
 				blur.callWhenFinished = "OnFinished_Effect";
 			}
 			meter.GetType().GetField("arrow_material").SetValue(meter, new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) });	// a colour a wind band
@@ -586,7 +581,7 @@ public static partial class Program
 	{
 		var pf = Panel(set);
 		var scale = pf.AddComponent<TweenScale>();
-		if (typeof(T).GetMethod("FinishTweenScale") != null) (scale.eventReceiver, scale.callWhenFinished) = (pf, "FinishTweenScale");	// kept by Instantiate, which copies no onFinished list
+		if (typeof(T).GetMethod("FinishTweenScale") != null) (scale.eventReceiver, scale.callWhenFinished) = (pf, "FinishTweenScale");	// kept by Instantiate
 		pf.AddComponent<TweenAlpha>();
 		return pf;
 	}
