@@ -97,7 +97,7 @@ public class Panel_Scoreboard : MonoBehaviour
 			rows.Add(row);
 		}
 
-		SetRows(rows, CommonDataCenter.Provider.FinishHoleCount - 1);
+		SetRows(rows, CommonDataCenter.Provider.FinishHoleCount);	// 방금 끝난 홀 (FinishHoleCount는 이 홀 전에 끝난 홀 수)
 	}
 
 	// 지난 경기 기록: 홀(맵)별 유저 기록을 유저별 줄로 모은다

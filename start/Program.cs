@@ -645,6 +645,8 @@ public static partial class Program
 			Size(row, ref row.label_Holes, holes + 2);
 			Size(row, ref row.sprite_CurrentHoles, holes);
 			Add(row.scoreboard_gloss02_EF, typeof(RenderQueueModifier));	// the current hole's gloss, drawn over its cell
+			UnityEngine.Object.DestroyImmediate(row.parent);
+			row.parent = p.gameObject;	// the board, told of each row's reveal's end to start the next row's
 		}
 	});
 

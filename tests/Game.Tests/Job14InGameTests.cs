@@ -44,6 +44,15 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         }
     }
 
+    /// <summary>The board's rows revealed one after another, each row's end told to its board: the last row's last cell popped in,
+    /// and no "no receiver" line in the game's log.</summary>
+    internal static void Revealed(Panel_Scoreboard board, int rows)
+    {
+        Assert.True(Engine.RunUntil(() => board.UserRanks[rows - 1].label_Holes.Last().GetComponent<TweenScale>().tweenFactor == 1f, 10f));
+        Engine.RunUntil(() => false, 0.5f);
+        Assert.False(ScreenRig.Logged("has no receiver"));
+    }
+
     [Fact]
     public void AStepsRoundWaitsForThePlayersShotsAndEndsOnItsResultAndTheMap()
     {
@@ -69,6 +78,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
         Assert.True(board.UserRanks[0].sprite_CurrentHoles[0].gameObject.activeSelf);   // the hole just played
         Assert.Equal((strokes - 3).ToString("+0;-0;0"), board.UserRanks[0].label_Holes[0].text);   // its strokes against par 3
+        Revealed(board, 1);
         Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance != gm, 10f));   // the next hole
         gm = GameManager.instance;

@@ -107,6 +107,8 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                     }
                     var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
                     Assert.Equal(hole, board.UserRanks[0].label_Holes.SkipLast(2).Count(l => l.text != "-"));   // a cell a hole, before the total and points: the holes played
+                    Assert.True(board.UserRanks[0].sprite_CurrentHoles[hole - 1].gameObject.activeSelf);   // the hole just played
+                    if (hole == 1) Job14InGameTests.Revealed(board, 2);   // the player's row and the bot's
                     Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
                     Assert.True(Engine.RunUntil(next, 20f));
                     Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
