@@ -301,7 +301,8 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The end of a match: ranked by strokes (the bot's its pars), each player's end of the game with its statistics, then
 		/// the result to all: the prize of the player's rank (the served battle reward) paid in gold and prize money, its win or
-		/// loss counted and the match kept as its record; the bot's row its own prize and play.
+		/// loss counted, with its streaks (a win adds one to the wins' and ends the losses', a loss the other way), and the match
+		/// kept as its record; the player's row carries its prize money, play counts and streaks.
 		/// </summary>
 		void End(Match match, Peer[] players)
 		{
@@ -320,6 +321,8 @@ namespace GameServerStandIn
 					p.userInfo.golfTournament.prizeMoney += won;
 					p.userInfo.golfTournament.playcount[(int)eBattleWinLose.PLAY]++;
 					p.userInfo.golfTournament.playcount[(int)(rank(player.Slot) == 1 ? eBattleWinLose.WIN : eBattleWinLose.LOSE)]++;
+					int[] streak = p.userInfo.golfTournament.consecutive;
+					p.userInfo.golfTournament.consecutive = rank(player.Slot) == 1 ? new[] { streak[0] + 1, 0 } : new[] { 0, streak[1] + 1 };	// eRecentConsecutive: win, loss
 					p.records.Add(new Global_BattleRecord { order = p.records.Count + 1, seqGameID = match.Room, gameType = (byte)BattleGameType.MATCH, holeCnt = (byte)match.Maps.Count,
 						gameRank = (byte)rank(player.Slot), totalScore = won, totalShotCnt = (byte)strokes[player.Slot], finishDT = DateTime.UtcNow, battleResult = BattleResultType.COMPLETE });
 				}
@@ -327,8 +330,8 @@ namespace GameServerStandIn
 				noti.m_RankList = GameRoutes.Ranking(RankSubType.PRIZE_MONEY);
 				noti.m_ListGameResults = Enumerable.Range(0, match.Seats.Length).Select(i => new UserGameResult { m_UserCode = match.Seats[i] != null ? match.Seats[i].Code : 0,
 					m_UserNick = match.Seats[i] != null ? match.Seats[i].Nick : "Bot", m_IsBot = match.Seats[i] == null, m_SlotNumber = i, m_GameID = match.Room, m_Rank = rank(i),
-					m_SumShot = strokes[i], m_HoleShotCounts = match.Strokes(match.Seats[i]), m_PlayHoleCount = match.Maps.Count, m_PrizeMoney = match.Seats[i] != null ? p.userInfo.golfTournament.prizeMoney : prize(i),
-					m_PlayStatistics = match.Seats[i] != null ? p.userInfo.golfTournament.playcount : new[] { 1, rank(i) == 1 ? 1 : 0, rank(i) == 1 ? 0 : 1 } }).ToList();	// the bot's this match alone (played, won, lost)
+					m_SumShot = strokes[i], m_HoleShotCounts = match.Strokes(match.Seats[i]), m_PlayHoleCount = match.Maps.Count, m_PrizeMoney = match.Seats[i] != null ? p.userInfo.golfTournament.prizeMoney : 0,
+					m_PlayStatistics = match.Seats[i] != null ? p.userInfo.golfTournament.playcount : new int[3], m_Consecutive = match.Seats[i] != null ? p.userInfo.golfTournament.consecutive : new int[2] }).ToList();
 			}
 			foreach (Peer player in players)
 				foreach (Peer to in players)

@@ -124,9 +124,6 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                 int shots = int.Parse(System.Text.RegularExpressions.Regex.Match(rates[0], @"/(\d+)\(").Groups[1].Value), putts = (int)Math.Round(float.Parse(rates[5].Substring(8)) * 3);
                 Assert.Equal(strokes, shots + putts);   // with the putts, 3 holes' average, the strokes played
                 Assert.All(CommonDataCenter.m_PVPUserInfoUI_ItemList.Single(u => u.self).score.Take(3), points => Assert.True(points > 0));   // each hole's points, as the board sums them
-                Shared.UserGameResult bot = CommonDataCenter.m_PVPEndGame.m_ListGameResults.Single(r => r.m_IsBot);
-                Assert.Equal(strokes < 9 ? 100 : 300, bot.m_PrizeMoney);   // the bot's own prize and play
-                Assert.Equal(new[] { 1, strokes < 9 ? 0 : 1, strokes < 9 ? 1 : 0 }, bot.m_PlayStatistics);
                 Assert.True(Engine.RunUntil(() => result.text_PrizeMoney.text == "+0", 20f));
                 Assert.Equal(1234 + 1000 - 100 + (won ? 300 : 100), CommonDataCenter.GetGOLD());
                 Assert.True(ScreenRig.Tap(result, "OnClick_OK"));
@@ -139,6 +136,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
             main = PanelManager.GetPanel("PVP_MainGlobal").GetComponent<PVP_MainGlobal>();
             Assert.True(ScreenRig.Await("RECORD/GetRecords"));
             Assert.Equal(won ? "2 wins ([FFFF00]40.0%[FFFFFF])" : "1 wins ([FFFF00]20.0%[FFFFFF])", main.Text_WinCount.text);   // the data file's 1 win of 4, and this one
+            Assert.Equal((won ? "1" : "0", won ? 0 : 1), (main.Text_WinningSteake.text, CommonDataCenter.m_userInfo.golfTournament.consecutive[(int)eRecentConsecutive.LOSE]));   // the win streak shown and the loss streak, from none in the data file
             Assert.True(ScreenRig.Tap(main, "OnClick_Result"));
             Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_ViewResult"), 5f));
             var row = PanelManager.GetPanel("Popup_ViewResult").GetComponentsInChildren<PVP_ResultListItem>().Single();
