@@ -784,7 +784,7 @@ public class InGameUI_ShotGauge : MonoBehaviour
                     break;
 
 				// 첫번째 튜토리얼
-				// (not SHOT_STOP: its exit, on the way to SHOT_FLY, is what releases the button there)
+                case eTutorialState_Global.INGAME_STEP1_SHOT_STOP:
 				case eTutorialState_Global.INGAME_STEP1_SHOT_GAUGEUP:
                     if (accuracy_bar_x > PERFECTSHOT_ZONE_LEFT && accuracy_bar_x < PERFECTSHOT_ZONE_RIGHT)
                     {

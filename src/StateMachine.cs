@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 상태 머신 베이스. GameManager, Ball, CameraManager, Caddie 등이 상속한다.
 /// SetState 로 상태가 바뀌면 OnExit(이전) -> OnEnter(새 상태) 순서로 불리고, 매 프레임 OnUpdate 가 불린다.
+/// OnExit 안에서 부른 SetState 는 무시된다 (나가는 중인 상태 변경이 끝까지 간다).
 /// SendMessage(message) 는 즉시 OnMessage 로 전달된다.
 /// </summary>
 public class StateMachine<TState, TMessage> : MonoBehaviour
@@ -10,6 +11,7 @@ public class StateMachine<TState, TMessage> : MonoBehaviour
 	private TState	m_State;
 	private float	m_StateEnterTime;
 	private bool	m_Started;
+	private bool	m_Exiting;
 
 	private bool	m_LogStates;
 
@@ -27,8 +29,14 @@ public class StateMachine<TState, TMessage> : MonoBehaviour
 
 	public void SetState(TState state)
 	{
+		if (m_Exiting)
+			return;
 		if (m_Started)
+		{
+			m_Exiting = true;
 			OnExit(m_State);
+			m_Exiting = false;
+		}
 
 		if (m_LogStates)
 			Debug.Log(string.Format("{0}: {1} -> {2}", name, m_State, state));
