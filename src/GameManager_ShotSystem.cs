@@ -547,6 +547,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			eTutorialState_Global tutorialState = Tutorial_Processor.instance.GetState();
 			if (tutorialState == eTutorialState_Global.INGAME_STEP1_SHOT_LOADING
 				|| tutorialState == eTutorialState_Global.INGAME_STEP1_USERPLAY_FLY
+				|| tutorialState == eTutorialState_Global.INGAME_STEP2_USERPLAY_FLY
 				|| tutorialState == eTutorialState_Global.INGAEM_STEP2_LANDING_LOADING
 				|| tutorialState == eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING
 				|| tutorialState == eTutorialState_Global.STAGE_THEME_EFFECT_DESC_LOADING)

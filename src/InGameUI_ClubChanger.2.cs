@@ -93,6 +93,12 @@ public class InGameUI_ClubChanger : MonoBehaviour
     /// </summary>
     public void Init(bool isPutt = false)
     {
+        // Dims the previously selected item before the list is rebuilt.
+        if(selectedIdx >=0 && club_obj_list.ContainsKey(club_item_list[selectedIdx].info.club_detail_kind_cd) )
+        {
+            club_obj_list[club_item_list[selectedIdx].info.club_detail_kind_cd].Update_Sprite(false);
+        }
+
         club_item_list.Clear();
         List<long> clubBase_inven_idx_list = CommonDataCenter.m_Inventory.GetPlayerBaseClubs();
         for(int i = 0;i<clubBase_inven_idx_list.Count;i++)
@@ -115,12 +121,6 @@ public class InGameUI_ClubChanger : MonoBehaviour
     
         int longPutterAvailableIndex = -1;
         eClubModelType longPutterAvailableModeType = eClubModelType.MAX;
-
-        // Dims the previously selected item before the list is rebuilt.
-        if(selectedIdx >=0 && club_obj_list.ContainsKey(club_item_list[selectedIdx].info.club_detail_kind_cd) )
-        {
-            club_obj_list[club_item_list[selectedIdx].info.club_detail_kind_cd].Update_Sprite(false);
-        }
 
         // A zero destination means none was set yet, so the best view point from the shot start is
         // used.

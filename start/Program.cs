@@ -233,6 +233,8 @@ public static partial class Program
 			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
 			(TotalHelp(), "Panel_TotalHelp"),
 			(Popup<Panel_CashShop>(), "CashShopPopup"));
+		var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();	// its start button, wired on the panel made (Instantiate copies no onClick list)
+		step.Btn_StartStep.Btn_Go.GetComponent<UIButton>().onClick.Add(new EventDelegate(step, "OnBtn_GameStart"));
 	}
 
 	/// <summary>
@@ -252,6 +254,8 @@ public static partial class Program
 				ai.popupResult.SetActive(false);	// its loss popup, shown by the result
 			}
 			Hold(Part(hud, "Btn_Hit"), hud, "OnPress_Btn_Hit", "OnRelease_Btn_Hit");	// the hit button, held while the gauge runs
+			if (hud is InGameUIGlobal)
+				Add(Child(hud, "CameraDrag"), typeof(CameraDrag));	// the screen behind the HUD, tapped to change the view and dragged to aim or move the landing area
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -317,6 +321,7 @@ public static partial class Program
 					Array.Resize(ref p.labelTexts, 2);	// again, exit
 					p.savePlayDataBox.pfBotInfoDescItem = Prefab(typeof(BotInfoDescItem)).GetComponent<BotInfoDescItem>();	// the bot-editing round's row a hole
 					foreach (GameObject button in p.btnObj) Add(button, typeof(UIButton));
+					Message(p.btnObj[1].transform, p, "OnClick_OK");	// its OK, back to the map
 				})),
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
 				{
