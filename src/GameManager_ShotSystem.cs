@@ -550,6 +550,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				|| tutorialState == eTutorialState_Global.INGAME_STEP2_USERPLAY_FLY
 				|| tutorialState == eTutorialState_Global.INGAEM_STEP2_LANDING_LOADING
 				|| tutorialState == eTutorialState_Global.INGAME_STEP3_BUNKER_LOADING
+				|| tutorialState == eTutorialState_Global.INGAME_STEP3_BUNKER_USERPLAY_FLY
 				|| tutorialState == eTutorialState_Global.STAGE_THEME_EFFECT_DESC_LOADING)
 			{
 				Tutorial_Processor.instance.Process_Step();

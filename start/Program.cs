@@ -271,7 +271,7 @@ public static partial class Program
 			}
 			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
-			gauge.thumb = Child(gauge, "thumb").transform;
+			gauge.thumb = Child(gauge, "thumb").AddComponent<UISprite>().transform;	// its marker, in the sprite of a bunker or rough lie
 			var meter = Part(hud, "WindMeter");
 			if (meter is InGameUI_WindMiter_AI)	// the AI round's wind blur, shown as the round opens, ends with its fade (the bot's shot waits for it)
 			{
@@ -483,6 +483,9 @@ public static partial class Program
 		{
 			foreach (UILabel label in p.obCaddy.label_text) Add(label, typeof(DSTypewriterEffect), typeof(CheckDescriptor));
 			Add(p.point_drag, typeof(Tutorial_BtnDrag));
+			var bar = p.step3_gauge.Penalty_Bar;	// the bunker lesson's gauge: its penalty bar's fill and marker
+			bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
+			bar.thumb.gameObject.AddComponent<UISprite>();
 			Add(p.obBtn.sprite_hand, typeof(TweenPosition));
 			Hold(p.obBtn, p.obBtn, "OnBtn_Press", "OnBtn_Release");	// the lit hotspot, held where a lesson holds a button
 			Message(p.obBtn, p.obBtn, "OnBtn_Click");	// and tapped where it is a button

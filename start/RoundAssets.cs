@@ -15,7 +15,7 @@ public static partial class Program
 				Object.DestroyImmediate(ground);
 			ground = new GameObject(name);
 			ground.transform.SetParent(prefabs.transform, false);
-			Course(ground.transform, Ground.TEE_POSITION, Ground.HOLECUP_POSITION);
+			Course(ground.transform, Ground.TEE_POSITION, Ground.HOLECUP_POSITION, System.Text.Encoding.UTF8.GetString(bytes));
 			return ground;
 		}
 		if (name.StartsWith("Lightmap") && type.IsAssignableFrom(typeof(Texture2D)))
@@ -26,9 +26,11 @@ public static partial class Program
 	/// <summary>
 	/// The course model's ground in its plainest form, at the height of the cup the ground file's head places (read before
 	/// its bundle): a 30 m square green on layer 8 around the cup, open over the cup's 0.4 m square down to its floor
-	/// 0.2 m below, and the fairway around the green, reaching 150 m past the tee and the cup.
+	/// 0.2 m below, and the fairway around the green, reaching 150 m past the tee and the cup; and the pieces the bundle
+	/// names, a line each ("Bunker -3 0.02 -3 3 0.02 3": a tag, then two corners of the piece's top, which rises along x from
+	/// the first's height to the second's), each 1 m deep.
 	/// </summary>
-	static void Course(Transform parent, Vector3 tee, Vector3 cup)
+	static void Course(Transform parent, Vector3 tee, Vector3 cup, string pieces)
 	{
 		void Box(string tag, Vector3 from, Vector3 to)
 		{
@@ -51,6 +53,19 @@ public static partial class Program
 		Ring("Fairway", green, Mathf.Min(tee.x - cup.x, 0f) - reach, Mathf.Max(tee.x - cup.x, 0f) + reach,
 			Mathf.Min(tee.z - cup.z, 0f) - reach, Mathf.Max(tee.z - cup.z, 0f) + reach, 10f);
 		Box("HoleCup", cup + new Vector3(-0.2f, -0.2f, -0.2f), cup + new Vector3(0.2f, -10f, 0.2f));
+		foreach (string line in pieces.Split('\n', System.StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] f = line.Split(' ');
+			float At(int i) => float.Parse(f[i], System.Globalization.CultureInfo.InvariantCulture);
+			Vector3 from = new Vector3(At(1), At(2), At(3)), to = new Vector3(At(4), At(5), At(6));
+			var go = new GameObject(f[0]) { tag = f[0], layer = 8 };
+			go.transform.SetParent(parent, false);
+			go.transform.localPosition = (from + to) * 0.5f;
+			go.transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(to.y - from.y, to.x - from.x) * Mathf.Rad2Deg);
+			var box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0f, -0.5f, 0f);
+			box.size = new Vector3(new Vector2(to.x - from.x, to.y - from.y).magnitude, 1f, Mathf.Abs(to.z - from.z));
+		}
 	}
 
 	/// <summary>The ball, the asset its bundle holds under the name it is loaded by: the body, collider (a golf ball's 4.3 cm), blob
