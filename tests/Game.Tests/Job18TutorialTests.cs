@@ -29,12 +29,12 @@ public class Job18TutorialTests
             if (p.GetState() == shown && p.gameObject.activeInHierarchy) UICamera.Click(p.blur.gameObject);
             shown = p.GetState();
             return false;
-        }, 10f));
+        }, 30f));
         return Tutorial_Processor.instance;
     }
 
     [Fact]
-    public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialRoundsFirstLessonAndItsResult()
+    public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialsFourLessonsEachOpenedFromTheMapAfterTheOneBeforeToItsResult()
     {
         Job13StageTests.Lobby(0);   // a new player: no stars
         Assert.True(Engine.RunUntil(() => Tutorial_Processor.instance != null && Tutorial_Processor.instance.GetState() == eTutorialState_Global.INTRO_MAIN_INTRO, 10f));
@@ -64,11 +64,84 @@ public class Job18TutorialTests
         Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));   // the player's own shot, on the hit button
         Assert.Equal(InGameState.PUTT_STEP_1, gm.GetState());   // on the green of map 704, as long as the lesson's shots
         Assert.False(Tutorial_Manager.Instance.is_tutorial);   // the lesson ended as it landed; the hole goes on as a round
-        Job14InGameTests.PlayHole(gm, 8, InGameState.SCOREBOARD_RESULT);   // putted into the cup, the step's one hole
-        Assert.Contains("GAME/EndGame", ScreenRig.Requests);
+
+        gm = Next(gm, 901020);   // the landing lesson, from the map after the first
+        tutorial = TapTo(eTutorialState_Global.INGAME_STEP2_LANDING_TOPVIEWBTN);
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the lit top view
+        TapTo(eTutorialState_Global.INGAME_STEP2_LANDING_DRAG);
+        Transform area = gm.ShotPredictor.landingArea.transform;
+        Drag(area, tutorial.landing_end_pos);   // the landing area dragged to the lesson's point
+        Assert.Equal(tutorial.landing_end_pos.x, area.position.x, 1);
+        TapTo(eTutorialState_Global.INGAME_STEP2_USERPLAY);   // its wind meter shown on the way
+        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));
+        Assert.Equal(eTutorialState_Global.INGAME_STEP2_ONGREEN, tutorial.GetState());   // landed on the green
+        TapTo(eTutorialState_Global.NONE);   // its last line read, the lesson ends
+
+        gm = Next(gm, 901030);   // the bunker lesson, its ball in the sand
+        Assert.Equal(Shared.eShotLandType.BUNKER, GameManager.shot_land_type);
+        tutorial = TapTo(eTutorialState_Global.INGAME_STEP3_BUNKER_CLUB_BTN);   // the 7 iron's gauge compared on the way
+        Assert.Equal("7I", gm.InGameUI.ClubChanger.GetSelectedClub().short_name);
+        Assert.True(UICamera.Click(tutorial.obBtn.gameObject));   // the lit club button
+        Assert.True(UICamera.Click(TapTo(eTutorialState_Global.INGAME_STEP3_BUNKER_SELECTBTN).obBtn.gameObject));   // the lit sand wedge
+        TapTo(eTutorialState_Global.INGAME_STEP3_BUNKER_USERPLAY);
+        Assert.Equal("SW", gm.InGameUI.ClubChanger.GetSelectedClub().short_name);
+        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));   // out of the sand
+        Assert.False(Tutorial_Manager.Instance.is_tutorial);   // the lesson ended as it landed
+
+        gm = Next(gm, 901040);   // the putting lesson, its ball on the green
+        tutorial = TapTo(eTutorialState_Global.INGAME_STEP4_PUTTING_LEFTMOVE);
+        hotspot = tutorial.obBtn.gameObject;
+        Assert.True(UICamera.Press(hotspot));   // the lit turn button held until the aim is on the lesson's line
+        Assert.True(Engine.RunUntil(() => tutorial.GetState() == eTutorialState_Global.INGAME_STEP4_PUTTING_MOVEEND, 30f));   // (its putting grid drawn each frame)
+        UICamera.Release(hotspot);   // lifted where the button has gone
+        foreach (var putt in new[] { eTutorialState_Global.INGAME_STEP4_PUTTING_FLAT_PRESS, eTutorialState_Global.INGAME_STEP4_PUTTING_INCLINE_PRESS,
+            eTutorialState_Global.INGAME_STEP4_PUTTING_DECLINE_PRESS })
+        {
+            TapTo(putt);   // the flat putt, then the uphill one onto the shelf, then the downhill one from it
+            Assert.True(UICamera.Press(hotspot));   // held, the gauge rises to the lesson's mark and stops there
+            Assert.True(Engine.RunUntil(() => tutorial.GetState() == putt + 2, 10f));
+            Assert.True(UICamera.Release(hotspot));
+        }
+        Assert.True(Ball.GetBallPos().y > 0.04f);   // putted from the shelf
+        TapTo(eTutorialState_Global.NONE);
+        Next(gm, 0);
+    }
+
+    /// <summary>The lesson's hole played out from where the lesson left it to the step's cleared result, its OK tapped back
+    /// to the map, and the tutorial licence's hole tapped and its next step started (none for 0): that lesson's round.</summary>
+    static GameManager Next(GameManager gm, int step)
+    {
+        Job14InGameTests.PlayHole(gm, 8, InGameState.SCOREBOARD_RESULT);
         var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
-        Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));   // its result, with its OK button
+        Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));
         Assert.Equal("ob_21", result.sprite_StageState.spriteName);   // cleared
+        Assert.True(UICamera.Click(result.btnObj[1]));
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice" && StageGlobal_Main.instance != null, 10f));
+        if (step == 0) return null;
+        Engine.RunFrames(10);
+        Assert.True(UICamera.Click(StageGlobal_Main.instance.get_holeitem(900000).sprite_HoleImg.gameObject));
+        Assert.True(UICamera.Click(PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>().Btn_StartStep.Btn_Go));
+        Assert.True(ScreenRig.Await("GAME/StartStage"));
+        Assert.Equal(step, CommonDataCenter.m_GlobalStageModeData.game_idx);
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() is InGameState.SHOT_STEP_1 or InGameState.PUTT_STEP_1, 20f));
+        return GameManager.instance;
+    }
+
+    /// <summary>A finger put down on the round's screen where the object shows, dragged toward where the point shows until the
+    /// lesson moves on, and lifted.</summary>
+    static void Drag(Transform shown, Vector3 to)
+    {
+        GameObject screen = UnityEngine.Object.FindObjectOfType<CameraDrag>().gameObject;
+        Tutorial_Processor tutorial = Tutorial_Processor.instance;
+        eTutorialState_Global state = tutorial.GetState();
+        Input.mousePosition = Camera.main.WorldToScreenPoint(shown.position);
+        Assert.True(UICamera.Press(screen));
+        for (int i = 0; i < 100 && tutorial.GetState() == state; i++)
+        {
+            screen.SendMessage("OnDrag", (Vector2)(Camera.main.WorldToScreenPoint(to) - Camera.main.WorldToScreenPoint(shown.position)).normalized * 20f);
+            Engine.Step();
+        }
+        Assert.True(UICamera.Release(screen));
     }
 
     [Fact]
