@@ -236,6 +236,8 @@ public static partial class Program
 			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
 			(TotalHelp(), "Panel_TotalHelp"),
 			(Popup<Panel_CashShop>(), "CashShopPopup"));
+		var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();	// its start button, wired on the panel made (Instantiate copies no onClick list)
+		step.Btn_StartStep.Btn_Go.GetComponent<UIButton>().onClick.Add(new EventDelegate(step, "OnBtn_GameStart"));
 	}
 
 	/// <summary>
@@ -255,6 +257,8 @@ public static partial class Program
 				ai.popupResult.SetActive(false);	// its loss popup, shown by the result
 			}
 			Hold(Part(hud, "Btn_Hit"), hud, "OnPress_Btn_Hit", "OnRelease_Btn_Hit");	// the hit button, held while the gauge runs
+			if (hud is InGameUIGlobal)
+				Add(Child(hud, "CameraDrag"), typeof(CameraDrag));	// the screen behind the HUD, tapped to change the view and dragged to aim or move the landing area
 			foreach (var (path, types) in new[] {	// the components the UI's code fetches from its widgets (the AI match's UI has no skills)
 				("ClubChanger.item", new[] { typeof(UIWidget) }), ("ClubChanger.selected_club", new[] { typeof(UIWidget) }),
 				("ShotGauge.Sprite_NiceShotZone", new[] { typeof(UISlider) }), ("ShotGauge.Sprite_GoodShotZone", new[] { typeof(UISlider) }),
@@ -270,7 +274,7 @@ public static partial class Program
 			}
 			var gauge = (UISlider)Part(hud, "ShotGauge.Penalty_Bar");	// the penalty bar's fill and marker
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
-			gauge.thumb = Child(gauge, "thumb").transform;
+			gauge.thumb = Child(gauge, "thumb").AddComponent<UISprite>().transform;	// its marker, in the sprite of a bunker or rough lie
 			var meter = Part(hud, "WindMeter");
 			if (meter is InGameUI_WindMiter_AI)	// the AI round's wind blur, shown as the round opens, ends with its fade (the bot's shot waits for it)
 			{
@@ -320,6 +324,7 @@ public static partial class Program
 					Array.Resize(ref p.labelTexts, 2);	// again, exit
 					p.savePlayDataBox.pfBotInfoDescItem = Prefab(typeof(BotInfoDescItem)).GetComponent<BotInfoDescItem>();	// the bot-editing round's row a hole
 					foreach (GameObject button in p.btnObj) Add(button, typeof(UIButton));
+					Message(p.btnObj[1].transform, p, "OnClick_OK");	// its OK, back to the map
 				})),
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
 				{
@@ -492,6 +497,9 @@ public static partial class Program
 		{
 			foreach (UILabel label in p.obCaddy.label_text) Add(label, typeof(DSTypewriterEffect), typeof(CheckDescriptor));
 			Add(p.point_drag, typeof(Tutorial_BtnDrag));
+			var bar = p.step3_gauge.Penalty_Bar;	// the bunker lesson's gauge: its penalty bar's fill and marker
+			bar.foregroundWidget = bar.gameObject.AddComponent<UISprite>();
+			bar.thumb.gameObject.AddComponent<UISprite>();
 			Add(p.obBtn.sprite_hand, typeof(TweenPosition));
 			Hold(p.obBtn, p.obBtn, "OnBtn_Press", "OnBtn_Release");	// the lit hotspot, held where a lesson holds a button
 			Message(p.obBtn, p.obBtn, "OnBtn_Click");	// and tapped where it is a button
