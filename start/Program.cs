@@ -203,6 +203,7 @@ public static partial class Program
 				Add(p.Btn_Step, typeof(Btn_Step), typeof(UIButton), typeof(UIDragCamera));	// the step button template
 				Add(p.Obj_ViewCamera, typeof(UIDraggableCamera));
 				Add(p.Btn_StartStep.Btn_Go, typeof(UIButton));	// the step's start button
+				p.Btn_StartStep.Btn_Go.GetComponent<UIButton>().onClick.Add(new EventDelegate(p, "OnBtn_GameStart"));
 				p.ButtonGroup.buttons = new UIButton[0];	// a button a step, added as the steps are made: none selected at the start
 				p.ButtonGroup.startingState = false;
 				Group(p.Mission.ButtonGroup, p.Mission.Btns_Mission);
@@ -236,8 +237,6 @@ public static partial class Program
 			(Panel<Popup_RewardDetail>(), "Popup_RewardDetail"),
 			(TotalHelp(), "Panel_TotalHelp"),
 			(Popup<Panel_CashShop>(), "CashShopPopup"));
-		var step = PanelManager.GetPanel("Panel_ClassicMode").GetComponent<Panel_SelectStep>();	// its start button, wired on the panel made (Instantiate copies no onClick list)
-		step.Btn_StartStep.Btn_Go.GetComponent<UIButton>().onClick.Add(new EventDelegate(step, "OnBtn_GameStart"));
 	}
 
 	/// <summary>

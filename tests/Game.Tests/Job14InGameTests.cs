@@ -98,7 +98,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));
         Assert.Equal("ob_21", result.sprite_StageState.spriteName);   // cleared
         Assert.Equal(3 + 3, (int)CommonDataCenter.m_GlobalStageModeData.aquired_star);   // the first clear earns its three missions' stars (level 1 each)
-        Assert.True(ScreenRig.Tap(result, "OnClick_OK", result.btnObj[1].GetComponent<UIButton>()));
+        Assert.True(UICamera.Click(result.btnObj[1]));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice" && StageGlobal_Main.instance != null, 10f));
         Engine.RunFrames(10);
         CommonDataCenter.m_GlobalStageModeData.theme_progress.Clear();
