@@ -32,11 +32,15 @@ public static partial class Program
 	/// </summary>
 	static void Course(Transform parent, Vector3 tee, Vector3 cup, string pieces)
 	{
-		void Box(string tag, Vector3 from, Vector3 to)
+		GameObject Piece(string tag)
 		{
 			var go = new GameObject(tag) { tag = tag, layer = 8 };
 			go.transform.SetParent(parent, false);
-			var box = go.AddComponent<BoxCollider>();
+			return go;
+		}
+		void Box(string tag, Vector3 from, Vector3 to)
+		{
+			var box = Piece(tag).AddComponent<BoxCollider>();
 			box.center = (from + to) * 0.5f;
 			box.size = new Vector3(Mathf.Abs(to.x - from.x), Mathf.Abs(to.y - from.y), Mathf.Abs(to.z - from.z));
 		}
@@ -58,8 +62,7 @@ public static partial class Program
 			string[] f = line.Split(' ');
 			float At(int i) => float.Parse(f[i], System.Globalization.CultureInfo.InvariantCulture);
 			Vector3 from = new Vector3(At(1), At(2), At(3)), to = new Vector3(At(4), At(5), At(6));
-			var go = new GameObject(f[0]) { tag = f[0], layer = 8 };
-			go.transform.SetParent(parent, false);
+			var go = Piece(f[0]);
 			go.transform.localPosition = (from + to) * 0.5f;
 			go.transform.localRotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(to.y - from.y, to.x - from.x) * Mathf.Rad2Deg);
 			var box = go.AddComponent<BoxCollider>();
