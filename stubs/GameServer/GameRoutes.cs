@@ -25,6 +25,9 @@ namespace GameServerStandIn
 		static eShotResultType lie;
 		static long gameSeq;
 		static readonly Random draw = new Random();
+		// the stage steps' winds (step, then map: an entry per shot number), the server's columns of the step table, kept
+		// as the tables were read (the client, in-process, reads the same table without them)
+		public static Dictionary<int, Dictionary<int, List<StageWindInfo>>> winds = new Dictionary<int, Dictionary<int, List<StageWindInfo>>>();
 
 		static Player P { get { return Player.Current; } }
 
@@ -89,6 +92,7 @@ namespace GameServerStandIn
 			On<CS_BuyClubSkinItem, SC_BuyClubSkinItem>("ITEM/BuyClubSkinItem", (q, a) => a.instance = Buy(a, Global_BuyItemTable.GetBuyItemInfo(q.product_index)) as Global_ClubSkinItemInstance);
 			On<CS_BuyBuffItem, SC_BuyBuffItem>("ITEM/BuyBuffItem", (q, a) => a.buffItem = Buy(a, Global_BuyItemTable.GetInfoByItemIndex(q.itemIndex)));
 			// a costume pack: one held is opened, else its product is paid; it opens into its amount of the character's costumes, drawn at random
+			// from those that are not its default pieces (which the locker and lists leave out)
 			On<CS_UseClothesPackItemItem, SC_UseClothesPackItemItem>("ITEM/UseClothesPackItem", (q, a) =>
 			{
 				BuyItemInfo product = Global_BuyItemTable.GetBuyItemInfo(q.product_index);
@@ -101,7 +105,8 @@ namespace GameServerStandIn
 					if (held != null && --held.remain_count <= 0)
 						P.clothesPackItemInstanceList.Remove(held);
 					a.clothes_pack_item_instance = held != null && held.remain_count > 0 ? held : null;	// none left: the client drops the pack
-					var costumes = Global_ClothesItemTable.GetAllItemInfo().Values.Where(c => c.gender == (int)P.customizeInfo.char_cd - 3000).ToList();
+					List<int> defaults = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipIndex((int)P.customizeInfo.char_cd) ?? new List<int>();
+					var costumes = Global_ClothesItemTable.GetAllItemInfo().Values.Where(c => c.gender == (int)P.customizeInfo.char_cd - 3000 && !defaults.Contains(c.item_index)).ToList();
 					for (int i = 0; i < pack.clothes_amount && costumes.Count > 0; i++)
 						a.clothes_item_instance_list.Add((Global_ClothesItemInstance)P.Give(costumes[draw.Next(costumes.Count)].item_index, 1));
 				}
@@ -183,8 +188,17 @@ namespace GameServerStandIn
 				}
 			});
 
-			On<CS_StartStageGlobal, SC_StartStageGlobal>("GAME/StartStage", (q, a) => a.gameSeq = Start(a, q.gameId, q.mode == eGameModeGlobal.CHALLENGE));
-			On<CS_RestartStageGame, SC_RestartStageGame>("GAME/RestartStage", (q, a) => Start(a, round.id, false));
+			// a step's round starts in the wind of its first map's first shot
+			On<CS_StartStageGlobal, SC_StartStageGlobal>("GAME/StartStage", (q, a) =>
+			{
+				a.gameSeq = Start(a, q.gameId, q.mode == eGameModeGlobal.CHALLENGE);
+				a.gameEnvironment = Wind();
+			});
+			On<CS_RestartStageGame, SC_RestartStageGame>("GAME/RestartStage", (q, a) =>
+			{
+				Start(a, round.id, false);
+				a.gameEnvironment = Wind();
+			});
 			On<CS_StageModeShotResult, SC_StageModeShotResult>("GAME/StageShotResult", (q, a) =>
 			{
 				Shot(q, a);
@@ -506,12 +520,33 @@ namespace GameServerStandIn
 			if (q.shot_type >= 2)
 				scores[q.shot_type - 1] = 1;
 			a.scores = scores.ToList();
-			if (!holed)
-				return;
-			round.scores.Add(new Global_StageScore { mapId = round.scores.Count < maps.Count ? maps[round.scores.Count] : 0, shotCount = shots });
-			shots = 0;
-			a.is_hole_ended = 1;
-			a.isGameEnd = (byte)(round.scores.Count >= maps.Count ? 1 : 0);
+			if (holed)
+			{
+				round.scores.Add(new Global_StageScore { mapId = round.scores.Count < maps.Count ? maps[round.scores.Count] : 0, shotCount = shots });
+				shots = 0;
+				a.is_hole_ended = 1;
+				a.isGameEnd = (byte)(round.scores.Count >= maps.Count ? 1 : 0);
+			}
+			GameEnvironment next = Wind();	// the next shot's: on this hole, or the next hole's first
+			a.shot_info.shot_init.wind_dir = next.wind_dir;
+			a.shot_info.shot_init.wind_speed = next.wind_speed;
+		}
+
+		/// <summary>
+		/// The wind of the round's next shot: one of the directions of the step's entry for that shot on the map of the hole in
+		/// play (else the map's last entry before it) and a speed from the entry's min to its max; calm where there is none.
+		/// </summary>
+		static GameEnvironment Wind()
+		{
+			Dictionary<int, List<StageWindInfo>> ofStep;
+			List<StageWindInfo> ofMap = null;
+			if (round.scores.Count < maps.Count && winds.TryGetValue(round.id, out ofStep))
+				ofStep.TryGetValue(maps[round.scores.Count], out ofMap);
+			StageWindInfo wind = ofMap != null ? ofMap.LastOrDefault(w => w.shotNum <= shots + 1) : null;
+			if (wind == null)
+				return new GameEnvironment();
+			return new GameEnvironment { wind_dir = (byte)wind.winDir[draw.Next(wind.winDir.Count)],
+				wind_speed = (byte)draw.Next(wind.winSpeedMin, Math.Max(wind.winSpeedMin, wind.winSpeedMax) + 1) };
 		}
 	}
 }

@@ -74,6 +74,8 @@ namespace GameServerStandIn
 		public static void LoadTables()
 		{
 			var served = new TableFiles();
+			bool client = PACKET_CONFIG.m_IsClient;
+			PACKET_CONFIG.m_IsClient = false;	// the server's columns too (the stage steps' winds)
 			foreach (IScriptTable table in new IScriptTable[] { ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance,
 				ThreadSafeSingleton<Global_BaseClubItemTable>.Instance, ThreadSafeSingleton<Global_ClubSkinItemTable>.Instance,
 				ThreadSafeSingleton<Global_BallItemTable>.Instance, ThreadSafeSingleton<Global_BeautyItemTable>.Instance,
@@ -91,6 +93,9 @@ namespace GameServerStandIn
 					Program.Log(string.Format("table {0} not read: {1}", table.ClassName, table.LastError));
 				table.SetContext(own);
 			}
+			PACKET_CONFIG.m_IsClient = client;
+			GameRoutes.winds = ThreadSafeSingleton<Global_StageTable>.Instance.GetWholeInfo().Values.SelectMany(t => t.licence.Values)
+				.SelectMany(l => l.step.Values).ToDictionary(s => s.index, s => s.winds);
 		}
 
 		/// <summary>Takes a match's entrance fee (gold and tee pegs) of its kind and hole count.</summary>

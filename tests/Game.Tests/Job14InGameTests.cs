@@ -66,6 +66,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.IsType<StageModeProcessor>(typeof(GameManager).GetField("m_Processor", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm));
         Engine.RunFrames(30);
         Assert.Equal(InGameState.SHOT_STEP_1, gm.GetState());   // it waits for the player's shot
+        Assert.Equal(("4m/s", eWindDir.RIGHT), (gm.InGameUI.WindMeter.Label_Wind.text, GameManager.wind_dir));   // in the wind served for map 701's tee shot
         InGameUI_ShotGauge gauge = gm.InGameUI.ShotGauge;
         HoldShot(gm, gauge.Shot_Recommend_Pin.localPosition.x + 50f);   // let go short of the timing zone (43 either side of the pin)
         Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 5f));   // the tee shot refused
