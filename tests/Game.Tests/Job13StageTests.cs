@@ -63,6 +63,7 @@ public class Job13StageTests
         GameServerStandIn.Player.Current.userInfo.star = stars;
         CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck();   // no failed hole check a round test left
         CommonDataCenter.SendTransitScene();   // as the login does
+        Assert.True(ScreenRig.Await("GAME/GetStageProgress"));   // the stages its answer asks for, so that a test's own ask awaits its own answer
         Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() != null, 10f));
         Engine.RunFrames(3);
         return PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
