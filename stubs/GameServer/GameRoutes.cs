@@ -27,7 +27,7 @@ namespace GameServerStandIn
 		static readonly Random draw = new Random();
 		// the stage steps' winds (step, then map: an entry per shot number), the server's columns of the step table, kept
 		// as the tables were read (the client, in-process, reads the same table without them)
-		public static Dictionary<int, Dictionary<int, List<StageWindInfo>>> winds = new Dictionary<int, Dictionary<int, List<StageWindInfo>>>();
+		public static Dictionary<int, Dictionary<int, List<StageWindInfo>>> Winds = new Dictionary<int, Dictionary<int, List<StageWindInfo>>>();
 
 		static Player P { get { return Player.Current; } }
 
@@ -540,7 +540,7 @@ namespace GameServerStandIn
 		{
 			Dictionary<int, List<StageWindInfo>> ofStep;
 			List<StageWindInfo> ofMap = null;
-			if (round.scores.Count < maps.Count && winds.TryGetValue(round.id, out ofStep))
+			if (round.scores.Count < maps.Count && Winds.TryGetValue(round.id, out ofStep))
 				ofStep.TryGetValue(maps[round.scores.Count], out ofMap);
 			StageWindInfo wind = ofMap != null ? ofMap.LastOrDefault(w => w.shotNum <= shots + 1) : null;
 			if (wind == null)

@@ -94,7 +94,7 @@ namespace GameServerStandIn
 				table.SetContext(own);
 			}
 			PACKET_CONFIG.m_IsClient = client;
-			GameRoutes.winds = ThreadSafeSingleton<Global_StageTable>.Instance.GetWholeInfo().Values.SelectMany(t => t.licence.Values)
+			GameRoutes.Winds = ThreadSafeSingleton<Global_StageTable>.Instance.GetWholeInfo().Values.SelectMany(t => t.licence.Values)
 				.SelectMany(l => l.step.Values).ToDictionary(s => s.index, s => s.winds);
 		}
 

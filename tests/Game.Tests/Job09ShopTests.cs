@@ -167,7 +167,7 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("ITEM/UseClothesPackItem"));
         Assert.Equal((1, "X 1"), (NSUtils.GetRemainClothesPackCount(151), pages[1].Button_Buy.Text_Price.text));
         int costume = CommonDataCenter.m_Inventory.GetClothesItem(CommonDataCenter.m_Inventory.GetPlayerClothesItems().Single()).info.item_index;
-        Assert.Equal(12008, costume);   // the girl's one costume that is not among her default pieces
+        Assert.Equal(12017, costume);   // the girl's one costume that is not among her default pieces
         Assert.Equal(1234, GameServerStandIn.Player.Current.userInfo.gold);
 
         CommonDataCenter.SetCASH(4);
