@@ -275,6 +275,9 @@ public static partial class Program
 			gauge.foregroundWidget = gauge.GetComponent<UISprite>();
 			gauge.thumb = Child(gauge, "thumb").AddComponent<UISprite>().transform;	// its marker, in the sprite of a bunker or rough lie
 			var meter = Part(hud, "WindMeter");
+			var band = Part(meter, "sprite_bg").GetComponent<TweenRotation>();	// the band turns a full turn clockwise, over and over (the meter times a turn by the wind)
+			band.to = new Vector3(0f, 0f, -360f);
+			band.style = UITweener.Style.Loop;
 			if (meter is InGameUI_WindMiter_AI)	// the AI round's wind blur, shown as the round opens, ends with its fade (the bot's shot waits for it)
 			{
 				var blur = Part(meter, "Effect_Blur").GetComponent<TweenAlpha>();
