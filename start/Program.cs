@@ -96,7 +96,15 @@ public static partial class Program
 				tab.SetActive(false);	// its tabs hidden until the shop opens one
 		});
 		l.pfPopupBuyItemInfo = Panel<Popup_BuyItemInfo>();
-		l.pfPopupCostumeList = Panel<Popup_CostumeList>();
+		l.pfPopupCostumeList = Panel<Popup_CostumeList>(p =>
+		{
+			Rows<Container_CostumeCard>(p.Wrap_CostumeList, r =>	// the costumes, four cards a row down the list, a card's tap opening its detail
+			{
+				Fill(r, 4);
+				foreach (var slot in r.Slot_CostumeCard) slot.Card.Button.onClick.Add(new EventDelegate(slot, "ShowDetailCard"));
+			});
+			p.Wrap_CostumeList.transform.parent.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+		});
 		l.pfPopupCostumeResult = Panel<Popup_CostumeResult>();
 		l.pfPopupCostumeInfo = Panel<Popup_CostumeInfo>();
 		l.pfPopupCostumeClassUp = Panel<Popup_CostumeClassUp>();

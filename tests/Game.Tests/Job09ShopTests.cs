@@ -107,6 +107,18 @@ public class Job09ShopTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => top.Text_Gold.text == "734" && top.Text_Gem.text == "26", 10f));
         UserInfo held = GameServerStandIn.Player.Current.userInfo;
         Assert.Equal((734, 26, 20), (held.gold, (int)held.trophy, (int)held.teepeg));   // what the server keeps
+
+        // the pack page's list: the guy's own costumes but his default pieces, a card's tap showing its detail
+        Assert.True(ScreenRig.Tap(Page(1), "OnBtn_CostumeList"));
+        Engine.RunFrames(2);
+        var list = PanelManager.GetPanel("Popup_CostumeList").GetComponent<Popup_CostumeList>();
+        System.Func<int[]> cards = () => list.GetComponentsInChildren<CostumeCard_BigNew>().Select(c => c.GetItemIndex()).ToArray();
+        Assert.Equal(new[] { 22008 }, cards());   // on its tops tab
+        Assert.True(UICamera.Click(list.GetComponentInChildren<CostumeCard_BigNew>().Button.gameObject));
+        Assert.True(PanelManager.PanelVisible("Popup_CostumeInfo"));
+        Assert.Equal(22008, PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>().Card_Costume.GetItemIndex());
+        Assert.True(ScreenRig.Tap(list, "OnBtn_Bottom"));
+        Assert.Equal(new[] { 24014 }, cards());
     }
 
     [Fact]
