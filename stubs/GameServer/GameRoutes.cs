@@ -238,6 +238,11 @@ namespace GameServerStandIn
 						P.userInfo.star += mission.level;
 					}
 				}
+				else if (licence.steps.TryGetValue(round.id.ToString(), out Global_StageStep kept))	// a step cleared before: its kept missions and clear
+				{
+					round.missions.AddRange(kept.missions);
+					round.isClear |= kept.isClear;
+				}
 				a.progress = licence.progress;
 				a.score = round;
 				a.gameSeq = gameSeq;
