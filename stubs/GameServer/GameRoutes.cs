@@ -199,11 +199,15 @@ namespace GameServerStandIn
 				Start(a, round.id, false);
 				a.gameEnvironment = Wind();
 			});
+			// a stage shot carries its step's mission progress: every mission and condition cleared, at its target, as the hole ends
 			On<CS_StageModeShotResult, SC_StageModeShotResult>("GAME/StageShotResult", (q, a) =>
 			{
 				Shot(q, a);
 				a.globalScore = round;
 				a.mission_complete = a.is_hole_ended == 1;
+				(a.missionProgress = new StageMissionProgressList()).Init(round.id);
+				if (a.mission_complete)
+					a.missionProgress.missions.ForEach(m => { m.isClear = true; m.missions.ForEach(c => { c.isClear = true; c.progressCnt = NSUtils.MissionTargetNum(c.mission); }); });
 			});
 			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
 			// the putting guide for the 500 gold its button asks
