@@ -106,7 +106,7 @@ namespace GameServerStandIn
 						P.clothesPackItemInstanceList.Remove(held);
 					a.clothes_pack_item_instance = held != null && held.remain_count > 0 ? held : null;	// none left: the client drops the pack
 					List<int> defaults = ThreadSafeSingleton<CharacterDefaultEquipItemTable>.Instance.GetEquipIndex((int)P.customizeInfo.char_cd) ?? new List<int>();
-					var costumes = Global_ClothesItemTable.GetAllItemInfo().Values.Where(c => c.gender == (int)P.customizeInfo.char_cd - 3000 && !defaults.Contains(c.item_index)).ToList();
+					var costumes = Global_ClothesItemTable.GetAllItemInfo().Values.Where(c => c.gender != (int)P.customizeInfo.char_cd % 10 && !defaults.Contains(c.item_index)).ToList();
 					for (int i = 0; i < pack.clothes_amount && costumes.Count > 0; i++)
 						a.clothes_item_instance_list.Add((Global_ClothesItemInstance)P.Give(costumes[draw.Next(costumes.Count)].item_index, 1));
 				}
