@@ -207,7 +207,15 @@ namespace GameServerStandIn
 				a.mission_complete = a.is_hole_ended == 1;
 				(a.missionProgress = new StageMissionProgressList()).Init(round.id);
 				if (a.mission_complete)
-					a.missionProgress.missions.ForEach(m => { m.isClear = true; m.missions.ForEach(c => { c.isClear = true; c.progressCnt = NSUtils.MissionTargetNum(c.mission); }); });
+					foreach (StageMissionUnitProgress mission in a.missionProgress.missions)
+					{
+						mission.isClear = true;
+						foreach (StageMissionMinUnitProgress condition in mission.missions)
+						{
+							condition.isClear = true;
+							condition.progressCnt = NSUtils.MissionTargetNum(condition.mission);
+						}
+					}
 			});
 			On<CS_TourShotResult, SC_TourShotResult>("TOUR/TourShotResult", Shot);
 			// the putting guide for the 500 gold its button asks
