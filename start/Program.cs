@@ -336,8 +336,12 @@ public static partial class Program
 					foreach (GameObject button in p.btnObj) Add(button, typeof(UIButton));
 					Message(p.btnObj[0].transform, p, "OnClick_Replay");	// its Replay, the step again
 					Message(p.btnObj[1].transform, p, "OnClick_OK");	// its OK, back to the map
-					for (int i = 0; i < p.missionInfo.Slot_Mission.Length; i++) p.missionInfo.Slot_Mission[i].slotIndex = i;	// a mission slot's place, slot 0 the required mission
-					foreach (var slot in p.missionInfo.Slot_Mission) foreach (var shown in new[] { slot.sprite_ClearBox.gameObject, slot.sprite_Clear.gameObject, slot.successEffectObj }) shown.SetActive(false);	// its clear box, stamp and effect, shown by its state
+					for (int i = 0; i < p.missionInfo.Slot_Mission.Length; i++)	// each mission slot at its place (slot 0 the required mission), its clear box, stamp and effect shown by its state
+					{
+						Slot_SimpleMission slot = p.missionInfo.Slot_Mission[i];
+						slot.slotIndex = i;
+						foreach (GameObject shown in new[] { slot.sprite_ClearBox.gameObject, slot.sprite_Clear.gameObject, slot.successEffectObj }) shown.SetActive(false);
+					}
 				})),
 				("pfPVPResult", Panel<InGameUI_PVPResult>(p =>
 				{
