@@ -420,9 +420,9 @@ public class AIGameManager : MonoBehaviour
 			SetAiShotState(eAiShotState.ENTER_SHOT);
 			return ;
         }
-        else if (firstLandingPosition.x - decisionPosition.y < 0.0f)
+        else if (firstLandingPosition.y - decisionPosition.y < 0.0f)
         {
-            if (v.x - decisionPosition.x > 0.0f)
+            if (v.y - decisionPosition.y > 0.0f)
             {
                 SetAiShotState(eAiShotState.ENTER_SHOT);
 
@@ -616,7 +616,7 @@ public class AIGameManager : MonoBehaviour
 
 		// Half the angle between the straight line and the line offset by the sideways step is
 		// used as the target rotation.
-		checkRadian = Vector2.Angle (v3, v4) * Mathf.Deg2Rad/2;
+		checkRadian = Vector2.Angle (v3, v4) * Mathf.Sign (-v4.x) * Mathf.Deg2Rad/2;
 
 		float tempCheck = checkRadian * Mathf.Rad2Deg;
 		// Mental stat [3] sets the range of the random jitter in degrees added to the rotation
@@ -653,8 +653,8 @@ public class AIGameManager : MonoBehaviour
         }
         else
         {
-            puttGuageValue = puttGuageValue + puttGuageValue * UnityEngine.Random.Range((int)(((-100 - power) / 40.0f)), 0) / 100;
-            puttGuageValue = puttGuageValue + puttGuageValue * UnityEngine.Random.Range((int)(((-100f - mental) / 40.0f)), 0) / 100;
+            puttGuageValue = puttGuageValue + puttGuageValue * UnityEngine.Random.Range((int)(((power - 100) / 40.0f)), 0) / 100;
+            puttGuageValue = puttGuageValue + puttGuageValue * UnityEngine.Random.Range((int)(((mental - 100f) / 40.0f)), 0) / 100;
 
         }
 
