@@ -437,12 +437,15 @@ public class AppManager : MonoBehaviour
                     // 2-2. android google play 연동 처리
                     if (IsSignedGooglePlay == true)
                     {
-                        // Google Play is only told about cleared missions; when it is the only
-                        // signed platform, an uncleared mission leaves isSuccess false and ends
-                        // the loop.
+                        // Google Play is only told about cleared missions; an uncleared mission
+                        // has nothing to report and does not end the loop.
                         if (achievementInfo.isCleared)
                         {
                             isSuccess = ReportAchievement(NMChannel.GooglePlus, pmInfo.achievementID, 1, false);
+                        }
+                        else
+                        {
+                            isSuccess = true;
                         }
                     }
 
@@ -866,25 +869,38 @@ public class AppManager : MonoBehaviour
     {
         HttpWebRequest req = (HttpWebRequest)result.AsyncState;
 
-        Stream newStream = req.EndGetRequestStream(result);
-        newStream.Write(sendData, 0, sendData.Length);
-        newStream.Close();
+        try
+        {
+            Stream newStream = req.EndGetRequestStream(result);
+            newStream.Write(sendData, 0, sendData.Length);
+            newStream.Close();
 
-        req.BeginGetResponse(new AsyncCallback(FinishedResponse), req);
+            req.BeginGetResponse(new AsyncCallback(FinishedResponse), req);
+        }
+        catch (Exception)
+        {
+            allDone.Set();
+        }
     }
 
     private void FinishedResponse(IAsyncResult result)
     {
         HttpWebRequest req = (HttpWebRequest)result.AsyncState;
-        // An HTTP error status throws here inside the callback, before allDone is set, leaving the
-        // waiting thread blocked.
-        HttpWebResponse res = (HttpWebResponse)req.EndGetResponse(result);
-        Stream responseStream = res.GetResponseStream();
-        StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
+        // An HTTP error status throws here inside the callback; it is caught so allDone is still
+        // set and the waiting thread resumes.
+        try
+        {
+            HttpWebResponse res = (HttpWebResponse)req.EndGetResponse(result);
+            Stream responseStream = res.GetResponseStream();
+            StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
 
-        responseStream.Close();
-        reader.Close();
-        res.Close();
+            responseStream.Close();
+            reader.Close();
+            res.Close();
+        }
+        catch (Exception)
+        {
+        }
 
         //완료처리
         allDone.Set();
