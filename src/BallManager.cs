@@ -149,10 +149,14 @@ public class BallManager : MonoBehaviour
         // NONE only records the type; no effect is created and the idle effect is left alone.
         if (buffitem_type == eEnchantBonusType.NONE) return;
 
+        if (BuffItem_Effect)
+            BuffItem_Effect.gameObject.SetActive(false);
+        BuffItem_Effect = null;
+
         switch (buffitem_type)
         {
             case eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF:
-                // A new effect is created every call without removing the previous one, and each
+                // A new effect is created every call after hiding the previous one, and each
                 // ball switch calls this again.
                 BuffItem_Effect = EffectGenerator.GenerateEffectPrefab(eInGameEffect.BUFF_ITEM_POWER_BALL, Vector3.zero, Vector3.zero, cur_ball.gameObject, false);
                 break;
