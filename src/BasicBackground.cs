@@ -155,14 +155,15 @@ public class BasicBackground : MonoBehaviour
             new_child.transform.localPosition = new Vector3((float)optional_info.pos_x, (float)optional_info.pos_y, 0) - this.transform.localPosition;
 
             // Simple and Filled sprites keep their native size. Other fill types are sized by
-            // scaling the transform to width and height.
+            // setting the widget's width and height.
             if(optional_info.fill_type == UIBasicSprite.Type.Simple || optional_info.fill_type == UIBasicSprite.Type.Filled)
             {
                 new_child.GetComponent<UISprite>().MakePixelPerfect();
             }
             else
             {
-                new_child.transform.localScale = new Vector3((float)optional_info.width, (float)optional_info.height, 1);
+                new_child.GetComponent<UISprite>().width  = optional_info.width;
+                new_child.GetComponent<UISprite>().height = optional_info.height;
             }
         }
     }
