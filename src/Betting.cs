@@ -35,8 +35,8 @@ public class Betting : MonoBehaviour {
 			}
 
 			// Near the target the steps are 20, then 2, then 1, so the counter lands exactly on
-			// the target. If the target is below the current value, it never moves and the update
-			// never stops.
+			// the target. If the target is below the current value, the counter drops straight to
+			// the target.
 			if ( m_point < m_target - 100 )
 			{
 				m_point += 20;
@@ -48,6 +48,10 @@ public class Betting : MonoBehaviour {
 			else if ( m_point < m_target )
 			{
 				m_point += 1;
+			}
+			else if ( m_point > m_target )
+			{
+				m_point = m_target;
 			}
 
 
