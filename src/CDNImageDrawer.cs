@@ -108,8 +108,8 @@ public class CDNImageDrawer : MonoBehaviour
 
 	private readonly int[] ITEM_TEXTURE_WIDTHS = { 128, 64, 128, 128, 64, 128, 150, 150, 128, 256, 128, 256, 256, 256, 256 };
 	private readonly int[] ITEM_TEXTURE_HEIGHTS = { 128, 64, 128, 128, 64, 128, 350, 350, 128, 512, 128, 512, 512, 512, 512 };
-	private readonly int[] ITEM_IMAGE_WIDTHS = { 64, 64, 128, 94, 64, 128, 123, 143, 118, 84, 256, 128, 218, 256, 108, 108 };
-	private readonly int[] ITEM_IMAGE_HEIGHTS = { 64, 64, 128, 94, 64, 128, 267, 287, 118, 80, 512, 128, 435, 512, 215, 215 };
+	private readonly int[] ITEM_IMAGE_WIDTHS = { 64, 64, 128, 94, 64, 128, 123, 143, 118, 256, 128, 218, 256, 108, 108 };
+	private readonly int[] ITEM_IMAGE_HEIGHTS = { 64, 64, 128, 94, 64, 128, 267, 287, 118, 512, 128, 435, 512, 215, 215 };
 
 	private readonly int[] CHARGE_ITEM_TEXTURE_WIDTHS = { 128 };
 	private readonly int[] CHARGE_ITEM_TEXTURE_HEIGHTS = { 256 };
@@ -131,10 +131,10 @@ public class CDNImageDrawer : MonoBehaviour
 	private readonly int[] LOADING_IMAGE_WIDTHS = { 512 };
 	private readonly int[] LOADING_IMAGE_HEIGHTS = { 512 };
 
-	private readonly int[] REWARD_TEXTURE_WIDTHS = { 512, 512, 512, 512, 512 };
-	private readonly int[] REWARD_TEXTURE_HEIGHTS = { 512, 512, 512, 512, 512 };
-	private readonly int[] REWARD_IMAGE_WIDTHS = { 467, 467, 467, 467, 467 };
-	private readonly int[] REWARD_IMAGE_HEIGHTS = { 440, 440, 308, 308, 308 };
+	private readonly int[] REWARD_TEXTURE_WIDTHS = { 512, 512, 512, 512, 512, 512, 512 };
+	private readonly int[] REWARD_TEXTURE_HEIGHTS = { 512, 512, 512, 512, 512, 512, 512 };
+	private readonly int[] REWARD_IMAGE_WIDTHS = { 467, 467, 467, 467, 467, 467, 467 };
+	private readonly int[] REWARD_IMAGE_HEIGHTS = { 440, 440, 308, 308, 308, 440, 440 };
 
 	private readonly int[] COURSE_TEXTURE_WIDTHS = { 256, 256, 128, 256 };
 	private readonly int[] COURSE_TEXTURE_HEIGHTS = { 64, 128, 64, 128 };
@@ -1157,7 +1157,8 @@ public class CDNImageDrawer : MonoBehaviour
 			t.shader = Shader.Find( "Unlit/Transparent Colored" );
 			t.mainTexture = texture;	
 			t.depth = 0;
-			// The AMA and PRO basic rewards use 440 of 512 rows, and the ranking rewards use 308.
+			// The AMA and PRO basic rewards, and the PVP ranking rewards that load the basic AMA
+			// image, use 440 of 512 rows. The other ranking rewards use 308.
 			// For example, y = (512-308)/512 ≈ 0.398.
 			t.uvRect = new Rect( 0, ( REWARD_TEXTURE_HEIGHTS[ (int)type ] - REWARD_IMAGE_HEIGHTS[ (int)type ] ) / (float)REWARD_TEXTURE_HEIGHTS[ (int)type ], REWARD_IMAGE_WIDTHS[ (int)type ] / (float)REWARD_TEXTURE_WIDTHS[ (int)type ], REWARD_IMAGE_HEIGHTS[ (int)type ] / (float)REWARD_TEXTURE_HEIGHTS[ (int)type ] );
 			t.pivot = UIWidget.Pivot.TopLeft;
