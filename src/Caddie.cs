@@ -128,6 +128,7 @@ public class Caddie : StateMachine<eCaddieState, eCaddieMessage>
 				m_animation[m_animations[ani]].speed = speed;
 			}
 			m_animation.CrossFade( m_animations[ani] );
+			m_curAnimClip = ani;
 		}
 	}
 	
@@ -170,11 +171,9 @@ public class Caddie : StateMachine<eCaddieState, eCaddieMessage>
 
 	protected override void OnEnter(eCaddieState state)
 	{
-		// Without a TrailRenderer no state entry runs at all, so no animation plays either. Every
+		// Without a TrailRenderer only the trail steps are skipped. Every
 		// state starts with the trail off and the flight states turn it back on.
-		if (trailRender == null)
-			return;
-		else
+		if (trailRender != null)
 			trailRender.enabled = false;
 
 		switch ( state )
@@ -221,23 +220,23 @@ public class Caddie : StateMachine<eCaddieState, eCaddieMessage>
 			} else {
 				PlayAnimation (eCaddieAnimation.FLY, 1f);
 			}
-			trailRender.enabled = true;
+			if (trailRender != null) trailRender.enabled = true;
 			break;
 
 		case eCaddieState.FLYING:			
 			PlayAnimation( eCaddieAnimation.FLY, 1f );
-			trailRender.enabled = true;
+			if (trailRender != null) trailRender.enabled = true;
 			break;
 
 		case eCaddieState.END_FLY:
 			PlayAnimation( eCaddieAnimation.FLY, 1f );
-			trailRender.enabled = true;
+			if (trailRender != null) trailRender.enabled = true;
 			break;
 
 		case eCaddieState.LAND:
 			if( nsEffectObject != null ) nsEffectObject.SetActive( false );
 			PlayAnimation( eCaddieAnimation.IDLE, 1f );
-			trailRender.enabled = true;
+			if (trailRender != null) trailRender.enabled = true;
 			break;
 
 		case eCaddieState.BIRDIE:
@@ -280,7 +279,7 @@ public class Caddie : StateMachine<eCaddieState, eCaddieMessage>
 			
 		case eCaddieState.CHASE_BALL:
 			PlayAnimation( eCaddieAnimation.IDLE, 1f );
-			trailRender.enabled = true;
+			if (trailRender != null) trailRender.enabled = true;
 			break;
 		}
 	}
@@ -474,12 +473,12 @@ public class Caddie : StateMachine<eCaddieState, eCaddieMessage>
 		case eCaddieMessage.TransitToFakeFly:
 			// A trail time of zero hides the trail for a fake flight. A real flight restores it to
 			// one second.
-			trailRender.time = 0;
+			if (trailRender != null) trailRender.time = 0;
 			SetState( eCaddieState.START_FLY );
 			break;
 
 		case eCaddieMessage.TransitToFly:
-			trailRender.time = 1;
+			if (trailRender != null) trailRender.time = 1;
 			SetState( eCaddieState.START_FLY );
 			break;
 
