@@ -289,6 +289,7 @@ public class Character : MonoBehaviour {
             {
                 bload = true;
             }
+            TakeOffPending( IndexSystem.GetCostumeType( index ) );
             m_putOnDic.Add( index, CostumeLoader.LoadCostumeRequest_Compressed( costumeData, bload ) );
         }
 
@@ -340,6 +341,37 @@ public class Character : MonoBehaviour {
                 }
             }
             m_costumeDic.Add( index, tempCostume );
+        }
+    }
+
+    // Drops pending loads whose slot conflicts with the given type, using the same slot rules as
+    // CostumeTakeOff.
+    private void TakeOffPending(eEquipType wantEquipType)
+    {
+        List<int> removelist = new List<int>();
+        foreach ( int key in m_putOnDic.Keys )
+        {
+            eEquipType eachType = IndexSystem.GetCostumeType( key );
+            if ( wantEquipType == eachType
+                || ( wantEquipType == eEquipType.CLOTH && ( eachType == eEquipType.CLOTH_UP || eachType == eEquipType.CLOTH_DOWN ) )
+                || ( ( wantEquipType == eEquipType.CLOTH_UP || wantEquipType == eEquipType.CLOTH_DOWN ) && eachType == eEquipType.CLOTH ) )
+            {
+                removelist.Add( key );
+            }
+        }
+        for ( int i = 0; i < removelist.Count; ++i )
+        {
+            CostumeLoadingRequest req = m_putOnDic[removelist[i]];
+            m_putOnDic.Remove( removelist[i] );
+            if ( req == null )
+            {
+                continue;
+            }
+            Destroy( req.costumeGameObject );
+            if ( req.abcr != null && req.abcr.isDone && req.abcr.assetBundle != null )
+            {
+                req.abcr.assetBundle.Unload( true );
+            }
         }
     }
 
@@ -763,7 +795,7 @@ public class Character : MonoBehaviour {
                         isAdded = true;
                         break;
                 }
-                if (character_code == CharacterCode.DEFAULT_GUY)
+                if (isAdded == false && character_code == CharacterCode.DEFAULT_GUY)
                 {
                     foreach (AnimationState item in CharacterManager.Instance.animation_dictionary[CharacterCode.DEFAULT_GIRL])
                     {
