@@ -9,6 +9,7 @@ public class CharacterData
 	private Texture m_texture;
 	private int m_boneCount;
 	private byte[] m_boneBuff;
+	private int m_baseVertexCount;
 
 	private List<CostumeData> m_dressed = new List<CostumeData>();		// 입힌 코스튬
 
@@ -19,6 +20,7 @@ public class CharacterData
 		m_texture = texture;
 		m_boneCount = boneCount;
 		m_boneBuff = boneBuff;
+		m_baseVertexCount = mesh.vertices.Length;
 	}
 
 	public Mesh GetMesh()
@@ -104,12 +106,12 @@ public class CharacterData
 
             // Attribute lists are copied from the current mesh, so every per-vertex array must
             // have the same length as vertices or the later assignments break.
-            List<Vector3> vertices = new List<Vector3>(m_mesh.vertices);
-            List<Vector2> uvs = new List<Vector2>(m_mesh.uv);
-            List<Vector4> tangents = new List<Vector4>(m_mesh.tangents);
-            List<Vector3> normals = new List<Vector3>(m_mesh.normals);
-            List<Color> colors = new List<Color>(m_mesh.colors);
-            List<BoneWeight> boneWeights = new List<BoneWeight>(m_mesh.boneWeights);
+            List<Vector3> vertices = BaseList(m_mesh.vertices, m_baseVertexCount);
+            List<Vector2> uvs = BaseList(m_mesh.uv, m_baseVertexCount);
+            List<Vector4> tangents = BaseList(m_mesh.tangents, m_baseVertexCount);
+            List<Vector3> normals = BaseList(m_mesh.normals, m_baseVertexCount);
+            List<Color> colors = BaseList(m_mesh.colors, m_baseVertexCount);
+            List<BoneWeight> boneWeights = BaseList(m_mesh.boneWeights, m_baseVertexCount);
 
             // Costume triangle indices below this count refer to existing body vertices; indices
             // at or above it are local to the costume's own new vertices.
@@ -117,7 +119,7 @@ public class CharacterData
             
             foreach (CostumeData costume in m_dressed)
             {
-                if (costume.m_newVertex.Length == 0)
+                if (costume.m_newVertex == null || costume.m_newVertex.Length == 0)
                     continue;
 
                 int vertexIndex = vertices.Count;           // add시작할 index, 코스튬마다 계속 갱신
@@ -153,6 +155,14 @@ public class CharacterData
 			m_mesh.normals = normals.ToArray();
 			m_mesh.colors = colors.ToArray();
 			m_mesh.boneWeights = boneWeights.ToArray();
+	}
+
+	private static List<T> BaseList<T>(T[] arr, int count)
+	{
+		List<T> list = new List<T>(arr);
+		if (list.Count > count)
+			list.RemoveRange(count, list.Count - count);
+		return list;
 	}
 }
 
@@ -191,8 +201,8 @@ public class CostumeData
         m_newColor = newColor;
         m_newBoneWeight = newBoneWeight;
 
-		// The cloth buffer is kept only when clothCount is non-zero; m_clothCount itself is never
-		// set here and stays 0.
+		// The cloth buffer is kept only when clothCount is non-zero.
+		m_clothCount = clothCount;
 		if(clothCount != 0)
 			m_cloth = cloth;
     }
