@@ -19,8 +19,8 @@ public class CharacterLoadingRequest_AI : ResourceLoadingRequest {
                 abr = CharacterLoader_AI.LoadCharacterAsync(abcr);
             }
 
-            bool bDone = !bUseLoadAsync;
-            // Without async loading the request completes as soon as the bundle exists.
+            bool bDone = !bUseLoadAsync || abr == null;
+            // Without async loading, or when no async load could be started, the request completes as soon as the bundle request is done.
             bDone |= (abr != null && abr.isDone) ? true : false;
 
             if(bDone) {
