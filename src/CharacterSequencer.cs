@@ -133,9 +133,11 @@ public class CharacterSequencer : MonoBehaviour {
         }
         else if (m_animations.Count > 0 && m_animations.ContainsKey(ani))
         {
+            if (currentEnum != ani)
+                currentAniIndex = 0;
             currentEnum = ani;
             aniCount = m_animations[ani].Count;
-            // currentAniIndex is not reset here, so calling this again in the middle of a group
+            // currentAniIndex is only reset when the group changes, so calling this again in the middle of a group
             // continues from the current clip.
             if (currentAniIndex < aniCount)
             {
@@ -164,7 +166,13 @@ public class CharacterSequencer : MonoBehaviour {
     {
         if(m_animation != null)
         {
-            return m_animation.clip.length;
+            foreach (AnimationState state in m_animation)
+            {
+                if (m_animation.IsPlaying(state.name))
+                    return state.length;
+            }
+            if (m_animation.clip != null)
+                return m_animation.clip.length;
         }
         return 0.0f;
     }

@@ -173,6 +173,7 @@ namespace UnityEngine
         public void Stop() { foreach (var s in states) s.playing = false; }
         public void Rewind() { foreach (var s in states) s.time = 0f; }
         public bool isPlaying => states.Exists(s => s.Running);
+        public bool IsPlaying(string name) => this[name]?.Running ?? false;
     }
 
     public class RuntimeAnimatorController : Object { }
