@@ -7,6 +7,7 @@ public class CheckTarget_StopOn : MonoBehaviour {
 	
 	public Target_Object parent;
 	static public int score = 0;
+	static Target_Object scoredParent = null;
 
 	void Update()
 	{
@@ -16,7 +17,7 @@ public class CheckTarget_StopOn : MonoBehaviour {
 		{
 			// Reports every frame while the ball stays stopped; a score of 0 means it is outside
 			// all rings.
-			if (score != 0)
+			if (score != 0 && parent == scoredParent)
 			{
 				parent.score = score;
 				parent.CheckPoint();
@@ -29,6 +30,7 @@ public class CheckTarget_StopOn : MonoBehaviour {
 		if (c.name.Substring(0, "ball".Length) != "ball")
 			return;
 		
+		scoredParent = parent;
 		switch(this.tag.Substring(5))
 		{
 		case "10": 
