@@ -44,9 +44,8 @@ public class CloudManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// With no wind nothing drifts out of range, so a cloud is added every frame regardless of
-		// the timer.
-		if (time <= 0 || wind_dir.magnitude == 0) {
+		// With no wind nothing drifts out of range, so no cloud is added then.
+		if (time <= 0 && wind_dir.magnitude != 0) {
 			makeCloud ();
 			time = make_time;
 		} else {
@@ -75,9 +74,9 @@ public class CloudManager : MonoBehaviour {
 			vert[i*4+2] = new Vector3 (x+Cloud_width/2, y-Cloud_height/2, z);
 			vert[i*4+3] = new Vector3 (x+Cloud_width/2, y+Cloud_height/2, z);
 
-			// Outside the sphere gety returns NaN, which fails every comparison here, so the range
-			// test on x and z is what catches those clouds.
-			if (y < -Cloud_height || Mathf.Abs(x) > radius || Mathf.Abs(y) > radius || Mathf.Abs(z) > radius) {
+			// Outside the sphere gety returns NaN, which fails every comparison here, so an explicit
+			// NaN test is what catches those clouds.
+			if (float.IsNaN(y) || y < -Cloud_height || Mathf.Abs(x) > radius || Mathf.Abs(y) > radius || Mathf.Abs(z) > radius) {
 				removeCloud (i);
 				// removeCloud shifts later quads down, so the scan restarts from the first cloud
 				// and reloads the vertices the removal rewrote.
