@@ -25,7 +25,7 @@ public class ClubLoadingRequest : ResourceLoadingRequest
 				abr = ClubLoader.LoadClubASync(abcr);
 			}
 			bool isReady = !bUseLoadAsync;
-			isReady = isReady || (abr != null && abr.isDone);
+			isReady = isReady || abcr.assetBundle == null || (abr != null && abr.isDone);
 			if(isReady)
 			{
 				clubGameObject = ClubLoader.LoadClub(abcr, abr);		
