@@ -144,14 +144,13 @@ public class ClubSkinSkillInfoBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the stored instance is replaced; targetSkillLevel is not reread here, so RefreshUI
-    /// shows the old level.
+    /// Replaces the stored instance and rereads its skill index and level before refreshing.
     /// </summary>
     public void OnUpgraded_ClubSkinSkill(Global_ClubSkinItemInstance newInst, eErrorCode errorCode)
     {
         targetInstance = newInst;
 
-        RefreshUI();
+        RefreshUIFromInstance();
 
         if (Action_UpgradeCompleted != null)
         {
