@@ -141,8 +141,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		if (TimeNumParent != null)
 			TimeNumParent.gameObject.SetActive(false);
         
-        // The first assignment sets temp values from the initial 0 fields. Because 0 is not
-        // greater than 0, no count-up runs on load.
+        // The first assignment sets temp values from the initial 0 fields, so the counters
+        // count up from 0 on load.
         UpdateTopMenu();
 
 		// Resets the battle type on each load of the menu. _ProcessMatchStartNotify and
@@ -241,10 +241,9 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		// timing for all three. With effect_time at 4, t reaches 1 four seconds after the change,
 		// and Lerp then returns the target exactly.
 		float t = (Time.time - effect_start_time)/effect_time;
-		// A temp value of -1 means no count-up is running. A starting value of 0 also fails this
-		// test, so a counter that rises from 0 snaps straight to the new value and its effect
-		// object stays active.
-		if (temp_teepeg > 0) {
+		// A temp value of -1 means no count-up is running. A starting value of 0 counts up like
+		// any other.
+		if (temp_teepeg >= 0) {
 			// Each frame lerps from the already-moved temp value, not from the starting value, so
 			// the counter eases out quickly. For example, going from 100 to 200 with t = 0.1 gives
 			// 110 on the first frame. Rounding can make it land on the target before t reaches 1.
@@ -261,7 +260,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			}
 		}
 		
-		if (temp_gem > 0) {
+		if (temp_gem >= 0) {
 			temp_gem = Mathf.RoundToInt(Mathf.Lerp((float)temp_gem, (float)Gem, t));
 			Text_Gem.text = String.Format("{0:n0}", temp_gem);
 			if (temp_gem == Gem) {
@@ -271,7 +270,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			}
 		}
 		
-		if (temp_gold > 0) {
+		if (temp_gold >= 0) {
 			temp_gold = Mathf.RoundToInt(Mathf.Lerp((float)temp_gold, (float)Gold, t));
 			// Like the tee peg label, the gold label shows the final value, while the gem label
 			// above shows the intermediate value.
@@ -510,8 +509,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
                 System.Action okCallback = delegate()
                 {
                     // The transparent loader blocks input until ProcessJoinRoom hides it by this
-                    // same key. When there are no tee pegs, only a popup follows, and nothing in
-                    // the code shown here hides the loader.
+                    // same key. When there are no tee pegs, the loader is hidden and a popup
+                    // follows.
                     LoadingPanelManager.ShowTransparent("ProcessFriendInviteNotify");
                     if (CommonDataCenter.GetTEEPEG() > 0)
                     {
@@ -519,6 +518,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
                     }
                     else
                     {
+                        LoadingPanelManager.HideTransparent("ProcessFriendInviteNotify");
                         PopupManager.ViewPopup2(Localization.Get("POPUP2_03"), null, null, PopupColorType.Yellow);
                     }
                 };
@@ -536,6 +536,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
                     }
                     else
                     {
+                        LoadingPanelManager.HideTransparent("ProcessFriendInviteNotify");
                         PopupManager.ViewPopup2(Localization.Get("POPUP2_03"), null, null, PopupColorType.Yellow);
                     }
                 };
