@@ -132,9 +132,9 @@ public class ContentCell_LockerEquip : UIWrapContentCell_Locker
 
         float optionValue = item.info.ball_option_value;
         string optionStr = NSUtils.eEnchantBonusTypeToString((Shared.eEnchantBonusType)item.info.ball_option_cd);
-        // The bonus name is itself a format string; an empty one yields empty text and falls back
+        // The bonus name is shown followed by its value; an empty name yields empty text and falls back
         // to the no-option line.
-        string desc =  string.Format(optionStr, optionValue);
+        string desc = string.IsNullOrEmpty(optionStr) ? string.Empty : string.Format("{0} {1}", optionStr, string.Format(NSUtils.eEnchantBonusTypeToValueFormat((Shared.eEnchantBonusType)item.info.ball_option_cd), optionValue));
         
         
         if (string.IsNullOrEmpty(desc))
