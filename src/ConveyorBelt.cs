@@ -50,7 +50,7 @@ public class ConveyorBelt : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter(Collision col){
-		if (col.gameObject.GetComponent("Ball") != null) {
+		if (ball == null && col.gameObject.GetComponent("Ball") != null) {
 			ball = col.gameObject;
 		}
 		if(ball != null) {
