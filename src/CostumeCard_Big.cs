@@ -90,12 +90,12 @@ public class CostumeCard_Big : CostumeCard {
 		Sprite_Background_Card.depth = minDepth;
 		Label_Name.depth = minDepth + 1;
 
-		// img_depth applies only to images made later; an image already created keeps its depth.
+		// img_depth applies to images made later; an image already created is given the same depth here.
 		img_depth = minDepth + 1;
 		if(GameObject_Image != null) {
 			UITexture t = GameObject_Image.GetComponent<UITexture>();
 			if(t != null) {
- 				img_depth = minDepth + 1;
+				t.depth = img_depth;
 			}
 		}			
 
