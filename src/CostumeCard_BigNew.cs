@@ -412,7 +412,7 @@ public class CostumeCard_BigNew : CostumeCard {
 			UITexture t = GameObject_Image.GetComponent<UITexture>();
 			
 			if(t != null) {
- 				img_depth = minDepth + 1;
+ 				t.depth = minDepth + 1;
 			}
 		}			
 
