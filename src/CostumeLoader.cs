@@ -173,7 +173,7 @@ public class CostumeLoader
             // The costume's head_root replaces the character's current one and is fixed to the
             // head with a set local pose. This step relies on the head bone having been found in
             // the bone loop.
-            if (childs[k].name.ToLower() == "head_root")
+            if (childs[k].name.ToLower() == "head_root" && obj != null)
             {
                 if (toBeSwap != null)
                 {
@@ -406,7 +406,7 @@ public class CostumeLoader
         Transform[] childs = gameObject.transform.GetComponentsInChildren<Transform>();
         for (int k = 0; k < childs.Length; k++)
         {
-            if (childs[k].name.ToLower() == "head_root")
+            if (childs[k].name.ToLower() == "head_root" && obj != null)
             {
                 if (toBeSwap != null)
                 {
