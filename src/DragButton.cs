@@ -35,8 +35,8 @@ public class DragButton : MonoBehaviour {
 	}
 	
 	public void OnBtn_Left () {
-		// Left stops once x would reach 0, the reset position.
-		if(panel.transform.localPosition.x + dragHeight < 0)
+		// Left stops at 0, the reset position.
+		if(panel.transform.localPosition.x + dragHeight <= 0)
 		{
 			panel.transform.localPosition = new Vector3(panel.transform.localPosition.x + dragHeight,
 																										panel.transform.localPosition.y,
@@ -45,8 +45,8 @@ public class DragButton : MonoBehaviour {
 	}
 	
 	public void OnBtn_Right () {
-		// With step 72 and 5 and 4 items, the limit is -0, so right moves once from 0 to -72.
-		if(-(dragHeight * (ItemCount_All - ItemCount_Cur - 1))  < panel.transform.localPosition.x)
+		// With step 72 and 5 and 4 items, the limit is -72, so right moves once from 0 to -72.
+		if(-(dragHeight * (ItemCount_All - ItemCount_Cur))  < panel.transform.localPosition.x)
 		{
 			panel.transform.localPosition = new Vector3(panel.transform.localPosition.x - dragHeight,
 																										panel.transform.localPosition.y,
