@@ -19,9 +19,8 @@ public class EffectClipping : MonoBehaviour {
 			    MeshRenderer renderer = materialObjects[i].GetComponent<MeshRenderer>();
 			    if( renderer != null )
 			    {
-				    // sharedMaterial is changed, so every renderer using that material gets this
-				    // clip.
-				    renderer.sharedMaterial.SetVector("_Clipping", TextureUV);
+				    // The clip is set on this renderer's own material, so the shared material stays untouched.
+				    renderer.material.SetVector("_Clipping", TextureUV);
 			    }
 		    }
 	    }
