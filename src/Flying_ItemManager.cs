@@ -206,15 +206,9 @@ public class Flying_ItemManager : MonoBehaviour
 		
 		for (int i=0; i<instance.obtained_coin_list.Count; ++i)
 		{
-			// course_idx is computed but the lookup below always uses course 0.
-			int course_idx;
-			
-			if (CommonDataCenter.GameModeGlobal == Shared.eGameModeGlobal.STAGE)
-				course_idx = CommonDataCenter.m_StageModeData.course_index;
-			else
-				course_idx = GameManager.theme_code;
-			
-			Shared.FlyingObj fo = FlyingObjTable.GetFlyingObject(0, instance.obtained_coin_list[i]);
+			// The table is keyed by map, so the lookup uses the current map, as CreateRemainingCoins
+			// does.
+			Shared.FlyingObj fo = FlyingObjTable.GetFlyingObject(CommonDataCenter.Provider.CurrentMapID(), instance.obtained_coin_list[i]);
 			
 			if (fo != null && fo.object_type == eFlying_ObjectType.COIN_OBJECT)
 			{
@@ -625,12 +619,12 @@ public class Flying_ItemManager : MonoBehaviour
 		
 		for (int i=0; i<instance.eaten_list.Count; ++i)
 		{
-			Shared.FlyingObj fo = FlyingObjTable.GetFlyingObject(0, instance.eaten_list[i]);
+			Shared.FlyingObj fo = FlyingObjTable.GetFlyingObject(CommonDataCenter.Provider.CurrentMapID(), instance.eaten_list[i]);
 			
 			if (fo != null && fo.object_type == eFlying_ObjectType.COIN_OBJECT)
 			{
-				// Bronze here is worth 30, while CalcObtainCoin gives it 10; for example 1 gold
-				// and 1 bronze give 130.
+				// Bronze here is worth 10, as in CalcObtainCoin; for example 1 gold
+				// and 1 bronze give 110.
 				switch ((eFlyingObject_CoinType)fo.sub_type)
 				{
 				case eFlyingObject_CoinType.GOLD:
@@ -640,7 +634,7 @@ public class Flying_ItemManager : MonoBehaviour
 					nCoin = nCoin + 50;
 					break;						
 				case eFlyingObject_CoinType.BRONZE:		
-					nCoin = nCoin + 30;
+					nCoin = nCoin + 10;
 					break;
 				}
 			}
@@ -762,7 +756,7 @@ public class Flying_ItemManager : MonoBehaviour
 		if(CommonDataCenter.GameModeGlobal != Shared.eGameModeGlobal.STAGE)
 			return false;
 
-		// Unlike the coin counts, this lookup uses the current map's index.
+		// Like the coin counts, this lookup uses the current map's index.
 		int course_idx = CommonDataCenter.Provider.CurrentMapInfo().index;
 
 		for (int i = 0; i < obtained_coin_list.Count; ++i)
