@@ -36,7 +36,7 @@ public class Friend_Board : MonoBehaviour {
 	void following_camera(){
 		// Puts Monkey one unit from the launch point, on the side opposite the aim. At angle 0 the
 		// offset is (0,0,-1).
-		Vector3 pos	 = NSUtils.RotateVectorYAxis (new Vector3(0, 0, -1), GameManager.current_angle);
+		pos	 = NSUtils.RotateVectorYAxis (new Vector3(0, 0, -1), GameManager.current_angle);
 		Monkey.transform.position = GameManager.shot_start_pos + pos;
 		// Must run after the move so the facing uses the new position.
 		Monkey.transform.LookAt (GameManager.shot_start_pos);
