@@ -252,6 +252,8 @@ public class FriendlyMatch_ResourceLoader {
         }
         else
         {
+            if (m_dic_check_list.ContainsKey(response.index))
+                m_dic_check_list[response.index] = true;
             loadState = eLoadState.End;
         }
     }
@@ -268,6 +270,8 @@ public class FriendlyMatch_ResourceLoader {
         }
         else
         {
+            if (m_dic_check_list.ContainsKey(response.index))
+                m_dic_check_list[response.index] = true;
             loadState = eLoadState.End;
         }
     }
