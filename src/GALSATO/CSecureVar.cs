@@ -56,12 +56,17 @@ namespace GALSATO
 						return ConvertInt16(acBuff);
 
 				case 2:
-					return ConvertInt16(acBuff);
+					if (typeof(T).Equals(typeof(ushort)) || typeof(T).Equals(typeof(char)))
+						return ConvertInt32(acBuff);
+					else
+						return ConvertInt16(acBuff);
 
 				case 4:
 				{
 					if (typeof(T).Equals(typeof(float)))
 						return ConvertFloat(acBuff);
+					else if (typeof(T).Equals(typeof(uint)))
+						return ConvertInt64(acBuff);
 					else
 						return ConvertInt32(acBuff);
 				}
