@@ -73,7 +73,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
             // The stored progress info has to be restored before the local result is built from
             // it.
-            ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
+            shot = ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
 
             // This packet is built locally to look like a successful server reply, so it takes the
             // same ProcessDoShot path as a real response.
