@@ -705,7 +705,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 							{
 								array[j]++;
 							}
-							else if (array5[j] == array5[k] && array6[j] > array6[k])
+							else if (array5[j] == array5[k] && array6[j] > array6[k] && !array4[j])
 							{
 								array[j]++;
 							}
