@@ -544,11 +544,11 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         //CS_DO_SHOT을 보내지 않은 상태
         if(CommonDataCenter.m_shot_progressed == false)
         {
-            Shared.ShotProgress shotInfoFromPacket = new Shared.ShotProgress();
+            Shared.ShotProgress shotInfoFromPacket;
 
             //SC_DO_SHOT로 보낸 넘들은 다 디코딩 되서 원래 값으로 돌아오는데
             //잔디관련 값들은 암호화가 되있지 않아서 여기서 다시 복구해줘야함.
-            ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
+            shotInfoFromPacket = ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
 
             GARVEDEX.SC_DoShot sc_doshot_packet = new GARVEDEX.SC_DoShot();
             sc_doshot_packet.error_info.error_code = Shared.eErrorCode.ERR_SUCCEED;
