@@ -29,9 +29,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         {
             ShotProgress shotInfo = new ShotProgress();
             // The secure stored progress info is converted before the packet is built; shotInfo
-            // itself is a freshly constructed object, so the packet fields come from its defaults
-            // as shown.
-            ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
+            // holds the converted result, so the packet fields come from the stored shot.
+            shotInfo = ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
             GARVEDEX.SC_DoShot packet = new GARVEDEX.SC_DoShot();
 
             packet.error_info.error_code = eErrorCode.ERR_SUCCEED;
