@@ -326,9 +326,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                             InGameUI.HoleResult.Init();
                             eHoleResultType result_type = eHoleResultType.GIVE_UP;
 
-                            // The hole result is worked out from the par, the stored shot count
-                            // and shot_result, not from the recorded notify.
-                            result_type = NSUtils.CalcHoleResult(mapinfo_par, (byte)CommonDataCenter.m_AIUserInfoList[aiUserOrder].count[0], shot_result);
+                            // The hole result is worked out from the par and the recorded notify's
+                            // shot count and result.
+                            result_type = NSUtils.CalcHoleResult(mapinfo_par, (byte)cur_playing_notify.sumshotcnt, cur_playing_notify.ground);
                             InGameUI.HoleResult.ShowResult(result_type);
                         }
                         else
@@ -530,7 +530,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                         curUserData.SetMetaActive(true);
                         Vector3 pos = GameManager_AI.hole_start_pos;
                         // The height correction is applied only for body indices in the
-                        // dictionary; SetOnceProduction looks it up without this check.
+                        // dictionary, as in SetOnceProduction.
                         if (CorrectionValueDict.ContainsKey(curUserData.mainChar.body_index))
                         {
                             pos.y += CorrectionValueDict[curUserData.mainChar.body_index].fHeight;
@@ -696,7 +696,10 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 			InGameUserMeta_AI curUserData = GetUserData(cur_pvp_user_slot);
 			curUserData.SetMetaActive(true);
 			Vector3 pos = GameManager_AI.hole_start_pos;
-			pos.y += CorrectionValueDict[curUserData.mainChar.body_index].fHeight;
+			if (CorrectionValueDict.ContainsKey(curUserData.mainChar.body_index))
+			{
+				pos.y += CorrectionValueDict[curUserData.mainChar.body_index].fHeight;
+			}
 			curUserData.character.transform.localPosition = pos;
 			curUserData.character.transform.localEulerAngles = -Vector3.up * current_angle * Mathf.Rad2Deg;
             curUserData.character.PlayAnimation(eAnimation.CHARACTER_CREATE_IDLE_1);
