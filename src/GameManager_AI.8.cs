@@ -29,11 +29,12 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             pvp_userslot[i] = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].slotNum;
         }
 
-        // The give-up flags are cleared here, so the !pvp_boolean[i] guards below never block a
-        // rank increase. Players who gave up still lose through their count of 100 and score of 0.
+        // The give-up flags are kept here, so the !pvp_boolean[i] guards below block a rank
+        // increase for a player who gave up. Active players still beat them through the count
+        // of 100.
         for (int i = 0; i < pvp_boolean.Length; ++i)
         {
-            pvp_boolean[i] = false;
+            pvp_boolean[i] = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].is_give_up;
         }
 
         // Rank starts at 1 for active players and 0 for players who gave up, and rises by one for
@@ -70,7 +71,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                             else if (pvp_time[i] == pvp_time[j])
                             {
                                 //3. PVP의 경우 방장이 우선: 모든 유저가 실패한 경우(꼴등) 이외에는 방장이 우선합니다.
-                                if (pvp_userslot[i] > pvp_userslot[j])
+                                if (pvp_userslot[i] > pvp_userslot[j] && !pvp_boolean[i])
                                 {
                                     ++pvp_ranking[i];
                                 }
