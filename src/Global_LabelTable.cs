@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 //////////////////////////////////////////////////////////////////////////
@@ -57,9 +58,7 @@ public class Global_LabelTable : Shared.ThreadSafeSingleton<Global_LabelTable>, 
 	public bool OnReload()
 	{
 		initialized = false;
-		// Clearing the live table first leaves GetLabel returning null until the reload succeeds.
-		m_LabelDic.Clear();
-		m_LabelDicMock.Clear();
+		m_LabelDicMock = new Dictionary<int, Dictionary<int, LabelInfo>>();
 
 		string[] strTable = null;
 		if (GetContext().LoadFile(sourceName, out strTable) == false)
@@ -103,17 +102,17 @@ public class Global_LabelTable : Shared.ThreadSafeSingleton<Global_LabelTable>, 
 				data.text = rawFields[col++];
 				data.fontSize = int.Parse(rawFields[col++]);
 				// The three position floats are read left to right as x, y and z.
-				data.position = new Shared.Vec3(float.Parse(rawFields[col++]), float.Parse(rawFields[col++]), float.Parse(rawFields[col++]));
+				data.position = new Shared.Vec3(float.Parse(rawFields[col++], CultureInfo.InvariantCulture), float.Parse(rawFields[col++], CultureInfo.InvariantCulture), float.Parse(rawFields[col++], CultureInfo.InvariantCulture));
 				data.pivot = rawFields[col++];
 				data.width = int.Parse(rawFields[col++]);
 				data.depth = int.Parse(rawFields[col++]);
 				// Colours are stored as 0 to 255 and scaled to 0 to 1, for example 255, 128, 0
 				// becomes 1, about 0.502, 0.
-				data.color_label = new Shared.Color4(float.Parse(rawFields[col++]) / 255f, float.Parse(rawFields[col++]) / 255f, float.Parse(rawFields[col++]) / 255f);
+				data.color_label = new Shared.Color4(float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f, float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f, float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f);
 				data.effect = rawFields[col++];
-				data.vec_effect_x = float.Parse(rawFields[col++]);
-				data.vec_effect_y = float.Parse(rawFields[col++]);
-				data.color_effect = new Shared.Color4(float.Parse(rawFields[col++]) / 255f, float.Parse(rawFields[col++]) / 255f, float.Parse(rawFields[col++]) / 255f);
+				data.vec_effect_x = float.Parse(rawFields[col++], CultureInfo.InvariantCulture);
+				data.vec_effect_y = float.Parse(rawFields[col++], CultureInfo.InvariantCulture);
+				data.color_effect = new Shared.Color4(float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f, float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f, float.Parse(rawFields[col++], CultureInfo.InvariantCulture) / 255f);
 
 				if (!m_LabelDicMock.ContainsKey(keyCol))
 				{
