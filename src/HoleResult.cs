@@ -23,7 +23,8 @@ public class HoleResult : MonoBehaviour
 
         for (int i = 0; i < resultEffect_Objs.Length; ++i)
         {
-            resultEffect_Objs[i].SetActive(false);
+            if (resultEffect_Objs[i] != null)
+                resultEffect_Objs[i].SetActive(false);
         }
     }
 
