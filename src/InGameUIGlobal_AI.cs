@@ -1813,9 +1813,6 @@ public class InGameUIGlobal_AI : MonoBehaviour
             PopupManager.ViewPopup1(Localization.Get("POPUP_NO_SKILL_MISSION"), null, PopupColorType.Yellow, 18);
             return;
         }
-
-        // This only blocks the back button; nothing in this method clears onPopup again.
-        onPopup = true;
     }
 
     #region Shot Rotate Ctrl
