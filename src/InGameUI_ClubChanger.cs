@@ -295,15 +295,18 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 		else
 		{
 			Shared.Club select_club = null;
-			// select_club stays null if no club passes the filters, and the next line then fails
-			// when it reads select_club.index.
+			// select_club stays null if no club passes the filters; the fallback below handles that.
 			selectedIdx = FindMaxDistanceClub(GameManager_AI.shot_land_type, ref select_club);
-			SelectTool((byte)select_club.index, false);
+			if (null != select_club)
+			{
+				SelectTool((byte)select_club.index, false);
+			}
 		}
 
 		// Last fallback to the first owned club when no club was found.
 		if (selectedIdx < 0)
 		{
+			selectedIdx = 0;
 			Shared.InventoryItem<Shared.Global_BaseClubItemInfo, Shared.Global_BaseClubItemInstance> equippedItem = club_item_list[0];
 			Shared.Club info = Shared.ClubListTable.GetClubByTableIndex(equippedItem.info.club_detail_kind_cd);
 			if (null == info)
