@@ -333,9 +333,9 @@ public class InGameUI_PVPResult : MonoBehaviour
             }
         }
 
-        int myPrevIndex = -1;
+        int myPrevIndex = 0;
         // Counts rows ranked better than the previous rank until it finds this player's previous
-        // entry. Starting at -1 gives a 0-based index, so three better rows give 2.
+        // entry. Starting at 0 gives a 0-based index, so three better rows give 3.
         for (int j = 0; j < endGameNoti.m_RankList.Count; j++)
         {
             Global_RankData rankData = endGameNoti.m_RankList[j];
@@ -369,6 +369,17 @@ public class InGameUI_PVPResult : MonoBehaviour
 
         if (myIndex <= -1)
             myIndex = 0;
+
+        myRank = endGameNoti.m_PrevRank.rank;
+        for (int j = 0; j < endGameNoti.m_RankList.Count; j++)
+        {
+            Global_RankData rankData = endGameNoti.m_RankList[j];
+            if (rankData != null && CommonDataCenter.m_userInfo.gameNick.Equals(rankData.nickName))
+            {
+                myRank = rankData.rank;
+                break;
+            }
+        }
 
         for (int j = 0; j < ranks.Length; j++)
         {
@@ -481,9 +492,10 @@ public class InGameUI_PVPResult : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
         detailRecordObject.SetActive(true);
-        // myIndex_Deciede is used without the range check Update makes, so this player must be
-        // among the shown rows.
-        ranks[myIndex_Deciede].SetMyRankingEffect(false);
+        // myIndex_Deciede is -1 when this player is not among the shown rows, and then no row
+        // changes.
+        if (myIndex_Deciede >= 0 && myIndex_Deciede < ranks.Length)
+            ranks[myIndex_Deciede].SetMyRankingEffect(false);
     }
 
     public void OnClick_OK()
@@ -497,6 +509,7 @@ public class InGameUI_PVPResult : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
         detailRecordObject.SetActive(false);
-        ranks[myIndex_Deciede].SetMyRankingEffect(true);
+        if (myIndex_Deciede >= 0 && myIndex_Deciede < ranks.Length)
+            ranks[myIndex_Deciede].SetMyRankingEffect(true);
     }
 }
