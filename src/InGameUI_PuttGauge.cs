@@ -208,6 +208,9 @@ public class InGameUI_PuttGauge : MonoBehaviour
     private void Cancel_Shot()
     {
         GameManager.SendMessageStatic(InGameMessage.ON_BTN_SHOT_CANCEL);
+        // The falling sound is paused so it does not keep running after the cancel.
+        InGameUI_ShotGauge.Pause_Gauge_Sound(eEffectSound.POWER_GAUGE_DOWN);
+        playGaugeSoundState = 0;
         // Init resets the gauge and hides the arrow, ready for the next try.
         Init();
     }
