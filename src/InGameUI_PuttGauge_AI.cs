@@ -206,6 +206,11 @@ public class InGameUI_PuttGauge_AI : MonoBehaviour
 	void Cancel_Shot()
 	{
 		GameManager_AI.SendMessageStatic(InGameMessage.ON_BTN_SHOT_CANCEL);
+		if (playGaugeSoundState == 2)
+		{
+			InGameUI_ShotGauge_AI.Pause_Gauge_Sound(eEffectSound.POWER_GAUGE_DOWN);
+			playGaugeSoundState = 0;
+		}
 		// Init also clears isActivated, which stops the swing.
 		Init();
 	}
