@@ -104,8 +104,8 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
                     else
                     {
                         // gaugeSpeed equals the gain, so the fill takes about one second however
-                        // much was earned; a cast below one point per frame adds nothing.
-                        expNow += (int)(Time.deltaTime * gaugeSpeed);
+                        // much was earned; a step below one point per frame is raised to one.
+                        expNow += Mathf.Max(1, (int)(Time.deltaTime * gaugeSpeed));
                         int prevLevel = Shared.UserInfo.GetPrevLevelExpByExp(expNow);
                         int nextLevel = Shared.UserInfo.GetNextLevelExpByExp(expNow);
                         text_Exp.text = string.Format("{0} / {1}", expNow - prevLevel, nextLevel - prevLevel);
