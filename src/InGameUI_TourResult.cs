@@ -225,6 +225,9 @@ public class InGameUI_TourResult : MonoBehaviour {
                     sprite_MyGradeLevel.spriteName = CommonDataCenter.gradeLevelNames[myGrade[1]];
 
                     Obj_GradeUp.SetActive(true);
+                    // Started once on the first frame of this state; after 3 s it moves the state
+                    // to RankingChange and resets deltaTime.
+                    StartCoroutine("InactiveGradeUpObject");
 
                     Shared.GradeRangeItem gradeRangeItem = Shared.BattleGradeRange.GetGradeByPrizeMoney(beforePrize);
                     label_GradeUp.text = string.Format(Localization.Get("INGAME_GRADE_UP_MESSAGE"), Localization.Get(gradeRangeItem.gradeName), gradeRangeItem.gradeLevel);
@@ -249,10 +252,6 @@ public class InGameUI_TourResult : MonoBehaviour {
                     Obj_GradeUp_EF.gameObject.SetActive(true);
                 }
 
-                // Started every frame while in this state, so several coroutines run; the first to
-                // finish after 3 s moves the state to RankingChange, and the later ones reset
-                // deltaTime again.
-                StartCoroutine("InactiveGradeUpObject");
             }
             break;
 
@@ -462,7 +461,7 @@ public class InGameUI_TourResult : MonoBehaviour {
         }
         else
         {
-            int showStart_Index = -1;
+            int showStart_Index = 0;
             for (int i = 0; i < CommonDataCenter.m_TourModeData.newTRDatasList.Count; i++)
             {
                 Global_TourRankData tr_Data = CommonDataCenter.m_TourModeData.newTRDatasList[i];
@@ -478,8 +477,8 @@ public class InGameUI_TourResult : MonoBehaviour {
                 }
             }
 
-            // If the player is not in the list, showStart_Index stays -1 and indexing
-            // newTRDatasList[-1] throws.
+            // If the player is not in the list, showStart_Index stays 0 and the first five
+            // entries are shown.
             for (int i = showStart_Index; i < showStart_Index + DISPLAY_RANK_NUM; i++)
             {
                 if (i >= CommonDataCenter.m_TourModeData.newTRDatasList.Count)
@@ -655,9 +654,10 @@ public class InGameUI_TourResult : MonoBehaviour {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
         detailRecordObject.SetActive(true);
-        // myIndex_Deciede is -1 if the player was not in the displayed rows, and indexing would
-        // throw.
-        ranks[myIndex_Deciede].SetMyRankingEffect(false);
+        // myIndex_Deciede is -1 if the player was not in the displayed rows, and then no row
+        // changes.
+        if (myIndex_Deciede >= 0 && myIndex_Deciede < ranks.Length)
+            ranks[myIndex_Deciede].SetMyRankingEffect(false);
     }
 
     public void OnClick_OK()
@@ -674,7 +674,8 @@ public class InGameUI_TourResult : MonoBehaviour {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
 
         detailRecordObject.SetActive(false);
-        ranks[myIndex_Deciede].SetMyRankingEffect(true);
+        if (myIndex_Deciede >= 0 && myIndex_Deciede < ranks.Length)
+            ranks[myIndex_Deciede].SetMyRankingEffect(true);
     }
     #endregion // OnClick
 }
