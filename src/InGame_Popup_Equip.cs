@@ -312,13 +312,15 @@ public class InGame_Popup_Equip : MonoBehaviour
     }
 
     /// <summary>
-    /// Clubs sort by item index; any pair with a ball compares ball instances, which are null for
-    /// club rows.
+    /// Clubs sort by item index and come before balls; two balls compare ball instances.
     /// </summary>
     public int Equip_Item_Sort(Transform _a, Transform _b)
     {
         var a = _a.GetComponent<InGame_Popup_EquipList_Item>();
         var b = _b.GetComponent<InGame_Popup_EquipList_Item>();
+
+        if (a.is_club() != b.is_club())
+            return a.is_club() ? -1 : 1;
 
         if (a.is_club() && b.is_club())
         {
