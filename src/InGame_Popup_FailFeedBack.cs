@@ -54,8 +54,7 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 	
 	private void Init_FeedBack_List()
 	{
-		// Only the lists are cleared; item and indicator objects made by an earlier call stay
-		// under the grids, so each call adds another full set.
+		// Item and indicator objects made by an earlier call are removed along with the lists.
 		ClearGameTipList ();
 		
 		List<GameTip> feedbackList = Global_GameTipTable.GetAllFeedBack ();
@@ -72,6 +71,7 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 			item.Init_Item(info, i);
 
 			UISprite round = Instantiate(this.sprite_round) as UISprite;
+			round.gameObject.SetActive(true);
 			round.transform.parent = this.round_grid.transform;
 			round.transform.localScale = Vector3.one;
 			round.name = string.Format("FeedBack_Item_Round{0}", i);
@@ -90,6 +90,20 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 	
 	private void ClearGameTipList()
 	{
+		foreach (UISprite oldRound in this.rounds)
+		{
+			oldRound.transform.parent = null;
+			Destroy(oldRound.gameObject);
+		}
+		for (int i = this.item_grid.transform.childCount - 1; i >= 0; --i)
+		{
+			Transform child = this.item_grid.transform.GetChild(i);
+			if (child != this.item.transform && child.GetComponent<Feedback_Item>() != null)
+			{
+				child.parent = null;
+				Destroy(child.gameObject);
+			}
+		}
 		this.tipFeedback.Clear();
 		this.rounds.Clear();
 	}
@@ -102,9 +116,9 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 		this.rounds[this.round_idx].spriteName = "ob_58";
 		this.round_idx = index;
 
-		// Maps index to scrollbar value (2i-2)/(2n-2). With 5 tips, index 3 gives 4/8 = 0.5. With
+		// Maps index to scrollbar value i/(n-1). With 5 tips, index 3 gives 3/4 = 0.75. With
 		// one tip the divisor is zero.
-		float n = ((float)this.round_idx * 2.0f - 2.0f) / ((float)this.tipFeedback.Count * 2.0f - 2.0f);
+		float n = (float)this.round_idx / ((float)this.tipFeedback.Count - 1.0f);
 
 		this.item_scrollbar.value = n;
 
