@@ -31,6 +31,7 @@ public class InGame_Popup_Item : MonoBehaviour {
 	private int selected_idx = -1;
 	private InventoryItem<BuffItemInfo, ItemInstance> inven_item;
 	private bool is_used = false;
+	private int applied_idx = 0;
 	private bool isExit = false;
 	
 	void Awake()
@@ -485,12 +486,13 @@ public class InGame_Popup_Item : MonoBehaviour {
 		SoundManager.PlayEffectSound(eEffectSound.APPLY_ITEM, 0);
 
 		// Set last so an early return for a missing table row leaves the item usable.
+		this.applied_idx = item_idx;
 		this.is_used = true;
 	}
 
 	/// <summary>
-	/// Undoes Apply_Buff_Item; uses selected_idx, so the selection must not change between applying
-	/// and resetting.
+	/// Undoes Apply_Buff_Item; uses the index recorded when the buff was applied, so the selection
+	/// may change between applying and resetting.
 	/// </summary>
 	public void Reset_ItemUse()
 	{
@@ -507,7 +509,7 @@ public class InGame_Popup_Item : MonoBehaviour {
 
 	private void Remove_BuffItem()
 	{
-		Shared.BuffItemInfo info = Global_BuffItemTable.GetBuffItemInfo (this.selected_idx);
+		Shared.BuffItemInfo info = Global_BuffItemTable.GetBuffItemInfo (this.applied_idx);
 		if (info == null)
 		{
 			return;
