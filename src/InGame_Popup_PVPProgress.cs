@@ -311,8 +311,8 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                 }
                 else
                 {
-                    // num2 ends at the last shot on this hole, or 0 if no shot matches. Reading
-                    // shots[0] would throw if a bot has no shots at all.
+                    // num2 ends at the last shot on this hole. With no shot on this hole yet, the
+                    // row shows no result.
                     int num2 = 0;
                     int hit_count = 0;
 
@@ -324,7 +324,11 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                             hit_count++;
                         }
                     }
-                    if (m_popup_type == Popup_Type.Result)
+                    if (hit_count == 0)
+                    {
+                        user_ground = eShotResultType.MAX;
+                    }
+                    else if (m_popup_type == Popup_Type.Result)
                     {
                         user_shotCount = rUserInfo.shots[num2].shotcnt;
                         user_score = rUserInfo.shots[num2].sumscore;
@@ -875,7 +879,7 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
     public void OnBtn_Replay()
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-        if(m_popup_type == Popup_Type.Result && sortedPVPUserInfo != null)
+        if(m_popup_type == Popup_Type.Result && sortedPVPUserInfo != null && selected_slot >= 0)
         {
             int slot_num = ranking_items[selected_slot].GetSlotNum();
             GameManager.instance.SetOnceProduction(slot_num, false);
