@@ -44,8 +44,8 @@ public class InstantScoreList : MonoBehaviour
     };
 
     /// <summary>
-    /// Indexed by calcPar + 4, so calcPar must lie from -4 to 4; e.g. -3 gives 250, and 0 or more
-    /// gives 0, which Init then drops.
+    /// Indexed by calcPar + 4, with calcPar capped at 4, so calcPar must be -4 or more; e.g. -3
+    /// gives 250, and 0 or more gives 0, which Init then drops.
     /// </summary>
     private readonly int[] holeInResults = new int[]
     {
@@ -83,7 +83,7 @@ public class InstantScoreList : MonoBehaviour
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, calcPar, ta);
 
-                        int par_calc = calcPar + 4;
+                        int par_calc = Mathf.Min(calcPar, 4) + 4;
 
                         scoreState.point = holeInResults[par_calc];
 
