@@ -90,6 +90,7 @@ public class ItemBox : MonoBehaviour
     {
         if (!gameObject.activeSelf)
             gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(Transparent_Internal(true));
     }
 
