@@ -79,10 +79,9 @@ public class LandingPointIndicator_AI : MonoBehaviour
 			return;
 		}
 		
-		// Projects the position stored on the previous call, then reads the new one, so the marker
-		// trails the landing area by one call.
-		Vector3 point = CameraManager_AI.WorldToScreen(LandingPoint);
+		// Reads the current landing area position, then projects it to the screen.
         LandingPoint = GameManager_AI.shotPredictor.landingArea.transform.position;
+		Vector3 point = CameraManager_AI.WorldToScreen(LandingPoint);
 		
 		if( GameManager_AI.IsInMapView( ) || GameManager_AI.IsInTopViewPutt( ) )
 		{
