@@ -422,7 +422,7 @@ public class LazyLoadingGrid : MonoBehaviour
         // grid has been laid out.
         if (nPos > 0 && nPos < listCount)
         {
-            int nAdd = nPos - CurDisplayListMinIndex + 1;
+            int nAdd = (nPos - CurDisplayListMinIndex) / grid.maxPerLine + 1;
             fUpdateScrollValue = (cellSize * (nAdd - 1)) / ((Mathf.CeilToInt((CurDisplayListMaxIndex - CurDisplayListMinIndex + 1) / (float)grid.maxPerLine) * cellSize) - clippingHeight);
 
             if (fUpdateScrollValue == 0.0f)
