@@ -279,8 +279,8 @@ public class LoadingPanelManager : StateMachine<eLoadingPanelManagerState, eLoad
 
 		switch( state ) {
 		case eLoadingPanelManagerState.SHOW:
-			// When the fade-in completes, alpha snaps to exactly 1 and the machine goes to IDLE.
-			// The panel stays active in IDLE until a hide path deactivates it.
+			// When the fade-in completes, alpha snaps to exactly 1 and the machine stays in SHOW.
+			// The panel stays active until the count drops to zero and HIDE deactivates it.
 			if( Time.time - m_fShowTime > APPEAR_TIME )	{
 				if( m_loadingPanel != null ) {
 					UISprite[] sprites = m_loadingPanel.gameObject.GetComponentsInChildren<UISprite>();
@@ -289,7 +289,6 @@ public class LoadingPanelManager : StateMachine<eLoadingPanelManagerState, eLoad
 						sprites[i].color = new Color( col.r, col.g, col.b, 1.0f );
 					}
 				}
-				SetState( eLoadingPanelManagerState.IDLE );
 			} else {
 				if( m_loadingPanel != null ) {
 					UISprite[] sprites = m_loadingPanel.gameObject.GetComponentsInChildren<UISprite>();
@@ -321,8 +320,10 @@ public class LoadingPanelManager : StateMachine<eLoadingPanelManagerState, eLoad
 				}
 
 				// After the full panel has faded out, pending requests take priority in this
-				// order: a transparent overlay first, then a tip screen, then IDLE.
-				if( m_transShowCount > 0 ) {
+				// order: a full panel first, then a transparent overlay, then a tip screen, then IDLE.
+				if( m_showCount > 0 ) {
+					SetState( eLoadingPanelManagerState.SHOW );
+				} else if( m_transShowCount > 0 ) {
 					SetState( eLoadingPanelManagerState.SHOWALPHA );
 				} else if( m_isTipShow ) {
 					int rand = 0;
