@@ -757,7 +757,10 @@ public class Login_Main : MonoBehaviour
 
 	void LoginProcess_CheckConnectRequiredChannelEnter()
 	{
-		Login_Android();
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+			Login_iOS();
+		else
+			Login_Android();
 	}
 
 	void LoginProcess_CheckConnectRequiredChannel()
@@ -1054,6 +1057,7 @@ public class Login_Main : MonoBehaviour
 
 				var error = "Exception: " + e.Message + ", Stack: " + ((frame != null) ? frame.ToString() : string.Empty);
 				PacketManager.Instance.SendErrorReport("LoginResponseFunc", error);
+				PopupManager.ViewPopup1(Localization.Get("MAIN_MSG_RETURN_TO_LOGIN"), SceneChanger.instance.GoToLoginScene);
 				yield break;
 			}
 		}
