@@ -215,20 +215,20 @@ public class MailBoxItem : MonoBehaviour {
             Label_Content.overflowMethod = UILabel.Overflow.ClampContent;
             Label_Content.height = this.INT_LIMIT_DESC_HEIGHT;
             this.Button_Arrow.normalSprite = "message_01";
-            // Resets the background and arrow because a reused item may have been left expanded.
-            this.Sprite_Bg.transform.localPosition = new Vector3(this.Sprite_Bg.transform.localPosition.x,
-																this.default_bg_y,
-																this.Sprite_Bg.transform.localPosition.z );
-			this.Sprite_Bg.height = this.default_bg_height;
-			this.Button_Arrow.transform.localPosition = new Vector3(this.Button_Arrow.transform.localPosition.x,
-																	this.default_arrow_y,
-																	this.Button_Arrow.transform.localPosition.z );
         }
 		else
 		{
             this.Button_Arrow.gameObject.SetActive( false );
             Label_Content.overflowMethod = UILabel.Overflow.ResizeHeight;
 		}
+		// Resets the background and arrow because a reused item may have been left expanded.
+		this.Sprite_Bg.transform.localPosition = new Vector3(this.Sprite_Bg.transform.localPosition.x,
+															this.default_bg_y,
+															this.Sprite_Bg.transform.localPosition.z );
+		this.Sprite_Bg.height = this.default_bg_height;
+		this.Button_Arrow.transform.localPosition = new Vector3(this.Button_Arrow.transform.localPosition.x,
+																this.default_arrow_y,
+																this.Button_Arrow.transform.localPosition.z );
 	}
 
     /// <summary>
