@@ -450,6 +450,8 @@ public class MainChar : MonoBehaviour
 			else
 			{
 				attachObjects[attachIndex].transform.parent = characterBones[attachBoneName];
+				attachObjects[attachIndex].transform.localPosition = Vector3.zero;
+				attachObjects[attachIndex].transform.localRotation = Quaternion.identity;
 				// An index that already exists is moved to the named bone and never created a
 				// second time.
 				attachObjects[attachIndex].SetActive((activeIndex == 1) ? true : false);
