@@ -461,8 +461,8 @@ public class MainChar_AI : MonoBehaviour
 		
 		if (characterBones.ContainsKey(parentBone))
 		{
-			// The first request instantiates the prop at the bone's origin. Later requests only
-			// reparent it and toggle it, keeping its current local offset.
+			// The first request instantiates the prop at the bone's origin. Later requests
+			// reparent it to the new bone's origin and toggle it.
 			if (!attachObjects.ContainsKey(objIndex))
 			{
 				// An index past the end of ResourceManager.attach_objects, or one with an empty
@@ -482,6 +482,8 @@ public class MainChar_AI : MonoBehaviour
 			else
 			{
 	 			attachObjects[objIndex].transform.parent = characterBones[parentBone];
+				attachObjects[objIndex].transform.localPosition = Vector3.zero;
+				attachObjects[objIndex].transform.localRotation = Quaternion.identity;
 				attachObjects[objIndex].SetActive(is_active == 1 ? true : false);
 			}
 		}
