@@ -33,6 +33,9 @@ public class MainGlobal_LevelDetail : MonoBehaviour {
         
         // Prize Money
         SetGradePoint();
+
+        // Release Equip
+        SetReleaseEquip();
     }
 	
     // EXP
@@ -110,8 +113,8 @@ public class MainGlobal_LevelDetail : MonoBehaviour {
         {
             int item_index = list[i];
             BuyItemInfo item_info = Global_BuyItemTable.GetBuyItemInfo(item_index);
-            // Only items unlocking beyond the level found above are shown, at most one per slot.
-            if (level < item_info.limit_level && max_level < item_info.limit_level)
+            // Only items unlocking up to the level found above are shown, at most one per slot.
+            if (level < item_info.limit_level && max_level >= item_info.limit_level)
             {
                 if (count < this.Slot_ReleaseEquips.Length)
                 {
