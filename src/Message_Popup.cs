@@ -166,6 +166,7 @@ public class Message_Popup : MonoBehaviour
 		if(GameManager.target_score > 0)
 		{
 			state = State_Message.TARGET;
+			delayAni = 0.0f;
 			// Target scores add up until OnNone clears them.
 			m_score += GameManager.target_score;
 		}
@@ -174,6 +175,7 @@ public class Message_Popup : MonoBehaviour
 	public void OnCheckPoint()
 	{
 		state = State_Message.CHECKPOINT;
+		delayAni = 0.0f;
 		current_CheckPoint++;
 		// The total is the checkpoints still in the world plus the ones already passed.
 		total_CheckPoint = Flying_ItemManager.GetTypeCount(eFlying_ObjectType.CHECK_POINT) + current_CheckPoint;
@@ -185,24 +187,28 @@ public class Message_Popup : MonoBehaviour
 		if (state == State_Message.DISTANCE_COMPLETE)
 			return;
 		state = State_Message.DISTANCE_UPPER;
+		delayAni = 0.0f;
 		current_distance = distance;
 	}
 
 	public void OnDistanceComplete(int distance)
 	{
 		state = State_Message.DISTANCE_COMPLETE;
+		delayAni = 0.0f;
 		mission_distance = distance;
 	}
 
 	public void OnNiceShot(int _sum_nice_shot)
 	{
         state = State_Message.NICE_SHOT;
+        delayAni = 0.0f;
         sum_nice_shot = _sum_nice_shot;
 	}
 
 	public void OnCoinUpper()
 	{
 		state = State_Message.COIN_UPPER;
+		delayAni = 0.0f;
 	}
 
 	public void SetMessage(string msg)
