@@ -403,7 +403,7 @@ public class MissionDataCenter : MonoBehaviour
 	/// </summary>
 	static public void Clear()
 	{
-		mission.Clear();
+		mission = new List<StageMissionInfo>();
 
 		//State가 None이 될 때 초기화 해야할 것들 초기화
 		pre_mission_progress.Init(CommonDataCenter.m_GlobalStageModeData.game_idx);
