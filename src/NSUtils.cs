@@ -787,9 +787,10 @@ public partial class NSUtils
 	{
 		if (parent == null) return;
 
-		for (int i = 0; i < parent.GetComponentsInChildren<UITexture>(true).Length; ++i)
+		UITexture[] textures = parent.GetComponentsInChildren<UITexture>(true);
+		for (int i = 0; i < textures.Length; ++i)
 		{
-			UITexture obj = parent.GetComponentsInChildren<UITexture>(true)[i];
+			UITexture obj = textures[i];
 
 			if (obj != null && obj.gameObject != null)
 			{
