@@ -86,6 +86,7 @@ namespace NetworkLibrary
             // Join must finish before the writer is closed, otherwise the worker could still be
             // writing to it.
             loggingThread.Join();
+            terminate.Reset();
 
             if (LogBackendEnabled[(int)eLogBackend.FILE])
             {
