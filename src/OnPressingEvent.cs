@@ -10,7 +10,7 @@ public class OnPressingEvent : MonoBehaviour
 
 	private bool isTouch;
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (UICamera.currentCamera == null)
 			return;
@@ -33,6 +33,13 @@ public class OnPressingEvent : MonoBehaviour
 		{
 			isTouch = false;
 		}
+
+	}
+
+	void FixedUpdate()
+	{
+		if (UICamera.currentCamera == null)
+			return;
 
 		if (isTouch && Event_Pressing != null)
 		{
