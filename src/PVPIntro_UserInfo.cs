@@ -54,9 +54,8 @@ public class PVPIntro_UserInfo : MonoBehaviour {
 			
 			if( shot_count == 0){
 				shotCount.gameObject.SetActive( false );
-				// Example: 2 players gives 4/2 - 0.4 - 0.2 = 1.4 s of pause. An empty user list
-				// divides by zero, which gives infinity, and the pause never ends.
-				stop_time = ( 4f / CommonDataCenter.m_PVPUserInfoUI_ItemList.Count ) - moving_time - fading_time;
+				// Example: 2 players gives 4/2 - 0.4 - 0.2 = 1.4 s of pause.
+				stop_time = ( 4f / CommonDataCenter.m_AIUserInfoList.Count ) - moving_time - fading_time;
 			}else{
 				shotCount.gameObject.SetActive( true );
 				shotCount.text = string.Format( "{0} Shot", NSUtils.AddOrdinal( shot_count )  );
