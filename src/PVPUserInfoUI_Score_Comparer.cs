@@ -42,7 +42,7 @@ internal class PVPUserInfoUI_Score_Comparer : IComparer<PVPUserInfoUI_Item>
     public int Compare(PVPUserInfoUI_Item f1, PVPUserInfoUI_Item f2)
     {
         if (f1.is_give_up)
-            return 1;
+            return f2.is_give_up ? CompareSlot(f1, f2) : 1;
         if (f2.is_give_up)
             return -1;
 
@@ -77,7 +77,7 @@ internal class PVPUserInfoUI_Score_Comparer : IComparer<PVPUserInfoUI_Item>
     public int FriendlyScoreboardCompare(PVPUserInfoUI_Item f1, PVPUserInfoUI_Item f2)
     {
         if (f1.is_give_up)
-            return 1;
+            return f2.is_give_up ? CompareSlot(f1, f2) : 1;
         if (f2.is_give_up)
             return -1;
 
@@ -118,7 +118,7 @@ internal class PVPUserInfoUI_Score_Comparer : IComparer<PVPUserInfoUI_Item>
     public int FriendlyShotCompare(PVPUserInfoUI_Item f1, PVPUserInfoUI_Item f2)
     {
         if (f1.is_give_up)
-            return 1;
+            return f2.is_give_up ? CompareSlot(f1, f2) : 1;
         if (f2.is_give_up)
             return -1;
 
@@ -160,7 +160,7 @@ internal class PVPUserInfoUI_Score_Comparer : IComparer<PVPUserInfoUI_Item>
     public int ShotCompare(PVPUserInfoUI_Item f1, PVPUserInfoUI_Item f2)
     {
         if (f1.is_give_up)
-            return 1;
+            return f2.is_give_up ? CompareSlot(f1, f2) : 1;
         if (f2.is_give_up)
             return -1;
 
