@@ -73,7 +73,10 @@ public class PVPUserLabel : MonoBehaviour
 		if (!is_init) return;
 
 		if (!enable)
+		{
 			gameObject.SetActive(false);
+			return;
+		}
 
 		Vector3 pos = GameManager.GetUserData(pui.slotNum).ballTrailer.transform.position;
 		if (pui.playHoleCount > CommonDataCenter.Provider.FinishHoleCount)
