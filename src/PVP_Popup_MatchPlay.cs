@@ -35,8 +35,8 @@ public class PVP_Popup_MatchPlay : MonoBehaviour
 		else
 		{
 			// When the connection is down, no room is requested now. A reconnect starts instead,
-			// with OnClick_PlayChallengers as its success action.
-			PVPConnector.Instance.SuccessAction = new System.Action(OnClick_PlayChallengers);
+			// which requests the room once it succeeds.
+			PVPConnector.Instance.SuccessAction = new System.Action(() => PVPConnector.Instance.SendCreateRoom());
 			PVPConnector.Instance.SetPVPStatus(PVPConnector.ePVPLOGINSTATUS.RECONNECT_START);
 		}
 
