@@ -268,9 +268,10 @@ public class PVP_Popup_WinningRanking : MonoBehaviour
 		{
 			PopupManager.ViewPopup1(Localization.Get("POPUP_SUCCESS_CONNECT_CHANNEL"), null);
 			facebookLogin_Object.gameObject.SetActive(false);
-			// Calling OnClick_Facebook here does nothing if the Facebook tab is already active,
-			// because KindTabClick returns early for the current tab.
-			OnClick_Facebook();
+			// The tab is set and the ranking fetched directly, because KindTabClick returns early
+			// for the current tab.
+			SetButton( (int)RankType.FACEBOOK );
+			GetRanking( currentSeasonNum );
 		}
 	}
 
