@@ -495,8 +495,8 @@ public class Panel_GiftBoxPopup : MonoBehaviour {
 
 		var enumerator = m_RandomGiftBoxDic.GetEnumerator();
 
-		// Four slots are hard-coded. Each unpicked slot takes the next dictionary entry, so this
-		// needs at least three entries.
+		// Four slots are hard-coded. Each unpicked slot takes the next dictionary entry; a slot
+		// left without one is shown blank.
 		for(int i=0; i < 4; i++)
 		{
 			if (i == selectedIndex)
@@ -530,8 +530,15 @@ public class Panel_GiftBoxPopup : MonoBehaviour {
 			}
 			else
 			{
-				enumerator.MoveNext();
-				SetItem(enumerator.Current.Value, i);
+				if (enumerator.MoveNext())
+				{
+					SetItem(enumerator.Current.Value, i);
+				}
+				else
+				{
+					Sprite_Gifts[i].spriteName = string.Empty;
+					Text_GiftNames[i].text = string.Empty;
+				}
 			}
 		}
 	}
