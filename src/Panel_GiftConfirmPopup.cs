@@ -264,6 +264,7 @@ public class Panel_GiftConfirmPopup : MonoBehaviour
                 Sprite_CaddieLotto.gameObject.SetActive(false);
                 Sprite_Caddie.gameObject.SetActive(false);
 
+                Text_Name2.text = string.Empty;
                 m_CDNImage = CDNImageDrawer.instance.MakeItemImageObject(gift_item.itemIndex, CDNImageDrawer.eItemImageDrawerType.DETAIL_ITEM, m_CDNImageParent);
                 Text_Desc2.text = "아이템은 락커룸에서 확인하세요";
                 break;
