@@ -1242,12 +1242,16 @@ public class Panel_MailBox : MonoBehaviour
 				#endregion
 
 				mail_list.RemoveAt( i );
+
+				List<MailInfo> notice_tab_list;
+				if( mail_tap_items != null && mail_tap_items.TryGetValue( eMailCategory.NOTICE, out notice_tab_list ) )
+					notice_tab_list.RemoveAll( (x)=> ( x.seqMailID == mail_idx ) );
 				break;
 			}
 		}
 
-		// Only the views are refreshed here. The notice tab list itself is not rebuilt at this
-		// point.
+		// The notice is gone from the notice tab's list too (cur_list on that tab), so the views
+		// refreshed here no longer show it.
 		SetMailObj(); //+test::UI 갱신
 		TableReposition();
 	}
