@@ -597,12 +597,15 @@ public class Panel_MainGlobal : MonoBehaviour
 					}
 
 					CommonDataCenter.m_SocialAttendance = packet;
-					// A failed or empty response never calls DailyBonusStep, so the state chain
-					// stays in SET_CLUB.
+					// A failed or empty response never calls DailyBonusStep; the state chain
+					// then moves on to the package popup.
 					DailyBonusStep();
+					yield break;
 				}
 			}
 		}
+
+		SetProcessState(eMainGlobalState.POPUP_PACKAGE_ENTER);
 	}
 
 	void MainGlobalProcess_AttendaceReward()
