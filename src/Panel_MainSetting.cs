@@ -293,5 +293,9 @@ public class Panel_MainSetting : MonoBehaviour
 				PopupManager.ViewPopup1(Localization.Get("ERR_NETWORK_FAIL"), null, PopupColorType.Blue, false);
 			}
 		}
+		else
+		{
+			PopupManager.ViewPopup1(Localization.Get("ERR_NETWORK_FAIL"), null, PopupColorType.Blue, false);
+		}
 	}
 }
