@@ -326,11 +326,13 @@ public class Panel_PVPRanking : MonoBehaviour {
 	void MyRankingRefresh()
 	{
 		bool	isSwap = false;
+		if(this.currentRankSubType != Shared.RankSubType.PRIZE_MONEY)
+			return;
 		for(int i=0; i<CommonDataCenter.m_rankLists[currentIndex].Count; ++i)
 		{
 			if(CommonDataCenter.m_rankLists[currentIndex][i].userCode == PacketManager.Instance.userCode.Get())
 			{
-				// The own entry is compared against local prize money even when a non-prize-money
+				// The own entry is compared against local prize money only when the prize-money
 				// category is shown.
 				if(CommonDataCenter.m_rankLists[currentIndex][i].rankValue != CommonDataCenter.m_userInfo.golfTournament.prizeMoney)
 				{
@@ -598,9 +600,10 @@ public class Panel_PVPRanking : MonoBehaviour {
 			PopupManager.ViewPopup1(Localization.Get("POPUP_SUCCESS_CONNECT_CHANNEL"), null, PopupColorType.Blue, false);
 			
 			facebookLogin_Object.gameObject.SetActive(false);
-			// Re-clicking the Facebook tab reloads it only when another tab was active; if index 3
-			// was already current, KindTabClick does nothing.
-			OnClick_Facebook();
+			// The tab is set and the ranking fetched directly, because KindTabClick does nothing for
+			// the current tab.
+			SetButton(3);
+			GetRanking(false);
 		}
 	}
 	
