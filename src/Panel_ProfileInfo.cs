@@ -454,9 +454,9 @@ public class Panel_ProfileInfo : MonoBehaviour
 	public void OnBtn_Profile()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-		// Ignores the press while a panel is still sliding or already shown. Before Start_ani
-		// runs, current_panel is null.
-		if (!(current_panel == myInfo_Profile) && !current_panel.is_moving)
+		// Ignores the press while a panel is still sliding or already shown, and before Start_ani
+		// runs, while current_panel is null.
+		if (current_panel != null && !(current_panel == myInfo_Profile) && !current_panel.is_moving)
 		{
 			current_panel = myInfo_Profile;
 			current_panel.OnBtn_Move();
@@ -466,7 +466,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 	public void OnBtn_Record()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-		if (!(current_panel == myInfo_Record) && !current_panel.is_moving)
+		if (current_panel != null && !(current_panel == myInfo_Record) && !current_panel.is_moving)
 		{
 			current_panel = myInfo_Record;
 			current_panel.OnBtn_Move();
@@ -476,7 +476,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 	public void OnBtn_Theme()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-		if (!current_panel.is_moving && !(current_panel == myInfo_Theme))
+		if (current_panel != null && !current_panel.is_moving && !(current_panel == myInfo_Theme))
 		{
 			// The theme panel first moves the current panel out. The profile and record buttons do
 			// not do this.
