@@ -103,9 +103,8 @@ public class Panel_ShopEquipment_Ball : MonoBehaviour
             if (item_type != eGlobal_ItemType.BALL) continue;
 
             Global_BallItemInfo itemInfo = Global_BallItemTable.GetItemInfo(index);
-            // A ball with no table entry ends the whole fill, so the list stays short and later
-            // balls are dropped.
-            if (itemInfo == null) return;
+            // A ball with no table entry is skipped, so the remaining balls are still listed.
+            if (itemInfo == null) continue;
 
             BuyItemInfo buyInfo = Global_BuyItemTable.GetBuyItemInfo(index);
             // Unlocked balls always pass; locked ones pass only up to nextLimitLevel. Example:
