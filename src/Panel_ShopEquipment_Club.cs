@@ -116,8 +116,8 @@ public class Panel_ShopEquipment_Club : MonoBehaviour
             if (item_type != eGlobal_ItemType.BASE_CLUB) continue;
 
             Global_BaseClubItemInfo itemInfo = Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(index);
-            // A missing base club table entry stops filling every list, category lists included.
-            if (itemInfo == null) return;
+            // A club without a base club table entry is left out of every list, category lists included.
+            if (itemInfo == null) continue;
 
             BuyItemInfo buyInfo = Global_BuyItemTable.GetBuyItemInfo(index);
             // Unlocked clubs always pass; locked ones are kept only up to the second tier.
