@@ -127,37 +127,41 @@ public class Panel_ShopNew : MonoBehaviour
 
 
         //토탈리스트를 적용하고
+        int button_index = 0;
         for (int i = 0; i < total_product_info_list.Count; i++)
         {
             Global_ShopProductInfo product_info = total_product_info_list[i];
             if (!CheckBuyCondition(product_info))
             {
-                // Removing during the loop shifts later items down one place, and the loop index
-                // still moves on past the next product.
+                // Removing during the loop shifts later items down one place, so the loop index
+                // is stepped back to keep the next product.
                 total_product_info_list.Remove(product_info);
+                i--;
                 continue;
             }
+            // A product listed again, by another event entry, keeps the one button it has.
+            if (total_product_info_list.IndexOf(product_info) < i) continue;
 
             ShopNew_Base product_page = List_ProductPage.Find(x => x.product_key == product_info.m_productId);
             if (product_page != null)
             {
                 // Existing buttons are reassigned by position; new ones are made only past the end
                 // of the button list.
-                if (i < List_CategoryButton.Count)
+                if (button_index < List_CategoryButton.Count)
                 {
-                    List_CategoryButton[i].SetProductPage(product_page);
-                    List_CategoryButton[i].SetProductName(product_info.product_name);
+                    List_CategoryButton[button_index].SetProductPage(product_page);
+                    List_CategoryButton[button_index].SetProductName(product_info.product_name);
                 }
                 else
                 {
                     MakeCategoryButton(product_page, product_info.product_name);
                 }
+                button_index++;
             }
         }
 
-        // The button count is the filtered total, which can differ from the number of pages that
-        // exist.
-        ButtonGroup_Category.ActiveButton(total_product_info_list.Count);
+        // The button count is the number of listed products that have a page.
+        ButtonGroup_Category.ActiveButton(button_index);
 
         if (total_product_info_list.Count > 0)
         {
@@ -201,6 +205,7 @@ public class Panel_ShopNew : MonoBehaviour
         {
             Global_ShopProductInfo product_info = total_product_info_list[i];
             if (!CheckBuyCondition(product_info)) continue;
+            if (List_ProductPage.Find(x => x.product_key == product_info.m_productId) != null) continue;
 
             switch (product_info.category)
             {
