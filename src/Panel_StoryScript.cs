@@ -85,9 +85,8 @@ public class Panel_StoryScript : MonoBehaviour {
 		if (m_callback_list.Count > 1) {
 			// Dequeues until one callback is left; for example with 3 queued, two are dropped and
 			// the third is invoked below.
-			for (int i = 0; i < m_callback_list.Count; ++i) {
+			while (m_callback_list.Count > 1) {
 				m_callback_list.Dequeue();
-				if (m_callback_list.Count == 1) break;
 			}
 		}
 		// Requires at least one queued callback, which SetStoryScript always enqueues, even when
