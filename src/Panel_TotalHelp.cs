@@ -159,9 +159,6 @@ public class Panel_TotalHelp : MonoBehaviour {
         tipClub.Clear();
         tipTerm.Clear();
         tipEtc.Clear();
-        tipFeedback.Clear();
-        // rounds is cleared, but the round sprites already created stay under round_grid.
-        rounds.Clear();
     }
 
     private void InitTipImg() {
@@ -213,7 +210,8 @@ public class Panel_TotalHelp : MonoBehaviour {
             case eTotalHelpCategory.FEEDBACK: 
                 tipCurrent = tipFeedback; 
                 // Picks a random feedback page; this branch returns early and skips the
-                // subcategory buttons.
+                // subcategory buttons. The feedback list is built once, on its first showing.
+                if (tipFeedback.Count == 0) Init_FeedBack_List();
                 SetFeedback(UnityEngine.Random.Range(0, tipFeedback.Count));
                 return;
         }
@@ -282,7 +280,6 @@ public class Panel_TotalHelp : MonoBehaviour {
     }
 
     private void Init_FeedBack_List() {
-        ClearGameTipList();
         List<GameTip> tips = Global_GameTipTable.GetAllFeedBack();
         for (int i = 0; i < tips.Count; ++i) {
             GameTip tip = tips[i];
@@ -311,9 +308,9 @@ public class Panel_TotalHelp : MonoBehaviour {
         rounds[round_idx].spriteName = "ob_58";
         round_idx = index;
 
-        // Scroll position comes from the index; with 5 tips, index 3 gives (6-2)/(10-2)=0.5. Note
-        // index 0 gives a negative value and a single tip divides by zero.
-        float value = (round_idx * 2f - 2f) / (tipFeedback.Count * 2f - 2f);
+        // Scroll position comes from the index; with 5 tips, index 2 gives 2/4=0.5. A single tip
+        // stays at the start.
+        float value = tipFeedback.Count > 1 ? round_idx / (tipFeedback.Count - 1f) : 0f;
         item_scrollbar.value = value;
         rounds[round_idx].spriteName = "ob_57";
     }
