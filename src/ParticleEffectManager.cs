@@ -49,7 +49,7 @@ public class ParticleEffectManager : MonoBehaviour {
 			for (int i = 0; i < particle.Count; i++)
 			{
 				// Linear ramp, e.g. appearTime 0.5 at 0.25 seconds gives half size.
-				particle[i].startSize = defaultSize[i] * (time_elapsed / appearTime);
+				particle[i].startSize = defaultSize[i] * (appearTime > 0f ? time_elapsed / appearTime : 1f);
 			}
 
 			time_elapsed += Time.deltaTime;
@@ -65,6 +65,9 @@ public class ParticleEffectManager : MonoBehaviour {
 		if (gameObject.activeSelf == true && isDeactivating == false)
 		{
 			isDeactivating = true;
+
+			StopAllCoroutines();
+			isActivating = false;
 
 			StartCoroutine(Deactivate_internal());
 		}
