@@ -100,6 +100,7 @@ public class PassiveItem : MonoBehaviour
 		// Item 103 is shown once bought in play, even without a used slot.
 		if(isUseOneMoreItem)
 		{
+			isBuyItem[3] = true;
 			Sprite_PassiveItems[3].spriteName = strPassiveItemsOn[3];
 			Sprite_PassiveItems[3].gameObject.SetActive(true);
 		}
