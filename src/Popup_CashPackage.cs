@@ -72,6 +72,7 @@ public class Popup_CashPackage : PopupAnimation {
         if (isShowEnd)
         {
             SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
+            Exec_Callback();
             gameObject.SetActive(false);
         }
     }
