@@ -78,9 +78,9 @@ public class Popup_PVPReward : MonoBehaviour {
                 }
                 else
                 {
-                    // Other error codes are reported but still fall through, so the prize sum from
-                    // the packet is applied anyway.
+                    // Other error codes are reported and no prize is applied.
                     PacketManager.Instance.SendErrorReport(packet.error_info);
+                    yield break;
                 }
             }
 
