@@ -139,6 +139,8 @@ public class Popup_ResourceDownload : MonoBehaviour
 	public void Download_Map_ReStart ()
 	{
 		is_paused = false;
+		if ( get_remained_map_num () == 0 )
+			return;
 		Download_Map ( ref download_map_list, true );
 	}
 
