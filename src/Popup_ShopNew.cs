@@ -133,6 +133,10 @@ public class Popup_ShopNew : MonoBehaviour
 
 	protected void MakeProductPage(Global_ShopProductInfo product_info)
 	{
+		foreach (ShopNew_Base old_page in list_ProductPage)
+			if (old_page != null) Destroy(old_page.gameObject);
+		list_ProductPage.Clear();
+
 		int category = (int)product_info.category;
 		ShopNew_Base product_page = (ShopNew_Base)Instantiate(Category[category]);
 		
