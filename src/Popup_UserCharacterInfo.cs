@@ -199,13 +199,14 @@ public class Popup_UserCharacterInfo : PopupAnimation {
     }
 
     /// <summary>
-    /// The score and hit count fields keep the values from an earlier call, since this overload
-    /// does not reset them.
+    /// This overload resets the score and hit count fields, so neither is shown.
     /// </summary>
     public void Show(int _m_userCode)
     {
         this.m_userCode = _m_userCode;
         this.isCloseButtonEnabled = false;
+        this.m_score = -1;
+        this.m_hitNum = -1;
         gameObject.SetActive(true);
         SendPKS_CS_GET_USERINFO(m_userCode);
 
@@ -216,6 +217,7 @@ public class Popup_UserCharacterInfo : PopupAnimation {
         this.m_userCode = _m_userCode;
         this.isCloseButtonEnabled = false;
         this.m_score = _Score;
+        this.m_hitNum = -1;
         gameObject.SetActive(true);
 
         SendPKS_CS_GET_USERINFO(m_userCode);
@@ -460,6 +462,11 @@ public class Popup_UserCharacterInfo : PopupAnimation {
                 SetCharacter();
                 SetELO(m_packet.rankPoint, m_packet.curr_pvp_ranking_in_global);
             }
+        }
+        else
+        {
+            this.isCloseButtonEnabled = true;
+            LoadingPanelManager.HideTransparent("????");
         }
     }
 
