@@ -143,7 +143,7 @@ public class RankingFriendsReceiver
             case Shared.eGameMode.PvpModeGame:
                 for (int i = 0; i < m_FriendInfoList.Count; i++)
                 {
-                    if (rnk != m_FriendInfoList[i].rankPoint)
+                    if (i == 0 || rnk != m_FriendInfoList[i].rankPoint)
                     {
                         fail_rnk = i + 1;
                         rnk = m_FriendInfoList[i].rankPoint;
@@ -166,7 +166,7 @@ public class RankingFriendsReceiver
                     // without; the first entry missing the key ends the ranked part.
                     if (m_FriendInfoList[i].curr_pro_score_info.ContainsKey(round_key))
                     {
-                        if (rnk != m_FriendInfoList[i].curr_pro_score_info[round_key].best_record)
+                        if (i == 0 || rnk != m_FriendInfoList[i].curr_pro_score_info[round_key].best_record)
                         {
                             fail_rnk = i + 1;
                             rnk = m_FriendInfoList[i].curr_pro_score_info[round_key].best_record;
@@ -206,7 +206,7 @@ public class RankingFriendsReceiver
                     // Same split as pro mode, keyed by the stage number.
                     if (m_FriendInfoList[i].curr_ama_score_info.ContainsKey(stage_key))
                     {
-                        if (rnk != m_FriendInfoList[i].curr_ama_score_info[stage_key].best_record)
+                        if (i == 0 || rnk != m_FriendInfoList[i].curr_ama_score_info[stage_key].best_record)
                         {
                             fail_rnk = i + 1;
                             rnk = m_FriendInfoList[i].curr_ama_score_info[stage_key].best_record;
