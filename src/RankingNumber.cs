@@ -36,26 +36,26 @@ public class RankingNumber : MonoBehaviour {
         }
         else if(rank_limit < 10)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(7f, -8, 0);
         }
         else if(rank_limit < 100)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             // For two digits, element 0 lands at base + (13, -8) and element 1 at base + (-3, -8).
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(13f, -8, 0);
             Sprite_RankNums[1].transform.localPosition = Sprite_RankNums[0].transform.localPosition + new Vector3(-16f, 0, 0);
         }
         else if (rank_limit < 1000)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(23f, -8, 0);
             Sprite_RankNums[1].transform.localPosition = Sprite_RankNums[0].transform.localPosition + new Vector3(-16f, 0, 0);
             Sprite_RankNums[2].transform.localPosition = Sprite_RankNums[1].transform.localPosition + new Vector3(-16f, 0, 0);
         }
         else if (rank_limit < 10000)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(29f, -8, 0);
             Sprite_RankNums[1].transform.localPosition = Sprite_RankNums[0].transform.localPosition + new Vector3(-16f, 0, 0);
             Sprite_RankNums[2].transform.localPosition = Sprite_RankNums[1].transform.localPosition + new Vector3(-16f, 0, 0);
@@ -63,7 +63,7 @@ public class RankingNumber : MonoBehaviour {
         }
         else if (rank_limit < 100000)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(39f, -8, 0);
             Sprite_RankNums[1].transform.localPosition = Sprite_RankNums[0].transform.localPosition + new Vector3(-16f, 0, 0);
             Sprite_RankNums[2].transform.localPosition = Sprite_RankNums[1].transform.localPosition + new Vector3(-16f, 0, 0);
@@ -72,7 +72,7 @@ public class RankingNumber : MonoBehaviour {
         }
         else if (rank_limit < 1000000)
         {
-            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank);
+            NSUtils.SetSpriteNum(Sprite_RankNums, prefixSpriteNameRankUnder1000, rank_limit);
             Sprite_RankNums[0].transform.localPosition = vRankNumFirstLocalPos + new Vector3(45f, -8, 0);
             Sprite_RankNums[1].transform.localPosition = Sprite_RankNums[0].transform.localPosition + new Vector3(-16f, 0, 0);
             Sprite_RankNums[2].transform.localPosition = Sprite_RankNums[1].transform.localPosition + new Vector3(-16f, 0, 0);
