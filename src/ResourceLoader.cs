@@ -380,9 +380,9 @@ public class ResourceLoader : MonoBehaviour {
 
 	public void InstantiateGround()
 	{
-		// The clone is not kept; the Ground component goes on the loaded prefab, which GetGround
-		// returns.
-		Instantiate( m_ground );
+		// The clone replaces the prefab reference; the Ground component goes on the clone, which
+		// GetGround returns.
+		m_ground = Instantiate( m_ground ) as GameObject;
 		m_ground.AddComponent<Ground>();
 	}
 	
