@@ -460,7 +460,7 @@ public class ResourceManager : MonoBehaviour
 
                         if (IsVersionMatched(buff, kv.Value.model_name, group, true))
                         {
-                            if(!IsIOSVersionCheck(kv.Value.model_name, group))
+                            if(kind != ResourceRquestKind.ProfileImage && !IsIOSVersionCheck(kv.Value.model_name, group))
                             {
                                 DataManager.SaveFile(sb.ToString(), buff);
                             }
