@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using System.Globalization;
 
 namespace Shared
 {
@@ -95,7 +96,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_rouletteDicMock.Clear();
+			m_rouletteDicMock = new Dictionary<int, RouletteItem>();
 			string[] scriptBufs = null;
 			if (!GetContext().LoadFile(sourceName, out scriptBufs))
 			{
@@ -121,7 +122,7 @@ namespace Shared
 					item.seq = int.Parse(columns[columnIndex++]);
 					item.opcode = columns[columnIndex++];
 					item.operand = int.Parse(columns[columnIndex++]);
-					item.probability = float.Parse(columns[columnIndex++]);
+					item.probability = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 
 					if (!m_rouletteDicMock.ContainsKey(item.seq))
 						m_rouletteDicMock.Add(item.seq, item);
