@@ -53,7 +53,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_equipInfoDicMock.Clear();
+			m_equipInfoDicMock = new Dictionary<int, Dictionary<eEquipType, CharacterDefaultEquipItem>>();
 			string[] scriptBufs = null;
 			if (!GetContext().LoadFile(sourceName, out scriptBufs))
 			{
