@@ -42,9 +42,10 @@ namespace Shared
 			// already hold a reference to it.
 			lock (m_CharacterDic)
 			{
-				// After this assignment both fields refer to the same dictionary, so the next
-				// OnReload clears the live data before it reparses.
+				// After this assignment the Mock field gets a fresh dictionary, so the next
+				// OnReload parses into it without touching the live data.
 				m_CharacterDic = m_CharacterDicMock;
+				m_CharacterDicMock = new Dictionary<int, BaseCharacterInfo>();
 			}
 		}
 		
