@@ -95,6 +95,7 @@ namespace Shared {
             instance.shottype = this.shottype;
             instance.buff = this.buff;
             instance.skill = this.skill;
+            instance.skill_level = this.skill_level;
             instance.club = this.club;
             instance.clubIndex = this.clubIndex;
             instance.ballIndex = this.ballIndex;
@@ -173,6 +174,8 @@ namespace Shared {
                 ground = shot.ground,
                 shottype = shot.shottype,
                 buff = shot.buff,
+                skill = shot.skill,
+                skill_level = shot.skill_level,
                 club = shot.club,
                 clubIndex = shot.clubIndex,
                 ballIndex = shot.ballIndex
@@ -194,6 +197,8 @@ namespace Shared {
             this.onplay = original.onplay;
             this.sumscore = original.sumscore;
             this.sumshotcount = original.sumshotcount;
+            this.usableSkillCount = original.usableSkillCount;
+            this.countryCode = original.countryCode;
             // Fresh collections, so changes on the copy do not reach the original.
             this.equips = new CharacterInstance(original.equips);
             this.clubs = new List<int>(original.clubs);
@@ -264,6 +269,7 @@ namespace Shared {
             instance.m_CareerPrizeMoney = this.m_CareerPrizeMoney;
             instance.m_Grade = this.m_Grade;
             instance.m_Level = this.m_Level;
+            instance.m_CountryCode = this.m_CountryCode;
             instance.m_TotalPlayingTimeSecs = this.m_TotalPlayingTimeSecs;
             foreach(KeyValuePair<int, GameBotPlayData> o in this.m_BotPlayList)
             {
