@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -91,7 +92,7 @@ namespace Shared
         {
             initialized = false;
 
-            m_clubListMock.Clear();
+            m_clubListMock = new List<Club>();
 
             string[] tableRawData;
             if (!GetContext().LoadFile(sourceName, out tableRawData))
@@ -139,28 +140,26 @@ namespace Shared
                         item.usable_type[j] = (eClubUsableType)usable_type_InInt;
                     }
 
-                    // float.Parse uses the current culture, so decimal separators depend on the
-                    // locale.
-                    item.base_gauge_speed = float.Parse(s[i++]);
-                    item.base_gauge_speed_pro = float.Parse(s[i++]);
+                    item.base_gauge_speed = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.base_gauge_speed_pro = float.Parse(s[i++], CultureInfo.InvariantCulture);
 
-                    item.A = double.Parse(s[i++]);
-                    item.B = double.Parse(s[i++]);
-                    item.C = double.Parse(s[i++]);
+                    item.A = double.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.B = double.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.C = double.Parse(s[i++], CultureInfo.InvariantCulture);
 
-                    item.rough_panelty.distance = float.Parse(s[i++]);
-                    item.rough_panelty.timing_zone = float.Parse(s[i++]);
-                    item.rough_panelty.power_gage = float.Parse(s[i++]);
-                    item.rough_panelty.landing_area = float.Parse(s[i++]);
+                    item.rough_panelty.distance = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.rough_panelty.timing_zone = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.rough_panelty.power_gage = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.rough_panelty.landing_area = float.Parse(s[i++], CultureInfo.InvariantCulture);
 
-                    item.bunker_panelty.distance = float.Parse(s[i++]);
-                    item.bunker_panelty.timing_zone = float.Parse(s[i++]);
-                    item.bunker_panelty.power_gage = float.Parse(s[i++]);
-                    item.bunker_panelty.landing_area = float.Parse(s[i++]);
+                    item.bunker_panelty.distance = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.bunker_panelty.timing_zone = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.bunker_panelty.power_gage = float.Parse(s[i++], CultureInfo.InvariantCulture);
+                    item.bunker_panelty.landing_area = float.Parse(s[i++], CultureInfo.InvariantCulture);
 
-                    item.bonus_gravity = float.Parse(s[i++]);
+                    item.bonus_gravity = float.Parse(s[i++], CultureInfo.InvariantCulture);
 
-                    item.bonus_force_factor = float.Parse(s[i++]);
+                    item.bonus_force_factor = float.Parse(s[i++], CultureInfo.InvariantCulture);
 
                     // List position, not index, is what GetClub and GetClubsByLandType use.
                     m_clubListMock.Add(item);
