@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -69,9 +70,9 @@ namespace Shared
         public bool OnReload()
         {
             initialized = false;
-            m_int_constantsMock.Clear();
-            m_float_constantsMock.Clear();
-            m_string_constantsMock.Clear();
+            m_int_constantsMock = new Dictionary<string, int>();
+            m_float_constantsMock = new Dictionary<string, float>();
+            m_string_constantsMock = new Dictionary<string, string>();
 
             string[] contents;
             if (!GetContext().LoadFile(sourceName, out contents))
@@ -113,7 +114,7 @@ namespace Shared
                         case eConstantValueType.TYPE_FLOAT:
                             if (!m_float_constantsMock.ContainsKey(constantName))
                             {
-                                float value = float.Parse(token[index++]);
+                                float value = float.Parse(token[index++], CultureInfo.InvariantCulture);
                                 m_float_constantsMock.Add(constantName, value);
                             }
                             break;
