@@ -61,6 +61,7 @@ namespace Shared
             lock (m_itemInfoDic)
             {
                 m_itemInfoDic = m_itemInfoDicMock;
+                m_itemInfoDicMock = new Dictionary<int, BaseEquipItemInfo>();
             }
         }
         public bool OnReload()
