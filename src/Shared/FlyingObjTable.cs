@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -68,7 +69,7 @@ namespace Shared
         public bool OnReload()
         {
             initialized = false;            
-            m_objDicMock.Clear();
+            m_objDicMock = new Dictionary<int, Dictionary<int, FlyingObj>>();
 
             string[] contents;
             if (!GetContext().LoadFile(sourceName, out contents))
@@ -100,19 +101,19 @@ namespace Shared
                     // The object index is a byte, so values above 255 fail to parse and stop the
                     // whole load.
                     itemInfo.index = byte.Parse(token[index++]);
-                    itemInfo.x = float.Parse(token[index++]);
-                    itemInfo.y = float.Parse(token[index++]);
-                    itemInfo.z = float.Parse(token[index++]);
+                    itemInfo.x = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.y = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.z = float.Parse(token[index++], CultureInfo.InvariantCulture);
                     itemInfo.object_type = (eFlying_ObjectType)(int.Parse(token[index++]));
                     itemInfo.sub_type = byte.Parse(token[index++]);
                     itemInfo.isVisible = int.Parse(token[index++])==1;
                     itemInfo.isOnce = int.Parse(token[index++]) == 1;
-                    itemInfo.Sx = float.Parse(token[index++]);
-                    itemInfo.Sy = float.Parse(token[index++]);
-                    itemInfo.Sz = float.Parse(token[index++]);
-                    itemInfo.Rx = float.Parse(token[index++]);
-                    itemInfo.Ry = float.Parse(token[index++]);
-                    itemInfo.Rz = float.Parse(token[index++]);
+                    itemInfo.Sx = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.Sy = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.Sz = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.Rx = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.Ry = float.Parse(token[index++], CultureInfo.InvariantCulture);
+                    itemInfo.Rz = float.Parse(token[index++], CultureInfo.InvariantCulture);
                     itemInfo.rewardSeq = int.Parse(token[index++]);
 
                     // A later row with the same map and object index overwrites the earlier one.
