@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -63,6 +64,7 @@ namespace Shared
             lock (m_itemInfoDic)
             {
                 m_itemInfoDic = m_itemInfoDicMock;
+                m_itemInfoDicMock = new Dictionary<int, Global_BallItemInfo>();
             }
         }
         public bool OnReload()
@@ -94,7 +96,7 @@ namespace Shared
                     Global_BallItemInfo info = new Global_BallItemInfo();
                     info.item_index = int.Parse(token[index++]);
                     info.ball_option_cd = byte.Parse(token[index++]);
-                    info.ball_option_value =float.Parse(token[index++]);
+                    info.ball_option_value =float.Parse(token[index++], CultureInfo.InvariantCulture);
                     info.max_durability = int.Parse(token[index++]);
                     info.item_img = token[index++];
                     info.item_model = token[index++];
