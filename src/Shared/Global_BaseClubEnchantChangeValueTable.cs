@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -73,6 +74,7 @@ namespace Shared
             lock (m_infoDic)
             {
                 m_infoDic = m_infoDicMock;
+                m_infoDicMock = new Dictionary<int, List<Global_BaseClubEnchantChangeValueInfo>>();
             }
         }
         public bool OnReload()
@@ -104,7 +106,7 @@ namespace Shared
                     info.item_index = int.Parse(token[index++]);
                     info.enchant_option_cd = int.Parse(token[index++]); 
                     info.change_option_cd = int.Parse(token[index++]);
-                    info.change_value = float.Parse(token[index++]);
+                    info.change_value = float.Parse(token[index++], CultureInfo.InvariantCulture);
 
                     if (!m_infoDicMock.ContainsKey(info.item_index))
                     { 
