@@ -39,8 +39,8 @@ namespace Shared
 		public bool OnReload()
 		{
 			this.initialized = false;
-			// Clearing the staging map wipes any rows left over from an earlier load.
-			m_infoDicMock.Clear();
+			// A fresh staging map is used so rows from an earlier load never reach the live map.
+			m_infoDicMock = new Dictionary<int, List<Global_BaseClubEnchantCostInfo>>();
 
 			string[] lines;
 			if (!GetContext().LoadFile(sourceName, out lines))
