@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -57,9 +58,10 @@ namespace Shared
 		{
 			lock(m_infoDic)
 			{
-				// Swapping the reference hands the staging dictionary itself to readers, so the
-				// next reload's Clear also empties the live table until the swap repeats.
+				// Swapping the reference hands the staging dictionary itself to readers, and a
+				// fresh staging dictionary is created for the next reload.
 				m_infoDic = m_infoDicMock;
+				m_infoDicMock = new Dictionary<int, List<Global_BaseClubPassiveOptionInfo>>();
 			}
 		}
 		
@@ -97,9 +99,7 @@ namespace Shared
 					v.club_lv_lowest = int.Parse(cols[j++]);
 					v.club_lv_highest = int.Parse(cols[j++]);
 					v.option_cd = int.Parse(cols[j++]);
-					// float.Parse uses the current culture, so a decimal separator other than the
-					// file's makes the whole load fail.
-					v.option_value = float.Parse(cols[j++]);
+					v.option_value = float.Parse(cols[j++], CultureInfo.InvariantCulture);
 
 					if(!m_infoDicMock.ContainsKey(v.item_index))
 					{
