@@ -44,8 +44,8 @@ namespace Shared
         public bool OnReload()
         {
             this.initialized = false;
-            m_feeDicMock.Clear();
-            m_rewardDicMock.Clear();
+            m_feeDicMock = new Dictionary<BattleFeeKey, BattleFeeValue>();
+            m_rewardDicMock = new Dictionary<BattleRewardKey, BattleRewardValue>();
 
             string[] lines;
             if (!GetContext().LoadFile(sourceName, out lines))
