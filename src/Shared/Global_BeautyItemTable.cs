@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -22,7 +23,7 @@ namespace Shared
 
         /// <summary>
         /// The *Mock twins are the build targets for a reload. ApplyTable points the live field at
-        /// the same object, so the next OnReload clears the dictionary that is then live.
+        /// the same object, so the next OnReload builds into new dictionaries.
         /// </summary>
         static Dictionary<ItemKey, Global_BeautyItemInfo> m_infoDic = new Dictionary<ItemKey, Global_BeautyItemInfo>();
         static Dictionary<ItemKey, Global_BeautyItemInfo> m_infoDicMock = new Dictionary<ItemKey, Global_BeautyItemInfo>();
@@ -124,10 +125,10 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-            m_infoDicMock.Clear();
-            m_CustomSkinMock.Clear();
-            m_CustomBodyMock.Clear();
-            m_ItemIndexToKeyMock.Clear();
+            m_infoDicMock = new Dictionary<ItemKey, Global_BeautyItemInfo>();
+            m_CustomSkinMock = new Dictionary<ItemKey, SkinColor>();
+            m_CustomBodyMock = new Dictionary<ItemKey, BodyStyle>();
+            m_ItemIndexToKeyMock = new Dictionary<int, ItemKey>();
 
             m_g_BodyStyleCount = 0;
             m_g_SkinColorCount = 0;
@@ -273,10 +274,10 @@ namespace Shared
                     {
                         SkinColor skin_info = new SkinColor();
                         skin_info.item_index = item_index;
-                        skin_info.ColorR     = float.Parse(words[col++]);
-                        skin_info.ColorG     = float.Parse(words[col++]);
-                        skin_info.ColorB     = float.Parse(words[col++]);
-                        skin_info.Factor     = float.Parse(words[col++]);
+                        skin_info.ColorR     = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                        skin_info.ColorG     = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                        skin_info.ColorB     = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                        skin_info.Factor     = float.Parse(words[col++], CultureInfo.InvariantCulture);
                         // Unlike the item table, this flag is compared as text, so only the exact
                         // string "0" means false.
                         skin_info.isCustome = (words[col++] == "0") ? false : true;
@@ -356,72 +357,72 @@ namespace Shared
                     {
                         case BodyStylePartsList.Body:
                             {
-                                body_value.scale_body[0] = float.Parse(words[col++]);
-                                body_value.scale_body[1] = float.Parse(words[col++]);
-                                body_value.scale_body[2] = float.Parse(words[col++]);
+                                body_value.scale_body[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_body[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_body[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Head:
                             {
-                                body_value.scale_head[0] = float.Parse(words[col++]);
-                                body_value.scale_head[1] = float.Parse(words[col++]);
-                                body_value.scale_head[2] = float.Parse(words[col++]);
+                                body_value.scale_head[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_head[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_head[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Breast:
                             {
-                                body_value.scale_breast[0] = float.Parse(words[col++]);
-                                body_value.scale_breast[1] = float.Parse(words[col++]);
-                                body_value.scale_breast[2] = float.Parse(words[col++]);
+                                body_value.scale_breast[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_breast[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_breast[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Arm:
                             {
-                                body_value.scale_arm[0] = float.Parse(words[col++]);
-                                body_value.scale_arm[1] = float.Parse(words[col++]);
-                                body_value.scale_arm[2] = float.Parse(words[col++]);
+                                body_value.scale_arm[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_arm[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_arm[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Leg:
                             {
-                                body_value.scale_leg[0] = float.Parse(words[col++]);
-                                body_value.scale_leg[1] = float.Parse(words[col++]);
-                                body_value.scale_leg[2] = float.Parse(words[col++]);
+                                body_value.scale_leg[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_leg[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_leg[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Shoulder:
                             {
-                                body_value.scale_shoulder[0] = float.Parse(words[col++]);
-                                body_value.scale_shoulder[1] = float.Parse(words[col++]);
-                                body_value.scale_shoulder[2] = float.Parse(words[col++]);
+                                body_value.scale_shoulder[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_shoulder[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.scale_shoulder[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Cam_move_min:
                             {
-                                body_value.camera_position_min[0] = float.Parse(words[col++]);
-                                body_value.camera_position_min[1] = float.Parse(words[col++]);
-                                body_value.camera_position_min[2] = float.Parse(words[col++]);
+                                body_value.camera_position_min[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_position_min[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_position_min[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Cam_move_max:
                             {
-                                body_value.camera_position_max[0] = float.Parse(words[col++]);
-                                body_value.camera_position_max[1] = float.Parse(words[col++]);
-                                body_value.camera_position_max[2] = float.Parse(words[col++]);
+                                body_value.camera_position_max[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_position_max[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_position_max[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Cam_rotation_min:
                             {
-                                body_value.camera_rotation_min[0] = float.Parse(words[col++]);
-                                body_value.camera_rotation_min[1] = float.Parse(words[col++]);
-                                body_value.camera_rotation_min[2] = float.Parse(words[col++]);
+                                body_value.camera_rotation_min[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_rotation_min[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_rotation_min[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                         case BodyStylePartsList.Cam_rotation_max:
                             {
-                                body_value.camera_rotation_max[0] = float.Parse(words[col++]);
-                                body_value.camera_rotation_max[1] = float.Parse(words[col++]);
-                                body_value.camera_rotation_max[2] = float.Parse(words[col++]);
+                                body_value.camera_rotation_max[0] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_rotation_max[1] = float.Parse(words[col++], CultureInfo.InvariantCulture);
+                                body_value.camera_rotation_max[2] = float.Parse(words[col++], CultureInfo.InvariantCulture);
                                 break;
                             }
                     }
