@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -50,6 +51,7 @@ namespace Shared
             lock (m_buffItemInfoDic)
             {
                 m_buffItemInfoDic = m_buffItemInfoDicMock;
+                m_buffItemInfoDicMock = new Dictionary<int, BuffItemInfo>();
             }
         }
         
@@ -89,7 +91,7 @@ namespace Shared
                     info.name = words[col++];
                     info.name_key = words[col++];
                     info.optionCD = byte.Parse(words[col++]);
-                    info.optionValue = float.Parse(words[col++]);
+                    info.optionValue = float.Parse(words[col++], CultureInfo.InvariantCulture);
                     info.imgName = words[col++];
                     info.desc_key = words[col++];
                     // Any nonzero byte means exposed. A value above 255 throws and fails the
