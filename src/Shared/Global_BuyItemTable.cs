@@ -76,6 +76,7 @@ namespace Shared
             lock (m_buyItemInfoDic)
             {
                 m_buyItemInfoDic = m_buyItemInfoDicMock;
+                m_buyItemInfoDicMock = new Dictionary<int, BuyItemInfo>();
             }
         }
 
