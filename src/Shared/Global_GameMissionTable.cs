@@ -37,8 +37,8 @@ namespace Shared
 		public void SetContext(IScriptContext context) { scriptContext = context; }
 
 		/// <summary>
-		/// After the first swap the live and Mock fields reference the same dictionary, so a later
-		/// OnReload clears the live table while it is rebuilt.
+		/// After the swap the live and Mock fields reference the same dictionary until the next
+		/// OnReload stages into a fresh Mock dictionary.
 		/// </summary>
 		public void ApplyTable()
 		{
@@ -56,8 +56,8 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_dailyMissionDicMock.Clear();
-			m_weeklyMissionDicMock.Clear();
+			m_dailyMissionDicMock = new Dictionary<int, Global_GameMission>();
+			m_weeklyMissionDicMock = new Dictionary<int, Global_GameMission>();
 
 			string[] strTable = null;
 			// strTable[0] must hold the daily file and strTable[1] the weekly file, matching the
