@@ -82,8 +82,8 @@ namespace Shared
 		public void SetContext(IScriptContext context) { scriptContext = context; }
 
 		/// <summary>
-		/// After the first swap the live and Mock lists are the same objects, so OnReload clears
-		/// what GetAllTip and the other getters return.
+		/// After the first swap the live and Mock lists are the same objects, so OnReload builds
+		/// new Mock lists instead of clearing what GetAllTip and the other getters return.
 		/// </summary>
 		public void ApplyTable()
 		{
@@ -98,9 +98,9 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_TipListMock.Clear();
-			m_LoadingTipListMock.Clear();
-			m_FeedbackListMock.Clear();
+			m_TipListMock = new List<GameTip>();
+			m_LoadingTipListMock = new List<GameTip>();
+			m_FeedbackListMock = new List<GameTip>();
 
 			string[] strTable = null;
 			if (GetContext().LoadFile(sourceName, out strTable) == false)
