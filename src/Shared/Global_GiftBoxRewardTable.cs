@@ -54,7 +54,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_giftBoxRewardDicMock.Clear();
+			m_giftBoxRewardDicMock = new Dictionary<int, GiftBoxReward>();
 
 			string[] strTable = null;
 			if (GetContext().LoadFile(sourceName, out strTable) == false)
