@@ -72,7 +72,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_eventInfoDicMock.Clear();
+			m_eventInfoDicMock = new Dictionary<eGameModeGlobal, Dictionary<string, InGameEventInfo>>();
 
 			string[] strTable = null;
 			if (GetContext().LoadFile(sourceName, out strTable) == false)
