@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 //////////////////////////////////////////////////////////////////////////
 // 파일출처: Global_InGameStatVars.txt
 //////////////////////////////////////////////////////////////////////////
@@ -42,6 +43,7 @@ namespace Shared
 			lock(m_statsInfo)
 			{
 				m_statsInfo = m_statsInfoDicMock;
+				m_statsInfoDicMock = new Dictionary<eEnchantBonusType, InGameStatVars>();
 			}
 		}
 
@@ -76,10 +78,8 @@ namespace Shared
 					InGameStatVars data = new InGameStatVars();
 					eEnchantBonusType key = (eEnchantBonusType) System.Convert.ToInt32(rawFields[col++]);
 					data.bonus_type = key;
-					// Convert.ToSingle uses the current culture, so a decimal point may not parse
-					// under a culture that uses a comma.
-					data.inc_value = System.Convert.ToSingle(rawFields[col++]);
-					data.dec_value = System.Convert.ToSingle(rawFields[col++]);
+					data.inc_value = System.Convert.ToSingle(rawFields[col++], CultureInfo.InvariantCulture);
+					data.dec_value = System.Convert.ToSingle(rawFields[col++], CultureInfo.InvariantCulture);
 					
 					// A duplicate bonus type fails the load with that key in the message.
 					if (m_statsInfoDicMock.ContainsKey(key) == true)
