@@ -61,7 +61,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_itemInfoDicMock.Clear();
+			m_itemInfoDicMock = new Dictionary<int, ItemInfo>();
 
 			string[] strTable = null;
 			if (GetContext().LoadFile(sourceName, out strTable) == false)
