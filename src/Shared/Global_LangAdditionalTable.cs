@@ -52,10 +52,10 @@ namespace Shared
 		{
 			lock( m_infoDic )
 			{
-				// Swaps the reference rather than copying, so after this both fields point at the
-				// same dictionary and the next reload's Clear on the staging copy also empties the
-				// live one.
+				// Swaps the reference rather than copying, then gives the staging field a fresh
+				// dictionary so the next reload does not touch the live one.
 				m_infoDic = m_infoDicMock;
+				m_infoDicMock = new Dictionary<string, Global_LangAdditionalInfo>();
 			}
 		}
         
