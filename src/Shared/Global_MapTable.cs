@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 namespace Shared
 {
@@ -177,9 +178,10 @@ namespace Shared
         {
             lock (m_mapDic)
             {
-                // Reference swap; later reloads clear m_mapDicMock, which then is also the live
-                // dictionary.
+                // Reference swap; later reloads build into a fresh m_mapDicMock, separate from the
+                // live dictionary.
                 m_mapDic = m_mapDicMock;
+                m_mapDicMock = new Dictionary<int, GlobalMapInfo>();
             }
             // The constant and option dictionaries are only needed while building map rows, so
             // after apply they are empty and GetGlobalMetaInfo returns null.
@@ -277,9 +279,9 @@ namespace Shared
                     meta.greenMapPower = byte.Parse(items[j++]);
                     meta.distance = int.Parse(items[j++]);
                     meta.fieldLevel = (eFieldLevel)int.Parse(items[j++]);
-                    meta.centerX = float.Parse(items[j++]);
-                    meta.centerZ = float.Parse(items[j++]);
-                    meta.radius = float.Parse(items[j++]);
+                    meta.centerX = float.Parse(items[j++], CultureInfo.InvariantCulture);
+                    meta.centerZ = float.Parse(items[j++], CultureInfo.InvariantCulture);
+                    meta.radius = float.Parse(items[j++], CultureInfo.InvariantCulture);
                     meta.descPvpGreenLv = (eGreenLevel)int.Parse(items[j++]);
                     //}
 
@@ -315,8 +317,8 @@ namespace Shared
                     GlobalMapOptionInfo option = new GlobalMapOptionInfo();
                     option.index = int.Parse(items[j++]);
                     pk = option.index;
-                    option.startX = float.Parse(items[j++]);
-                    option.startY = float.Parse(items[j++]);
+                    option.startX = float.Parse(items[j++], CultureInfo.InvariantCulture);
+                    option.startY = float.Parse(items[j++], CultureInfo.InvariantCulture);
                     // Mission code is parsed by enum name, or as a number if the text is numeric;
                     // an unknown name throws.
                     option.missionCode = (eStageMissionCode)Enum.Parse(typeof(eStageMissionCode), items[j++]);
@@ -404,8 +406,8 @@ namespace Shared
                     StageModeCoursePutting pt = new StageModeCoursePutting();
                     pt.hole_sub_number = int.Parse(items[j++]);
                     pt.putting_number = byte.Parse(items[j++]);
-                    pt.startPosX = float.Parse(items[j++]);
-                    pt.startPosZ = float.Parse(items[j++]);
+                    pt.startPosX = float.Parse(items[j++], CultureInfo.InvariantCulture);
+                    pt.startPosZ = float.Parse(items[j++], CultureInfo.InvariantCulture);
                     // Only the exact lowercase text "true" counts; "True" or "1" read as false.
                     pt.is_consecutively = items[j++].Equals("true") ? true : false;
                     //}
@@ -451,8 +453,8 @@ namespace Shared
 
                     StageModeCourseStepBy sb = new StageModeCourseStepBy();
                     sb.step_number = byte.Parse(items[j++]);
-                    sb.startPosX = float.Parse(items[j++]);
-                    sb.startPosZ = float.Parse(items[j++]);
+                    sb.startPosX = float.Parse(items[j++], CultureInfo.InvariantCulture);
+                    sb.startPosZ = float.Parse(items[j++], CultureInfo.InvariantCulture);
                     //}
 
                     GlobalMapInfo info;
