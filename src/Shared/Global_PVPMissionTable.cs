@@ -89,8 +89,8 @@ namespace Shared
 		{
 			initialized = false;
 
-            m_MissionDicMock.Clear();
-            m_FormularDicMock.Clear();	
+            m_MissionDicMock = new Dictionary<int, Global_PVPMission>();
+            m_FormularDicMock = new Dictionary<int, PVPMissionConditionGroup>();	
 
 			string[] tableRawData;
 			if( false == GetContext().LoadFile(sourceName, out tableRawData) )
