@@ -54,7 +54,7 @@ namespace Shared
         public bool OnReload()
         {
             this.initialized = false;
-            m_bonusDicMock.Clear();
+            m_bonusDicMock = new Dictionary<int, Global_PvpHoleOutBonus>();
 
             string[] rawData = null;
             // 로드
