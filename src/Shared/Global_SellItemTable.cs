@@ -54,6 +54,7 @@ namespace Shared
             lock (m_sellItemInfoDic)
             {
                 m_sellItemInfoDic = m_sellItemInfoDicMock;
+                m_sellItemInfoDicMock = new Dictionary<int, SellItemInfo>();
             }
         }
 
