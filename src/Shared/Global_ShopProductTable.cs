@@ -76,10 +76,9 @@ public class Global_ShopProductTable : Shared.ThreadSafeSingleton<Global_ShopPro
     public bool OnReload()
     {
         this.initialized = false;
-        // The live table is cleared here as well. GetProductInfo finds nothing from this point
+        // The live table stays in use. GetProductInfo keeps finding the previous products
         // until a reload succeeds.
-        m_shopProductDic.Clear();
-        m_shopProductDicMock.Clear();
+        m_shopProductDicMock = new System.Collections.Generic.Dictionary<string, Shared.Global_ShopProductInfo>();
 
         string[] rawData = null;
         // 로드
@@ -164,10 +163,12 @@ public class Global_ShopProductTable : Shared.ThreadSafeSingleton<Global_ShopPro
     /// <returns></returns>
     public static Shared.Global_ShopProductInfo GetProductInfo(string productId)
     {
-        // Null for an unknown id. A null productId makes ContainsKey throw.
-        if(m_shopProductDic.ContainsKey(productId))
+        // Null for an unknown id. A null productId makes TryGetValue throw.
+        System.Collections.Generic.Dictionary<string, Shared.Global_ShopProductInfo> dic = m_shopProductDic;
+        Shared.Global_ShopProductInfo info;
+        if(dic.TryGetValue(productId, out info))
         {
-            return m_shopProductDic[productId];
+            return info;
         }
 
         return null;
