@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -70,6 +71,7 @@ namespace Shared
             lock (m_infoDic)
             {
                 m_infoDic = m_infoDicMock;
+                m_infoDicMock = new Dictionary<int, List<Global_SkillInfo>>();
             }
         }
 
@@ -104,8 +106,7 @@ namespace Shared
                     value.skill_index = int.Parse(data[index++]);
                     value.skill_lv = int.Parse(data[index++]);
                     value.option_cd = int.Parse(data[index++]);
-                    // float.Parse follows the current culture's decimal separator.
-                    value.option_value = float.Parse(data[index++]);
+                    value.option_value = float.Parse(data[index++], CultureInfo.InvariantCulture);
                     value.need_cost = int.Parse(data[index++]);
                     value.enchant_success_rate = int.Parse(data[index++]);
                     value.condition = int.Parse(data[index++]);
