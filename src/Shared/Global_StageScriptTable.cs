@@ -80,7 +80,7 @@ namespace Shared
         public bool OnReload()
         {
             this.initialized = false;
-            m_scriptDicMock.Clear();
+            m_scriptDicMock = new Dictionary<int, GlobalStageStepScript>();
 
             string[] rawData = null;
             // 로드
