@@ -34,6 +34,10 @@ namespace Shared {
         /// </summary>
         private List<int> m_battleThemeList = new List<int>();
         private List<int> m_battleThemeListMock = new List<int>();
+        /// <summary>
+        /// True only while OnReload parses into the staging collections.
+        /// </summary>
+        private bool m_reloading;
 
         public string LastError { get; set; }
 
@@ -63,8 +67,8 @@ namespace Shared {
 
         /// <summary>
         /// Swaps the staging references in, so after a reload the live and staging fields point at
-        /// the same objects. The next OnReload clears them in place, which also empties what
-        /// readers see while it runs.
+        /// the same objects. The next OnReload allocates fresh staging collections, so what
+        /// readers see is left untouched while it runs.
         /// </summary>
         public void ApplyTable() {
             lock (this.m_stageInfoDic) {
@@ -78,10 +82,11 @@ namespace Shared {
 
         /// <summary>
         /// During a reload the lookups read the staging dictionary, so later tables can find the
-        /// themes, licences and steps loaded earlier in the same pass.
+        /// themes, licences and steps loaded earlier in the same pass. Otherwise, and after a
+        /// failed reload, they read the live one.
         /// </summary>
         private Dictionary<int, StageThemeInfo> GetSource() {
-            return (!this.initialized) ? this.m_stageInfoDicMock : this.m_stageInfoDic;
+            return (this.m_reloading) ? this.m_stageInfoDicMock : this.m_stageInfoDic;
         }
 
         /// <summary>
@@ -91,9 +96,19 @@ namespace Shared {
         /// live references are not swapped.
         /// </summary>
         public bool OnReload() {
+            this.m_reloading = true;
+            try {
+                return this.Reload();
+            }
+            finally {
+                this.m_reloading = false;
+            }
+        }
+
+        private bool Reload() {
             this.initialized = false;
-            this.m_stageInfoDicMock.Clear();
-            this.m_battleThemeListMock.Clear();
+            this.m_stageInfoDicMock = new Dictionary<int, StageThemeInfo>();
+            this.m_battleThemeListMock = new List<int>();
 
             string[] rawDataArray = null;
             // rawDataArray is indexed 0 to 4 below, in the same order as sourceName.
