@@ -118,7 +118,7 @@ namespace Shared
                 return null;
             }
 
-            List<ThemeAbility> getList = ability[(int)level].list;
+            List<ThemeAbility> getList = (null != ability[(int)level]) ? ability[(int)level].list : null;
             if(null == getList)
             {
                 return null;
@@ -145,7 +145,11 @@ namespace Shared
         {
             // Element 0 is the sum and element 1 is the power.
             int[] windOption = new int[2];
-            List<ThemeAbility> getList = ability[(int)level].list;
+            List<ThemeAbility> getList = (null != ability[(int)level]) ? ability[(int)level].list : null;
+            if (null == getList)
+            {
+                return null;
+            }
 
             // Only the first entry is checked. An empty list throws here.
             if (getList[0].type != eEnchantBonusType.GB_WIND_USELESS)
