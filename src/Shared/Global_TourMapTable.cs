@@ -32,6 +32,7 @@ namespace Shared
 			lock(m_infoDic)
 			{
 				m_infoDic = m_infoDicMock;
+				m_infoDicMock = new Dictionary<int, Global_TourMap_Info>();
 			}
 		}
 			
