@@ -90,7 +90,7 @@ namespace Shared
 		public bool OnReload()
 		{
 			initialized = false;
-			m_infoDicMock.Clear();
+			m_infoDicMock = new Dictionary<int, Global_TourRankingReward_Info>();
 			string[] data = null;
 			if (!GetContext().LoadFile(sourceName, out data))
 			{
