@@ -63,7 +63,7 @@ namespace Shared {
 
         public bool OnReload() {
             this.initialized = false;
-            m_infoDicMock.Clear();
+            m_infoDicMock = new Dictionary<int, UnlockScriptInfo>();
 
             string[] refDataArray = null;
             if (!GetContext().LoadFile(this.sourceName, out refDataArray)) {
