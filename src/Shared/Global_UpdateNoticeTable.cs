@@ -55,10 +55,9 @@ public class Global_UpdateNoticeTable : Shared.ThreadSafeSingleton<Global_Update
 
     public bool OnReload() {
         this.initialized = false;
-        // The live dictionary is emptied before loading, so lookups return nothing during a reload
-        // and after a failed one.
-        m_updateNoticeDic.Clear();
-        m_updateNoticeDicMock.Clear();
+        // The live dictionary stays in use. Lookups keep finding the previous notices until a
+        // reload succeeds.
+        m_updateNoticeDicMock = new Dictionary<int, Shared.Global_UpdateNoticeInfo>();
         string[] rawDataArray = null;
         if (!this.GetContext().LoadFile(this.sourceName, out rawDataArray)) {
             this.LastError = string.Format("{0} - GetContext().LoadFile() Failed", this.ClassName);
@@ -124,8 +123,9 @@ public class Global_UpdateNoticeTable : Shared.ThreadSafeSingleton<Global_Update
 
 
     public static Shared.Global_UpdateNoticeInfo GetUpdateNoticeInfo(int index) {
-        if (m_updateNoticeDic.ContainsKey(index)) {
-            return m_updateNoticeDic[index];
+        Shared.Global_UpdateNoticeInfo info;
+        if (m_updateNoticeDic.TryGetValue(index, out info)) {
+            return info;
         } else {
             return null;
         }
