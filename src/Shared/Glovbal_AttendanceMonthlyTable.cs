@@ -59,7 +59,7 @@ namespace Shared
         public bool OnReload()
         {
             initialized = false;
-            m_rewardDicMock.Clear();
+            m_rewardDicMock = new Dictionary<int, List<AttendanceMonthlyItem>>();
 
             string[] contents;
             if (!GetContext().LoadFile(sourceName, out contents))
