@@ -71,7 +71,7 @@ namespace Shared
             // Stays false until every row has parsed, so a failed reload leaves the table reported
             // as uninitialized.
             this.initialized = false;
-            m_rewardDicMock.Clear();
+            m_rewardDicMock = new Dictionary<int, int[]>();
 
             string[] srcData;
             if (!this.GetContext().LoadFile(this.sourceName, out srcData))
