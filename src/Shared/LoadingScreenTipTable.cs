@@ -60,7 +60,7 @@ namespace Shared
         {
             lock (m_TipList)
             {
-                m_TipList = m_TipListMock;
+                m_TipList = new List<CTip>(m_TipListMock);
             }
         }
 
