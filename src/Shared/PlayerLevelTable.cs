@@ -90,6 +90,10 @@ namespace Shared
         {
             this.initialized = false;
 
+            m_NeedExpMock = new int[MAX_LEVEL + 1];
+            m_BonusStatMock = new byte[MAX_LEVEL + 1, (int)eAbility.MAX];
+            m_BonusStatSumMock = new byte[MAX_LEVEL + 1, (int)eAbility.MAX];
+
             // 파일 로드
             string[] srcData;
             if (!this.GetContext().LoadFile(this.sourceName, out srcData))
