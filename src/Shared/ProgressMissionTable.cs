@@ -76,11 +76,11 @@ namespace Shared
         {
             this.initialized = false;
 
-            // All three indexes are cleared together and must stay in step, since each mission is
+            // All three indexes are reset together and must stay in step, since each mission is
             // added to all of them.
-            m_dicProgressMissionMock.Clear();                                       // seq를 key값으로 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
-            m_dicProgressMissionPerLevelMock.Clear();                               // Step(레벨)을 key값으로 동일 레벨에 해당하는 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
-            m_dicProgressMissionPerGroupMock.Clear();                               // Group(미션의 종류)을 key값으로 해당 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
+            m_dicProgressMissionMock = new Dictionary<int, ProgressMissionBase>();                                       // seq를 key값으로 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
+            m_dicProgressMissionPerLevelMock = new Dictionary<int, List<ProgressMissionBase>>();                               // Step(레벨)을 key값으로 동일 레벨에 해당하는 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
+            m_dicProgressMissionPerGroupMock = new Dictionary<int, List<ProgressMissionBase>>();                               // Group(미션의 종류)을 key값으로 해당 미션의 데이터 정보(주의 - ProgressMissionBase 스크립트 파일과 동일하게 관리)
 
             // 파일 로드
             string[] srcData;
