@@ -39,6 +39,8 @@ namespace Shared
             copy.last_shot_y = last_shot_y;
             copy.last_shot_z = last_shot_z;
             copy.last_shot_score = last_shot_score;
+            copy.last_shot_result = last_shot_result;
+            copy.current_shot_distance = current_shot_distance;
             copy.score_list.score_array.AddRange(score_list.score_array);
             copy.score_list.shot_score_array.AddRange(score_list.shot_score_array);
             return copy;
