@@ -33,21 +33,25 @@ namespace Shared
             // swaps.
             lock( m_versionDic_Android )
             {
-                // After this assignment live and staging refer to the same dictionary, so the next
-                // OnReload's Clear empties the live table too until parsing finishes.
+                // Staging gets a fresh dictionary after the swap, so the next OnReload's Clear
+                // never touches the live table.
                 m_versionDic_Android = m_versionDic_AndroidMock;
+                m_versionDic_AndroidMock = new Dictionary<string, ResourceVersionInfo>();
             }
             lock( m_versionDic_iOS )
             {
                 m_versionDic_iOS = m_versionDic_iOSMock;
+                m_versionDic_iOSMock = new Dictionary<string, ResourceVersionInfo>();
             }
             lock( m_versionDic_WebPlayer )
             {
                 m_versionDic_WebPlayer = m_versionDic_WebPlayerMock;
+                m_versionDic_WebPlayerMock = new Dictionary<string, ResourceVersionInfo>();
             }
             lock( m_versionDic_Common )
             {
                 m_versionDic_Common = m_versionDic_CommonMock;
+                m_versionDic_CommonMock = new Dictionary<string, ResourceVersionInfo>();
             }
         }
         /// <summary>
