@@ -76,8 +76,8 @@ namespace Shared
         /// </summary>
         public void Initialize()
         {
-            m_chatIPEndpointDicMock.Clear();
-            m_pvpIPEndpointDicMock.Clear();
+            m_chatIPEndpointDicMock = new Dictionary<ServiceZoneType, List<string>>();
+            m_pvpIPEndpointDicMock = new Dictionary<ServiceZoneType, List<string>>();
 
             Array _ = Enum.GetValues(typeof(ServiceZoneType));
             foreach (var zoneType in _)
