@@ -55,10 +55,10 @@ namespace Shared
 		public bool OnReload()
 		{
 			this.initialized = false;
-			m_categoryProductDicMock.Clear();
-			m_categorySubProductDicMock.Clear();
-			m_shopProductDicMock.Clear();
-			m_shopSalesItemIndicsMock.Clear();
+			m_categoryProductDicMock = new Dictionary<eShopProductCategory, Dictionary<int, BaseShopProduct>>();
+			m_categorySubProductDicMock = new Dictionary<eShopProductCategorySub, Dictionary<int, BaseShopProduct>>();
+			m_shopProductDicMock = new Dictionary<int, BaseShopProduct>();
+			m_shopSalesItemIndicsMock = new Dictionary<int, List<int>>();
 
 			m_categoryProductDicMock.Add(eShopProductCategory.SHOP_EQUIP, new Dictionary<int, BaseShopProduct>());
 			m_categoryProductDicMock.Add(eShopProductCategory.SHOP_COSTUME, new Dictionary<int, BaseShopProduct>());
