@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Shared;
+using System.Globalization;
 
 namespace Shared
 {
@@ -91,9 +92,15 @@ namespace Shared
 		public void ApplyTable()
 		{
 			lock (m_skillInfoDic)
+			{
 				m_skillInfoDic = m_skillInfoDicMock;
+				m_skillInfoDicMock = new Dictionary<int, BaseSkillInfo>();
+			}
 			lock (m_skillIndexList)
+			{
 				m_skillIndexList = m_skillIndexListMock;
+				m_skillIndexListMock = new List<int>();
+			}
 		}
 		
 		public bool OnReload()
@@ -141,7 +148,7 @@ namespace Shared
 					info.desc = parsedData[j++];
 					j++;	// 활동쿨타임
 					info.ability_type = (eEnchantBonusType)Enum.Parse(typeof(eEnchantBonusType), parsedData[j++]);
-					info.ability_value = float.Parse(parsedData[j++]);
+					info.ability_value = float.Parse(parsedData[j++], CultureInfo.InvariantCulture);
 					info.usage_type_cd = System.Byte.Parse(parsedData[j++]);
 					info.usable[(int)(CADDIE_SKILL_TYPE.DRIVE)] = System.Byte.Parse(parsedData[j++]);
 					info.usable[(int)(CADDIE_SKILL_TYPE.APROACH)] = System.Byte.Parse(parsedData[j++]);
@@ -186,10 +193,11 @@ namespace Shared
 
         public static BaseSkillInfo GetRandomInfo()
         {
-            int rand = new ThreadSafeRandom().Next(m_skillInfoDic.Count);
+            Dictionary<int, BaseSkillInfo> dic = m_skillInfoDic;
+            int rand = new ThreadSafeRandom().Next(dic.Count);
 
             System.Int32 index = 0;
-            foreach (KeyValuePair<int, BaseSkillInfo> entry in m_skillInfoDic)
+            foreach (KeyValuePair<int, BaseSkillInfo> entry in dic)
             {
                 if (index == rand)
                 {
@@ -204,10 +212,13 @@ namespace Shared
 		{
 			List<BaseSkillInfo> list = new List<BaseSkillInfo>();
 			
-			for(int i = 0; i < m_skillIndexList.Count; ++i)
+			List<int> indexList = m_skillIndexList;
+			Dictionary<int, BaseSkillInfo> dic = m_skillInfoDic;
+			for(int i = 0; i < indexList.Count; ++i)
 			{
-				int index = m_skillIndexList[i];
-				BaseSkillInfo info = m_skillInfoDic[index];
+				int index = indexList[i];
+				BaseSkillInfo info;
+				if(!dic.TryGetValue(index, out info)) { continue; }
 				if(info.IsAbleFor(character_index))
 				{
 					list.Add(info);
