@@ -18,19 +18,33 @@ namespace Shared
 			}
 		}
 		
+		private static Random Local
+		{
+			get {
+				if (_local == null) {
+					int seed;
+					lock (_global) {
+						seed = _global.Next();
+					}
+					_local = new Random(seed);
+				}
+				return _local;
+			}
+		}
+
 		public int Next()
 		{
-			return _local.Next();
+			return Local.Next();
 		}
 			
 		public int Next(int maxValue)
 		{
-			return _local.Next(maxValue);
+			return Local.Next(maxValue);
 		}
 			
 		public int Next(int minValue, int maxValue)
 		{			
-			return _local.Next(minValue, maxValue);
+			return Local.Next(minValue, maxValue);
 		}
 	}
 }
