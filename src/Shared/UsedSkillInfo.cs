@@ -166,9 +166,9 @@ namespace Shared
 
         public override void CalculateConent()
         {
-            // float.TryParse uses the current culture, so decimal separators follow the device
-            // locale; failure gives 0.
-            float.TryParse(this.eventContent, out _decreaseRate);
+            // float.TryParse uses the invariant culture, so the decimal separator is a dot on
+            // every device; failure gives 0.
+            float.TryParse(this.eventContent, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _decreaseRate);
         }
     }
 
@@ -244,7 +244,7 @@ namespace Shared
 
         public override void CalculateConent()
         {
-            float.TryParse(this.eventContent, out _decreaseRate);
+            float.TryParse(this.eventContent, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _decreaseRate);
         }
     }
     #endregion
