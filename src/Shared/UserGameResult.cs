@@ -52,8 +52,8 @@ namespace Shared
 		/// </summary>
 		public UserGameResult DeepCopy()
 		{
-			// Lists and the statistics array are rebuilt, so the copy can change them without
-			// touching this result; the strings are shared.
+			// Lists and the statistics and consecutive arrays are rebuilt, so the copy can change them without
+			// touching this result; the strings and the ability data are shared.
 			return new UserGameResult() 
 			{
 				m_UserCode = this.m_UserCode,
@@ -76,6 +76,8 @@ namespace Shared
 				m_HoleScores = new List<int>(this.m_HoleScores),
 				m_HoleShotCounts = new List<int>(this.m_HoleShotCounts),
 				m_PlayStatistics = (new List<int>( this.m_PlayStatistics)).ToArray(),
+				m_Consecutive = (new List<int>( this.m_Consecutive)).ToArray(),
+				m_AbilityData = this.m_AbilityData,
 				m_TotalPlayingTimeSecs = this.m_TotalPlayingTimeSecs,
 				m_IsBot = this.m_IsBot,
 			};
