@@ -78,7 +78,7 @@ namespace Shared
 		{
 			initialized = false;
 
-			m_ItemInfoDicMock.Clear ();
+			m_ItemInfoDicMock = new Dictionary<int,List<Global_ClothesDrawItemChanceInfo>>();
 
 			string[] textData = null;
 			if (GetContext().LoadFile(sourceName, out textData) == false) {
