@@ -75,6 +75,7 @@ namespace Shared
 			lock(m_clothesItemDrawChanceInfoDic)
 			{
 				m_clothesItemDrawChanceInfoDic = m_clothesItemDrawChanceInfoDicMock;
+				m_clothesItemDrawChanceInfoDicMock = new Dictionary<byte, ClothesItemDrawChanceInfo>();
 			}
 		}
 
