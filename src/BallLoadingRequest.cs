@@ -24,7 +24,7 @@ public class BallLoadingRequest : ResourceLoadingRequest
                 abr = Ball_Loader.LoadBallAsync(abcr);
             }
             bool loadBall = (!bUseLoadAsync);
-            loadBall |= (abr != null && abr.isDone == true);
+            loadBall |= (abcr.assetBundle == null || (abr != null && abr.isDone == true));
             if (loadBall == true)
             {
                 ballGameObject = Ball_Loader.LoadBall(abcr, abr);

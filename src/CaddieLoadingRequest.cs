@@ -23,7 +23,7 @@ public class CaddieLoadingRequest : ResourceLoadingRequest
                 abr = CaddieLoader.LoadCaddieAsync(abcr);
             }
             bool loadCaddie = (!bUseLoadAsync);
-            loadCaddie |= (abr != null && abr.isDone == true);
+            loadCaddie |= (abcr.assetBundle == null || (abr != null && abr.isDone == true));
             if (loadCaddie == true)
             {
                 caddieGameObject = CaddieLoader.LoadCaddie(abcr, abr);

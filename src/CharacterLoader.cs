@@ -172,7 +172,7 @@ public class CharacterLoadingRequest : ResourceLoadingRequest
                 abr = CharacterLoader.LoadCharacterAsync(abcr);
 
             bool ggg = !bUseLoadAsync;
-            ggg |= abr != null && abr.isDone;
+            ggg |= abcr.assetBundle == null || (abr != null && abr.isDone);
             if (ggg)
             {
                 character = CharacterLoader.LoadCharacter(abcr, abr);
