@@ -2162,7 +2162,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
                     }
                     else if (GameManager_AI.used_skill_idx == 507 && m_groundTag != "Object" && m_groundTag != "ConveyorBelt" && m_groundTag != "Ceiling" && m_groundTag != "RobotHand") //Arc Shot
                     {
-                        SetState(eBallState.Rolling);
+                        SetState(eBallState.PVP_FORCEMOVE);
 
                         if (GameManager_AI.in_flying_step || GameManager_AI.in_putt_step)
                         {
@@ -2486,8 +2486,9 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
 
     public void CheckHolein(Vector3 delta = default(Vector3))
     {
-        // A putt replay re-tests every frame instead of keeping a stale hole-in.
-        if(GetState() == eBallState.PVP_ROLLING_PUTT)
+        // A putt replay, or a forced-move replay of a shot that did not hole in, re-tests every
+        // frame instead of keeping a stale hole-in.
+        if(GetState() == eBallState.PVP_ROLLING_PUTT || (GetState() == eBallState.PVP_FORCEMOVE && replay_data.ground != eShotResultType.HOLE_IN))
         {
             isHoleIn = false;
         }
@@ -2658,12 +2659,10 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
         }
 
         NSUtils.Log("STOP!!! STOP_REPLAY", eHTMLColor.magenta);
+        // Set before the state change, so PVP_STOP sends the message for this stop.
+        is_skip = is_skip_;
         SetState(eBallState.PVP_STOP);
 
         is_PVP_Replay = false;
-
-        // Set after the state change, so PVP_STOP still sees the previous skip flag, and this
-        // value is used by the next stop.
-        is_skip = is_skip_;
     }
 }
