@@ -124,7 +124,10 @@ public class BasicBackground2 : MonoBehaviour {
 			if ((int)_add.fill_type == (int)UIWidget.Pivot.TopLeft || (int)_add.fill_type == (int)UIBasicSprite.Type.Filled)
 				_ob.GetComponent<UISprite>().MakePixelPerfect();
 			else
-				_ob.transform.localScale = new Vector3(_add.width,_add.height,1);
+			{
+				_ob.GetComponent<UISprite>().width = _add.width;
+				_ob.GetComponent<UISprite>().height = _add.height;
+			}
 		}
 	}
 	public enum BG_TYPE
