@@ -285,7 +285,7 @@ public class Character_AI : MonoBehaviour
 				}
 				
 				// A guy missing a clip borrows the girl's "g_01_" version of the same animation.
-				if(character_code == CharacterCode.DEFAULT_GUY)
+				if(add_clip == false && character_code == CharacterCode.DEFAULT_GUY)
 				{
 					foreach (AnimationState animInfo in CharacterManager.Instance.animation_dictionary[CharacterCode.DEFAULT_GIRL])
 					{
@@ -399,7 +399,35 @@ public class Character_AI : MonoBehaviour
 		{
 			// Requests made while the object is inactive are passed as init loads.
 			bool bInit = !this.gameObject.activeSelf ? true : false;
+			TakeOffPending(IndexSystem.GetCostumeType(index));
 			m_putOnDic.Add(index, CostumeLoader.LoadCostumeRequest_Compressed(costumeData, bInit));
+		}
+	}
+
+	// Drops pending loads whose slot conflicts with the given type, by the same slot rules as
+	// CostumeTakeOff.
+	private void TakeOffPending(eEquipType costumeType)
+	{
+		List<int> removeCostumeIndex = new List<int>();
+		foreach(int i in m_putOnDic.Keys)
+		{
+			eEquipType pendingType = IndexSystem.GetCostumeType(i);
+			if(costumeType == pendingType ||
+				(costumeType == eEquipType.CLOTH && (pendingType == eEquipType.CLOTH_UP || pendingType == eEquipType.CLOTH_DOWN)) ||
+				((costumeType == eEquipType.CLOTH_UP || costumeType == eEquipType.CLOTH_DOWN) && pendingType == eEquipType.CLOTH))
+			{
+				removeCostumeIndex.Add(i);
+			}
+		}
+		for(int i = 0; i < removeCostumeIndex.Count; i++)
+		{
+			CostumeLoadingRequest request = m_putOnDic[removeCostumeIndex[i]];
+			m_putOnDic.Remove(removeCostumeIndex[i]);
+			Destroy(request.costumeGameObject);
+			if(request.abcr != null && request.abcr.isDone && request.abcr.assetBundle != null)
+			{
+				request.abcr.assetBundle.Unload(true);
+			}
 		}
 	}
 	
