@@ -52,7 +52,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             Shared.ShotProgress refinedProgress = new Shared.ShotProgress();
 
             // 0. secure 값 검증.
-            ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
+            refinedProgress = ShotProgress_Secure.SecureToOrigin(CommonDataCenter.m_progressGameInfo);
 
             // 1. 정상 상황이면 값 대입.
             GARVEDEX.SC_DoShot refinedData = new GARVEDEX.SC_DoShot();
