@@ -240,13 +240,16 @@ public class InGameUI_ClubChanger : MonoBehaviour
         {
             Club maxDistanceClub = null;
             selectedIdx = FindMaxDistanceClub(GameManager.shot_land_type, ref maxDistanceClub);
-            // maxDistanceClub stays null if FindMaxDistanceClub finds no allowed club.
-            SelectTool((byte)maxDistanceClub.index, false);
+            // maxDistanceClub stays null if FindMaxDistanceClub finds no allowed club; the fallback
+            // below handles that.
+            if (maxDistanceClub != null)
+                SelectTool((byte)maxDistanceClub.index, false);
         }
         
         // Fallback to the first club when nothing was picked; needs at least one club in the list.
         if(selectedIdx < 0)
         {
+            selectedIdx = 0;
             InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance> cur_item = club_item_list[0];
             Club cur_club_info = ClubListTable.GetClubByTableIndex(cur_item.info.club_detail_kind_cd);
             if (cur_club_info == null)
