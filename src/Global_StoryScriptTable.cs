@@ -104,9 +104,8 @@ public class Global_StoryScriptTable : Shared.ThreadSafeSingleton<Global_StorySc
 
     public bool OnReload() {
         this.initialized = false;
-        // Clears the live dictionary before loading, so readers see no scripts until the reload
-        // succeeds; ApplyTable then hands them a copy of the staging dictionary.
-        m_storyScriptDic.Clear();
+        // The live dictionary stays in use until the reload succeeds; ApplyTable then hands
+        // readers a copy of the staging dictionary.
         m_storyScriptDicMock.Clear();
         string[] rawDataArray = null;
         if (!this.GetContext().LoadFile(this.sourceName, out rawDataArray)) {

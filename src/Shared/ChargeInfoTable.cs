@@ -78,8 +78,8 @@ namespace Shared
         {
             initialized = false;
 
-            m_infoDic_GoldMock.Clear();
-            m_infoDic_GolfballMock.Clear();
+            m_infoDic_GoldMock = new Dictionary<int, ChargeInfo_Gold>();
+            m_infoDic_GolfballMock = new Dictionary<int, ChargeInfo_Teepeg>();
 
             string[] tableRawData;
             if (!GetContext().LoadFile(sourceName, out tableRawData))
@@ -291,7 +291,7 @@ namespace Shared
         {
             initialized = false;
 
-            m_infoDicMock.Clear();
+            m_infoDicMock = new Dictionary<string, List<ChargeInfo_GEM>>();
 
             string[] tableRawData;
             if (!GetContext().LoadFile(sourceName, out tableRawData))

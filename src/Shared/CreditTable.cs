@@ -51,7 +51,7 @@ namespace Shared
         public bool OnReload()
         {
             initialized = false;           
-            m_contentsMock.Clear();
+            m_contentsMock = new List<KeyValuePair<string, string>>();
             m_leftTextMock = string.Empty;
 
             string[] contents;

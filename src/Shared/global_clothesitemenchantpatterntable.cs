@@ -100,7 +100,7 @@ namespace Shared
 		{
 			initialized = false;
 
-			m_infoDicMock.Clear ();
+			m_infoDicMock = new Dictionary<int, Global_ClothesItemEnchantPatternInfo>();
 
 			string[] textData = null;
 			if (GetContext().LoadFile(sourceName, out textData) == false) {

@@ -95,7 +95,7 @@ namespace Shared
 		{
 			initialized = false;
 
-			m_Global_ClothesItemEnchantInfoDicMock.Clear ();
+			m_Global_ClothesItemEnchantInfoDicMock = new Dictionary<byte,List<Global_ClothesItemEnchantInfo>>();
 
 			string[] textData = null;
 			if (GetContext().LoadFile(sourceName, out textData) == false) {

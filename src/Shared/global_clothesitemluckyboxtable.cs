@@ -91,7 +91,7 @@ namespace Shared
 		{
 			initialized = false;
 
-			m_InfoDicMock.Clear ();
+			m_InfoDicMock = new Dictionary<int, Global_ClothesItemLuckyBoxInfo>();
 
 			string[] textData = null;
 			if (GetContext().LoadFile(sourceName, out textData) == false) {

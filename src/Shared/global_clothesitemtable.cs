@@ -125,7 +125,7 @@ namespace Shared
 		{
 			initialized = false;
 
-			m_ItemInfoDicMock.Clear ();
+			m_ItemInfoDicMock = new Dictionary<int, Global_ClothesItemInfo>();
 
             string[] textData = null;
 			if (GetContext().LoadFile(sourceName, out textData) == false) {
