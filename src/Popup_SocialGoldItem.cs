@@ -334,7 +334,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 				}
 				string msg3 = string.Format(text, chargeInfo_GEM.name, chargeInfo_GEM.item_price[(int)marketCode], text2);
 				this.chargeAmount = chargeInfo_GEM.charge_amount;
-				this.payAmount = float.Parse(chargeInfo_GEM.item_price[(int)marketCode]);
+				this.payAmount = float.Parse(chargeInfo_GEM.item_price[(int)marketCode], System.Globalization.CultureInfo.InvariantCulture);
 				PopupManager.ViewPopup2(msg3, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
 				break;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Shared
@@ -230,10 +231,10 @@ namespace Shared
 						if (!m_g_CustomSkin.ContainsKey(index))
 						{
 							SkinColor info = new SkinColor();
-							info.ColorR = float.Parse(columns[columnIndex++]);
-							info.ColorG = float.Parse(columns[columnIndex++]);
-							info.ColorB = float.Parse(columns[columnIndex++]);
-							info.Factor = float.Parse(columns[columnIndex++]);
+							info.ColorR = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.ColorG = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.ColorB = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.Factor = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							m_g_CustomSkin.Add(index, info);
 						}
 					}
@@ -242,10 +243,10 @@ namespace Shared
 						if (!m_b_CustomSkin.ContainsKey(index))
 						{
 							SkinColor info = new SkinColor();
-							info.ColorR = float.Parse(columns[columnIndex++]);
-							info.ColorG = float.Parse(columns[columnIndex++]);
-							info.ColorB = float.Parse(columns[columnIndex++]);
-							info.Factor = float.Parse(columns[columnIndex++]);
+							info.ColorR = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.ColorG = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.ColorB = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							info.Factor = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							m_b_CustomSkin.Add(index, info);
 						}
 					}
@@ -304,29 +305,29 @@ namespace Shared
 					switch (type)
 					{
 						case 0:
-							body.scale_body[0] = float.Parse(columns[columnIndex++]);
-							body.scale_body[1] = float.Parse(columns[columnIndex++]);
-							body.scale_body[2] = float.Parse(columns[columnIndex++]);
+							body.scale_body[0] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_body[1] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_body[2] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							break;
 						case 1:
-							body.scale_head[0] = float.Parse(columns[columnIndex++]);
-							body.scale_head[1] = float.Parse(columns[columnIndex++]);
-							body.scale_head[2] = float.Parse(columns[columnIndex++]);
+							body.scale_head[0] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_head[1] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_head[2] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							break;						
 						case 2:
-							body.scale_breast[0] = float.Parse(columns[columnIndex++]);
-							body.scale_breast[1] = float.Parse(columns[columnIndex++]);
-							body.scale_breast[2] = float.Parse(columns[columnIndex++]);
+							body.scale_breast[0] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_breast[1] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_breast[2] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							break;
 						case 3:
-							body.scale_arm[0] = float.Parse(columns[columnIndex++]);
-							body.scale_arm[1] = float.Parse(columns[columnIndex++]);
-							body.scale_arm[2] = float.Parse(columns[columnIndex++]);
+							body.scale_arm[0] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_arm[1] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_arm[2] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							break;
 						case 4:
-							body.scale_leg[0] = float.Parse(columns[columnIndex++]);
-							body.scale_leg[1] = float.Parse(columns[columnIndex++]);
-							body.scale_leg[2] = float.Parse(columns[columnIndex++]);
+							body.scale_leg[0] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_leg[1] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
+							body.scale_leg[2] = float.Parse(columns[columnIndex++], CultureInfo.InvariantCulture);
 							break;
 					}
 				}

@@ -26,9 +26,7 @@ namespace Shared
             // Enum.Parse throws on a name or number not in eAbilityCompare, so a bad range column
             // fails construction.
             this._compareType = (eAbilityCompare)Enum.Parse(typeof(eAbilityCompare), range);
-            // Convert.ToSingle uses the current culture, so a decimal separator in the table must
-            // match it.
-            float value = Convert.ToSingle(abilValue);
+            float value = Convert.ToSingle(abilValue, System.Globalization.CultureInfo.InvariantCulture);
             // Only "1" (stat) and "2" (bonus) set _abliity; any other type leaves it null and
             // GetAbilityValue then always returns null.
             if (abilType.Equals("1")) // stat

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -49,7 +50,7 @@ namespace Shared
 					item.seq_reward_id = int.Parse(s[i++]);
 					item.give_type_cd = byte.Parse(s[i++]);
 					item.repeat_count = byte.Parse(s[i++]);
-					item.probablity = float.Parse(s[i++]);
+					item.probablity = float.Parse(s[i++], CultureInfo.InvariantCulture);
 					item.item_group_id = byte.Parse(s[i++]);
 					item.discription = s[i++];
 

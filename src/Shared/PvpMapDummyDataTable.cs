@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Shared
 {
@@ -60,11 +61,9 @@ namespace Shared
                     PvpMapDummyDataInfo info = new PvpMapDummyDataInfo();
                     info.course_index = int.Parse(values[c++]);
                     info.shot_index = int.Parse(values[c++]);
-                    // float.Parse uses the current culture, so a decimal comma or point in the
-                    // file must match that culture.
-                    info.x = float.Parse(values[c++]);
-                    info.y = float.Parse(values[c++]);
-                    info.z = float.Parse(values[c++]);
+                    info.x = float.Parse(values[c++], CultureInfo.InvariantCulture);
+                    info.y = float.Parse(values[c++], CultureInfo.InvariantCulture);
+                    info.z = float.Parse(values[c++], CultureInfo.InvariantCulture);
                     info.field_type = (eShotResultType)int.Parse(values[c++]);
 
                     // 리스트에 추가
