@@ -277,6 +277,28 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void UpdateNoticesLabelSitsWhereItsRowSaysOnADeviceWritingDecimalsWithAComma()
+    {
+        ScreenRig.Reset();
+        var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        var own = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = comma;   // the device's language, as a German one
+        try
+        {
+            Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<Global_LabelTable>.Instance, "DATAROW\t7\t0\tSHOP_PRODUCT_501\t24\t12.5\t-40.5\t0\tCenter\t200\t10\t255\t255\t255\tNone\t0\t0\t0\t0\t0"));
+            Assert.True(ScreenRig.LoadTable(Shared.ThreadSafeSingleton<Global_UpdateNoticeTable>.Instance, "DATAROW\t1\t7\t0\t\t0\t0\t1"));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = own; }
+        Program.Root(typeof(Loader), null);
+        PanelManager.CreatePanel(Program.Prefab(typeof(UIPanel), typeof(Popup_UpdateNotice)), "Popup_UpdateNotice");
+        var notice = PanelManager.GetPanel("Popup_UpdateNotice").GetComponent<Popup_UpdateNotice>();
+        Popup_UpdateNotice.ShowPopup();
+        Assert.Equal(new Vector3(12.5f, -40.5f, 0), notice.Text_Parent.GetComponentInChildren<UILabel>().transform.localPosition);
+    }
+
+    [Fact]
     public void UpdateNoticeTickedNotTodayStaysHiddenUntilTheNextDay()
     {
         ScreenRig.Reset();

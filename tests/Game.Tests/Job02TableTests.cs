@@ -99,6 +99,32 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AReloadOfABundleLackingATableKeepsTheRowsTheGameHadOfIt()
+    {
+        ScreenRig.Reset();
+        Job13StageTests.Lobby(3);
+        GlobalMapInfo map = Global_MapTable.GetGlobalMapInfo(701);
+        Without("Global_Map.txt", () =>
+        {
+            TableLoader.Reload();   // as a resource of another version has it
+            Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Contains(Localization.Get("ERR_TABLE_NETWORK_FAIL")), 20f));
+        });
+        Assert.Same(map, Global_MapTable.GetGlobalMapInfo(701));   // until the popup's login loads them again
+    }
+
+    [Fact]
+    public void ALoginWhoseBundleLacksAStageTableKeepsTheStagesAnEarlierLoginLoaded()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Tables();   // an earlier login's tables
+        Without("Global_StageStep.txt", () =>
+            Assert.True(Start(() => ScreenRig.PopupTexts().Contains(Localization.Get("ERR_TABLE_NETWORK_FAIL")))));
+        Assert.False(TableLoader.IsInitialized());
+        Assert.NotNull(Global_StageTable.Instance.GetStepInfo(111010));   // not the failed reload's empty staging
+        Assert.NotNull(Global_StageTable.Instance.GetThemeInfo(110000));
+    }
+
+    [Fact]
     public void AResourceMissingOnTheCdnIsAskedForThreeTimesThenTheLoginStopsWithTheResourceError()
     {
         ScreenRig.Reset();
@@ -157,6 +183,28 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(ask, "OnButton_Confirm"));
         Assert.True(Engine.RunUntil(() => DataManager.LoadFile("resource/ground/map703.hsd", out _, false), 10f));
         Assert.True(DataManager.LoadFile("resource/ground/map701.hsd", out _, false));
+    }
+
+    [Fact]
+    public void ClosingTheMapsDownloadOnItsLastMapAndGoingOnFinishesIt()
+    {
+        ScreenRig.Reset();
+        ScreenRig.Server();
+        ScreenRig.Tables();
+        Application.LoadLevel("Scene_GameChoice");
+        Engine.RunFrames(3);
+        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
+        var popup = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>();
+        Assert.True(ScreenRig.Tap(popup.parent.GetComponentInChildren<ResourceDown_Item>(), "OnBtn_Download"));
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
+        Assert.True(Engine.RunUntil(() => popup.get_remained_map_num() == 0, 10f));   // the theme's last map on its way
+        Assert.DoesNotContain(Localization.Get("STAGE_RESOURCE_FINISH"), ScreenRig.PopupTexts());
+        Assert.True(ScreenRig.Tap(popup, "OnBtn_Close"));
+        Popup2 ask = UnityEngine.Object.FindObjectOfType<Popup2>();
+        Assert.Equal(Localization.Get("STAGE_RESOURCE_CANCLE"), ask.contentLabel.text);
+        Assert.True(ScreenRig.Tap(ask, "OnButton_Cancel"));   // go on
+        Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Contains(Localization.Get("STAGE_RESOURCE_FINISH")), 10f));
+        Assert.True(DataManager.LoadFile("resource/ground/map703.hsd", out _, false));
     }
 
     [Fact]

@@ -47,6 +47,18 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheTopMenusGoldRisingFromNoneCountsUpAndItsGainEffectEndsWithTheCount()
+    {
+        Open();
+        var menu = GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>();
+        CommonDataCenter.SetGOLD(1234);                         // the login's gold, in a menu that started from none
+        CommonTopMenuGlobal.UpdateTopMenu();
+        Assert.True(menu.Get_Effect[2].activeSelf);
+        Assert.True(Engine.RunUntil(() => !menu.Get_Effect[2].activeSelf, 10f));     // the count-up's 4 seconds
+        Assert.Equal("1,234", menu.Text_Gold.text);
+    }
+
+    [Fact]
     public void EventButtonShowsTheServersBannersTheFirstInDisplayOrderSelected()
     {
         Panel_MainGlobal main = Open();
@@ -89,6 +101,23 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => ScreenRig.Requests.Count(r => r == "SOCIAL/Attendance") == 2, 30f));
         Assert.True(ScreenRig.Await("SOCIAL/Attendance"));
         Assert.Equal((1234 + 1000, 1234 + 1000), (GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>().Gold, GameServerStandIn.Player.Current.userInfo.gold));
+    }
+
+    [Fact]
+    public void AnAttendanceThatGetsNoAnswerLeavesTheLobbyGoingOnToItsNewMailCheck()
+    {
+        ScreenRig.Reset();
+        GameServerStandIn.Player.Current.Create(new CS_CreateNewPlayer { gameNickname = "Golfer",
+            customize = new CharacterCustomize { char_cd = CharacterCode.DEFAULT_GIRL, hair_preset = 1, face_preset = 1, skin_preset = 1, body_preset = 1 } });
+        DataManager.PutData_Byte("Golfer", 1);                 // its tutorial done on this device
+        DataManager.Save();
+        CommonDataCenter.is_SocialAttendancePass = false;       // the first lobby since the game started
+        Application.LoadLevel("Scene_Login");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 30f));
+        GameServerFixture.Answers(("LOBBY/CheckNewIcon", new SC_CheckNewIcon { mailCount = 2 }));   // and none to the attendance
+        Assert.True(ScreenRig.Await("SOCIAL/Attendance"));
+        var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
+        Assert.True(Engine.RunUntil(() => main.Sprite_NewMail.enabled, 10f));     // the lobby's check after it still comes
     }
 
     [Fact]

@@ -30,6 +30,21 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ANoticeReadInTheNoticeTabLeavesTheTab()
+    {
+        Panel_MainGlobal main = Job05LobbyTests.Open();
+        CommonDataCenter.m_NoticeList = new System.Collections.Generic.List<NoticeInfo> { new NoticeInfo { seqNoticeID = 7, publishEndTime = DateTime.UtcNow.AddDays(3), contents = "Greens run fast today" } };   // as the login got it
+        Assert.True(ScreenRig.Tap(main, "OnBtn_Mail"));
+        Assert.True(ScreenRig.Await("MAIL/GetMailList"));
+        var box = PanelManager.GetPanel("Panel_MailBox").GetComponent<Panel_MailBox>();
+        Assert.True(ScreenRig.Tap(box, "OnBtn_NoticeTap"));
+        MailBoxItem row = box.Table_Notice.GetComponentsInChildren<MailBoxItem>().Single();
+        Assert.Equal("Greens run fast today", row.Label_Content.text);
+        Assert.True(ScreenRig.Tap(row, "OnBtn_OK"));
+        Assert.Empty(box.Table_Notice.GetComponentsInChildren<MailBoxItem>());
+    }
+
+    [Fact]
     public void AGiftTakenAlreadyIsRefusedWithTheServersCodeAndLeavesTheGoldAsItWas()
     {
         Panel_MainGlobal main = Job05LobbyTests.Open();

@@ -159,6 +159,30 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheEquipTabDrawsTheClubSkinAtItsSmallImagesSize()
+    {
+        // the basic skin's small image: the 4-byte version the resource files start with, then a 40x30 PNG's head
+        byte[] image = { 1, 0, 0, 0, 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 40, 0, 0, 0, 30, 8, 6, 0, 0, 0, 0, 0, 0, 0 };
+        NewPlayer();
+        Panel_MainEquip equip = null;
+        Job02TableTests.Served(dir =>
+        {
+            System.IO.File.AppendAllText(System.IO.Path.Combine(dir, "table", "ResourceVersion.txt"), "\nskin_1000_small\t1\t0\t1\t" + (image.Length - 4) + "\t3\t6\n");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "game", "Dev", "resource", "image"));
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, "game", "Dev", "resource", "image", "skin_1000_small.moo"), image);
+        }, () =>
+        {
+            ScreenRig.Tables();
+            Panel_MainLockerRoom locker = OpenLocker();
+            Assert.True(ScreenRig.Tap(locker, "OnClick_Equip", locker.Button_Equip));
+            equip = locker.GameObject_MainEquip;
+            Assert.True(Engine.RunUntil(() => equip.GameObject_ClubSkinParent.GetComponentInChildren<UITexture>() != null, 10f));
+        });
+        UITexture t = equip.GameObject_ClubSkinParent.GetComponentInChildren<UITexture>();
+        Assert.Equal((218, 435), (t.width, t.height));   // the used part of its 256x512 texture
+    }
+
+    [Fact]
     public void GearScoreTierComesFromClubLevelsAndAHugeStoneCountShowsTheCap()
     {
         NewPlayer();

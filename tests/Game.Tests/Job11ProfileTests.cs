@@ -104,4 +104,27 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("PVP_MainGlobal"), 20f));
         Assert.False(CharacterManager.isLoadingCostume());
     }
+
+    [Fact]
+    public void TheRankingsDistanceCategoryKeepsThePlayersDistanceAndConnectingFacebookOnItsTabFetchesTheRanking()
+    {
+        PVP_MainGlobal main = Job15PVPTests.Entered();
+        Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
+        Assert.True(ScreenRig.Await("RANKING/GetRanking"));
+        var panel = PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
+        Assert.True(ScreenRig.Tap(panel, "OnClick_ChangeRankingTab"));   // prize money -> the longest drive
+        Assert.True(ScreenRig.Await("RANKING/GetRanking"));
+        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y).ToArray();
+        Assert.Equal(new[] { "Albatross 262 icon_rank_01", "Birdie 240 icon_rank_02", "Golfer 231 icon_rank_03", "Condor 198 4" },
+            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text)));
+        Assert.Equal("231", panel.myRanking.label_Prize.text);   // the player's own drive, not its prize money
+
+        Assert.True(ScreenRig.Tap(panel, "OnClick_Facebook"));
+        Assert.True(ScreenRig.Await("RANKING/GetRanking"));
+        Assert.True(panel.facebookLogin_Object.activeSelf);   // not linked yet
+        Assert.True(ScreenRig.Tap(panel, "OnClick_ConnectFacebook"));
+        Assert.True(ScreenRig.Await("RANKING/GetRanking"));   // the tab's ranking again, now linked
+        Assert.False(panel.facebookLogin_Object.activeSelf);
+        Assert.Equal(new[] { Localization.Get("POPUP_SUCCESS_CONNECT_CHANNEL") }, ScreenRig.PopupTexts());
+    }
 }

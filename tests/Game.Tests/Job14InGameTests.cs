@@ -125,6 +125,29 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ARoundGoneOnWithReplaysTheShotItKeptAsItWasPlayed()
+    {
+        Job13StageTests.Lobby(3);
+        CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
+        var tee = new ShotProgress { power_gauge_amount = 0.8f, decided_shot_distance = 160f, is_perfect_shot = 1 };   // a perfect tee shot at 80 %
+        CommonDataCenter.m_TransitSceneData = new SC_TransitScene { scene_num = (byte)eTransitSceneType.GO_ON_STAGEMODE, mapOrder = 1, shot_info = tee };
+        CommonDataCenter.TransitScene();
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.PERFECT_SHOT, 20f));   // replayed as the perfect shot it was
+        Assert.Equal(0.8f, GameManager.instance.ShotInfo.power_gauge_amount);
+
+        Job13StageTests.Lobby(3);
+        CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
+        var putt = new ShotProgress { shot_angle = Mathf.PI, power_gauge_amount = 0.2f, decided_shot_distance = 5f };   // a putt at the cup
+        putt.shot_init.shot_number = 2;
+        putt.shot_init.start_z = 145f;   // 5 m short of map 702's cup, on its green
+        CommonDataCenter.m_TransitSceneData = new SC_TransitScene { scene_num = (byte)eTransitSceneType.GO_ON_STAGEMODE, mapOrder = 1, shot_info = putt };
+        CommonDataCenter.TransitScene();
+        Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.PUTT_ROLLING_END, 20f));
+        Assert.True(Ball.instance.isHoleIn);   // holed, as it was
+        Assert.DoesNotContain("GAME/StageDoShot", ScreenRig.Requests);
+    }
+
+    [Fact]
     public void ShotTitlesFollowStrokesAgainstParUpToFiveEitherWay()
     {
         Assert.Equal("ALL_TITLE_GIVE_UP", NSUtils.GetShotName(0, 4));   // no strokes: gave up
@@ -213,6 +236,39 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Engine.RunFrames(15);
         Assert.Equal(eBallState.Stop, ball.GetState());
         Assert.Equal(Vector3.zero, body.velocity);
+    }
+
+    [Fact]
+    public void AReplaySkippedSendsItsSkipAndTheNextReplayRollsOverTheCupToItsEndAndItsResult()
+    {
+        ScreenRig.Reset();
+        CommonDataCenter.GameModeGlobal = eGameModeGlobal.PVP;
+        GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+        var go = new GameObject("Ball");
+        go.AddComponent<SphereCollider>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<FS_ShadowSimple>();
+        Ball ball = Ball.instance = go.AddComponent<Ball>();
+        ball.BallTrailObj = new GameObject("BallTrailObj");
+        Engine.Step();
+        GameManager.ball = ball;
+        Vector3 cup = Ground.HOLECUP_POSITION;
+        Ground.HOLECUP_POSITION = new Vector3(0f, 0f, 5f);   // on the replayed shot's line, 5 short of its end
+        FieldInfo production = typeof(GameManager).GetField("pvpProduction", BindingFlags.NonPublic | BindingFlags.Instance);
+        var shot = new SC_UserShotResultNotify { ground = eShotResultType.FAIRWAY, epos = new Vec3 { z = 10f } };
+        try
+        {
+            ball.Activate_PVP_Replay(shot);
+            ball.Stop_PVP_Replay(true);   // the player's skip, as GameManager's skip button sends it
+            Assert.Equal("NEXT", production.GetValue(gm).ToString());
+
+            ball.Activate_PVP_Replay(shot);   // the next replay, rolled on to its end
+            ball.SendMessage(eBallMessage.TRANSIT_PVP_FORCEMOVE);
+            Assert.True(Engine.RunUntil(() => ball.GetState() == eBallState.PVP_STOP, 10f));
+            Assert.True(go.transform.position.z > 9.8f, "stopped at " + go.transform.position);   // over the cup, not in it
+            Assert.Equal("SHOT_RESULT", production.GetValue(gm).ToString());   // its result shown, not skipped
+        }
+        finally { Ground.HOLECUP_POSITION = cup; }
     }
 
     [Fact]

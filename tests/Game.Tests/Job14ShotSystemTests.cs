@@ -259,6 +259,20 @@ public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ABoostTheRoundAppliesComesOffAtTheNextShotWhicheverItemThePopupHasSelected()
+    {
+        Round(new Vector3(0f, 0f, -150f));
+        PanelManager.ShowPanel("Popup_Item", true);
+        InGame_Popup_Item popup = PanelManager.GetPanel("Popup_Item").GetComponent<InGame_Popup_Item>();
+        Engine.Step();
+        Assert.Equal("ITEM_NAME_201", popup.label_item_name.text);   // the first shown item, selected
+        popup.Apply_Buff_Item(202);   // the nice-zone boost, as the round applies the one its shot used
+        Assert.Equal(35f, InGameUI_ShotGauge.niceshot_zone_length);
+        popup.Reset_ItemUse();   // the next shot
+        Assert.Equal(25f, InGameUI_ShotGauge.niceshot_zone_length);
+    }
+
+    [Fact]
     public void AClubSkinSkillIsAskedOfTheServerAppliedOnceAShotAndTheUsesLeftShownWhenItIsOff()
     {
         GameManager gm = Round(new Vector3(0f, 0f, -150f));
