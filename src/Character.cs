@@ -289,7 +289,6 @@ public class Character : MonoBehaviour {
             {
                 bload = true;
             }
-            TakeOffPending( IndexSystem.GetCostumeType( index ) );
             m_putOnDic.Add( index, CostumeLoader.LoadCostumeRequest_Compressed( costumeData, bload ) );
         }
 
@@ -344,37 +343,6 @@ public class Character : MonoBehaviour {
         }
     }
 
-    // Drops pending loads whose slot conflicts with the given type, using the same slot rules as
-    // CostumeTakeOff.
-    private void TakeOffPending(eEquipType wantEquipType)
-    {
-        List<int> removelist = new List<int>();
-        foreach ( int key in m_putOnDic.Keys )
-        {
-            eEquipType eachType = IndexSystem.GetCostumeType( key );
-            if ( wantEquipType == eachType
-                || ( wantEquipType == eEquipType.CLOTH && ( eachType == eEquipType.CLOTH_UP || eachType == eEquipType.CLOTH_DOWN ) )
-                || ( ( wantEquipType == eEquipType.CLOTH_UP || wantEquipType == eEquipType.CLOTH_DOWN ) && eachType == eEquipType.CLOTH ) )
-            {
-                removelist.Add( key );
-            }
-        }
-        for ( int i = 0; i < removelist.Count; ++i )
-        {
-            CostumeLoadingRequest req = m_putOnDic[removelist[i]];
-            m_putOnDic.Remove( removelist[i] );
-            if ( req == null )
-            {
-                continue;
-            }
-            Destroy( req.costumeGameObject );
-            if ( req.abcr != null && req.abcr.isDone && req.abcr.assetBundle != null )
-            {
-                req.abcr.assetBundle.Unload( true );
-            }
-        }
-    }
-
     public void CostumeTakeOff(int index)
     {
         eEquipType comp_index = IndexSystem.GetCostumeType(index);
@@ -393,11 +361,12 @@ public class Character : MonoBehaviour {
         List<int> removelist = new List<int>();
         
 
-        Dictionary<int, Costume>.Enumerator enu = m_costumeDic.GetEnumerator();
+        // Costumes still loading are taken off by the same rules as the worn ones.
+        List<int> keys = new List<int>(m_costumeDic.Keys);
+        keys.AddRange(m_putOnDic.Keys);
         eEquipType eachType;
-        while(enu.MoveNext())
+        foreach (int index in keys)
         {
-            int index = enu.Current.Key;
             eachType = IndexSystem.GetCostumeType( index );
 
             if ( wantEquipType == eachType )
@@ -425,9 +394,15 @@ public class Character : MonoBehaviour {
         for( int i = 0; i < removelist.Count; ++i )
         {
             int currentIndex = removelist[i];
-            if (m_putOnDic.ContainsKey(currentIndex))
+            CostumeLoadingRequest req;
+            if (m_putOnDic.TryGetValue(currentIndex, out req))
             {
                 m_putOnDic.Remove(currentIndex);
+                Destroy(req.costumeGameObject);
+                if (req.abcr != null && req.abcr.isDone && req.abcr.assetBundle != null)
+                {
+                    req.abcr.assetBundle.Unload(true);
+                }
             }
 
             Costume costTemp = null;

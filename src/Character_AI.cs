@@ -399,35 +399,7 @@ public class Character_AI : MonoBehaviour
 		{
 			// Requests made while the object is inactive are passed as init loads.
 			bool bInit = !this.gameObject.activeSelf ? true : false;
-			TakeOffPending(IndexSystem.GetCostumeType(index));
 			m_putOnDic.Add(index, CostumeLoader.LoadCostumeRequest_Compressed(costumeData, bInit));
-		}
-	}
-
-	// Drops pending loads whose slot conflicts with the given type, by the same slot rules as
-	// CostumeTakeOff.
-	private void TakeOffPending(eEquipType costumeType)
-	{
-		List<int> removeCostumeIndex = new List<int>();
-		foreach(int i in m_putOnDic.Keys)
-		{
-			eEquipType pendingType = IndexSystem.GetCostumeType(i);
-			if(costumeType == pendingType ||
-				(costumeType == eEquipType.CLOTH && (pendingType == eEquipType.CLOTH_UP || pendingType == eEquipType.CLOTH_DOWN)) ||
-				((costumeType == eEquipType.CLOTH_UP || costumeType == eEquipType.CLOTH_DOWN) && pendingType == eEquipType.CLOTH))
-			{
-				removeCostumeIndex.Add(i);
-			}
-		}
-		for(int i = 0; i < removeCostumeIndex.Count; i++)
-		{
-			CostumeLoadingRequest request = m_putOnDic[removeCostumeIndex[i]];
-			m_putOnDic.Remove(removeCostumeIndex[i]);
-			Destroy(request.costumeGameObject);
-			if(request.abcr != null && request.abcr.isDone && request.abcr.assetBundle != null)
-			{
-				request.abcr.assetBundle.Unload(true);
-			}
 		}
 	}
 	
@@ -479,7 +451,10 @@ public class Character_AI : MonoBehaviour
 			
 		List<int> removeCostumeIndex = new List<int>();
 		
-		foreach(int i in m_costumeDic.Keys)
+		// Costumes still loading are taken off by the same rules as the worn ones.
+		List<int> keys = new List<int>(m_costumeDic.Keys);
+		keys.AddRange(m_putOnDic.Keys);
+		foreach(int i in keys)
 		{
 			eEquipType character_costumeType = IndexSystem.GetCostumeType(i);
 			if(costumeType == character_costumeType)
@@ -517,9 +492,15 @@ public class Character_AI : MonoBehaviour
 		{
 			int costumeIndex = removeCostumeIndex[i];
 			
-			if(m_putOnDic.ContainsKey(costumeIndex))
+			CostumeLoadingRequest request;
+			if(m_putOnDic.TryGetValue(costumeIndex, out request))
 			{
 				m_putOnDic.Remove(costumeIndex);
+				Destroy(request.costumeGameObject);
+				if(request.abcr != null && request.abcr.isDone && request.abcr.assetBundle != null)
+				{
+					request.abcr.assetBundle.Unload(true);
+				}
 			}
 			
 			Costume costume = null;
