@@ -48,13 +48,16 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 	/// </summary>
 	public void Activate()
 	{
-		Init_FeedBack_List ();
+		// The list is built on the first opening only; a later opening starts on another random tip.
+		if (this.tipFeedback.Count == 0)
+			Init_FeedBack_List ();
+		else
+			this.SetFeedback (UnityEngine.Random.Range(0, this.tipFeedback.Count));
 		this.gameObject.SetActive (true);
 	}
 	
 	private void Init_FeedBack_List()
 	{
-		// Item and indicator objects made by an earlier call are removed along with the lists.
 		ClearGameTipList ();
 		
 		List<GameTip> feedbackList = Global_GameTipTable.GetAllFeedBack ();
@@ -71,7 +74,6 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 			item.Init_Item(info, i);
 
 			UISprite round = Instantiate(this.sprite_round) as UISprite;
-			round.gameObject.SetActive(true);
 			round.transform.parent = this.round_grid.transform;
 			round.transform.localScale = Vector3.one;
 			round.name = string.Format("FeedBack_Item_Round{0}", i);
@@ -90,20 +92,6 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 	
 	private void ClearGameTipList()
 	{
-		foreach (UISprite oldRound in this.rounds)
-		{
-			oldRound.transform.parent = null;
-			Destroy(oldRound.gameObject);
-		}
-		for (int i = this.item_grid.transform.childCount - 1; i >= 0; --i)
-		{
-			Transform child = this.item_grid.transform.GetChild(i);
-			if (child != this.item.transform && child.GetComponent<Feedback_Item>() != null)
-			{
-				child.parent = null;
-				Destroy(child.gameObject);
-			}
-		}
 		this.tipFeedback.Clear();
 		this.rounds.Clear();
 	}
