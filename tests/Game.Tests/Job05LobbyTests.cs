@@ -71,8 +71,9 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         Assert.Equal((Localization.Get("EVENT_DESC_SUMMER"), Localization.Get("EVENTLIST_GOTO_SHOP")), (list.Text_EventDesc.text, list.Text_Excute.text));
     }
 
-    [Fact]
-    public void TheDaysFirstLobbySpinsTheDailyBonusToTheServersGoldThenShowsTheAttendanceReward()
+    /// <summary>A new player made on the server, its tutorial done on this device, logging in for the first time since
+    /// the game started.</summary>
+    static void FirstLoginOfTheDay()
     {
         ScreenRig.Reset();
         GameServerStandIn.Player.Current.Create(new CS_CreateNewPlayer { gameNickname = "Golfer",
@@ -81,6 +82,12 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
         DataManager.Save();
         CommonDataCenter.is_SocialAttendancePass = false;       // the first lobby since the game started
         Application.LoadLevel("Scene_Login");
+    }
+
+    [Fact]
+    public void TheDaysFirstLobbySpinsTheDailyBonusToTheServersGoldThenShowsTheAttendanceReward()
+    {
+        FirstLoginOfTheDay();
         Assert.True(Engine.RunUntil(() => PanelManager.GetPanel("Panel_DailyBonus") != null && PanelManager.PanelVisible("Panel_DailyBonus"), 30f));
         var daily = PanelManager.GetPanel("Panel_DailyBonus").GetComponent<Panel_DailyBonus>();
         Assert.True(ScreenRig.Tap(daily, "OnClick_RouletteStart"));     // spin
@@ -106,13 +113,7 @@ public class Job05LobbyTests : IClassFixture<GameServerFixture>
     [Fact]
     public void AnAttendanceThatGetsNoAnswerLeavesTheLobbyGoingOnToItsNewMailCheck()
     {
-        ScreenRig.Reset();
-        GameServerStandIn.Player.Current.Create(new CS_CreateNewPlayer { gameNickname = "Golfer",
-            customize = new CharacterCustomize { char_cd = CharacterCode.DEFAULT_GIRL, hair_preset = 1, face_preset = 1, skin_preset = 1, body_preset = 1 } });
-        DataManager.PutData_Byte("Golfer", 1);                 // its tutorial done on this device
-        DataManager.Save();
-        CommonDataCenter.is_SocialAttendancePass = false;       // the first lobby since the game started
-        Application.LoadLevel("Scene_Login");
+        FirstLoginOfTheDay();
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 30f));
         GameServerFixture.Answers(("LOBBY/CheckNewIcon", new SC_CheckNewIcon { mailCount = 2 }));   // and none to the attendance
         Assert.True(ScreenRig.Await("SOCIAL/Attendance"));
