@@ -162,7 +162,7 @@ public class ShopCostume_RandomPick : MonoBehaviour
 
         // When cash is short, the All and Costume buttons only show an error message, while the
         // Acc button offers to open the cash shop.
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AllDraw).buy_price)
+        if (AllDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AllDraw).buy_price)
         {
             PopupManager.ViewPopup1(Localization.Get("ERR_NOT_ENOUGH_CASH"), null, PopupColorType.Yellow, false);
             return;
@@ -175,7 +175,7 @@ public class ShopCostume_RandomPick : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BUY_COSTUME_BUTTON, 0f);
 
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_CostumeDraw).buy_price)
+        if (CostumeDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_CostumeDraw).buy_price)
         {
             PopupManager.ViewPopup1(Localization.Get("ERR_NOT_ENOUGH_CASH"), null, PopupColorType.Yellow, false);
             return;
@@ -188,7 +188,7 @@ public class ShopCostume_RandomPick : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BUY_COSTUME_BUTTON, 0f);
 
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AccDraw).buy_price)
+        if (AccDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AccDraw).buy_price)
         {
             PopupManager.ViewPopup2(Localization.Get("POPUP_CONFIRM_BUY_CASH"),
                 new System.Action(Panel_CashShop.BuyCashPopup),
