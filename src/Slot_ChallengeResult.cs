@@ -39,14 +39,15 @@ public class Slot_ChallengeResult : MonoBehaviour
     }
 
     /// <summary>
-    /// Iterates every essential mission, and the last one processed decides the color and target. A
-    /// non-shot mission after a shot mission resets the row to "-".
+    /// Iterates every essential mission. A non-shot mission only fills "-" when no shot target was
+    /// written yet, so an earlier shot mission survives a later unrelated one.
     /// </summary>
     private void SetShotCount(StageMissionProgressList missionProgress) {
         int curShotCount = GameManager.shot_count;
         Text_CurShotCount.text = string.Format(strFormatShotCount, curShotCount);
         if (missionProgress != null && missionProgress.missions != null) {
             var emission = MissionDataCenter.GetCurrentEssentialMission();
+            Text_TargetShotCount.text = string.Empty;
             for (int i = 0; i < emission.mission.Count; i++) {
                 var mission = emission.mission[i];
                 var progress = MissionDataCenter.GetMissionMinUnitProgress(emission, mission.missionCode);
@@ -61,8 +62,10 @@ public class Slot_ChallengeResult : MonoBehaviour
                     Text_TargetShotCount.text = string.Format(strFormatShotCount, targetNum);
                     break;
                     default:
-                    Text_CurShotCount.color = GetProgressColor(0, 0);
-                    Text_TargetShotCount.text = "-";
+                    if (Text_TargetShotCount.text.Equals(string.Empty)) {
+                        Text_CurShotCount.color = GetProgressColor(0, 0);
+                        Text_TargetShotCount.text = "-";
+                    }
                     break;
                 }
             }
@@ -84,6 +87,7 @@ public class Slot_ChallengeResult : MonoBehaviour
 
         if (missionProgress != null && missionProgress.missions != null) {
             var emission = MissionDataCenter.GetCurrentEssentialMission();
+            Text_TargetScore.text = string.Empty;
             for (int i = 0; i < emission.mission.Count; i++) {
                 var mission = emission.mission[i];
                 var progress = MissionDataCenter.GetMissionMinUnitProgress(emission, mission.missionCode);
@@ -95,8 +99,10 @@ public class Slot_ChallengeResult : MonoBehaviour
                     Text_TargetScore.text = string.Format(strFormatPoint, targetNum);
                     break;
                     default:
-                    Text_CurScore.color = GetProgressColor(0, 0);
-                    Text_TargetScore.text = "-";
+                    if (Text_TargetScore.text.Equals(string.Empty)) {
+                        Text_CurScore.color = GetProgressColor(0, 0);
+                        Text_TargetScore.text = "-";
+                    }
                     break;
                 }
             }
@@ -104,7 +110,7 @@ public class Slot_ChallengeResult : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the other rows, the default case only fills "-" when nothing was written yet, so an
+    /// Like the other rows, the default case only fills "-" when nothing was written yet, so an
     /// earlier matching mission survives a later unrelated one.
     /// </summary>
     private void SetProgress(StageMissionProgressList missionProgress) {
