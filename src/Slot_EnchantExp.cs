@@ -66,6 +66,7 @@ public class Slot_EnchantExp : MonoBehaviour
         Text_Exp.text = string.Format("{0} / {1}", (int)(Slider_CurrentExp.value * curNeedExp), curNeedExp);
 
         int used = (int)(Slider_CurrentExp.value * curNeedExp) - curExp;
+        curExp += used;
         curMaterialExp -= used;
         SetMaterialExp(curMaterialExp);
     }
