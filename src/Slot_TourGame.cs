@@ -131,10 +131,10 @@ public class Slot_TourGame : MonoBehaviour {
 				
 				this.Button_Go.isEnabled = true;
 				
-				// Only hours, minutes and seconds are shown, so whole days are dropped: 1 day 2 h
-				// left shows as 2 h.
+				// Only hours, minutes and seconds are shown, so whole days are counted into the hours:
+				// 1 day 2 h left shows as 26 h.
 				System.TimeSpan closeTimeSpan = this.targetTourInfo.close_time - Time_Handler.ServerTime;
-				this.Label_Button_Info.text = string.Format( Localization.Get("PVP_DESC_CLOSE_IN_TIME"), closeTimeSpan.Hours, closeTimeSpan.Minutes, closeTimeSpan.Seconds );
+				this.Label_Button_Info.text = string.Format( Localization.Get("PVP_DESC_CLOSE_IN_TIME"), (int)closeTimeSpan.TotalHours, closeTimeSpan.Minutes, closeTimeSpan.Seconds );
 				break;
 				
 			case eTourGameStatus.FINISHED:
