@@ -310,22 +310,27 @@ public class StageModeProcessor_AI : ModeProcessor_AI
             Vector3 putting_start_vec;
             string ground_tag = string.Empty;
 
-            // If stepBy_num passes Count, StepByInfo keeps the previous step, so the player
-            // replays the last position.
-            if (stepBy_num <= map_info.stepByInfo.Count)
+            // The hole's first shot, a replayed one's too, takes the first step. After that, OB,
+            // water or a failed shot keeps the same step, and any other result of the previous
+            // shot moves to the next one before the step is picked below.
+            if (GameManager_AI.shot_number == 1)
             {
-                StepByInfo = map_info.stepByInfo[stepBy_num];
+                stepBy_num = 1;
             }
-           
-            // OB, water or a failed shot keeps the same step. Any other result moves to the next
-            // one, but only from the following setup, because StepByInfo was already picked above.
-            if((GameManager_AI.shot_result==eShotResultType.OB)||(GameManager_AI.shot_result==eShotResultType.WATER_HAZARD)||(GameManager_AI.shot_result==eShotResultType.FAILED))
+            else if((GameManager_AI.shot_result==eShotResultType.OB)||(GameManager_AI.shot_result==eShotResultType.WATER_HAZARD)||(GameManager_AI.shot_result==eShotResultType.FAILED))
             {
 				// nothing
             }
             else
 			{
                 stepBy_num++;
+            }
+           
+            // If stepBy_num passes Count, StepByInfo keeps the previous step, so the player
+            // replays the last position.
+            if (stepBy_num <= map_info.stepByInfo.Count)
+            {
+                StepByInfo = map_info.stepByInfo[stepBy_num];
             }
             
 
