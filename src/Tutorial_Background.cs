@@ -246,6 +246,7 @@ public class Tutorial_Background : MonoBehaviour
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_LEFTMOVE:
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_FLAT_PRESS:
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_FLAT_GAUGE_UP:
+				case eTutorialState_Global.INGAME_STEP4_PUTTING_FLAT_GAUGE_STOP:
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_INCLINE_PRESS:
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_INCLINE_GAUGE_UP:
 				case eTutorialState_Global.INGAME_STEP4_PUTTING_INCLINE_GAUGE_STOP:
