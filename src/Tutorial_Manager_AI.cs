@@ -116,7 +116,7 @@ public class Tutorial_Manager_AI : MonoBehaviour {
     {
         UIPanel panel = PanelManager.GetPanel("Global_Tutorial_AI");
         if (panel == null)
-            panel = PanelManager.CreatePanel(Instance.obTutorial, "Global_Tutorial", true, eCameraType.POPUP);
+            panel = PanelManager.CreatePanel(Instance.obTutorial, "Global_Tutorial_AI", true, eCameraType.POPUP);
         Instance.is_tutorial = true;
         proc = panel.GetComponent<Tutorial_Processor_AI>();
         proc.Activate(eTutorialState_Global.STAGE_THEME_EFFECT_DESC_LOADING);
