@@ -39,8 +39,7 @@ public class totalScore : MonoBehaviour {
     }
 
     /// <summary>
-    /// total_index and total_cur_time are not reset here, so a second count on the same object
-    /// carries on from where the last one stopped.
+    /// total_index and total_cur_time are reset here, so every count starts from the last slot.
     /// </summary>
     public void playScore(int score, bool is_pvp_score = false)
     {
@@ -49,6 +48,9 @@ public class totalScore : MonoBehaviour {
         Img_TotalScore_Comma.gameObject.SetActive(false);
 
         ScoreAll = score;
+        total_indexMAX = Img_TotalScore.Length - 1;
+        total_index = total_indexMAX;
+        total_cur_time = 0.2f;
         isPVPScore = is_pvp_score;
         IsActivated = true;
         State = 1;
@@ -78,7 +80,7 @@ public class totalScore : MonoBehaviour {
             my_PresentScoreImg(ScoreAll);
 
             // scoring end end condition
-            if ((int)(ScoreAll / Mathf.Pow(10, total_indexMAX - total_index)) == 0)
+            if (total_index < 0 || (int)(ScoreAll / Mathf.Pow(10, total_indexMAX - total_index)) == 0)
             {
                 State = 2;
             }
