@@ -181,7 +181,7 @@ public class ShopCostume_RoulettePick : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BUY_COSTUME_BUTTON, 0f);
 
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AllDraw).buy_price)
+        if (AllDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AllDraw).buy_price)
         {
             PopupManager.ViewPopup1(Localization.Get("ERR_NOT_ENOUGH_CASH"), null, PopupColorType.Yellow, false);
             return;
@@ -194,7 +194,7 @@ public class ShopCostume_RoulettePick : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BUY_COSTUME_BUTTON, 0f);
 
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_CostumeDraw).buy_price)
+        if (CostumeDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_CostumeDraw).buy_price)
         {
             PopupManager.ViewPopup1(Localization.Get("ERR_NOT_ENOUGH_CASH"), null, PopupColorType.Yellow, false);
             return;
@@ -207,7 +207,7 @@ public class ShopCostume_RoulettePick : MonoBehaviour
     {
         SoundManager.PlayEffectSound(eEffectSound.BUY_COSTUME_BUTTON, 0f);
 
-        if (CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AccDraw).buy_price)
+        if (AccDrawCount <= 0 && CommonDataCenter.GetCASH() < Global_BuyItemTable.GetInfoByItemIndex(itemIndex_AccDraw).buy_price)
         {
             PopupManager.ViewPopup2(Localization.Get("POPUP_CONFIRM_BUY_CASH"),
                 new System.Action(Panel_CashShop.BuyCashPopup),
