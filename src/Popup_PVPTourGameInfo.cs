@@ -101,7 +101,7 @@ public class Popup_PVPTourGameInfo : MonoBehaviour
 
                 // 종료까지 남은시간 
                 TimeSpan remainTimeSpan = curInfo.close_time - Time_Handler.ServerTime;
-                Label_LeftTime.text = string.Format(Localization.Get("PVP_DESC_CLOSE_IN_TIME_NO_NEW_LINE"), remainTimeSpan.Hours, remainTimeSpan.Minutes, remainTimeSpan.Seconds);
+                Label_LeftTime.text = string.Format(Localization.Get("PVP_DESC_CLOSE_IN_TIME_NO_NEW_LINE"), (int)remainTimeSpan.TotalHours, remainTimeSpan.Minutes, remainTimeSpan.Seconds);
                 break;
 
             case Slot_TourGame.eTourGameStatus.FINISHED:
