@@ -348,16 +348,14 @@ public class StageModeProcessor : ModeProcessor
 			Vector3 start_pos;
 			string ground_tag = string.Empty;
 				
-			// When stepBy_num passes Count, StepByInfo keeps the last step, so the ball restarts
-			// there.
-			if (stepBy_num <= map_info.stepByInfo.Count)
+			// The hole's first shot, a replayed one's too, takes the first step. After that, OB,
+			// water hazard and failed shots repeat the same step, and any other result of the
+			// previous shot advances to the next step before it is picked below.
+			if (GameManager.shot_number == 1)
 			{
-				StepByInfo = map_info.stepByInfo[stepBy_num];
-				
+				stepBy_num = 1;
 			}
-			// OB, water hazard and failed shots repeat the same step. Any other result advances to
-			// the next step for the following setup.
-			if (GameManager.shot_result == Shared.eShotResultType.OB ||
+			else if (GameManager.shot_result == Shared.eShotResultType.OB ||
 			    GameManager.shot_result == Shared.eShotResultType.WATER_HAZARD ||
 			    GameManager.shot_result == Shared.eShotResultType.FAILED)
 			{
@@ -365,6 +363,13 @@ public class StageModeProcessor : ModeProcessor
 			else
 			{
 				stepBy_num++;
+			}
+			// When stepBy_num passes Count, StepByInfo keeps the last step, so the ball restarts
+			// there.
+			if (stepBy_num <= map_info.stepByInfo.Count)
+			{
+				StepByInfo = map_info.stepByInfo[stepBy_num];
+				
 			}
 			start_pos = Ground.IntersectPoint(StepByInfo.startPosX, StepByInfo.startPosZ, out ground_tag);
 
