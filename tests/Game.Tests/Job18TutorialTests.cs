@@ -100,6 +100,7 @@ public class Job18TutorialTests
             TapTo(putt);   // the flat putt, then the uphill one onto the shelf, then the downhill one from it
             Assert.True(UICamera.Press(hotspot));   // held, the gauge rises to the lesson's mark and stops there
             Assert.True(Engine.RunUntil(() => tutorial.GetState() == putt + 2, 10f));
+            Assert.NotEqual(new Rect(-1, 0, 1, 1), tutorial.obBackground.background.uvRect);   // the hotspot still lit, not the unlit overlay
             Assert.True(UICamera.Release(hotspot));
         }
         Assert.True(Ball.GetBallPos().y > 0.04f);   // putted from the shelf
