@@ -7,17 +7,6 @@ namespace Shared
 		private static readonly Random _global = new Random();
 		[ThreadStatic] private static Random _local;
 
-		public ThreadSafeRandom()
-		{
-			if (_local == null) {
-				int seed;
-				lock (_global) {
-					seed = _global.Next();
-				}
-				_local = new Random(seed);
-			}
-		}
-		
 		private static Random Local
 		{
 			get {
