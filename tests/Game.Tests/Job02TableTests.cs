@@ -167,8 +167,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
         Assert.Empty(ScreenRig.PopupTexts());
     }
 
-    [Fact]
-    public void TheMapsDownloadButtonFetchesAThemesMapsIntoTheSaveFolder()
+    static Popup_ResourceDownload MapsDownloadOpened()
     {
         ScreenRig.Reset();
         ScreenRig.Server();
@@ -176,7 +175,13 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
         Application.LoadLevel("Scene_GameChoice");
         Engine.RunFrames(3);
         Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
-        ResourceDown_Item theme = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>().parent.GetComponentInChildren<ResourceDown_Item>();
+        return PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>();
+    }
+
+    [Fact]
+    public void TheMapsDownloadButtonFetchesAThemesMapsIntoTheSaveFolder()
+    {
+        ResourceDown_Item theme = MapsDownloadOpened().parent.GetComponentInChildren<ResourceDown_Item>();
         Assert.True(ScreenRig.Tap(theme, "OnBtn_Download"));   // theme 110000's three maps, with the disk's room checked
         Popup2 ask = UnityEngine.Object.FindObjectOfType<Popup2>();
         Assert.NotNull(ask);   // asks, not refuses for want of room
@@ -188,13 +193,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ClosingTheMapsDownloadOnItsLastMapAndGoingOnFinishesIt()
     {
-        ScreenRig.Reset();
-        ScreenRig.Server();
-        ScreenRig.Tables();
-        Application.LoadLevel("Scene_GameChoice");
-        Engine.RunFrames(3);
-        Assert.True(ScreenRig.Tap(StageGlobal_Main.instance, "OnBtn_MapDownload"));
-        var popup = PanelManager.GetPanel("Panel_ResourceDownload").GetComponent<Popup_ResourceDownload>();
+        var popup = MapsDownloadOpened();
         Assert.True(ScreenRig.Tap(popup.parent.GetComponentInChildren<ResourceDown_Item>(), "OnBtn_Download"));
         Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
         Assert.True(Engine.RunUntil(() => popup.get_remained_map_num() == 0, 10f));   // the theme's last map on its way

@@ -84,16 +84,25 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() is Character c && c.character_code == CharacterCode.DEFAULT_GIRL && c.gameObject.activeSelf && !CharacterManager.isLoadingCostume(), 20f));   // the player's own, all in
     }
 
-    [Fact]
-    public void PVPRankingButtonRanksThePlayerAndItsFriendsByPrizeMoneyAndARankedUsersProfileShowsItsOwnCharacter()
+    static Panel_PVPRanking RankingOpened()
     {
         PVP_MainGlobal main = Job15PVPTests.Entered();
         Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
         Assert.True(ScreenRig.Await("RANKING/GetRanking"));
-        var panel = PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
-        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y).ToArray();
+        return PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
+    }
+
+    static RankingItem[] ShownRows(Panel_PVPRanking panel) => panel.wrapContentOther.GetComponentsInChildren<RankingItem>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y).ToArray();
+
+    static string Shown(RankingItem r) => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text);
+
+    [Fact]
+    public void PVPRankingButtonRanksThePlayerAndItsFriendsByPrizeMoneyAndARankedUsersProfileShowsItsOwnCharacter()
+    {
+        var panel = RankingOpened();
+        RankingItem[] rows = ShownRows(panel);
         Assert.Equal(new[] { "Albatross 1,200 icon_rank_01", "Birdie 500 icon_rank_02", "Golfer 300 icon_rank_03", "Condor 100 4" },
-            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text)));
+            rows.Select(Shown));
         Assert.Equal(string.Format("{0:n0}", 300), panel.myRanking.label_Prize.text);
 
         Assert.True(ScreenRig.Tap(rows[3], "OnClick_UserInfo"));   // Condor, of the player's sex
@@ -108,15 +117,12 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheRankingsDistanceCategoryKeepsThePlayersDistanceAndConnectingFacebookOnItsTabFetchesTheRanking()
     {
-        PVP_MainGlobal main = Job15PVPTests.Entered();
-        Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
-        Assert.True(ScreenRig.Await("RANKING/GetRanking"));
-        var panel = PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();
+        var panel = RankingOpened();
         Assert.True(ScreenRig.Tap(panel, "OnClick_ChangeRankingTab"));   // prize money -> the longest drive
         Assert.True(ScreenRig.Await("RANKING/GetRanking"));
-        RankingItem[] rows = panel.wrapContentOther.GetComponentsInChildren<RankingItem>().Where(r => r.gameObject.activeSelf).OrderBy(r => -r.transform.localPosition.y).ToArray();
+        RankingItem[] rows = ShownRows(panel);
         Assert.Equal(new[] { "Albatross 262 icon_rank_01", "Birdie 240 icon_rank_02", "Golfer 231 icon_rank_03", "Condor 198 4" },
-            rows.Select(r => r.label_Name.text + " " + r.label_Prize.text + " " + (r.sprite_Ranking.gameObject.activeSelf ? r.sprite_Ranking.spriteName : r.label_Ranking.text)));
+            rows.Select(Shown));
         Assert.Equal("231", panel.myRanking.label_Prize.text);   // the player's own drive, not its prize money
 
         Assert.True(ScreenRig.Tap(panel, "OnClick_Facebook"));
