@@ -3,7 +3,7 @@ using System;
 
 public class Popup1 : MonoBehaviour {
 
-	public GameObject PopupOriginator;	// from Popup1.2.cs (the same class, left out of the build)
+	public GameObject PopupOriginator;
 	public UILabel contentLabel;
 
 	private string m_panelName;
