@@ -7,7 +7,7 @@ using Xunit;
 
 // Job 9, the shop (Scene_ShopGlobal): Loader_ShopGlobal, ShopGlobal_Main, Panel_ShopNew and ShopNew_*, Panel_CashShop,
 // IAPManager; the store stand-in answers unpaid.
-public class Job09ShopTests : IClassFixture<GameServerFixture>
+public class ShopTests : IClassFixture<GameServerFixture>
 {
     /// <summary>A player made through the start's character creation (past the lobby's intro tutorial), in the lobby it goes on to.</summary>
     public static Panel_MainGlobal NewPlayerInLobby()

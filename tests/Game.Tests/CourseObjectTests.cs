@@ -6,7 +6,7 @@ using Xunit;
 
 // Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt, warps and pipes placed by
 // Flying_ItemManager from FlyingObjTable), through their collision handlers under the engine loop.
-public class Job21CourseObjectTests : IClassFixture<GameServerFixture>
+public class CourseObjectTests : IClassFixture<GameServerFixture>
 {
     static Ball NewBall(Vector3 at)
     {
@@ -114,7 +114,7 @@ public class Job21CourseObjectTests : IClassFixture<GameServerFixture>
         CommonDataCenter.m_StageModeData = new GARVEDEX.SC_EnterStageModeHoleCheck { error_info = new ErrorInfo(eErrorCode.ERR_WRONG_PARAMS, "") };
         // map, idx, x, y, z, type, sub type, visible, once, scale xyz, rotation xyz, reward
         var table = new FlyingObjTable();
-        table.SetContext(new Job20StoryTests.StoryFile { Text =
+        table.SetContext(new StoryTests.StoryFile { Text =
             "DATAROW\t701\t1\t0\t10\t0\t10\t2\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // warp in, to exit idx 2
             "DATAROW\t701\t2\t0\t5\t-40\t12\t15\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +    // warp out, launch speed 15
             "DATAROW\t701\t3\t20\t0\t0\t17\t4\t1\t0\t1\t1\t1\t0\t0\t0\t0\n" +     // pipe in, to exit idx 4
@@ -146,23 +146,23 @@ public class Job21CourseObjectTests : IClassFixture<GameServerFixture>
     [Fact]
     public void AStepsRoundMeetsEachCourseObjectOnTheTeeShotOfMap703()
     {
-        Panel_MainGlobal lobby = Job13StageTests.Lobby(3);
+        Panel_MainGlobal lobby = StageTests.Lobby(3);
         var theme = new Global_StageTheme { id = 110000 };
         theme.Add(new Global_StageLicence { id = 111000, progress = 2, steps = new Dictionary<string, Global_StageStep>() });   // step 111020: maps 702 and 703
         GameServerStandIn.Player.Current.progress["110000"] = theme;
         CommonDataCenter.SendPKGetStageProgress();
         Assert.True(ScreenRig.Await("GAME/GetStageProgress"));
-        Panel_SelectStep step = Job13StageTests.OpenLicence(lobby);
+        Panel_SelectStep step = StageTests.OpenLicence(lobby);
         Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
         GameManager gm = GameManager.instance;
-        Job14InGameTests.PlayHole(gm);   // map 702
+        InGameTests.PlayHole(gm);   // map 702
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
         Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance?.GetState() == InGameState.SHOT_STEP_1, 20f));
         gm = GameManager.instance;
         Assert.Equal(703, CommonDataCenter.Provider.CurrentMapID());
 
-        Job14InGameTests.PlayHole(gm, 1, InGameState.FLYING, InGameState.NICE_SHOT_FLYING);   // the tee shot, flying
+        InGameTests.PlayHole(gm, 1, InGameState.FLYING, InGameState.NICE_SHOT_FLYING);   // the tee shot, flying
         var winds = new HashSet<byte>();
         bool caught = false;
         Assert.True(Engine.RunUntil(() =>

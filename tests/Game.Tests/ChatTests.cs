@@ -4,7 +4,7 @@ using Xunit;
 
 // Job 8: chat: ChatConnector with PVPNetwork.ChatClient on the game server stand-in's chat socket, LobbyChat and the
 // lobby's chat line (Panel_MainGlobal).
-public class Job08ChatTests : IClassFixture<GameServerFixture>
+public class ChatTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The lobby with its chat popup's LobbyChat, the server info loaded.</summary>
     static LobbyChat Lobby(out Panel_MainGlobal main)
@@ -15,7 +15,7 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
             GameServerStandIn.Session.Asy = PacketEncrypt.GetAESKey();
             GameServerStandIn.Session.Compress = true;
         }
-        main = Job05LobbyTests.Open();
+        main = LobbyTests.Open();
         bool loaded = false;
         GameServerInfo.DoRequest(_ => loaded = true);
         Assert.True(Engine.RunUntil(() => loaded, 10f));
@@ -40,7 +40,7 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
             Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));
             Assert.Equal(1, ChatConnector.Instance.m_RecentlyChannelID);   // the channel the server gave
 
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 Say(chat, "hi badword");       // a shipped chat word
                 Assert.True(Engine.RunUntil(() => main.Label_Chat.text.Contains("hi"), 10f));
@@ -56,7 +56,7 @@ public class Job08ChatTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheChatPopupsCloseButtonHidesItOnceItsTweenEnds()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Chat"));
         Engine.RunFrames(2);
         Assert.True(PanelManager.PanelVisible("Main_LobbyChat"));

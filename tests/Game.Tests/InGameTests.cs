@@ -8,7 +8,7 @@ using Xunit;
 // Job 14: the in-game round (Scene_InGameGlobal): a step's round from its start on the map through its shots, scoreboards
 // and result back to the map (Loader_InGame, GameManager and its StateMachine, ModeFactory and ModeProcessor), Ball's and the
 // Caddie's states, the wind meter (InGameUI_WindMiter), score and hole result (NSUtils.GetShotName, HoleResult).
-public class Job14InGameTests : IClassFixture<GameServerFixture>
+public class InGameTests : IClassFixture<GameServerFixture>
 {
     /// <summary>
     /// The round's hit button pressed a frame after the gauge shows, as a player's finger presses it, held while the gauge's
@@ -56,7 +56,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void AStepsRoundWaitsForThePlayersShotsAndEndsOnItsResultAndTheMap()
     {
-        Panel_SelectStep step = Job13StageTests.OpenLicence(3);   // step 111010: maps 701 and 702, one tee peg
+        Panel_SelectStep step = StageTests.OpenLicence(3);   // step 111010: maps 701 and 702, one tee peg
         GameServerStandIn.Player.Current.userInfo.teepeg = 9;
         Assert.True(ScreenRig.Tap(step, "OnBtn_GameStart", step.Btn_StartStep.Btn_Go.GetComponent<UIButton>()));
         Assert.True(ScreenRig.Await("GAME/StartStage"));
@@ -114,7 +114,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ARoundLeftUnfinishedGoesOnAtItsHoleAndReplaysItsStoredShot()
     {
-        Job13StageTests.Lobby(3);
+        StageTests.Lobby(3);
         CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
         CommonDataCenter.m_TransitSceneData = new SC_TransitScene { scene_num = (byte)eTransitSceneType.GO_ON_STAGEMODE, mapOrder = 1 };   // the login's answer: left on its second hole
         CommonDataCenter.TransitScene();   // as the lobby's check for a game to go on with does
@@ -127,7 +127,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ARoundGoneOnWithReplaysTheShotItKeptAsItWasPlayed()
     {
-        Job13StageTests.Lobby(3);
+        StageTests.Lobby(3);
         CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
         var tee = new ShotProgress { power_gauge_amount = 0.8f, decided_shot_distance = 160f, is_perfect_shot = 1 };   // a perfect tee shot at 80 %
         CommonDataCenter.m_TransitSceneData = new SC_TransitScene { scene_num = (byte)eTransitSceneType.GO_ON_STAGEMODE, mapOrder = 1, shot_info = tee };
@@ -135,7 +135,7 @@ public class Job14InGameTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.PERFECT_SHOT, 20f));   // replayed as the perfect shot it was
         Assert.Equal(0.8f, GameManager.instance.ShotInfo.power_gauge_amount);
 
-        Job13StageTests.Lobby(3);
+        StageTests.Lobby(3);
         CommonDataCenter.m_userInfo.resentlyStageIndex = 111010;
         var putt = new ShotProgress { shot_angle = Mathf.PI, power_gauge_amount = 0.2f, decided_shot_distance = 5f };   // a putt at the cup
         putt.shot_init.shot_number = 2;

@@ -8,14 +8,14 @@ using Xunit;
 
 // Job 3: game-server requests: PacketManager.SendMsgAndWaitResponse with the packet JSON (LitJson, PacketEncrypt,
 // compression), the error reports and error popups, as the screens send through it.
-public class Job03RequestTests : IClassFixture<GameServerFixture>
+public class RequestTests : IClassFixture<GameServerFixture>
 {
     [Fact]
     public void TransitAfterLoginAsksForThePlayerItemListsAndEventsThenOpensTheSceneTheServerNames()
     {
         GameServerFixture.LoggedIn();
         UserInfo before = CommonDataCenter.m_userInfo;
-        string heard = Job02TableTests.Heard(() =>
+        string heard = TableTests.Heard(() =>
         {
             CommonDataCenter.SendTransitScene();
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_MainGlobal", 20f));

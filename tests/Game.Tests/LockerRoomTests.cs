@@ -4,7 +4,7 @@ using Xunit;
 
 // Job 10, the locker room and equipment (Scene_LockerRoom): Loader_LockerRoom, Panel_MainLockerRoom's tabs and new-item
 // markers, Panel_MainEquip's gear score, enchant stone count and club tutorial offer, Popup_BaseClubUpgrade's enchant.
-public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
+public class LockerRoomTests : IClassFixture<GameServerFixture>
 {
     static Panel_MainLockerRoom OpenLocker()
     {
@@ -24,7 +24,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     [Fact]
     public void LockerFromTheLobbyEnchantsAClubThroughItsUpgradePopupWithTheStonesHeld()
     {
-        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Panel_MainGlobal lobby = ShopTests.NewPlayerInLobby();
         DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial, which the costume tab offers first
         DataManager.Save();
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
@@ -73,7 +73,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     [Fact]
     public void LockerListsTheOwnedCostumesAndOneIsPickedToEnchant()
     {
-        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Panel_MainGlobal lobby = ShopTests.NewPlayerInLobby();
         DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume and enchant tutorials
         DataManager.PutData_Byte("TUTO_ENCHNAT_Golfer", 1);
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
@@ -97,7 +97,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Await("ITEM/EnchantClothesItem"));
         Assert.True(Engine.RunUntil(() => enchant.GradeChange.Text_CurrentLevel.text == "2", 10f));   // the enchanted top as answered, after the effect
         long top = card.GetSeq();
-        Job15PVPTests.Login();   // the next login: the top at its next level (the data file's 90 experience and the bottom's 10), the bottom gone
+        PVPTests.Login();   // the next login: the top at its next level (the data file's 90 experience and the bottom's 10), the bottom gone
         Assert.Equal((2, 0, 1234 - 100), ((int)CommonDataCenter.m_Inventory.GetClothesItem(top).instance.enchant_level, CommonDataCenter.m_Inventory.GetClothesItem(top).instance.current_exp, CommonDataCenter.GetGOLD()));
         Assert.DoesNotContain(CommonDataCenter.m_Inventory.GetPlayerClothesItems(), seq => CommonDataCenter.m_Inventory.GetClothesItem(seq).info.item_index == 24014);
         GameServerStandIn.Player.Load();
@@ -106,7 +106,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheSkinChangerBuysTheNextSkinForGemsAndPutsItOn()
     {
-        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Panel_MainGlobal lobby = ShopTests.NewPlayerInLobby();
         DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);   // past the costume tutorial
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
@@ -165,7 +165,7 @@ public class Job10LockerRoomTests : IClassFixture<GameServerFixture>
         byte[] image = { 1, 0, 0, 0, 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 40, 0, 0, 0, 30, 8, 6, 0, 0, 0, 0, 0, 0, 0 };
         NewPlayer();
         Panel_MainEquip equip = null;
-        Job02TableTests.Served(dir =>
+        TableTests.Served(dir =>
         {
             System.IO.File.AppendAllText(System.IO.Path.Combine(dir, "table", "ResourceVersion.txt"), "\nskin_1000_small\t1\t0\t1\t" + (image.Length - 4) + "\t3\t6\n");
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(dir, "game", "Dev", "resource", "image"));

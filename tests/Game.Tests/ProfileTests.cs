@@ -7,7 +7,7 @@ using Xunit;
 
 // Job 11, profile, records and ranking (Scene_ProfileInfo): Loader_ProfileInfo, Panel_ProfileInfo with Info_*, and
 // Panel_PVPRanking (the PVP lobby's ranking button) and its ranking order.
-public class Job11ProfileTests : IClassFixture<GameServerFixture>
+public class ProfileTests : IClassFixture<GameServerFixture>
 {
     static Panel_ProfileInfo OpenProfile(string nick)
     {
@@ -40,7 +40,7 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
     [Fact]
     public void OwnProfileFromTheLobbyShowsTheServersRecordsAndNoFriendRequest()
     {
-        Assert.True(ScreenRig.Tap(Job09ShopTests.NewPlayerInLobby(), "OnBtn_MyInfo"));
+        Assert.True(ScreenRig.Tap(ShopTests.NewPlayerInLobby(), "OnBtn_MyInfo"));
         Assert.True(ScreenRig.Await("RECORD/GetPersonalRecord"));
         Panel_ProfileInfo profile = PanelManager.GetPanel("Info_Main").GetComponent<Panel_ProfileInfo>();
         Assert.Equal(Localization.Get("MAIN_TITLE_BUTTON_MY_INFO"), profile.text_InfoName.text);
@@ -63,7 +63,7 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
     [Fact]
     public void AFriendsProfileFromTheFriendsListShowsItsOwnLevelGearScoreAndCharacterAndHomeIsTheLobbyAgain()
     {
-        Job15PVPTests.LoginToLobby();
+        PVPTests.LoginToLobby();
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>(), "OnBtn_Friend"));
         var friends = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
         Engine.RunFrames(3);   // it starts on the invite tab
@@ -86,7 +86,7 @@ public class Job11ProfileTests : IClassFixture<GameServerFixture>
 
     static Panel_PVPRanking RankingOpened()
     {
-        PVP_MainGlobal main = Job15PVPTests.Entered();
+        PVP_MainGlobal main = PVPTests.Entered();
         Assert.True(ScreenRig.Tap(main, "OnClick_Ranking"));
         Assert.True(ScreenRig.Await("RANKING/GetRanking"));
         return PanelManager.GetPanel("Panel_PVPRanking").GetComponent<Panel_PVPRanking>();

@@ -5,7 +5,7 @@ using Xunit;
 // Job 14: the in-game round's shot system (Scene_InGameGlobal), with the club the club changer hands over: the shot and
 // putt gauges, ShotPredictor's landing area, the putting guide ball (PuttingBallPredictor), Ball's launch and wind, the
 // boost item popup (InGame_Popup_Item) and the club skin's skills (InGameUI_SkillChanger).
-public class Job14ShotSystemTests : IClassFixture<GameServerFixture>
+public class ShotSystemTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The start's round scene on the shipped tables and step 111010, waiting at INIT for its hole, with a one-club bag (a
     /// test wood reaching 200 m, the shipped clubs having no putting guide) handed over by the club changer, the player's ball,

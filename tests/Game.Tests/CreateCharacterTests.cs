@@ -5,7 +5,7 @@ using Xunit;
 
 // Job 4: character creation (Scene_CreateCharacterGlobal): Loader_CreateCharacterGlobal, CreateCharacterGlobal_Main,
 // CreateCharacter_*, Btn_CreateCharacterOption, FaceMaker, Popup_TakeCaddie.
-public class Job04CreateCharacterTests : IClassFixture<GameServerFixture>
+public class CreateCharacterTests : IClassFixture<GameServerFixture>
 {
     static CreateCharacterGlobal_Main Open()
     {

@@ -6,12 +6,12 @@ using UnityEngine;
 using Xunit;
 
 // Job 6: the mailbox and gifts: Panel_MailBox, Popup_SendGift*.
-public class Job06MailboxTests : IClassFixture<GameServerFixture>
+public class MailboxTests : IClassFixture<GameServerFixture>
 {
     [Fact]
     public void LobbyMailButtonListsTheServersGiftsAndTakingGoldAddsItToTheTopMenu()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         CommonDataCenter.SetGOLD(GameServerStandIn.Player.Current.userInfo.gold);     // as the login left it: 1234
         var menu = GameObject.Find("CommonTopMenu").GetComponent<CommonTopMenuGlobal>();
         CommonTopMenuGlobal.UpdateTopMenu();
@@ -32,7 +32,7 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ANoticeReadInTheNoticeTabLeavesTheTab()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         CommonDataCenter.m_NoticeList = new System.Collections.Generic.List<NoticeInfo> { new NoticeInfo { seqNoticeID = 7, publishEndTime = DateTime.UtcNow.AddDays(3), contents = "Greens run fast today" } };   // as the login got it
         Assert.True(ScreenRig.Tap(main, "OnBtn_Mail"));
         Assert.True(ScreenRig.Await("MAIL/GetMailList"));
@@ -47,7 +47,7 @@ public class Job06MailboxTests : IClassFixture<GameServerFixture>
     [Fact]
     public void AGiftTakenAlreadyIsRefusedWithTheServersCodeAndLeavesTheGoldAsItWas()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         CommonDataCenter.SetGOLD(GameServerStandIn.Player.Current.userInfo.gold);     // as the login left it
         main.OnBtn_Mail();
         Assert.True(ScreenRig.Await("MAIL/GetMailList"));

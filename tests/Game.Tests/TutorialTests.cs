@@ -3,7 +3,7 @@ using Xunit;
 
 // Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel in the lobby, the map and the tutorial round,
 // Tutorial_Processor's steps, and the Popup_AskTutorial offer that PopupManager opens.
-public class Job18TutorialTests
+public class TutorialTests
 {
     /// <summary>The login's tutorial manager with its tutorial prefab, in a scene with its UI camera and popups, as the start
     /// builds them, for a player with this nickname and stars.</summary>
@@ -36,7 +36,7 @@ public class Job18TutorialTests
     [Fact]
     public void ANewPlayersLobbyIntroLeadsOnThroughTheMapToTheTutorialsFourLessonsEachOpenedFromTheMapAfterTheOneBeforeToItsResult()
     {
-        Job13StageTests.Lobby(0);   // a new player: no stars
+        StageTests.Lobby(0);   // a new player: no stars
         Assert.True(Engine.RunUntil(() => Tutorial_Processor.instance != null && Tutorial_Processor.instance.GetState() == eTutorialState_Global.INTRO_MAIN_INTRO, 10f));
         Assert.Equal(1, DataManager.GetData_Byte("Golfer"));   // marked before the intro plays
         Tutorial_Processor tutorial = TapTo(eTutorialState_Global.INTRO_MAIN_STARTBTNCLICK);
@@ -61,7 +61,7 @@ public class Job18TutorialTests
         TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY_INTRO);   // the ball lands, and the lesson goes on from where it rests
         Assert.True(GameManager.shot_start_pos.z > 100f);
         TapTo(eTutorialState_Global.INGAME_STEP1_USERPLAY);
-        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));   // the player's own shot, on the hit button
+        Assert.Equal(1, InGameTests.PlayHole(gm, 1));   // the player's own shot, on the hit button
         Assert.Equal(InGameState.PUTT_STEP_1, gm.GetState());   // on the green of map 704, as long as the lesson's shots
         Assert.False(Tutorial_Manager.Instance.is_tutorial);   // the lesson ended as it landed; the hole goes on as a round
 
@@ -73,7 +73,7 @@ public class Job18TutorialTests
         Drag(area, tutorial.landing_end_pos);   // the landing area dragged to the lesson's point
         Assert.Equal(tutorial.landing_end_pos.x, area.position.x, 1);
         TapTo(eTutorialState_Global.INGAME_STEP2_USERPLAY);   // its wind meter shown on the way
-        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));
+        Assert.Equal(1, InGameTests.PlayHole(gm, 1));
         Assert.Equal(eTutorialState_Global.INGAME_STEP2_ONGREEN, tutorial.GetState());   // landed on the green
         TapTo(eTutorialState_Global.NONE);   // its last line read, the lesson ends
 
@@ -85,7 +85,7 @@ public class Job18TutorialTests
         Assert.True(UICamera.Click(TapTo(eTutorialState_Global.INGAME_STEP3_BUNKER_SELECTBTN).obBtn.gameObject));   // the lit sand wedge
         TapTo(eTutorialState_Global.INGAME_STEP3_BUNKER_USERPLAY);
         Assert.Equal("SW", gm.InGameUI.ClubChanger.GetSelectedClub().short_name);
-        Assert.Equal(1, Job14InGameTests.PlayHole(gm, 1));   // out of the sand
+        Assert.Equal(1, InGameTests.PlayHole(gm, 1));   // out of the sand
         Assert.False(Tutorial_Manager.Instance.is_tutorial);   // the lesson ended as it landed
 
         gm = Next(gm, 901040);   // the putting lesson, its ball on the green
@@ -112,7 +112,7 @@ public class Job18TutorialTests
     /// to the map, and the tutorial licence's hole tapped and its next step started (none for 0): that lesson's round.</summary>
     static GameManager Next(GameManager gm, int step)
     {
-        Job14InGameTests.PlayHole(gm, 8, InGameState.SCOREBOARD_RESULT);
+        InGameTests.PlayHole(gm, 8, InGameState.SCOREBOARD_RESULT);
         var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
         Assert.True(Engine.RunUntil(() => result.btnObj[1].activeInHierarchy, 10f));
         Assert.Equal("ob_21", result.sprite_StageState.spriteName);   // cleared
@@ -148,7 +148,7 @@ public class Job18TutorialTests
     [Fact]
     public void TheLockersCostumeAndClubTutorialsRunTheirStepsAsTheirButtonsAreTapped()
     {
-        Panel_MainGlobal lobby = Job09ShopTests.NewPlayerInLobby();
+        Panel_MainGlobal lobby = ShopTests.NewPlayerInLobby();
         Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
         Engine.RunFrames(3);

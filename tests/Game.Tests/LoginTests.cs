@@ -8,7 +8,7 @@ using Xunit;
 
 // Job 1: start and login (Scene_Login): Loader_Login, StartLogo, Login_Main, AppManager with its AppProcessor,
 // GameServerInfo, Panel_Agreement, Popup_UpdateNotice and the language choice.
-public class Job01LoginTests : IClassFixture<GameServerFixture>
+public class LoginTests : IClassFixture<GameServerFixture>
 {
     [Fact]
     public void LoginSceneAsTheStartBuildsItRunsToTheLoginWaitAgainstTheServer()
@@ -44,9 +44,9 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ACostumePutOnInTheLockerIsWornAtTheNextLoginAndTakenOffThere()
     {
-        Job15PVPTests.LoginToLobby();
+        PVPTests.LoginToLobby();
         Shared.ItemInstance top = GameServerStandIn.Player.Current.Give(12001, 1);   // a second of the girl's tops, held by the next login
-        Job15PVPTests.Login();
+        PVPTests.Login();
         Application.LoadLevel("Scene_LockerRoom");
         Engine.RunFrames(3);
         var info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
@@ -54,7 +54,7 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));
         Assert.True(ScreenRig.Await("ITEM/PutOnItem"));
 
-        Job15PVPTests.Login();
+        PVPTests.Login();
         Assert.Equal(top.item_seq, CommonDataCenter.m_currentCharacterInstance.cloth_up.seq);
         Application.LoadLevel("Scene_LockerRoom");
         Engine.RunFrames(3);
@@ -143,7 +143,7 @@ public class Job01LoginTests : IClassFixture<GameServerFixture>
         GameServerInfo.clientInfo.ClientType = "Release";      // a release build first asks the CDN for table_version.txt
         try
         {
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 TableLoader.Instance.LoadTableStart();
                 Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Contains(Localization.Get("ERR_TABLE_NETWORK_FAIL")), 20f));

@@ -9,7 +9,7 @@ using Xunit;
 // Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
 // PVPNetwork.PVPClient on the game server stand-in's PVP socket, the match's round (PvpModeProcessor and its order draw),
 // and the lobby's records, rankings, missions and friendly room.
-public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
+public class PVPTests : IClassFixture<GameServerFixture>, IDisposable
 {
     /// <summary>
     /// The start's login run through to the lobby for the server's player, made a character that has stars (past the first-play
@@ -58,7 +58,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
         CommonDataCenter.SetGOLD(1234);   // the assets the login leaves (files/player.json): the entrance fees paid
         CommonDataCenter.SetTEEPEG(10);
         bool loaded = false;
-        Job02TableTests.Served(change ?? (_ => { }), () =>
+        TableTests.Served(change ?? (_ => { }), () =>
         {
             GameServerInfo.DoRequest(_ => loaded = true);
             Assert.True(Engine.RunUntil(() => loaded, 10f));
@@ -77,7 +77,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
         bool won = false;
         try
         {
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 Assert.True(ScreenRig.Tap(main, "OnClick_3HoleStart"));
                 Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_InGameGlobal", 20f));   // the bot's after three seconds
@@ -103,12 +103,12 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
                         else if (next())
                             Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
                         else
-                            strokes += Job14InGameTests.PlayHole(gm, 1, InGameState.SCOREBOARD, InGameState.PVP_USER_SHOT_SCENE);
+                            strokes += InGameTests.PlayHole(gm, 1, InGameState.SCOREBOARD, InGameState.PVP_USER_SHOT_SCENE);
                     }
                     var board = PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>();
                     Assert.Equal(hole, board.UserRanks[0].label_Holes.SkipLast(2).Count(l => l.text != "-"));   // a cell a hole, before the total and points: the holes played
                     Assert.True(board.UserRanks[0].sprite_CurrentHoles[hole - 1].gameObject.activeSelf);   // the hole just played
-                    if (hole == 1) Job14InGameTests.Revealed(board, 2);   // the player's row and the bot's
+                    if (hole == 1) InGameTests.Revealed(board, 2);   // the player's row and the bot's
                     Assert.True(ScreenRig.Tap(board, "OnClick_Next"));
                     Assert.True(Engine.RunUntil(next, 20f));
                     Assert.True(ScreenRig.Tap(progress, "OnBtn_Next"));
@@ -159,7 +159,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
 
             var match = PanelManager.GetPanel("Popup_PVPMatch").GetComponent<PVP_Popup_Match>();
             Assert.Equal(Localization.Get("PVP_MATCH_DESC"), match.labelTexts[0].text);
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 match.OnClick_SearchCancel();
                 Engine.RunUntil(() => false, 0.5f);
@@ -179,7 +179,7 @@ public class Job15PVPTests : IClassFixture<GameServerFixture>, IDisposable
             main.OnClick_3HoleStart();
             Assert.True(Engine.RunUntil(() => PanelManager.PanelVisible("Popup_PVPMatch"), 15f));
             PVPNetwork.PVPClient dropped = PVPConnector.Instance.m_PVPClient;
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 dropped.Disconnect(false);
                 Assert.True(Engine.RunUntil(() => PVPConnector.Instance.m_PVPClient != dropped && PVPConnector.Instance.m_Initialized, 10f));

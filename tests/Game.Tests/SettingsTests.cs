@@ -4,7 +4,7 @@ using Xunit;
 // Job 12, the settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
 // server on close, channel linking through AppManager/AppProcessor.ConnectToChannel, and the licence view (Popup_License
 // on the stage map), whose licence check stays in force.
-public class Job12SettingsTests : IClassFixture<GameServerFixture>
+public class SettingsTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The lobby with its settings panel, opened as the lobby's settings button does, for a logged-in player past the
     /// lobby's intro tutorial.</summary>

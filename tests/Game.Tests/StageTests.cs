@@ -5,7 +5,7 @@ using Xunit;
 
 // Job 13, stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start and MissionDataCenter's
 // mission progress.
-public class Job13StageTests
+public class StageTests
 {
     [Fact]
     public void StageMapRunsItsEntryStepsShowsTheLastNewLockerKindAndAsksForNewMail()

@@ -7,14 +7,14 @@ using Xunit;
 
 // Job 7: friends and social: Popup_FriendsInfo*, Slot_Friend*, Popup_InviteSocialFriends,
 // Social_Manager, Popup_MiniProfile.
-public class Job07FriendsTests : IClassFixture<GameServerFixture>
+public class FriendsTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The lobby's friends popup on its list tab.</summary>
     static Popup_FriendsInfo_FriendsList FriendsList()
     {
         Localization.LoadCSV(File.ReadAllBytes(Path.Combine(GameServerStandIn.Program.Files, "lang-additional.csv")), true);   // the served texts
         Localization.language = "English";
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
         var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
         Assert.True(info.gameObject.activeSelf);
@@ -41,7 +41,7 @@ public class Job07FriendsTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheAddTabListsTheWaitingFriendAndAcceptingMakesHimAFriend()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Friend"));
         var info = PanelManager.GetPanel("Popup_FriendsInfo").GetComponent<Popup_FriendsInfo>();
         Engine.RunFrames(3);                // it starts on the invite tab

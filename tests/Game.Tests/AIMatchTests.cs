@@ -8,12 +8,12 @@ using Xunit;
 // Job 19: the AI match (Scene_InGameGlobal_AI) from the lobby's AI button: Loader_InGame_AI, GameManager_AI with
 // ModeFactory_AI picking AIModeProcessor, AutoGameManager's auto shot, and AIGameManager, the bot that plays it
 // (AutoPlaySequence is tested with job 20's cut-scene).
-public class Job19AIMatchTests : IClassFixture<GameServerFixture>
+public class AIMatchTests : IClassFixture<GameServerFixture>
 {
     [Fact]
     public void TheLobbysAIMatchDrawsAnOpponentAndAMapAndPlaysToTheFirstShotWhoseAutoButtonsWorkTheAIRound()
     {
-        Job15PVPTests.LoginToLobby();
+        PVPTests.LoginToLobby();
         var main = PanelManager.GetPanel("Main_Main").GetComponent<Panel_MainGlobal>();
         CommonDataCenter.lastAiNick = "Birdie";   // the last match's opponent is not drawn again
         try
@@ -73,7 +73,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheStepPanelsBotEditingRoundSendsTheBotsTypedAtItsResultToTheServerWithTheEndOfTheGame()
     {
-        Panel_SelectStep step = Job13StageTests.OpenLicence(3);   // step 111010: maps 701 and 702
+        Panel_SelectStep step = StageTests.OpenLicence(3);   // step 111010: maps 701 and 702
         try
         {
             Assert.True(ScreenRig.Tap(step, "OnBtn_EditBotData"));
@@ -84,7 +84,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             for (int hole = 0; hole < 2; hole++)   // each hole played to its board, and on
             {
                 Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.GetState() == InGameState.SHOT_STEP_1, 20f));
-                Job14InGameTests.PlayHole(GameManager.instance);
+                InGameTests.PlayHole(GameManager.instance);
                 Assert.True(ScreenRig.Tap(PanelManager.GetPanel("InGame_Scoreboard3").GetComponent<Panel_Scoreboard>(), "OnClick_Next"));
             }
             var result = PanelManager.GetPanel("InGameUI_StageResult").GetComponent<InGameUI_StageResult>();
@@ -93,7 +93,7 @@ public class Job19AIMatchTests : IClassFixture<GameServerFixture>
             Assert.Equal(new[] { "1H 701", "2H 702" }, rows.Select(r => r.label_order.text + " " + r.label_mapId.text));
             (rows[0].input_seq.text, rows[0].input_desc.text, rows[1].input_seq.text, rows[1].input_desc.text) = ("7", "short", "8", "long");
             Assert.DoesNotContain("GAME/EndGame", ScreenRig.Requests);   // the round's end waits for them
-            string heard = Job02TableTests.Heard(() =>
+            string heard = TableTests.Heard(() =>
             {
                 Assert.True(ScreenRig.Tap(result, "OnBtn_SaveBotData"));
                 Assert.True(ScreenRig.Await("GAME/EndGame"));

@@ -7,7 +7,7 @@ using Xunit;
 
 // Job 5: the lobby (Scene_MainGlobal): Loader_MainGlobal, Panel_MainGlobal, CommonTopMenuGlobal, attendance and daily
 // bonus, events and notices, level and VIP, achievements, credits.
-public class Job05LobbyTests : IClassFixture<GameServerFixture>
+public class LobbyTests : IClassFixture<GameServerFixture>
 {
     /// <summary>The lobby as the start builds it after the login (the shipped tables read), for a player named Golfer on both
     /// sides.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 // Job 20: story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript (from a licence's hole on the
 // map), StoryScriptUI pages, and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
-public class Job20StoryTests
+public class StoryTests
 {
     internal class StoryFile : IScriptContext   // a table file's text, as TableLoader hands it over (job 21 loads its course with it)
     {
@@ -42,7 +42,7 @@ public class Job20StoryTests
     [Fact]
     public void ALicencesFirstVisitFromItsHoleTellsItsStoryPageByPageAndIsMarked()
     {
-        Job13StageTests.OpenLicence(3);   // licence 111000, whose shipped story has a small and a big page
+        StageTests.OpenLicence(3);   // licence 111000, whose shipped story has a small and a big page
         StoryScriptManager m = StoryScriptManager.Instance;
         Panel_StoryScript panel = m.GetStoryPanel();
         Assert.True(m.IsStoryActive());
@@ -64,7 +64,7 @@ public class Job20StoryTests
     [Fact]
     public void TheSettingsIntroAgainButtonPlaysTheIntroStory()
     {
-        Panel_MainGlobal main = Job05LobbyTests.Open();
+        Panel_MainGlobal main = LobbyTests.Open();
         Assert.True(ScreenRig.Tap(main, "OnBtn_Setting"));
         Engine.RunFrames(2);
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Panel_MainSetting").GetComponent<Panel_MainSetting>().mainSetting_Game, "OnBtn_IntroAgain"));
@@ -129,7 +129,7 @@ public class Job20StoryTests
     [Fact]
     public void TheLobbysEditButtonPicksAStoryFromTheEditorsRowsAndPlaysIt()
     {
-        Assert.True(ScreenRig.Tap(Job05LobbyTests.Open(), "OnBtn_ShowEditUI"));
+        Assert.True(ScreenRig.Tap(LobbyTests.Open(), "OnBtn_ShowEditUI"));
         Engine.Step();
         Panel_StoryScript panel = StoryScriptManager.Instance.GetStoryPanel();
         StoryEditUI edit = panel.EditUI;
@@ -179,7 +179,7 @@ public class Job20StoryTests
         log.transform.SetParent(line.transform, false);
         log.FireTime = 0.2f;
         log.message = "cut-scene marker 7";
-        string heard = Job02TableTests.Heard(() =>
+        string heard = TableTests.Heard(() =>
         {
             seq.Play();
             Engine.RunFrames(20);

@@ -9,7 +9,7 @@ using Xunit;
 
 // Job 2: tables and resources: TableLoader (with TableCryptoGraphy), ResourceDownloadManager, ResourceManager, CDNImageDrawer and
 // DataManager, as the login (Login_Main) runs them against the game server stand-in's CDN.
-public class Job02TableTests : IClassFixture<GameServerFixture>
+public class TableTests : IClassFixture<GameServerFixture>
 {
     static readonly FieldInfo loginState = typeof(Login_Main).GetField("_loginState", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -102,7 +102,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     public void AReloadOfABundleLackingATableKeepsTheRowsTheGameHadOfIt()
     {
         ScreenRig.Reset();
-        Job13StageTests.Lobby(3);
+        StageTests.Lobby(3);
         GlobalMapInfo map = Global_MapTable.GetGlobalMapInfo(701);
         Without("Global_Map.txt", () =>
         {
@@ -209,7 +209,7 @@ public class Job02TableTests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheNextLobbyReadsTheCharactersClubFromTheSavedFile()
     {
-        string first = Heard(() => Job09ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
+        string first = Heard(() => ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
         Assert.Contains("/resource/club/android/M_Basic_wd.kkr", first);
         Assert.True(DataManager.LoadFile("resource/club/M_Basic_wd.kkr", out _, false));
         string root = Application.rootFolder;
