@@ -5,9 +5,9 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 19: the AI match (Scene_InGameGlobal_AI) from the lobby's AI button: Loader_InGame_AI, GameManager_AI with
+// The AI match (Scene_InGameGlobal_AI) from the lobby's AI button: Loader_InGame_AI, GameManager_AI with
 // ModeFactory_AI picking AIModeProcessor, AutoGameManager's auto shot, and AIGameManager, the bot that plays it
-// (AutoPlaySequence is tested with job 20's cut-scene).
+// (AutoPlaySequence is tested with the story cut-scene's tests).
 public class AIMatchTests : IClassFixture<GameServerFixture>
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using Shared;
 using Xunit;
 
-// Job 8: chat packets (ChatServer.ChatPacket), ChatClient on the socket, and the chat word filter (ProhibitChatWordTable).
+// Chat packets (ChatServer.ChatPacket), ChatClient on the socket, and the chat word filter (ProhibitChatWordTable).
 public class ChatPacketTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 8: chat: ChatConnector with PVPNetwork.ChatClient on the game server stand-in's chat socket, LobbyChat and the
+// Chat: ChatConnector with PVPNetwork.ChatClient on the game server stand-in's chat socket, LobbyChat and the
 // lobby's chat line (Panel_MainGlobal).
 public class ChatTests : IClassFixture<GameServerFixture>
 {

@@ -4,7 +4,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 21: the course objects that act on the ball (Inhaler, Fan, ConveyorBelt, warps and pipes placed by
+// The course objects that act on the ball (Inhaler, Fan, ConveyorBelt, warps and pipes placed by
 // Flying_ItemManager from FlyingObjTable), through their collision handlers under the engine loop.
 public class CourseObjectTests : IClassFixture<GameServerFixture>
 {

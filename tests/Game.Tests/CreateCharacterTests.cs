@@ -3,7 +3,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 4: character creation (Scene_CreateCharacterGlobal): Loader_CreateCharacterGlobal, CreateCharacterGlobal_Main,
+// Character creation (Scene_CreateCharacterGlobal): Loader_CreateCharacterGlobal, CreateCharacterGlobal_Main,
 // CreateCharacter_*, Btn_CreateCharacterOption, FaceMaker, Popup_TakeCaddie.
 public class CreateCharacterTests : IClassFixture<GameServerFixture>
 {

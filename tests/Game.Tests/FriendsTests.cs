@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 7: friends and social: Popup_FriendsInfo*, Slot_Friend*, Popup_InviteSocialFriends,
+// Friends and social: Popup_FriendsInfo*, Slot_Friend*, Popup_InviteSocialFriends,
 // Social_Manager, Popup_MiniProfile.
 public class FriendsTests : IClassFixture<GameServerFixture>
 {

@@ -2,7 +2,7 @@ using BelmeLia;
 using UnityEngine;
 using Xunit;
 
-// Job 22: the game logs (BelmeLiaManager with the BelmeLia bodies), sent through the NMLog SDK stand-in.
+// The game logs (BelmeLiaManager with the BelmeLia bodies), sent through the NMLog SDK stand-in.
 public class GameLogTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 21: GoldCoin, a course object run by the StateMachine that GameManager, Ball and the camera share (job 14), under the engine loop.
+// GoldCoin, a course object run by the StateMachine that GameManager, Ball and the camera share in the in-game round, under the engine loop.
 public class GoldCoinTests
 {
     [Fact]

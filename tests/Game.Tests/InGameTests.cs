@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the in-game round (Scene_InGameGlobal): a step's round from its start on the map through its shots, scoreboards
+// The in-game round (Scene_InGameGlobal): a step's round from its start on the map through its shots, scoreboards
 // and result back to the map (Loader_InGame, GameManager and its StateMachine, ModeFactory and ModeProcessor), Ball's and the
 // Caddie's states, the wind meter (InGameUI_WindMiter), score and hole result (NSUtils.GetShotName, HoleResult).
 public class InGameTests : IClassFixture<GameServerFixture>

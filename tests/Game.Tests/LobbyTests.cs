@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the lobby (Scene_MainGlobal): Loader_MainGlobal, Panel_MainGlobal, CommonTopMenuGlobal, attendance and daily
+// The lobby (Scene_MainGlobal): Loader_MainGlobal, Panel_MainGlobal, CommonTopMenuGlobal, attendance and daily
 // bonus, events and notices, level and VIP, achievements, credits.
 public class LobbyTests : IClassFixture<GameServerFixture>
 {

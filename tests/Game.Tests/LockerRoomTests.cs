@@ -2,7 +2,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 10, the locker room and equipment (Scene_LockerRoom): Loader_LockerRoom, Panel_MainLockerRoom's tabs and new-item
+// The locker room and equipment (Scene_LockerRoom): Loader_LockerRoom, Panel_MainLockerRoom's tabs and new-item
 // markers, Panel_MainEquip's gear score, enchant stone count and club tutorial offer, Popup_BaseClubUpgrade's enchant.
 public class LockerRoomTests : IClassFixture<GameServerFixture>
 {

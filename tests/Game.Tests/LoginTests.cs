@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 1: start and login (Scene_Login): Loader_Login, StartLogo, Login_Main, AppManager with its AppProcessor,
+// Start and login (Scene_Login): Loader_Login, StartLogo, Login_Main, AppManager with its AppProcessor,
 // GameServerInfo, Panel_Agreement, Popup_UpdateNotice and the language choice.
 public class LoginTests : IClassFixture<GameServerFixture>
 {

@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 6: the mailbox and gifts: Panel_MailBox, Popup_SendGift*.
+// The mailbox and gifts: Panel_MailBox, Popup_SendGift*.
 public class MailboxTests : IClassFixture<GameServerFixture>
 {
     [Fact]

@@ -12,7 +12,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 15: PVP packets (PVPServer.PVPPacket) and PVPClient over the NetLib socket framing, which chat (job 8) shares.
+// PVP packets (PVPServer.PVPPacket) and PVPClient over the NetLib socket framing, which chat shares.
 public class PVPPacketTests : IClassFixture<GameServerFixture>
 {
     /// <summary>Two connected loopback sockets: the game's end and the server's end.</summary>

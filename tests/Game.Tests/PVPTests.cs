@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 15: PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
+// PVP (Scene_PVPMainGlobal): Loader_PVPMainGlobal, PVP_MainGlobal and PVP_Popup_Match with PVPConnector and
 // PVPNetwork.PVPClient on the game server stand-in's PVP socket, the match's round (PvpModeProcessor and its order draw),
 // and the lobby's records, rankings, missions and friendly room.
 public class PVPTests : IClassFixture<GameServerFixture>, IDisposable

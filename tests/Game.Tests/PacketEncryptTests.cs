@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 24: the packet cipher that every request and answer goes through.
+// The packet cipher that every request and answer goes through.
 public class PacketEncryptTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using LitJson;
 using Shared;
 using Xunit;
 
-// Job 3: the packet JSON every game-server request and answer goes through (LitJson with PacketEncrypt and compression).
+// The packet JSON every game-server request and answer goes through (LitJson with PacketEncrypt and compression).
 public class PacketJsonTests
 {
     static SC_GetRecordDetail Records()

@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 11, profile, records and ranking (Scene_ProfileInfo): Loader_ProfileInfo, Panel_ProfileInfo with Info_*, and
+// Profile, records and ranking (Scene_ProfileInfo): Loader_ProfileInfo, Panel_ProfileInfo with Info_*, and
 // Panel_PVPRanking (the PVP lobby's ranking button) and its ranking order.
 public class ProfileTests : IClassFixture<GameServerFixture>
 {

@@ -7,7 +7,7 @@ using System.Text;
 using GALSATO;
 using Xunit;
 
-// Job 24 (protected values, local crypto) and job 2 (table and asset decryption).
+// Protected values and local crypto, and the table and asset decryption.
 public class ProtectedValueTests
 {
     static void RoundTrips<T>(params T[] values) where T : IConvertible

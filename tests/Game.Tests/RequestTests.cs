@@ -6,7 +6,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 3: game-server requests: PacketManager.SendMsgAndWaitResponse with the packet JSON (LitJson, PacketEncrypt,
+// Game-server requests: PacketManager.SendMsgAndWaitResponse with the packet JSON (LitJson, PacketEncrypt,
 // compression), the error reports and error popups, as the screens send through it.
 public class RequestTests : IClassFixture<GameServerFixture>
 {

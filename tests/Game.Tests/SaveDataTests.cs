@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 2 (DataManager, the device save file) and job 24 (MyCryptoGraphy, which seals it).
+// DataManager (the device save file) and MyCryptoGraphy, which seals it.
 public class SaveDataTests : IDisposable
 {
     readonly string root = Application.rootFolder;

@@ -1,7 +1,7 @@
 using Shared;
 using Xunit;
 
-// Job 24 names NSUtils; these are its rules that the in-game round (job 14) scores and times shots by.
+// NSUtils: its rules that the in-game round scores and times shots by.
 public class ScoreRuleTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 12, the settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
+// The settings: Panel_MainSetting and MainSetting_*, options saved through DataManager and sent to the game
 // server on close, channel linking through AppManager/AppProcessor.ConnectToChannel, and the licence view (Popup_License
 // on the stage map), whose licence check stays in force.
 public class SettingsTests : IClassFixture<GameServerFixture>

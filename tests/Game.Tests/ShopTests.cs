@@ -5,7 +5,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 9, the shop (Scene_ShopGlobal): Loader_ShopGlobal, ShopGlobal_Main, Panel_ShopNew and ShopNew_*, Panel_CashShop,
+// The shop (Scene_ShopGlobal): Loader_ShopGlobal, ShopGlobal_Main, Panel_ShopNew and ShopNew_*, Panel_CashShop,
 // IAPManager; the store stand-in answers unpaid.
 public class ShopTests : IClassFixture<GameServerFixture>
 {

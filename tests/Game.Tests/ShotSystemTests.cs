@@ -2,7 +2,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the in-game round's shot system (Scene_InGameGlobal), with the club the club changer hands over: the shot and
+// The in-game round's shot system (Scene_InGameGlobal), with the club the club changer hands over: the shot and
 // putt gauges, ShotPredictor's landing area, the putting guide ball (PuttingBallPredictor), Ball's launch and wind, the
 // boost item popup (InGame_Popup_Item) and the club skin's skills (InGameUI_SkillChanger).
 public class ShotSystemTests : IClassFixture<GameServerFixture>

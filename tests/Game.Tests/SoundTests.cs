@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 23: SoundManager (music, fade-out, the player's sound settings), SoundBundle (effect clips by number, caddie voices), SoundLoader.
+// SoundManager (music, fade-out, the player's sound settings), SoundBundle (effect clips by number, caddie voices), SoundLoader.
 public class SoundTests : IDisposable
 {
     readonly string root = Application.rootFolder;

@@ -3,7 +3,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 13, stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start and MissionDataCenter's
+// Stage mode (Scene_GameChoice): StageGlobal_Main's entry steps, Panel_SelectStep's game start and MissionDataCenter's
 // mission progress.
 public class StageTests
 {

@@ -3,11 +3,11 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 20: story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript (from a licence's hole on the
-// map), StoryScriptUI pages, and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, job 19).
+// Story scripts: Global_StoryScriptTable, StoryScriptManager opening Panel_StoryScript (from a licence's hole on the
+// map), StoryScriptUI pages, and the US* sequencer events a cut-scene fires (started by AutoPlaySequence, as in the AI match).
 public class StoryTests
 {
-    internal class StoryFile : IScriptContext   // a table file's text, as TableLoader hands it over (job 21 loads its course with it)
+    internal class StoryFile : IScriptContext   // a table file's text, as TableLoader hands it over (the course objects' tests load their course with it)
     {
         public string Text;
         public string PhysicalPath => "";

@@ -7,7 +7,7 @@ using Shared;
 using UnityEngine;
 using Xunit;
 
-// Job 2: tables and resources: TableLoader (with TableCryptoGraphy), ResourceDownloadManager, ResourceManager, CDNImageDrawer and
+// Tables and resources: TableLoader (with TableCryptoGraphy), ResourceDownloadManager, ResourceManager, CDNImageDrawer and
 // DataManager, as the login (Login_Main) runs them against the game server stand-in's CDN.
 public class TableTests : IClassFixture<GameServerFixture>
 {

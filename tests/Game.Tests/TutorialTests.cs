@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 18: the tutorial: Tutorial_Manager opening the "Global_Tutorial" panel in the lobby, the map and the tutorial round,
+// The tutorial: Tutorial_Manager opening the "Global_Tutorial" panel in the lobby, the map and the tutorial round,
 // Tutorial_Processor's steps, and the Popup_AskTutorial offer that PopupManager opens.
 public class TutorialTests
 {
