@@ -101,7 +101,7 @@ public class InGameTests : IClassFixture<GameServerFixture>
         for (int i = 0; i < 3; i++) Assert.Equal("score_10", result.missionInfo.Slot_Mission[i].sprite_SuccessAndFailed.spriteName);   // step 111010's three missions cleared
         Assert.Equal("popup_box_01", result.missionInfo.Slot_Mission[0].sprite_MissionBG.spriteName);   // slot 0's, the required mission's box
         Assert.Equal(2, result.starObjs.Count(s => s.activeSelf));   // a star for each of its two optional missions (111011 is the required one)
-        Assert.Equal(3 + 3, (int)CommonDataCenter.m_GlobalStageModeData.aquired_star);   // the first clear earns its three missions' stars (level 1 each)
+        Assert.Equal(3 + 3, CommonDataCenter.m_GlobalStageModeData.aquired_star);   // the first clear earns its three missions' stars (level 1 each)
         Assert.True(UICamera.Click(result.btnObj[1]));
         Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_GameChoice" && StageGlobal_Main.instance != null, 10f));
         Engine.RunFrames(10);

@@ -98,7 +98,7 @@ public class LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.True(Engine.RunUntil(() => enchant.GradeChange.Text_CurrentLevel.text == "2", 10f));   // the enchanted top as answered, after the effect
         long top = card.GetSeq();
         PVPTests.Login();   // the next login: the top at its next level (the data file's 90 experience and the bottom's 10), the bottom gone
-        Assert.Equal((2, 0, 1234 - 100), ((int)CommonDataCenter.m_Inventory.GetClothesItem(top).instance.enchant_level, CommonDataCenter.m_Inventory.GetClothesItem(top).instance.current_exp, CommonDataCenter.GetGOLD()));
+        Assert.Equal((2, 0, 1234 - 100), (CommonDataCenter.m_Inventory.GetClothesItem(top).instance.enchant_level, CommonDataCenter.m_Inventory.GetClothesItem(top).instance.current_exp, CommonDataCenter.GetGOLD()));
         Assert.DoesNotContain(CommonDataCenter.m_Inventory.GetPlayerClothesItems(), seq => CommonDataCenter.m_Inventory.GetClothesItem(seq).info.item_index == 24014);
         GameServerStandIn.Player.Load();
     }
@@ -124,7 +124,7 @@ public class LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));
         Assert.True(ScreenRig.Tap(PanelManager.GetPanel("Popup_BuyClubSkin").GetComponent<Popup_BuyClubSkin>(), "OnButton_OK"));
         Assert.True(ScreenRig.Await("ITEM/BuyClubSkinItem"));
-        Assert.Equal(20, (int)CommonDataCenter.GetCASH());
+        Assert.Equal(20, CommonDataCenter.GetCASH());
         Assert.True(ScreenRig.Tap(skins, "OnButton_OK"));   // now owned: put on
         Assert.True(ScreenRig.Await("ITEM/PutOnClubSkinItem"));
         Assert.Equal(1001, CommonDataCenter.m_currentCharacterInstance.club_skin.index);

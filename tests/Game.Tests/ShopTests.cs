@@ -78,7 +78,7 @@ public class ShopTests : IClassFixture<GameServerFixture>
         Engine.RunFrames(3);
         var top = Object.FindObjectOfType<CommonTopMenuGlobal>();
         var (gold, gems, tees) = (CommonDataCenter.GetGOLD(), CommonDataCenter.GetCASH(), CommonDataCenter.GetTEEPEG());
-        Assert.Equal((1234, 40, 10), (gold, (int)gems, (int)tees));   // the data file's player
+        Assert.Equal((1234, 40, 10), (gold, gems, tees));   // the data file's player
 
         CashShop_Item[] rows = Charge("OnButton_ChargeGold");
         Assert.Equal(new[] { "500 5", "1100 10" }, rows.Select(r => r.Label_Count.text + " " + r.Label_Btn.text));
@@ -97,7 +97,7 @@ public class ShopTests : IClassFixture<GameServerFixture>
         int stones = NSUtils.GetRemainEnchantStoneCount();
         Assert.True(ScreenRig.Tap(Page(0), "OnBtn_Buy"));
         Assert.True(ScreenRig.Await("ITEM/BuyEnchantStoneItem"));
-        Assert.Equal((26, stones + 1), ((int)CommonDataCenter.GetCASH(), NSUtils.GetRemainEnchantStoneCount()));
+        Assert.Equal((26, stones + 1), (CommonDataCenter.GetCASH(), NSUtils.GetRemainEnchantStoneCount()));
         Assert.True(PanelManager.PanelVisible("Popup_RewardDetail"));
         int costumes = CommonDataCenter.m_Inventory.GetPlayerClothesItems().Count;
         Assert.True(ScreenRig.Tap(Page(1), "OnBtn_Buy"));
@@ -106,7 +106,7 @@ public class ShopTests : IClassFixture<GameServerFixture>
         Assert.True(PanelManager.PanelVisible("Popup_CardPackResult"));
         Assert.True(Engine.RunUntil(() => top.Text_Gold.text == "734" && top.Text_Gem.text == "26", 10f));
         UserInfo held = GameServerStandIn.Player.Current.userInfo;
-        Assert.Equal((734, 26, 20), (held.gold, (int)held.trophy, (int)held.teepeg));   // what the server keeps
+        Assert.Equal((734, 26, 20), (held.gold, held.trophy, held.teepeg));   // what the server keeps
 
         // the pack page's list: the guy's own costumes but his default pieces, a card's tap showing its detail
         Assert.True(ScreenRig.Tap(Page(1), "OnBtn_CostumeList"));
@@ -219,7 +219,7 @@ public class ShopTests : IClassFixture<GameServerFixture>
         Object.FindObjectOfType<Popup2>().OnButton_Confirm();
         Assert.True(ScreenRig.Await("SHOP/BuyGameAsset"));
         Assert.Equal(new[] { Localization.Get("ERR_NOT_ENOUGH_CASH") }, ScreenRig.PopupTexts());
-        Assert.Equal((0, 40), (CommonDataCenter.GetGOLD(), (int)CommonDataCenter.GetCASH()));
+        Assert.Equal((0, 40), (CommonDataCenter.GetGOLD(), CommonDataCenter.GetCASH()));
     }
 
     [Fact]
