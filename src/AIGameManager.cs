@@ -132,7 +132,7 @@ public class AIGameManager : MonoBehaviour
         {
             // Maps the stat 0..100 onto minPower..100, e.g. minPower 20 and stat 50 give 20 + 80 *
             // 0.5 = 60. A stat below minPower is raised to minPower before this mapping.
-            power = (int)(minPower + (100.0f - minPower) * ((float)power / 100.0f));
+            power = (int)(minPower + (100.0f - minPower) * (power / 100.0f));
         }
 
 
@@ -636,11 +636,11 @@ public class AIGameManager : MonoBehaviour
         }
         // Sets the floor: 80 + 20 * 0.8 = 96 (or 70 + 30 * 0.7 = 91 beyond 10 units). The stat
         // then moves this value toward 100.
-        power = (int)(minVaule + (100.0f - minVaule) * ((float)minVaule / 100.0f));
-        power = (int)(power + (100.0f - power) * ((float)CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].stat[0] / 100.0f));
+        power = (int)(minVaule + (100.0f - minVaule) * (minVaule / 100.0f));
+        power = (int)(power + (100.0f - power) * (CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].stat[0] / 100.0f));
 
-        mental = (int)(minVaule + (100.0f - minVaule) * ((float)minVaule / 100.0f));
-        mental = (int)(mental + (100.0f - mental) * ((float)CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].stat[1] / 100.0f));
+        mental = (int)(minVaule + (100.0f - minVaule) * (minVaule / 100.0f));
+        mental = (int)(mental + (100.0f - mental) * (CommonDataCenter.m_AIUserInfoList[GameManager_AI.aiUserOrder].stat[1] / 100.0f));
 
         if (puttDistanceY < 0.0f)
         {

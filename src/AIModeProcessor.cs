@@ -139,7 +139,7 @@ public class AIModeProcessor : ModeProcessor_AI
                 club_cd = clubInfo.club_detail_kind_cd;
                 club_item_idx = clubInfo.item_index;
             }
-            byte skillLv = (byte)1;
+            byte skillLv = 1;
             if(InGameUI_SkillChanger.instance && InGameUI_SkillChanger.instance.m_selected_skill != null)
             {
                 skillLv = (byte)InGameUI_SkillChanger.instance.m_selected_skill.skill_lv;
@@ -189,7 +189,7 @@ public class AIModeProcessor : ModeProcessor_AI
                 club_cd = clubInfo.club_detail_kind_cd;
                 club_item_idx = clubInfo.item_index;
             }
-            byte skillLv = (byte)1;
+            byte skillLv = 1;
             if(InGameUI_SkillChanger.instance && InGameUI_SkillChanger.instance.m_selected_skill != null)
             {
                 skillLv = (byte)InGameUI_SkillChanger.instance.m_selected_skill.skill_lv;
@@ -264,7 +264,7 @@ public class AIModeProcessor : ModeProcessor_AI
 
         for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
         {
-            PVPUserInfoUI_Item pui = (PVPUserInfoUI_Item)CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+            PVPUserInfoUI_Item pui = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
             if (pui.userCode == packet.m_EndHoleUserCode)
             {
                 // m_CurrentHoleCount is 1-based, so hole 1 writes slot 0; a count of 0 would
@@ -348,7 +348,7 @@ public class AIModeProcessor : ModeProcessor_AI
         SC_UserShotResultNotify packet = LitJson.JsonMapper.ToPacketObject<SC_UserShotResultNotify>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
         for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
         {
-            PVPUserInfoUI_Item pui = (PVPUserInfoUI_Item)CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+            PVPUserInfoUI_Item pui = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
             try
             {
                 if (pui.userCode == packet.uc)
@@ -374,7 +374,7 @@ public class AIModeProcessor : ModeProcessor_AI
         SC_NextHoleNoti packet = LitJson.JsonMapper.ToPacketObject<SC_NextHoleNoti>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
         if (packet != null)
         {
-            CommonDataCenter.m_PVPNextHoleData = packet as SC_NextHoleNoti;
+            CommonDataCenter.m_PVPNextHoleData = packet;
         }
     }
 
@@ -403,7 +403,7 @@ public class AIModeProcessor : ModeProcessor_AI
                 }
             }
             
-            AppManager.Instance.ReportClearedAchievements(((SC_RetireGameRes)packet).m_ClearedMissionIDs);
+            AppManager.Instance.ReportClearedAchievements(packet.m_ClearedMissionIDs);
         }
     }
 

@@ -18,7 +18,7 @@ public class AmaModeProcessor : ModeProcessor
         }
         // The theme sound is the last three digits of the course index; for example, course 2015
         // gives theme 15.
-        GameManager.instance.m_ThemeSound = (int)(amaModeData.Get_CurrCourseInfo().course_index % 1000);
+        GameManager.instance.m_ThemeSound = amaModeData.Get_CurrCourseInfo().course_index % 1000;
         Shared.ProModeCourseHoleInfo proHoleInfo = GameManager.instance.CourseInfo.GetHoleInfo(amaModeData.Get_CurrCourseInfo().current_hole) as Shared.ProModeCourseHoleInfo;
         if ( proHoleInfo == null )
         {
@@ -64,7 +64,7 @@ public class AmaModeProcessor : ModeProcessor
         }
         Ball.SetBallPos(GameManager.shot_start_pos);
 
-        return (byte)CommonDataCenter.m_progressHoleScore.shot_count;
+        return CommonDataCenter.m_progressHoleScore.shot_count;
     }
     #endregion
     
@@ -136,7 +136,7 @@ public class AmaModeProcessor : ModeProcessor
 				        // is within MAX_HOLE_SINGLE_GAME.
 				        foreach( KeyValuePair<string, Shared.HoleScoreList.HoleScore> isi in CommonDataCenter.m_AmaModeData.Get_CurrCourseInfo().score_info.holeScoreDic)
                         {
-                            Shared.HoleScoreList.HoleScore _score_info = isi.Value as Shared.HoleScoreList.HoleScore;
+                            Shared.HoleScoreList.HoleScore _score_info = isi.Value;
 
                             if (_score_info == null)
                             {

@@ -430,7 +430,7 @@ public class AppManager : MonoBehaviour
                     {
                         // Progress becomes a percentage, e.g. 3 of 4 gives 75; a goalCount of 0
                         // yields infinity or NaN.
-                        float percent = ((float)achievementInfo.progressCount / (float)achievementInfo.goalCount) * 100;
+                        float percent = ((float)achievementInfo.progressCount / achievementInfo.goalCount) * 100;
                         isSuccess = ReportAchievement(NMChannel.AppleGameCenter, pmInfo.achievementID, percent);
                     }
 

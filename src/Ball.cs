@@ -932,15 +932,15 @@ public class Ball : StateMachine<eBallState, eBallMessage>
                     // Splits the wind into a component along the ball's heading and a crosswind
                     // component. Each is weighted by the dot product with the real wind direction
                     // and divided by 9.
-                    windForce += ball2D * WindFactorF * (float)windSpeed * (Vector3.Dot(realWindDir, ball2D)) / 9 +
-                              (ballCrossWindir) * WindFactorR * (float)windSpeed * Vector3.Dot(ballCrossWindir, realWindDir) / 9;
+                    windForce += ball2D * WindFactorF * windSpeed * (Vector3.Dot(realWindDir, ball2D)) / 9 +
+                              (ballCrossWindir) * WindFactorR * windSpeed * Vector3.Dot(ballCrossWindir, realWindDir) / 9;
                 }
 
                 if (addWindDir != Vector3.zero && addWindSpeed != 0)
                 {
                     // Skill-added wind is applied at any height and is not projected onto the
                     // heading.
-                    windForce += addWindDir * WindFactorF * (float)addWindSpeed;
+                    windForce += addWindDir * WindFactorF * addWindSpeed;
                 }
 
                 // The factors are tuned per frame at 60 fps. Dividing by 1/60 and multiplying by

@@ -152,7 +152,7 @@ public class BasicBackground : MonoBehaviour
             new_child.GetComponent<UISprite>().depth = i+1;
             // The panel's own offset is subtracted because pos_x and pos_y are given in the
             // parent's space.
-            new_child.transform.localPosition = new Vector3((float)optional_info.pos_x, (float)optional_info.pos_y, 0) - this.transform.localPosition;
+            new_child.transform.localPosition = new Vector3(optional_info.pos_x, optional_info.pos_y, 0) - this.transform.localPosition;
 
             // Simple and Filled sprites keep their native size. Other fill types are sized by
             // setting the widget's width and height.

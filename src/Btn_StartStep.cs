@@ -67,7 +67,7 @@ public class Btn_StartStep : MonoBehaviour
         {
             // m_SalePercent is the percent of the price that is paid, and the result is truncated;
             // 5 tokens at 70 percent shows 3.
-            int salePrice = (int)((float)TokenNum * (float)saleEvent.m_SalePercent / 100f);
+            int salePrice = (int)((float)TokenNum * saleEvent.m_SalePercent / 100f);
             Text_PlayToken.text = string.Format("X {0:n0}", salePrice);
         }
         else
@@ -75,7 +75,7 @@ public class Btn_StartStep : MonoBehaviour
             saleEvent = CommonDataCenter.GetTicketEvent((int)eSpecialEventType.POINT_CHARGE_TICKET_10);
             if (saleEvent != null)
             {
-                int salePrice = (int)((float)TokenNum * (float)saleEvent.m_SalePercent / 100f);
+                int salePrice = (int)((float)TokenNum * saleEvent.m_SalePercent / 100f);
                 Text_PlayToken.text = string.Format("X {0:n0}", salePrice);
             }
             else

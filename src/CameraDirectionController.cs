@@ -61,8 +61,8 @@ public class CameraDirectionController : MonoBehaviour
 	{
 		get
 		{
-			float ratioX = Input.mousePosition.x / (float)Screen.width;
-			float ratioY = Input.mousePosition.y / (float)Screen.height;
+			float ratioX = Input.mousePosition.x / Screen.width;
+			float ratioY = Input.mousePosition.y / Screen.height;
 			return ((ratioX > this.leftArrow[0] - this.leftArrow[2] && ratioX < this.leftArrow[0] + this.leftArrow[2]) || (ratioX > this.rightArrow[0] - this.rightArrow[2] && ratioX < this.rightArrow[0] + this.rightArrow[2])) && (ratioY > this.leftArrow[1] - this.leftArrow[3] && ratioY < this.leftArrow[1] + this.leftArrow[3]);
 		}
 	}
@@ -99,7 +99,7 @@ public class CameraDirectionController : MonoBehaviour
 				CameraDirectionController.delta *= this.returnSpeed;
 				this.on_move = false;
 			}
-			if (Input.GetMouseButtonDown(0) && Input.mousePosition.x >= (float)this.enable_min && Input.mousePosition.x <= (float)this.enable_max && !this.is_in_arrow_box && !InGameUIGlobal.onPopup)
+			if (Input.GetMouseButtonDown(0) && Input.mousePosition.x >= this.enable_min && Input.mousePosition.x <= this.enable_max && !this.is_in_arrow_box && !InGameUIGlobal.onPopup)
 			{
 				// Subtracting the current delta lets a new press continue from the decaying offset
 				// instead of jumping back to zero.
@@ -107,7 +107,7 @@ public class CameraDirectionController : MonoBehaviour
 				this.on_move = true;
 				this.startTime = Time.time;
 			}
-			if (this.on_move && Input.GetMouseButton(0) && Input.mousePosition.x >= (float)this.enable_min && Input.mousePosition.x <= (float)this.enable_max && !InGameUIGlobal.onPopup)
+			if (this.on_move && Input.GetMouseButton(0) && Input.mousePosition.x >= this.enable_min && Input.mousePosition.x <= this.enable_max && !InGameUIGlobal.onPopup)
 			{
 				// Vertical movement since the press, clamped to plus or minus limitY.
 				CameraDirectionController.delta = Mathf.Max(-this.limitY, Mathf.Min(this.limitY, Input.mousePosition.y - this.initY));

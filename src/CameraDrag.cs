@@ -247,9 +247,9 @@ public class CameraDrag : MonoBehaviour
 				Vector2 lastTouchPosition = UICamera.lastTouchPosition;
 				// The pinch direction depends on the screen quadrant of the second finger, so
 				// moving away from the centre gives positive num and zooms in.
-				if (lastTouchPosition.x >= (float)(Screen.width / 2))
+				if (lastTouchPosition.x >= Screen.width / 2)
 				{
-					if (lastTouchPosition.y >= (float)(Screen.height / 2))
+					if (lastTouchPosition.y >= Screen.height / 2)
 					{
 						num = m_delta.x + m_delta.y;
 					}
@@ -258,7 +258,7 @@ public class CameraDrag : MonoBehaviour
 						num = m_delta.x - m_delta.y;
 					}
 				}
-				else if (lastTouchPosition.y >= (float)(Screen.height / 2))
+				else if (lastTouchPosition.y >= Screen.height / 2)
 				{
 					num = -m_delta.x + m_delta.y;
 				}

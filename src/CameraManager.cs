@@ -367,7 +367,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                 seq_count = 0;
                 // The 4 s intro is split evenly among players. With 3 players each gets about 1.33
                 // s. A count of 0 gives infinity.
-                seq_play_time = PLAY_TIME / (float)player_count;
+                seq_play_time = PLAY_TIME / player_count;
                 cur_play_time = 0;
                 InGameUserMeta.rand = 0;
 
@@ -2221,7 +2221,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                         {
                             SetState(eCameraState.Shot_Rotate_To_HoleCup);
                         }
-                        else if (((int)(CommonDataCenter.GameModeGlobal) != (int)Shared.eGameModeGlobal.STAGE) ||
+                        else if ((CommonDataCenter.GameModeGlobal != Shared.eGameModeGlobal.STAGE) ||
                                     CommonDataCenter.m_GlobalStageModeData.step_idx != 1)     // 1스테이지 튜토리얼인 경우 영상 카메라를 건너 뛰기로 함.
                         {
                             SetState(eCameraState.Shot_ZoomIn);

@@ -87,7 +87,7 @@ public class Camera_Zoom : StateMachine< eCameraZoomState, eCameraZoomMessage >
         // Rows are based at 9500 or 9000 by character, plus body_preset - 1. For example, preset 1
         // reads row 9000 or 9500 itself.
         int index = custom.char_cd == Shared.CharacterCode.DEFAULT_GUY ? 9500 : 9000;
-        index += (int)custom.body_preset - 1;
+        index += custom.body_preset - 1;
 
         // Columns 6 to 9 of the row hold the near and far camera position and rotation.
         CameraPosition_Min = TypeCast.Cast(Shared.Global_BeautyItemTable.GetBodyScale(index, 6));

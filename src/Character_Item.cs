@@ -138,7 +138,7 @@ public class Character_Item : MonoBehaviour {
 			// Needs a ProductPayment component on this object; it is read only when parent is set.
 			var product = this.GetComponent<ProductPayment>().Product;
 
-			parent.SendMessage("OnBtn_Select", product as object);
+			parent.SendMessage("OnBtn_Select", product);
 		}
 	}
 

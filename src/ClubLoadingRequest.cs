@@ -30,7 +30,7 @@ public class ClubLoadingRequest : ResourceLoadingRequest
 			{
 				clubGameObject = ClubLoader.LoadClub(abcr, abr);		
 				// Every finished club adds 10 / itemCount, so itemCount clubs together add 10.
-				loadingState += 100.0f/((float)itemCount*10.0f);	
+				loadingState += 100.0f/(itemCount*10.0f);	
 				abcr = null;
 				abr = null;
 			}

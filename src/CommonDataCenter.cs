@@ -430,7 +430,7 @@ public static class CommonDataCenter
 		if (detail.caddie_instance != null) sources.Add(detail.caddie_instance);
 		for (int i = 0; i < detail.costume_item_list.Count; i++)
 		{
-			IAbilitySource src = detail.costume_item_list[i] as IAbilitySource;
+			IAbilitySource src = detail.costume_item_list[i];
 			if (src != null) sources.Add(src);
 		}
 		for (int i = 0; i < m_passiveSlotInfo.Count; i++)

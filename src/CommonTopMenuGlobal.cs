@@ -247,7 +247,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			// Each frame lerps from the already-moved temp value, not from the starting value, so
 			// the counter eases out quickly. For example, going from 100 to 200 with t = 0.1 gives
 			// 110 on the first frame. Rounding can make it land on the target before t reaches 1.
-			temp_teepeg = Mathf.RoundToInt(Mathf.Lerp((float)temp_teepeg, (float)TeePeg, t));
+			temp_teepeg = Mathf.RoundToInt(Mathf.Lerp(temp_teepeg, TeePeg, t));
 			// The tee peg label shows m_teepeg, not the temp value, so only the effect timing uses
 			// the lerp. The "/20" is fixed text and does not follow full_teepeg_number.
 			Text_Teepeg.text = string.Format("{0:n0}/20", m_teepeg);
@@ -261,7 +261,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		}
 		
 		if (temp_gem >= 0) {
-			temp_gem = Mathf.RoundToInt(Mathf.Lerp((float)temp_gem, (float)Gem, t));
+			temp_gem = Mathf.RoundToInt(Mathf.Lerp(temp_gem, Gem, t));
 			Text_Gem.text = String.Format("{0:n0}", temp_gem);
 			if (temp_gem == Gem) {
 				temp_gem = -1;
@@ -271,7 +271,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		}
 		
 		if (temp_gold >= 0) {
-			temp_gold = Mathf.RoundToInt(Mathf.Lerp((float)temp_gold, (float)Gold, t));
+			temp_gold = Mathf.RoundToInt(Mathf.Lerp(temp_gold, Gold, t));
 			// Like the tee peg label, the gold label shows the final value, while the gem label
 			// above shows the intermediate value.
 			Text_Gold.text = String.Format("{0:n0}", m_gold);
@@ -448,12 +448,12 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		if(recvPacket.m_ErrorCode == 0 )
 		{
 			if ( PVP_Friendly.instance )
-			PVP_Friendly.instance.SetInviteStart((int)recvPacket.m_ReqSlotNum, recvPacket.m_FriendNickname);
+			PVP_Friendly.instance.SetInviteStart(recvPacket.m_ReqSlotNum, recvPacket.m_FriendNickname);
 		}
 		else
 		{
 			if ( PVP_Friendly.instance )
-			PVP_Friendly.instance.InviteError((int)recvPacket.m_ReqSlotNum, recvPacket.m_FriendNickname, recvPacket.m_ErrorCode.ToString());
+			PVP_Friendly.instance.InviteError(recvPacket.m_ReqSlotNum, recvPacket.m_FriendNickname, recvPacket.m_ErrorCode.ToString());
 		}
 	}
 
@@ -557,7 +557,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		// inviting here.
 		if ( PVP_Friendly.instance != null && PVP_Friendly.instance.isMeAndMaster == false)
 		{
-			PVP_Friendly.instance.SetInviteStart((int)recvPacket.m_InviteSlotNum, string.Empty);
+			PVP_Friendly.instance.SetInviteStart(recvPacket.m_InviteSlotNum, string.Empty);
 		}
 	}
 
@@ -616,7 +616,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			if ( PVP_Friendly.instance != null )
 			{
 				PVP_Friendly.instance.SetUserInfo( pui );
-				PVP_Friendly.instance.InviteEnd((int)pui.slotNum, true);
+				PVP_Friendly.instance.InviteEnd(pui.slotNum, true);
 				if(PVP_Friendly.instance.friendlyChatObject !=null)
 					PVP_Friendly.instance.friendlyChatObject.AddChatting(string.Format( Localization.Get("PVP_FRIENDLY_ENTRANCE") , pui.userNickname), eChatMsgType.SYSTEM);
 			}
@@ -649,7 +649,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			
 			if ( PVP_Friendly.instance != null )
 			{
-				PVP_Friendly.instance.SetLeaveUser( (int)recvPacket.m_SlotNum );
+				PVP_Friendly.instance.SetLeaveUser( recvPacket.m_SlotNum );
 				if(del_index >= 0)
 					PVP_Friendly.instance.friendlyChatObject.AddChatting(string.Format( Localization.Get("PVP_FRIENDLY_LEAVE") , userInfo.userNickname), eChatMsgType.SYSTEM);
 			}
@@ -676,7 +676,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 				}
 			}
 			if ( PVP_Friendly.instance != null ) 
-				PVP_Friendly.instance.SetMasterSetting((int)recvPacket.m_NewMasterSlot, (int)recvPacket.m_NewMasterUserCode);
+				PVP_Friendly.instance.SetMasterSetting(recvPacket.m_NewMasterSlot, recvPacket.m_NewMasterUserCode);
 		}
 	}
 	void ProcessKickUserNotify(string message) // PVP 친구대전 대화방 사용자 강퇴 통보
@@ -702,8 +702,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 				CommonDataCenter.m_PVPUserInfoUI_ItemList.RemoveAt(del_index);
 			
 			if ( PVP_Friendly.instance != null ){
-				PVP_Friendly.instance.SetLeaveUser( (int)recvPacket.m_SlotNum );
-				PVP_Friendly.instance.SetLeaveUserPopup( (int)recvPacket.m_SlotNum );
+				PVP_Friendly.instance.SetLeaveUser( recvPacket.m_SlotNum );
+				PVP_Friendly.instance.SetLeaveUserPopup( recvPacket.m_SlotNum );
 				if(del_index >= 0)
 					PVP_Friendly.instance.friendlyChatObject.AddChatting(string.Format( Localization.Get("PVP_FRIENDLY_KICK_OUT") , userInfo.userNickname), eChatMsgType.SYSTEM);
 			}
@@ -950,7 +950,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 		RoomUserInfo roomUserInfo;
 		for (pidx = 0; pidx < spacket.m_Players.Count; ++ pidx)
 		{
-			roomUserInfo = spacket.m_Players[pidx] as RoomUserInfo;
+			roomUserInfo = spacket.m_Players[pidx];
 
 			PVPUserInfoUI_Item pui = new PVPUserInfoUI_Item();
 			pui.slotNum			= roomUserInfo.slotnum;
@@ -962,8 +962,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			pui.rank_grade		= roomUserInfo.prizegrade;
 			// One zero entry per hole. A bot's totals go in index 0 below, so m_HoleCount must be
 			// at least 1.
-			pui.score		    = Enumerable.Repeat(0, (int)spacket.m_HoleCount).ToList<int>();
-			pui.count		    = Enumerable.Repeat(0, (int)spacket.m_HoleCount).ToList<int>();
+			pui.score		    = Enumerable.Repeat(0, spacket.m_HoleCount).ToList<int>();
+			pui.count		    = Enumerable.Repeat(0, spacket.m_HoleCount).ToList<int>();
 			pui.self			= roomUserInfo.self;
 			pui.bot				= roomUserInfo.bot;
 			pui.character_info	= roomUserInfo.equips;
@@ -1069,7 +1069,7 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 			for (int i = 0; i < cachedSocialPacket.m_Players.Count; i++) 
 			{
 
-				RoomUserInfo roomUserInfo = cachedSocialPacket.m_Players[i] as RoomUserInfo;
+				RoomUserInfo roomUserInfo = cachedSocialPacket.m_Players[i];
 
 				// Only the local player's assets are applied. They are looked up by user code as a
 				// string, using the same index order as the match-start packet.
@@ -1092,8 +1092,8 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 				pui.profileImageUrl = roomUserInfo.profile;
 				pui.prizeMoney		= roomUserInfo.prizemoney;
 				pui.rank_grade		= roomUserInfo.prizegrade;
-				pui.score		    = Enumerable.Repeat(0, (int)cachedSocialPacket.m_HoleCount).ToList<int>();
-				pui.count		    = Enumerable.Repeat(0, (int)cachedSocialPacket.m_HoleCount).ToList<int>();
+				pui.score		    = Enumerable.Repeat(0, cachedSocialPacket.m_HoleCount).ToList<int>();
+				pui.count		    = Enumerable.Repeat(0, cachedSocialPacket.m_HoleCount).ToList<int>();
 				pui.bot	            = roomUserInfo.bot;
 				pui.self			= roomUserInfo.self;
 				pui.character_info  = roomUserInfo.equips;

@@ -35,7 +35,7 @@ public class CostumeCard_BigNew : CostumeCard {
 	/// per-instance result wins.
 	/// </summary>
 	public void Init(Global_ClothesItemInstance instance) {
-		Init(instance.item_index, (int)instance.enchant_level);
+		Init(instance.item_index, instance.enchant_level);
 		SetState(instance.item_seq);
 	}
 

@@ -563,9 +563,9 @@ public class CostumeLoadingRequest
     public void update() //Move costume gameobject from asset bundle object
     {
         // The cast to object makes this a plain reference check.
-        if ((object)abcr != null && abcr.isDone && costumeGameObject==null)
+        if (abcr != null && abcr.isDone && costumeGameObject==null)
         {
-            if ((object)abr==null
+            if (abr==null
                 && m_bUseLoadASync)
             {
                 AssetBundle assetBundle = abcr.assetBundle;
@@ -580,11 +580,11 @@ public class CostumeLoadingRequest
             // In sync mode this is always true, so the asset is loaded straight from the bundle
             // below.
             bool value = !m_bUseLoadASync;
-            value |= ((object)abr != null && abr.isDone);
+            value |= (abr != null && abr.isDone);
             //Asset loaded
             if (value)
             {
-                if ((object)abr != null)
+                if (abr != null)
                 {
                     costumeGameObject = (GameObject.Instantiate(abr.asset) as GameObject);
                     loadingState += 20.0f / itemCount;

@@ -29,8 +29,8 @@ public class CreateCharacter_Caddie : MonoBehaviour
     public void OnToggle_Caddie()
     {
         //선택 캐디에 대한 정보 변경
-        caddieCode = caddieCode != (byte)eCaddieCode.WOMEN ? (byte)eCaddieCode.WOMEN : (byte)eCaddieCode.MAN;
-        if (caddieCode == (byte)eCaddieCode.MAN)
+        caddieCode = caddieCode != eCaddieCode.WOMEN ? eCaddieCode.WOMEN : eCaddieCode.MAN;
+        if (caddieCode == eCaddieCode.MAN)
             SetCaddieMan();
         else
             SetCaddieGirl();
@@ -57,7 +57,7 @@ public class CreateCharacter_Caddie : MonoBehaviour
         Text_Desc.gameObject.GetComponent<DSTypewriterEffect>().SetFullText(Text_Desc.text);
         Text_Desc.gameObject.GetComponent<DSTypewriterEffect>().ResetToBeginning();
 
-        caddieCode = (byte)eCaddieCode.MAN;
+        caddieCode = eCaddieCode.MAN;
     }
 
     /** 캐럭터 선택 페이지 - 여자 버젼 */
@@ -74,7 +74,7 @@ public class CreateCharacter_Caddie : MonoBehaviour
         Text_Desc.gameObject.GetComponent<DSTypewriterEffect>().SetFullText(Text_Desc.text);
         Text_Desc.gameObject.GetComponent<DSTypewriterEffect>().ResetToBeginning();
 
-        caddieCode = (byte)eCaddieCode.WOMEN;
+        caddieCode = eCaddieCode.WOMEN;
     }
 
     /// <summary>

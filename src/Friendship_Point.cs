@@ -41,7 +41,7 @@ public class Friendship_Point : MonoBehaviour
 		// Example: 257 points gives 2 chances and a slider at 57/100 (0.57).
 		int num = m_FPoint / m_FPoint_Max;
 		int num2 = m_FPoint % m_FPoint_Max;
-		FPoint_Slider.value = (float)num2 / (float)m_FPoint_Max;
+		FPoint_Slider.value = (float)num2 / m_FPoint_Max;
 		FPoint_Label.text = num2 + "/" + m_FPoint_Max;
 		if (FPoint_Background != null && FPoint_LottoChance != null)
 		{
