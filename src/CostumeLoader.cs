@@ -37,25 +37,25 @@ public class CostumeLoader
     /// </summary>
     public static CostumeLoadingRequest LoadCostumeRequest(byte[] costumeData,bool bUseASyncLoad=false)
     {
-        int num = 0;
-        int num2 = NetworkLibrary.Util.ByteArrToInt(costumeData, num);
-        byte[] array = new byte[num2];
-        Buffer.BlockCopy(costumeData, num + 4, array, 0, num2);
+        int offset = 0;
+        int blockLength = NetworkLibrary.Util.ByteArrToInt(costumeData, offset);
+        byte[] costumeInfo = new byte[blockLength];
+        Buffer.BlockCopy(costumeData, offset + 4, costumeInfo, 0, blockLength);
         // Moves past the 4-byte length and its payload. For example, if n1 = 3, the info occupies
         // bytes 4..6 and the second length is read at offset 7.
-        num += 4 + num2;
-        num2 = NetworkLibrary.Util.ByteArrToInt(costumeData, num);
-        byte[] array2 = new byte[num2];
-        Buffer.BlockCopy(costumeData, num + 4, array2, 0, num2);
-        num += 4 + num2;
+        offset += 4 + blockLength;
+        blockLength = NetworkLibrary.Util.ByteArrToInt(costumeData, offset);
+        byte[] bundleBytes = new byte[blockLength];
+        Buffer.BlockCopy(costumeData, offset + 4, bundleBytes, 0, blockLength);
+        offset += 4 + blockLength;
         // In synchronous loads the transparent loading panel stays up until LoadCostume hides it
         // under the same key.
         if (!bUseASyncLoad)
         { //Loading asset
             LoadingPanelManager.ShowTransparent("CostumeLoader");
         }
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(array2);
-        return new CostumeLoadingRequest(array, abcr,bUseASyncLoad);
+        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(bundleBytes);
+        return new CostumeLoadingRequest(costumeInfo, abcr,bUseASyncLoad);
     }
     /// <summary>
     /// Builds the costume on the character. It uses the GameObject the request has already prepared
@@ -66,7 +66,7 @@ public class CostumeLoader
     {
         // Always hides the panel first, so it is hidden even when the method returns null below.
         LoadingPanelManager.HideTransparent("CostumeLoader");
-        GameObject gameObject = null;
+        GameObject costumeRoot = null;
         if (request == null || request.costumeGameObject == null)
         {
             if (request == null || request.abcr == null)
@@ -78,102 +78,102 @@ public class CostumeLoader
             {
                 return null;
             }
-            gameObject = (GameObject.Instantiate(assetBundle.Load(LOADING_OBJ_NAME, typeof(GameObject)) as GameObject) as GameObject);
+            costumeRoot = (GameObject.Instantiate(assetBundle.Load(LOADING_OBJ_NAME, typeof(GameObject)) as GameObject) as GameObject);
         }
         else
         {
-            gameObject = (GameObject.Instantiate(request.costumeGameObject) as GameObject);
+            costumeRoot = (GameObject.Instantiate(request.costumeGameObject) as GameObject);
         }
-        SkinnedMeshRenderer componentInChildren = gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
-        componentInChildren.receiveShadows = false;
-        componentInChildren.castShadows = false;
+        SkinnedMeshRenderer costumeRenderer = costumeRoot.GetComponentInChildren<SkinnedMeshRenderer>();
+        costumeRenderer.receiveShadows = false;
+        costumeRenderer.castShadows = false;
         // The material is cloned so that later changes to this costume do not affect the shared
         // asset material.
-        componentInChildren.sharedMaterial = UnityEngine.Object.Instantiate(componentInChildren.sharedMaterial) as Material;
+        costumeRenderer.sharedMaterial = UnityEngine.Object.Instantiate(costumeRenderer.sharedMaterial) as Material;
         // Setting parent keeps the world pose. Saving the local values and writing them back
         // afterwards keeps the mesh's offset relative to the character instead.
-        Vector3 localPosition = componentInChildren.transform.localPosition;
-        Vector3 localEulerAngles = componentInChildren.transform.localEulerAngles;
-        Vector3 localScale = componentInChildren.transform.localScale;
-        componentInChildren.transform.parent = character.transform;
-        componentInChildren.transform.localPosition = localPosition;
-        componentInChildren.transform.localEulerAngles = localEulerAngles;
-        componentInChildren.transform.localScale = localScale;
+        Vector3 localPosition = costumeRenderer.transform.localPosition;
+        Vector3 localEulerAngles = costumeRenderer.transform.localEulerAngles;
+        Vector3 localScale = costumeRenderer.transform.localScale;
+        costumeRenderer.transform.parent = character.transform;
+        costumeRenderer.transform.localPosition = localPosition;
+        costumeRenderer.transform.localEulerAngles = localEulerAngles;
+        costumeRenderer.transform.localScale = localScale;
         // The renderer starts disabled. Enabling it is left to the code that receives the Costume.
-        componentInChildren.enabled = false;
+        costumeRenderer.enabled = false;
         character.m_changeCostume = true;
-        Transform[] bones = componentInChildren.bones;
-        List<Transform> items = new List<Transform>(character.GetBones());
-        List<Transform> list = new List<Transform>();
-        List<Transform> list2 = new List<Transform>();
-        GameObject obj = null;
+        Transform[] bones = costumeRenderer.bones;
+        List<Transform> characterBones = new List<Transform>(character.GetBones());
+        List<Transform> boundBones = new List<Transform>();
+        List<Transform> unmatchedBones = new List<Transform>();
+        GameObject headBone = null;
         // Each costume bone is replaced by the character bone with the same name, so the mesh
         // deforms with the character's skeleton. Bones with no match stay in place and go into
-        // list2, in the same order, so the bone indices stay valid.
+        // unmatchedBones, in the same order, so the bone indices stay valid.
         for (int i = 0; i < bones.Length; i++)
         {
-            Transform transform = items.Find((Transform t) => bones[i].name == t.name);
-            if (transform != null)
+            Transform matchingBone = characterBones.Find((Transform t) => bones[i].name == t.name);
+            if (matchingBone != null)
             {
-                list.Add(transform);
+                boundBones.Add(matchingBone);
                 // The head bone is remembered for hair rooting and for the head_root attachment
                 // below.
-                if (transform.name.ToLower() == "bip001 head")
+                if (matchingBone.name.ToLower() == "bip001 head")
                 {
-                    obj = transform.gameObject;
+                    headBone = matchingBone.gameObject;
                 }
             }
             else
             {
-                list.Add(bones[i]);
-                list2.Add(bones[i]);
+                boundBones.Add(bones[i]);
+                unmatchedBones.Add(bones[i]);
             }
         }
 
-        componentInChildren.bones = list.ToArray();
+        costumeRenderer.bones = boundBones.ToArray();
         // The root bone sets the renderer's bounds origin. Shoes use the first bone whose name
         // contains "L Calf", hair uses the head, and everything else uses the character's root. If
         // no calf bone is found, the root bone is left as it was.
-        if (gameObject.name.Contains("shoes"))
+        if (costumeRoot.name.Contains("shoes"))
         {
-            Transform[] bones2;
-            bones2 = character.GetBones();
-            foreach (Transform transform2 in bones2)
+            Transform[] skeleton;
+            skeleton = character.GetBones();
+            foreach (Transform bone in skeleton)
             {
-                if (transform2.name.Contains("L Calf"))
+                if (bone.name.Contains("L Calf"))
                 {
-                    componentInChildren.rootBone = transform2;
+                    costumeRenderer.rootBone = bone;
                     break;
                 }
             }
         }
-        else if (gameObject.name.ToLower().Contains("hair") && obj != null)
+        else if (costumeRoot.name.ToLower().Contains("hair") && headBone != null)
         {
-            componentInChildren.rootBone = obj.transform;
+            costumeRenderer.rootBone = headBone.transform;
         }
         else
         {
-            componentInChildren.rootBone = character.GetRootBone();
+            costumeRenderer.rootBone = character.GetRootBone();
         }
         // The character can hold only one head_root, which is found here so it can be replaced.
         GameObject toBeSwap = null;
-        Transform[] componentsInChildren = character.transform.GetComponentsInChildren<Transform>();
-        for (int j = 0; j < componentsInChildren.Length; j++)
+        Transform[] characterTransforms = character.transform.GetComponentsInChildren<Transform>();
+        for (int j = 0; j < characterTransforms.Length; j++)
         {
-            if (componentsInChildren[j].name.ToLower() == "head_root")
+            if (characterTransforms[j].name.ToLower() == "head_root")
             {
-                toBeSwap = componentsInChildren[j].gameObject;
+                toBeSwap = characterTransforms[j].gameObject;
                 break;
             }
         }
-        List<DynamicBoneCollider> list3 = new List<DynamicBoneCollider>();
-        Transform[] childs = gameObject.transform.GetComponentsInChildren<Transform>();
+        List<DynamicBoneCollider> copiedColliders = new List<DynamicBoneCollider>();
+        Transform[] childs = costumeRoot.transform.GetComponentsInChildren<Transform>();
         for (int k = 0; k < childs.Length; k++)
         {
             // The costume's head_root replaces the character's current one and is fixed to the
             // head with a set local pose. This step relies on the head bone having been found in
             // the bone loop.
-            if (childs[k].name.ToLower() == "head_root" && obj != null)
+            if (childs[k].name.ToLower() == "head_root" && headBone != null)
             {
                 if (toBeSwap != null)
                 {
@@ -181,97 +181,97 @@ public class CostumeLoader
                     // parented.
                     GameObject.DestroyImmediate(toBeSwap);
                 }
-                childs[k].parent = obj.transform;
+                childs[k].parent = headBone.transform;
                 childs[k].localPosition = new Vector3(-0.1971589f, -0.1497454f, -0.008856545f);
                 childs[k].localRotation = Quaternion.Euler(-72.68591f, -89.99951f, 179.9994f);
                 childs[k].localScale = Vector3.one;
             }
             // Collider settings are copied onto the character bone with the same name, adding a
             // collider there if the bone has none. Colliders on bones with no match are dropped.
-            DynamicBoneCollider dynamicBoneCollider = childs[k].GetComponent<DynamicBoneCollider>();
-            if (dynamicBoneCollider != null)
+            DynamicBoneCollider costumeCollider = childs[k].GetComponent<DynamicBoneCollider>();
+            if (costumeCollider != null)
             {
-                Transform transform3 = items.Find((Transform t) => childs[k].name == t.name);
-                if (transform3 != null)
+                Transform matchingBone = characterBones.Find((Transform t) => childs[k].name == t.name);
+                if (matchingBone != null)
                 {
-                    DynamicBoneCollider dynamicBoneCollider2 = transform3.gameObject.GetComponent<DynamicBoneCollider>();
-                    if (dynamicBoneCollider2 == null)
+                    DynamicBoneCollider characterCollider = matchingBone.gameObject.GetComponent<DynamicBoneCollider>();
+                    if (characterCollider == null)
                     {
-                        dynamicBoneCollider2 = transform3.gameObject.AddComponent<DynamicBoneCollider>();
+                        characterCollider = matchingBone.gameObject.AddComponent<DynamicBoneCollider>();
                     }
-                    if (dynamicBoneCollider2 != null)
+                    if (characterCollider != null)
                     {
-                        dynamicBoneCollider2.m_Center = dynamicBoneCollider.m_Center;
-                        dynamicBoneCollider2.m_Radius = dynamicBoneCollider.m_Radius;
-                        dynamicBoneCollider2.m_Height = dynamicBoneCollider.m_Height;
-                        dynamicBoneCollider2.m_Direction = dynamicBoneCollider.m_Direction;
-                        list3.Add(dynamicBoneCollider2);
+                        characterCollider.m_Center = costumeCollider.m_Center;
+                        characterCollider.m_Radius = costumeCollider.m_Radius;
+                        characterCollider.m_Height = costumeCollider.m_Height;
+                        characterCollider.m_Direction = costumeCollider.m_Direction;
+                        copiedColliders.Add(characterCollider);
                     }
                 }
             }
         }
-        DynamicBone component = componentInChildren.gameObject.GetComponent<DynamicBone>();
-        if (component != null)
+        DynamicBone dynamicBone = costumeRenderer.gameObject.GetComponent<DynamicBone>();
+        if (dynamicBone != null)
         {
             // The colliders are cleared first so colliders from a previous costume are not kept.
             // The swinging-bone simulation runs only at graphic quality level 1.
-            component.m_Colliders.Clear();
-            for (int l = 0; l < list3.Count; l++)
+            dynamicBone.m_Colliders.Clear();
+            for (int l = 0; l < copiedColliders.Count; l++)
             {
-                component.m_Colliders.Add(list3[l]);
+                dynamicBone.m_Colliders.Add(copiedColliders[l]);
             }
             if (CommonDataCenter.graphicQualityLevel == 1)
             {
-                component.enabled = true;
+                dynamicBone.enabled = true;
             }
             else
             {
-                component.enabled = false;
+                dynamicBone.enabled = false;
             }
         }
-        // list4 collects every object moved out of the instantiated costume, so the Costume keeps
-        // them after the costume root is destroyed. list5 ensures each joint's connected body is
+        // movedObjects collects every object moved out of the instantiated costume, so the Costume keeps
+        // them after the costume root is destroyed. movedBodies ensures each joint's connected body is
         // moved only once, even when several shake bones share it.
-        List<GameObject> list4 = new List<GameObject>();
-        List<GameObject> list5 = new List<GameObject>();
-        for (int m = 0; m < list2.Count; m++)
+        List<GameObject> movedObjects = new List<GameObject>();
+        List<GameObject> movedBodies = new List<GameObject>();
+        for (int m = 0; m < unmatchedBones.Count; m++)
         {
-            ShakeBone shakeBone = list2[m].GetComponent<ShakeBone>();
+            ShakeBone shakeBone = unmatchedBones[m].GetComponent<ShakeBone>();
             if (shakeBone != null)
             {
                 // Shake bones are moved under the character itself, not under a bone, and keep
                 // their local pose.
-                Transform transform4 = shakeBone.transform;
-                Vector3 localPosition2 = transform4.localPosition;
-                Vector3 localEulerAngles2 = transform4.localEulerAngles;
-                Vector3 localScale2 = transform4.localScale;
-                transform4.parent = character.transform;
-                transform4.localPosition = localPosition2;
-                transform4.localEulerAngles = localEulerAngles2;
-                transform4.localScale = localScale2;
-                list4.Add(shakeBone.gameObject);
-                CharacterJoint component2 = shakeBone.GetComponent<CharacterJoint>();
-                if (component2 != null)
+                Transform shakeTransform = shakeBone.transform;
+                Vector3 savedPosition = shakeTransform.localPosition;
+                Vector3 savedEulerAngles = shakeTransform.localEulerAngles;
+                Vector3 savedScale = shakeTransform.localScale;
+                shakeTransform.parent = character.transform;
+                shakeTransform.localPosition = savedPosition;
+                shakeTransform.localEulerAngles = savedEulerAngles;
+                shakeTransform.localScale = savedScale;
+                movedObjects.Add(shakeBone.gameObject);
+                CharacterJoint joint = shakeBone.GetComponent<CharacterJoint>();
+                if (joint != null)
                 {
-                    GameObject gameObject2 = component2.connectedBody.gameObject;
-                    if (!list5.Contains(gameObject2))
+                    GameObject connectedObject = joint.connectedBody.gameObject;
+                    if (!movedBodies.Contains(connectedObject))
                     {
-                        list5.Add(gameObject2);
-                        Transform connectedTransform = gameObject2.transform;
-                        localPosition2 = connectedTransform.localPosition;
-                        localEulerAngles2 = connectedTransform.localEulerAngles;
-                        localScale2 = connectedTransform.localScale;
+                        movedBodies.Add(connectedObject);
+                        Transform connectedTransform = connectedObject.transform;
+                        savedPosition = connectedTransform.localPosition;
+                        savedEulerAngles = connectedTransform.localEulerAngles;
+                        savedScale = connectedTransform.localScale;
                         // The connected body is attached to the character bone whose name matches
                         // its current parent. If there is no match, it stays in the costume root
                         // and is destroyed with it.
-                        Transform transform5 = items.Find((Transform t) => connectedTransform.parent.name == t.name);
-                        if (transform5 != null)
+                        Transform matchingBone = characterBones.Find((Transform t) => connectedTransform.parent.name == t.name);
+                        if (matchingBone != null)
                         {
-                            connectedTransform.parent = transform5;
-                            list4.Add(connectedTransform.gameObject);
-                            connectedTransform.localPosition = localPosition2;
-                            connectedTransform.localEulerAngles = localEulerAngles2;
-                            connectedTransform.localScale = localScale2;
+                            connectedTransform.parent = matchingBone;
+                            movedObjects.Add(connectedTransform.gameObject);
+                            connectedTransform.localPosition = savedPosition;
+                            connectedTransform.localEulerAngles = savedEulerAngles;
+                            connectedTransform.localScale = savedScale;
                         }
                     }
                 }
@@ -279,29 +279,29 @@ public class CostumeLoader
         }
         // Bone colliders are moved by the same rule: reparented to the character bone whose name
         // matches their parent, with their local pose kept.
-        BoneCollider[] componentsInChildren2 = gameObject.GetComponentsInChildren<BoneCollider>();
-        for (int n = 0; n < componentsInChildren2.Length; n++)
+        BoneCollider[] boneColliders = costumeRoot.GetComponentsInChildren<BoneCollider>();
+        for (int n = 0; n < boneColliders.Length; n++)
         {
-            Transform transform2 = componentsInChildren2[n].transform;
-            Vector3 localPosition3 = transform2.localPosition;
-            Vector3 localEulerAngles3 = transform2.localEulerAngles;
-            Vector3 localScale3 = transform2.localScale;
-            Transform transform6 = items.Find((Transform t) => transform2.transform.parent.name == t.name);
-            if (transform6 != null)
+            Transform colliderTransform = boneColliders[n].transform;
+            Vector3 savedPosition = colliderTransform.localPosition;
+            Vector3 savedEulerAngles = colliderTransform.localEulerAngles;
+            Vector3 savedScale = colliderTransform.localScale;
+            Transform matchingBone = characterBones.Find((Transform t) => colliderTransform.transform.parent.name == t.name);
+            if (matchingBone != null)
             {
-                transform2.parent = transform6;
-                list4.Add(transform2.gameObject);
-                transform2.localPosition = localPosition3;
-                transform2.localEulerAngles = localEulerAngles3;
-                transform2.localScale = localScale3;
+                colliderTransform.parent = matchingBone;
+                movedObjects.Add(colliderTransform.gameObject);
+                colliderTransform.localPosition = savedPosition;
+                colliderTransform.localEulerAngles = savedEulerAngles;
+                colliderTransform.localScale = savedScale;
             }
         }
-        Costume costume = componentInChildren.gameObject.AddComponent<Costume>();
-        costume.SetCostumeInfo(request.abcr.assetBundle, request.costumeInfo, list4.ToArray());
+        Costume costume = costumeRenderer.gameObject.AddComponent<Costume>();
+        costume.SetCostumeInfo(request.abcr.assetBundle, request.costumeInfo, movedObjects.ToArray());
         // The leftover costume root is deactivated right away and destroyed after 10 seconds.
         // Anything not moved out by then goes with it.
-        gameObject.SetActive(false);
-        GameObject.Destroy(gameObject, 10f);
+        costumeRoot.SetActive(false);
+        GameObject.Destroy(costumeRoot, 10f);
         if (request.abcr != null && request.abcr.assetBundle != null)
         {
             // Unload(false) frees the bundle but keeps the assets already loaded from it alive.
@@ -316,7 +316,7 @@ public class CostumeLoader
     public static Costume LoadCostume_AI(Character_AI character, CostumeLoadingRequest request)
     {
         LoadingPanelManager.HideTransparent("CostumeLoader");
-        GameObject gameObject = null;
+        GameObject costumeRoot = null;
         if (request == null || request.costumeGameObject == null)
         {
             if (request == null || request.abcr == null)
@@ -328,195 +328,195 @@ public class CostumeLoader
             {
                 return null;
             }
-            gameObject = (GameObject.Instantiate(assetBundle.Load(LOADING_OBJ_NAME, typeof(GameObject)) as GameObject) as GameObject);
+            costumeRoot = (GameObject.Instantiate(assetBundle.Load(LOADING_OBJ_NAME, typeof(GameObject)) as GameObject) as GameObject);
         }
         else
         {
-            gameObject = (GameObject.Instantiate(request.costumeGameObject) as GameObject);
+            costumeRoot = (GameObject.Instantiate(request.costumeGameObject) as GameObject);
         }
-        SkinnedMeshRenderer componentInChildren = gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
-        componentInChildren.receiveShadows = false;
-        componentInChildren.castShadows = false;
-        componentInChildren.sharedMaterial = UnityEngine.Object.Instantiate(componentInChildren.sharedMaterial) as Material;
-        Vector3 localPosition = componentInChildren.transform.localPosition;
-        Vector3 localEulerAngles = componentInChildren.transform.localEulerAngles;
-        Vector3 localScale = componentInChildren.transform.localScale;
-        componentInChildren.transform.parent = character.transform;
-        componentInChildren.transform.localPosition = localPosition;
-        componentInChildren.transform.localEulerAngles = localEulerAngles;
-        componentInChildren.transform.localScale = localScale;
-        componentInChildren.enabled = false;
+        SkinnedMeshRenderer costumeRenderer = costumeRoot.GetComponentInChildren<SkinnedMeshRenderer>();
+        costumeRenderer.receiveShadows = false;
+        costumeRenderer.castShadows = false;
+        costumeRenderer.sharedMaterial = UnityEngine.Object.Instantiate(costumeRenderer.sharedMaterial) as Material;
+        Vector3 localPosition = costumeRenderer.transform.localPosition;
+        Vector3 localEulerAngles = costumeRenderer.transform.localEulerAngles;
+        Vector3 localScale = costumeRenderer.transform.localScale;
+        costumeRenderer.transform.parent = character.transform;
+        costumeRenderer.transform.localPosition = localPosition;
+        costumeRenderer.transform.localEulerAngles = localEulerAngles;
+        costumeRenderer.transform.localScale = localScale;
+        costumeRenderer.enabled = false;
         character.m_changeCostume = true;
-        Transform[] bones = componentInChildren.bones;
-        List<Transform> items = new List<Transform>(character.GetBones());
-        List<Transform> list = new List<Transform>();
-        List<Transform> list2 = new List<Transform>();
-        GameObject obj = null;
+        Transform[] bones = costumeRenderer.bones;
+        List<Transform> characterBones = new List<Transform>(character.GetBones());
+        List<Transform> boundBones = new List<Transform>();
+        List<Transform> unmatchedBones = new List<Transform>();
+        GameObject headBone = null;
         for (int i = 0; i < bones.Length; i++)
         {
-            Transform transform = items.Find((Transform t) => bones[i].name == t.name);
-            if (transform != null)
+            Transform matchingBone = characterBones.Find((Transform t) => bones[i].name == t.name);
+            if (matchingBone != null)
             {
-                list.Add(transform);
-                if (transform.name.ToLower() == "bip001 head")
+                boundBones.Add(matchingBone);
+                if (matchingBone.name.ToLower() == "bip001 head")
                 {
-                    obj = transform.gameObject;
+                    headBone = matchingBone.gameObject;
                 }
             }
             else
             {
-                list.Add(bones[i]);
-                list2.Add(bones[i]);
+                boundBones.Add(bones[i]);
+                unmatchedBones.Add(bones[i]);
             }
         }
 
-        componentInChildren.bones = list.ToArray();
-        if (gameObject.name.Contains("shoes"))
+        costumeRenderer.bones = boundBones.ToArray();
+        if (costumeRoot.name.Contains("shoes"))
         {
-            Transform[] bones2;
-            bones2 = character.GetBones();
-            foreach (Transform transform2 in bones2)
+            Transform[] skeleton;
+            skeleton = character.GetBones();
+            foreach (Transform bone in skeleton)
             {
-                if (transform2.name.Contains("L Calf"))
+                if (bone.name.Contains("L Calf"))
                 {
-                    componentInChildren.rootBone = transform2;
+                    costumeRenderer.rootBone = bone;
                     break;
                 }
             }
         }
-        else if (gameObject.name.ToLower().Contains("hair") && obj != null)
+        else if (costumeRoot.name.ToLower().Contains("hair") && headBone != null)
         {
-            componentInChildren.rootBone = obj.transform;
+            costumeRenderer.rootBone = headBone.transform;
         }
         else
         {
-            componentInChildren.rootBone = character.GetRootBone();
+            costumeRenderer.rootBone = character.GetRootBone();
         }
         GameObject toBeSwap = null;
-        Transform[] componentsInChildren = character.transform.GetComponentsInChildren<Transform>();
-        for (int j = 0; j < componentsInChildren.Length; j++)
+        Transform[] characterTransforms = character.transform.GetComponentsInChildren<Transform>();
+        for (int j = 0; j < characterTransforms.Length; j++)
         {
-            if (componentsInChildren[j].name.ToLower() == "head_root")
+            if (characterTransforms[j].name.ToLower() == "head_root")
             {
-                toBeSwap = componentsInChildren[j].gameObject;
+                toBeSwap = characterTransforms[j].gameObject;
                 break;
             }
         }
-        List<DynamicBoneCollider> list3 = new List<DynamicBoneCollider>();
-        Transform[] childs = gameObject.transform.GetComponentsInChildren<Transform>();
+        List<DynamicBoneCollider> copiedColliders = new List<DynamicBoneCollider>();
+        Transform[] childs = costumeRoot.transform.GetComponentsInChildren<Transform>();
         for (int k = 0; k < childs.Length; k++)
         {
-            if (childs[k].name.ToLower() == "head_root" && obj != null)
+            if (childs[k].name.ToLower() == "head_root" && headBone != null)
             {
                 if (toBeSwap != null)
                 {
                     GameObject.DestroyImmediate(toBeSwap);
                 }
-                childs[k].parent = obj.transform;
+                childs[k].parent = headBone.transform;
                 childs[k].localPosition = new Vector3(-0.1971589f, -0.1497454f, -0.008856545f);
                 childs[k].localRotation = Quaternion.Euler(-72.68591f, -89.99951f, 179.9994f);
                 childs[k].localScale = Vector3.one;
             }
-            DynamicBoneCollider dynamicBoneCollider = childs[k].GetComponent<DynamicBoneCollider>();
-            if (dynamicBoneCollider != null)
+            DynamicBoneCollider costumeCollider = childs[k].GetComponent<DynamicBoneCollider>();
+            if (costumeCollider != null)
             {
-                Transform transform3 = items.Find((Transform t) => childs[k].name == t.name);
-                if (transform3 != null)
+                Transform matchingBone = characterBones.Find((Transform t) => childs[k].name == t.name);
+                if (matchingBone != null)
                 {
-                    DynamicBoneCollider dynamicBoneCollider2 = transform3.gameObject.GetComponent<DynamicBoneCollider>();
-                    if (dynamicBoneCollider2 == null)
+                    DynamicBoneCollider characterCollider = matchingBone.gameObject.GetComponent<DynamicBoneCollider>();
+                    if (characterCollider == null)
                     {
-                        dynamicBoneCollider2 = transform3.gameObject.AddComponent<DynamicBoneCollider>();
+                        characterCollider = matchingBone.gameObject.AddComponent<DynamicBoneCollider>();
                     }
-                    if (dynamicBoneCollider2 != null)
+                    if (characterCollider != null)
                     {
-                        dynamicBoneCollider2.m_Center = dynamicBoneCollider.m_Center;
-                        dynamicBoneCollider2.m_Radius = dynamicBoneCollider.m_Radius;
-                        dynamicBoneCollider2.m_Height = dynamicBoneCollider.m_Height;
-                        dynamicBoneCollider2.m_Direction = dynamicBoneCollider.m_Direction;
-                        list3.Add(dynamicBoneCollider2);
+                        characterCollider.m_Center = costumeCollider.m_Center;
+                        characterCollider.m_Radius = costumeCollider.m_Radius;
+                        characterCollider.m_Height = costumeCollider.m_Height;
+                        characterCollider.m_Direction = costumeCollider.m_Direction;
+                        copiedColliders.Add(characterCollider);
                     }
                 }
             }
         }
-        DynamicBone component = componentInChildren.gameObject.GetComponent<DynamicBone>();
-        if (component != null)
+        DynamicBone dynamicBone = costumeRenderer.gameObject.GetComponent<DynamicBone>();
+        if (dynamicBone != null)
         {
-            component.m_Colliders.Clear();
-            for (int l = 0; l < list3.Count; l++)
+            dynamicBone.m_Colliders.Clear();
+            for (int l = 0; l < copiedColliders.Count; l++)
             {
-                component.m_Colliders.Add(list3[l]);
+                dynamicBone.m_Colliders.Add(copiedColliders[l]);
             }
             if (CommonDataCenter.graphicQualityLevel == 1)
             {
-                component.enabled = true;
+                dynamicBone.enabled = true;
             }
             else
             {
-                component.enabled = false;
+                dynamicBone.enabled = false;
             }
         }
-        List<GameObject> list4 = new List<GameObject>();
-        List<GameObject> list5 = new List<GameObject>();
-        for (int m = 0; m < list2.Count; m++)
+        List<GameObject> movedObjects = new List<GameObject>();
+        List<GameObject> movedBodies = new List<GameObject>();
+        for (int m = 0; m < unmatchedBones.Count; m++)
         {
-            ShakeBone shakeBone = list2[m].GetComponent<ShakeBone>();
+            ShakeBone shakeBone = unmatchedBones[m].GetComponent<ShakeBone>();
             if (shakeBone != null)
             {
-                Transform transform4 = shakeBone.transform;
-                Vector3 localPosition2 = transform4.localPosition;
-                Vector3 localEulerAngles2 = transform4.localEulerAngles;
-                Vector3 localScale2 = transform4.localScale;
-                transform4.parent = character.transform;
-                transform4.localPosition = localPosition2;
-                transform4.localEulerAngles = localEulerAngles2;
-                transform4.localScale = localScale2;
-                list4.Add(shakeBone.gameObject);
-                CharacterJoint component2 = shakeBone.GetComponent<CharacterJoint>();
-                if (component2 != null)
+                Transform shakeTransform = shakeBone.transform;
+                Vector3 savedPosition = shakeTransform.localPosition;
+                Vector3 savedEulerAngles = shakeTransform.localEulerAngles;
+                Vector3 savedScale = shakeTransform.localScale;
+                shakeTransform.parent = character.transform;
+                shakeTransform.localPosition = savedPosition;
+                shakeTransform.localEulerAngles = savedEulerAngles;
+                shakeTransform.localScale = savedScale;
+                movedObjects.Add(shakeBone.gameObject);
+                CharacterJoint joint = shakeBone.GetComponent<CharacterJoint>();
+                if (joint != null)
                 {
-                    GameObject gameObject2 = component2.connectedBody.gameObject;
-                    if (!list5.Contains(gameObject2))
+                    GameObject connectedObject = joint.connectedBody.gameObject;
+                    if (!movedBodies.Contains(connectedObject))
                     {
-                        list5.Add(gameObject2);
-                        Transform connectedTransform = gameObject2.transform;
-                        localPosition2 = connectedTransform.localPosition;
-                        localEulerAngles2 = connectedTransform.localEulerAngles;
-                        localScale2 = connectedTransform.localScale;
-                        Transform transform5 = items.Find((Transform t) => connectedTransform.parent.name == t.name);
-                        if (transform5 != null)
+                        movedBodies.Add(connectedObject);
+                        Transform connectedTransform = connectedObject.transform;
+                        savedPosition = connectedTransform.localPosition;
+                        savedEulerAngles = connectedTransform.localEulerAngles;
+                        savedScale = connectedTransform.localScale;
+                        Transform matchingBone = characterBones.Find((Transform t) => connectedTransform.parent.name == t.name);
+                        if (matchingBone != null)
                         {
-                            connectedTransform.parent = transform5;
-                            list4.Add(connectedTransform.gameObject);
-                            connectedTransform.localPosition = localPosition2;
-                            connectedTransform.localEulerAngles = localEulerAngles2;
-                            connectedTransform.localScale = localScale2;
+                            connectedTransform.parent = matchingBone;
+                            movedObjects.Add(connectedTransform.gameObject);
+                            connectedTransform.localPosition = savedPosition;
+                            connectedTransform.localEulerAngles = savedEulerAngles;
+                            connectedTransform.localScale = savedScale;
                         }
                     }
                 }
             }
         }
-        BoneCollider[] componentsInChildren2 = gameObject.GetComponentsInChildren<BoneCollider>();
-        for (int n = 0; n < componentsInChildren2.Length; n++)
+        BoneCollider[] boneColliders = costumeRoot.GetComponentsInChildren<BoneCollider>();
+        for (int n = 0; n < boneColliders.Length; n++)
         {
-            Transform transform2 = componentsInChildren2[n].transform;
-            Vector3 localPosition3 = transform2.localPosition;
-            Vector3 localEulerAngles3 = transform2.localEulerAngles;
-            Vector3 localScale3 = transform2.localScale;
-            Transform transform6 = items.Find((Transform t) => transform2.transform.parent.name == t.name);
-            if (transform6 != null)
+            Transform colliderTransform = boneColliders[n].transform;
+            Vector3 savedPosition = colliderTransform.localPosition;
+            Vector3 savedEulerAngles = colliderTransform.localEulerAngles;
+            Vector3 savedScale = colliderTransform.localScale;
+            Transform matchingBone = characterBones.Find((Transform t) => colliderTransform.transform.parent.name == t.name);
+            if (matchingBone != null)
             {
-                transform2.parent = transform6;
-                list4.Add(transform2.gameObject);
-                transform2.localPosition = localPosition3;
-                transform2.localEulerAngles = localEulerAngles3;
-                transform2.localScale = localScale3;
+                colliderTransform.parent = matchingBone;
+                movedObjects.Add(colliderTransform.gameObject);
+                colliderTransform.localPosition = savedPosition;
+                colliderTransform.localEulerAngles = savedEulerAngles;
+                colliderTransform.localScale = savedScale;
             }
         }
-        Costume costume = componentInChildren.gameObject.AddComponent<Costume>();
-        costume.SetCostumeInfo(request.abcr.assetBundle, request.costumeInfo, list4.ToArray());
-        gameObject.SetActive(false);
-        GameObject.Destroy(gameObject, 10f);
+        Costume costume = costumeRenderer.gameObject.AddComponent<Costume>();
+        costume.SetCostumeInfo(request.abcr.assetBundle, request.costumeInfo, movedObjects.ToArray());
+        costumeRoot.SetActive(false);
+        GameObject.Destroy(costumeRoot, 10f);
         if (request.abcr != null && request.abcr.assetBundle != null)
         {
             request.abcr.assetBundle.Unload(false);
@@ -562,7 +562,7 @@ public class CostumeLoadingRequest
     /// </summary>
     public void update() //Move costume gameobject from asset bundle object
     {
-        // The cast to object makes this a plain reference check.
+        // abcr and abr are not Unity objects, so these null checks are plain reference checks.
         if (abcr != null && abcr.isDone && costumeGameObject==null)
         {
             if (abr==null
@@ -579,10 +579,10 @@ public class CostumeLoadingRequest
 
             // In sync mode this is always true, so the asset is loaded straight from the bundle
             // below.
-            bool value = !m_bUseLoadASync;
-            value |= (abr != null && abr.isDone);
+            bool assetLoaded = !m_bUseLoadASync;
+            assetLoaded |= (abr != null && abr.isDone);
             //Asset loaded
-            if (value)
+            if (assetLoaded)
             {
                 if (abr != null)
                 {
