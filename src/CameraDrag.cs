@@ -168,7 +168,7 @@ public class CameraDrag : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool pinchEnded = false;
 		// A touch ID other than the first one marks a second finger, which turns the gesture into
 		// a pinch.
 		if (this.firstTouchID != -100 && UICamera.currentTouchID != this.firstTouchID)
@@ -188,12 +188,12 @@ public class CameraDrag : MonoBehaviour
 			// Ending a pinch skips the single-touch release handling below.
 			if (CameraDrag.isDraggingMultiPoint)
 			{
-				flag = true;
+				pinchEnded = true;
 			}
 			this.firstTouchID = -100;
 			CameraDrag.isDraggingMultiPoint = false;
 		}
-		if (flag)
+		if (pinchEnded)
 		{
 			return;
 		}
@@ -243,32 +243,32 @@ public class CameraDrag : MonoBehaviour
 			if (UICamera.currentTouchID != this.firstTouchID && CameraManager.GetCurrentState() == eCameraState.ReadyToShot_Landing)
 			{
 				float cameraFOV = CameraManager.GetCameraFOV();
-				float num = 0f;
+				float pinchSpread = 0f;
 				Vector2 lastTouchPosition = UICamera.lastTouchPosition;
 				// The pinch direction depends on the screen quadrant of the second finger, so
-				// moving away from the centre gives positive num and zooms in.
+				// moving away from the centre gives positive pinchSpread and zooms in.
 				if (lastTouchPosition.x >= Screen.width / 2)
 				{
 					if (lastTouchPosition.y >= Screen.height / 2)
 					{
-						num = m_delta.x + m_delta.y;
+						pinchSpread = m_delta.x + m_delta.y;
 					}
 					else
 					{
-						num = m_delta.x - m_delta.y;
+						pinchSpread = m_delta.x - m_delta.y;
 					}
 				}
 				else if (lastTouchPosition.y >= Screen.height / 2)
 				{
-					num = -m_delta.x + m_delta.y;
+					pinchSpread = -m_delta.x + m_delta.y;
 				}
 				else
 				{
-					num = -m_delta.x - m_delta.y;
+					pinchSpread = -m_delta.x - m_delta.y;
 				}
-				// Each pixel of num lowers the FOV by 0.12; a 50-pixel spread narrows it by 6
+				// Each pixel of pinchSpread lowers the FOV by 0.12; a 50-pixel spread narrows it by 6
 				// degrees.
-				CameraDrag.ZoomInOut(cameraFOV - num * 0.12f);
+				CameraDrag.ZoomInOut(cameraFOV - pinchSpread * 0.12f);
 				GameManager.GetInGameUI().Tuto_Zoom.SetActive(false);
 			}
 			return;

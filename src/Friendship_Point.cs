@@ -39,26 +39,26 @@ public class Friendship_Point : MonoBehaviour
 	{
 		m_FPoint = CommonDataCenter.m_userInfo.friendpoint;
 		// Example: 257 points gives 2 chances and a slider at 57/100 (0.57).
-		int num = m_FPoint / m_FPoint_Max;
-		int num2 = m_FPoint % m_FPoint_Max;
-		FPoint_Slider.value = (float)num2 / m_FPoint_Max;
-		FPoint_Label.text = num2 + "/" + m_FPoint_Max;
+		int chanceCount = m_FPoint / m_FPoint_Max;
+		int leftoverPoints = m_FPoint % m_FPoint_Max;
+		FPoint_Slider.value = (float)leftoverPoints / m_FPoint_Max;
+		FPoint_Label.text = leftoverPoints + "/" + m_FPoint_Max;
 		if (FPoint_Background != null && FPoint_LottoChance != null)
 		{
-			if (num > 0)
+			if (chanceCount > 0)
 			{
 				FPoint_LottoChance.gameObject.SetActive(true);
 				FPoint_Background.gameObject.SetActive(true);
 				// Counts above 99 are capped at "99+" in a smaller font so the text fits the
 				// badge.
-				if (num > 99)
+				if (chanceCount > 99)
 				{
 					FPoint_LottoChance.text = "99+";
 					FPoint_LottoChance.fontSize = 10;
 				}
 				else
 				{
-					FPoint_LottoChance.text = num.ToString();
+					FPoint_LottoChance.text = chanceCount.ToString();
 					FPoint_LottoChance.fontSize = 14;
 				}
 			}
