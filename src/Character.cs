@@ -1104,24 +1104,24 @@ public class Character : MonoBehaviour {
     FS_ShadowSimple shadowScript = null;
     bool isTransparency = false;
     /// <summary>
-    /// Example with num1 = 70, num2 = 60 and arrangementIndex 0: a reaction is played and the game
+    /// Example with groupRoll = 70, firstPickRoll = 60 and arrangementIndex 0: a reaction is played and the game
     /// is told which one. For any other index the idle plays instead.
     /// </summary>
     private void ArrangementAnimation()
     {
-        float num1 = UnityEngine.Random.Range( 0.0f, 100.0f );
-        float num2 = UnityEngine.Random.Range( 0.0f, 100.0f );
-        float num3 = UnityEngine.Random.Range( 0.0f, 100.0f );
+        float groupRoll = UnityEngine.Random.Range( 0.0f, 100.0f );
+        float firstPickRoll = UnityEngine.Random.Range( 0.0f, 100.0f );
+        float secondPickRoll = UnityEngine.Random.Range( 0.0f, 100.0f );
         eAnimation ani = eAnimation.MAX;
-        if (num1 > 60)
+        if (groupRoll > 60)
         {
-            if (num1 > 85)
+            if (groupRoll > 85)
             {
-                if (num2 > 30)
+                if (firstPickRoll > 30)
                 {
                     ani = eAnimation.SOCIAL_GESTURE_1;
                 }
-                else if (num3 > 50)
+                else if (secondPickRoll > 50)
                 {
                     ani = eAnimation.SOCIAL_GESTURE_2;
                 }
@@ -1132,10 +1132,10 @@ public class Character : MonoBehaviour {
             }
             else
             {
-                if (num2 > 50 && arrangementIndex == 0)
+                if (firstPickRoll > 50 && arrangementIndex == 0)
                 {
                     int nRandom = 0;
-                    if (num3 > 50)
+                    if (secondPickRoll > 50)
                     {
                         nRandom = 0;
                     }
@@ -1155,11 +1155,11 @@ public class Character : MonoBehaviour {
         }
         else
         {
-            if( num2 > 30)
+            if( firstPickRoll > 30)
             {
                 ani = eAnimation.SOCIAL_IDLE_1;
             }
-            else if( num3 > 50)
+            else if( secondPickRoll > 50)
             {
                 ani = eAnimation.SOCIAL_IDLE_2;
             }
