@@ -2457,11 +2457,11 @@ public class Ball : StateMachine<eBallState, eBallMessage>
 
     public static eShotResultType GetGroundTagEnum_Static()
     {
-        string s = instance.GetGroundTag();
+        string groundTag = instance.GetGroundTag();
 
-        if(!string.IsNullOrEmpty(s))
+        if(!string.IsNullOrEmpty(groundTag))
         {
-            switch(s)
+            switch(groundTag)
             {
                 case "HoleCup": return eShotResultType.HOLE_IN;
                 case "Fairway": return eShotResultType.FAIRWAY;
@@ -2478,13 +2478,13 @@ public class Ball : StateMachine<eBallState, eBallMessage>
     }
     public static eShotResultType RayCastGroundTagEnum_Static()
     {
-        string s = string.Empty;
+        string groundTag = string.Empty;
 
-        Ground.IntersectPoint(GetBallPos().x, GetBallPos().z, out s);
+        Ground.IntersectPoint(GetBallPos().x, GetBallPos().z, out groundTag);
 
-        if (!string.IsNullOrEmpty(s))
+        if (!string.IsNullOrEmpty(groundTag))
         {
-            switch (s)
+            switch (groundTag)
             {
                 case "HoleCup": return eShotResultType.HOLE_IN;
                 case "Fairway": return eShotResultType.FAIRWAY;

@@ -2434,11 +2434,11 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
 
     public static eShotResultType GetGroundTagEnum_Static()
     {
-        string s = instance.GetGroundTag();
+        string groundTag = instance.GetGroundTag();
 
-        if(!string.IsNullOrEmpty(s))
+        if(!string.IsNullOrEmpty(groundTag))
         {
-            switch(s)
+            switch(groundTag)
             {
                 case "HoleCup": return eShotResultType.HOLE_IN;
                 case "Fairway": return eShotResultType.FAIRWAY;
@@ -2455,13 +2455,13 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
     }
     public static eShotResultType RayCastGroundTagEnum_Static()
     {
-        string s = string.Empty;
+        string groundTag = string.Empty;
 
-        Ground.IntersectPoint(GetBallPos().x, GetBallPos().z, out s);
+        Ground.IntersectPoint(GetBallPos().x, GetBallPos().z, out groundTag);
 
-        if (!string.IsNullOrEmpty(s))
+        if (!string.IsNullOrEmpty(groundTag))
         {
-            switch (s)
+            switch (groundTag)
             {
                 case "HoleCup": return eShotResultType.HOLE_IN;
                 case "Fairway": return eShotResultType.FAIRWAY;
