@@ -19,7 +19,7 @@ public class CharacterSequencer : MonoBehaviour {
 	void Start () {
         if(Camera.main != null && Camera.main.animation != null)
         {
-            Dictionary<string, eAnimation> tmp = new Dictionary<string, eAnimation>();
+            Dictionary<string, eAnimation> animationByClip = new Dictionary<string, eAnimation>();
             m_animation = Camera.main.animation;
             eAnimation ea;
             foreach (AnimationState state in m_animation)
@@ -37,10 +37,10 @@ public class CharacterSequencer : MonoBehaviour {
                 }
                 ea = ToAnimationState(state.name);
                 // Clip names are unique in an Animation, so Add never hits a duplicate key here.
-                tmp.Add(state.name, ea);
+                animationByClip.Add(state.name, ea);
             }
 
-            var enumtor = tmp.GetEnumerator();
+            var enumtor = animationByClip.GetEnumerator();
             while(enumtor.MoveNext())
             {
                 if (m_animations.ContainsKey(enumtor.Current.Value))
@@ -50,9 +50,9 @@ public class CharacterSequencer : MonoBehaviour {
                 }
                 else
                 {
-                    List<string> list = new List<string>();
-                    list.Add(enumtor.Current.Key);
-                    m_animations.Add(enumtor.Current.Value, list);
+                    List<string> clipNames = new List<string>();
+                    clipNames.Add(enumtor.Current.Key);
+                    m_animations.Add(enumtor.Current.Value, clipNames);
                 }
             }
         }
@@ -118,8 +118,8 @@ public class CharacterSequencer : MonoBehaviour {
         //새로 재생
         if ((int)ani < animationSequencer.Length && animationSequencer[(int)ani] != null)
         {
-            GameObject tmp = Instantiate(animationSequencer[(int)ani]) as GameObject;
-            m_sequencer = tmp.GetComponent<USSequencer>();
+            GameObject sequencerObject = Instantiate(animationSequencer[(int)ani]) as GameObject;
+            m_sequencer = sequencerObject.GetComponent<USSequencer>();
             for (int i = 0; i < m_sequencer.TimelineContainerCount; i++)
             {
                 USTimelineContainer container = m_sequencer.TimelineContainers[i];

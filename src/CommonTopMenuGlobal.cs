@@ -364,9 +364,9 @@ public class CommonTopMenuGlobal : MonoBehaviour {
 	/// 125.7 s gives "02:05".
 	/// </summary>
 	void SetTimeNum() {
-		float f = Time_Handler.Instance.get_Teepeg_Remaintime();
+		float remainSeconds = Time_Handler.Instance.get_Teepeg_Remaintime();
 		if (m_teepeg < full_teepeg_number)
-			Text_Teepeg_RemainTime.text = string.Format("[FFFFFF]{0:00}:{1:00}", (int)(f/60), (int)(f%60));
+			Text_Teepeg_RemainTime.text = string.Format("[FFFFFF]{0:00}:{1:00}", (int)(remainSeconds/60), (int)(remainSeconds%60));
 		else
 			Text_Teepeg_RemainTime.text = "00:00";
     }
