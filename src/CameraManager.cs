@@ -1100,8 +1100,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                 // Rotates the offset by the character's heading so the result shot frames the
                 // character the same way whatever direction they face.
                 Vector3 newDiff = NSUtils.RotateVectorYAxis(diff, -(GameManager.mainChar.GetCurrentCharacterRotation().y * Mathf.Deg2Rad));
-                Vector3 campos = ((GameManager.mainChar.GetCurrentCharacterPos()) + newDiff);
-                transform.position = campos;
+                transform.position = GameManager.mainChar.GetCurrentCharacterPos() + newDiff;
                 transform.LookAt(GameManager.mainChar.GetCurrentCharacterPos());
                 Vector3 localEuler2 = transform.localEulerAngles;
                 // Keeps yaw only so the view stays level, then moves 0.55 right to push the
@@ -1638,8 +1637,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     // weight only reaches about 0.2, and because transform.localPosition is also
                     // the Lerp start, the camera creeps toward m_vectorList[2] a little more each
                     // frame.
-                    Vector3 cam_offset = Vector3.Lerp(transform.localPosition, m_vectorList[2], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.localPosition = cam_offset;
+                    transform.localPosition = Vector3.Lerp(transform.localPosition, m_vectorList[2], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.Rotate(new Vector3(-1, 0, 0), Time.deltaTime * 10, Space.Self);
                 }
                 break;
@@ -1654,8 +1652,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     // 0.5^3 = 0.875. Past 0.3 s the cubic term goes negative and the weight rises
                     // above 1, but Vector3.Lerp clamps it to 1, so the camera holds at
                     // m_vectorList[1].
-                    Vector3 posa = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = posa;
+                    transform.position = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.eulerAngles = m_vectorList[2];
                 }
                 else
@@ -1671,8 +1668,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     float time = GetElapsedTimeInState() - 0.1f;
                     float slowtime = 0.3f;
 
-                    Vector3 posa = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = posa;
+                    transform.position = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.eulerAngles = m_vectorList[2];
                 }
                 else
@@ -1688,8 +1684,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     float time = GetElapsedTimeInState() - 0.1f;
                     float slowtime = 0.3f;
 
-                    Vector3 posa = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = posa;
+                    transform.position = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.eulerAngles = m_vectorList[2];
                 }
                 else
@@ -1863,8 +1858,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     {
                         if (GetElapsedTimeInState() < 0.3f)
                         {
-                            Vector3 a = Ball.GetBallVel().normalized;
-                            transform.localPosition += a * Time.deltaTime * 10f;
+                            transform.localPosition += Ball.GetBallVel().normalized * Time.deltaTime * 10f;
                         }
                         else if (GetElapsedTimeInState() > 1.0f)
                         {
@@ -1900,8 +1894,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                         SetState(m_flyCam);
                     else
                     {
-                        Vector3 dir = Ball.GetBallPos();
-                        transform.LookAt(dir, Vector3.up);
+                        transform.LookAt(Ball.GetBallPos(), Vector3.up);
 
                         if (m_vectorList[0].x > 180 ? m_vectorList[0].x < transform.eulerAngles.x : m_vectorList[0].x + 360 < transform.eulerAngles.x)
                             transform.eulerAngles = m_vectorList[0];
@@ -1965,8 +1958,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                             transform.position = Vector3.Lerp(m_vectorList[1], m_vectorList[2], 1.0f / (time * time * time) * ((slowtime - time) * (slowtime - time) * (slowtime - time) + time * time * time));
                         }
 
-                        Vector3 dir = Ball.GetBallPos();
-                        transform.LookAt(dir, Vector3.up);
+                        transform.LookAt(Ball.GetBallPos(), Vector3.up);
 
                         if (m_vectorList[0].x > 180 ? m_vectorList[0].x < transform.eulerAngles.x : m_vectorList[0].x + 360 < transform.eulerAngles.x)
                             transform.eulerAngles = m_vectorList[0];
@@ -2149,8 +2141,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     float time = maxY / 19.6f;
                     float slowtime = GetElapsedTimeInState();
 
-                    Vector3 a = Vector3.Slerp(transform.position, ballp + new Vector3(0, 0.9f, 0) - ballvel.normalized * 5f, 1.0f / (time * time * time) * ((slowtime - time) * (slowtime - time) * (slowtime - time) + time * time * time));
-                    transform.position = a;
+                    transform.position = Vector3.Slerp(transform.position, ballp + new Vector3(0, 0.9f, 0) - ballvel.normalized * 5f, 1.0f / (time * time * time) * ((slowtime - time) * (slowtime - time) * (slowtime - time) + time * time * time));
                     transform.LookAt(ballp);
                     transform.localEulerAngles -= new Vector3(CameraDirectionController.deltaVector.y * panningScale, -CameraDirectionController.deltaVector.x * panningScale, 0);
                 }
@@ -2164,8 +2155,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     Vector3 offset = new Vector3(4.8f, 2.5f, 4.8f);
                     // Ease-out over 5 s toward a fixed world-axis offset of (4.8, 2.5, 4.8) from
                     // the rolling ball.
-                    Vector3 a = Vector3.Lerp(m_vectorList[0], ballp + offset, 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = a;
+                    transform.position = Vector3.Lerp(m_vectorList[0], ballp + offset, 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.LookAt(ballp, new Vector3(0, 1f, 0));
 
                     transform.localEulerAngles -= new Vector3(CameraDirectionController.deltaVector.y * panningScale, -CameraDirectionController.deltaVector.x * panningScale, 0);
@@ -2206,8 +2196,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     float slowtime = 5;
                     Vector3 ballp = Ball.GetBallPos();
                     Vector3 offset = new Vector3(4.8f, 2.5f, 4.8f);
-                    Vector3 a = Vector3.Lerp(m_vectorList[0], ballp + offset, 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = a;
+                    transform.position = Vector3.Lerp(m_vectorList[0], ballp + offset, 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.LookAt(ballp, new Vector3(0, 1f, 0));
 
                     transform.localEulerAngles -= new Vector3(CameraDirectionController.deltaVector.y * panningScale, -CameraDirectionController.deltaVector.x * panningScale, 0);
@@ -2254,8 +2243,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                 {
                     float time = GetElapsedTimeInState();
                     float slowtime = 0.5f;
-                    Vector3 a = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
-                    transform.position = a;
+                    transform.position = Vector3.Lerp(m_vectorList[0], m_vectorList[1], 1.0f / (slowtime * slowtime * slowtime) * ((time - slowtime) * (time - slowtime) * (time - slowtime) + slowtime * slowtime * slowtime));
                     transform.LookAt(m_vectorList[2]);
                     transform.localEulerAngles -= new Vector3(CameraDirectionController.deltaVector.y * panningScale, -CameraDirectionController.deltaVector.x * panningScale, 0);
                 }
@@ -2413,8 +2401,7 @@ public class CameraManager : StateMachine<eCameraState, eCameraMessage>
                     {
                         // The weight sin(t/2 - 0.5) + 0.5 runs from about 0.02 at t = 0 to about
                         // 0.98 at t = 2, a near-full ease, and the camera then stops.
-                        Vector3 a = Vector3.Lerp(m_vectorList[0], m_vectorList[1], Mathf.Sin(time / slowtime - 0.5f) + 0.5f);
-                        transform.position = a;
+                        transform.position = Vector3.Lerp(m_vectorList[0], m_vectorList[1], Mathf.Sin(time / slowtime - 0.5f) + 0.5f);
 						transform.localEulerAngles -= new Vector3(CameraDirectionController.deltaVector.y * panningScale, -CameraDirectionController.deltaVector.x * panningScale, 0);
                     }
                 }
