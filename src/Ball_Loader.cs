@@ -17,8 +17,7 @@ public class Ball_Loader
     public static AssetBundleCreateRequest LoadBallRequest(byte[] ballData)
     {
         LoadingPanelManager.ShowTransparent("Ball_Loader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(ballData);
-        return abcr;
+        return AssetBundle.CreateFromMemory(ballData);
     }
     /// <summary>
     /// The first 8 bytes of ballData are skipped, so the input must be at least 8 bytes long.
@@ -33,8 +32,7 @@ public class Ball_Loader
         byte[] decompressedBuf = memStream.ToArray();
         memStream.Close();
         LoadingPanelManager.ShowTransparent("Ball_Loader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(decompressedBuf);
-        return abcr;
+        return AssetBundle.CreateFromMemory(decompressedBuf);
     }
     public static GameObject LoadBall(AssetBundleCreateRequest abcr, AssetBundleRequest abr = null)
     {

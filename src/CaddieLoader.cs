@@ -16,8 +16,7 @@ public class CaddieLoader
     public static AssetBundleCreateRequest LoadCaddieRequest(byte[] caddieData)
     {
         LoadingPanelManager.ShowTransparent("CaddieLoader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(caddieData);
-        return abcr;
+        return AssetBundle.CreateFromMemory(caddieData);
     }
     /// <summary>
     /// caddieData must be at least 8 bytes long, since that header is skipped. The zlib stream is
@@ -32,8 +31,7 @@ public class CaddieLoader
         byte[] decompressedBuf = memStream.ToArray();
         memStream.Close();
         LoadingPanelManager.ShowTransparent("CaddieLoader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(decompressedBuf);
-        return abcr;
+        return AssetBundle.CreateFromMemory(decompressedBuf);
     }
     public static GameObject LoadCaddie(AssetBundleCreateRequest abcr, AssetBundleRequest abr = null)
     {

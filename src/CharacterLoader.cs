@@ -145,8 +145,7 @@ public class CharacterLoader
             return null;
         }
 
-        AssetBundleRequest abr = characterAssetBundle.LoadAsync(LOADING_OBJ_NAME, typeof(GameObject));
-        return abr;
+        return characterAssetBundle.LoadAsync(LOADING_OBJ_NAME, typeof(GameObject));
     }
 }
 

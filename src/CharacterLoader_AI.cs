@@ -14,8 +14,7 @@ public class CharacterLoader_AI {
 
     public static AssetBundleCreateRequest LoadCharacterRequest(byte[] characterData) {
         LoadingPanelManager.ShowTransparent("CharacterLoader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(characterData);
-        return abcr;
+        return AssetBundle.CreateFromMemory(characterData);
     }
 
     public static AssetBundleCreateRequest LoadCharacterRequest_Compressed(byte[] characterData) {
@@ -26,11 +25,10 @@ public class CharacterLoader_AI {
         zlibStream.Write(characterData, 8, characterData.Length - 8);
         // Close flushes the last inflated bytes into mstrm, so it must come before ToArray.
         zlibStream.Close();
-        byte[] result = mstrm.ToArray();
+        byte[] decompressedBuf = mstrm.ToArray();
         mstrm.Close();
         LoadingPanelManager.ShowTransparent("CharacterLoader");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(result);
-        return abcr;
+        return AssetBundle.CreateFromMemory(decompressedBuf);
     }
 
     public static AssetBundleCreateRequest LoadAnimationRequest_Compressed(byte[] animationData) {
@@ -38,11 +36,10 @@ public class CharacterLoader_AI {
         ZOutputStream zlibStream = new ZOutputStream(mstrm);
         zlibStream.Write(animationData, 8, animationData.Length - 8);
         zlibStream.Close();
-        byte[] result = mstrm.ToArray();
+        byte[] decompressedBuf = mstrm.ToArray();
         mstrm.Close();
         LoadingPanelManager.ShowTransparent("CharacterLoader_Animation");
-        AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(result);
-        return abcr;
+        return AssetBundle.CreateFromMemory(decompressedBuf);
     }
 
     public static Character_AI LoadCharacter(AssetBundleCreateRequest abcr, AssetBundleRequest abr = null, Vector3 position = default(Vector3), Vector3 eulerAngle = default(Vector3)) {
