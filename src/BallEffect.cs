@@ -200,7 +200,7 @@ public class BallEffect : MonoBehaviour {
 
 
         // Shot Particle
-        if(kind == 1)
+        if(kind == (int)eBallEffect.SHOT_START)
         {
             if(shotEffect != null && shotParticles != null)
             {
@@ -219,7 +219,7 @@ public class BallEffect : MonoBehaviour {
         }
 
         // Good & Great Shot Particle
-        else if(kind == 21)
+        else if(kind == (int)eBallEffect.TRAIL)
         {
             if(airEffect != null && airParticles != null)
             {
@@ -234,7 +234,7 @@ public class BallEffect : MonoBehaviour {
             }
         }
         // Nice Shot Particle
-        else if(kind == 22 || kind == 222)
+        else if(kind == (int)eBallEffect.FEVER_END || kind == 222)
         {
             if(airEffect_Nice != null && airParticles_Nice != null)
             {
@@ -243,7 +243,7 @@ public class BallEffect : MonoBehaviour {
                 // Trail Reset
                 if(airTrail_Nice != null && fakeTrail_Nice != null)
                 {
-                    if(kind == 22)
+                    if(kind == (int)eBallEffect.FEVER_END)
                     {
                         fakeTrail_Nice.SetActive(false);
                         airTrail_Nice.SetActive(true);
@@ -269,7 +269,7 @@ public class BallEffect : MonoBehaviour {
         }
 
         // Good & Great Landing Particle
-        else if(kind == 31)
+        else if(kind == (int)eBallEffect.LANDING)
         {
             if(landingEffect != null && landingParticles != null)
             {
@@ -287,7 +287,7 @@ public class BallEffect : MonoBehaviour {
         }
 
         // Nice Landing Particle
-        else if(kind == 32)
+        else if(kind == (int)eBallEffect.FEVER_LANDING)
         {
             if(landingEffect_Nice != null && landingParticles_Nice != null)
             {
