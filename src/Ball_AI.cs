@@ -422,7 +422,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
 
                 // Skill ids 502 and 513 attach a rolling effect that OnUpdate keeps aimed along
                 // the velocity.
-                if (GameManager_AI.used_skill_idx == 502 || GameManager_AI.used_skill_idx == 513) //ROLLING STRAIGHT or ROLLING CIRCLE
+                if (GameManager_AI.used_skill_idx == (int)eActiveSkill.WIND || GameManager_AI.used_skill_idx == (int)eActiveSkill.WIND2) //ROLLING STRAIGHT or ROLLING CIRCLE
                 {
                     ball_following_effect = EffectGenerator.GenerateEffectPrefab(eInGameEffect.WINDCONTROL_BALL_ROLLING, transform.position, Quaternion.LookRotation(rigidbody.velocity).eulerAngles, null);
                 }
@@ -495,14 +495,14 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
             case eBallState.BlackHoleShot:
                 skill_start_pos = transform.position;
 
-                if (GameManager_AI.used_skill_idx == 508) //BACKSPIN
+                if (GameManager_AI.used_skill_idx == (int)eActiveSkill.BACKSPIN) //BACKSPIN
                 {
                     Vector3 bs_dir = Ground.HOLECUP_POSITION - transform.position;
                     bs_dir.y = 0.0f;
                     EffectGenerator.GenerateEffectPrefab(eInGameEffect.BACKSPIN_BALL_LANDING, transform.position, Quaternion.LookRotation(bs_dir).eulerAngles + new Vector3(0, 180, 0), null);
                     EffectGenerator.GenerateEffectPrefab(eInGameEffect.BACKSPIN_BALL_ROLLING, transform.position, Quaternion.LookRotation(bs_dir).eulerAngles, gameObject);
                 }
-                else if (GameManager_AI.used_skill_idx == 509) //BLACKHOLE
+                else if (GameManager_AI.used_skill_idx == (int)eActiveSkill.BLACKHOLE) //BLACKHOLE
                 {
                     Vector3 bh_dir = Ground.HOLECUP_POSITION - transform.position;
                     bh_dir.y = 0.0f;
@@ -890,7 +890,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
                 }
                 Vector3 curveVelFix = Vector3.zero;
 
-                if (GameManager_AI.used_skill_idx == 505 || GameManager_AI.used_skill_idx == 504) //CURVE US
+                if (GameManager_AI.used_skill_idx == (int)eActiveSkill.LCURVE || GameManager_AI.used_skill_idx == (int)eActiveSkill.RCURVE) //CURVE US
                 {
                     // Opposes the initial sideways kick at a constant CURVE_SHOT_FACTOR per
                     // second. See CalcBallVelocity.
@@ -1296,7 +1296,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
 
                 Vector3 curveVelFix_pvp = Vector3.zero;
 
-                if (replay_data.skill == 505 || replay_data.skill == 504) //CURVE US
+                if (replay_data.skill == (int)eActiveSkill.LCURVE || replay_data.skill == (int)eActiveSkill.RCURVE) //CURVE US
                 {
                     curveVelFix_pvp = -curve_shot_base.normalized * CURVE_SHOT_FACTOR * Time.deltaTime;
                 }
@@ -1780,7 +1780,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
         //Curve Effect  
         Vector3 curveVel = Vector3.zero;
 
-        if (GameManager_AI.used_skill_idx == 505 || (replay_data != null && replay_data.skill == 505)) //CurveUS
+        if (GameManager_AI.used_skill_idx == (int)eActiveSkill.LCURVE || (replay_data != null && replay_data.skill == (int)eActiveSkill.LCURVE)) //CurveUS
         {
             // vy / |g| is the time to apex. The sideways speed is CURVE_SHOT_FACTOR × that time ×
             // 1.05. OnUpdate removes CURVE_SHOT_FACTOR per second of it, so the sideways drift
@@ -1790,7 +1790,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
             // CurveJP uses the opposite sign.
             curveVel = Vector3.Cross(new Vector3(cal_velocity.x, 0, cal_velocity.z), new Vector3(0, cal_velocity.y, 0)).normalized * tempC;
         }
-        else if (GameManager_AI.used_skill_idx == 504 || (replay_data != null && replay_data.skill == 504)) //CurveJP
+        else if (GameManager_AI.used_skill_idx == (int)eActiveSkill.RCURVE || (replay_data != null && replay_data.skill == (int)eActiveSkill.RCURVE)) //CurveJP
         {
             float tempC = (cal_velocity.y * CURVE_SHOT_FACTOR) / Mathf.Abs(Physics.gravity.y);
             curveVel = -Vector3.Cross(new Vector3(cal_velocity.x, 0, cal_velocity.z), new Vector3(0, cal_velocity.y, 0)).normalized * tempC;
