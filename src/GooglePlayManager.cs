@@ -171,12 +171,12 @@ public class GooglePlayManager : MonoBehaviour
 	
 	public void IncreaseAchievement(string achievementID, int steps)
 	{
-		bool isIncrementAchievement = mainClass.CallStatic<bool>("IncrementAchievement", new object[] { achievementID, (int)steps });
+		bool isIncrementAchievement = mainClass.CallStatic<bool>("IncrementAchievement", new object[] { achievementID, steps });
 	}
 	
 	public void SetLeaderboardScore(string leaderboardID, long score)
 	{
-		bool isReportLeaderboardScore = mainClass.CallStatic<bool>("ReportLeaderboardScore", new object[] { leaderboardID, (long)score });
+		bool isReportLeaderboardScore = mainClass.CallStatic<bool>("ReportLeaderboardScore", new object[] { leaderboardID, score });
 	}
 
 	public void ShowAchievementAll()

@@ -206,7 +206,7 @@ public class GroundLoader_MutliThread
     private byte[] Unpack(byte[] encrypted)
     {
         // id 크기만큼 앞은 버린다.
-        return AssetCryptography.Decrypt((byte[])m_groundData, 8, m_groundData.Length - 8);
+        return AssetCryptography.Decrypt(m_groundData, 8, m_groundData.Length - 8);
     }
 
     private byte[] Decompress(byte[] compressed)
@@ -218,7 +218,7 @@ public class GroundLoader_MutliThread
 
         // GetBuffer returns the whole internal buffer, which can be longer than the data written;
         // SplitGroundData reads a length prefix, so trailing bytes are not used.
-        byte[] buffer = (byte[])(dest.GetBuffer());
+        byte[] buffer = dest.GetBuffer();
         dest.Dispose();     // 해제해줘야 lightmap이 불러와짐
 
         return buffer;

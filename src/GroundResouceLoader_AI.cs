@@ -172,13 +172,13 @@ public class GroundResouceLoader_AI
 		for (int i = 0; i < num; i++)
 		{
 			short num2 = Util.ByteArrToShort(data, offset);
-			this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, (int)num2));
-			offset += 2 + (int)num2;
+			this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, num2));
+			offset += 2 + num2;
 			if (this.m_lightmapsMode == LightmapsMode.Dual)
 			{
 				num2 = Util.ByteArrToShort(data, offset);
-				this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, (int)num2));
-				offset += 2 + (int)num2;
+				this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, num2));
+				offset += 2 + num2;
 			}
 		}
 		return offset;

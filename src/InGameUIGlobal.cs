@@ -1444,7 +1444,7 @@ public class InGameUIGlobal : MonoBehaviour {
 							{
 								continue;
 							}
-							int bonusType = (int)bonus.Value.abilityType;
+							int bonusType = bonus.Value.abilityType;
 							float bonusValue = bonus.Value.abilityValue;
 							strBuilder.AppendFormat("{0}+{1},", bonusType, bonusValue);
 						}
@@ -1466,7 +1466,7 @@ public class InGameUIGlobal : MonoBehaviour {
 							{
 								continue;
 							}
-							int statsType = (int)stat.Value.abilityType;
+							int statsType = stat.Value.abilityType;
 							float statsValue = stat.Value.abilityValue;
 							strBuilder.AppendFormat("{0}+{1},", statsType, statsValue);
 						}

@@ -458,7 +458,7 @@ public class InGameUI_PVPResult : MonoBehaviour
         Vector3 vecPosition = GameManager.hole_start_pos;
         vecPosition.y += GameManager.CorrectionValueDict[GameManager.mainChar.body_index].fHeight;
         GameManager.character.transform.position = vecPosition;
-        GameManager.character.transform.localEulerAngles = -Vector3.up * GameManager.current_angle * ((float)180 / (float)Mathf.PI);
+        GameManager.character.transform.localEulerAngles = -Vector3.up * GameManager.current_angle * (180 / Mathf.PI);
         GameManager.character.PlayAnimation(eAnimation.CHARACTER_CREATE_IDLE_1, false);
 
         //클럽 비활성화

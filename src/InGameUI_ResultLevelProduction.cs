@@ -111,7 +111,7 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
                         text_Exp.text = string.Format("{0} / {1}", expNow - prevLevel, nextLevel - prevLevel);
 
                         // Held to 1 so the bar and percent never go past full inside a level.
-                        float value = Mathf.Min(((float)(expNow - prevLevel) / (float)(nextLevel - prevLevel)), 1f);
+                        float value = Mathf.Min(((float)(expNow - prevLevel) / (nextLevel - prevLevel)), 1f);
                         slider_Exp.value = value;
                         text_ExpPersent.text = string.Format("{0}%", (int)(value * 100f));
                     }
@@ -157,7 +157,7 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
             text_NextLevel.text = string.Format(textLevelDesc, level + 1);
         }
 
-        float value = Mathf.Min(((float)(expNow - currentPrevLevel) / (float)(expNext - currentPrevLevel)), 1f);
+        float value = Mathf.Min(((float)(expNow - currentPrevLevel) / (expNext - currentPrevLevel)), 1f);
         slider_Exp.value = value;
         text_ExpPersent.text = string.Format("{0}%", (int)(value * 100f));
     }

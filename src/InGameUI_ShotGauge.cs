@@ -119,7 +119,7 @@ public class InGameUI_ShotGauge : MonoBehaviour
 			// Putts have no timing zones; they always report a centered result.
 			if (gauge_type == ShotGauge_Type.PUTT) return 0f;
 
-			float accuracy_bar_x = (float)Accuracy_Position.x;
+			float accuracy_bar_x = Accuracy_Position.x;
 			// Inside the perfect zone the result is exactly 0. Inside the nice zone it runs
 			// linearly from -1 to 1. Outside it keeps growing past ±1 and reaches ±2 at the
 			// good-zone edges. Example: center 0, nice length 25, normal 86: x = 20 gives 1 +
@@ -185,7 +185,7 @@ public class InGameUI_ShotGauge : MonoBehaviour
 		// The penalty slider's value is reduced by the sprite's border share scaled by the allowed
 		// fraction, so the penalty sprite lines up with the limit despite its fixed borders.
 		float foreground_edge = (Penalty_Bar.foregroundWidget.border.x + Penalty_Bar.foregroundWidget.border.z);
-		float foreground_length = (float)Penalty_Bar.foregroundWidget.localSize.x;
+		float foreground_length = Penalty_Bar.foregroundWidget.localSize.x;
 		float penalty_ratio = foreground_edge / foreground_length;
 		Penalty_Bar.value = 1f - shot_limit_value;
 		Penalty_Bar.value -= penalty_ratio * shot_limit_value;
@@ -705,7 +705,7 @@ public class InGameUI_ShotGauge : MonoBehaviour
 		if (isActivated == false) return;
 		if (gauge_state != ShotGauge_State.Decide_Accuracy) return;
 
-		float accuracy_bar_x = (float)Accuracy_Position.x;
+		float accuracy_bar_x = Accuracy_Position.x;
 
 		// x at or past the right edge never gets here, because Update resets the gauge when the
 		// marker passes TIMING_ZONE_RIGHT.
@@ -754,7 +754,7 @@ public class InGameUI_ShotGauge : MonoBehaviour
 	{
 		if (isActivated == false) return;
 
-		float accuracy_bar_x = (float)Accuracy_Position.x;
+		float accuracy_bar_x = Accuracy_Position.x;
 
 		// 게이지 위치에 의한 강제 정지
 

@@ -378,7 +378,7 @@ public class InGameUI_TourResult : MonoBehaviour {
                             playerUIInfo.score.Add(score.point);
 
                             new_data.sumshotcount += score.shotCount;
-                            new_data.sumscore += (int)score.point;
+                            new_data.sumscore += score.point;
                         }
                     }
                     else

@@ -162,10 +162,10 @@ public class InGameUI_WindMiter : MonoBehaviour
         if (m_effect_on)
         {
             UITweener tween;
-            tween = wind_arrow.GetComponent<TweenPosition>() as UITweener;
+            tween = wind_arrow.GetComponent<TweenPosition>();
             tween.ResetToBeginning();
             tween.PlayForward();
-            tween = wind_arrow.GetComponent<TweenScale>() as UITweener;
+            tween = wind_arrow.GetComponent<TweenScale>();
             tween.ResetToBeginning();
             tween.PlayForward();
             
@@ -209,7 +209,7 @@ public class InGameUI_WindMiter : MonoBehaviour
         Effect_Blur.transform.parent.gameObject.SetActive(true);
         m_effect_on = true;
 
-        UITweener tween = wind_arrow.GetComponent<TweenPosition>() as UITweener;
+        UITweener tween = wind_arrow.GetComponent<TweenPosition>();
 
         // The delay is zero after a skip, so a second press inside the same window does nothing.
         if (tween.delay == 0 || m_play_t > delay_time)
@@ -218,7 +218,7 @@ public class InGameUI_WindMiter : MonoBehaviour
         tween.delay = 0;
         tween.ResetToBeginning();
         tween.PlayForward();
-        tween = wind_arrow.GetComponent<TweenScale>() as UITweener;
+        tween = wind_arrow.GetComponent<TweenScale>();
         tween.delay = 0;
         tween.ResetToBeginning();
         tween.PlayForward();
@@ -243,9 +243,9 @@ public class InGameUI_WindMiter : MonoBehaviour
         for (int i=0; i < Wind_Effects.Length; ++i)
             Wind_Effects[i].gameObject.SetActive(false);
 
-        UITweener tween = wind_arrow.GetComponent<TweenPosition>() as UITweener;
+        UITweener tween = wind_arrow.GetComponent<TweenPosition>();
         tween.delay = delay_time;
-        tween = wind_arrow.GetComponent<TweenScale>() as UITweener;
+        tween = wind_arrow.GetComponent<TweenScale>();
         tween.delay = delay_time;
 
         Effect_Blur.gameObject.SetActive(false);

@@ -241,7 +241,7 @@ public class InGame_Popup_Equip : MonoBehaviour
         
         // When the change comes from the club changer it is not sent back to it, which would loop.
         if (!from_clubchanger)
-            InGameUI_ClubChanger.instance.SelectTool((byte)club_idx);
+            InGameUI_ClubChanger.instance.SelectTool(club_idx);
 
         selected_item_idx = club_idx;
 

@@ -94,7 +94,7 @@ public class InGame_Popup_ExitGame : MonoBehaviour
         saleEvent = CommonDataCenter.GetTicketEvent(0);
         if (saleEvent!=null) {
 
-            int saleToken = (int)((float)TokenNum * (float)saleEvent.m_SalePercent / 100.0f);
+            int saleToken = (int)((float)TokenNum * saleEvent.m_SalePercent / 100.0f);
             Text_Teepeg.text = string.Format("X {0:n0}", saleToken);            
         }
         else
@@ -102,7 +102,7 @@ public class InGame_Popup_ExitGame : MonoBehaviour
             saleEvent = CommonDataCenter.GetTicketEvent(1);
             if (saleEvent!=null)
             {
-                int saleToken = (int)((float)TokenNum * (float)saleEvent.m_SalePercent / 100.0f);
+                int saleToken = (int)((float)TokenNum * saleEvent.m_SalePercent / 100.0f);
                 Text_Teepeg.text = string.Format("X {0:n0}", saleToken);  
             }
             else

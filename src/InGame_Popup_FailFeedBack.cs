@@ -106,7 +106,7 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 
 		// Maps index to scrollbar value i/(n-1). With 5 tips, index 3 gives 3/4 = 0.75. With
 		// one tip the divisor is zero.
-		float n = (float)this.round_idx / ((float)this.tipFeedback.Count - 1.0f);
+		float n = this.round_idx / (this.tipFeedback.Count - 1.0f);
 
 		this.item_scrollbar.value = n;
 

@@ -100,7 +100,7 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
 
         // The local player has finished all holes but others have not, so the only offered exit is
         // the main menu.
-        if (false == isCheck && CommonDataCenter.arrMyEndHoleScore.Count >= (int)CommonDataCenter.m_TotalHoleCount)
+        if (false == isCheck && CommonDataCenter.arrMyEndHoleScore.Count >= CommonDataCenter.m_TotalHoleCount)
         {
             text_PVPAllUserEnd.gameObject.SetActive(true);
             text_PVPAllUserEnd.text = string.Format(Localization.Get("INGAME_DESC_PVP_ALL_USER_END_2"));
@@ -794,7 +794,7 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
         {
             GameManager.SendMessageStatic(InGameMessage.PVP_NEXT_SHOT);
         }
-        else if (CommonDataCenter.arrMyEndHoleScore.Count < (int)CommonDataCenter.m_TotalHoleCount)
+        else if (CommonDataCenter.arrMyEndHoleScore.Count < CommonDataCenter.m_TotalHoleCount)
         {
             GameManager.instance.ExitGame();
         }

@@ -46,7 +46,7 @@ public class Info_Profile : Animation_InGamePopup
         UIPanel _panel = PanelManager.GetPanel("Panel_TotalHelp");
         if (_panel != null)
         {
-            Panel_TotalHelp popupTotalhelp = _panel.GetComponent<Panel_TotalHelp>() as Panel_TotalHelp;
+            Panel_TotalHelp popupTotalhelp = _panel.GetComponent<Panel_TotalHelp>();
             if (popupTotalhelp != null)
             {
                 popupTotalhelp.Activate(PopupColorType.Blue);

@@ -83,7 +83,7 @@ public class Info_Record : Animation_InGamePopup
         UIPanel _panel = PanelManager.GetPanel("Popup_RecordHelp");
         if (_panel != null)
         {
-            Popup_RecoreHelp popupRecordHelp = _panel.GetComponent<Popup_RecoreHelp>() as Popup_RecoreHelp;
+            Popup_RecoreHelp popupRecordHelp = _panel.GetComponent<Popup_RecoreHelp>();
             if (popupRecordHelp != null)
             {
                 popupRecordHelp.Activate();

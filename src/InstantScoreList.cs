@@ -93,21 +93,21 @@ public class InstantScoreList : MonoBehaviour
                     case Shared.eGlobalScoreType.OB:
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
                         list_place_idx = 1;
                         break;
 
                     case Shared.eGlobalScoreType.WATER_HAZARD:
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
                         list_place_idx = 1;
                         break;
 
                     case Shared.eGlobalScoreType.FAIRWAY:
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
                         list_place_idx = 1;
                         break;
 
@@ -123,14 +123,14 @@ public class InstantScoreList : MonoBehaviour
                         if (score_array[(int)Shared.eGlobalScoreType.CHIP_IN] > 0)
                             if (score_array[(int)Shared.eGlobalScoreType.GREEN] > 0 || score_array[(int)Shared.eGlobalScoreType.ONGREEN] > 0 || score_array[(int)Shared.eGlobalScoreType.APPROACH] > 0)
                             {
-                                scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)Shared.eGlobalScoreType.CHIP_IN, -1, 0);
+                                scoreState.name = NSUtils.eScoreTypeToString(Shared.eGlobalScoreType.CHIP_IN, -1, 0);
                                 scoreState.point = scoreTypeResults[(int)Shared.eGlobalScoreType.CHIP_IN];
                                 list_place_idx = 2;
                                 break;
                             }
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
                         // When slots 2 and 3 are both taken, list_place_idx stays 0, so this entry
                         // is dropped if the hole result already holds slot 0.
                         if (!scoreResultList.ContainsKey(2))
@@ -146,7 +146,7 @@ public class InstantScoreList : MonoBehaviour
                     case Shared.eGlobalScoreType.NICE_SHOT:
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
 
                         list_place_idx = 4;
                         break;
@@ -154,7 +154,7 @@ public class InstantScoreList : MonoBehaviour
                     case Shared.eGlobalScoreType.PERFECT_SHOT:
 
                         scoreState.name = NSUtils.eScoreTypeToString((Shared.eGlobalScoreType)loop, -1, 0);
-                        scoreState.point = scoreTypeResults[(int)loop];
+                        scoreState.point = scoreTypeResults[loop];
 
                         list_place_idx = 4;
                         break;

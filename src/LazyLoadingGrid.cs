@@ -391,7 +391,7 @@ public class LazyLoadingGrid : MonoBehaviour
 
         // Example: nPos 30, displayMaxCount 20 gives min 20 and max 39, so nPos sits ten rows into
         // the window.
-        int nMinIdx = nPos - (int)(displayMaxCount / 2);
+        int nMinIdx = nPos - displayMaxCount / 2;
         CurDisplayListMinIndex = (nMinIdx >= 0) ? nMinIdx : 0;
 
         int nAddPrevIdx = nPos - CurDisplayListMinIndex + 1;

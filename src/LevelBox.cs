@@ -65,7 +65,7 @@ public class LevelBox : MonoBehaviour
 		}
 
 		// Same band gives 0.25; equal bounds would divide by zero.
-		float percent = ((float)curExp - prevLevelExp) / ((float)nextLevelExp - (float)prevLevelExp);
+		float percent = ((float)curExp - prevLevelExp) / ((float)nextLevelExp - prevLevelExp);
 		if (Sprite_ExpPercentage != null)
 		{
 			Sprite_ExpPercentage.fillAmount = percent;

@@ -36,12 +36,12 @@ public class LobbyChat : MonoBehaviour
 	public void ProcessPacket(NetLib.Packet packet)
 	{
 		// Guards the array index against IDs at or past MAX; negative IDs are not checked.
-		if ((int)packet.m_SUB >= (int)ChatServer.ChatPacket.SUB.SUB_MAX)
+		if (packet.m_SUB >= (int)ChatServer.ChatPacket.SUB.SUB_MAX)
 			return;
 
-		if (this.m_ProcessFunc[(int)packet.m_SUB] != null)
+		if (this.m_ProcessFunc[packet.m_SUB] != null)
 		{
-			this.m_ProcessFunc[(int)packet.m_SUB](packet.m_Message);
+			this.m_ProcessFunc[packet.m_SUB](packet.m_Message);
 		}
 	}
 

@@ -65,9 +65,9 @@ public class MailBoxItem : MonoBehaviour {
 		this.item_index = index;
 	
         // The cast is not range checked; an unknown mail type throws here.
-        Sprite_Bg.spriteName = bg_list[(int)info.mailType];
-        Sprite_Bg_time.spriteName = bg_time_list[(int)info.mailType];
-        Sprite_Icon.spriteName = icon_list[(int)info.mailType];
+        Sprite_Bg.spriteName = bg_list[info.mailType];
+        Sprite_Bg_time.spriteName = bg_time_list[info.mailType];
+        Sprite_Icon.spriteName = icon_list[info.mailType];
 		
         string title_prefix = string.Empty;
         string content = string.Empty;

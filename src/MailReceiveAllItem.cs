@@ -59,7 +59,7 @@ public class MailReceiveAllItem : MonoBehaviour
         mail_info = info;
         
         // An out-of-range mailType throws here, before the label is set.
-        Sprite_Bg.spriteName = bg_list[(int)info.mailType];
+        Sprite_Bg.spriteName = bg_list[info.mailType];
 
         // Stays empty when the item is not found in the table, so the label shows only " X qty".
         string name = string.Empty;
@@ -98,7 +98,7 @@ public class MailReceiveAllItem : MonoBehaviour
                         icon_scale = 0.5f;
                     }
                     else
-                        Sprite_Icon.spriteName = icon_list[(int)info.mailType];
+                        Sprite_Icon.spriteName = icon_list[info.mailType];
                     break;
                 case eGlobal_ItemType.CLOTHES_DRAW:
                     Global_ClothesDrawItemInfo draw_item_info = Global_ClothesDrawItemTable.GetItemInfo(info.itemIndex);
@@ -114,14 +114,14 @@ public class MailReceiveAllItem : MonoBehaviour
                         icon_scale = 0.7f;
                     }
                     else
-                        Sprite_Icon.spriteName = icon_list[(int)info.mailType];
+                        Sprite_Icon.spriteName = icon_list[info.mailType];
 
                     break;
 				case eGlobal_ItemType.CLUB_MATERIAL_DRAW:
-					Sprite_Icon.spriteName = icon_list[(int)info.mailType];
+					Sprite_Icon.spriteName = icon_list[info.mailType];
 					break;
                 default:
-                    Sprite_Icon.spriteName = icon_list[(int)info.mailType];
+                    Sprite_Icon.spriteName = icon_list[info.mailType];
                     break;
             }
         }

@@ -151,8 +151,8 @@ public class MiniMap : MonoBehaviour {
 			A = new Vector3( base_vector.x, base_vector.z );
 			// Pixel Y is negated because image rows count downward while the UI's local Y counts
 			// upward.
-			B_base  = new Vector3( (float)pixel_base_x, -(float)pixel_base_y );
-			B_dest  = new Vector3( (float)pixel_dest_x , -(float)pixel_dest_y );
+			B_base  = new Vector3( pixel_base_x, -(float)pixel_base_y );
+			B_dest  = new Vector3( pixel_dest_x , -(float)pixel_dest_y );
 
 
 			
@@ -166,7 +166,7 @@ public class MiniMap : MonoBehaviour {
 			a_angle = Mathf.Atan2( A.y , A.x );
 			b_angle = Mathf.Atan2( B.y , B.x );
 
-			H_base  = new Vector3( (float)pixel_dest_green_x, -(float)pixel_dest_green_y );
+			H_base  = new Vector3( pixel_dest_green_x, -(float)pixel_dest_green_y );
 
 			
 			// Maps a world offset from the tee, given as (x, z), to minimap local pixels. It
@@ -553,7 +553,7 @@ public class MiniMap : MonoBehaviour {
 	{
 		foreach (KeyValuePair<Shared.FlyingObj,KeyValuePair<GameObject,Vector3>> item in ObjectList_minimap)
 		{
-			if( (object)item.Key == (object)obj)
+			if( item.Key == obj)
 			{
 				List_Destroy.Add(item.Value.Key);
 				List_Remove.Add(item);

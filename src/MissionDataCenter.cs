@@ -366,7 +366,7 @@ public class MissionDataCenter : MonoBehaviour
 			target += MissionTargetNum(mission_progress.mission);
 		}
 
-		return Mathf.Clamp01((float)num / (float)target);
+		return Mathf.Clamp01((float)num / target);
 	}
 
 	static public string GetMissionDesc(int mission_index)

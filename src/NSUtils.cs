@@ -338,8 +338,8 @@ public partial class NSUtils
             return;
 
         string elipse = "...";
-        Vector3 elipseSize = NGUIText.CalculatePrintedSize(elipse) * (float)label.bitmapFont.defaultSize;
-        Vector3 labelSize = NGUIText.CalculatePrintedSize(message) * (float)label.bitmapFont.defaultSize;
+        Vector3 elipseSize = NGUIText.CalculatePrintedSize(elipse) * label.bitmapFont.defaultSize;
+        Vector3 labelSize = NGUIText.CalculatePrintedSize(message) * label.bitmapFont.defaultSize;
         int maxIndex = message.Length;
         if (labelSize.x > maxWidth)
         {
@@ -347,7 +347,7 @@ public partial class NSUtils
             {
                 --maxIndex;
                 string substring = message.Substring(0, maxIndex);
-                labelSize = NGUIText.CalculatePrintedSize(substring) * (float)label.bitmapFont.defaultSize;
+                labelSize = NGUIText.CalculatePrintedSize(substring) * label.bitmapFont.defaultSize;
                 // The comparison is strict, so the prefix plus ellipsis ends strictly inside
                 // maxWidth.
                 if (labelSize.x < maxWidth - elipseSize.x)
@@ -1222,8 +1222,8 @@ public partial class NSUtils
 		{
 			eClubPassiveGrade curGrade = (eClubPassiveGrade) i;
 			eClubPassiveGrade nxtGrade = (eClubPassiveGrade) (i + 1);
-			int minLv = (int) GetMinClubPassiveLevel(curGrade);
-			int nxtLv = (int) GetMinClubPassiveLevel(nxtGrade);
+			int minLv = GetMinClubPassiveLevel(curGrade);
+			int nxtLv = GetMinClubPassiveLevel(nxtGrade);
 
 			if (level >= minLv && level < nxtLv)
 			{
@@ -1373,7 +1373,7 @@ public partial class NSUtils
     public static float GetCurrentExpPercentage()
     {
         float result = (float)(CommonDataCenter.GetEXP() - CommonDataCenter.GetPrevLevelExp()) /
-        (float)(CommonDataCenter.GetNextLevelExp() - CommonDataCenter.GetPrevLevelExp());
+        (CommonDataCenter.GetNextLevelExp() - CommonDataCenter.GetPrevLevelExp());
         return result;
     }
 
