@@ -127,9 +127,9 @@ public class GameServerInfo
 	{
 		m_chatIPEndpointDic.Clear();
 		m_pvpIPEndpointDic.Clear();
-		int num = 0;
-		ServiceZoneType[] array = (ServiceZoneType[])Enum.GetValues(typeof(ServiceZoneType));
-		foreach (ServiceZoneType serviceZoneType in array)
+		int result = 0;
+		ServiceZoneType[] zoneTypes = (ServiceZoneType[])Enum.GetValues(typeof(ServiceZoneType));
+		foreach (ServiceZoneType serviceZoneType in zoneTypes)
 		{
 			if ((int)serviceZoneType >= 0 && serviceZoneType < ServiceZoneType.MAX)
 			{
@@ -137,12 +137,12 @@ public class GameServerInfo
 				m_pvpIPEndpointDic.Add(serviceZoneType, new List<string>());
 			}
 		}
-		return num;
+		return result;
 	}
 
 	private static int Initialize_ChatServerList()
 	{
-		int num = 0;
+		int result = 0;
 		// GetServiceZone throws when zoneType is no enum name, and the indexer throws for a zone
 		// with no list.
 		ServiceZoneType serviceZone = GetServiceZone();
@@ -150,18 +150,18 @@ public class GameServerInfo
 		{
 			m_chatIPEndpointDic[serviceZone].Add(item);
 		}
-		return num;
+		return result;
 	}
 
 	private static int Initialize_PVPServerList()
 	{
-		int num = 0;
+		int result = 0;
 		ServiceZoneType serviceZone = GetServiceZone();
 		foreach (string item in serverInfo.pvplist)
 		{
 			m_pvpIPEndpointDic[serviceZone].Add(item);
 		}
-		return num;
+		return result;
 	}
 
 	public static string[] GetPVPServerList(ServiceZoneType zoneType)
@@ -257,25 +257,24 @@ public class GameServerInfo
 		{
 			return string.Empty;
 		}
-		string[] array = chatServerList;
-		foreach (string text in array)
+		foreach (string endpoint in chatServerList)
 		{
-			string[] array2 = text.Split(new string[1] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-			if (array2.Length != 2)
+			string[] hostAndPort = endpoint.Split(new string[1] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+			if (hostAndPort.Length != 2)
 			{
 				continue;
 			}
-			int result = 0;
-			if (int.TryParse(array2[1], out result))
+			int port = 0;
+			if (int.TryParse(hostAndPort[1], out port))
 			{
 				// Each port serves a block of 333 channels. Example: port 32102 gives 2, covering
 				// channels 334 to 666.
-				result %= 32100;
-				int num = (result - 1) * 333 + 1;
-				int num2 = result * 333;
-				if (num <= channelID && channelID <= num2)
+				port %= 32100;
+				int firstChannel = (port - 1) * 333 + 1;
+				int lastChannel = port * 333;
+				if (firstChannel <= channelID && channelID <= lastChannel)
 				{
-					return text;
+					return endpoint;
 				}
 			}
 		}
@@ -348,15 +347,15 @@ public class GameServerInfo
 			}
 			return;
 		}
-		byte[] array = null;
+		byte[] decrypted = null;
 		try
 		{
-			array = ServerInfoCryptoGraphy.Decrypt(buff);
+			decrypted = ServerInfoCryptoGraphy.Decrypt(buff);
 		}
 		catch (Exception)
 		{
 		}
-		if (array == null)
+		if (decrypted == null)
 		{
 			if (CallWebRequest_callback != null)
 			{
@@ -366,7 +365,7 @@ public class GameServerInfo
 		}
 		try
 		{
-			MemoryStream data = new MemoryStream(array);
+			MemoryStream data = new MemoryStream(decrypted);
 			StreamReader streamReader = new StreamReader(data);
 			string json = streamReader.ReadToEnd();
 			// On parse failure the old serverInfo and endpoint lists stay in place.
@@ -395,31 +394,31 @@ public class GameServerInfo
 			UpdateContents = serverInfo.updateContentsStringKey;
 		}
 		// Other build targets leave both at 0, so clients with a version above 0 count as newest.
-		int num = 0;
-		int num2 = 0;
+		int newestVersion = 0;
+		int notSupportVersion = 0;
 		if (BuildInfo.BUILD_TARGET == BuildInfoTarget.android)
 		{
-			num2 = serverInfo.googleNotSupportVersion;
-			num = serverInfo.googleNewestVersion;
+			notSupportVersion = serverInfo.googleNotSupportVersion;
+			newestVersion = serverInfo.googleNewestVersion;
 			UpdateURL = serverInfo.googleUpdateUrl;
 		}
 		else if (BuildInfo.BUILD_TARGET == BuildInfoTarget.ios)
 		{
-			num2 = serverInfo.iosNotSupportVersion;
-			num = serverInfo.iosNewestVersion;
+			notSupportVersion = serverInfo.iosNotSupportVersion;
+			newestVersion = serverInfo.iosNewestVersion;
 			UpdateURL = serverInfo.iosUpdateUrl;
 		}
 		// Example: not-supported 5, newest 8. Version 5 must update, 7 may update, 8 is newest,
 		// and 9 on iOS counts as in review.
-		if (num2 >= BuildInfo.CLIENT_VERSION)
+		if (notSupportVersion >= BuildInfo.CLIENT_VERSION)
 		{
 			CurrentUpdateState = eClientUpdateState.EXIST_FORCE_UPDATE;
 		}
-		else if (num > BuildInfo.CLIENT_VERSION)
+		else if (newestVersion > BuildInfo.CLIENT_VERSION)
 		{
 			CurrentUpdateState = eClientUpdateState.EXIST_UPDATE;
 		}
-		else if (num < BuildInfo.CLIENT_VERSION)
+		else if (newestVersion < BuildInfo.CLIENT_VERSION)
 		{
 			if (BuildInfo.BUILD_TARGET == BuildInfoTarget.ios)
 			{
@@ -466,24 +465,24 @@ public class GameServerInfo
 
 	public static ServerConnectInfo GetRandomPVPConnectInfo()
 	{
-		string[] pVPServerList = GetPVPServerList(GetServiceZone());
-		int num = pVPServerList.Length;
-		if (num > 0)
+		string[] pvpServerList = GetPVPServerList(GetServiceZone());
+		int serverCount = pvpServerList.Length;
+		if (serverCount > 0)
 		{
 			// Picking in 0..n*1000 and dividing by 1000 gives an even index from 0 to n-1.
-			int num2 = new System.Random().Next(0, num * 1000) / 1000;
-			return new ServerConnectInfo(pVPServerList[num2]);
+			int index = new System.Random().Next(0, serverCount * 1000) / 1000;
+			return new ServerConnectInfo(pvpServerList[index]);
 		}
 		return ServerConnectInfo.nullObject;
 	}
 
 	public static bool IsPVPExists(ServerConnectInfo info)
 	{
-		string[] pVPServerList = GetPVPServerList(GetServiceZone());
-		string text = info.ToIEPString();
-		for (int i = 0; i < pVPServerList.Length; i++)
+		string[] pvpServerList = GetPVPServerList(GetServiceZone());
+		string endpoint = info.ToIEPString();
+		for (int i = 0; i < pvpServerList.Length; i++)
 		{
-			if (pVPServerList[i] == text)
+			if (pvpServerList[i] == endpoint)
 			{
 				return true;
 			}
@@ -494,11 +493,11 @@ public class GameServerInfo
 	public static ServerConnectInfo GetRandomChatConnectInfo()
 	{
 		string[] chatServerList = GetChatServerList(GetServiceZone());
-		int num = chatServerList.Length;
-		if (num > 0)
+		int serverCount = chatServerList.Length;
+		if (serverCount > 0)
 		{
-			int num2 = new System.Random().Next(0, num * 1000) / 1000;
-			return new ServerConnectInfo(chatServerList[num2]);
+			int index = new System.Random().Next(0, serverCount * 1000) / 1000;
+			return new ServerConnectInfo(chatServerList[index]);
 		}
 		return ServerConnectInfo.nullObject;
 	}
@@ -506,10 +505,10 @@ public class GameServerInfo
 	public static bool IsChatExists(ServerConnectInfo info)
 	{
 		string[] chatServerList = GetChatServerList(GetServiceZone());
-		string text = info.ToIEPString();
+		string endpoint = info.ToIEPString();
 		for (int i = 0; i < chatServerList.Length; i++)
 		{
-			if (chatServerList[i] == text)
+			if (chatServerList[i] == endpoint)
 			{
 				return true;
 			}
