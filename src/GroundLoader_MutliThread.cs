@@ -98,7 +98,7 @@ public class GroundLoader_MutliThread
         LightmapSettings.bakedColorSpace = m_bakedColorSpace;
         LightmapSettings.lightmapsMode = m_lightmapsMode;
 
-        List<LightmapData> list = new List<LightmapData>();
+        List<LightmapData> lightmaps = new List<LightmapData>();
 
         int loopEnd = 0;
 
@@ -124,10 +124,10 @@ public class GroundLoader_MutliThread
 
                 lightmapdata.lightmapNear = texNear;
             }
-            list.Add(lightmapdata);
+            lightmaps.Add(lightmapdata);
         }
 
-        LightmapSettings.lightmaps = list.ToArray();
+        LightmapSettings.lightmaps = lightmaps.ToArray();
         m_lightmapName.Clear();
         m_lightmapName = null;
 
@@ -325,11 +325,11 @@ public class GroundLoader_MutliThread
     /// </summary>
     private byte[] SplitGroundData(byte[] data, int offset)
     {
-        int lightmap_setting_flag = Util.ByteArrToInt(data, offset);
+        int bundle_length = Util.ByteArrToInt(data, offset);
 
-        byte[] buffer = new byte[lightmap_setting_flag];
+        byte[] buffer = new byte[bundle_length];
 
-        Buffer.BlockCopy(data, offset + 4, buffer, 0, lightmap_setting_flag);
+        Buffer.BlockCopy(data, offset + 4, buffer, 0, bundle_length);
 
         return buffer;
     }

@@ -82,16 +82,16 @@ public class GroundResouceLoader_AI
 		}
 		if (!this.m_bLightmapLoad_Finished && this.m_bUseLoadASync)
 		{
-			bool flag = true;
+			bool allLightmapsLoaded = true;
 			for (int i = 0; i < this.m_lightmapName.Count; i++)
 			{
 				if (!this.m_abrDic[this.m_lightmapName[i]].isDone)
 				{
-					flag = false;
+					allLightmapsLoaded = false;
 					break;
 				}
 			}
-			if (flag)
+			if (allLightmapsLoaded)
 			{
 				this.m_bLightmapLoad_Finished = true;
 			}
@@ -143,14 +143,14 @@ public class GroundResouceLoader_AI
 		offset += 24;
 		Ground.AreaList.Clear();
 		Ground.TargetList.Clear();
-		int num = Util.ByteArrToInt(data, offset);
+		int areaCount = Util.ByteArrToInt(data, offset);
 		offset += 4;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < areaCount; i++)
 		{
 			Ground.AreaList.Add(new List<Vector3>());
-			int num2 = Util.ByteArrToInt(data, offset);
+			int pointCount = Util.ByteArrToInt(data, offset);
 			offset += 4;
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < pointCount; j++)
 			{
 				Ground.AreaList[i].Add(new Vector3(Util.ByteArrToFloat(data, offset), Util.ByteArrToFloat(data, offset + 4), Util.ByteArrToFloat(data, offset + 8)));
 				offset += 12;
@@ -166,19 +166,19 @@ public class GroundResouceLoader_AI
 		offset += 4;
 		this.m_bakedColorSpace = (ColorSpace)Util.ByteArrToInt(data, offset);
 		this.m_lightmapsMode = (LightmapsMode)Util.ByteArrToInt(data, offset + 4);
-		int num = Util.ByteArrToInt(data, offset + 8);
+		int lightmapCount = Util.ByteArrToInt(data, offset + 8);
 		offset += 12;
 		this.m_lightmapName = new List<string>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < lightmapCount; i++)
 		{
-			short num2 = Util.ByteArrToShort(data, offset);
-			this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, num2));
-			offset += 2 + num2;
+			short nameLength = Util.ByteArrToShort(data, offset);
+			this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, nameLength));
+			offset += 2 + nameLength;
 			if (this.m_lightmapsMode == LightmapsMode.Dual)
 			{
-				num2 = Util.ByteArrToShort(data, offset);
-				this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, num2));
-				offset += 2 + num2;
+				nameLength = Util.ByteArrToShort(data, offset);
+				this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, nameLength));
+				offset += 2 + nameLength;
 			}
 		}
 		return offset;
@@ -186,14 +186,14 @@ public class GroundResouceLoader_AI
 
 	private byte[] SplitGroundData(byte[] data, int offset)
 	{
-		int num = Util.ByteArrToInt(data, offset);
-		if (num < 0 || num > data.Length - offset - 4)
+		int groundLength = Util.ByteArrToInt(data, offset);
+		if (groundLength < 0 || groundLength > data.Length - offset - 4)
 		{
 			throw new InvalidDataException("Ground data length is out of range.");
 		}
-		byte[] array = new byte[num];
-		Buffer.BlockCopy(data, offset + 4, array, 0, num);
-		return array;
+		byte[] groundBytes = new byte[groundLength];
+		Buffer.BlockCopy(data, offset + 4, groundBytes, 0, groundLength);
+		return groundBytes;
 	}
 
 	public GameObject GetGround()
@@ -241,27 +241,27 @@ public class GroundResouceLoader_AI
 		this.SetStaticObject_Recusive(this.m_ground.transform, true);
 		Ground.AnimStateList.Clear();
 		Ground.AnimatorList.Clear();
-		Animation[] componentsInChildren = this.m_ground.GetComponentsInChildren<Animation>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Animation[] animations = this.m_ground.GetComponentsInChildren<Animation>();
+		for (int i = 0; i < animations.Length; i++)
 		{
-			Animation animation = componentsInChildren[i];
+			Animation animation = animations[i];
 			if (animation.clip != null)
 			{
 				AnimationState state = animation[animation.clip.name];
 				Ground.AnimStateList.Add(new KeyValuePair<AnimationState, float>(state, state.speed));
 			}
 		}
-		Animator[] componentsInChildren2 = this.m_ground.GetComponentsInChildren<Animator>();
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		Animator[] animators = this.m_ground.GetComponentsInChildren<Animator>();
+		for (int j = 0; j < animators.Length; j++)
 		{
-			Animator animator = componentsInChildren2[j];
+			Animator animator = animators[j];
 			Ground.AnimatorList.Add(new KeyValuePair<Animator, float>(animator, animator.speed));
 		}
 		Ground.CeilingList.Clear();
-		Transform[] componentsInChildren3 = this.m_ground.GetComponentsInChildren<Transform>();
-		for (int k = 0; k < componentsInChildren3.Length; k++)
+		Transform[] transforms = this.m_ground.GetComponentsInChildren<Transform>();
+		for (int k = 0; k < transforms.Length; k++)
 		{
-			Transform transform = componentsInChildren3[k];
+			Transform transform = transforms[k];
 			if (transform.tag == "Ceiling")
 			{
 				Ground.CeilingList.Add(transform);
@@ -287,7 +287,7 @@ public class GroundResouceLoader_AI
 	{
 		LightmapSettings.bakedColorSpace = this.m_bakedColorSpace;
 		LightmapSettings.lightmapsMode = this.m_lightmapsMode;
-		List<LightmapData> list = new List<LightmapData>();
+		List<LightmapData> lightmaps = new List<LightmapData>();
 		int count = this.m_lightmapName.Count;
 		for (int i = 0; i < count; i++)
 		{
@@ -308,9 +308,9 @@ public class GroundResouceLoader_AI
 				texture2D = (Texture2D)this.m_assetBundle.Load(this.m_lightmapName[i]);
 				lightmapData.lightmapNear = texture2D;
 			}
-			list.Add(lightmapData);
+			lightmaps.Add(lightmapData);
 		}
-		LightmapSettings.lightmaps = list.ToArray();
+		LightmapSettings.lightmaps = lightmaps.ToArray();
 		this.m_lightmapName.Clear();
 		this.m_lightmapName = null;
 	}
@@ -324,11 +324,11 @@ public class GroundResouceLoader_AI
 	private void GroundInit()
 	{
 		GameObject ground = this.GetGround();
-		MeshRenderer[] componentsInChildren = ground.GetComponentsInChildren<MeshRenderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		MeshRenderer[] meshRenderers = ground.GetComponentsInChildren<MeshRenderer>();
+		for (int i = 0; i < meshRenderers.Length; i++)
 		{
-			componentsInChildren[i].receiveShadows = false;
-			componentsInChildren[i].castShadows = false;
+			meshRenderers[i].receiveShadows = false;
+			meshRenderers[i].castShadows = false;
 		}
 		HoleCupEffect_AI.Initialize();
 	}
