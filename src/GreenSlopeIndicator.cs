@@ -22,36 +22,36 @@ public class GreenSlopeIndicator : MonoBehaviour
 	public void Activate(Vector3 slope_normal_avg)
 	{
 		string spriteName = string.Empty;
-		float num = 0.01f;
-		if (slope_normal_avg.x > num && slope_normal_avg.z > num)
+		float slopeThreshold = 0.01f;
+		if (slope_normal_avg.x > slopeThreshold && slope_normal_avg.z > slopeThreshold)
 		{
 			spriteName = "bubble_text05";
 		}
-		else if (slope_normal_avg.x > num && slope_normal_avg.z < -num)
+		else if (slope_normal_avg.x > slopeThreshold && slope_normal_avg.z < -slopeThreshold)
 		{
 			spriteName = "bubble_text08";
 		}
-		else if (slope_normal_avg.x < -num && slope_normal_avg.z > num)
+		else if (slope_normal_avg.x < -slopeThreshold && slope_normal_avg.z > slopeThreshold)
 		{
 			spriteName = "bubble_text06";
 		}
-		else if (slope_normal_avg.x < -num && slope_normal_avg.z < -num)
+		else if (slope_normal_avg.x < -slopeThreshold && slope_normal_avg.z < -slopeThreshold)
 		{
 			spriteName = "bubble_text09";
 		}
-		else if (slope_normal_avg.x > num)
+		else if (slope_normal_avg.x > slopeThreshold)
 		{
 			spriteName = "bubble_text02";
 		}
-		else if (slope_normal_avg.x < -num)
+		else if (slope_normal_avg.x < -slopeThreshold)
 		{
 			spriteName = "bubble_text03";
 		}
-		else if (slope_normal_avg.z > num)
+		else if (slope_normal_avg.z > slopeThreshold)
 		{
 			spriteName = "bubble_text04";
 		}
-		else if (slope_normal_avg.z < -num)
+		else if (slope_normal_avg.z < -slopeThreshold)
 		{
 			spriteName = "bubble_text07";
 		}

@@ -22,12 +22,12 @@ public class HoleCupEffect : MonoBehaviour
 	private void OnDestroy()
 	{
 		// Clears the mesh that Initialize built at runtime, so it is freed with this object.
-		MeshFilter component = base.GetComponent<MeshFilter>();
-		if (component != null)
+		MeshFilter meshFilter = base.GetComponent<MeshFilter>();
+		if (meshFilter != null)
 		{
-			Mesh mesh = component.mesh;
+			Mesh mesh = meshFilter.mesh;
 			mesh.Clear();
-			component.mesh = null;
+			meshFilter.mesh = null;
 		}
 		HoleCupEffect.instance = null;
 	}
@@ -41,8 +41,8 @@ public class HoleCupEffect : MonoBehaviour
 	{
 		HoleCupEffect.instance.transform.position = Ground.HOLECUP_POSITION - Vector3.up * 20f;
 
-		float num = 2f;
-		float num2 = 300f;
+		float beamWidth = 2f;
+		float beamHeight = 300f;
 
 		MeshFilter meshFilter = HoleCupEffect.instance.gameObject.AddComponent<MeshFilter>();
 		Mesh mesh = new Mesh();
@@ -50,10 +50,10 @@ public class HoleCupEffect : MonoBehaviour
 
 		Vector3[] vertices = new Vector3[]
 		{
-			new Vector3(-num * 0.5f, 0f, 0f),
-			new Vector3(num * 0.5f, 0f, 0f),
-			new Vector3(-num * 0.5f, num2, 0f),
-			new Vector3(num * 0.5f, num2, 0f)
+			new Vector3(-beamWidth * 0.5f, 0f, 0f),
+			new Vector3(beamWidth * 0.5f, 0f, 0f),
+			new Vector3(-beamWidth * 0.5f, beamHeight, 0f),
+			new Vector3(beamWidth * 0.5f, beamHeight, 0f)
 		};
 		mesh.vertices = vertices;
 
@@ -142,10 +142,10 @@ public class HoleCupEffect : MonoBehaviour
 
 		float distance = NSUtils.GetDistance2D(base.transform.position, CameraManager.GetCameraPosition());
 		float cameraFOV = CameraManager.GetCameraFOV();
-		float value = 0.015f * distance * (Mathf.Tan(cameraFOV * 0.5f * 0.017453292f) / Mathf.Tan(0.5235988f));
+		float width = 0.015f * distance * (Mathf.Tan(cameraFOV * 0.5f * Mathf.Deg2Rad) / Mathf.Tan(0.5235988f));
 
 		Vector3 localScale = base.transform.localScale;
-		localScale.x = Mathf.Max(value, 0.15f);
+		localScale.x = Mathf.Max(width, 0.15f);
 		base.transform.localScale = localScale;
 	}
 }

@@ -18,12 +18,12 @@ public class HoleCupEffect_AI : MonoBehaviour
 	
 	private void OnDestroy()
     {
-        MeshFilter component = base.GetComponent<MeshFilter>();
-        if (component != null)
+        MeshFilter meshFilter = base.GetComponent<MeshFilter>();
+        if (meshFilter != null)
         {
-            Mesh mesh = component.mesh;
+            Mesh mesh = meshFilter.mesh;
             mesh.Clear();
-            component.mesh = null;
+            meshFilter.mesh = null;
         }
         instance = null;
     }
@@ -31,17 +31,17 @@ public class HoleCupEffect_AI : MonoBehaviour
     public static void Initialize()
     {
         instance.transform.position = Ground.HOLECUP_POSITION - Vector3.up * 20f;
-        float num = 2f;
-        float num2 = 300f;
+        float beamWidth = 2f;
+        float beamHeight = 300f;
         MeshFilter meshFilter = instance.gameObject.AddComponent<MeshFilter>();
         Mesh mesh = new Mesh();
         meshFilter.mesh = mesh;
         Vector3[] vertices = new Vector3[]
         {
-            new Vector3(-num * 0.5f, 0f, 0f),
-            new Vector3(num * 0.5f, 0f, 0f),
-            new Vector3(-num * 0.5f, num2, 0f),
-            new Vector3(num * 0.5f, num2, 0f)
+            new Vector3(-beamWidth * 0.5f, 0f, 0f),
+            new Vector3(beamWidth * 0.5f, 0f, 0f),
+            new Vector3(-beamWidth * 0.5f, beamHeight, 0f),
+            new Vector3(beamWidth * 0.5f, beamHeight, 0f)
         };
         mesh.vertices = vertices;
         mesh.triangles = new int[]
@@ -97,9 +97,9 @@ public class HoleCupEffect_AI : MonoBehaviour
         this.transform.localEulerAngles = camEularAngles;
         float distance = NSUtils.GetDistance2D(this.transform.position, CameraManager_AI.GetCameraPosition());
         float cameraFOV = CameraManager_AI.GetCameraFOV();
-        float num = 0.015f * distance * (Mathf.Tan(cameraFOV * 0.5f * 0.017453292f) / Mathf.Tan(0.5235988f));
+        float width = 0.015f * distance * (Mathf.Tan(cameraFOV * 0.5f * Mathf.Deg2Rad) / Mathf.Tan(0.5235988f));
         Vector3 localScale = this.transform.localScale;
-        localScale.x = Mathf.Max(num, 0.15f);
+        localScale.x = Mathf.Max(width, 0.15f);
         this.transform.localScale = localScale;
     }
 

@@ -58,8 +58,8 @@ public class HoleCupIndicator_AI : MonoBehaviour
         if (this.is_new)
         {
             float distance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
-            int num = (int)(distance * Shared.constants.METER_TO_YARD);
-            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), num);
+            int shownDistance = (int)(distance * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), shownDistance);
             return;
         }
         if (this.CheckDefualtState())
@@ -69,40 +69,40 @@ public class HoleCupIndicator_AI : MonoBehaviour
             base.transform.localPosition = localPosition;
             return;
         }
-        Vector3 vector = CameraManager_AI.WorldToScreen(Ground.HOLECUP_POSITION);
+        Vector3 screenPos = CameraManager_AI.WorldToScreen(Ground.HOLECUP_POSITION);
         if (CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Landing)
         {
-            vector.x -= Screen.width / 2;
-            vector.x *= 1136f / CameraManager_AI.GetCameraWidth();
-            vector.x += 568f;
-            vector.y -= Screen.height / 2;
-            vector.y *= 640f / CameraManager_AI.GetCameraHeight();
-            vector.y -= 320f;
-            vector.z = 0f;
+            screenPos.x -= Screen.width / 2;
+            screenPos.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            screenPos.x += 568f;
+            screenPos.y -= Screen.height / 2;
+            screenPos.y *= 640f / CameraManager_AI.GetCameraHeight();
+            screenPos.y -= 320f;
+            screenPos.z = 0f;
         }
         else
         {
-            vector.x -= Screen.width / 2;
-            vector.x *= 1136f / CameraManager_AI.GetCameraWidth();
-            vector.x += 568f;
-            vector.y = -80f;
-            vector.z = 0f;
+            screenPos.x -= Screen.width / 2;
+            screenPos.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            screenPos.x += 568f;
+            screenPos.y = -80f;
+            screenPos.z = 0f;
         }
-        base.transform.localPosition = vector;
-        if (150f <= vector.x && vector.x <= 1000f)
+        base.transform.localPosition = screenPos;
+        if (150f <= screenPos.x && screenPos.x <= 1000f)
         {
-            float distance2 = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
-            int num2 = (int)(distance2 * Shared.constants.METER_TO_YARD);
-            this.Text_Distance.enabled = ((num2 == 0) ? false : true);
-            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), num2);
-            float distance2D = NSUtils.GetHeight2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
-            float num3 = distance2D * Shared.constants.METER_TO_YARD;
-            if (num3 > 0f)
+            float distance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
+            int shownDistance = (int)(distance * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.enabled = ((shownDistance == 0) ? false : true);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), shownDistance);
+            float height = NSUtils.GetHeight2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
+            float shownHeight = height * Shared.constants.METER_TO_YARD;
+            if (shownHeight > 0f)
             {
                 this.Sprite_Arrow.enabled = true;
                 this.Sprite_Arrow.spriteName = "up_arrow";
             }
-            else if (num3 < 0f)
+            else if (shownHeight < 0f)
             {
                 this.Sprite_Arrow.enabled = true;
                 this.Sprite_Arrow.spriteName = "down_arrow";
@@ -112,7 +112,7 @@ public class HoleCupIndicator_AI : MonoBehaviour
                 this.Sprite_Arrow.enabled = false;
             }
             this.Text_Height.enabled = true;
-            this.Text_Height.text = string.Format("{0:#0.0}" + CommonDataCenter.DistanceUnit.ToString(), num3);
+            this.Text_Height.text = string.Format("{0:#0.0}" + CommonDataCenter.DistanceUnit.ToString(), shownHeight);
         }
         else
         {
