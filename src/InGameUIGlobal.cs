@@ -884,8 +884,8 @@ public class InGameUIGlobal : MonoBehaviour {
 		LandingPointIndicator.gameObject.SetActive(true);
 		// The putt scroll appears only in stage mode with these two license indexes. Everywhere
 		// else it stays hidden.
-		bool flag = (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE) && (CommonDataCenter.m_GlobalStageModeData.license_idx == 111000 || CommonDataCenter.m_GlobalStageModeData.license_idx == 121000);
-		Putt_Scroll.gameObject.SetActive(flag);
+		bool showPuttScroll = (CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE) && (CommonDataCenter.m_GlobalStageModeData.license_idx == 111000 || CommonDataCenter.m_GlobalStageModeData.license_idx == 121000);
+		Putt_Scroll.gameObject.SetActive(showPuttScroll);
 		this.MiniMap.Set_MinimapImg();
 
 		HoleCupIndicator.SetData();

@@ -57,14 +57,14 @@ public class InGameUI_ClubPassiveOptions : MonoBehaviour
             if (cur_option.club_lv_lowest > cur_info.GetLevel())
                 continue;
 
-            float tmp_value = 0;
+            float summed_value = 0;
             // Several rows with the same option code are summed into one value.
-            if (sum_options.TryGetValue(cur_option.option_cd, out tmp_value))
+            if (sum_options.TryGetValue(cur_option.option_cd, out summed_value))
             {
                 sum_options.Remove(cur_option.option_cd);
             }
 
-            sum_options.Add(cur_option.option_cd, tmp_value + cur_option.option_value);
+            sum_options.Add(cur_option.option_cd, summed_value + cur_option.option_value);
         }
 
         Set_Item(sum_options);
@@ -88,15 +88,15 @@ public class InGameUI_ClubPassiveOptions : MonoBehaviour
         int bg_ptr = 0;
 
         // Keys are copied to a list so labels can be filled by position.
-        List<int> key_bugger = new List<int>(options.Keys);
+        List<int> option_keys = new List<int>(options.Keys);
 
         // Enough labels exist: fill the first ones and hide the rest.
         if (options.Count <= option_item_list.Count)
         {
             //진짜 있는거랑 제로 맞춘다.
-            for (; game_option_ptr < key_bugger.Count; game_option_ptr++)
+            for (; game_option_ptr < option_keys.Count; game_option_ptr++)
             {
-                int key = key_bugger[game_option_ptr];
+                int key = option_keys[game_option_ptr];
                 Set_Label(option_item_list[game_option_ptr], key, options[key]);
                 option_item_list[game_option_ptr].gameObject.SetActive(true);
             }
@@ -111,14 +111,14 @@ public class InGameUI_ClubPassiveOptions : MonoBehaviour
 
             for (; game_option_ptr < option_item_list.Count; game_option_ptr++)
             {
-                int key = key_bugger[game_option_ptr];
+                int key = option_keys[game_option_ptr];
                 Set_Label(option_item_list[game_option_ptr], key, options[key]);
                 option_item_list[game_option_ptr].gameObject.SetActive(true);
             }
 
             for (; game_option_ptr < options.Count; game_option_ptr++)
             {
-                int key = key_bugger[game_option_ptr];
+                int key = option_keys[game_option_ptr];
                 // Extra labels are cloned from Label_Options and kept for reuse on later calls.
                 UILabel new_option = Instantiate(Label_Options) as UILabel;
                 new_option.transform.parent = this.grid.transform;
@@ -146,14 +146,14 @@ public class InGameUI_ClubPassiveOptions : MonoBehaviour
 
     void Set_Label(UILabel label, int op_cd, float op_value)
     {
-        eEnchantBonusType tmp_type = (eEnchantBonusType)op_cd;
+        eEnchantBonusType bonus_type = (eEnchantBonusType)op_cd;
 
-        string tmp_name = NSUtils.eEnchantBonusTypeToString(tmp_type);
-        string tmp_value_string = NSUtils.eEnchantBonusTypeToValueFormat(tmp_type);
-        string tmp_value = string.Format(tmp_value_string, op_value);
+        string option_name = NSUtils.eEnchantBonusTypeToString(bonus_type);
+        string value_format = NSUtils.eEnchantBonusTypeToValueFormat(bonus_type);
+        string value_text = string.Format(value_format, op_value);
 
         // Option name in white and its value in yellow, using NGUI colour tags.
-        label.text = string.Format("[c][ffffff]{0}[-][/c] [c][ffff00]{1}[-][/c]", tmp_name, tmp_value);
+        label.text = string.Format("[c][ffffff]{0}[-][/c] [c][ffff00]{1}[-][/c]", option_name, value_text);
     }
 
     public void Deactivate()
