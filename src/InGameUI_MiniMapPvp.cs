@@ -287,16 +287,14 @@ public class InGameUI_MiniMapPvp : MiniMap
 		// is applied. The green map uses the hole cup as its origin.
 		Vector3 recalc_pos = pos - Ground.TEE_POSITION;
 		Vector3 input = new Vector3( recalc_pos.x, recalc_pos.z, -1);
-		Vector3 outout = transformMatrix.MultiplyPoint( input );
-		return outout;
+		return transformMatrix.MultiplyPoint( input );
 	}
 
 	Vector3 GetPositionInGreenMap(Vector3 pos)
 	{
 		Vector3 recalc_pos = pos - Ground.HOLECUP_POSITION;
 		Vector3 input = new Vector3( recalc_pos.x, recalc_pos.z, -1);
-		Vector3 outout = transformMatrix_green.MultiplyPoint( input );
-		return outout;
+		return transformMatrix_green.MultiplyPoint( input );
 	}
 
 	void SetArrowSprite(int arrow_num, Vector3 StartPos, float angle, int dist, bool isOB= false)

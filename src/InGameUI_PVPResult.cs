@@ -449,8 +449,8 @@ public class InGameUI_PVPResult : MonoBehaviour
 
         UIPanel panel = PanelManager.GetPanel("InGame_Black");
 
-        Panel_Black e = panel.GetComponent<Panel_Black>();
-        e.FadeInAndOut();
+        Panel_Black panelBlack = panel.GetComponent<Panel_Black>();
+        panelBlack.FadeInAndOut();
 
         // 숏 예측 선 OFF
         GameManager.instance.ShotPredictor.Deactivate(false);

@@ -106,12 +106,12 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
                         // gaugeSpeed equals the gain, so the fill takes about one second however
                         // much was earned; a step below one point per frame is raised to one.
                         expNow += Mathf.Max(1, (int)(Time.deltaTime * gaugeSpeed));
-                        int prevLevel = Shared.UserInfo.GetPrevLevelExpByExp(expNow);
-                        int nextLevel = Shared.UserInfo.GetNextLevelExpByExp(expNow);
-                        text_Exp.text = string.Format("{0} / {1}", expNow - prevLevel, nextLevel - prevLevel);
+                        int prevLevelExp = Shared.UserInfo.GetPrevLevelExpByExp(expNow);
+                        int nextLevelExp = Shared.UserInfo.GetNextLevelExpByExp(expNow);
+                        text_Exp.text = string.Format("{0} / {1}", expNow - prevLevelExp, nextLevelExp - prevLevelExp);
 
                         // Held to 1 so the bar and percent never go past full inside a level.
-                        float value = Mathf.Min(((float)(expNow - prevLevel) / (nextLevel - prevLevel)), 1f);
+                        float value = Mathf.Min(((float)(expNow - prevLevelExp) / (nextLevelExp - prevLevelExp)), 1f);
                         slider_Exp.value = value;
                         text_ExpPersent.text = string.Format("{0}%", (int)(value * 100f));
                     }
@@ -143,21 +143,21 @@ public class InGameUI_ResultLevelProduction : MonoBehaviour
         // Starts from the stored experience before the gain; SetEXP is only called once the fill
         // ends or through CalcExp.
         expNow = expBefore = CommonDataCenter.GetEXP();
-        int currentPrevLevel = Shared.UserInfo.GetPrevLevelExpByExp(expNow);
+        int currentPrevLevelExp = Shared.UserInfo.GetPrevLevelExpByExp(expNow);
         expCalc = expNow + myExp;
         expNext = Shared.UserInfo.GetNextLevelExpByExp(expNow);
         gaugeSpeed = myExp;
         int level = CommonDataCenter.GetLevel();
 
         text_CurrentLevel.text = string.Format(textLevelDesc, level);
-        text_Exp.text = string.Format("{0} / {1}", expBefore - currentPrevLevel, expNext - currentPrevLevel);
+        text_Exp.text = string.Format("{0} / {1}", expBefore - currentPrevLevelExp, expNext - currentPrevLevelExp);
 
         if (text_NextLevel != null)
         {
             text_NextLevel.text = string.Format(textLevelDesc, level + 1);
         }
 
-        float value = Mathf.Min(((float)(expNow - currentPrevLevel) / (expNext - currentPrevLevel)), 1f);
+        float value = Mathf.Min(((float)(expNow - currentPrevLevelExp) / (expNext - currentPrevLevelExp)), 1f);
         slider_Exp.value = value;
         text_ExpPersent.text = string.Format("{0}%", (int)(value * 100f));
     }

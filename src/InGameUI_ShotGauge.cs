@@ -472,21 +472,21 @@ public class InGameUI_ShotGauge : MonoBehaviour
 			{
 				// The timing phase resumes the cycle count where power was chosen and is forced
 				// onto an odd, falling cycle, so the marker always returns toward the right.
-				int state_num = (int)(lastState1Time / ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING));
-				if (state_num % 2 == 0) state_num++; //to be 1;
+				int power_state_num = (int)(lastState1Time / ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING));
+				if (power_state_num % 2 == 0) power_state_num++; //to be 1;
 
-				int state_num2 = (int)(myDeltaTime / ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING));
+				int state_num = (int)(myDeltaTime / ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING));
 
 				// Capping the cycle index keeps the marker on that single falling cycle; it never
 				// starts another rising cycle.
-				if (state_num2 > state_num)
+				if (state_num > power_state_num)
 				{
-					state_num2 = state_num;
+					state_num = power_state_num;
 				}
 
-				float nowActive_deltaTime = myDeltaTime - state_num2 * ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING);
+				float nowActive_deltaTime = myDeltaTime - state_num * ((GAUGE_FULL_TIME * shot_limit_value) + MAX_WAITING);
 
-				if (state_num2 % 2 == 0)
+				if (state_num % 2 == 0)
 				{
 					nowActive_deltaTime = Mathf.Clamp(nowActive_deltaTime, 0f, GAUGE_FULL_TIME * shot_limit_value);
 					gaugeTimingValue = Mathf.Clamp01(nowActive_deltaTime / GAUGE_FULL_TIME);
@@ -520,22 +520,22 @@ public class InGameUI_ShotGauge : MonoBehaviour
 				}
 
 				gaugeTimingValue = Mathf.Min(gaugeTimingValue, shot_limit_value);
-				float moveValue2 = (float)(GAUGE_RIGHT - GAUGE_LENGTH * gaugeTimingValue);
+				float moveValue = (float)(GAUGE_RIGHT - GAUGE_LENGTH * gaugeTimingValue);
 
                 if (Tutorial_Manager.Instance.is_tutorial)
                 {
-                    Tutorial_Processor.instance.Process_ShotGauge_Accuracy(TIMING_ZONE_CENTER, ref moveValue2, Stop);
+                    Tutorial_Processor.instance.Process_ShotGauge_Accuracy(TIMING_ZONE_CENTER, ref moveValue, Stop);
                 }
 
-				Accuracy_Position.x = moveValue2;
+				Accuracy_Position.x = moveValue;
                 Accuracy_Arrow.localPosition = Accuracy_Position;
-                Effect_Position.x = moveValue2;
+                Effect_Position.x = moveValue;
                 Power_Gauge_Effect.localPosition = Effect_Position;
                 Accuracy_Select_Effect.localPosition = Effect_Position;
 
                 // The marker passed the right edge of the good zone without being stopped, so the
                 // shot is reset.
-                if (moveValue2 > TIMING_ZONE_RIGHT)
+                if (moveValue > TIMING_ZONE_RIGHT)
                 {
                     Init();
 				}

@@ -98,7 +98,7 @@ public class InGameUI_TourResult : MonoBehaviour {
             currentLanguage = Localization.language;
 
             // 라벨 텍스트 셋팅(Localization)
-            string[] str = new string[] {                
+            string[] labelStrings = new string[] {                
                 Localization.Get("SCOREBOARD_TITLE_DETAIL_RECORD"),
                 Localization.Get("SCOREBOARD_BUTTON_NEXT"),  
                 Localization.Get("PVP_TITLE_BUTTON_TOUR_GAME_REAL") + Localization.Get("PVP_RANKING_TITLE"),
@@ -117,7 +117,7 @@ public class InGameUI_TourResult : MonoBehaviour {
             // Driven by labelTexts.Length, so it may never exceed the 13 strings above.
             for (int i = 0; i < labelTexts.Length; i++)
             {
-                labelTexts[i].text = str[i];
+                labelTexts[i].text = labelStrings[i];
             }
         }
 

@@ -190,9 +190,9 @@ public class InGameUI_WindMiter : MonoBehaviour
         UIPanel panel = PanelManager.GetPanel("InGame_Popup_Wind");
         if (panel != null)
         {
-            InGame_Popup_Wind obj = panel.GetComponent<InGame_Popup_Wind>();
-            if (obj != null)
-                obj.Activate();
+            InGame_Popup_Wind windPopup = panel.GetComponent<InGame_Popup_Wind>();
+            if (windPopup != null)
+                windPopup.Activate();
         }        
     }
 
