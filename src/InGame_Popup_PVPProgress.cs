@@ -292,7 +292,7 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
             // in play.
             int currentHoleNum = CommonDataCenter.Provider.FinishHoleCount + 1; 
             eShotResultType user_ground = eShotResultType.OB;
-            int num = 0;
+            int row_idx = 0;
 
             for(int r=0; r<resultData.Count; r++)
             {
@@ -311,16 +311,16 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                 }
                 else
                 {
-                    // num2 ends at the last shot on this hole. With no shot on this hole yet, the
+                    // shot_idx ends at the last shot on this hole. With no shot on this hole yet, the
                     // row shows no result.
-                    int num2 = 0;
+                    int shot_idx = 0;
                     int hit_count = 0;
 
                     for (int i = 0; i < rUserInfo.shots.Count; i++)
                     {
                         if (rUserInfo.shots[i].holenum == currentHoleNum)
                         {
-                            num2 = i;
+                            shot_idx = i;
                             hit_count++;
                         }
                     }
@@ -330,9 +330,9 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                     }
                     else if (m_popup_type == Popup_Type.Result)
                     {
-                        user_shotCount = rUserInfo.shots[num2].shotcnt;
-                        user_score = rUserInfo.shots[num2].sumscore;
-                        user_ground = rUserInfo.shots[num2].ground;
+                        user_shotCount = rUserInfo.shots[shot_idx].shotcnt;
+                        user_score = rUserInfo.shots[shot_idx].sumscore;
+                        user_ground = rUserInfo.shots[shot_idx].ground;
                     }
                     else
                     {
@@ -355,15 +355,15 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                                 }
                                 if (rUserInfo.shots[i].shotnum == shot_number)
                                 {
-                                    num2 = i;
+                                    shot_idx = i;
                                     break;
                                 }
                             }
                         }
 
-                        user_shotCount = rUserInfo.shots[num2].shotcnt;
-                        user_score = rUserInfo.shots[num2].sumscore;
-                        user_ground = rUserInfo.shots[num2].ground;
+                        user_shotCount = rUserInfo.shots[shot_idx].shotcnt;
+                        user_score = rUserInfo.shots[shot_idx].sumscore;
+                        user_ground = rUserInfo.shots[shot_idx].ground;
                     }
                 }
 
@@ -388,7 +388,7 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                     }
                 }
 
-                ranking_items[num].Set_Info(slot_num , num+1 , rUserInfo.nick, user_shotCount, user_score, user_ground, isMy, false, isCountOver, ePVPRank.NONE);
+                ranking_items[row_idx].Set_Info(slot_num , row_idx+1 , rUserInfo.nick, user_shotCount, user_score, user_ground, isMy, false, isCountOver, ePVPRank.NONE);
 
                 // Only the first local-player row claims the selection, and only when none is
                 // already kept.
@@ -396,12 +396,12 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                 {
                     if (isMy == true)
                     {
-                        selected_slot = num;
+                        selected_slot = row_idx;
                         miniMap.SetPvpUserSlot(slot_num, (m_popup_type == Popup_Type.Result));
                     }
                 }
 
-                num++;
+                row_idx++;
             }
             
             if (selected_slot >= 0 )
@@ -409,9 +409,9 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                 SelectSlot(selected_slot, true);
             }
 
-            for (; num < ranking_items.Length; num++)
+            for (; row_idx < ranking_items.Length; row_idx++)
             {
-                ranking_items[num].gameObject.SetActive(false);
+                ranking_items[row_idx].gameObject.SetActive(false);
             }
         }
     }
@@ -488,10 +488,10 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
         }
 
 
-        int num = 0;
+        int row_idx = 0;
         for (int r = 0; r < sortedPVPUserInfo.Count; ++r)
         {
-            // A failing row is skipped without incrementing num, so the next player moves up into
+            // A failing row is skipped without incrementing row_idx, so the next player moves up into
             // that row and no gap is left.
             try
             {
@@ -600,18 +600,18 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
                     }
                 }
 
-                ranking_items[num].Set_Info(userResult.slotNum, num + 1, userResult.userNickname, user_shotCount, user_score, user_ground, isMe, userResult.is_give_up, isCountOver, userResult.rank_grade);
+                ranking_items[row_idx].Set_Info(userResult.slotNum, row_idx + 1, userResult.userNickname, user_shotCount, user_score, user_ground, isMe, userResult.is_give_up, isCountOver, userResult.rank_grade);
 
                 if (isMe)
                 {
                     if (selected_slot < 0)
                     {
-                        selected_slot = num;
+                        selected_slot = row_idx;
                         miniMap.SetPvpUserSlot(userResult.slotNum, (m_popup_type == Popup_Type.Result));
                     }
                 }
 
-                num++;
+                row_idx++;
             }
             catch(System.Exception)
             {
@@ -623,9 +623,9 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
             SelectSlot(selected_slot, true);
         }
 
-        for (; num < ranking_items.Length; num++)
+        for (; row_idx < ranking_items.Length; row_idx++)
         {
-            ranking_items[num].gameObject.SetActive(false);
+            ranking_items[row_idx].gameObject.SetActive(false);
         }
     }
 
@@ -818,23 +818,23 @@ public class InGame_Popup_PVPProgress : Animation_InGamePopup
         GameManager.instance.ExitGame();
     }
 
-    private void OnBtn_Slot(int num, bool is_minimap_replay = true)
+    private void OnBtn_Slot(int row_idx, bool is_minimap_replay = true)
     {
         SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON);
-        SelectSlot(num, is_minimap_replay);
+        SelectSlot(row_idx, is_minimap_replay);
     }
 
     /// <summary>
     /// The new index is used without a lower-bound check, so callers must pass a valid row index.
     /// </summary>
-    private void SelectSlot(int num, bool is_minimap_replay = true)
+    private void SelectSlot(int row_idx, bool is_minimap_replay = true)
     {
         if (selected_slot >= 0 && selected_slot < ranking_items.Length)
         {
             ranking_items[selected_slot].Set_BgLine_OnOff(false);
         }
 
-        selected_slot = num;
+        selected_slot = row_idx;
 
         ranking_items[selected_slot].Set_BgLine_OnOff(true);
 
