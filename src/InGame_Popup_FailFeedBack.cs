@@ -106,9 +106,7 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 
 		// Maps index to scrollbar value i/(n-1). With 5 tips, index 3 gives 3/4 = 0.75. With
 		// one tip the divisor is zero.
-		float n = this.round_idx / (this.tipFeedback.Count - 1.0f);
-
-		this.item_scrollbar.value = n;
+		this.item_scrollbar.value = this.round_idx / (this.tipFeedback.Count - 1.0f);
 
 		this.rounds[this.round_idx].spriteName = "ob_57";
 	}
@@ -142,20 +140,20 @@ public class InGame_Popup_FailFeedBack : MonoBehaviour
 	/// </summary>
 	public void OnChange_value()
 	{
-		GameObject o = this.item_grid.GetComponent<UICenterOnChild> ().centeredObject;
+		GameObject centered = this.item_grid.GetComponent<UICenterOnChild> ().centeredObject;
 		
-		if (o == null)
+		if (centered == null)
 		{
 			return ;
 		}
 		
-		int n = o.GetComponent<Feedback_Item> ().Get_Order ();
+		int order = centered.GetComponent<Feedback_Item> ().Get_Order ();
 		
-		if (n == this.round_idx)
+		if (order == this.round_idx)
 		{
 			return;
 		}
 		
-		this.SetFeedback (n);
+		this.SetFeedback (order);
 	}
 }
