@@ -65,7 +65,7 @@ public class InstantScoreList : MonoBehaviour
 
         scoreResultList.Clear();
 
-        for (int loop = 0; loop < 12; ++loop)
+        for (int loop = 0; loop < (int)Shared.eGlobalScoreType.MAX; ++loop)
         {
             // Slot 0 is the hole result, 1 OB, water or fairway, 2 and 3 green-type bonuses, and 4
             // the shot quality.
@@ -172,17 +172,17 @@ public class InstantScoreList : MonoBehaviour
 
         // Keys are sorted, so labels are packed in slot order with no gaps; scoreNames and
         // scorePoints need at least five entries.
-        List<int> list = scoreResultList.Keys.ToList();
-        list.Sort();
+        List<int> places = scoreResultList.Keys.ToList();
+        places.Sort();
 
-        for (int loop = 0; loop < list.Count; ++loop)
+        for (int loop = 0; loop < places.Count; ++loop)
         {
-            int listKey = list[loop];
+            int listKey = places[loop];
             scoreNames[loop].text = scoreResultList[listKey].name;
             scorePoints[loop].text = scoreResultList[listKey].point + "";
         }
 
-        show_count = list.Count;
+        show_count = places.Count;
         StartCoroutine(PlayingUIAnim());
     }
 

@@ -51,35 +51,35 @@ public class LabelManager : MonoBehaviour
 		for (int i = 0; i < label_info_list.Count; ++i)
 		{
 			LabelInfo info = label_info_list[i];
-			UILabel text = (UILabel)Instantiate(Text_Origin);
-			text.transform.parent = parent.transform;
-			text.transform.name = string.Format("Text_{0}", i);
+			UILabel label = (UILabel)Instantiate(Text_Origin);
+			label.transform.parent = parent.transform;
+			label.transform.name = string.Format("Text_{0}", i);
 
-			SetLabelInfo(text, info);
+			SetLabelInfo(label, info);
 		}
 	}
 
-	void SetLabelInfo(UILabel text, LabelInfo info)
+	void SetLabelInfo(UILabel label, LabelInfo info)
 	{
 		// Any bad row value, such as an unknown pivot or effect name, aborts the remaining
 		// settings for that label silently.
 		try
 		{
-			text.enabled = true;
-			text.transform.localScale = new Vector3(1, 1, 1);
-			text.overflowMethod = UILabel.Overflow.ResizeHeight;
-			text.text = Localization.Get(info.text);
-			text.fontSize = info.fontSize;
-			text.pivot = (UIWidget.Pivot)Enum.Parse(typeof(UIWidget.Pivot), info.pivot);
-			text.transform.localPosition = TypeCast.Cast(info.position);
-			text.width = info.width;
-			text.depth = info.depth;
+			label.enabled = true;
+			label.transform.localScale = new Vector3(1, 1, 1);
+			label.overflowMethod = UILabel.Overflow.ResizeHeight;
+			label.text = Localization.Get(info.text);
+			label.fontSize = info.fontSize;
+			label.pivot = (UIWidget.Pivot)Enum.Parse(typeof(UIWidget.Pivot), info.pivot);
+			label.transform.localPosition = TypeCast.Cast(info.position);
+			label.width = info.width;
+			label.depth = info.depth;
 
-			text.color = TypeCast.Cast(info.color_label);
-			text.effectStyle = (UILabel.Effect)Enum.Parse(typeof(UILabel.Effect), info.effect);
-			text.effectDistance = new Vector2(info.vec_effect_x, info.vec_effect_y);
-			text.effectColor = TypeCast.Cast(info.color_effect);
-			text.ResizeCollider();
+			label.color = TypeCast.Cast(info.color_label);
+			label.effectStyle = (UILabel.Effect)Enum.Parse(typeof(UILabel.Effect), info.effect);
+			label.effectDistance = new Vector2(info.vec_effect_x, info.vec_effect_y);
+			label.effectColor = TypeCast.Cast(info.color_effect);
+			label.ResizeCollider();
 		}
 		catch (Exception)
 		{
