@@ -569,11 +569,11 @@ public class MainChar : MonoBehaviour
 
         if(selected_tool_obj != null)
         {
-			eClubModelType gct = NSUtils.GetClubModelTypeByDetailType(detailType);
+			eClubModelType modelType = NSUtils.GetClubModelTypeByDetailType(detailType);
 			// The pelvis and arm scale offset is written here but replaced by fixCorrectionValue
 			// further down, so the final scale is (1, per-body correction, 1).
-			Vector3 v = GetPutterBoneScaleOffset(gct);
-            selected_tool_obj.transform.localScale = v;
+			Vector3 scaleOffset = GetPutterBoneScaleOffset(modelType);
+            selected_tool_obj.transform.localScale = scaleOffset;
 			selected_tool_obj.SetActive(true);
 
 			// 트레일 Effect RootBone에 연결

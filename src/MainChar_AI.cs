@@ -356,8 +356,8 @@ public class MainChar_AI : MonoBehaviour
 	/// </summary>
 	public void ActiveClubEffect(bool check)
 	{
-		var v = System.Linq.Enumerable.ToList(Dict_Tools.Keys);
-		if(Dict_Tools[v[0]] == null)
+		var toolKeys = System.Linq.Enumerable.ToList(Dict_Tools.Keys);
+		if(Dict_Tools[toolKeys[0]] == null)
 			return;
 
 		//퍼포먼스 설정. 낮은 퍼포먼스에서는 aniEvent로 생기는 club effect을 꺼버림.
@@ -371,7 +371,7 @@ public class MainChar_AI : MonoBehaviour
 		{
 			if (clubEffectObject == null)
 			{
-				clubEffectObject = EffectGenerator.SetClubEffect(Dict_Tools[v[0]].name, characterTrans[0], transform);
+				clubEffectObject = EffectGenerator.SetClubEffect(Dict_Tools[toolKeys[0]].name, characterTrans[0], transform);
 				if (clubEffectObject != null)
 				{
 					clubEffectObject.SetActive(check);
@@ -400,22 +400,22 @@ public class MainChar_AI : MonoBehaviour
 		{
 			if (clubTrailObject == null)
 			{
-				var v = System.Linq.Enumerable.ToList(Dict_Tools.Keys);
-				GameObject t;
-				clubTrailObject = EffectGenerator.SetClubTrailEffect(Dict_Tools[v[0]].name, parent, out t);
+				var toolKeys = System.Linq.Enumerable.ToList(Dict_Tools.Keys);
+				GameObject trailLv7;
+				clubTrailObject = EffectGenerator.SetClubTrailEffect(Dict_Tools[toolKeys[0]].name, parent, out trailLv7);
 				if (clubTrailObject != null)
 				{
 					clubTrailObject.transform.localPosition = Vector3.zero;
 					clubTrailObject.transform.localRotation = Quaternion.identity;
 					clubTrailObject.SetActive(false);
 					
-					if(t != null)
-						t.SetActive(false);
+					if(trailLv7 != null)
+						trailLv7.SetActive(false);
 					
 					// At level 7, the second object returned is kept so ActiveClubTrailEffect
 					// shows and hides it together with the main trail.
 					if(clubLevel == 7)
-						clubTrailObject_Lv7 = t;
+						clubTrailObject_Lv7 = trailLv7;
 				}
 			}else{
 				clubTrailObject.transform.parent = parent;

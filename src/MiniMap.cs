@@ -322,9 +322,9 @@ public class MiniMap : MonoBehaviour {
 						item.Value.Key.SetActive( true );
 						// Object positions are pulled 5% toward the tee, matching the 0.95 factor
 						// on the landing distance.
-						Vector3 temp_pos = (item.Value.Value - Ground.TEE_POSITION) * 0.95f;
+						Vector3 tee_offset = (item.Value.Value - Ground.TEE_POSITION) * 0.95f;
 
-						Vector3 trans_pos = transformMatrix.MultiplyPoint( new Vector3( temp_pos.x, temp_pos.z, 0f));
+						Vector3 trans_pos = transformMatrix.MultiplyPoint( new Vector3( tee_offset.x, tee_offset.z, 0f));
 
 						item.Value.Key.transform.localPosition = trans_pos;
 					}
@@ -500,46 +500,46 @@ public class MiniMap : MonoBehaviour {
 		ObjectList_minimap.Clear ();
 		
 		int mapIndex = CommonDataCenter.Provider.CurrentMapID();
-		Dictionary<int, FlyingObj> _os = FlyingObjTable.GetObjectDic(CommonDataCenter.Provider.CurrentMapID());
-		foreach ( KeyValuePair<int, FlyingObj> _obj in _os )
+		Dictionary<int, FlyingObj> flying_objs = FlyingObjTable.GetObjectDic(CommonDataCenter.Provider.CurrentMapID());
+		foreach ( KeyValuePair<int, FlyingObj> flying_obj in flying_objs )
 		{
 			//Set FlyingObj
-			GameObject _gameObject = null;
-			switch (_obj.Value.object_type) {
+			GameObject marker = null;
+			switch (flying_obj.Value.object_type) {
 			case eFlying_ObjectType.TARGET:
-				_gameObject = (GameObject)Instantiate( TargetPoint);
+				marker = (GameObject)Instantiate( TargetPoint);
 				break;
 			case eFlying_ObjectType.PUDDING:
-				_gameObject = (GameObject)Instantiate( PuddingPoint);
+				marker = (GameObject)Instantiate( PuddingPoint);
 				break;
 			case eFlying_ObjectType.WARP_IN:
 			case eFlying_ObjectType.WARP_IN_STOP:
 			case eFlying_ObjectType.PIPE_IN:
-				_gameObject = (GameObject)Instantiate( WarpInPoint);
+				marker = (GameObject)Instantiate( WarpInPoint);
 				break;
 			case eFlying_ObjectType.WARP_OUT:
 			case eFlying_ObjectType.WARP_OUT_HALF:
 			case eFlying_ObjectType.PIPE_OUT:
-				_gameObject = (GameObject)Instantiate( WarpOutPoint);
+				marker = (GameObject)Instantiate( WarpOutPoint);
 				break;
 			case eFlying_ObjectType.ROBOT_HAND:
-				_gameObject = (GameObject)Instantiate( RobotHandPoint);
+				marker = (GameObject)Instantiate( RobotHandPoint);
 				break;
 			default:
 				break;
 			}
 
-			if( _gameObject != null ){
+			if( marker != null ){
 				
-				Vector3 temp_object_pos = new Vector3( _obj.Value.x, _obj.Value.y, _obj.Value.z);
+				Vector3 object_pos = new Vector3( flying_obj.Value.x, flying_obj.Value.y, flying_obj.Value.z);
 				
 				// Parented to the minimap so that transformMatrix output, which is in the
 				// minimap's local pixels, applies directly.
-				_gameObject.transform.parent = transform;
-				_gameObject.transform.localScale = new Vector3( 1f, 1f, 1f);
+				marker.transform.parent = transform;
+				marker.transform.localScale = new Vector3( 1f, 1f, 1f);
 
 
-				ObjectList_minimap.Add( new KeyValuePair<Shared.FlyingObj, KeyValuePair<GameObject,Vector3>>(_obj.Value, new KeyValuePair<GameObject,Vector3>(_gameObject,temp_object_pos)) );
+				ObjectList_minimap.Add( new KeyValuePair<Shared.FlyingObj, KeyValuePair<GameObject,Vector3>>(flying_obj.Value, new KeyValuePair<GameObject,Vector3>(marker,object_pos)) );
 			}
 			
 		}

@@ -227,13 +227,13 @@ public class MissionDataCenter : MonoBehaviour
 		StringBuilder builder = new StringBuilder();
 		for(int i=0; i<missionProgressUnit.missions.Count; ++i)
 		{
-			int num = 0;
+			int progress = 0;
 			int target = 0;
 
 			StageMissionMinUnitProgress mission_progress = missionProgressUnit.missions[i];
-			num = mission_progress.progressCnt;
+			progress = mission_progress.progressCnt;
 			target = MissionTargetNum(mission_progress.mission);
-			builder.AppendFormat(strFormatShotMissionProgress, num, target);
+			builder.AppendFormat(strFormatShotMissionProgress, progress, target);
 		}
 
 		return builder.ToString();
@@ -357,16 +357,16 @@ public class MissionDataCenter : MonoBehaviour
 	{
 		StageMissionUnitProgress progress_unit = FindMissionProgressUnit(pre_mission_progress, mission_info);
 
-		int num = 0;
+		int progress = 0;
 		int target = 0;
 		for (int i = 0; i < progress_unit.missions.Count; ++i)
 		{
 			StageMissionMinUnitProgress mission_progress = progress_unit.missions[i];
-			num += mission_progress.progressCnt;
+			progress += mission_progress.progressCnt;
 			target += MissionTargetNum(mission_progress.mission);
 		}
 
-		return Mathf.Clamp01((float)num / target);
+		return Mathf.Clamp01((float)progress / target);
 	}
 
 	static public string GetMissionDesc(int mission_index)
