@@ -49,12 +49,12 @@ public partial class NSUtils
 
 	public static Vector3 RotateVectorYAxis(Vector3 vec, float rad)
 	{
-		var v = vec;
+		var rotated = vec;
 		// A rotation in the x-z plane by rad radians, with y untouched. (1,0,0) rotated by π/2
 		// becomes (0,0,1).
-		v.x = vec.x * Mathf.Cos(rad) - vec.z * Mathf.Sin(rad);
-		v.z = vec.x * Mathf.Sin(rad) + vec.z * Mathf.Cos(rad);
-		return v;
+		rotated.x = vec.x * Mathf.Cos(rad) - vec.z * Mathf.Sin(rad);
+		rotated.z = vec.x * Mathf.Sin(rad) + vec.z * Mathf.Cos(rad);
+		return rotated;
 	}
 
 	// Y축으로 CCW방향으로 회전했을 때 두 벡터간의 각의 크기
@@ -222,16 +222,16 @@ public partial class NSUtils
 	{
 		// 해당 자리의 숫자가 0일때 출력하지 않음. 부모 오브젝트에서 0값이 아니면 false로 재 설정해주면 됨
 		bool keep_show_zero = false;
-		int temp_n = n;
+		int rest = n;
 		int n_len = SpritesArray.Length;
 		// log10_n is the digit count minus one: 2 for 305, 0 for 0 to 9.
 		int log10_n = (n > 0) ? (int)Mathf.Log10(n) : 0;
 		for (int i = 0; i < n_len; ++i)
 		{
-			int v = (i <= log10_n ? temp_n / (int)Mathf.Pow(10, log10_n - i) : 0);
+			int digit = (i <= log10_n ? rest / (int)Mathf.Pow(10, log10_n - i) : 0);
 			// && binds tighter than ||. A sprite is hidden either for a leading zero not in slot
 			// 0, or for any slot past the last digit.
-			if (v == 0 && !keep_show_zero && i != 0 || i > log10_n)
+			if (digit == 0 && !keep_show_zero && i != 0 || i > log10_n)
 			{
 				SpritesArray[i].gameObject.SetActive(false);
 			}
@@ -239,10 +239,10 @@ public partial class NSUtils
 			{
 				keep_show_zero = true;
 				SpritesArray[i].gameObject.SetActive(true);
-				SpritesArray[i].spriteName = prefix + ((int)(temp_n / Mathf.Pow(10, log10_n - i))).ToString();
+				SpritesArray[i].spriteName = prefix + ((int)(rest / Mathf.Pow(10, log10_n - i))).ToString();
 				SpritesArray[i].MakePixelPerfect();
 			}
-			temp_n -= (v * (int)Mathf.Pow(10, log10_n - i));
+			rest -= (digit * (int)Mathf.Pow(10, log10_n - i));
 		}
 	}
 
@@ -256,12 +256,12 @@ public partial class NSUtils
     {
         // 해당 자리의 숫자가 0일때 출력하지 않음. 부모 오브젝트에서 0값이 아니면 false로 재 설정해주면 됨
         bool keep_show_zero = false;
-        int temp_n = n;
+        int rest = n;
         int n_len = SpritesArray.Length;
         for (int i = n_len - 1; i >= 0; --i)
         {
-            int v = temp_n / (int)Mathf.Pow(10, i);
-            if (v == 0 && !keep_show_zero && i != 0)
+            int digit = rest / (int)Mathf.Pow(10, i);
+            if (digit == 0 && !keep_show_zero && i != 0)
             {
                 SpritesArray[i].gameObject.SetActive(false);
             }
@@ -269,10 +269,10 @@ public partial class NSUtils
             {
                 keep_show_zero = true;
                 SpritesArray[i].gameObject.SetActive(true);
-                SpritesArray[i].spriteName = prefix + ((int)(temp_n / Mathf.Pow(10, i))).ToString();
+                SpritesArray[i].spriteName = prefix + ((int)(rest / Mathf.Pow(10, i))).ToString();
                 SpritesArray[i].MakePixelPerfect();
             }
-            temp_n -= (v * (int)Mathf.Pow(10, i));
+            rest -= (digit * (int)Mathf.Pow(10, i));
         }
     }
 
@@ -284,12 +284,12 @@ public partial class NSUtils
     {
         // 해당 자리의 숫자가 0일때 출력하지 않음. 부모 오브젝트에서 0값이 아니면 false로 재 설정해주면 됨
         bool keep_show_zero = false;
-        int temp_n = n;
+        int rest = n;
         int n_len = SpritesArray.Length;
         for (int i = n_len - 1; i >= 0; --i)
         {
-            int v = temp_n / (int)Mathf.Pow(10, i);
-            if (v == 0 && !keep_show_zero && i != 0)
+            int digit = rest / (int)Mathf.Pow(10, i);
+            if (digit == 0 && !keep_show_zero && i != 0)
             {
                 SpritesArray[i].gameObject.SetActive(false);
             }
@@ -297,10 +297,10 @@ public partial class NSUtils
             {
                 keep_show_zero = true;
                 SpritesArray[i].gameObject.SetActive(true);
-                SpritesArray[i].spriteName = prefix + ((int)(temp_n / Mathf.Pow(10, i))).ToString();
+                SpritesArray[i].spriteName = prefix + ((int)(rest / Mathf.Pow(10, i))).ToString();
                 SpritesArray[i].MakePixelPerfect();
             }
-            temp_n -= (v * (int)Mathf.Pow(10, i));
+            rest -= (digit * (int)Mathf.Pow(10, i));
         }
 
         int commasLen = SpritesCommas.Length;
@@ -666,81 +666,81 @@ public partial class NSUtils
 
 	public static string eEnchantBonusTypeToString(eEnchantBonusType type)
     {
-        string str = String.Empty;
+        string desc = String.Empty;
         switch (type)
         {
 	        // 능력치
-            case eEnchantBonusType.ADD_STAT_CONTROL: str = Localization.Get("ALL_DESC_ADD_STAT_CONTROL"); break;
-            case eEnchantBonusType.ADD_STAT_MENTAL: str = Localization.Get("ALL_DESC_ADD_STAT_MENTAL"); break;
-            case eEnchantBonusType.ADD_STAT_POWER: str = Localization.Get("ALL_DESC_ADD_STAT_POWER"); break;
-            case eEnchantBonusType.ADD_STAT_IMPACT: str = Localization.Get("ALL_DESC_ADD_STAT_IMPACT"); break;
-	        case eEnchantBonusType.GB_EXP_GAIN : str = Localization.Get("ALL_DESC_GB_EXP_GAIN"); break;
-	        case eEnchantBonusType.GB_GOLD_GAIN : str = Localization.Get("ALL_DESC_GB_GOLD_GAIN"); break;
+            case eEnchantBonusType.ADD_STAT_CONTROL: desc = Localization.Get("ALL_DESC_ADD_STAT_CONTROL"); break;
+            case eEnchantBonusType.ADD_STAT_MENTAL: desc = Localization.Get("ALL_DESC_ADD_STAT_MENTAL"); break;
+            case eEnchantBonusType.ADD_STAT_POWER: desc = Localization.Get("ALL_DESC_ADD_STAT_POWER"); break;
+            case eEnchantBonusType.ADD_STAT_IMPACT: desc = Localization.Get("ALL_DESC_ADD_STAT_IMPACT"); break;
+	        case eEnchantBonusType.GB_EXP_GAIN : desc = Localization.Get("ALL_DESC_GB_EXP_GAIN"); break;
+	        case eEnchantBonusType.GB_GOLD_GAIN : desc = Localization.Get("ALL_DESC_GB_GOLD_GAIN"); break;
 
 			// 스킬 공통
 	        case eEnchantBonusType.GB_DEC_BUNKER_PENALTY:
 	        case eEnchantBonusType.GB_DEC_BUNKER_PENALTY_BALL:        
-				str = Localization.Get("ALL_DESC_DEC_BUNKER_PENALTY");
+				desc = Localization.Get("ALL_DESC_DEC_BUNKER_PENALTY");
 				break;
 			case eEnchantBonusType.GB_DEC_ROUGH_PENALTY:
 	        case eEnchantBonusType.GB_DEC_ROUGH_PENALTY_BALL:     
-				str = Localization.Get("ALL_DESC_DEC_ROUGH_PENALTY");
+				desc = Localization.Get("ALL_DESC_DEC_ROUGH_PENALTY");
 				break;
 	        case eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY:     
 	        case eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL:     
-				str = Localization.Get("ALL_DESC_NERF_BUNKER_ROUGH_PANELTY");
+				desc = Localization.Get("ALL_DESC_NERF_BUNKER_ROUGH_PANELTY");
 				break;
 	        case eEnchantBonusType.GB_INC_NICE_SHOT_ZONE_LENGTH:
 	        case eEnchantBonusType.GB_INC_NICE_SHOT_ZONE_LENGTH_BALL:     
 	        case eEnchantBonusType.GB_INC_CON_SHOT_ZONE_LENGTH_SKILL:     
-				str = Localization.Get("ALL_DESC_INC_NICE_SHOT_ZONE_LENGTH");
+				desc = Localization.Get("ALL_DESC_INC_NICE_SHOT_ZONE_LENGTH");
 				break;
 			case eEnchantBonusType.GB_INC_DISTANCE_PERCENTAGE:
-				str = Localization.Get("ALL_DESC_INC_DISTANCE_PERCENTAGE");
+				desc = Localization.Get("ALL_DESC_INC_DISTANCE_PERCENTAGE");
 				break;
 			// 엔하임 클럽
 	        case eEnchantBonusType.GB_INC_TEESHOT_DISTANCE:
 	        case eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL:     
-				str = Localization.Get("ALL_DESC_INC_TEESHOT_DISTANCE");
+				desc = Localization.Get("ALL_DESC_INC_TEESHOT_DISTANCE");
 				break;
 			// 미스틱 블루의 비거리 변경
 	        case eEnchantBonusType.GB_INC_DISTANCE_METER:     
 	        case eEnchantBonusType.GB_INC_DISTANCE_METER_BALL:    
 	        case eEnchantBonusType.GB_INC_CON_DISTANCE_SKILL:     
-				str = Localization.Get("ALL_DESC_INC_DISTANCE_METER");
+				desc = Localization.Get("ALL_DESC_INC_DISTANCE_METER");
 				break;
 	        case eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE:
 	        case eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE_BALL:     
 	        case eEnchantBonusType.GB_DEC_PER_LANDING_AREA_SKILL:     
-				str = Localization.Get("ALL_DESC_DEC_LANDING_AREA");
+				desc = Localization.Get("ALL_DESC_DEC_LANDING_AREA");
 				break;
 	        case eEnchantBonusType.GB_DEC_WIND:   
 	        case eEnchantBonusType.GB_DEC_WIND_BALL: 
 	        case eEnchantBonusType.GB_DEC_WIND_CLUB: 
 	        case eEnchantBonusType.GB_DEC_CON_WIND_SKILL:
-				str = Localization.Get("ALL_DESC_GB_DEC_WIND"); break;
+				desc = Localization.Get("ALL_DESC_GB_DEC_WIND"); break;
 			case eEnchantBonusType.GB_INC_PUTTING_GUIDE_LENGTH:
 	        case eEnchantBonusType.GB_INC_PUTTING_GUIDE_LENGTH_BALL:
 	        case eEnchantBonusType.GB_INC_CON_PUTTING_GUIDE_LENGTH_SKILL:
-				str = Localization.Get("ALL_DESC_INC_PUTTING_GUIDE_LENGTH");
+				desc = Localization.Get("ALL_DESC_INC_PUTTING_GUIDE_LENGTH");
 				break;
 	        case eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED:    
 	        case eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_BALL:
 	        case eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_PERCENT:
 	        case eEnchantBonusType.GB_DEC_CON_POWER_GAUGE_SPEED_SKILL:
-				str = Localization.Get("ALL_DESC_DEC_POWER_GAUGE_SPEED");
+				desc = Localization.Get("ALL_DESC_DEC_POWER_GAUGE_SPEED");
 				break;
 	        case eEnchantBonusType.GB_INC_AUTO_PUTTING_LENGTH: 
-				str = Localization.Get("ALL_DESC_INC_AUTO_PUTTING_LENGTH");
+				desc = Localization.Get("ALL_DESC_INC_AUTO_PUTTING_LENGTH");
 				break;
 	        case eEnchantBonusType.GB_INC_CON_RIGHT_CURVE_SKILL:
-				str = Localization.Get("ALL_DESC_SKILL_RIGHT_CURVE");
+				desc = Localization.Get("ALL_DESC_SKILL_RIGHT_CURVE");
 				break;
 	        case eEnchantBonusType.GB_INC_CON_LEFT_CURVE_SKILL:
-				str = Localization.Get("ALL_DESC_SKILL_LEFT_CURVE");
+				desc = Localization.Get("ALL_DESC_SKILL_LEFT_CURVE");
 				break;
 		}
-        return str;
+        return desc;
     }
 
 	public static string GetJewelAbility(JewelAbility ability)
@@ -790,15 +790,15 @@ public partial class NSUtils
 		UITexture[] textures = parent.GetComponentsInChildren<UITexture>(true);
 		for (int i = 0; i < textures.Length; ++i)
 		{
-			UITexture obj = textures[i];
+			UITexture texture = textures[i];
 
-			if (obj != null && obj.gameObject != null)
+			if (texture != null && texture.gameObject != null)
 			{
 				// Destroying the object alone does not free a texture created at runtime, so the
 				// texture is destroyed first.
-				UnityEngine.Object.DestroyImmediate(obj.mainTexture);
-				obj.mainTexture = null;
-				UnityEngine.Object.DestroyImmediate(obj.gameObject);
+				UnityEngine.Object.DestroyImmediate(texture.mainTexture);
+				texture.mainTexture = null;
+				UnityEngine.Object.DestroyImmediate(texture.gameObject);
 			}
 		}
 	}
@@ -808,12 +808,12 @@ public partial class NSUtils
 	{
 		if (obj == null) return;
 
-		UITexture temp = obj.GetComponent<UITexture>();
-		if (temp != null)
+		UITexture texture = obj.GetComponent<UITexture>();
+		if (texture != null)
 		{
 			// Destroy takes effect at the end of the frame, unlike the immediate version above.
-			UnityEngine.Object.Destroy(temp.mainTexture);
-			temp.mainTexture = null;
+			UnityEngine.Object.Destroy(texture.mainTexture);
+			texture.mainTexture = null;
 			UnityEngine.Object.Destroy(obj);
 		}
 	}
@@ -969,23 +969,23 @@ public partial class NSUtils
 
     public static string ToStringClubModelType(eClubModelType type)
     {
-        string str = String.Empty;
+        string title = String.Empty;
         switch (type)
         {
             case eClubModelType.WOOD:
-                str = Localization.Get("ALL_TITLE_WOOD");
+                title = Localization.Get("ALL_TITLE_WOOD");
                 break;
             case eClubModelType.IRON:
-                str = Localization.Get("ALL_TITLE_IRON");
+                title = Localization.Get("ALL_TITLE_IRON");
                 break;
             case eClubModelType.PUTTER:
-                str = Localization.Get("ALL_TITLE_PUTTER");
+                title = Localization.Get("ALL_TITLE_PUTTER");
                 break;
             case eClubModelType.WEDGE:
-                str = Localization.Get("ALL_TITLE_WEDGE");
+                title = Localization.Get("ALL_TITLE_WEDGE");
                 break;
         }
-        return str;
+        return title;
     }
 
     public static void ToStringClubDetailType(eClubDetailType type, ref string clubStr, ref string clubTypeStr)
@@ -1120,17 +1120,17 @@ public partial class NSUtils
 
 	public static string ToStringClubMaterialInstance(Global_ClubMaterialItemInstance instance)
     {
-        string str = String.Empty;
+        string names = String.Empty;
 
         for (int i = 0; i < instance.option_cd.Count; ++i)
         {
             byte optionCode = instance.option_cd[i];
             float optionValue = instance.option_value[i];
 			// Names are joined with no separator.
-			str += ToStringOptionCDName((eEnchantBonusType)optionCode);
+			names += ToStringOptionCDName((eEnchantBonusType)optionCode);
 		}
 
-		return str;
+		return names;
     }
     
 	public static void GetDescClubMaterialInstance(Global_ClubMaterialItemInstance instance, ref string matDescStr, ref string matDescValueStr)
@@ -1218,7 +1218,7 @@ public partial class NSUtils
 	{
 		eClubPassiveGrade grade = eClubPassiveGrade.BRONZE;
 
-		for (int i = 0; i < 9; ++i)
+		for (int i = 0; i < (int)eClubPassiveGrade.MAX; ++i)
 		{
 			eClubPassiveGrade curGrade = (eClubPassiveGrade) i;
 			eClubPassiveGrade nxtGrade = (eClubPassiveGrade) (i + 1);
@@ -1398,18 +1398,18 @@ public partial class NSUtils
 
 	public static string ToStringOptionStarCount(int count)
 	{
-		string str = string.Empty;
+		string title = string.Empty;
 		switch (count)
 		{
-			case 1: str = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_1_STAR"); break;
-			case 2: str = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_2_STAR"); break;
-			case 3: str = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_3_STAR"); break;
-			case 4: str = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_4_STAR"); break;
-			case 5: str = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_5_STAR"); break;
-			default: str = string.Empty; break;
+			case 1: title = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_1_STAR"); break;
+			case 2: title = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_2_STAR"); break;
+			case 3: title = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_3_STAR"); break;
+			case 4: title = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_4_STAR"); break;
+			case 5: title = Localization.Get("SHOP_CLUB_MATERIAL_TITLE_5_STAR"); break;
+			default: title = string.Empty; break;
 		}
 
-		return str;
+		return title;
 	}
 
     /// <summary>
@@ -1607,26 +1607,26 @@ public partial class NSUtils
 
 	public static string GetGaugeSpeedStrFromType(eGaugeSpeedType type)
 	{
-		string str = string.Empty;
+		string title = string.Empty;
 		switch (type)
 		{
 			case eGaugeSpeedType.VERY_SLOW:
-				str = Localization.Get("ALL_TITLE_VERY_SLOW");
+				title = Localization.Get("ALL_TITLE_VERY_SLOW");
 				break;
 			case eGaugeSpeedType.SLOW:
-				str = Localization.Get("ALL_TITLE_SLOW");
+				title = Localization.Get("ALL_TITLE_SLOW");
 				break;
 			case eGaugeSpeedType.NORMAL:
-				str = Localization.Get("ALL_TITLE_NORMAL");
+				title = Localization.Get("ALL_TITLE_NORMAL");
 				break;
 			case eGaugeSpeedType.FAST:
-				str = Localization.Get("ALL_TITLE_FAST");
+				title = Localization.Get("ALL_TITLE_FAST");
 				break;
 			case eGaugeSpeedType.FASTEST:
-				str = Localization.Get("ALL_TITLE_FASTEST");
+				title = Localization.Get("ALL_TITLE_FASTEST");
 				break;
 		}
-		return str;
+		return title;
 	}
 
 	#region Logger
@@ -2426,7 +2426,7 @@ public partial class NSUtils
     /// </summary>
     public static string StringTransfer(string input, int length)
     {
-        string s = string.Empty;
+        string result = string.Empty;
         System.Text.Encoding ksc5601 = null;
         ksc5601 = System.Text.Encoding.GetEncoding(949);
         int nlength = System.Convert.ToInt32(ksc5601.GetBytes(input).GetLength(0));
@@ -2434,21 +2434,21 @@ public partial class NSUtils
         {
             for (int i = 0; i < input.Length; i++)
             {
-                s += input.Substring(i, 1);
-                nlength = ksc5601.GetBytes(s).Length;
+                result += input.Substring(i, 1);
+                nlength = ksc5601.GetBytes(result).Length;
                 if (nlength > length)
                 {
                     break;
                 }
             }
 
-            s = s.Trim() + "...";
+            result = result.Trim() + "...";
         }
         else
         {
-            s = input;
+            result = input;
         }
-        return s;
+        return result;
     }
 
     /// <summary>
