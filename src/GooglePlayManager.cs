@@ -54,9 +54,7 @@ public class GooglePlayManager : MonoBehaviour
 
 	public bool IsAuthenticated()
 	{
-		bool id = mainClass.CallStatic<bool>("IsConnectedGooglePlay");
-
-		return id;
+		return mainClass.CallStatic<bool>("IsConnectedGooglePlay");
 	}
 
 	private void OnSuccessed_DisconnectGoogle()

@@ -313,8 +313,8 @@ public class GroundResouceLoader
         // change.
         Ground.AnimStateList.Clear();
         Ground.AnimatorList.Clear();
-        Animation[] rot_objs = this.m_ground.GetComponentsInChildren<Animation>();
-        foreach (Animation anim in rot_objs)
+        Animation[] animations = this.m_ground.GetComponentsInChildren<Animation>();
+        foreach (Animation anim in animations)
         {
             if (anim.clip != null)
             {
