@@ -128,7 +128,7 @@ public class PVP_StartButton : MonoBehaviour
         if (saleEvent != null)
         {
             // The fee is scaled by the sale percent and truncated, e.g. 15 tees at 70 gives 10.
-            float v0 = ((float)teeNum * (float)saleEvent.m_SalePercent / 100f);
+            float v0 = ((float)teeNum * saleEvent.m_SalePercent / 100f);
             int v1 = (int)v0;
 
             label_TeeCount.text = string.Format("X {0:n0}", v1);
@@ -138,7 +138,7 @@ public class PVP_StartButton : MonoBehaviour
             saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
             if (saleEvent != null)
             {
-                float v0 = ((float)teeNum * (float)saleEvent.m_SalePercent / 100f);
+                float v0 = ((float)teeNum * saleEvent.m_SalePercent / 100f);
                 int v1 = (int)v0;
                 label_TeeCount.text = string.Format("X {0:n0}", v1);
             }
@@ -167,7 +167,7 @@ public class PVP_StartButton : MonoBehaviour
             sale = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
         if (sale == null)
             return fee;
-        return (int)((float)fee * (float)sale.m_SalePercent / 100f);
+        return (int)((float)fee * sale.m_SalePercent / 100f);
     }
 
     void SetGold(int goldNumber)
@@ -181,7 +181,7 @@ public class PVP_StartButton : MonoBehaviour
         saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.PLAY_TICKET);
         if (saleEvent != null)
         {
-            float v0 = ((float)goldNum * (float)saleEvent.m_SalePercent / 100f);
+            float v0 = ((float)goldNum * saleEvent.m_SalePercent / 100f);
             int v1 = (int)v0;
 
             label_GoldCount.text = string.Format("{0:n0}", v1);
@@ -191,7 +191,7 @@ public class PVP_StartButton : MonoBehaviour
             saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
             if (saleEvent != null)
             {
-                float v0 = ((float)goldNum * (float)saleEvent.m_SalePercent / 100f);
+                float v0 = ((float)goldNum * saleEvent.m_SalePercent / 100f);
                 int v1 = (int)v0;
                 label_GoldCount.text = string.Format("{0:n0}", v1);
 

@@ -56,7 +56,7 @@ public class Panel_AttendanceReward : MonoBehaviour
 
 		todayItem = null;
 
-		List<Shared.AttendanceMonthlyItem> itemList = Shared.ThreadSafeSingleton<Shared.Global_AttendanceMonthlyTable>.Instance.GetAttendanceItemList((byte)userType);
+		List<Shared.AttendanceMonthlyItem> itemList = Shared.ThreadSafeSingleton<Shared.Global_AttendanceMonthlyTable>.Instance.GetAttendanceItemList(userType);
 
 		for (int i = 0; i < itemList.Count; ++i)
 		{
@@ -84,7 +84,7 @@ public class Panel_AttendanceReward : MonoBehaviour
 			bool isToday = false;
 			bool isPast = false;
 
-			if (i == (int)(accruedCnt - 1))
+			if (i == accruedCnt - 1)
 			{
 				isToday = true;
 				isPast = true;

@@ -99,7 +99,7 @@ public class Panel_ChallengeMode : MonoBehaviour
         if (www.error == null)
         {
             // 패킷과의 연동을 체크
-            CommonDataCenter.m_ChallengeInfo = JsonMapper.ToPacketObject<SC_GetChallengeInfo>((string)www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+            CommonDataCenter.m_ChallengeInfo = JsonMapper.ToPacketObject<SC_GetChallengeInfo>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
             if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
             {

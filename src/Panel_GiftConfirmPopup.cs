@@ -231,7 +231,7 @@ public class Panel_GiftConfirmPopup : MonoBehaviour
                 Sprite_CaddieLotto.gameObject.SetActive(false);
                 Sprite_Caddie.gameObject.SetActive(false);
 
-                BaseCharacterInfo character = CharacterTable.Get((int)gift_item.itemIndex);
+                BaseCharacterInfo character = CharacterTable.Get(gift_item.itemIndex);
                 // If the table has no entry, the popup hides without calling the confirm callback.
                 if (character == null)
                 {
@@ -248,12 +248,12 @@ public class Panel_GiftConfirmPopup : MonoBehaviour
                 Sprite_CaddieLotto.gameObject.SetActive(false);
                 Sprite_Caddie.gameObject.SetActive(false);
 
-                if (EquipItemTable.GetInfo((int)gift_item.itemIndex) == null)
+                if (EquipItemTable.GetInfo(gift_item.itemIndex) == null)
                 {
                     this.gameObject.SetActive(false);
                     return;
                 }
-                Text_Name2.text = string.Format("{0:G} 획득!", EquipItemTable.GetInfo((int)gift_item.itemIndex).name);
+                Text_Name2.text = string.Format("{0:G} 획득!", EquipItemTable.GetInfo(gift_item.itemIndex).name);
                 m_CDNImage = CDNImageDrawer.instance.MakeItemImageObject(gift_item.itemIndex, CDNImageDrawer.eItemImageDrawerType.DETAIL_ITEM, m_CDNImageParent);
                 Text_Desc2.text = "아이템은 락커룸에서 확인하세요";
                 break;

@@ -134,7 +134,7 @@ public class Panel_MainGlobal : MonoBehaviour
 
 	protected void ProcessBroadcastChat(string message)
 	{
-		ChatServer.SC_BroadcastChatNotiAll spacket = (ChatServer.SC_BroadcastChatNotiAll)LitJson.JsonMapper.ToPacketObject<ChatServer.SC_BroadcastChatNotiAll>(message, string.Empty);
+		ChatServer.SC_BroadcastChatNotiAll spacket = LitJson.JsonMapper.ToPacketObject<ChatServer.SC_BroadcastChatNotiAll>(message, string.Empty);
 
 		string chatMsg = spacket.m_Message;
 		string system_text = "[System]";

@@ -280,16 +280,16 @@ public class Panel_PVPRanking : MonoBehaviour {
 			{
 				// Surplus rows are destroyed from the end and then removed from the child list so
 				// the list matches the ranking count before UpdateList.
-				for(int i = wrapContentFriends.GetChildren().Count-1; i >= (int)count; --i)
+				for(int i = wrapContentFriends.GetChildren().Count-1; i >= count; --i)
 				{
 					DestroyImmediate(wrapContentFriends.GetChildren()[i].gameObject);
 				}
 				
-				wrapContentFriends.GetChildren().RemoveRange((int)count, wrapContentFriends.GetChildren().Count - (int)count);
+				wrapContentFriends.GetChildren().RemoveRange(count, wrapContentFriends.GetChildren().Count - count);
 			}
 			
 			// New rows are only instantiated; UpdateList fills their contents.
-			for(int i = wrapContentFriends.GetChildren().Count; i < (int)count; ++i)
+			for(int i = wrapContentFriends.GetChildren().Count; i < count; ++i)
 			{
 				RankingItem item = (RankingItem)Instantiate(pfRankingFriendListItem);
 				item.transform.parent = wrapContentFriends.transform;
@@ -303,15 +303,15 @@ public class Panel_PVPRanking : MonoBehaviour {
 		{
 			if(wrapContentOther.GetChildren().Count > count)
 			{
-				for(int i = wrapContentOther.GetChildren().Count-1; i >= (int)count; --i)
+				for(int i = wrapContentOther.GetChildren().Count-1; i >= count; --i)
 				{
 					DestroyImmediate(wrapContentOther.GetChildren()[i].gameObject);
 				}
 				
-				wrapContentOther.GetChildren().RemoveRange((int)count, wrapContentOther.GetChildren().Count - (int)count);
+				wrapContentOther.GetChildren().RemoveRange(count, wrapContentOther.GetChildren().Count - count);
 			}
 			
-			for(int i = wrapContentOther.GetChildren().Count; i < (int)count; ++i)
+			for(int i = wrapContentOther.GetChildren().Count; i < count; ++i)
 			{
 				RankingItem item = (RankingItem)Instantiate(pfRankingListItem);
 				item.transform.parent = wrapContentOther.transform;

@@ -108,7 +108,7 @@ public class Panel_PVPScoreTotal : MonoBehaviour
 			// The list count must not exceed the pListItem slots and the matching arrays.
 			pListItem[i].SetActive(true);
 			
-			Shared.PVPUserInfoUI_Item info = list[i] as Shared.PVPUserInfoUI_Item;
+			Shared.PVPUserInfoUI_Item info = list[i];
 			
 				
 			int totalCount = 0;

@@ -177,7 +177,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private IEnumerator PersonalDataResponseFunc(WWW www)
 	{
-		yield return (object)www;
+		yield return www;
 		if (www.error == null)
 		{
 			SC_GetPersonalData packet = JsonMapper.ToPacketObject<SC_GetPersonalData>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
@@ -319,7 +319,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private IEnumerator PersonalRecordResponseFunc(WWW www)
 	{
-		yield return (object)www;
+		yield return www;
 		if (www.error == null)
 		{
 			SC_GetPersonalRecord packet = JsonMapper.ToPacketObject<SC_GetPersonalRecord>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
@@ -382,7 +382,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private IEnumerator FriendRequestsResponseFunc(WWW www)
 	{
-		yield return (object)www;
+		yield return www;
 		if (www.error == null)
 		{
 			SC_SocialRequestFriend spacket = JsonMapper.ToPacketObject<SC_SocialRequestFriend>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);

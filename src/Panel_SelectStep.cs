@@ -55,7 +55,7 @@ public class Panel_SelectStep : MonoBehaviour
 	private string pre_theme_background_img = string.Empty;
 	public void InitMain( int licenceIndex )
 	{
-		m_theme_idx 	= (int)GlobalStageModeData.transfer_gameidx( licenceIndex, GlobalStageModeData.StageGameDigit.THEME );
+		m_theme_idx 	= GlobalStageModeData.transfer_gameidx( licenceIndex, GlobalStageModeData.StageGameDigit.THEME );
 		m_licence_idx	= licenceIndex;
 		
 		SetThemeInfo( m_theme_idx );
@@ -191,7 +191,7 @@ public class Panel_SelectStep : MonoBehaviour
 			stepProgress = 1;
 		}
 		
-		return	(int)stepProgress;
+		return	stepProgress;
 	}
 	private void SetStepButton( StageStepInfo step_info, int idx, int progress )
 	{
@@ -250,7 +250,7 @@ public class Panel_SelectStep : MonoBehaviour
 		
 		Mission.SetMissionGroup( step_info );
 	
-		int stepidx 	= (int)( m_step_idx / 10 ) % 100;
+		int stepidx 	= ( m_step_idx / 10 ) % 100;
 		Text_StepTitle.text		= string.Format("STEP {0}. {1}", stepidx, Localization.Get( step_info.desc ) );
 		Text_PlayHoleNum.text 	= step_info.map.Count.ToString();
 		
@@ -552,7 +552,7 @@ public class Panel_SelectStep : MonoBehaviour
 			CommonDataCenter.m_GlobalStageModeData.game_idx = m_game_idx;
 			CommonDataCenter.m_progressGameInfo.shot_init.Reset();
 			CommonDataCenter.m_progressGameInfo.shot_init.remain_skill_count = pks_info.usableSkillCount;
-			CommonDataCenter.m_progressHoleScore.Reset((int)CommonDataCenter.m_StageModeData.current_hole_idx);
+			CommonDataCenter.m_progressHoleScore.Reset(CommonDataCenter.m_StageModeData.current_hole_idx);
 			CommonDataCenter.m_GlobalStageModeData.maplist_idx = 0;
 			CommonDataCenter.m_GlobalStageModeData.SetMapIndices( Global_StageTable.Instance.GetStepInfo( m_game_idx ).map );	// 로딩 화면이 첫 맵의 테마를 읽는다
 			CommonDataCenter.m_licence_idx = m_licence_idx;

@@ -134,8 +134,8 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 			float maxBaseClubPassiveLevel = NSUtils.GetMinClubPassiveLevel(grade+1);
 			// Bar fill is the level's fraction within the current grade band. Example: band 10..20
 			// and level 15 gives 0.5.
-			Slider_CurrentRankEXP.value = ((float)level - minBaseClubPassiveLevel) / (maxBaseClubPassiveLevel - minBaseClubPassiveLevel);
-			Slider_NextRankEXP.value = ((float)afterLevel - minBaseClubPassiveLevel) / (maxBaseClubPassiveLevel - minBaseClubPassiveLevel);
+			Slider_CurrentRankEXP.value = (level - minBaseClubPassiveLevel) / (maxBaseClubPassiveLevel - minBaseClubPassiveLevel);
+			Slider_NextRankEXP.value = (afterLevel - minBaseClubPassiveLevel) / (maxBaseClubPassiveLevel - minBaseClubPassiveLevel);
 		}		
 
 		// The current-level bar is hidden when the preview crosses into a new grade, because both

@@ -75,7 +75,7 @@ public class Popup_BettingConfirm : MonoBehaviour
         if (www.error == null)
         {
             GARVEDEX.SC_RequestBettingOnChallenge spacket;
-            spacket = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_RequestBettingOnChallenge>((string)www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+            spacket = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_RequestBettingOnChallenge>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
             // This error has its own popup and skips the generic error report.
             if (spacket.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)

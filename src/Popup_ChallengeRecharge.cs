@@ -114,7 +114,7 @@ public class Popup_ChallengeRecharge : MonoBehaviour
         {
             // 패킷과의 연동을 체크
             GARVEDEX.SC_RechargeChallengePlayCount packet;
-            packet = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_RechargeChallengePlayCount>((string)www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+            packet = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_RechargeChallengePlayCount>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
             if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
             {
@@ -211,7 +211,7 @@ public class Popup_ChallengeRecharge : MonoBehaviour
         if (www.error == null)
         {
             // 패킷과의 연동을 체크
-            CommonDataCenter.m_ChallengeInfo = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_GetChallengeInfo>((string)www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+            CommonDataCenter.m_ChallengeInfo = LitJson.JsonMapper.ToPacketObject<GARVEDEX.SC_GetChallengeInfo>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 
             if (CommonDataCenter.m_ChallengeInfo.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
             {

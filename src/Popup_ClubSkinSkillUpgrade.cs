@@ -223,7 +223,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 
 			// A failed roll is still a processed request: gold is spent, the item is updated and
 			// the failure effect is played. Only other error codes skip this block.
-			if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.ERR_SUCCEED ||
+			if ( spacket.error_info.error_code == eErrorCode.ERR_SUCCEED ||
 				 spacket.error_info.error_code == eErrorCode.ERR_CLUB_SKIN_ITEM_SKILL_LV_UP_FAIL )
 			{
 				InactiveAllEffects();
@@ -278,7 +278,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 				bool isSuccess	= false;
 
 				// 성공한 경우
-				if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
+				if ( spacket.error_info.error_code == eErrorCode.ERR_SUCCEED )
 				{
 					isSuccess		= true;
 
@@ -306,7 +306,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 				// 애니메이션 체크
 				StartCoroutine(RunAfterAnimation(isSuccess));
 			}
-			else if ( (eErrorCode)spacket.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR )
+			else if ( spacket.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR )
 			{
 				this.Button_Upgrade.isEnabled = true;
 
@@ -323,7 +323,7 @@ public class Popup_ClubSkinSkillUpgrade : MonoBehaviour
 			// The callback runs for every reply that was parsed, including errors, and receives
 			// the raw error code.
 			if ( Action_OnUpgradedClubSkin != null )
-				Action_OnUpgradedClubSkin(spacket.item_instance, (eErrorCode)spacket.error_info.error_code);
+				Action_OnUpgradedClubSkin(spacket.item_instance, spacket.error_info.error_code);
 		}
 		else
 		{

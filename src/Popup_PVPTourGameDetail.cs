@@ -321,7 +321,7 @@ public class Popup_PVPTourGameDetail : MonoBehaviour
                     CommonDataCenter.m_progressGameInfo.shot_init.Reset();
                     CommonDataCenter.m_progressGameInfo.shot_init.remain_skill_count = spacket.usableSkillCount;
                     // The hole score is reset using the stage mode's current hole index.
-                    CommonDataCenter.m_progressHoleScore.Reset((int)CommonDataCenter.m_StageModeData.current_hole_idx);
+                    CommonDataCenter.m_progressHoleScore.Reset(CommonDataCenter.m_StageModeData.current_hole_idx);
 
                     CommonDataCenter.m_TourModeData.maplist_idx = 0;
                     CommonDataCenter.m_TourModeData.map_info = Global_TourMapTable.GetMapList(Global_TourModeTable.GetInfo(curInfo.tour_index).map_pattern);	// the holes, which the loading screen shows before the round reads them

@@ -462,7 +462,7 @@ public class Popup_SocialGoldItem : PopupAnimation
 				ChargeInfo_Teepeg golfballInfo = ChargeInfoTable_BaseObject.GetGolfballInfo(this.ball_Items[this.selectedItemIdx]);
 				num = golfballInfo.deduct_trophy;
 				num2 = Time_Handler.Instance.get_Teepeg_Max_Count();
-				num3 = golfballInfo.charge_amount + (int)CommonDataCenter.GetTEEPEG();
+				num3 = golfballInfo.charge_amount + CommonDataCenter.GetTEEPEG();
 				if (num3 > num2)
 				{
 					PopupManager.ViewPopup1(string.Format(format, Localization.Get("POPUP1_34"), num2), null, PopupColorType.Blue, false);

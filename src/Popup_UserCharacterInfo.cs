@@ -242,7 +242,7 @@ public class Popup_UserCharacterInfo : PopupAnimation {
     public void SetELO(int rankPoint, int rank)
     {
         var idx = CommonDataCenter.GetGradeIndex(rankPoint, rank);
-        var str = 7 - (int)idx;
+        var str = 7 - idx;
         Text_ELOpoint.text = rankPoint.ToString() + "P";
         Text_ELOname.text = CommonDataCenter.eloName[str];
         Sprite_ELOmark.spriteName = "li_0" + (str + 1);
@@ -286,7 +286,7 @@ public class Popup_UserCharacterInfo : PopupAnimation {
         int nextLevelExp = Shared.UserInfo.GetNextLevelExpByExp(m_packet.exp);			
         // Progress within the current level, for example 1,150 exp between 1,000 and 1,500 gives
         // 0.3, shown as "30.0%"; equal bounds would divide by zero.
-        float expPercent = (float)(m_packet.exp - prevLevelExp) / (float)(nextLevelExp - prevLevelExp);
+        float expPercent = (float)(m_packet.exp - prevLevelExp) / (nextLevelExp - prevLevelExp);
         Sprite_Exp.fillAmount = expPercent;
         Text_Exp.text = string.Format("{0:0.0}%", expPercent * 100.0f);
 

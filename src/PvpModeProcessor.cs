@@ -106,7 +106,7 @@ public class PvpModeProcessor : ModeProcessor
 		// The start of the interval is read from the PVP timestamp but the elapsed time is
 		// measured from the PRO timestamp. The score-mode filter is added only when no cooldown
 		// applies.
-		if (CommonDataCenter.m_LastTimeWhenFriendInfo_PVP > -1f && Time.realtimeSinceStartup - CommonDataCenter.m_LastTimeWhenFriendInfo_PRO < (float)Time_Handler.Instance.m_Frnd_Chargetime)
+		if (CommonDataCenter.m_LastTimeWhenFriendInfo_PVP > -1f && Time.realtimeSinceStartup - CommonDataCenter.m_LastTimeWhenFriendInfo_PRO < Time_Handler.Instance.m_Frnd_Chargetime)
 		{
 			flag = false;
 		}
@@ -185,7 +185,7 @@ public class PvpModeProcessor : ModeProcessor
 	/// </summary>
 	public override void ProcessPacket(Packet packet)
 	{
-		if ((int)packet.m_SUB >= PvpModeProcessor.m_ProcessFunc.Length)
+		if (packet.m_SUB >= PvpModeProcessor.m_ProcessFunc.Length)
 		{
 			return;
 		}
@@ -414,7 +414,7 @@ public class PvpModeProcessor : ModeProcessor
 				{
 					if (!(current == "NONE"))
 					{
-						int abilityType = (int)CommonDataCenter.abilityData.Bonus[current].abilityType;
+						int abilityType = CommonDataCenter.abilityData.Bonus[current].abilityType;
 						float abilityValue = CommonDataCenter.abilityData.Bonus[current].abilityValue;
 						stringBuilder.AppendFormat("{0}+{1},", abilityType, abilityValue);
 					}
@@ -432,7 +432,7 @@ public class PvpModeProcessor : ModeProcessor
 				{
 					if (!(current2 == "NONE"))
 					{
-						int abilityType2 = (int)CommonDataCenter.abilityData.Stats[current2].abilityType;
+						int abilityType2 = CommonDataCenter.abilityData.Stats[current2].abilityType;
 						float abilityValue2 = CommonDataCenter.abilityData.Stats[current2].abilityValue;
 						stringBuilder.AppendFormat("{0}+{1},", abilityType2, abilityValue2);
 					}
@@ -534,7 +534,7 @@ public class PvpModeProcessor : ModeProcessor
 		SC_RetireGameRes sC_RetireGameRes = JsonMapper.ToPacketObject<SC_RetireGameRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
 		// Clears PvP state and returns to the lobby only when the retire request succeeded with
 		// error code 0.
-		if (sC_RetireGameRes != null && (int)sC_RetireGameRes.m_ErrorCode == 0)
+		if (sC_RetireGameRes != null && sC_RetireGameRes.m_ErrorCode == 0)
 		{
 			CommonDataCenter.m_PVPModeData.Init();
 			CommonDataCenter.m_LastShotInfo.Init();
@@ -678,7 +678,7 @@ public class PvpModeProcessor : ModeProcessor
 				PacketManager.Instance.ShowNotExistsProgressGame();
                 yield break;
 			}
-			if ((int)responseShotResultPacket.error_info.error_code != 0)
+			if (responseShotResultPacket.error_info.error_code != 0)
 			{
 				PacketManager.Instance.SendErrorReport(responseShotResultPacket.error_info);
 			}

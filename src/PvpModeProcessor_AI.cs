@@ -71,7 +71,7 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 
 		// A shot number of 0 is raised to 1, so a fresh hole and a first shot both take the tee
 		// branch.
-		byte shot_count = (byte) System.Math.Max(CommonDataCenter.m_progressGameInfo.shot_init.shot_number, (byte) 1);
+		byte shot_count = System.Math.Max(CommonDataCenter.m_progressGameInfo.shot_init.shot_number, (byte) 1);
 		// The tee is used only on the first shot and only when not rewinding; otherwise the ball
 		// goes back to the last recorded landing spot.
 		if (shot_count <= 1 && !GameManager_AI.bRewindFlag)
@@ -196,8 +196,8 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 	public void ProcessSC_UserEndHoleNotify(string message)
 	{
 		SC_UserEndHoleNotiAll packet = null;
-		packet = (SC_UserEndHoleNotiAll) JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-		if ((long)packet.m_EndHoleUserCode == ((long)PacketManager.Instance.userCode.Get())) //어떤 User가 홀컵했는지. HoleScore 홀스코어.
+		packet = JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		if (packet.m_EndHoleUserCode == PacketManager.Instance.userCode.Get()) //어떤 User가 홀컵했는지. HoleScore 홀스코어.
 		{
 			// A finish count of zero means a new game, so earlier hole results are dropped before
 			// adding.

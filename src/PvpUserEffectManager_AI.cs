@@ -91,7 +91,7 @@ public class PvpUserEffectManager_AI : MonoBehaviour
 			InGameUserMeta_AI userMeta = GameManager_AI.GetUserData(i);
 			if(userMeta.isMe)
 			{
-				return (int)userMeta.currentOrder;
+				return userMeta.currentOrder;
 			}
 		}
 		return 0;

@@ -45,7 +45,7 @@ public class ResourceDown_Item : MonoBehaviour
 
 			int count = map_down_list.Count;
 			// Progress is the share already fetched, e.g. 3 of 12 left gives 0.75 and shows 75%.
-			float percent = (1.0F - (float)count/(float)map_num);
+			float percent = (1.0F - (float)count/map_num);
 			label_Percent.text = ( (int)(percent*100) ) + "%";
 
 			sprite_Gauge.value = percent;
@@ -239,7 +239,7 @@ public class ResourceDown_Item : MonoBehaviour
 		var statFs = new AndroidJavaObject("android.os.StatFs", path);
 		// Free bytes are block size times available blocks, cast to long before multiplying so the
 		// product does not overflow int.
-		file_length = (long)statFs.Call<int>("getBlockSize") * (long)statFs.Call<int>("getAvailableBlocks");
+		file_length = (long)statFs.Call<int>("getBlockSize") * statFs.Call<int>("getAvailableBlocks");
 
 		// Integer division rounds free space down to whole megabytes, matching the unit of
 		// file_size.

@@ -407,7 +407,7 @@ public class ResourceDownloadManager : StateMachine<eResourceDownloadManagerStat
 						SetState(eResourceDownloadManagerState.BALL);
 						return;
 					} else {
-						KeyValuePair<int, eClubDetailType> resource_info = new KeyValuePair<int, eClubDetailType>((int)m_currentDownloadResource.resource_index, m_currentDownloadResource.club_detail_type);
+						KeyValuePair<int, eClubDetailType> resource_info = new KeyValuePair<int, eClubDetailType>(m_currentDownloadResource.resource_index, m_currentDownloadResource.club_detail_type);
 						progress = ResourceManager.GetClubProgress(resource_info);
 					}
 				} break;
@@ -580,8 +580,8 @@ public class ResourceDownloadManager : StateMachine<eResourceDownloadManagerStat
 			} else {
 				// Percent comes from item counts, not bytes, e.g. 3 of 8 items gives 37%; per-item
 				// progress read above is overwritten.
-				Label_DownloadPercent.text = string.Format(strFormatDownloadPercent, (int)(((float)currentDownloadCount / (float)totalDownloadCount) * 100));
-				progress = ((float)currentDownloadCount / (float)totalDownloadCount);
+				Label_DownloadPercent.text = string.Format(strFormatDownloadPercent, (int)(((float)currentDownloadCount / totalDownloadCount) * 100));
+				progress = ((float)currentDownloadCount / totalDownloadCount);
 			}
 
 			Slider_Percent.value = progress;

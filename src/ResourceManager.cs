@@ -653,7 +653,7 @@ public class ResourceManager : MonoBehaviour
                         else
                         {
                             if (kv.Value.callback != null)
-                                kv.Value.callback(new ResourceResponse(kv.Key, (byte[])null));
+                                kv.Value.callback(new ResourceResponse(kv.Key, null));
                         }
                     }
                     else
