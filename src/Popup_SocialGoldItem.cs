@@ -117,8 +117,8 @@ public class Popup_SocialGoldItem : PopupAnimation
 		{
 			DateTime now = DateTime.Now;
 			int day = now.Date.Day;
-			int data_Int = DataManager.GetData_Int("Already_First_Cash", 0);
-			if (day != data_Int)
+			int lastShownDay = DataManager.GetData_Int("Already_First_Cash", 0);
+			if (day != lastShownDay)
 			{
 				this.m_FirstBuy.Show();
 				CommonDataCenter.m_alreadyDidFirstChargeCash = true;
@@ -176,14 +176,14 @@ public class Popup_SocialGoldItem : PopupAnimation
 				{
 					for (int m = 0; m < this.btn_SocialItems[j].Btn_Items.Length; m++)
 					{
-						ChargeInfo_GEM chargeInfo_GEM = this.trophy_Items[m];
+						ChargeInfo_GEM trophyInfo = this.trophy_Items[m];
 						if (BuildInfo.BUILD_TARGET == BuildInfoTarget.ios)
 						{
-							this.InitButtonImage(chargeInfo_GEM.img, this.btn_SocialItems[j].Btn_Items[m]);
+							this.InitButtonImage(trophyInfo.img, this.btn_SocialItems[j].Btn_Items[m]);
 						}
 						else
 						{
-							this.InitButtonImage(chargeInfo_GEM.img, this.btn_SocialItems[j].Btn_Items[m]);
+							this.InitButtonImage(trophyInfo.img, this.btn_SocialItems[j].Btn_Items[m]);
 						}
 					}
 					break;
@@ -256,10 +256,10 @@ public class Popup_SocialGoldItem : PopupAnimation
 	public void OnButton_Help()
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
-		string text = Localization.Get("POPUP1_191");
-		string text2 = Localization.Get("POPUP1_192");
-		text2 = Localization.Get("POPUP1_192");
-		string text3 = Localization.Get("POPUP1_193");
+		string helpText1 = Localization.Get("POPUP1_191");
+		string helpText2 = Localization.Get("POPUP1_192");
+		helpText2 = Localization.Get("POPUP1_192");
+		string helpText3 = Localization.Get("POPUP1_193");
 	}
 
 	public void OnButton_Item1()
@@ -296,21 +296,21 @@ public class Popup_SocialGoldItem : PopupAnimation
 	{
 		SoundManager.PlayEffectSound(eEffectSound.BASIC_BUTTON, 0f);
 		this.selectedItemIdx = item_idx;
-		string text = Localization.Get("POPUP2_10");
+		string confirmFormat = Localization.Get("POPUP2_10");
 		switch (this.selectedCategory)
 		{
 			case eSocialGoldItemCategory.BALL:
 			{
 				ChargeInfo_Teepeg golfballInfo = ChargeInfoTable_BaseObject.GetGolfballInfo(this.ball_Items[this.selectedItemIdx]);
-				string msg = string.Format(text, golfballInfo.name, golfballInfo.deduct_trophy, Localization.Get("POPUP2_07"));
+				string msg = string.Format(confirmFormat, golfballInfo.name, golfballInfo.deduct_trophy, Localization.Get("POPUP2_07"));
 				PopupManager.ViewPopup2(msg, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
 				break;
 			}
 			case eSocialGoldItemCategory.GOLD:
 			{
 				ChargeInfo_Gold goldInfo = ChargeInfoTable_BaseObject.GetGoldInfo(this.gold_Items[this.selectedItemIdx]);
-				string msg2 = string.Format(text, goldInfo.name, goldInfo.deduct_trophy, Localization.Get("POPUP2_07"));
-				PopupManager.ViewPopup2(msg2, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
+				string msg = string.Format(confirmFormat, goldInfo.name, goldInfo.deduct_trophy, Localization.Get("POPUP2_07"));
+				PopupManager.ViewPopup2(msg, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
 				break;
 			}
 			case eSocialGoldItemCategory.CASH:
@@ -320,9 +320,9 @@ public class Popup_SocialGoldItem : PopupAnimation
 					PopupManager.ViewPopup1(Localization.Get("POPUP1Ex_00"), null, PopupColorType.Blue, 18);
 					return;
 				}
-				ChargeInfo_GEM chargeInfo_GEM = this.trophy_Items[this.selectedItemIdx];
+				ChargeInfo_GEM trophyInfo = this.trophy_Items[this.selectedItemIdx];
 				eMarketCode marketCode = eMarketCode.IOS;
-				string text2 = "원";
+				string priceUnit = "원";
 				if (BuildInfo.BUILD_TARGET == BuildInfoTarget.android || BuildInfo.BUILD_TARGET == BuildInfoTarget.webplayer)
 				{
 					marketCode = eMarketCode.GOOGLE_PLAY;
@@ -330,12 +330,12 @@ public class Popup_SocialGoldItem : PopupAnimation
 				else if (BuildInfo.BUILD_TARGET == BuildInfoTarget.ios)
 				{
 					marketCode = eMarketCode.IOS;
-					text2 = "달러";
+					priceUnit = "달러";
 				}
-				string msg3 = string.Format(text, chargeInfo_GEM.name, chargeInfo_GEM.item_price[(int)marketCode], text2);
-				this.chargeAmount = chargeInfo_GEM.charge_amount;
-				this.payAmount = float.Parse(chargeInfo_GEM.item_price[(int)marketCode], System.Globalization.CultureInfo.InvariantCulture);
-				PopupManager.ViewPopup2(msg3, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
+				string msg = string.Format(confirmFormat, trophyInfo.name, trophyInfo.item_price[(int)marketCode], priceUnit);
+				this.chargeAmount = trophyInfo.charge_amount;
+				this.payAmount = float.Parse(trophyInfo.item_price[(int)marketCode], System.Globalization.CultureInfo.InvariantCulture);
+				PopupManager.ViewPopup2(msg, new Action(this.CheckConditionAndBuyItem), null, PopupColorType.Blue);
 				break;
 			}
 		}
@@ -359,15 +359,15 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	public void InitButtonImage(string imgName, GameObject parent)
 	{
-		GameObject gameObject = CDNImageDrawer.instance.MakeChargeItemImageObject(imgName, parent);
-		UIButton component = parent.gameObject.GetComponent<UIButton>();
-		if (component != null)
+		GameObject itemImage = CDNImageDrawer.instance.MakeChargeItemImageObject(imgName, parent);
+		UIButton button = parent.gameObject.GetComponent<UIButton>();
+		if (button != null)
 		{
-			component.tweenTarget = gameObject;
-			component.hover = new Color(1f, 1f, 1f, 1f);
-			component.pressed = new Color(1f, 1f, 1f, 0.7f);
-			component.duration = 0.1f;
-			component.enabled = false;
+			button.tweenTarget = itemImage;
+			button.hover = new Color(1f, 1f, 1f, 1f);
+			button.pressed = new Color(1f, 1f, 1f, 0.7f);
+			button.duration = 0.1f;
+			button.enabled = false;
 		}
 		base.StartCoroutine(Popup_SocialGoldItem.CheckButtonColor(parent));
 	}
@@ -430,42 +430,42 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	private void SetDescriptionForSelectedCategory()
 	{
-		string text = string.Empty;
+		string description = string.Empty;
 		switch (this.selectedCategory)
 		{
 			case eSocialGoldItemCategory.BALL:
-				text = "게임을 하기 위해 필요한 골프공을 구매합니다.";
+				description = "게임을 하기 위해 필요한 골프공을 구매합니다.";
 				break;
 			case eSocialGoldItemCategory.GOLD:
-				text = "골드로 아이템, 의상 및 장비를 구매 할 수 있습니다.";
+				description = "골드로 아이템, 의상 및 장비를 구매 할 수 있습니다.";
 				break;
 			case eSocialGoldItemCategory.CASH:
-				text = "트로피로 골드 교환과 골프공 구매, 의상 및 장비 즉시구매를 할 수 있습니다.";
+				description = "트로피로 골드 교환과 골프공 구매, 의상 및 장비 즉시구매를 할 수 있습니다.";
 				break;
 			case eSocialGoldItemCategory.COUPON:
-				text = "쿠폰번호를 입력해 주세요.";
+				description = "쿠폰번호를 입력해 주세요.";
 				break;
 		}
-		this.label_Description.text = text;
+		this.label_Description.text = description;
 	}
 
 	private void CheckConditionAndBuyItem()
 	{
-		int num = 0;
-		int num2 = 9999;
-		int num3 = 0;
+		int needTrophy = 0;
+		int maxCount = 9999;
+		int countAfterBuy = 0;
 		string format = Localization.Get("POPUP1_33");
 		switch (this.selectedCategory)
 		{
 			case eSocialGoldItemCategory.BALL:
 			{
 				ChargeInfo_Teepeg golfballInfo = ChargeInfoTable_BaseObject.GetGolfballInfo(this.ball_Items[this.selectedItemIdx]);
-				num = golfballInfo.deduct_trophy;
-				num2 = Time_Handler.Instance.get_Teepeg_Max_Count();
-				num3 = golfballInfo.charge_amount + CommonDataCenter.GetTEEPEG();
-				if (num3 > num2)
+				needTrophy = golfballInfo.deduct_trophy;
+				maxCount = Time_Handler.Instance.get_Teepeg_Max_Count();
+				countAfterBuy = golfballInfo.charge_amount + CommonDataCenter.GetTEEPEG();
+				if (countAfterBuy > maxCount)
 				{
-					PopupManager.ViewPopup1(string.Format(format, Localization.Get("POPUP1_34"), num2), null, PopupColorType.Blue, false);
+					PopupManager.ViewPopup1(string.Format(format, Localization.Get("POPUP1_34"), maxCount), null, PopupColorType.Blue, false);
 					return;
 				}
 				break;
@@ -473,39 +473,39 @@ public class Popup_SocialGoldItem : PopupAnimation
 			case eSocialGoldItemCategory.GOLD:
 			{
 				ChargeInfo_Gold goldInfo = ChargeInfoTable_BaseObject.GetGoldInfo(this.gold_Items[this.selectedItemIdx]);
-				num = goldInfo.deduct_trophy;
-				num2 = CommonDataCenter.m_Main.game_settings.GetOptValue_Int("assets_gold_max_count", 99999999);
-				num3 = goldInfo.charge_amount + this.gold;
-				if (num3 > num2)
+				needTrophy = goldInfo.deduct_trophy;
+				maxCount = CommonDataCenter.m_Main.game_settings.GetOptValue_Int("assets_gold_max_count", 99999999);
+				countAfterBuy = goldInfo.charge_amount + this.gold;
+				if (countAfterBuy > maxCount)
 				{
 					format = Localization.Get("POPUP1_35");
-					PopupManager.ViewPopup1(string.Format(format, num2.ToString("#,##0")), null, PopupColorType.Blue, false);
+					PopupManager.ViewPopup1(string.Format(format, maxCount.ToString("#,##0")), null, PopupColorType.Blue, false);
 					return;
 				}
 				break;
 			}
 			case eSocialGoldItemCategory.CASH:
 			{
-				ChargeInfo_GEM chargeInfo_GEM = this.trophy_Items[this.selectedItemIdx];
-				num = 0;
-				num2 = CommonDataCenter.m_Main.game_settings.GetOptValue_Int("assets_trophy_max_count", 9999);
-				num3 = chargeInfo_GEM.charge_amount + CommonDataCenter.GetCASH();
-				if (num3 > num2)
+				ChargeInfo_GEM trophyInfo = this.trophy_Items[this.selectedItemIdx];
+				needTrophy = 0;
+				maxCount = CommonDataCenter.m_Main.game_settings.GetOptValue_Int("assets_trophy_max_count", 9999);
+				countAfterBuy = trophyInfo.charge_amount + CommonDataCenter.GetCASH();
+				if (countAfterBuy > maxCount)
 				{
-					PopupManager.ViewPopup1(string.Format(format, Localization.Get("POPUP1_36"), num2), null, PopupColorType.Blue, false);
+					PopupManager.ViewPopup1(string.Format(format, Localization.Get("POPUP1_36"), maxCount), null, PopupColorType.Blue, false);
 					return;
 				}
 				break;
 			}
 		}
-		if (num > CommonDataCenter.GetCASH())
+		if (needTrophy > CommonDataCenter.GetCASH())
 		{
 			PopupManager.ViewPopup2(Localization.Get("POPUP2_08"), new Action(this.OnCallback_BuyTrophy), null, PopupColorType.Blue);
 			return;
 		}
 		if (this.selectedCategory == eSocialGoldItemCategory.CASH)
 		{
-			ChargeInfo_GEM chargeInfo_GEM2 = this.trophy_Items[this.selectedItemIdx];
+			ChargeInfo_GEM trophyInfo = this.trophy_Items[this.selectedItemIdx];
 		}
 		else
 		{
@@ -515,8 +515,8 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	private void SendPKS_CS_BUY_BASE_OBJECT()
 	{
-		CS_BuyGameAsset cS_BuyGameAsset = new CS_BuyGameAsset();
-		cS_BuyGameAsset.assetType = ((this.selectedCategory != eSocialGoldItemCategory.BALL) ? eGlobal_ItemType.BUFF : eGlobal_ItemType.BALL);
+		CS_BuyGameAsset packet = new CS_BuyGameAsset();
+		packet.assetType = ((this.selectedCategory != eSocialGoldItemCategory.BALL) ? eGlobal_ItemType.BUFF : eGlobal_ItemType.BALL);
 		int assetProductID = 0;
 		if (this.selectedCategory == eSocialGoldItemCategory.BALL)
 		{
@@ -526,8 +526,8 @@ public class Popup_SocialGoldItem : PopupAnimation
 		{
 			assetProductID = this.gold_Items[this.selectedItemIdx];
 		}
-		cS_BuyGameAsset.assetProductID = assetProductID;
-		string sendJson = JsonMapper.ToPacketJson(cS_BuyGameAsset, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
+		packet.assetProductID = assetProductID;
+		string sendJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "SHOP/BuyGameAsset.aspx", sendJson, new PacketManager.ResponseFunc(this.BuyBaseObjectResponseFunc), true, false);
 	}
 
@@ -569,8 +569,8 @@ public class Popup_SocialGoldItem : PopupAnimation
 					case eSocialGoldItemCategory.GOLD:
 					{
 						ChargeInfo_Gold gold_info = ChargeInfoTable_BaseObject.GetGoldInfo(this.gold_Items[this.selectedItemIdx]);
-						string popup_contents2 = string.Format(format, gold_info.name, gold_info.deduct_trophy);
-						PopupManager.ViewPopup1(popup_contents2, null, PopupColorType.Blue, false);
+						string popup_contents = string.Format(format, gold_info.name, gold_info.deduct_trophy);
+						PopupManager.ViewPopup1(popup_contents, null, PopupColorType.Blue, false);
 						break;
 					}
 				}
@@ -579,11 +579,11 @@ public class Popup_SocialGoldItem : PopupAnimation
 					this.goldAndTrophy.Gold = packet.GetAsset(eItemType.GOLD);
 					this.goldAndTrophy.Trophy = packet.GetAsset(eItemType.TROPHY);
 				}
-				GoldAndTrophy[] array = UnityEngine.Object.FindObjectsOfType(typeof(GoldAndTrophy)) as GoldAndTrophy[];
-				for (int i = 0; i < array.Length; i++)
+				GoldAndTrophy[] goldAndTrophies = UnityEngine.Object.FindObjectsOfType(typeof(GoldAndTrophy)) as GoldAndTrophy[];
+				for (int i = 0; i < goldAndTrophies.Length; i++)
 				{
-					array[i].Gold = packet.GetAsset(eItemType.GOLD);
-					array[i].Trophy = packet.GetAsset(eItemType.TROPHY);
+					goldAndTrophies[i].Gold = packet.GetAsset(eItemType.GOLD);
+					goldAndTrophies[i].Trophy = packet.GetAsset(eItemType.TROPHY);
 				}
 			}
 		}
@@ -592,10 +592,10 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	private void SendCS_EventCheckCharge()
 	{
-		CS_EventCheckReward cS_EventCheckReward = new CS_EventCheckReward();
-		cS_EventCheckReward.eventGroupType = eEventGroupType.EVENT_GROUP_CHARGE;
-		cS_EventCheckReward.marketCode = eMarketCode.GOOGLE_PLAY;
-		string sendJson = JsonMapper.ToPacketJson(cS_EventCheckReward, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
+		CS_EventCheckReward packet = new CS_EventCheckReward();
+		packet.eventGroupType = eEventGroupType.EVENT_GROUP_CHARGE;
+		packet.marketCode = eMarketCode.GOOGLE_PLAY;
+		string sendJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "EVENT/EventCheckReward.aspx", sendJson, new PacketManager.ResponseFunc(this.EventChargeResponseFunc), false, false);
 	}
 
@@ -623,10 +623,10 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	private void SendCS_EventCheck()
 	{
-		CS_EventCheckReward cS_EventCheckReward = new CS_EventCheckReward();
-		cS_EventCheckReward.eventGroupType = eEventGroupType.EVENT_GROUP_NORMAL;
-		cS_EventCheckReward.marketCode = eMarketCode.GOOGLE_PLAY;
-		string sendJson = JsonMapper.ToPacketJson(cS_EventCheckReward, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
+		CS_EventCheckReward packet = new CS_EventCheckReward();
+		packet.eventGroupType = eEventGroupType.EVENT_GROUP_NORMAL;
+		packet.marketCode = eMarketCode.GOOGLE_PLAY;
+		string sendJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "EVENT/EventCheckReward.aspx", sendJson, new PacketManager.ResponseFunc(this.EventResponseFunc), false, false);
 	}
 
@@ -701,6 +701,6 @@ public class Popup_SocialGoldItem : PopupAnimation
 
 	public void OnCallback_BuyTrophy()
 	{
-		this.OnBtn_Category(2, false);
+		this.OnBtn_Category((int)eSocialGoldItemCategory.CASH, false);
 	}
 }
