@@ -76,11 +76,11 @@ public class PvpModeProcessor : ModeProcessor
 		GameManager.instance.isPVPHoleEnd = false;
 		Flying_ItemManager.SetObtainedCoinList(CommonDataCenter.m_obtained_object_list.ToArray());
 		// A shot number of 0 is treated as 1, so a fresh game counts as the first shot.
-		byte b = Math.Max(CommonDataCenter.m_progressGameInfo.shot_init.shot_number, (byte)1);
+		byte shotNumber = Math.Max(CommonDataCenter.m_progressGameInfo.shot_init.shot_number, (byte)1);
 		// The tee is used only for the first shot of a hole that is neither rewound nor already
 		// finished by this player; every other case resumes from the last recorded shot position.
 		// PacketResult[2] records which one was used (1 for the tee, 2 for resume).
-		if (b <= 1 && !GameManager.bRewindFlag && !GameManager.instance.is_my_current_hole_end)
+		if (shotNumber <= 1 && !GameManager.bRewindFlag && !GameManager.instance.is_my_current_hole_end)
 		{
 			GameManager.shot_start_pos.Set(Ground.TEE_POSITION.x, Ground.TEE_POSITION.y, Ground.TEE_POSITION.z);
 			CommonDataCenter.m_LastShotInfo.Set(GameManager.shot_start_pos.x, GameManager.shot_start_pos.y, GameManager.shot_start_pos.z);
@@ -100,19 +100,19 @@ public class PvpModeProcessor : ModeProcessor
 
 	public override void SendCS_GetFriendInfoList()
 	{
-		GARVEDEX.CS_GetFriendInfoList cS_GetFriendInfoList = new GARVEDEX.CS_GetFriendInfoList();
-		cS_GetFriendInfoList.channeling_type = 1;
-		bool flag = true;
+		GARVEDEX.CS_GetFriendInfoList packet = new GARVEDEX.CS_GetFriendInfoList();
+		packet.channeling_type = 1;
+		bool noCooldown = true;
 		// The start of the interval is read from the PVP timestamp but the elapsed time is
 		// measured from the PRO timestamp. The score-mode filter is added only when no cooldown
 		// applies.
 		if (CommonDataCenter.m_LastTimeWhenFriendInfo_PVP > -1f && Time.realtimeSinceStartup - CommonDataCenter.m_LastTimeWhenFriendInfo_PRO < Time_Handler.Instance.m_Frnd_Chargetime)
 		{
-			flag = false;
+			noCooldown = false;
 		}
 		else
 		{
-			cS_GetFriendInfoList.score_mode_cd.Add(eScoreCode.PvpMode);
+			packet.score_mode_cd.Add(eScoreCode.PvpMode);
 		}
 		GameManager.instance.isFriendInit = true;
 	}
@@ -125,7 +125,7 @@ public class PvpModeProcessor : ModeProcessor
 	public override void ShotResult(GARVEDEX.SC_ShotResult packet)
 	{
 		CommonDataCenter.m_progressHoleScore = packet.current_hole_score.Clone();
-		int num = CommonDataCenter.Provider.CurrentMapID();
+		int mapId = CommonDataCenter.Provider.CurrentMapID();
 		CommonDataCenter.m_PVPModeData.m_ShotCount = CommonDataCenter.m_progressHoleScore.shot_count;
 		if (packet.is_hole_ended == 0)
 		{
@@ -133,12 +133,12 @@ public class PvpModeProcessor : ModeProcessor
 			CommonDataCenter.m_PVPModeData.m_SumShotScore = CommonDataCenter.m_progressHoleScore.shot_score;
 			CommonDataCenter.m_PVPModeData.m_SumShotCount = CommonDataCenter.m_progressHoleScore.shot_count;
 			Global_BaseClubItemInfo selectedToolInfo = GameManager.instance.InGameUI.ClubChanger.GetSelectedToolInfo();
-			int num2 = 0;
-			int num3 = 0;
+			int clubDetailType = 0;
+			int clubIndex = 0;
 			if (selectedToolInfo != null)
 			{
-				num2 = selectedToolInfo.club_detail_kind_cd;
-				num3 = selectedToolInfo.item_index;
+				clubDetailType = selectedToolInfo.club_detail_kind_cd;
+				clubIndex = selectedToolInfo.item_index;
 			}
 			byte skill_lv = 1;
 			// Skill level defaults to 1 when no skill changer exists or no skill is selected; a
@@ -147,7 +147,7 @@ public class PvpModeProcessor : ModeProcessor
 			{
 				skill_lv = (byte)InGameUI_SkillChanger.instance.m_selected_skill.skill_lv;
 			}
-			PVPConnector.Instance.SendUserShotResult(GameManager.shot_start_pos, Ball.GetBallPos(), packet.ground_before, (eShotResultType)packet.shot_info.shot_result, (eShotType)CommonDataCenter.m_progressGameInfo.cs_shot_type.Get(), GameManager.instance.ShotInfo.shot_init.used_buff_idx, GameManager.instance.ShotInfo.shot_init.used_skill_idx, skill_lv, num3, num2, CommonDataCenter.GetCharacterDetail().ball_instance.item_index, 0, packet.is_hole_ended, packet.scores, packet.use_cheat);
+			PVPConnector.Instance.SendUserShotResult(GameManager.shot_start_pos, Ball.GetBallPos(), packet.ground_before, (eShotResultType)packet.shot_info.shot_result, (eShotType)CommonDataCenter.m_progressGameInfo.cs_shot_type.Get(), GameManager.instance.ShotInfo.shot_init.used_buff_idx, GameManager.instance.ShotInfo.shot_init.used_skill_idx, skill_lv, clubIndex, clubDetailType, CommonDataCenter.GetCharacterDetail().ball_instance.item_index, 0, packet.is_hole_ended, packet.scores, packet.use_cheat);
 		}
 		else
 		{
@@ -161,20 +161,20 @@ public class PvpModeProcessor : ModeProcessor
 			GameManager.instance.PacketResult[4] = 2;
 			CommonDataCenter.m_PVPModeData.m_SumShotScore = CommonDataCenter.m_progressHoleScore.shot_score;
 			CommonDataCenter.m_PVPModeData.m_SumShotCount = CommonDataCenter.m_progressHoleScore.shot_count;
-			Global_BaseClubItemInfo selectedToolInfo2 = GameManager.instance.InGameUI.ClubChanger.GetSelectedToolInfo();
-			int num4 = 0;
-			int num5 = 0;
-			if (selectedToolInfo2 != null)
+			Global_BaseClubItemInfo selectedToolInfo = GameManager.instance.InGameUI.ClubChanger.GetSelectedToolInfo();
+			int clubDetailType = 0;
+			int clubIndex = 0;
+			if (selectedToolInfo != null)
 			{
-				num4 = selectedToolInfo2.club_detail_kind_cd;
-				num5 = selectedToolInfo2.item_index;
+				clubDetailType = selectedToolInfo.club_detail_kind_cd;
+				clubIndex = selectedToolInfo.item_index;
 			}
 			byte skill_lv = 1;
 			if (InGameUI_SkillChanger.instance && InGameUI_SkillChanger.instance.m_selected_skill != null)
 			{
 				skill_lv = (byte)InGameUI_SkillChanger.instance.m_selected_skill.skill_lv;
 			}
-			PVPConnector.Instance.SendUserShotResult(GameManager.shot_start_pos, Ball.GetBallPos(), packet.ground_before, (eShotResultType)packet.shot_info.shot_result, (eShotType)CommonDataCenter.m_progressGameInfo.cs_shot_type.Get(), GameManager.instance.ShotInfo.shot_init.used_buff_idx, GameManager.instance.ShotInfo.shot_init.used_skill_idx, skill_lv, num5, num4, CommonDataCenter.GetCharacterDetail().ball_instance.item_index, 0, packet.is_hole_ended, packet.scores, packet.use_cheat);
+			PVPConnector.Instance.SendUserShotResult(GameManager.shot_start_pos, Ball.GetBallPos(), packet.ground_before, (eShotResultType)packet.shot_info.shot_result, (eShotType)CommonDataCenter.m_progressGameInfo.cs_shot_type.Get(), GameManager.instance.ShotInfo.shot_init.used_buff_idx, GameManager.instance.ShotInfo.shot_init.used_skill_idx, skill_lv, clubIndex, clubDetailType, CommonDataCenter.GetCharacterDetail().ball_instance.item_index, 0, packet.is_hole_ended, packet.scores, packet.use_cheat);
 		}
 		// Reset after sending, so a buff is reported for one shot only.
 		GameManager.instance.ShotInfo.shot_init.used_buff_idx = 0;
@@ -201,9 +201,8 @@ public class PvpModeProcessor : ModeProcessor
 	/// </summary>
 	public void ProcessSC_UserEndHoleNotify(string message)
 	{
-		SC_UserEndHoleNotiAll sC_UserEndHoleNotiAll = null;
-		sC_UserEndHoleNotiAll = JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-		if (sC_UserEndHoleNotiAll.m_EndHoleUserCode == PacketManager.Instance.userCode.Get())
+		SC_UserEndHoleNotiAll packet = JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		if (packet.m_EndHoleUserCode == PacketManager.Instance.userCode.Get())
 		{
 			// A finish count of 0 means a new game, so earlier games' hole results are discarded
 			// before this one is added.
@@ -211,37 +210,37 @@ public class PvpModeProcessor : ModeProcessor
 			{
 				CommonDataCenter.arrMyEndHoleScore.Clear();
 			}
-			CommonDataCenter.arrMyEndHoleScore.Add(sC_UserEndHoleNotiAll);
+			CommonDataCenter.arrMyEndHoleScore.Add(packet);
 			NSUtils.Log(string.Format("ProcessSC_UserEndHoleNotify : arrMyEndHoleScore({0})", CommonDataCenter.arrMyEndHoleScore.Count), eHTMLColor.red, 15);
 			GameManager.instance.isReservePVP_UserEndHole_PK = true;
 			if (CommonDataCenter.arrMyEndHoleScore.Count <= CommonDataCenter.m_TotalHoleCount)
 			{
 				GameManager.instance.isReservePVP_UserEndGameNotify_PK = true;
 			}
-			for (int i = 0; i < sC_UserEndHoleNotiAll.enchant_stones.Count; i++)
+			for (int i = 0; i < packet.enchant_stones.Count; i++)
 			{
-				ItemInstance itemInstance = sC_UserEndHoleNotiAll.enchant_stones[i];
+				ItemInstance itemInstance = packet.enchant_stones[i];
 				if (itemInstance != null)
 				{
 					CommonDataCenter.m_Inventory.AddEnchantStoneFromInstance(itemInstance, true);
 				}
 			}
 			// Only bonus index 400 is counted in the level-1 stone log.
-			if (sC_UserEndHoleNotiAll.m_BonusIndex == 400)
+			if (packet.m_BonusIndex == 400)
 			{
-				CommonDataCenter.m_slog_GetStoneLv1.Add(sC_UserEndHoleNotiAll.m_BonusQty);
+				CommonDataCenter.m_slog_GetStoneLv1.Add(packet.m_BonusQty);
 			}
 		}
 		for (int j = 0; j < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; j++)
 		{
-			PVPUserInfoUI_Item pVPUserInfoUI_Item = CommonDataCenter.m_PVPUserInfoUI_ItemList[j];
-			if (pVPUserInfoUI_Item.userCode == sC_UserEndHoleNotiAll.m_EndHoleUserCode)
+			PVPUserInfoUI_Item pui = CommonDataCenter.m_PVPUserInfoUI_ItemList[j];
+			if (pui.userCode == packet.m_EndHoleUserCode)
 			{
 				// Hole numbers are 1-based, so hole 3 writes to index 2.
-				pVPUserInfoUI_Item.score[sC_UserEndHoleNotiAll.m_CurrentHoleCount - 1] = sC_UserEndHoleNotiAll.m_HoleScore;
-				pVPUserInfoUI_Item.count[sC_UserEndHoleNotiAll.m_CurrentHoleCount - 1] = sC_UserEndHoleNotiAll.m_ShotScore;
-				pVPUserInfoUI_Item.exp = sC_UserEndHoleNotiAll.m_CurrExp;
-				pVPUserInfoUI_Item.playHoleCount = sC_UserEndHoleNotiAll.m_CurrentHoleCount;
+				pui.score[packet.m_CurrentHoleCount - 1] = packet.m_HoleScore;
+				pui.count[packet.m_CurrentHoleCount - 1] = packet.m_ShotScore;
+				pui.exp = packet.m_CurrExp;
+				pui.playHoleCount = packet.m_CurrentHoleCount;
 				break;
 			}
 		}
@@ -256,34 +255,34 @@ public class PvpModeProcessor : ModeProcessor
 	{
 		try
 		{
-			SC_UserEndGameNotiAll sC_UserEndGameNotiAll = JsonMapper.ToPacketObject<SC_UserEndGameNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-			if (sC_UserEndGameNotiAll == null)
+			SC_UserEndGameNotiAll packet = JsonMapper.ToPacketObject<SC_UserEndGameNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+			if (packet == null)
 			{
 				return;
 			}
-			PVPUserInfoUI_Item pVPUserInfoUI_Item = null;
-			int num = -1;
+			PVPUserInfoUI_Item pui = null;
+			int userIndex = -1;
 			for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
 			{
-				if (CommonDataCenter.m_PVPUserInfoUI_ItemList[i].userCode == sC_UserEndGameNotiAll.m_EndGameUserCode)
+				if (CommonDataCenter.m_PVPUserInfoUI_ItemList[i].userCode == packet.m_EndGameUserCode)
 				{
-					pVPUserInfoUI_Item = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
-					num = i;
+					pui = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+					userIndex = i;
 					break;
 				}
 			}
 			// Throws when no list entry matches the user code; the outer catch reports it.
-			pVPUserInfoUI_Item.statistics_handler.OverwriteStatistics(sC_UserEndGameNotiAll.m_Statistics);
-			pVPUserInfoUI_Item.exp = sC_UserEndGameNotiAll.m_Exp;
-			pVPUserInfoUI_Item.playHoleCount = CommonDataCenter.m_TotalHoleCount;
-			pVPUserInfoUI_Item.is_playing = false;
-			pVPUserInfoUI_Item.game_clear = true;
+			pui.statistics_handler.OverwriteStatistics(packet.m_Statistics);
+			pui.exp = packet.m_Exp;
+			pui.playHoleCount = CommonDataCenter.m_TotalHoleCount;
+			pui.is_playing = false;
+			pui.game_clear = true;
 			// Ending with fewer holes played than the total counts as giving up.
-			if (sC_UserEndGameNotiAll.m_PlayHoleCount != CommonDataCenter.m_TotalHoleCount)
+			if (packet.m_PlayHoleCount != CommonDataCenter.m_TotalHoleCount)
 			{
-				pVPUserInfoUI_Item.is_give_up = true;
+				pui.is_give_up = true;
 			}
-			if (pVPUserInfoUI_Item.userCode == PacketManager.Instance.userCode.Get())
+			if (pui.userCode == PacketManager.Instance.userCode.Get())
 			{
 				GameManager.instance.isReservePVP_UserEndGameNotify_PK = true;
 				CommonDataCenter.m_ConnectedGameIndex = 0L;
@@ -291,44 +290,44 @@ public class PvpModeProcessor : ModeProcessor
 			}
 			if (PVP_Friendly.instance != null)
 			{
-				PVP_Friendly.instance.SetUserInfo(pVPUserInfoUI_Item);
+				PVP_Friendly.instance.SetUserInfo(pui);
 			}
 			// True only when every entry in the list has cleared its game; an empty list leaves it
 			// false.
-			bool flag = false;
+			bool allCleared = false;
 			for (int j = 0; j < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; j++)
 			{
 				if (CommonDataCenter.m_PVPUserInfoUI_ItemList[j].game_clear)
 				{
-					flag = true;
+					allCleared = true;
 				}
 				else
 				{
-					flag = false;
+					allCleared = false;
 					break;
 				}
 			}
 			UIPanel panel = PanelManager.GetPanel("InGame_PVPProgress");
 			if (panel != null)
 			{
-				InGame_Popup_PVPProgress component = panel.GetComponent<InGame_Popup_PVPProgress>();
-				if (component != null && component.gameObject.activeSelf)
+				InGame_Popup_PVPProgress progressPopup = panel.GetComponent<InGame_Popup_PVPProgress>();
+				if (progressPopup != null && progressPopup.gameObject.activeSelf)
 				{
-					component.PVPUserSlotUpdate(pVPUserInfoUI_Item, flag);
+					progressPopup.PVPUserSlotUpdate(pui, allCleared);
 				}
 			}
-			CommonDataCenter.m_slog_TopClear = sC_UserEndGameNotiAll.m_TopStageClear;
-			CommonDataCenter.m_slog_RecentlyStage = sC_UserEndGameNotiAll.m_ResentlyStageIndex;
-			CommonDataCenter.m_slog_RStageResult = (sC_UserEndGameNotiAll.m_ResentlyStageResult ? "S" : "F");
-			CommonDataCenter.m_slog_TotalPlayCnt = sC_UserEndGameNotiAll.m_TotalPlayCount;
+			CommonDataCenter.m_slog_TopClear = packet.m_TopStageClear;
+			CommonDataCenter.m_slog_RecentlyStage = packet.m_ResentlyStageIndex;
+			CommonDataCenter.m_slog_RStageResult = (packet.m_ResentlyStageResult ? "S" : "F");
+			CommonDataCenter.m_slog_TotalPlayCnt = packet.m_TotalPlayCount;
 			if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP)
 			{
 				// Sorts a copy, so the shared list keeps its order; the rank is 1-based.
-				List<PVPUserInfoUI_Item> list = new List<PVPUserInfoUI_Item>(CommonDataCenter.m_PVPUserInfoUI_ItemList);
-				list.Sort(new PVPUserInfoUI_Score_Comparer());
-				for (int k = 0; k < list.Count; k++)
+				List<PVPUserInfoUI_Item> sortedUsers = new List<PVPUserInfoUI_Item>(CommonDataCenter.m_PVPUserInfoUI_ItemList);
+				sortedUsers.Sort(new PVPUserInfoUI_Score_Comparer());
+				for (int k = 0; k < sortedUsers.Count; k++)
 				{
-					if (list[k].self)
+					if (sortedUsers[k].self)
 					{
 						CommonDataCenter.m_slog_GameRank = k + 1;
 						break;
@@ -336,86 +335,86 @@ public class PvpModeProcessor : ModeProcessor
 				}
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			LOG_GAME_GAMEEND lOG_GAME_GAMEEND = new LOG_GAME_GAMEEND();
-			lOG_GAME_GAMEEND.PlayKey = CommonDataCenter.m_slog_GameSeq;
-			lOG_GAME_GAMEEND.PlayMode = ((int)sC_UserEndGameNotiAll.m_PlayMode).ToString();
-			lOG_GAME_GAMEEND.Stage = GameManager.gameIndex;
-			lOG_GAME_GAMEEND.Result = "F";
-			lOG_GAME_GAMEEND.AutoPlay = "N";
-			lOG_GAME_GAMEEND.Playtime = sC_UserEndGameNotiAll.m_PlayTime;
-			lOG_GAME_GAMEEND.GameRank = CommonDataCenter.m_slog_GameRank;
-			lOG_GAME_GAMEEND.Level = CommonDataCenter.m_userInfo.GetLevel();
-			lOG_GAME_GAMEEND.Grade = CommonDataCenter.m_userInfo.GetGrade();
-			lOG_GAME_GAMEEND.TopClear = CommonDataCenter.m_slog_TopClear;
-			lOG_GAME_GAMEEND.RecentlyStage = CommonDataCenter.m_slog_RecentlyStage;
-			lOG_GAME_GAMEEND.RStageResult = CommonDataCenter.m_slog_RStageResult;
-			lOG_GAME_GAMEEND.EquipSkin = CommonDataCenter.m_slog_EquipSkin;
+			LOG_GAME_GAMEEND gameEndLog = new LOG_GAME_GAMEEND();
+			gameEndLog.PlayKey = CommonDataCenter.m_slog_GameSeq;
+			gameEndLog.PlayMode = ((int)packet.m_PlayMode).ToString();
+			gameEndLog.Stage = GameManager.gameIndex;
+			gameEndLog.Result = "F";
+			gameEndLog.AutoPlay = "N";
+			gameEndLog.Playtime = packet.m_PlayTime;
+			gameEndLog.GameRank = CommonDataCenter.m_slog_GameRank;
+			gameEndLog.Level = CommonDataCenter.m_userInfo.GetLevel();
+			gameEndLog.Grade = CommonDataCenter.m_userInfo.GetGrade();
+			gameEndLog.TopClear = CommonDataCenter.m_slog_TopClear;
+			gameEndLog.RecentlyStage = CommonDataCenter.m_slog_RecentlyStage;
+			gameEndLog.RStageResult = CommonDataCenter.m_slog_RStageResult;
+			gameEndLog.EquipSkin = CommonDataCenter.m_slog_EquipSkin;
 			stringBuilder.Length = 0;
-			for (int l = 0; l < sC_UserEndGameNotiAll.m_UsedSkills.Count; l++)
+			for (int l = 0; l < packet.m_UsedSkills.Count; l++)
 			{
-				UsedSkillInfo usedSkillInfo = sC_UserEndGameNotiAll.m_UsedSkills[l];
+				UsedSkillInfo usedSkillInfo = packet.m_UsedSkills[l];
 				if (usedSkillInfo != null)
 				{
 					// Entries look like "order-skill", for example "2-1050,3-1050". A null final
 					// entry can leave a trailing comma.
 					stringBuilder.AppendFormat("{0}-{1}", usedSkillInfo.play_order, usedSkillInfo.skill_index);
-					if (l != sC_UserEndGameNotiAll.m_UsedSkills.Count - 1)
+					if (l != packet.m_UsedSkills.Count - 1)
 					{
 						stringBuilder.Append(",");
 					}
 				}
 			}
-			lOG_GAME_GAMEEND.UseSkillList = stringBuilder.ToString();
+			gameEndLog.UseSkillList = stringBuilder.ToString();
 			stringBuilder.Length = 0;
-			for (int m = 0; m < sC_UserEndGameNotiAll.m_UserItems.Count; m++)
+			for (int m = 0; m < packet.m_UserItems.Count; m++)
 			{
-				GenericItemInfo genericItemInfo = sC_UserEndGameNotiAll.m_UserItems[m];
+				GenericItemInfo genericItemInfo = packet.m_UserItems[m];
 				if (genericItemInfo != null)
 				{
 					stringBuilder.AppendFormat("{0}:{1}", genericItemInfo.index, genericItemInfo.count);
-					if (m != sC_UserEndGameNotiAll.m_UserItems.Count - 1)
+					if (m != packet.m_UserItems.Count - 1)
 					{
 						stringBuilder.Append(",");
 					}
 				}
 			}
-			lOG_GAME_GAMEEND.UesItmeList = stringBuilder.ToString();
-			lOG_GAME_GAMEEND.GetItemIDX = string.Empty;
-			lOG_GAME_GAMEEND.UseGold = 0;
-			lOG_GAME_GAMEEND.UseCash = sC_UserEndGameNotiAll.m_UsedCash;
-			lOG_GAME_GAMEEND.GetGold = CommonDataCenter.m_PVPModeData.m_SumGainGold;
-			lOG_GAME_GAMEEND.GetCash = 0;
-			lOG_GAME_GAMEEND.GetTee = 0;
-			lOG_GAME_GAMEEND.GetStoneLv1 = CommonDataCenter.m_slog_GetStoneLv1.Sum();
-			lOG_GAME_GAMEEND.MyTee = CommonDataCenter.GetTEEPEG();
-			lOG_GAME_GAMEEND.MyGold = CommonDataCenter.GetGOLD();
-			lOG_GAME_GAMEEND.MyCash = CommonDataCenter.GetCASH();
+			gameEndLog.UesItmeList = stringBuilder.ToString();
+			gameEndLog.GetItemIDX = string.Empty;
+			gameEndLog.UseGold = 0;
+			gameEndLog.UseCash = packet.m_UsedCash;
+			gameEndLog.GetGold = CommonDataCenter.m_PVPModeData.m_SumGainGold;
+			gameEndLog.GetCash = 0;
+			gameEndLog.GetTee = 0;
+			gameEndLog.GetStoneLv1 = CommonDataCenter.m_slog_GetStoneLv1.Sum();
+			gameEndLog.MyTee = CommonDataCenter.GetTEEPEG();
+			gameEndLog.MyGold = CommonDataCenter.GetGOLD();
+			gameEndLog.MyCash = CommonDataCenter.GetCASH();
 			// If the hole-end step has not yet run, this hole's stones are assumed to be missing
 			// from the inventory count, so the last gained amount is added.
 			if (GameManager.instance.isPVPHoleEnd)
 			{
-				lOG_GAME_GAMEEND.MyStoneLv1 = NSUtils.GetRemainEnchantStoneCount();
+				gameEndLog.MyStoneLv1 = NSUtils.GetRemainEnchantStoneCount();
 			}
 			else
 			{
-				lOG_GAME_GAMEEND.MyStoneLv1 = NSUtils.GetRemainEnchantStoneCount() + CommonDataCenter.m_slog_GetStoneLv1.GetLastValue();
+				gameEndLog.MyStoneLv1 = NSUtils.GetRemainEnchantStoneCount() + CommonDataCenter.m_slog_GetStoneLv1.GetLastValue();
 			}
-			lOG_GAME_GAMEEND.ModeTeeUsage = sC_UserEndGameNotiAll.m_UsedTeeAtThisMode;
-			lOG_GAME_GAMEEND.ModePlayCnt = sC_UserEndGameNotiAll.m_PlayCountAtThisMode;
-			lOG_GAME_GAMEEND.TotalPlayCnt = CommonDataCenter.m_slog_TotalPlayCnt;
-			lOG_GAME_GAMEEND.FirstClear = "2";
-			lOG_GAME_GAMEEND.FirstFail = "2";
+			gameEndLog.ModeTeeUsage = packet.m_UsedTeeAtThisMode;
+			gameEndLog.ModePlayCnt = packet.m_PlayCountAtThisMode;
+			gameEndLog.TotalPlayCnt = CommonDataCenter.m_slog_TotalPlayCnt;
+			gameEndLog.FirstClear = "2";
+			gameEndLog.FirstFail = "2";
 			stringBuilder.Length = 0;
 			if (CommonDataCenter.abilityData != null && CommonDataCenter.abilityData.Bonus != null)
 			{
 				// The "NONE" key is skipped; the trailing comma is trimmed after the loop, giving
 				// for example "3+1.5,7+2".
-				foreach (string current in CommonDataCenter.abilityData.Bonus.Keys)
+				foreach (string abilityKey in CommonDataCenter.abilityData.Bonus.Keys)
 				{
-					if (!(current == "NONE"))
+					if (!(abilityKey == "NONE"))
 					{
-						int abilityType = CommonDataCenter.abilityData.Bonus[current].abilityType;
-						float abilityValue = CommonDataCenter.abilityData.Bonus[current].abilityValue;
+						int abilityType = CommonDataCenter.abilityData.Bonus[abilityKey].abilityType;
+						float abilityValue = CommonDataCenter.abilityData.Bonus[abilityKey].abilityValue;
 						stringBuilder.AppendFormat("{0}+{1},", abilityType, abilityValue);
 					}
 				}
@@ -424,17 +423,17 @@ public class PvpModeProcessor : ModeProcessor
 					stringBuilder.Remove(stringBuilder.Length - 1, 1);
 				}
 			}
-			lOG_GAME_GAMEEND.Abilities = stringBuilder.ToString();
+			gameEndLog.Abilities = stringBuilder.ToString();
 			stringBuilder.Length = 0;
 			if (CommonDataCenter.abilityData != null && CommonDataCenter.abilityData.Stats != null)
 			{
-				foreach (string current2 in CommonDataCenter.abilityData.Stats.Keys)
+				foreach (string statKey in CommonDataCenter.abilityData.Stats.Keys)
 				{
-					if (!(current2 == "NONE"))
+					if (!(statKey == "NONE"))
 					{
-						int abilityType2 = CommonDataCenter.abilityData.Stats[current2].abilityType;
-						float abilityValue2 = CommonDataCenter.abilityData.Stats[current2].abilityValue;
-						stringBuilder.AppendFormat("{0}+{1},", abilityType2, abilityValue2);
+						int statType = CommonDataCenter.abilityData.Stats[statKey].abilityType;
+						float statValue = CommonDataCenter.abilityData.Stats[statKey].abilityValue;
+						stringBuilder.AppendFormat("{0}+{1},", statType, statValue);
 					}
 				}
 				if (stringBuilder.Length >= 1)
@@ -442,9 +441,9 @@ public class PvpModeProcessor : ModeProcessor
 					stringBuilder.Remove(stringBuilder.Length - 1, 1);
 				}
 			}
-			lOG_GAME_GAMEEND.Stat = stringBuilder.ToString();
-			lOG_GAME_GAMEEND.ClearMission = string.Empty;
-			BelmeLiaManager.Instance.SendLog_GAME_GAMEEND(lOG_GAME_GAMEEND);
+			gameEndLog.Stat = stringBuilder.ToString();
+			gameEndLog.ClearMission = string.Empty;
+			BelmeLiaManager.Instance.SendLog_GAME_GAMEEND(gameEndLog);
 			// Cleared so the next game's log starts from the not-yet-ended state.
 			GameManager.instance.isPVPHoleEnd = false;
 		}
@@ -461,24 +460,24 @@ public class PvpModeProcessor : ModeProcessor
 	/// </summary>
 	public void ProcessSC_UserShotResultNotify(string message)
 	{
-		SC_UserShotResultNotify sC_UserShotResultNotify = JsonMapper.ToPacketObject<SC_UserShotResultNotify>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		SC_UserShotResultNotify packet = JsonMapper.ToPacketObject<SC_UserShotResultNotify>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
 		for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
 		{
-			PVPUserInfoUI_Item pVPUserInfoUI_Item = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+			PVPUserInfoUI_Item pui = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
 			try
 			{
-				if (pVPUserInfoUI_Item.userCode == sC_UserShotResultNotify.uc)
+				if (pui.userCode == packet.uc)
 				{
-					pVPUserInfoUI_Item.score[sC_UserShotResultNotify.holenum - 1] = sC_UserShotResultNotify.sumscore;
-					pVPUserInfoUI_Item.count[sC_UserShotResultNotify.holenum - 1] = sC_UserShotResultNotify.shotcnt;
-					if (CommonDataCenter.Provider.CurrentHoleOrder == sC_UserShotResultNotify.holenum)
+					pui.score[packet.holenum - 1] = packet.sumscore;
+					pui.count[packet.holenum - 1] = packet.shotcnt;
+					if (CommonDataCenter.Provider.CurrentHoleOrder == packet.holenum)
 					{
-						pVPUserInfoUI_Item.shotResultNotifyQueue.Add(sC_UserShotResultNotify);
+						pui.shotResultNotifyQueue.Add(packet);
 					}
-					pVPUserInfoUI_Item.shotResultNotifyQueueAll.Add(sC_UserShotResultNotify);
-					if (pVPUserInfoUI_Item.self)
+					pui.shotResultNotifyQueueAll.Add(packet);
+					if (pui.self)
 					{
-						CommonDataCenter.m_PVPShotCount = sC_UserShotResultNotify.shotnum;
+						CommonDataCenter.m_PVPShotCount = packet.shotnum;
 						if (GameManager.instance)
 						{
 							GameManager.instance.isShotNotiRecv = true;
@@ -495,10 +494,10 @@ public class PvpModeProcessor : ModeProcessor
 						UIPanel panel = PanelManager.GetPanel("InGame_PVPProgress");
 						if (panel != null)
 						{
-							InGame_Popup_PVPProgress component = panel.GetComponent<InGame_Popup_PVPProgress>();
-							if (component)
+							InGame_Popup_PVPProgress progressPopup = panel.GetComponent<InGame_Popup_PVPProgress>();
+							if (progressPopup)
 							{
-								component.PVPUserSlotUpdate(pVPUserInfoUI_Item, false);
+								progressPopup.PVPUserSlotUpdate(pui, false);
 							}
 						}
 					}
@@ -507,12 +506,12 @@ public class PvpModeProcessor : ModeProcessor
 			}
 			catch (IndexOutOfRangeException ex)
 			{
-				string text = string.Format("pui.userCode={0}, packet.holenum={1}, packet.shotcnt={2}, pui.shotResultNotifyQueue.Length={3}, ex={4}", new object[]
+				string errorDetail = string.Format("pui.userCode={0}, packet.holenum={1}, packet.shotcnt={2}, pui.shotResultNotifyQueue.Length={3}, ex={4}", new object[]
 				{
-					pVPUserInfoUI_Item.userCode,
-					sC_UserShotResultNotify.holenum,
-					sC_UserShotResultNotify.shotcnt,
-					pVPUserInfoUI_Item.shotResultNotifyQueue.Count,
+					pui.userCode,
+					packet.holenum,
+					packet.shotcnt,
+					pui.shotResultNotifyQueue.Count,
 					ex.Message
 				});
 			}
@@ -521,20 +520,20 @@ public class PvpModeProcessor : ModeProcessor
 
 	public void ProcessSC_NextHole(string message)
 	{
-		SC_NextHoleNoti sC_NextHoleNoti = JsonMapper.ToPacketObject<SC_NextHoleNoti>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
-		if (sC_NextHoleNoti != null)
+		SC_NextHoleNoti packet = JsonMapper.ToPacketObject<SC_NextHoleNoti>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		if (packet != null)
 		{
-			CommonDataCenter.m_PVPNextHoleData = sC_NextHoleNoti;
+			CommonDataCenter.m_PVPNextHoleData = packet;
 			return;
 		}
 	}
 
 	public void ProcessSC_RetireGame(string message)
 	{
-		SC_RetireGameRes sC_RetireGameRes = JsonMapper.ToPacketObject<SC_RetireGameRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		SC_RetireGameRes packet = JsonMapper.ToPacketObject<SC_RetireGameRes>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
 		// Clears PvP state and returns to the lobby only when the retire request succeeded with
 		// error code 0.
-		if (sC_RetireGameRes != null && sC_RetireGameRes.m_ErrorCode == 0)
+		if (packet != null && packet.m_ErrorCode == ePVPErrorCode.SUCCESS)
 		{
 			CommonDataCenter.m_PVPModeData.Init();
 			CommonDataCenter.m_LastShotInfo.Init();
@@ -550,14 +549,14 @@ public class PvpModeProcessor : ModeProcessor
 					PVP_MainGlobal.instance.CallBack_Friendly(false);
 				}
 			}
-			AppManager.Instance.ReportClearedAchievements(sC_RetireGameRes.m_ClearedMissionIDs);
+			AppManager.Instance.ReportClearedAchievements(packet.m_ClearedMissionIDs);
 		}
 	}
 
 	public void ProcessSC_GameRoomLimitTime(string message)
 	{
-		SC_GameRoomLimitTimeNotiAll sC_GameRoomLimitTimeNotiAll = JsonMapper.ToPacketObject<SC_GameRoomLimitTimeNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
-		if (sC_GameRoomLimitTimeNotiAll != null)
+		SC_GameRoomLimitTimeNotiAll packet = JsonMapper.ToPacketObject<SC_GameRoomLimitTimeNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, true);
+		if (packet != null)
 		{
 			CommonDataCenter.m_ConnectedGameIndex = 0L;
 			CommonDataCenter.m_ConnectedRoomIndex = 0L;
@@ -624,15 +623,15 @@ public class PvpModeProcessor : ModeProcessor
 		}
 		if (CommonDataCenter.m_PVPEndGame != null)
 		{
-			SC_EndGameNotiAll pVPEndGame = CommonDataCenter.m_PVPEndGame;
+			SC_EndGameNotiAll endGame = CommonDataCenter.m_PVPEndGame;
 			UserGameResult userGameResult = null;
 			// Every entry is checked without breaking out, so the last entry matching the user
 			// code wins.
-			for (int i = 0; i < pVPEndGame.m_ListGameResults.Count; i++)
+			for (int i = 0; i < endGame.m_ListGameResults.Count; i++)
 			{
-				if (pVPEndGame.m_ListGameResults[i].m_UserCode == PacketManager.Instance.userCode.Get())
+				if (endGame.m_ListGameResults[i].m_UserCode == PacketManager.Instance.userCode.Get())
 				{
-					userGameResult = pVPEndGame.m_ListGameResults[i];
+					userGameResult = endGame.m_ListGameResults[i];
 				}
 			}
 			if (userGameResult != null)
@@ -678,7 +677,7 @@ public class PvpModeProcessor : ModeProcessor
 				PacketManager.Instance.ShowNotExistsProgressGame();
                 yield break;
 			}
-			if (responseShotResultPacket.error_info.error_code != 0)
+			if (responseShotResultPacket.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(responseShotResultPacket.error_info);
 			}
