@@ -34,12 +34,12 @@ public class PvpModeProcessor : ModeProcessor
 	public override void ProcessHoleMetaInfo()
 	{
 		modeName = "PvpMode";
-		m_ProcessFunc[37] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_RetireGame);
-		m_ProcessFunc[40] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserEndGameNotify);
-		m_ProcessFunc[39] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserEndHoleNotify);
-		m_ProcessFunc[43] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserShotResultNotify);
-		m_ProcessFunc[44] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_NextHole);
-		m_ProcessFunc[46] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_GameRoomLimitTime);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_RetireGameRes] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_RetireGame);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndGameNotiAll] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserEndGameNotify);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserEndHoleNotiAll] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserEndHoleNotify);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_UserShotResultNotiAll] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_UserShotResultNotify);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_NextHoleNoti] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_NextHole);
+		m_ProcessFunc[(int)PVPPacket.SUB.SC_GameRoomLimitTimeNotiAll] = new PvpModeProcessor.PacketProcessFunc(ProcessSC_GameRoomLimitTime);
 		this.map_info = CommonDataCenter.Provider.CurrentMapInfo();
 		if (this.map_info == null)
 		{
@@ -53,7 +53,7 @@ public class PvpModeProcessor : ModeProcessor
 			GameManager.instance.HoleNumber = 0;
 			GameManager.instance.HoleIndex = 0;
 			GameManager.instance.characterInfo = CommonDataCenter.GetCharacterDetail();
-			GameManager.instance.CurrentAbilities = new int[4];
+			GameManager.instance.CurrentAbilities = new int[(int)eAbility.MAX];
 			GameManager.instance.PacketResult[0] = 1;
 			int[] userStats = CommonDataCenter.GetUserStats();
 			// Copies at most four stats; slots the user stats do not cover, or all of them when
