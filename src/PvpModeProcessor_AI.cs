@@ -195,8 +195,7 @@ public class PvpModeProcessor_AI : ModeProcessor_AI
 	/// </summary>
 	public void ProcessSC_UserEndHoleNotify(string message)
 	{
-		SC_UserEndHoleNotiAll packet = null;
-		packet = JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
+		SC_UserEndHoleNotiAll packet = JsonMapper.ToPacketObject<SC_UserEndHoleNotiAll>(message, PacketManager.Instance.asy, PacketManager.Instance.compressCD, false);
 		if (packet.m_EndHoleUserCode == PacketManager.Instance.userCode.Get()) //어떤 User가 홀컵했는지. HoleScore 홀스코어.
 		{
 			// A finish count of zero means a new game, so earlier hole results are dropped before
