@@ -96,14 +96,14 @@ public class Rank_Up_Controller : MonoBehaviour {
 	void p1_info()
 	{
 		// rank
-		int num = p1_rank_;
+		int digits = p1_rank_;
 		
 		// Ranks below 4 use one "rn_" sprite; ranks 4 to 9 use one "rns_" digit, ranks 10 to 99
 		// use two, and ranks above 99 use three.
-		if(num < 4)
+		if(digits < 4)
 		{
 			p1_rank[0].enabled = true;
-			p1_rank[0].spriteName = "rn_0"+num.ToString();
+			p1_rank[0].spriteName = "rn_0"+digits.ToString();
 			
 			p1_rank[1].enabled = false;
 			p1_rank[2].enabled = false;
@@ -117,10 +117,10 @@ public class Rank_Up_Controller : MonoBehaviour {
 			for(int i=0;i<3;i++)
 			{
 				p1_rank[2-i].enabled = true;
-				p1_rank[2-i].spriteName = "rns_0"+(num%10).ToString();
+				p1_rank[2-i].spriteName = "rns_0"+(digits%10).ToString();
 				p1_rank[2-i].MakePixelPerfect();
 				
-				num/=10;
+				digits/=10;
 			}
 		}
 		else if(p1_rank_ > 9)
@@ -130,17 +130,17 @@ public class Rank_Up_Controller : MonoBehaviour {
 			{
 				p1_rank[2-i].enabled = true;
 				p1_rank[2-i].transform.localPosition += new Vector3(-8,0,0);
-				p1_rank[2-i].spriteName = "rns_0"+(num%10).ToString();
+				p1_rank[2-i].spriteName = "rns_0"+(digits%10).ToString();
 				p1_rank[2-i].MakePixelPerfect();
 				
-				num/=10;
+				digits/=10;
 			}
 		}	
 		else
 		{
 			p1_rank[0].enabled = false;
 			p1_rank[1].enabled = true;
-			p1_rank[1].spriteName = "rns_0"+num.ToString();
+			p1_rank[1].spriteName = "rns_0"+digits.ToString();
 			p1_rank[1].MakePixelPerfect();
 			p1_rank[2].enabled = false;
 		}
@@ -149,9 +149,9 @@ public class Rank_Up_Controller : MonoBehaviour {
 		p1_level.text = "Lv." + p1_level_.ToString() + " " + p1_name_;
 
 		// score
-		num = p1_score_;
+		digits = p1_score_;
 		
-		if(num < 1000)
+		if(digits < 1000)
 		{
 			p1_score[6].enabled = false;
 		}
@@ -164,7 +164,7 @@ public class Rank_Up_Controller : MonoBehaviour {
 		// six, and slot 6 is shown only from 1000 up.
 		for(int i=0;i<6;i++)
 		{
-			if(num == 0)
+			if(digits == 0)
 			{
 				for(; i<6;i++)
 				{
@@ -174,19 +174,19 @@ public class Rank_Up_Controller : MonoBehaviour {
 			}
 			
 			p1_score[5-i].enabled = true;
-			p1_score[5-i].spriteName = "sn_0"+(num%10).ToString();
+			p1_score[5-i].spriteName = "sn_0"+(digits%10).ToString();
 			p1_score[5-i].MakePixelPerfect();
 			
-			num/=10;
+			digits/=10;
 		}
 
 		//ta
-		num = p1_ta_;
+		digits = p1_ta_;
 			
 		// ta fills slots 1 then 0; a value of 7 hides slot 0.
 		for(int i=0;i<2;i++)
 		{
-			if(num == 0)
+			if(digits == 0)
 			{
 				for(; i<2;i++)
 				{
@@ -196,21 +196,21 @@ public class Rank_Up_Controller : MonoBehaviour {
 			}
 			
 			p1_ta[1-i].enabled = true;
-			p1_ta[1-i].spriteName = "rnh_0"+(num%10).ToString();
+			p1_ta[1-i].spriteName = "rnh_0"+(digits%10).ToString();
 			p1_ta[1-i].MakePixelPerfect();
 			
-			num/=10;
+			digits/=10;
 		}
 	}
 	void p2_info()
 	{
 		// rank
-		int num = p2_rank_;
+		int digits = p2_rank_;
 		
-		if(num < 4)
+		if(digits < 4)
 		{
 			p2_rank[0].enabled = true;
-			p2_rank[0].spriteName = "rn_0"+num.ToString();
+			p2_rank[0].spriteName = "rn_0"+digits.ToString();
 			
 			p2_rank[1].enabled = false;
 			p2_rank[2].enabled = false;
@@ -222,10 +222,10 @@ public class Rank_Up_Controller : MonoBehaviour {
 			for(int i=0;i<3;i++)
 			{
 				p2_rank[2-i].enabled = true;
-				p2_rank[2-i].spriteName = "rns_0"+(num%10).ToString();
+				p2_rank[2-i].spriteName = "rns_0"+(digits%10).ToString();
 				p2_rank[2-i].MakePixelPerfect();
 				
-				num/=10;
+				digits/=10;
 			}
 		}
 		else if(p2_rank_ > 9)
@@ -235,17 +235,17 @@ public class Rank_Up_Controller : MonoBehaviour {
 			{
 				p2_rank[2-i].enabled = true;
 				p2_rank[2-i].transform.localPosition += new Vector3(-8,0,0);
-				p2_rank[2-i].spriteName = "rns_0"+(num%10).ToString();
+				p2_rank[2-i].spriteName = "rns_0"+(digits%10).ToString();
 				p2_rank[2-i].MakePixelPerfect();
 				
-				num/=10;
+				digits/=10;
 			}
 		}	
 		else
 		{
 			p2_rank[0].enabled = false;
 			p2_rank[1].enabled = true;
-			p2_rank[1].spriteName = "rns_0"+num.ToString();
+			p2_rank[1].spriteName = "rns_0"+digits.ToString();
 			p2_rank[1].MakePixelPerfect();
 			p2_rank[2].enabled = false;
 		}
@@ -255,9 +255,9 @@ public class Rank_Up_Controller : MonoBehaviour {
 		p2_level.color = new Color(0,0,0.2f);
 
 		// score
-		num = p2_score_;
+		digits = p2_score_;
 		
-		if(num < 1000)
+		if(digits < 1000)
 		{
 			p2_score[6].enabled = false;
 		}
@@ -268,7 +268,7 @@ public class Rank_Up_Controller : MonoBehaviour {
 			
 		for(int i=0;i<6;i++)
 		{
-			if(num == 0)
+			if(digits == 0)
 			{
 				for(; i<6;i++)
 				{
@@ -278,18 +278,18 @@ public class Rank_Up_Controller : MonoBehaviour {
 			}
 		
 			p2_score[5-i].enabled = true;
-			p2_score[5-i].spriteName = "sn_0"+(num%10).ToString();
+			p2_score[5-i].spriteName = "sn_0"+(digits%10).ToString();
 			p2_score[5-i].MakePixelPerfect();
 			
-			num/=10;
+			digits/=10;
 		}
 
 		//ta
-		num = p2_ta_;
+		digits = p2_ta_;
 			
 		for(int i=0;i<2;i++)
 		{
-			if(num == 0)
+			if(digits == 0)
 			{
 				for(; i<2;i++)
 				{
@@ -299,10 +299,10 @@ public class Rank_Up_Controller : MonoBehaviour {
 			}
 		
 			p2_ta[1-i].enabled = true;
-			p2_ta[1-i].spriteName = "rnh_0"+(num%10).ToString();
+			p2_ta[1-i].spriteName = "rnh_0"+(digits%10).ToString();
 			p2_ta[1-i].MakePixelPerfect();
 			
-			num/=10;
+			digits/=10;
 		}
 	}
 
