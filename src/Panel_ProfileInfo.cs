@@ -161,17 +161,17 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private void SendPKS_CS_GetPersonalData()
 	{
-		CS_GetPersonalData cS_GetPersonalData = new CS_GetPersonalData();
+		CS_GetPersonalData packet = new CS_GetPersonalData();
 		// An empty nickname asks for the player's own data.
 		if (string.IsNullOrEmpty(userNickName))
 		{
-			cS_GetPersonalData.nickName = CommonDataCenter.m_userInfo.gameNick;
+			packet.nickName = CommonDataCenter.m_userInfo.gameNick;
 		}
 		else
 		{
-			cS_GetPersonalData.nickName = userNickName;
+			packet.nickName = userNickName;
 		}
-		string packetJson = JsonMapper.ToPacketJson(cS_GetPersonalData, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+		string packetJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "/RECORD/GetPersonalData.aspx", packetJson, PersonalDataResponseFunc);
 	}
 
@@ -186,7 +186,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 			{
 				yield break;
 			}
-			if (packet.error_info.error_code != 0)
+			if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
 				{
@@ -294,26 +294,26 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private void SendPKS_CS_GetPersonalRecord()
 	{
-		CS_GetPersonalRecord cS_GetPersonalRecord = new CS_GetPersonalRecord();
+		CS_GetPersonalRecord packet = new CS_GetPersonalRecord();
 		if (userNickName == null || userNickName == string.Empty)
 		{
-			cS_GetPersonalRecord.nickName = CommonDataCenter.m_userInfo.gameNick;
+			packet.nickName = CommonDataCenter.m_userInfo.gameNick;
 		}
 		else
 		{
-			cS_GetPersonalRecord.nickName = userNickName;
+			packet.nickName = userNickName;
 		}
 		// self = 1 asks the server to also return the player's own statistics when none are cached
 		// yet.
 		if (CommonDataCenter.m_myStatistics == null)
 		{
-			cS_GetPersonalRecord.self = 1;
+			packet.self = 1;
 		}
 		else
 		{
-			cS_GetPersonalRecord.self = 0;
+			packet.self = 0;
 		}
-		string packetJson = JsonMapper.ToPacketJson(cS_GetPersonalRecord, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+		string packetJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "/RECORD/GetPersonalRecord.aspx", packetJson, PersonalRecordResponseFunc);
 	}
 
@@ -327,7 +327,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 			{
 				yield break;
 			}
-			if (packet.error_info.error_code != 0)
+			if (packet.error_info.error_code != eErrorCode.ERR_SUCCEED)
 			{
 				if (packet.error_info.error_code == eErrorCode.ERR_MEMCACHED_ERROR)
 				{
@@ -346,10 +346,9 @@ public class Panel_ProfileInfo : MonoBehaviour
 					// Caches the player's own statistics so later profile views can send self = 0.
 					CommonDataCenter.m_myStatistics = packet.myRecord;
 				}
-				PlayerRecordStatistics[] datas = null;
 				// The first element is the shown profile's record and the second is the one
 				// compared with it. The order swaps when viewing someone else.
-				datas = ((!isMe) ? new PlayerRecordStatistics[2]
+				PlayerRecordStatistics[] records = ((!isMe) ? new PlayerRecordStatistics[2]
 				{
 					packet.gradeRecord,
 					CommonDataCenter.m_myStatistics
@@ -358,7 +357,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 					CommonDataCenter.m_myStatistics,
 					packet.gradeRecord
 				});
-				myInfo_Record.SetData(packet.playcount, datas, isMe);
+				myInfo_Record.SetData(packet.playcount, records, isMe);
 				// Keeps the cached play count in step when the returned profile is the player's
 				// own.
 				if (packet.nickName == CommonDataCenter.m_userInfo.gameNick)
@@ -374,9 +373,9 @@ public class Panel_ProfileInfo : MonoBehaviour
 
 	private void SendPKS_CS_FriendRequests()
 	{
-		CS_SocialRequestFriend cS_SocialRequestFriend = new CS_SocialRequestFriend();
-		cS_SocialRequestFriend.nickname = userNickName;
-		string packetJson = JsonMapper.ToPacketJson(cS_SocialRequestFriend, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+		CS_SocialRequestFriend packet = new CS_SocialRequestFriend();
+		packet.nickname = userNickName;
+		string packetJson = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 		PacketManager.Instance.SendMsgAndWaitResponse(GameServerInfo.ServerAddress + "SOCIAL/RequestFriend.aspx", packetJson, FriendRequestsResponseFunc);
 	}
 
@@ -422,7 +421,7 @@ public class Panel_ProfileInfo : MonoBehaviour
 				PopupManager.ViewPopup1(Localization.Get("ERR_SOCIAL_WAITING_EXCEED"), null);
 				yield break;
 			}
-			if (spacket.error_info.error_code == 0)
+			if (spacket.error_info.error_code == eErrorCode.ERR_SUCCEED)
 			{
 				if (!isMe)
 				{
