@@ -108,13 +108,13 @@ public class ResourceLoader : MonoBehaviour {
 		
 		// GetBuffer returns the whole backing array, which can be longer than the bytes written,
 		// so reads go by the embedded counts.
-		byte [] tmp = fileDecompressOutput0.GetBuffer();
+		byte [] decompressed = fileDecompressOutput0.GetBuffer();
 		
 		int idx = 0;
 		// Layout: tee xyz, then hole cup xyz, 24 bytes in all; the green center is taken to be the
 		// hole cup.
-		Ground.TEE_POSITION = new Vector3(Util.ByteArrToFloat(tmp, idx), Util.ByteArrToFloat(tmp, idx + 4), Util.ByteArrToFloat(tmp, idx + 8));
-		Ground.HOLECUP_POSITION = new Vector3(Util.ByteArrToFloat(tmp, idx + 12), Util.ByteArrToFloat(tmp, idx + 16), Util.ByteArrToFloat(tmp, idx + 20));
+		Ground.TEE_POSITION = new Vector3(Util.ByteArrToFloat(decompressed, idx), Util.ByteArrToFloat(decompressed, idx + 4), Util.ByteArrToFloat(decompressed, idx + 8));
+		Ground.HOLECUP_POSITION = new Vector3(Util.ByteArrToFloat(decompressed, idx + 12), Util.ByteArrToFloat(decompressed, idx + 16), Util.ByteArrToFloat(decompressed, idx + 20));
 		Ground.GREEN_CENTER = Ground.HOLECUP_POSITION;
 		idx += 24;
 
@@ -122,31 +122,31 @@ public class ResourceLoader : MonoBehaviour {
 		Ground.TargetList.Clear();
 		// Area count, then per area a point count, that many 12-byte points, then one 12-byte
 		// target. Two areas with 3 and 5 points take 4 + (4+36+12) + (4+60+12) = 132 bytes.
-		int cnt = Util.ByteArrToInt(tmp, idx);
+		int areaCount = Util.ByteArrToInt(decompressed, idx);
 		idx += 4;
-		for (int i = 0; i < cnt; i++)
+		for (int i = 0; i < areaCount; i++)
 		{
 			Ground.AreaList.Add(new List<Vector3>());
-			int num = Util.ByteArrToInt(tmp, idx);
+			int pointCount = Util.ByteArrToInt(decompressed, idx);
 			idx += 4;
-			for (int n = 0; n < num; n++)
+			for (int n = 0; n < pointCount; n++)
 			{
-				Ground.AreaList[i].Add(new Vector3(Util.ByteArrToFloat(tmp, idx), Util.ByteArrToFloat(tmp, idx + 4), Util.ByteArrToFloat(tmp, idx + 8)));
+				Ground.AreaList[i].Add(new Vector3(Util.ByteArrToFloat(decompressed, idx), Util.ByteArrToFloat(decompressed, idx + 4), Util.ByteArrToFloat(decompressed, idx + 8)));
 				idx += 12;
 			}
-			Ground.TargetList.Add(new Vector3(Util.ByteArrToFloat(tmp, idx), Util.ByteArrToFloat(tmp, idx + 4), Util.ByteArrToFloat(tmp, idx + 8)));
+			Ground.TargetList.Add(new Vector3(Util.ByteArrToFloat(decompressed, idx), Util.ByteArrToFloat(decompressed, idx + 4), Util.ByteArrToFloat(decompressed, idx + 8)));
 			idx += 12;
 		}
 		// Each block is a four-byte length followed by that many bytes; idx ends just past the
 		// last block.
-		int count = Util.ByteArrToInt(tmp, idx);
+		int count = Util.ByteArrToInt(decompressed, idx);
 		lightBuff = new byte[count];		
-		System.Buffer.BlockCopy(tmp, idx + 4, lightBuff, 0, count);
+		System.Buffer.BlockCopy(decompressed, idx + 4, lightBuff, 0, count);
 		idx += 4 + count;
 		
-		count = Util.ByteArrToInt(tmp, idx);
+		count = Util.ByteArrToInt(decompressed, idx);
 		m_groundbyte = new byte[count];
-		System.Buffer.BlockCopy(tmp, idx + 4, m_groundbyte, 0, count);
+		System.Buffer.BlockCopy(decompressed, idx + 4, m_groundbyte, 0, count);
 		idx += 4 + count;
 		fileDecompressOutput0.Close();
 		
@@ -259,14 +259,14 @@ public class ResourceLoader : MonoBehaviour {
 
 		Ground.AreaList.Clear();
 		Ground.TargetList.Clear();
-		int cnt = Util.ByteArrToInt(data, offset);
+		int areaCount = Util.ByteArrToInt(data, offset);
 		offset += 4;
-		for (int i = 0; i < cnt; i++)
+		for (int i = 0; i < areaCount; i++)
 		{
 			Ground.AreaList.Add(new List<Vector3>());
-			int num = Util.ByteArrToInt(data, offset);
+			int pointCount = Util.ByteArrToInt(data, offset);
 			offset += 4;
-			for (int n = 0; n < num; n++)
+			for (int n = 0; n < pointCount; n++)
 			{
 				Ground.AreaList[i].Add(new Vector3(Util.ByteArrToFloat(data, offset), Util.ByteArrToFloat(data, offset + 4), Util.ByteArrToFloat(data, offset + 8)));
 				offset += 12;
