@@ -561,17 +561,17 @@ public class PVP_FriendlyMatch : MonoBehaviour
 			
 			// The loaded character is a template; each slot gets its own copy so costumes can
 			// differ.
-			GameObject obj = (GameObject)Instantiate(loadChar.character.gameObject);
-			character = obj.GetComponent<Character>();
+			GameObject characterObject = (GameObject)Instantiate(loadChar.character.gameObject);
+			character = characterObject.GetComponent<Character>();
 
 			SkinnedMeshRenderer skinnedMeshRenderer = null;
-			for (int i = 0; i < obj.transform.childCount; i++)
+			for (int i = 0; i < characterObject.transform.childCount; i++)
 			{
-				Transform renderer = obj.transform.GetChild(i);
-				SkinnedMeshRenderer renderer2 = renderer.GetComponent<SkinnedMeshRenderer>();
-				if (renderer2 != null)
+				Transform child = characterObject.transform.GetChild(i);
+				SkinnedMeshRenderer meshRenderer = child.GetComponent<SkinnedMeshRenderer>();
+				if (meshRenderer != null)
 				{
-					skinnedMeshRenderer = renderer2;
+					skinnedMeshRenderer = meshRenderer;
 					break;
 				}
 			}

@@ -58,10 +58,10 @@ public class Panel_CommonChat : MonoBehaviour {
         if (spacket.m_Message.StartsWith("[CHAT]\t"))
         {
             Shared.eChatMsgType type = CommonDataCenter.m_userInfo.gameNick == spacket.m_Nickname ? Shared.eChatMsgType.SELF : Shared.eChatMsgType.OTHER_USER;
-            string text = spacket.m_Message.Split('\t')[1];
-            chatObject.addChatItemFromString(text, type);
+            string chatText = spacket.m_Message.Split('\t')[1];
+            chatObject.addChatItemFromString(chatText, type);
             if (recvChatMsgFunc != null)
-                recvChatMsgFunc(text, chatObject.getChatItemColorFromType(type));
+                recvChatMsgFunc(chatText, chatObject.getChatItemColorFromType(type));
         }
     }
 

@@ -322,7 +322,7 @@ public class Panel_MailBox : MonoBehaviour
 				#region //+text::선물하기는 아이템 카드뽑기가 있기 때문에 전체 받기 버튼을 처리하기 위해 카드뽑기 아이템인지 검사해야함
 				// The gift tab enables take-all only if at least one gift is a type that take-all
 				// credits. Other gifts, such as draw items, must be claimed one by one.
-				bool flag = false;
+				bool hasTakeAllGift = false;
 
 				for( int i = 0 ; i < mail_tap_items[eMailCategory.GIFT].Count ; i ++ )
 				{
@@ -337,13 +337,13 @@ public class Panel_MailBox : MonoBehaviour
 					if( type == eGlobal_ItemType.BUFF || type == eGlobal_ItemType.CASH || type == eGlobal_ItemType.GOLD ||
 					    type == eGlobal_ItemType.PLAY_TOKEN || type == eGlobal_ItemType.ENCHANT_STONE || type == eGlobal_ItemType.CLOTHE_PACK )
 					{
-						flag = true;
+						hasTakeAllGift = true;
 						break;
 					}
 				}
 				#endregion
 				
-				if( mail_tap_items[eMailCategory.GIFT].Count > 0 && flag )
+				if( mail_tap_items[eMailCategory.GIFT].Count > 0 && hasTakeAllGift )
 				{
 					Btn_GetAll.isEnabled = true;
 					Btn_GetAll.normalSprite = "bt_01";
