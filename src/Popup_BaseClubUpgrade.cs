@@ -575,12 +575,12 @@ public class Popup_BaseClubUpgrade : MonoBehaviour
 					logbody.UseCash = 0;
 
 					int stoneCost = 0;
-					for(int i2 = logbody.ItemLevelBefore ; i2 < logbody.ItemLevelAfter; ++i2)
+					for(int level = logbody.ItemLevelBefore ; level < logbody.ItemLevelAfter; ++level)
 					{
 						stoneCost += GetClubEnchantCost(
 							spacket.club_item_instance.item_index, 
 							targetBonusType, 
-							i2);
+							level);
 					}
 					logbody.UseStoneLv1 = stoneCost;
 					logbody.MyGold = CommonDataCenter.GetGOLD();

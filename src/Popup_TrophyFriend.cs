@@ -58,22 +58,22 @@ public class Popup_TrophyFriend : PopupAnimation
 		// items as there are buttons or this loop throws.
 		for(int i = 0; i < Btn_Items.Length; i++) 
 		{
-			ChargeInfo_GEM i1 = trophy_Items[i];
-			GameObject image1 = null;
+			ChargeInfo_GEM trophyInfo = trophy_Items[i];
+			GameObject itemImage = null;
 			if (BuildInfo.BUILD_TARGET == BuildInfoTarget.ios)
 			{
-			    image1 = CDNImageDrawer.instance.MakeChargeItemImageObject(i1.img, Btn_Items[i]);
+			    itemImage = CDNImageDrawer.instance.MakeChargeItemImageObject(trophyInfo.img, Btn_Items[i]);
 			}
             else
             {
-                image1 = CDNImageDrawer.instance.MakeChargeItemImageObject(i1.img, Btn_Items[i]);
+                itemImage = CDNImageDrawer.instance.MakeChargeItemImageObject(trophyInfo.img, Btn_Items[i]);
             }
 
 			// The hover and press tint starts disabled and is switched on by CheckButtonColor only
 			// once the item image has a texture.
 			UIButtonColor btnColor = Btn_Items[i].gameObject.AddComponent<UIButtonColor>();
 			if(btnColor != null) {
-				btnColor.tweenTarget = image1;
+				btnColor.tweenTarget = itemImage;
 				btnColor.hover = new Color(1f,1f,1f,0.7f);
 				btnColor.pressed = new Color(1f,1f,1f,0.7f);
 				btnColor.duration = 0.1f;
@@ -165,7 +165,7 @@ public class Popup_TrophyFriend : PopupAnimation
 	{
 		selectedItemIdx = item_idx;
 		
-		string text = Localization.Get("POPUP2_09");
+		string confirmFormat = Localization.Get("POPUP2_09");
 		ChargeInfo_GEM trophy = trophy_Items[selectedItemIdx];
 		
 		eMarketCode marketCode = eMarketCode.GOOGLE_PLAY;
@@ -179,7 +179,7 @@ public class Popup_TrophyFriend : PopupAnimation
 		}
 		
 		// The localized text takes the item name, price and unit as format arguments 0, 1 and 2.
-		PopupManager.ViewPopup2(string.Format(text, trophy.name, trophy.item_price[(int)marketCode], price_unit), CheckConditionAndBuyItem, null, PopupColorType.Blue);
+		PopupManager.ViewPopup2(string.Format(confirmFormat, trophy.name, trophy.item_price[(int)marketCode], price_unit), CheckConditionAndBuyItem, null, PopupColorType.Blue);
 	}
 	
 	public void OnBtn_BuyItem()

@@ -108,16 +108,16 @@ public class Popup_UserCharacterInfo : PopupAnimation {
 
         if (m_abcrCaddie != null && !m_abcrCaddieLoaded && m_abcrCaddie.isDone)
         {
-            GameObject obj = CaddieLoader.LoadCaddie(m_abcrCaddie, null);
-            obj.layer = LayerMask.NameToLayer("FriendsCharacter");
-            obj.transform.localPosition = new Vector3(-0.5f + fCameraPosX, 0.75f, 2.5f);
-            obj.transform.localEulerAngles = new Vector3(0, 180, 0);
-            for (int i = 0; i < obj.GetComponentsInChildren<Transform>(true).Length; i++)
+            GameObject caddieObject = CaddieLoader.LoadCaddie(m_abcrCaddie, null);
+            caddieObject.layer = LayerMask.NameToLayer("FriendsCharacter");
+            caddieObject.transform.localPosition = new Vector3(-0.5f + fCameraPosX, 0.75f, 2.5f);
+            caddieObject.transform.localEulerAngles = new Vector3(0, 180, 0);
+            for (int i = 0; i < caddieObject.GetComponentsInChildren<Transform>(true).Length; i++)
             {
-                obj.GetComponentsInChildren<Transform>(true)[i].gameObject.layer = LayerMask.NameToLayer("FriendsCharacter");
+                caddieObject.GetComponentsInChildren<Transform>(true)[i].gameObject.layer = LayerMask.NameToLayer("FriendsCharacter");
             }
 
-            m_caddie = obj.AddComponent<Caddie>();
+            m_caddie = caddieObject.AddComponent<Caddie>();
             // Reads m_packet, so the caddie bundle must finish loading while the packet is still
             // set; Clear sets it to null.
             m_caddie.caddie_index = m_packet.equip_caddie_inst.item_index;
@@ -242,10 +242,10 @@ public class Popup_UserCharacterInfo : PopupAnimation {
     public void SetELO(int rankPoint, int rank)
     {
         var idx = CommonDataCenter.GetGradeIndex(rankPoint, rank);
-        var str = 7 - idx;
+        var eloIndex = 7 - idx;
         Text_ELOpoint.text = rankPoint.ToString() + "P";
-        Text_ELOname.text = CommonDataCenter.eloName[str];
-        Sprite_ELOmark.spriteName = "li_0" + (str + 1);
+        Text_ELOname.text = CommonDataCenter.eloName[eloIndex];
+        Sprite_ELOmark.spriteName = "li_0" + (eloIndex + 1);
     }
 
     public void SetCharacter()
