@@ -128,19 +128,17 @@ public class PVP_StartButton : MonoBehaviour
         if (saleEvent != null)
         {
             // The fee is scaled by the sale percent and truncated, e.g. 15 tees at 70 gives 10.
-            float v0 = ((float)teeNum * saleEvent.m_SalePercent / 100f);
-            int v1 = (int)v0;
+            int saleTeeNum = (int)((float)teeNum * saleEvent.m_SalePercent / 100f);
 
-            label_TeeCount.text = string.Format("X {0:n0}", v1);
+            label_TeeCount.text = string.Format("X {0:n0}", saleTeeNum);
         }
         else
         {
             saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
             if (saleEvent != null)
             {
-                float v0 = ((float)teeNum * saleEvent.m_SalePercent / 100f);
-                int v1 = (int)v0;
-                label_TeeCount.text = string.Format("X {0:n0}", v1);
+                int saleTeeNum = (int)((float)teeNum * saleEvent.m_SalePercent / 100f);
+                label_TeeCount.text = string.Format("X {0:n0}", saleTeeNum);
             }
             else
             {
@@ -181,19 +179,17 @@ public class PVP_StartButton : MonoBehaviour
         saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.PLAY_TICKET);
         if (saleEvent != null)
         {
-            float v0 = ((float)goldNum * saleEvent.m_SalePercent / 100f);
-            int v1 = (int)v0;
+            int saleGoldNum = (int)((float)goldNum * saleEvent.m_SalePercent / 100f);
 
-            label_GoldCount.text = string.Format("{0:n0}", v1);
+            label_GoldCount.text = string.Format("{0:n0}", saleGoldNum);
         }
         else
         {
             saleEvent = CommonDataCenter.GetTicketEvent((int)TICKET_KIND.ALL_TICKET);
             if (saleEvent != null)
             {
-                float v0 = ((float)goldNum * saleEvent.m_SalePercent / 100f);
-                int v1 = (int)v0;
-                label_GoldCount.text = string.Format("{0:n0}", v1);
+                int saleGoldNum = (int)((float)goldNum * saleEvent.m_SalePercent / 100f);
+                label_GoldCount.text = string.Format("{0:n0}", saleGoldNum);
 
             }
             else
