@@ -51,7 +51,7 @@ public class Panel_DailyBonus : MonoBehaviour
     /// Wheel angle for each roulette slot, indexed by pickedRouletteSeq; a seq outside 0..9 throws
     /// in Init.
     /// </summary>
-    private readonly float[] temp   = new float[] { 17.5f, 54f, 89.5f, 126.5f, 161.5f, 198f, 234f, 270f, 306.5f, 341.5f };
+    private readonly float[] slotAngles = new float[] { 17.5f, 54f, 89.5f, 126.5f, 161.5f, 198f, 234f, 270f, 306.5f, 341.5f };
     private readonly string[] touchStrings = new string[] { "start", "stop" };
 
     private readonly string KEY_ROULETTE_PUSH_ID = "PUSH_ROULETTE_ID";
@@ -134,7 +134,7 @@ public class Panel_DailyBonus : MonoBehaviour
 		this.valueSettingIndex = 0;
 		
 		// The wheel rests at the last slot angle until a spin starts.
-		this.defaultRotation = new Vector3 (0f, 0f, this.temp [9]);
+		this.defaultRotation = new Vector3 (0f, 0f, this.slotAngles [9]);
 		this.rouletteObj.eulerAngles = this.defaultRotation;
 
 		this.rouletteTween = this.rouletteObj.GetComponent <TweenRotation> ();
@@ -381,7 +381,7 @@ public class Panel_DailyBonus : MonoBehaviour
 				// operand shown beside it.
 				this.finalBonusValue = socialData.finalAmount;
 				this.text_total_SUM.text = this.finalBonusValue.ToString();
-				this.decidedValue = temp[socialData.pickedRouletteSeq];
+				this.decidedValue = slotAngles[socialData.pickedRouletteSeq];
 				this.eventType = DailyBonusEvent.ValueSetting;
 			}
 		}
@@ -415,9 +415,9 @@ public class Panel_DailyBonus : MonoBehaviour
 			this.roulettIndex++;
 			// Stopping restarts the tween from the current angle so the wheel does not jump back
 			// to its start.
-			float temp = this.rouletteTween.gameObject.transform.localEulerAngles.z;
+			float currentAngle = this.rouletteTween.gameObject.transform.localEulerAngles.z;
 			this.rouletteTween.ResetToBeginning();
-			this.rouletteTween.from = new Vector3(0f, 0f, temp);
+			this.rouletteTween.from = new Vector3(0f, 0f, currentAngle);
 			// Two more full turns over 2 s with linear speed, ending on the same picked slot.
 			this.rouletteTween.to = new Vector3(0f, 0f, this.decidedValue + 720.0f);
 			this.rouletteTween.duration = 2.0f;
