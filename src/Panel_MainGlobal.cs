@@ -449,21 +449,21 @@ public class Panel_MainGlobal : MonoBehaviour
 				{
 					for (int i = 0; i < putter_bone.childCount; ++i)
 					{
-						GameObject o = putter_bone.GetChild(i).gameObject;
+						GameObject clubChild = putter_bone.GetChild(i).gameObject;
 
 						// Only one club model may be active under the putter bone. A child with
 						// the same name as the new club is kept and the new club is hidden; every
 						// other child is turned off.
-						if (o != GameObject_Club)
+						if (clubChild != GameObject_Club)
 						{
-							if (o.name == GameObject_Club.name)
+							if (clubChild.name == GameObject_Club.name)
 							{
 								isOtherObjectHasSameName = true;
-								o.SetActive(true);
+								clubChild.SetActive(true);
 							}
 							else
 							{
-								o.SetActive(false);
+								clubChild.SetActive(false);
 							}
 						}
 					}
@@ -818,9 +818,8 @@ public class Panel_MainGlobal : MonoBehaviour
 					PacketManager.Instance.SendErrorReport(spacket.error_info);
 				}
 			}
-			catch (Exception e)
+			catch (Exception ex)
 			{
-				Exception ex = e;
 				// Only the top frame of the exception is sent in the error report.
 				StackTrace st = new StackTrace(ex, true);
 				StackFrame frame = st.GetFrame(0);
