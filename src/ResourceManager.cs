@@ -119,8 +119,8 @@ public class ResourceManager : MonoBehaviour
 
     public static bool IsHaveDownloadItem()
 	{
-		var itemList = Global_BallItemTable.GetAllInfos();
-		foreach( var itemInfo in itemList )
+		var ballInfos = Global_BallItemTable.GetAllInfos();
+		foreach( var itemInfo in ballInfos )
 		{
 			if( !ShopProductTable.CheckSalesItem( itemInfo.Key ) ) continue;
 
@@ -128,16 +128,16 @@ public class ResourceManager : MonoBehaviour
 				return true;
 		}
 
-		var itemList2 = Global_ClothesItemTable.GetAllItemInfo();
-		foreach( var itemInfo in itemList2 )
+		var clothesInfos = Global_ClothesItemTable.GetAllItemInfo();
+		foreach( var itemInfo in clothesInfos )
 		{
 			if( !ShopProductTable.CheckSalesItem( itemInfo.Key ) ) continue;
 
 			if( !RequestVersionMatch(itemInfo.Key) )
 				return true;
 		}
-		var itemList3 = CharacterTable.GetAllInfos();
-		foreach( var itemInfo in itemList3 )
+		var characterInfos = CharacterTable.GetAllInfos();
+		foreach( var itemInfo in characterInfos )
 		{
 			if( !ShopProductTable.CheckSalesItem( itemInfo.Key ) ) continue;
 
