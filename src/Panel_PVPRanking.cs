@@ -172,21 +172,21 @@ public class Panel_PVPRanking : MonoBehaviour {
 	{
 		isPacketSend = true;
 		
-		CS_GetRanking p = new CS_GetRanking();
+		CS_GetRanking packet = new CS_GetRanking();
 		
-		p.rankType = type;
+		packet.rankType = type;
 		// The category is only sent for GLOBAL (the tab with categories), so other tabs always receive their default
 		// category from the server.
 		if(type == Shared.RankType.GLOBAL)
 		{
-			p.rankSubType = this.currentRankSubType;
+			packet.rankSubType = this.currentRankSubType;
 		}
 		else if(type  == Shared.RankType.FACEBOOK)
 		{
-			p.friendsNicknames = CommonDataCenter.m_userInfo.gameNick;
+			packet.friendsNicknames = CommonDataCenter.m_userInfo.gameNick;
 		}
 		
-		string json = JsonMapper.ToPacketJson(p, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
+		string json = JsonMapper.ToPacketJson(packet, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 		PacketManager.Instance.SendMsgAndWaitResponse(
 			GameServerInfo.ServerAddress + "RANKING/GetRanking.aspx", 
 			json
