@@ -933,7 +933,7 @@ public class SceneChanger : MonoBehaviour
 			var responseFriendInfoListPacket = JsonMapper.ToPacketObject<SC_GetFriendInfoList>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 			CommonDataCenter.m_FriendInfoList = responseFriendInfoListPacket;
 
-			if ((int)responseFriendInfoListPacket.error_info.error_code != 0)
+			if (responseFriendInfoListPacket.error_info.error_code != 0)
 			{
 				PacketManager.Instance.SendErrorReport(responseFriendInfoListPacket.error_info);
 			}

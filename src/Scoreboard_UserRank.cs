@@ -186,7 +186,7 @@ public class Scoreboard_UserRank : MonoBehaviour {
 		productionTime = 0.35f;
 		// Later rows animate a bit faster: index 0 gives 0.39s, index 1 gives 0.34s, and larger
 		// indexes approach 0.29s.
-		productionTime -= 0.06f - (0.1f / (float)(index + 1));
+		productionTime -= 0.06f - (0.1f / (index + 1));
 		
 		for(int i = 0 ; i < productionList.Count ; i++)
 			productionList[i].duration = productionTime;

@@ -545,7 +545,7 @@ public class ShopCostume_Enchant : MonoBehaviour
 
         target_costume_seq = item_seq;
         Global_ClothesItemEnchantInfo info = NSUtils.GetEnchantInfo(inventoryItem.info.clothes_type_cd, inventoryItem.info.grade_cd,
-            (int)inventoryItem.instance.enchant_level);
+            inventoryItem.instance.enchant_level);
 
         Global_ClothesItemEnchantInfo targetInfo = NSUtils.GetNextEnchantInfo(
                     inventoryItem.info.clothes_type_cd,
@@ -589,7 +589,7 @@ public class ShopCostume_Enchant : MonoBehaviour
         Global_ClothesItemEnchantInfo info = NSUtils.GetEnchantInfo(
                                                 inventoryItem.info.clothes_type_cd,
                                                 inventoryItem.info.grade_cd,
-                                                (int)inventoryItem.instance.enchant_level);
+                                                inventoryItem.instance.enchant_level);
 
         if (info == null)
         {
@@ -657,19 +657,19 @@ public class ShopCostume_Enchant : MonoBehaviour
         Global_ClothesItemEnchantInfo info = NSUtils.GetEnchantInfo(
                                                 inventoryItem.info.clothes_type_cd,
                                                 inventoryItem.info.grade_cd,
-                                                (int)inventoryItem.instance.enchant_level);
+                                                inventoryItem.instance.enchant_level);
 
         if (info != null)
         {
             // accExp is computed but not used below.
             Int64 accExp = inventoryItem.instance.current_exp + info.accumulate_exp;
 
-            this.after_exp = (int)inventoryItem.instance.current_exp;
-            this.current_exp = (int)inventoryItem.instance.current_exp;
+            this.after_exp = inventoryItem.instance.current_exp;
+            this.current_exp = inventoryItem.instance.current_exp;
             this.material_exp = 0;
 
-            this.EnchantExp.SetCurrentExp((int)inventoryItem.instance.current_exp, info.need_exp);
-            this.EnchantExp.SetNextExp((int)inventoryItem.instance.current_exp, info.need_exp);
+            this.EnchantExp.SetCurrentExp(inventoryItem.instance.current_exp, info.need_exp);
+            this.EnchantExp.SetNextExp(inventoryItem.instance.current_exp, info.need_exp);
             this.GradeChange.SetGrade(inventoryItem.info, info, info);
 
             this.EnchantMaterialList.Reset();
@@ -690,7 +690,7 @@ public class ShopCostume_Enchant : MonoBehaviour
         var targetEnchantInfo = NSUtils.GetEnchantInfo(
             targetInventoryItem.info.clothes_type_cd,
             targetInventoryItem.info.grade_cd,
-            (int)targetInventoryItem.instance.enchant_level);
+            targetInventoryItem.instance.enchant_level);
 
         this.GradeUp = 0;
         Int64 exp = 0;
@@ -707,7 +707,7 @@ public class ShopCostume_Enchant : MonoBehaviour
             Global_ClothesItemEnchantInfo materialEnchantInfo = NSUtils.GetEnchantInfo(
                 materialInventoryItem.info.clothes_type_cd,
                 materialInventoryItem.info.grade_cd,
-                (int)materialInventoryItem.instance.enchant_level);
+                materialInventoryItem.instance.enchant_level);
 
             exp += materialEnchantInfo.material_exp;
             price += materialEnchantInfo.material_add_cost;
@@ -720,7 +720,7 @@ public class ShopCostume_Enchant : MonoBehaviour
         // level, plus progress in it, plus material experience. Example: accumulate_exp 300,
         // current_exp 40 and materials 90 give temp1 340 and temp2 430, and the level found for
         // 430 is the predicted result.
-        Int64 beforeCost = (Int64)targetEnchantInfo.accumulate_exp;
+        Int64 beforeCost = targetEnchantInfo.accumulate_exp;
         Int64 beforeExp = targetInventoryItem.instance.current_exp;
         Int64 temp1 = beforeCost + beforeExp;
         Int64 temp2 = exp + temp1;
@@ -759,7 +759,7 @@ public class ShopCostume_Enchant : MonoBehaviour
         else
         {
             // INFO : 2단계 이상 강화시 처리             
-            this.EnchantExp.SetCurrentExp((int)0, targetEnchantInfo2.need_exp);
+            this.EnchantExp.SetCurrentExp(0, targetEnchantInfo2.need_exp);
             this.EnchantExp.SetNextExp((int)(temp2 - targetEnchantInfo2.accumulate_exp), targetEnchantInfo2.need_exp);
             this.EnchantExp.SetMaterialExp((int)exp);
         }
@@ -1171,7 +1171,7 @@ public class ShopCostume_Enchant : MonoBehaviour
                 info.grade_cd,
                 1);
 
-            after_exp += (int)materialEnchantInfo.material_exp;
+            after_exp += materialEnchantInfo.material_exp;
             price += materialEnchantInfo.material_add_cost;
 
         }

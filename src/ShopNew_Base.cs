@@ -106,7 +106,7 @@ abstract public class ShopNew_Base : MonoBehaviour
     static public void RepreshShopNew()
     {
         UIPanel panel = PanelManager.GetPanel( "Shop_Package" );
-        if ( (UnityEngine.Object)panel != null )
+        if ( panel != null )
         {
             Panel_ShopNew panelShopNew = panel.GetComponent<Panel_ShopNew>();
             if ( panelShopNew != null )

@@ -30,9 +30,9 @@ public class Slot_AllClear : MonoBehaviour
 
 		// If the licence has no missions, this divides by zero. The float fill becomes NaN, and
 		// the percentage becomes an undefined int cast.
-		Slider_Star.fillAmount = (float)clear_mission / (float)total_mission;
+		Slider_Star.fillAmount = clear_mission / (float)total_mission;
 
-		int clearPercent = (int)(((float)clear_mission / (float)total_mission) * 100.0f);
+		int clearPercent = (int)((clear_mission / (float)total_mission) * 100.0f);
 		Text_ClearPercent.text = string.Format("{0:D} %", clearPercent);
 
 		// Example: 9 of 12 missions gives a fill of 0.75 and 75 %. The reward can be claimed only

@@ -58,7 +58,7 @@ public class Slot_ClubList : MonoBehaviour {
         for (int i = 0; i < targetItem.instance.option_cd.Count; i++)
         {
             Shared.eEnchantBonusType option_cd = (Shared.eEnchantBonusType)targetItem.instance.option_cd[i];
-            int option_lv = (int)targetItem.instance.option_lv[i];
+            int option_lv = targetItem.instance.option_lv[i];
             clubBonusValueDic.Add(option_cd, option_lv);
         }
 

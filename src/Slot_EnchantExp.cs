@@ -24,12 +24,12 @@ public class Slot_EnchantExp : MonoBehaviour
         curNeedExp = needExp;
         // A needExp of 0 gives a division by zero in float, so the slider gets an infinite or NaN
         // value.
-        Slider_CurrentExp.value = (float)exp / (float)needExp;
+        Slider_CurrentExp.value = exp / (float)needExp;
         Text_Exp.text = string.Format("{0} / {1}", exp, needExp);
     }
     public void SetNextExp(int exp, int needExp)
     {
-        Slider_NextExp.value = (float)exp / (float)needExp;
+        Slider_NextExp.value = exp / (float)needExp;
     }
 
     /// <summary>

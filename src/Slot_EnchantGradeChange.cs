@@ -56,7 +56,7 @@ public class Slot_EnchantGradeChange : MonoBehaviour
             info.init_control,
         };
 
-        Shared.Global_ClothesItemEnchantPatternInfo paramInfo = Shared.Global_ClothesItemEnchantPatternTable.GetInfo(info.enchant_pattern_index, (int)enchant.enchant_level);
+        Shared.Global_ClothesItemEnchantPatternInfo paramInfo = Shared.Global_ClothesItemEnchantPatternTable.GetInfo(info.enchant_pattern_index, enchant.enchant_level);
         if (paramInfo != null)
         {
             retArray[(int)Shared.eAbility.POWER] += paramInfo.acc_inc_power;

@@ -30,7 +30,7 @@ public class Sprite_SkillPointUp : MonoBehaviour {
 	public void SetActiveSkillPoint(bool active){
 		// Every sprite in Sprite_SkillPoint must be assigned, otherwise the loop throws when it
 		// reaches a null entry.
-		for(int i = 0; i <(int)Sprite_SkillPoint.Length; i++) {
+		for(int i = 0; i <Sprite_SkillPoint.Length; i++) {
             Sprite_SkillPoint[i].enabled = active;
 		}
 		

@@ -97,7 +97,7 @@ public class StageGlobal_HoleItem : MonoBehaviour
 
             int count = map_down_list.Count;
             // Example: 10 maps with 4 still queued gives 1 - 4/10 = 0.6, shown as 60%.
-            float percent = 1 - (float)count / (float)map_num;
+            float percent = 1 - count / (float)map_num;
 
             label_Percent.text = (int)(percent * 100) + "%";
             sprite_Gauge.value = percent;
@@ -222,7 +222,7 @@ public class StageGlobal_HoleItem : MonoBehaviour
                     int count = map_down_list.Count;
                     // If map_num is zero, float division gives NaN or infinity here rather than an
                     // exception.
-                    float percent = 1 - (float)count / (float)map_num;
+                    float percent = 1 - count / (float)map_num;
 
                     sprite_Gauge.value = percent;
                     label_Percent.text = (int)(percent * 100) + "%";
@@ -305,7 +305,7 @@ public class StageGlobal_HoleItem : MonoBehaviour
 
         // With zero total stars this divides by zero and gives NaN or infinity instead of
         // throwing.
-        sprite_star2.fillAmount = (float)aquired_star / (float)whole_star;
+        sprite_star2.fillAmount = aquired_star / (float)whole_star;
 
         // The completion effect appears only at an exact fill of 1, meaning every star was earned.
         if (sprite_star2.fillAmount == 1 && start_EF != null)

@@ -110,7 +110,7 @@ public class StageGlobal_HoleItemNew : MonoBehaviour
             }
             else
             {
-                sprite_desc.spriteName = desc_name[(int)l_info.difficulty];
+                sprite_desc.spriteName = desc_name[l_info.difficulty];
                 tween_position.enabled = false;
             }
 
@@ -223,8 +223,8 @@ public class StageGlobal_HoleItemNew : MonoBehaviour
         }
 
         // Example: 3 of 8 missions cleared gives 37%, cast down from 37.5.
-        label_Progress.text = string.Format("{0}%", (int)((float)aquired_star / (float)whole_star * 100));
-        sprite_stargauge.fillAmount = (float)aquired_star / (float)whole_star;
+        label_Progress.text = string.Format("{0}%", (int)(aquired_star / (float)whole_star * 100));
+        sprite_stargauge.fillAmount = aquired_star / (float)whole_star;
 
         if (sprite_stargauge.fillAmount == 1 && start_EF != null)
         {

@@ -286,7 +286,7 @@ public class StageGlobal_Main : MonoBehaviour {
 					PacketManager.Instance.ShowMemcachedErrorPopup();
 					yield break;
 				}
-				else if((int)spacket.error_info.error_code == 0)
+				else if(spacket.error_info.error_code == 0)
 				{
 					UIPanel mailPanel = PanelManager.GetPanel("Panel_MailBox");
 					if(mailPanel != null)
@@ -461,7 +461,7 @@ public class StageGlobal_Main : MonoBehaviour {
 				sprite.spriteName = "map_line02";
 				// For example, with 10 holes and the last enterable line at i=6, limit_value is
 				// 0.6.
-				limit_value = (float)i/ (float)item_list.Count;
+				limit_value = i/ (float)item_list.Count;
 			}
 			else
 			{

@@ -721,7 +721,7 @@ public class StageModeProcessor : ModeProcessor
 	public override void SendCS_GetFriendInfoList()
 	{
 		CS_GetFriendInfoList gamein_packet = new CS_GetFriendInfoList();
-		gamein_packet.channeling_type = (byte)1;
+		gamein_packet.channeling_type = 1;
 		bool isServerSend = true;
 
         // 친구 정보를 일정 시간안에 요청 한 경우에는 서버에 패킷을 보내지 않도록 수정. 

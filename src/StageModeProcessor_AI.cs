@@ -67,7 +67,7 @@ public class StageModeProcessor_AI : ModeProcessor_AI
 		
         // A non-success server code stops setup before instance data is filled in; PacketResult[0]
         // = -1 marks the failure for the caller.
-        if ((eErrorCode)stagemodeData.error_info.error_code != eErrorCode.ERR_SUCCEED)
+        if (stagemodeData.error_info.error_code != eErrorCode.ERR_SUCCEED)
         {
             GameManager_AI.instance.PacketResult[0] = -1;
             return;
@@ -522,7 +522,7 @@ public class StageModeProcessor_AI : ModeProcessor_AI
         stagePacket.packet_sequence++;
 
         PopupManager.ViewPopup1(Localization.Get("ERR_NOT_IMPLEMENT"),
-        (System.Action)null,
+        null,
         PopupColorType.Blue,
         false
         );

@@ -78,19 +78,19 @@ public class StatBox : MonoBehaviour
         // example, power 7 with maxStat 5 fills to 1.0.
         if (0 < Slider_Gage.Length && Slider_Gage[0] != null)
         {
-            Slider_Gage[0].value = Mathf.Min(1.0f, ((float)power / maxStat));
+            Slider_Gage[0].value = Mathf.Min(1.0f, (power / maxStat));
         }
         if (1 < Slider_Gage.Length && Slider_Gage[1] != null)
         {
-            Slider_Gage[1].value = Mathf.Min(1.0f, ((float)mental / maxStat));
+            Slider_Gage[1].value = Mathf.Min(1.0f, (mental / maxStat));
         }
         if (2 < Slider_Gage.Length && Slider_Gage[2] != null)
         {
-            Slider_Gage[2].value = Mathf.Min(1.0f, ((float)impact / maxStat));
+            Slider_Gage[2].value = Mathf.Min(1.0f, (impact / maxStat));
         }
         if (3 < Slider_Gage.Length && Slider_Gage[3] != null)
         {
-            Slider_Gage[3].value = Mathf.Min(1.0f, ((float)control / maxStat));
+            Slider_Gage[3].value = Mathf.Min(1.0f, (control / maxStat));
         }
     }
 

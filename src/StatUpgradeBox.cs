@@ -123,8 +123,8 @@ public class StatUpgradeBox : MonoBehaviour
 
         // maxLevel must be nonzero. With zero, the float division gives NaN or Infinity for the
         // slider. Example: level 3 of 10 gives 0.3.
-        Slider_CurrentStat.value = (float)currentLevel / (float)maxLevel;
-        Slider_FutureStat.value = (float)futureLevel / (float)maxLevel;
+        Slider_CurrentStat.value = currentLevel / (float)maxLevel;
+        Slider_FutureStat.value = futureLevel / (float)maxLevel;
     }
 
 	public void SetEnchantCost(string cost) {

@@ -247,7 +247,7 @@ public class StoryScriptUI : MonoBehaviour
             { 
 				obj.Value.SetActive(true);
 				// 캐릭터를 뒤집음.
-				UITexture texture = (UITexture)obj.Value.GetComponentInChildren<UITexture>();
+				UITexture texture = obj.Value.GetComponentInChildren<UITexture>();
 				if(texture != null)
 				{
 					if ( isFlip )

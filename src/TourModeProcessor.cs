@@ -83,7 +83,7 @@ public class TourModeProcessor: ModeProcessor
 
 		// This runs even when m_tour_info is null, in which case m_map_info may still be null
 		// here.
-		GameManager.instance.m_ThemeSound = (int)(m_map_info.themeCode / 10000) % 11;
+		GameManager.instance.m_ThemeSound = (m_map_info.themeCode / 10000) % 11;
 
 		GameManager.gameIndex					= CommonDataCenter.m_TourModeData.game_idx;
 		puttingInfo = null;
@@ -203,9 +203,9 @@ public class TourModeProcessor: ModeProcessor
 			string ground_tag = string.Empty;
 
 			//使われているデータをスタートポジションにする
-			if(m_map_info.puttingInfo.ContainsKey((int)putting_num))
+			if(m_map_info.puttingInfo.ContainsKey(putting_num))
 			{
-				puttingInfo = m_map_info.puttingInfo[(int)putting_num];
+				puttingInfo = m_map_info.puttingInfo[putting_num];
 			}
 
 			start_pos		= Ground.IntersectPoint( puttingInfo.startPosX, puttingInfo.startPosZ, out ground_tag );
@@ -249,7 +249,7 @@ public class TourModeProcessor: ModeProcessor
 
 			// Only isNextStep decides between resetting to the configured start and continuing
 			// from the last shot.
-			puttingInfo = m_map_info.puttingInfo[(int)putting_num];
+			puttingInfo = m_map_info.puttingInfo[putting_num];
 			if (isNextStep)
 			{
 				putting_limit_shot = 1;

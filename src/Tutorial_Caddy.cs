@@ -125,10 +125,10 @@ public class Tutorial_Caddy : MonoBehaviour
 			{
 				this.cur_Caddy.gameObject.SetActive(false);
 			}
-			this.cur_Caddy = this.obCaddy[(int)this.cur_type];
+			this.cur_Caddy = this.obCaddy[this.cur_type];
 			this.cur_Caddy.gameObject.SetActive(true);
-			this.cur_sprite = this.sprite_caddy[(int)this.cur_type];
-			this.cur_label = this.label_text[(int)this.cur_type];
+			this.cur_sprite = this.sprite_caddy[this.cur_type];
+			this.cur_label = this.label_text[this.cur_type];
 		}
 		int caddieCode = CommonDataCenter.m_userInfo.caddieCode;
 		int character = globalStageUnitScript.character;
@@ -154,7 +154,7 @@ public class Tutorial_Caddy : MonoBehaviour
 	{
 		// script_seq passes the last key by one when done, since keys start at 1: with 5 lines it
 		// finishes at 6.
-		return this.script_list == null || this.script_list.script.Count + 1 == (int)this.script_seq;
+		return this.script_list == null || this.script_list.script.Count + 1 == this.script_seq;
 	}
 
 	public void Hide()

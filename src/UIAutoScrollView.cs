@@ -31,7 +31,7 @@ public class UIAutoScrollView : UIScrollView {
 		
 		// The clip offset is shifted against the jump so the visible area keeps up with the moved
 		// content.
-		Vector3		displacement = (Vector3)startOffsetVec - pos;
+		Vector3		displacement = startOffsetVec - pos;
 			
 		Vector2 co = mPanel.clipOffset;
 		co.x -= displacement.x;

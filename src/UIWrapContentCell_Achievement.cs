@@ -62,7 +62,7 @@ public class UIWrapContentCell_Achievement : MonoBehaviour {
         Label_Description.text = Localization.Get(targetInfo.description);
         // A goalCount of 0 yields Infinity or NaN in float division rather than an exception. The
         // Min call caps overshoot at a full bar.
-        Slider_Gauge.value = Mathf.Min(1.0f, (float)targetInfo.progressCount / (float)targetInfo.goalCount);
+        Slider_Gauge.value = Mathf.Min(1.0f, targetInfo.progressCount / (float)targetInfo.goalCount);
         Label_ProgressCount.text = string.Format("[FEF100]{0}[-] / {1}", targetInfo.progressCount.ToString(), targetInfo.goalCount.ToString());
 
         // The cast uses the raw reward index, while the response handlers map it through

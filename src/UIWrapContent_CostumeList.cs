@@ -37,13 +37,13 @@ public class UIWrapContent_CostumeList : UIWrapContent {
 		Dictionary<int,Global_ClothesItemInfo> staticClothesItemTable = Global_ClothesItemTable.GetAllItemInfo();
         foreach(Global_ClothesItemInfo item in staticClothesItemTable.Values)
         {
-			if( !Dic_InvenToType.ContainsKey( (int)item.clothes_type_cd ) ) Dic_InvenToType.Add( (int)item.clothes_type_cd , new List<Global_ClothesItemInfo>() );	
+			if( !Dic_InvenToType.ContainsKey( item.clothes_type_cd ) ) Dic_InvenToType.Add( item.clothes_type_cd , new List<Global_ClothesItemInfo>() );	
 
 			// Only items with a positive list_up_weight whose gender differs from the character
 			// index's last digit are listed; an item goes to its own type list and to list 0.
 			if(item.list_up_weight>0 && CommonDataCenter.m_currentCharacterInstance.character.index%10 != item.gender)
 			{
-				Dic_InvenToType[ (int)item.clothes_type_cd ].Add(item);
+				Dic_InvenToType[ item.clothes_type_cd ].Add(item);
 				Dic_InvenToType[ 0 ].Add(item);
 			}
 		}

@@ -151,11 +151,11 @@ public class UIWrapContent_CostumeManage : UIWrapContent
 			// Costumes with no enchant pattern are left out.
 			if(item.info.enchant_pattern_index == 0) continue;
 
-			if( Dic_InvenToType.ContainsKey((int)item.info.clothes_type_cd)==false)
+			if( Dic_InvenToType.ContainsKey(item.info.clothes_type_cd)==false)
 			{
-				Dic_InvenToType.Add((int)item.info.clothes_type_cd, new List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>>());
+				Dic_InvenToType.Add(item.info.clothes_type_cd, new List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>>());
 			}
-			Dic_InvenToType[(int)item.info.clothes_type_cd].Add(item);
+			Dic_InvenToType[item.info.clothes_type_cd].Add(item);
 			Dic_InvenToType[0].Add(item);
 		}
 

@@ -127,7 +127,7 @@ public class UserResourceRequest_AI
                             ResourceLoadStatus status = clubStatusList[k];
                             // Duplicate check on skin plus detail kind, so two items of the same
                             // kind request the resource only once.
-                            if (status.index == skin_index && (int)status.type == info.club_detail_kind_cd)
+                            if (status.index == skin_index && status.type == info.club_detail_kind_cd)
                             {
                                 isExisting = true;
                                 break;

@@ -110,7 +110,7 @@ public class WarpIn : Flying_Object {
                     // less the ball keeps its old velocity.
                     if (warpOut.sub_type > 0)
                     {
-                        other.rigidbody.velocity = (float)warpOut.sub_type * warpOut.transform.forward;
+                        other.rigidbody.velocity = warpOut.sub_type * warpOut.transform.forward;
                     }
                 }
             }

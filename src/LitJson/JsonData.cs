@@ -178,7 +178,7 @@ namespace LitJson
 		{
 			switch (type)
 			{
-				case JsonType.None: writer.Write((string)null); break;
+				case JsonType.None: writer.Write(null); break;
 				case JsonType.String: writer.Write(inst_string); break;
 				case JsonType.Int:
 				case JsonType.Long: writer.Write(inst_long); break;
@@ -205,7 +205,7 @@ namespace LitJson
 		private static void WriteItem(JsonWriter writer, JsonData item)
 		{
 			if (item == null)
-				writer.Write((string)null);
+				writer.Write(null);
 			else
 				item.WriteTo(writer);
 		}

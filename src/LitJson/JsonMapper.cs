@@ -136,7 +136,7 @@ namespace LitJson
 			if (depth > MAX_DEPTH)
 				throw new JsonException("Max allowed object depth reached while trying to export from type " + obj.GetType());
 
-			if (obj == null) { writer.Write((string)null); return; }
+			if (obj == null) { writer.Write(null); return; }
 
 			if (obj is JsonData) { ((JsonData)obj).WriteTo(writer); return; }
 			if (obj is string) { writer.Write((string)obj); return; }
@@ -308,7 +308,7 @@ namespace LitJson
 
 		private static object ReadNumber(JsonData data, Type type)
 		{
-			object number = data.IsDouble ? (object)(double)data : (object)(long)data;
+			object number = data.IsDouble ? (double)data : (object)(long)data;
 			if (type.IsEnum)
 				return Enum.ToObject(type, Convert.ChangeType(number, Enum.GetUnderlyingType(type), CultureInfo.InvariantCulture));
 			if (type == typeof(string))

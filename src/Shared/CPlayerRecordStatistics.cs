@@ -143,11 +143,11 @@ namespace Shared
         /// </summary>
         public void Set(StatisticsCode cd, float val) {
             switch (cd) {
-            case StatisticsCode.LONGEST_DRIVE_DIST:		longest_drive_dist = (float)val;	break;
-            case StatisticsCode.LONGEST_CHIPIN_DIST:	longest_chipin_dist = (float)val;	break;
-            case StatisticsCode.LONGEST_PUTT_DIST:		longest_putt_dist = (float)val;		break;
+            case StatisticsCode.LONGEST_DRIVE_DIST:		longest_drive_dist = val;	break;
+            case StatisticsCode.LONGEST_CHIPIN_DIST:	longest_chipin_dist = val;	break;
+            case StatisticsCode.LONGEST_PUTT_DIST:		longest_putt_dist = val;		break;
 
-            case StatisticsCode.SUM_TEESHOT_DIST:		teeshot_dist = (float)val;			break;
+            case StatisticsCode.SUM_TEESHOT_DIST:		teeshot_dist = val;			break;
             case StatisticsCode.SUM_TEESHOT_CNT:		teeshot_cnt = (int)val;				break;
             case StatisticsCode.SUM_PARSAVE_CNT:		parsave_cnt = (int)val;				break;
             case StatisticsCode.SUM_PARBREAK_CNT:		parbreak_cnt = (int)val;			break;

@@ -370,7 +370,7 @@ namespace Shared
         /// </summary>
         public void Init()
         {
-            this.m_ShotCount = (byte)1;
+            this.m_ShotCount = 1;
             this.m_HoleScore = 0;
             this.m_SumGainExp = 0;
             this.m_SumGainGold = 0;

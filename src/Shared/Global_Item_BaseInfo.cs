@@ -57,7 +57,7 @@ namespace Shared
 
 			for (int i = 0;i < option_lv.Count;i++)
 			{
-				int lv = (int)option_lv[i];
+				int lv = option_lv[i];
 				level += lv;
 			}
 
@@ -113,7 +113,7 @@ namespace Shared
 			for(int i = 0; i < option_cd.Count; i++)
 			{
 				eEnchantBonusType type = (eEnchantBonusType)option_cd[i];
-				int level = (int)option_lv[i];
+				int level = option_lv[i];
 				enchantLevelDict.Add(type, level);
 			}
 
@@ -298,7 +298,7 @@ namespace Shared
 			
 			// Enchant values are accumulated totals for the given level, so they are added once on
 			// top of the initial stats.
-			Global_ClothesItemEnchantPatternInfo enchantInfo = Global_ClothesItemEnchantPatternTable.GetInfo(baseInfo.enchant_pattern_index, (int)enchant_level);
+			Global_ClothesItemEnchantPatternInfo enchantInfo = Global_ClothesItemEnchantPatternTable.GetInfo(baseInfo.enchant_pattern_index, enchant_level);
 			
 			if (enchantInfo != null)
 			{

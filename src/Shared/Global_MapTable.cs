@@ -420,7 +420,7 @@ namespace Shared
                             info.puttingInfo = new Dictionary<int, StageModeCoursePutting>();
 
                         // A repeated putting number for the same map throws on Add.
-                        info.puttingInfo.Add((int)pt.putting_number, pt);
+                        info.puttingInfo.Add(pt.putting_number, pt);
                     }
                 }
             }
@@ -464,7 +464,7 @@ namespace Shared
                             info.stepByInfo = new Dictionary<int, StageModeCourseStepBy>();
 
                         // A repeated step number for the same map throws on Add.
-                        info.stepByInfo.Add((int)sb.step_number, sb);
+                        info.stepByInfo.Add(sb.step_number, sb);
                     }
                 }
             }

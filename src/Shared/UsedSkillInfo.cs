@@ -20,7 +20,7 @@ namespace Shared
 			OccurInGameEventInfo eventInfo = null;
 
 			// eventType is cast to eInGameEvent; only the seven cases below build a subclass.
-			switch ((eInGameEvent)baseEvent.eventType)
+			switch (baseEvent.eventType)
 			{
 				case eInGameEvent.BONNIE_USE_SKILL:			// 보니 스킬 사용
 					eventInfo = new BonnieUseSkillEvent(baseEvent);
