@@ -68,18 +68,18 @@ public class UIWrapContent_Friend : UIWrapContent
     }
 
     protected virtual void SetListItem(GameObject go, int wrapIndex, int realIndex) {
-        int num = Mathf.Abs(realIndex);
-        if ((num < 0) || (num >= friendInfosList.Count)) {
+        int dataIndex = Mathf.Abs(realIndex);
+        if ((dataIndex < 0) || (dataIndex >= friendInfosList.Count)) {
             // Rows past the end of the data, such as the extra slot at index Count, are hidden.
             go.SetActive(false);
         }
         else {
             go.SetActive(true);
-            Slot_FriendBase component = go.GetComponent<Slot_FriendBase>();
-            if (component == null) {
+            Slot_FriendBase slot = go.GetComponent<Slot_FriendBase>();
+            if (slot == null) {
                 return;
             }
-            component.SetCellInfoFromSeq(friendInfosList[num]);
+            slot.SetCellInfoFromSeq(friendInfosList[dataIndex]);
         }
     }
 }

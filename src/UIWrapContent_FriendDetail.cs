@@ -63,17 +63,17 @@ public class UIWrapContent_FriendDetail : UIWrapContent
     }
 
     protected virtual void SetListItem(GameObject go, int wrapIndex, int realIndex) {
-        int num = Mathf.Abs(realIndex);
-        if ((num < 0) || (num >= friendInfosList.Count)) {
+        int dataIndex = Mathf.Abs(realIndex);
+        if ((dataIndex < 0) || (dataIndex >= friendInfosList.Count)) {
             go.SetActive(false);
         }
         else {
             go.SetActive(true);
-            Slot_FriendList component = go.GetComponent<Slot_FriendList>();
-            if (component == null) {
+            Slot_FriendList slot = go.GetComponent<Slot_FriendList>();
+            if (slot == null) {
                 return;
             }
-            component.SetCellInfoFromSeq(friendInfosList[num]);
+            slot.SetCellInfoFromSeq(friendInfosList[dataIndex]);
         }
     }
 }
