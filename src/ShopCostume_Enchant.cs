@@ -693,7 +693,7 @@ public class ShopCostume_Enchant : MonoBehaviour
             targetInventoryItem.instance.enchant_level);
 
         this.GradeUp = 0;
-        Int64 exp = 0;
+        Int64 materialExpSum = 0;
         int price = 0;
 
         for (int i = 0; i < this.material_costume_seq.Count; i++)
@@ -709,7 +709,7 @@ public class ShopCostume_Enchant : MonoBehaviour
                 materialInventoryItem.info.grade_cd,
                 materialInventoryItem.instance.enchant_level);
 
-            exp += materialEnchantInfo.material_exp;
+            materialExpSum += materialEnchantInfo.material_exp;
             price += materialEnchantInfo.material_add_cost;
         }
 
@@ -718,50 +718,50 @@ public class ShopCostume_Enchant : MonoBehaviour
 
         // The preview works on total accumulated experience: experience to reach the current
         // level, plus progress in it, plus material experience. Example: accumulate_exp 300,
-        // current_exp 40 and materials 90 give temp1 340 and temp2 430, and the level found for
+        // current_exp 40 and materials 90 give currentTotalExp 340 and afterTotalExp 430, and the level found for
         // 430 is the predicted result.
-        Int64 beforeCost = targetEnchantInfo.accumulate_exp;
+        Int64 levelStartExp = targetEnchantInfo.accumulate_exp;
         Int64 beforeExp = targetInventoryItem.instance.current_exp;
-        Int64 temp1 = beforeCost + beforeExp;
-        Int64 temp2 = exp + temp1;
+        Int64 currentTotalExp = levelStartExp + beforeExp;
+        Int64 afterTotalExp = materialExpSum + currentTotalExp;
 
-        this.after_exp = (int)temp2;
+        this.after_exp = (int)afterTotalExp;
 
-        this.material_exp = (int)exp;
+        this.material_exp = (int)materialExpSum;
         // Here the third argument is a total experience value, while other calls pass an enchant
         // level.
-        Global_ClothesItemEnchantInfo targetEnchantInfo2 = NSUtils.GetEnchantInfo(
-            targetInventoryItem.info.clothes_type_cd, targetInventoryItem.info.grade_cd, temp2);
+        Global_ClothesItemEnchantInfo afterEnchantInfo = NSUtils.GetEnchantInfo(
+            targetInventoryItem.info.clothes_type_cd, targetInventoryItem.info.grade_cd, afterTotalExp);
 
         // Null means the total goes past the last defined level. The warning is shown and the rest
         // of the preview, including currentEnchantinfo and targetEnchantinfo, keeps its previous
         // values.
-        if (targetEnchantInfo2 == null)
+        if (afterEnchantInfo == null)
         {
             PopupManager.ViewPopup1(strWaringEnchantMax, null, PopupColorType.Yellow);
             return;
         }
 
-        GradeChange.SetGrade(targetInventoryItem.info, targetEnchantInfo, targetEnchantInfo2);
+        GradeChange.SetGrade(targetInventoryItem.info, targetEnchantInfo, afterEnchantInfo);
         //필요 골다 표시
         this.enchantCost = price;
         this.Button_Upgrade.SetPrice(this.enchantCost);
 
         // If the level does not change, the bar shows the old and new progress inside the same
-        // level. Example: level start 300 with temp1 340 and temp2 430 shows current 40 and next
+        // level. Example: level start 300 with currentTotalExp 340 and afterTotalExp 430 shows current 40 and next
         // 130.
-        if (targetEnchantInfo.enchant_level == targetEnchantInfo2.enchant_level)
+        if (targetEnchantInfo.enchant_level == afterEnchantInfo.enchant_level)
         {
-            this.EnchantExp.SetCurrentExp((int)(temp1 - targetEnchantInfo2.accumulate_exp), targetEnchantInfo2.need_exp);
-            this.EnchantExp.SetNextExp((int)(temp2 - targetEnchantInfo2.accumulate_exp), targetEnchantInfo2.need_exp);
-            this.EnchantExp.SetMaterialExp((int)exp);
+            this.EnchantExp.SetCurrentExp((int)(currentTotalExp - afterEnchantInfo.accumulate_exp), afterEnchantInfo.need_exp);
+            this.EnchantExp.SetNextExp((int)(afterTotalExp - afterEnchantInfo.accumulate_exp), afterEnchantInfo.need_exp);
+            this.EnchantExp.SetMaterialExp((int)materialExpSum);
         }
         else
         {
             // INFO : 2단계 이상 강화시 처리             
-            this.EnchantExp.SetCurrentExp(0, targetEnchantInfo2.need_exp);
-            this.EnchantExp.SetNextExp((int)(temp2 - targetEnchantInfo2.accumulate_exp), targetEnchantInfo2.need_exp);
-            this.EnchantExp.SetMaterialExp((int)exp);
+            this.EnchantExp.SetCurrentExp(0, afterEnchantInfo.need_exp);
+            this.EnchantExp.SetNextExp((int)(afterTotalExp - afterEnchantInfo.accumulate_exp), afterEnchantInfo.need_exp);
+            this.EnchantExp.SetMaterialExp((int)materialExpSum);
         }
 
         EnchantMaterialList.SetMaterialCard(this.material_costume_seq);
@@ -769,7 +769,7 @@ public class ShopCostume_Enchant : MonoBehaviour
         // These two drive the result animation: it steps from currentEnchantinfo until it matches
         // targetEnchantinfo.
         this.currentEnchantinfo = targetEnchantInfo;
-        this.targetEnchantinfo = targetEnchantInfo2;
+        this.targetEnchantinfo = afterEnchantInfo;
     }
 
     /// <summary>
