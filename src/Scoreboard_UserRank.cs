@@ -302,19 +302,19 @@ public class Scoreboard_UserRank : MonoBehaviour {
 	// 글자 단위 길이 체크용
 	public int GetStringSizeCheck(UILabel labelText)
 	{
-		string text		= labelText.text;
-		string tempText	= string.Empty;
-		int index		= 0;
+		string fullText		= labelText.text;
+		string shownText	= string.Empty;
+		int shownLength		= 0;
 		
-		for(int i = 0 ; i < text.Length ; i++)
+		for(int i = 0 ; i < fullText.Length ; i++)
 		{
-			tempText += text.Substring(i, 1);
-			index++;
+			shownText += fullText.Substring(i, 1);
+			shownLength++;
 			
-			labelText.text  = tempText;
+			labelText.text  = shownText;
 			
 			if(labelText.width >95)
-				return index;
+				return shownLength;
 		}
 		return 0;
 	}
