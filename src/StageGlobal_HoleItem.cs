@@ -114,12 +114,12 @@ public class StageGlobal_HoleItem : MonoBehaviour
 
         theme_idx = info.index;
 
-        Shared.StageThemeInfo temp = Shared.ThreadSafeSingleton<Shared.Global_StageTable>.Instance.GetThemeInfo(theme_idx);
+        Shared.StageThemeInfo table_info = Shared.ThreadSafeSingleton<Shared.Global_StageTable>.Instance.GetThemeInfo(theme_idx);
 
-        if (temp == null)
+        if (table_info == null)
             return;
-        sprite_HoleImg.spriteName = temp.img;
-        sprite_HoleImg.GetComponent<UIButton>().normalSprite = temp.img;
+        sprite_HoleImg.spriteName = table_info.img;
+        sprite_HoleImg.GetComponent<UIButton>().normalSprite = table_info.img;
 
         label_Name.text = Localization.Get(info.name_key);
 
@@ -137,7 +137,7 @@ public class StageGlobal_HoleItem : MonoBehaviour
         {
             // check_map is only run for open themes, so map_down_list and map_num stay empty and
             // zero for locked ones.
-            have_map = check_map(temp);
+            have_map = check_map(table_info);
 
             state = Stage_State.Open;
 
@@ -163,8 +163,8 @@ public class StageGlobal_HoleItem : MonoBehaviour
 
         if (state == Stage_State.Lock)
         {
-            sprite_HoleImg.spriteName = temp.img_mini;
-            sprite_HoleImg.GetComponent<UIButton>().normalSprite = temp.img_mini;
+            sprite_HoleImg.spriteName = table_info.img_mini;
+            sprite_HoleImg.GetComponent<UIButton>().normalSprite = table_info.img_mini;
         }
 
         sprite_HoleImg.MakePixelPerfect();
@@ -174,9 +174,9 @@ public class StageGlobal_HoleItem : MonoBehaviour
 
         // Builds the key of a theme's first step; if the step table has no such step the tile is
         // forced back to locked.
-        int temp_key = GlobalStageModeData.transfer_gameidx(theme_idx, GlobalStageModeData.StageGameDigit.STEP) + 1010;
+        int first_step_key = GlobalStageModeData.transfer_gameidx(theme_idx, GlobalStageModeData.StageGameDigit.STEP) + 1010;
 
-        Shared.StageStepInfo ssi = Shared.ThreadSafeSingleton<Shared.Global_StageTable>.Instance.GetStepInfo(temp_key);
+        Shared.StageStepInfo ssi = Shared.ThreadSafeSingleton<Shared.Global_StageTable>.Instance.GetStepInfo(first_step_key);
 
         if (ssi == null)
         {
@@ -337,8 +337,8 @@ public class StageGlobal_HoleItem : MonoBehaviour
                     can_go &= (CommonDataCenter.m_GlobalStageModeData.aquired_license >= condition.conditionValue1);
                     break;
                 case eStageCondition.STEP_CLEAR:
-                    Global_StageStep temp = CommonDataCenter.m_GlobalStageModeData.get_step_info(condition.conditionValue1);
-                    can_go &= (temp != null && temp.isClear);
+                    Global_StageStep required_step = CommonDataCenter.m_GlobalStageModeData.get_step_info(condition.conditionValue1);
+                    can_go &= (required_step != null && required_step.isClear);
                     break;
                 case eStageCondition.UPDATE_EXPECTED:
                     can_go = false;

@@ -252,8 +252,8 @@ public class StageGlobal_HoleItemNew : MonoBehaviour
                     can_go &= (CommonDataCenter.m_GlobalStageModeData.aquired_license >= condition.conditionValue1);
                     break;
                 case eStageCondition.STEP_CLEAR:
-                    Global_StageStep temp = CommonDataCenter.m_GlobalStageModeData.get_step_info(condition.conditionValue1);
-                    can_go &= (temp != null && temp.isClear);
+                    Global_StageStep required_step = CommonDataCenter.m_GlobalStageModeData.get_step_info(condition.conditionValue1);
+                    can_go &= (required_step != null && required_step.isClear);
                     break;
                 case eStageCondition.UPDATE_EXPECTED:
                     can_go = false;
