@@ -51,10 +51,10 @@ public class ShotPredictor : MonoBehaviour
             }
         } 
 
-        AudioClip clip3 = SoundBundle.GetAudioClip(eEffectSound.STAGE_PUDDING);
-        if(clip3 != null)
+        AudioClip warningClip = SoundBundle.GetAudioClip(eEffectSound.STAGE_PUDDING);
+        if(warningClip != null)
         {
-            warningSoundLength = clip3.length;
+            warningSoundLength = warningClip.length;
         }
         soundDelta = 0f;
         isWarningPlaying = false;
@@ -449,25 +449,25 @@ public class ShotPredictor : MonoBehaviour
             GameManager.shot_info.shot_angle = Mathf.Atan2(wantPos.z - currPos.z, wantPos.x - currPos.x) + Mathf.PI / 2;
 
             bool isNegative = false;
-            Vector3 normVec1 = (wantPos - currPos).normalized;
-            Vector3 normVec2 = (Vector3)delta.normalized;
+            Vector3 toTargetDir = (wantPos - currPos).normalized;
+            Vector3 inputDir = (Vector3)delta.normalized;
             
             // isNegative is set when the input direction, on either axis by more than 0.1, opposes
             // the direction to the target. Only that case moves the area.
-            if (normVec1.x > 0 && normVec2.x < -0.1f )
+            if (toTargetDir.x > 0 && inputDir.x < -0.1f )
             {
                 isNegative = true;
             }
-            else if (normVec1.x < 0 && normVec2.x > 0.1f )
+            else if (toTargetDir.x < 0 && inputDir.x > 0.1f )
             {
                 isNegative = true;
             }
 
-            if (normVec1.z > 0 && normVec2.y < -0.1f)
+            if (toTargetDir.z > 0 && inputDir.y < -0.1f)
             {
                 isNegative = true;
             }
-            else if (normVec1.z < 0 && normVec2.y > 0.1f)
+            else if (toTargetDir.z < 0 && inputDir.y > 0.1f)
             {
                 isNegative = true;
             }
@@ -488,11 +488,11 @@ public class ShotPredictor : MonoBehaviour
 
 
                 //바깥으로 벗어나는 기준..이 기준이 없으면 가까워지면 목표 지점에서 다시 시작지점으로 넘어가 버림.
-                float fd1 = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, currPos);
-                float fd2 = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, wantPos);
+                float startToStep = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, currPos);
+                float startToWant = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, wantPos);
                 // If the step passes the target (further from the tutorial start than the target),
                 // the area snaps onto the target. This keeps it from overshooting.
-                if ( fd1 > fd2 )
+                if ( startToStep > startToWant )
                 {
                     SetPredictorLine(wantPos);
                     return true;

@@ -157,7 +157,7 @@ public class ShotPredictor_AI : MonoBehaviour
 		Vector3 from_Vector3 = startPos - midPos;
 		Vector3 to_Vector3 	 = endPos - midPos;
 		
-		Vector3 temp 	= Vector3.zero;
+		Vector3 interpResult 	= Vector3.zero;
 		Vector3 centerP = Vector3.zero;
 		
 		lineRenderer.SetVertexCount(positionCount);
@@ -175,8 +175,8 @@ public class ShotPredictor_AI : MonoBehaviour
 				t = (i / (positionCount - 1.0f)); // [0, 1] // i / (pos_cnt - 1)
 				// Slerp rotates between the offsets and blends their lengths, so the points sweep
 				// an arc around midPos rather than a straight line.
-				temp = Vector3.Slerp(from_Vector3, to_Vector3, t); // Get Slerp result
-				centerP = temp + midPos;
+				interpResult = Vector3.Slerp(from_Vector3, to_Vector3, t); // Get Slerp result
+				centerP = interpResult + midPos;
 			}
 			
 			lineRenderer.SetPosition(i, centerP);
@@ -403,12 +403,12 @@ public class ShotPredictor_AI : MonoBehaviour
 				// Raises the probe point so that the downward ray starts above the ground.
 				cur_pos.y = 10.0f;	
 
-				float thisToWant = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, cur_pos);
-				float originToWant2 = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, wantPos);
+				float startToStep = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, cur_pos);
+				float startToWant = NSUtils.GetDistance2D(Tutorial_Processor.instance.landing_start_pos, wantPos);
 
 				// Passing the target distance from the tutorial start snaps the zone onto the
 				// target instead of overshooting it.
-				if(thisToWant > originToWant2) {
+				if(startToStep > startToWant) {
 					SetPredictorLine(wantPos);
 					return true;
 				}
@@ -435,17 +435,17 @@ public class ShotPredictor_AI : MonoBehaviour
 	
 	public void SetLandingArea(int index, bool isClubChangedByUI = false) 
 	{
-		Shared.InGameStatVars var = Shared.Global_InGameStatVarsTable.GetVars(Shared.eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE);
+		Shared.InGameStatVars statTable = Shared.Global_InGameStatVarsTable.GetVars(Shared.eEnchantBonusType.GB_DEC_LANDING_AREA_PERCENTAGE);
 
-		Shared.Global_BaseClubItemInfo temp = Shared.Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(GameManager_AI.selected_club.item_index);
+		Shared.Global_BaseClubItemInfo globalClubInfo = Shared.Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(GameManager_AI.selected_club.item_index);
 
 		float	vDecLandingAreaBonus	= CommonDataCenter.GetBonusVars(Shared.eEnchantBonusType.GB_DEC_LANDING_AREA);
 
 		// Starts from the club's factor, then subtracts a flat bonus and a control term that
 		// saturates (600/(600+c)), and adds an impact term. Control 600 gives half of inc_value *
 		// 600.
-		landingAreaValue = temp.landing_modify_factor - vDecLandingAreaBonus * 0.01f - GameManager_AI.myAbility(Shared.eAbility.CONTROL) * var.inc_value * 600.0f / (600.0f + GameManager_AI.myAbility(Shared.eAbility.CONTROL))
-			+ GameManager_AI.myAbility(Shared.eAbility.IMPACT) * var.dec_value / 4.0f;
+		landingAreaValue = globalClubInfo.landing_modify_factor - vDecLandingAreaBonus * 0.01f - GameManager_AI.myAbility(Shared.eAbility.CONTROL) * statTable.inc_value * 600.0f / (600.0f + GameManager_AI.myAbility(Shared.eAbility.CONTROL))
+			+ GameManager_AI.myAbility(Shared.eAbility.IMPACT) * statTable.dec_value / 4.0f;
 		
 		float nerfBonus = CommonDataCenter.GetBonusVars(Shared.eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
 		//급소 체크 보완.
