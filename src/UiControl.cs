@@ -772,18 +772,18 @@ public class InGameUI_StageResult : MonoBehaviour
 
 				if (!isTutorial)
 				{
-					Vector3 temp = btnObj[0].transform.localPosition;
-					temp.x = btnPositions[1];
-					btnObj[0].transform.localPosition = temp;
-					temp = btnObj[1].transform.localPosition;
-					temp.x = btnPositions[2];
-					btnObj[1].transform.localPosition = temp;
+					Vector3 buttonPos = btnObj[0].transform.localPosition;
+					buttonPos.x = btnPositions[1];
+					btnObj[0].transform.localPosition = buttonPos;
+					buttonPos = btnObj[1].transform.localPosition;
+					buttonPos.x = btnPositions[2];
+					btnObj[1].transform.localPosition = buttonPos;
 				}
 				else
 				{
-					Vector3 temp = btnObj[1].transform.localPosition;
-					temp.x = btnPositions[0];
-					btnObj[1].transform.localPosition = temp;
+					Vector3 buttonPos = btnObj[1].transform.localPosition;
+					buttonPos.x = btnPositions[0];
+					btnObj[1].transform.localPosition = buttonPos;
 				}
 			}
 		}
@@ -966,9 +966,9 @@ public class InGameUI_Tip : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public void ChangeText(string str)
+	public void ChangeText(string description)
 	{
-		Label_Description.text = str;
+		Label_Description.text = description;
 	}
 
 	public void Show(string tipStr)

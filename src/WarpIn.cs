@@ -78,12 +78,12 @@ public class WarpIn : Flying_Object {
 
                 for (int i = 0; i < Flying_ItemManager.GetObjectList().Count; i++)
                 {
-                    GameObject temp = Flying_ItemManager.GetObjectList()[i];
+                    GameObject flyingObject = Flying_ItemManager.GetObjectList()[i];
 
                     // Exits are matched by their idx against this entrance's sub_type, not by
                     // type, so any Flying_Object with that idx counts.
-                    if (temp.GetComponent<Flying_Object>().idx == this.sub_type)
-                        WarpOutPoints.Add(temp);
+                    if (flyingObject.GetComponent<Flying_Object>().idx == this.sub_type)
+                        WarpOutPoints.Add(flyingObject);
                 }
 
                 // With no matching exit the ball just carries on and no warp effect is shown.
