@@ -146,23 +146,23 @@ public class UIWrapContentCell_Achievement : MonoBehaviour {
         {
             case eGlobal_ItemType.CASH:
                 {
-                    short val = CommonDataCenter.GetCASH();
+                    short cash = CommonDataCenter.GetCASH();
                     // The narrowing casts to short wrap silently if a total goes past 32767.
-                    CommonDataCenter.SetCASH( (short)( val + qty ) );
+                    CommonDataCenter.SetCASH( (short)( cash + qty ) );
                 }
                 break;
 
             case eGlobal_ItemType.GOLD:
                 {
-                    int val = CommonDataCenter.GetGOLD();
-                    CommonDataCenter.SetGOLD( val + qty );
+                    int gold = CommonDataCenter.GetGOLD();
+                    CommonDataCenter.SetGOLD( gold + qty );
                 }
                 break;
 
             case eGlobal_ItemType.PLAY_TOKEN:
                 {
-                    int val = CommonDataCenter.GetTEEPEG();
-                    CommonDataCenter.SetTEEPEG( (short)( val + qty ) );
+                    int teepeg = CommonDataCenter.GetTEEPEG();
+                    CommonDataCenter.SetTEEPEG( (short)( teepeg + qty ) );
                 }
                 break;
 

@@ -39,27 +39,27 @@ public class UIWrapContent_CostumeManage : UIWrapContent
 			// Keeps only non-base costumes with user_type 0.
 			if( item != null && item.info.is_base_clothes==0 && item.info.user_type==0)
 			{
-				bool EquipItem = false;
+				bool isEquipped = false;
 
 				Shared.CharacterInstanceDetail charDetail = CommonDataCenter.GetCharacterDetail();
 				for( int j = 0; j<charDetail.costume_item_list.Count; ++j )
 				{
 					if( item.instance.item_seq == charDetail.costume_item_list[j].item_seq)
 					{
-						EquipItem = true;
+						isEquipped = true;
 						break;
 					}
 				}
 				
 				// An equipped costume is moved to the front. The list is rebuilt as a new object,
 				// so earlier references to List_CurrentType no longer see changes.
-				if( EquipItem == true && List_CurrentType.Count != 0 )
+				if( isEquipped == true && List_CurrentType.Count != 0 )
 				{
 					List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>> tempList = new List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>>();
 					tempList.Add(item);
-					foreach(Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance> slotList in List_CurrentType )
+					foreach(Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance> listedItem in List_CurrentType )
 					{
-						tempList.Add(slotList);
+						tempList.Add(listedItem);
 					}
 					List_CurrentType.Clear();
 					List_CurrentType = tempList;
@@ -185,10 +185,10 @@ public class UIWrapContent_CostumeManage : UIWrapContent
 	
 	private void SetItem(GameObject go, int wrapIndex, int realIndex)
 	{
-		int index = Mathf.Abs(realIndex);
+		int rowIndex = Mathf.Abs(realIndex);
 		
 		// Allows one row past the full rows, to match the range set by UpdateList.
-		if (index < 0 || index >=  List_CurrentType.Count / cellPerItem + 1 || List_CurrentType.Count == 0) {
+		if (rowIndex < 0 || rowIndex >=  List_CurrentType.Count / cellPerItem + 1 || List_CurrentType.Count == 0) {
 			go.SetActive (false);
 			return;
 		}
@@ -196,25 +196,25 @@ public class UIWrapContent_CostumeManage : UIWrapContent
 		go.SetActive (true);
 		
 		// get Item Slot
-		var script = go.GetComponent<Slot_CostumeManage> ();
-		if (null == script)
+		var slot = go.GetComponent<Slot_CostumeManage> ();
+		if (null == slot)
 						return;
 
 		List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>> costumeList = new List<Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance>>();
 
 		for (int i=0; i<cellPerItem; ++i) {
-						Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance> ball = null;
+						Shared.InventoryItem<Shared.Global_ClothesItemInfo, Shared.Global_ClothesItemInstance> costume = null;
 						// Cells past the end of the list are passed to the slot as null, so
 						// Slot_CostumeManage must handle null entries.
-						int limit =cellPerItem * index + i;
-						if(limit<List_CurrentType.Count)
+						int itemIndex =cellPerItem * rowIndex + i;
+						if(itemIndex<List_CurrentType.Count)
 						{
-							ball=List_CurrentType[cellPerItem * index + i] ;
+							costume=List_CurrentType[cellPerItem * rowIndex + i] ;
 						}
 
-						costumeList.Add(ball);
+						costumeList.Add(costume);
 		}
 
-		script.InitSlot (costumeList);
+		slot.InitSlot (costumeList);
 	}
 }
