@@ -241,13 +241,13 @@ public class StoryScriptUI : MonoBehaviour
 	/// </summary>
 	void ActiveCDNImage(string imgName, bool isFlip)
 	{
-		foreach(KeyValuePair<string, GameObject> obj in dic_Image)
+		foreach(KeyValuePair<string, GameObject> entry in dic_Image)
 		{
-            if( obj.Key.CompareTo( imgName ) == 0 )
+            if( entry.Key.CompareTo( imgName ) == 0 )
             { 
-				obj.Value.SetActive(true);
+				entry.Value.SetActive(true);
 				// 캐릭터를 뒤집음.
-				UITexture texture = obj.Value.GetComponentInChildren<UITexture>();
+				UITexture texture = entry.Value.GetComponentInChildren<UITexture>();
 				if(texture != null)
 				{
 					if ( isFlip )
@@ -258,7 +258,7 @@ public class StoryScriptUI : MonoBehaviour
 			}
 			else
 			{
-				obj.Value.SetActive(false);
+				entry.Value.SetActive(false);
 			}
 		}
 	}
@@ -360,10 +360,10 @@ public class StoryScriptUI : MonoBehaviour
 		// 인트로 스토리는 이미지 위치 다름.
 		if(script.drawType != eStoryScriptDrawType.INTRO_STORY)
 		{
-			GameObject obj = CDNImageDrawer.instance.MakeIntroStoryImageObject(script.ImgName, CDNImageDrawer.eIntroStoryImageDrawerType.CHARACTER, Obj_Character );
-			dic_Image.Add(script.ImgName, obj);
+			GameObject imageObject = CDNImageDrawer.instance.MakeIntroStoryImageObject(script.ImgName, CDNImageDrawer.eIntroStoryImageDrawerType.CHARACTER, Obj_Character );
+			dic_Image.Add(script.ImgName, imageObject);
 			// New images start hidden. ActiveCDNImage shows the one the current line needs.
-			obj.SetActive(false);
+			imageObject.SetActive(false);
 		}
 	}
 

@@ -193,8 +193,8 @@ namespace Shared
         {
             // An end of -1 means up to the end of the list. For example, start 2 and end -1 on 5
             // maps gives the last 3 maps.
-            int   m_end = ( end == -1 ? this.map_info.Count : end );
-            return this.map_info.GetRange(start, m_end - start);
+            int   endIndex = ( end == -1 ? this.map_info.Count : end );
+            return this.map_info.GetRange(start, endIndex - start);
         }
         public override void SetMapIndices( List<int> mapIndices )
         {
@@ -315,8 +315,8 @@ namespace Shared
 
         public override List<int> GetMapIndices(int start, int end)
         {
-            int   m_end = ( end == -1 ? this.m_PVPMapIDList.Count : end );
-            return this.m_PVPMapIDList.GetRange(start, m_end - start);
+            int   endIndex = ( end == -1 ? this.m_PVPMapIDList.Count : end );
+            return this.m_PVPMapIDList.GetRange(start, endIndex - start);
         }
         public override void SetMapIndices( List<int> mapIndices )
         {

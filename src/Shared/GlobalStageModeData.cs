@@ -64,8 +64,8 @@ namespace Shared
 
         public override List<int> GetMapIndices(int start, int end)
         {
-            int   m_end = ( end == -1 ? this.map_info.Count : end );
-            return this.map_info.GetRange(start, m_end - start);
+            int   endIndex = ( end == -1 ? this.map_info.Count : end );
+            return this.map_info.GetRange(start, endIndex - start);
         }
         public override void SetMapIndices( List<int> mapIndices )
         {
