@@ -16,7 +16,7 @@ namespace Shared
 		/// </summary>
 		public static Dictionary<eEnchantBonusType, float>	GetClubEnchantBonusValue( int baseClubIndex, Dictionary<eEnchantBonusType, int> enchantLevelDict )
 		{
-			Dictionary<eEnchantBonusType, float> creator = new Dictionary<eEnchantBonusType, float>();
+			Dictionary<eEnchantBonusType, float> bonusByType = new Dictionary<eEnchantBonusType, float>();
 			List<eEnchantBonusType> keyList = new List<eEnchantBonusType>(enchantLevelDict.Keys);
 
 			for (int index = 0;index < keyList.Count;++index)
@@ -29,22 +29,22 @@ namespace Shared
 					float value = 0.0f;
 					Global_BaseClubEnchantChangeValueInfo info = infoList[k];
 					eEnchantBonusType changeType = (eEnchantBonusType)info.change_option_cd;
-					if (creator.TryGetValue(changeType, out value) == true)
+					if (bonusByType.TryGetValue(changeType, out value) == true)
 					{
 						float result = value + info.change_value * level;
 						// The dictionary has no update-in-place path here, so the old entry is
 						// removed and re-added with the sum.
-						creator.Remove(changeType);
-						creator.Add(changeType, result);
+						bonusByType.Remove(changeType);
+						bonusByType.Add(changeType, result);
 					}
 					else
 					{
-						creator.Add(changeType, info.change_value * level);
+						bonusByType.Add(changeType, info.change_value * level);
 					}
 				}
 			}
 
-			return creator;
+			return bonusByType;
 		}
 
 		/// <summary>
@@ -57,8 +57,7 @@ namespace Shared
 
 			for (int i = 0;i < option_lv.Count;i++)
 			{
-				int lv = option_lv[i];
-				level += lv;
+				level += option_lv[i];
 			}
 
 			return level;
@@ -100,11 +99,11 @@ namespace Shared
 			List<AbilityValue>	abilities	= new List<AbilityValue>();
 			Global_BaseClubItemInfo baseClubItemInfo = Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(item_index);
 
-			Dictionary<eEnchantBonusType, float> creator = new Dictionary<eEnchantBonusType, float>();
+			Dictionary<eEnchantBonusType, float> bonusByType = new Dictionary<eEnchantBonusType, float>();
 			// Club kind 4 gets no rough/bunker penalty entry.
-			if (baseClubItemInfo.club_kind_cd != 4)
+			if (baseClubItemInfo.club_kind_cd != (int)eClubModelType.PUTTER)
 			{
-				creator.Add(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY, baseClubItemInfo.rough_bunker_penalty_decrease);
+				bonusByType.Add(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY, baseClubItemInfo.rough_bunker_penalty_decrease);
 			}
 
 			Dictionary<eEnchantBonusType, int> enchantLevelDict = new Dictionary<eEnchantBonusType, int>();
@@ -124,15 +123,15 @@ namespace Shared
 				eEnchantBonusType type = enchantType[i];
 				float value = enchantResult[type];
 				float lastValue = 0.0f;
-				if (creator.TryGetValue(type, out lastValue) == true)
+				if (bonusByType.TryGetValue(type, out lastValue) == true)
 				{
 					float result = lastValue + value;
-					creator.Remove(type);
-					creator.Add(type, result);
+					bonusByType.Remove(type);
+					bonusByType.Add(type, result);
 				}
 				else
 				{
-					creator.Add(type, value);
+					bonusByType.Add(type, value);
 				}
 			}
 			
@@ -150,15 +149,15 @@ namespace Shared
 					float value = info.option_value;
 					float lastValue = 0.0f;
 
-					if (creator.TryGetValue(changeType, out lastValue) == true)
+					if (bonusByType.TryGetValue(changeType, out lastValue) == true)
 					{
 						float result = lastValue + value;
-						creator.Remove(changeType);
-						creator.Add(changeType, result);
+						bonusByType.Remove(changeType);
+						bonusByType.Add(changeType, result);
 					}
 					else
 					{
-						creator.Add(changeType, value);
+						bonusByType.Add(changeType, value);
 					}
 				}
 				else
@@ -167,15 +166,15 @@ namespace Shared
 				}
 			}
 
-			List<eEnchantBonusType> keyList = new List<eEnchantBonusType>(creator.Keys);
+			List<eEnchantBonusType> keyList = new List<eEnchantBonusType>(bonusByType.Keys);
 			for (int i = 0; i < keyList.Count; i++)
 			{
 				eEnchantBonusType key = keyList[i];
-				float valueParam = creator[key];
+				float bonusValue = bonusByType[key];
 				// Totals that add up to exactly zero produce no bonus entry.
-				if (valueParam != 0.0f)
+				if (bonusValue != 0.0f)
 				{
-					AbilityBonus bonus = GetAbilityBonusFromCD((byte)key, valueParam, eGlobal_ItemType.BASE_CLUB);
+					AbilityBonus bonus = GetAbilityBonusFromCD((byte)key, bonusValue, eGlobal_ItemType.BASE_CLUB);
 					abilities.Add(bonus);
 				}
 			}
@@ -259,7 +258,7 @@ namespace Shared
 			{
 				// option_value must be at least as long as option_cd, because entries are paired
 				// by index.
-				AbilityBonus bonus = GetAbilityBonusFromCD(option_cd[i], (float)option_value[i], eGlobal_ItemType.CLUB_MATERIAL);
+				AbilityBonus bonus = GetAbilityBonusFromCD(option_cd[i], option_value[i], eGlobal_ItemType.CLUB_MATERIAL);
 				abilities.Add(bonus);
 			}
 			
@@ -317,11 +316,11 @@ namespace Shared
 			{
 				// The conditional property adds at most one extra ability, and only when its
 				// condition against settings returns a value.
-				AbilityValue val = baseInfo.properties.CheckCondition(settings);
+				AbilityValue conditionAbility = baseInfo.properties.CheckCondition(settings);
 
-				if (val != null)
+				if (conditionAbility != null)
 				{
-					abilities.Add(val);
+					abilities.Add(conditionAbility);
 				}
 			}
 			
