@@ -563,19 +563,19 @@ namespace LitJson
 						break;
 					pos++;
 				}
-				string text = s.Substring(start, pos - start);
+				string numberText = s.Substring(start, pos - start);
 				if (!real)
 				{
 					long l;
-					if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out l))
+					if (long.TryParse(numberText, NumberStyles.Integer, CultureInfo.InvariantCulture, out l))
 						return (l >= int.MinValue && l <= int.MaxValue) ? new JsonData((int)l) : new JsonData(l);
 					ulong u;	// long 을 넘는 ulong 은 같은 비트의 long 으로 담는다
-					if (ulong.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out u))
+					if (ulong.TryParse(numberText, NumberStyles.Integer, CultureInfo.InvariantCulture, out u))
 						return new JsonData(unchecked((long)u));
 				}
 				double d;
-				if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
-					throw Error("bad number " + text);
+				if (!double.TryParse(numberText, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+					throw Error("bad number " + numberText);
 				return new JsonData(d);
 			}
 		}
