@@ -933,7 +933,7 @@ public class SceneChanger : MonoBehaviour
 			var responseFriendInfoListPacket = JsonMapper.ToPacketObject<SC_GetFriendInfoList>(www.text, PacketManager.Instance.asy, PacketManager.Instance.compressCD);
 			CommonDataCenter.m_FriendInfoList = responseFriendInfoListPacket;
 
-			if (responseFriendInfoListPacket.error_info.error_code != 0)
+			if (responseFriendInfoListPacket.error_info.error_code != Shared.eErrorCode.ERR_SUCCEED)
 			{
 				PacketManager.Instance.SendErrorReport(responseFriendInfoListPacket.error_info);
 			}
@@ -984,10 +984,10 @@ public class SceneChanger : MonoBehaviour
 		string uid = NMSession.GetInstance().GetPlayerID();
 		switch (serverStatus)
 		{
-			case 2:
+			case (int)Shared.eServerStatus.CHECK:
 				result = false;
 				break;
-			case 1:
+			case (int)Shared.eServerStatus.STAGE:
 				result = false;
 				// Find returns null when the ID is absent, so a non-empty result means the ID is
 				// listed.

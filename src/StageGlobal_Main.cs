@@ -286,7 +286,7 @@ public class StageGlobal_Main : MonoBehaviour {
 					PacketManager.Instance.ShowMemcachedErrorPopup();
 					yield break;
 				}
-				else if(spacket.error_info.error_code == 0)
+				else if(spacket.error_info.error_code == Shared.eErrorCode.ERR_SUCCEED)
 				{
 					UIPanel mailPanel = PanelManager.GetPanel("Panel_MailBox");
 					if(mailPanel != null)
