@@ -955,7 +955,7 @@ public class ShopCostume_Enchant : MonoBehaviour
 
                 logbody.Level = CommonDataCenter.GetLevel();        // 레벨
                 logbody.Grade = CommonDataCenter.m_userInfo.GetGrade(); // 등급
-                logbody.UpgradeType = 2;                 // 강화항목: 1.  "AWAKE"   , 2.  "ENCHANT" 
+                logbody.UpgradeType = (int)BelmeLia.eUpgradeType.ENCHANT;                 // 강화항목: 1.  "AWAKE"   , 2.  "ENCHANT" 
                 logbody.UpgradeItemIDX = String.Format("{0}", spacket.clothes_item_instance.item_index);    // 강화항목IDX (강화 하기이전  코튜 아이템 IDX)
                 logbody.UpgradeItemSEQ = String.Format("{0}", spacket.clothes_item_instance.item_seq);    // 강화항목SEQ (강화 하기이전 코문 아이템 SEQ)
                 logbody.UpgradeOption = 0;               // 강화옵션: 1. "NORMAL"  , 2. "HALF" , 3. "NOMATERIAL" (인첸트에만 해당)
