@@ -261,7 +261,7 @@ namespace Shared
         {
             // Picks out the digit field at position i. MISSION and LICENSE are one digit wide;
             // STEP and THEME are two. For example, 12345 with STEP gives (12345 % 1000) / 10 = 34.
-            int dig = ( i == 0 || i == StageGameDigit.LICENSE ? (int)i + 1 : (int)i + 2 );
+            int dig = ( i == StageGameDigit.MISSION || i == StageGameDigit.LICENSE ? (int)i + 1 : (int)i + 2 );
             return ( v % (int)Math.Pow(10, dig) ) / (int)Math.Pow(10, (int)i);
         }
 
