@@ -804,8 +804,7 @@ public class SceneChanger : MonoBehaviour
 		if (m_SceneManage.Count == 0)
 			return null;
 
-		string latestPushLevelName = m_SceneManage.Peek();
-		return latestPushLevelName;
+		return m_SceneManage.Peek();
 	}
 
 	/// <summary>

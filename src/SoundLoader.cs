@@ -13,8 +13,7 @@ public class SoundLoader : MonoBehaviour
 
 	static public AssetBundleCreateRequest LoadSoundRequest(byte[] soundData)
 	{
-		AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(soundData);
-		return abcr;
+		return AssetBundle.CreateFromMemory(soundData);
 	}
 
 	static public AssetBundleCreateRequest LoadSoundRequest_Compressed(byte[] soundData)
@@ -26,8 +25,7 @@ public class SoundLoader : MonoBehaviour
 		byte[] dataBuff = decompressed.ToArray();
 		decompressed.Close();
 
-		AssetBundleCreateRequest abcr = AssetBundle.CreateFromMemory(dataBuff);
-		return abcr;
+		return AssetBundle.CreateFromMemory(dataBuff);
 	}
 
 	static public GameObject LoadSound(AssetBundleCreateRequest abcr, AssetBundleRequest abr = null)
