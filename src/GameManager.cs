@@ -582,21 +582,21 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		GameObject blackholeRingObj = EffectGenerator.GenerateEffectPrefab(eInGameEffect.BLACKHOLE_RING, Ground.HOLECUP_POSITION + new Vector3(0f, 0.2f, 0f), Vector3.zero, gameObject);
 		if (blackholeRingObj != null)
 		{
-			blackholeRingEF = blackholeRingObj.GetComponent<ParticleEffectManager>() as ParticleEffectManager;
+			blackholeRingEF = blackholeRingObj.GetComponent<ParticleEffectManager>();
 			blackholeRingObj.SetActive(false);
 		}
 
 		GameObject backspinLineObj = EffectGenerator.GenerateEffectPrefab(eInGameEffect.BACKSPIN_LINE, Ground.HOLECUP_POSITION + new Vector3(0f, 0.2f, 0f), Vector3.zero, gameObject);
 		if (backspinLineObj != null)
 		{
-			backspinLineEF = backspinLineObj.GetComponent<ParticleEffectManager>() as ParticleEffectManager;
+			backspinLineEF = backspinLineObj.GetComponent<ParticleEffectManager>();
 			backspinLineObj.SetActive(false);
 		}
 
 		GameObject digdugLineObj = EffectGenerator.GenerateEffectPrefab(eInGameEffect.DIGDUG_LINE, Ground.HOLECUP_POSITION + new Vector3(0f, 0.2f, 0f), Vector3.zero, gameObject);
 		if (digdugLineObj != null)
 		{
-			digdugLineEF = digdugLineObj.GetComponent<ParticleEffectManager>() as ParticleEffectManager;
+			digdugLineEF = digdugLineObj.GetComponent<ParticleEffectManager>();
 			digdugLineObj.SetActive(false);
 		}
 
@@ -667,7 +667,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 }
             }
 			UIPanel progressPanel = PanelManager.GetPanel("InGame_PVPProgress");
-			InGame_Popup_PVPProgress minimapPopup = progressPanel.GetComponent<InGame_Popup_PVPProgress>() as InGame_Popup_PVPProgress;
+			InGame_Popup_PVPProgress minimapPopup = progressPanel.GetComponent<InGame_Popup_PVPProgress>();
 			if (minimapPopup != null)
 			{
 				minimapPopup.Set_MinimapImg();
@@ -707,8 +707,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
 		CommonDataCenter.GoldAtLoad = CommonDataCenter.GetGOLD();
 
-		character = mainChar.GetComponent<Character>() as Character;
-		characterSequencer = mainChar.GetComponent<CharacterSequencer>() as CharacterSequencer;
+		character = mainChar.GetComponent<Character>();
+		characterSequencer = mainChar.GetComponent<CharacterSequencer>();
 
 		face = FaceMaker.Face.NORMAL;
 

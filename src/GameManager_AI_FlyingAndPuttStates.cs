@@ -286,7 +286,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             shot_type = 1;
 
         // This clears the last-shot record right after it was set above.
-        CommonDataCenter.m_LastShotInfo.Set(0f, 0f, 0f, (byte)0);
+        CommonDataCenter.m_LastShotInfo.Set(0f, 0f, 0f, 0);
 
         Flying_ItemManager.CalcObtainCoin();
         Flying_ItemManager.ClearEatList();

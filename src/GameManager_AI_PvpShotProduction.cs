@@ -108,8 +108,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 		curUserData.SetReadyToShotAngle(this.cur_playing_notify.club,
             new Vector3(this.cur_playing_notify.spos.x, this.cur_playing_notify.spos.y, this.cur_playing_notify.spos.z),
 			new Vector3(this.cur_playing_notify.epos.x, this.cur_playing_notify.epos.y, this.cur_playing_notify.epos.z),
-			(int)pui.character_info.body.index);
-		this.cur_pvp_scene_shot_anim = this.DecideShotAnim(this.cur_playing_notify.buff, (int)this.cur_playing_notify.club);
+			pui.character_info.body.index);
+		this.cur_pvp_scene_shot_anim = this.DecideShotAnim(this.cur_playing_notify.buff, this.cur_playing_notify.club);
 
         EffectGenerator.GenerateEffectByAnimation_AI(this.cur_pvp_scene_shot_anim, curUserData.mainChar.transform.position, curUserData.mainChar.transform.eulerAngles, curUserData.mainChar, false);
 		this.pvp_scene_shot_time = NSUtils.GetAnimationHitTiming(this.cur_pvp_scene_shot_anim, curUserData.character.character_code);
@@ -119,10 +119,10 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         this.pvp_scene_target_time = pvp_scene_shot_time * 3;
 		this.pvp_scene_elapsed_time = 0f;
 
-		Global_BaseClubItemInfo club_info = Global_BaseClubItemTable.GetGlobalBaseClubItemInfo((int)this.cur_playing_notify.clubIndex);
+		Global_BaseClubItemInfo club_info = Global_BaseClubItemTable.GetGlobalBaseClubItemInfo(this.cur_playing_notify.clubIndex);
 		curUserData.mainChar.ActiveTool((eClubDetailType)club_info.club_detail_kind_cd);
 
-		curUserData.ball = BallManager_AI.instance.GetBall_ForReplay((int)this.cur_playing_notify.ballIndex);
+		curUserData.ball = BallManager_AI.instance.GetBall_ForReplay(this.cur_playing_notify.ballIndex);
 
         ball.Activate_PVP_Replay(this.cur_playing_notify);
 
@@ -148,7 +148,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             // only when a trailer exists, so without one the budget stays at three hit timings.
             this.pvp_scene_target_time += curUserData.ballTrailer.Init(new Vector3(this.cur_playing_notify.spos.x, this.cur_playing_notify.spos.y, this.cur_playing_notify.spos.z),
 				new Vector3(this.cur_playing_notify.epos.x, this.cur_playing_notify.epos.y, this.cur_playing_notify.epos.z),
-				(int)this.cur_playing_notify.club, 
+				this.cur_playing_notify.club, 
 				( this.cur_playing_notify.club == 15 || this.cur_playing_notify.club == 14),// skip up state region
 				this.cur_playing_notify.buff == 505,
                 this.cur_playing_notify.buff == 504)+2;
@@ -578,7 +578,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_EAGLE, 0.5f);
 			CameraManager_AI.Show_Birdie_Effect();
 
-			anim = (eAnimation)(eAnimation.CEREMONY_EAGLE_1 + rand);
+			anim = eAnimation.CEREMONY_EAGLE_1 + rand;
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 1)
             {
@@ -597,7 +597,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BIRDIE, 0.5f);
 			CameraManager_AI.Show_Birdie_Effect();
 
-			anim = (eAnimation)(eAnimation.CEREMONY_BIRDIE_1 + rand);
+			anim = eAnimation.CEREMONY_BIRDIE_1 + rand;
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 0)
             {
@@ -616,7 +616,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_PAR, 0.5f);
 			
 
-			anim = (eAnimation)(eAnimation.CEREMONY_PAR_1 + rand);
+			anim = eAnimation.CEREMONY_PAR_1 + rand;
 			tempChar.face.face_type = FaceMaker.Face.SMILE;
             if (rand == 1)
             {
@@ -627,7 +627,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BOGEY, 0.5f);
             
-			anim = (eAnimation)(eAnimation.CEREMONY_BOGEY_1 + rand);
+			anim = eAnimation.CEREMONY_BOGEY_1 + rand;
 			tempChar.face.face_type = FaceMaker.Face.ANGRY;
             if (rand == 1 && tempChar.name.ToLower().Contains("arang"))
 			{
@@ -639,7 +639,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 			SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_DBOGEY, 0.5f);
 			
 
-			anim = (eAnimation)(eAnimation.CEREMONY_DOUBLE_BOGEY_1 + rand);
+			anim = eAnimation.CEREMONY_DOUBLE_BOGEY_1 + rand;
 			tempChar.face.face_type = FaceMaker.Face.ANGRY;
 			if (rand == 1)
             {

@@ -821,7 +821,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 // correction for that body type, so characters of different sizes stand on the
                 // terrain.
                 pos = Ground.IntersectPoint(pos.x, pos.z);
-                pos.y += CorrectionValueDict[(int)user.mainChar.body_index].fHeight;
+                pos.y += CorrectionValueDict[user.mainChar.body_index].fHeight;
                 user.character.transform.localPosition = pos;
                 user.character.PlayAnimation(eAnimation.SOCIAL_IDLE_1, true);
                 user.character.mkFace(FaceMaker.Face.NORMAL);
@@ -873,7 +873,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 {
                     Vector3 pos = BallManager.cur_ball.transform.position + NSUtils.RotateVectorYAxis(pvpArrangement[index], current_angle);
                     pos = Ground.IntersectPoint(pos.x, pos.z);
-                    pos.y += CorrectionValueDict[(int)user.mainChar.body_index].fHeight;
+                    pos.y += CorrectionValueDict[user.mainChar.body_index].fHeight;
                     index++;
                     user.character.transform.localPosition = pos;
                 }

@@ -552,7 +552,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 						if(bonusName == "NONE")
 							continue;
 
-						int bonusType = (int)bonusEnumerator.Current.Value.abilityType;
+						int bonusType = bonusEnumerator.Current.Value.abilityType;
 						float bonusValue = bonusEnumerator.Current.Value.abilityValue;
 						
 						sb.AppendFormat("{0}+{1},", bonusType, bonusValue);
@@ -578,7 +578,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 						if(statsName == "NONE")
 							continue;
 
-						int statsType = (int)statsEnumerator.Current.Value.abilityType;
+						int statsType = statsEnumerator.Current.Value.abilityType;
 						float statsValue = statsEnumerator.Current.Value.abilityValue;
 
 						sb.AppendFormat("{0}+{1},", statsType, statsValue);

@@ -830,7 +830,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         if (ball.isHoleIn)
         {
             // A holed ball is placed 0.3 units below the cup position.
-            ball.transform.position = (Vector3)Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
+            ball.transform.position = Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
             shot_result = eShotResultType.HOLE_IN;
         }
         else
@@ -843,7 +843,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 && Ground.HOLECUP_POSITION.y > Ball.GetBallPos().y)
             {
                 // GROUND가 Hit되지 않았더라도 홀에 충분히 근접하고 넘어갔다면 강제로 홀 인 시키는 조치 (치팅/스킬의 영향으로 중력의 중심이 많이 움직이는 경우 버그 발생)
-                ball.transform.position = (Vector3)Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
+                ball.transform.position = Ground.HOLECUP_POSITION - new Vector3(0f, 0.3f, 0f);
                 shot_result = eShotResultType.HOLE_IN;
             }
             else if (ground == "HoleCup")

@@ -444,7 +444,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 							case "NONE":
 								break;
 							default:
-								int abilityBonusType = (int)bonusEnumerator.Current.Value.abilityType;
+								int abilityBonusType = bonusEnumerator.Current.Value.abilityType;
 								float abilityBonusValue = bonusEnumerator.Current.Value.abilityValue;
 								sb.AppendFormat("{0}+{1},", abilityBonusType, abilityBonusValue);
 								break;
@@ -469,7 +469,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 							case "NONE":
 								break;
 							default:
-								int abilityBonusType = (int)statsEnumerator.Current.Value.abilityType;
+								int abilityBonusType = statsEnumerator.Current.Value.abilityType;
 								float abilityBonusValue = statsEnumerator.Current.Value.abilityValue;
 								sb.AppendFormat("{0}+{1},", abilityBonusType, abilityBonusValue);
 								break;

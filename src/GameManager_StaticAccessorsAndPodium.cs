@@ -446,7 +446,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 					// as power rises. For example, with power 600 and incValue 0.1 the bonus is
 					// 600*0.1*600/1200 = 30. Mental then subtracts linearly at decValue/4 per
 					// point.
-					num = (float)selected_club.shot_max_distance + (float)num2 * incValue * 600f / (float)(600 + num2) - (float)num3 * decValue / 4f;
+					num = selected_club.shot_max_distance + num2 * incValue * 600f / (600 + num2) - num3 * decValue / 4f;
 				}
 				num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 				if (shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
@@ -619,7 +619,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				// A higher gauge_full_time means a slower gauge. Mental adds time with the same
 				// diminishing 600/(600+x) curve used for distance, while power takes time away
 				// linearly. The stat row vars is read without a null check.
-				num = selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + (float)myAbility(eAbility.MENTAL) * vars.inc_value * 600f / (600f + (float)myAbility(eAbility.MENTAL)) - (float)myAbility(eAbility.POWER) * vars.dec_value;
+				num = selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + myAbility(eAbility.MENTAL) * vars.inc_value * 600f / (600f + myAbility(eAbility.MENTAL)) - myAbility(eAbility.POWER) * vars.dec_value;
 			}
 			float num2 = CommonDataCenter.GetBonusVars(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
 			num2 += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL);
