@@ -117,7 +117,7 @@ public class ChallengeMissionInfo_Common : MonoBehaviour
 			Slider_ProgressOver.value = 0.0f;
 			return;
 		}
-		Slider_Progress.value = (float)curProgress / (float)targetProgress;
+		Slider_Progress.value = (float)curProgress / targetProgress;
 		if ( curProgress > targetProgress )
 		{
 			//17パーセント以上だと上限に達している
@@ -176,7 +176,7 @@ public class ChallengeMissionInfo_TimeLimit : MonoBehaviour
 	}
 	void SetProgressBar()
 	{
-		Slider_RemainTime.value	= (float)MissionDataCenter.GetRemainTick() / (float)MissionDataCenter.GetLimitTick();
+		Slider_RemainTime.value	= (float)MissionDataCenter.GetRemainTick() / MissionDataCenter.GetLimitTick();
 
 		// The bar switches sprite once 30% or less of the time remains.
 		if ( Slider_RemainTime.value > 0.3f )

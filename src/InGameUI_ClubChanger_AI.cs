@@ -233,7 +233,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 			}
 
 			// A usable_type of 0 or MAX for the current lie hides the club.
-			if ((int)info.usable_type[(int)GameManager_AI.shot_land_type] == 0 || info.usable_type[(int)GameManager_AI.shot_land_type] == Shared.eClubUsableType.MAX)
+			if (info.usable_type[(int)GameManager_AI.shot_land_type] == Shared.eClubUsableType.UNUSABLE || info.usable_type[(int)GameManager_AI.shot_land_type] == Shared.eClubUsableType.MAX)
 			{
 				club_obj_list[info.index].gameObject.SetActive(false);
 			}
@@ -285,7 +285,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 
 		// A stage putting mission only accepts a putter recommendation; anything else falls back
 		// to the filtered search below.
-		if((int)CommonDataCenter.GameModeGlobal == (int)eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && min_type != Shared.eClubModelType.PUTTER)
+		if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && min_type != Shared.eClubModelType.PUTTER)
 			selected_idx = -1;
 
 		if (selected_idx >= 0)
@@ -538,7 +538,7 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 				continue;
 			}
 
-			if((int)CommonDataCenter.GameModeGlobal == (int)eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && equippedItem.model_type != Shared.eClubModelType.PUTTER)
+			if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.STAGE && StageModeProcessor.IsPuttingMission() && equippedItem.model_type != Shared.eClubModelType.PUTTER)
 			{
 				continue;
 			}

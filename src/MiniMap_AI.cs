@@ -169,8 +169,8 @@ public class MiniMap_AI : MonoBehaviour {
             base_vector = Ground.HOLECUP_POSITION - Ground.TEE_POSITION;
 
             A = new Vector3(   base_vector.x,   base_vector.z,    0f);
-            B_base = new Vector3(        (float)pixel_base_x,   (float)-pixel_base_y,    0f);
-            B_dest = new Vector3((float)pixel_dest_x, (float)-pixel_dest_y, 0f);
+            B_base = new Vector3(        pixel_base_x,   -pixel_base_y,    0f);
+            B_dest = new Vector3(pixel_dest_x, -pixel_dest_y, 0f);
             B = B_dest - B_base;
 
             // If the tee and hole world positions coincide, A.magnitude is zero and the ratio

@@ -111,7 +111,7 @@ public class Popup_License : MonoBehaviour
 		Text_ClearLicenseTotal.text = string.Format("[FFFF00]{0}[FFFFFF] / {1}", CommonDataCenter.m_GlobalStageModeData.aquired_license, total_license);
 
 		// 유저 캐디에 따른 스프라이트
-		Sprite_Caddy.spriteName = caddy_sprite_name[(int)CommonDataCenter.m_userInfo.caddieCode];
+		Sprite_Caddy.spriteName = caddy_sprite_name[CommonDataCenter.m_userInfo.caddieCode];
 		Sprite_Caddy.MakePixelPerfect();
 		Sprite_Caddy.transform.localScale = Vector3.one * 0.84f;
 
@@ -140,7 +140,7 @@ public class Popup_License : MonoBehaviour
 		diff = Time_Handler.ServerTime - CommonDataCenter.m_GlobalStageModeData.reward_standard_time;
 		// Only whole minutes count toward the 720-minute charge; after 360 minutes the charge is
 		// 0.5.
-		float percent = Mathf.Clamp01((float)((diff.Days * 24 + diff.Hours) * 60 + diff.Minutes) / (float)reward_recharge_time);
+		float percent = Mathf.Clamp01((float)((diff.Days * 24 + diff.Hours) * 60 + diff.Minutes) / reward_recharge_time);
 
 		// 최대 골드가 0이면 무조건 0 표시
 		if (reward_max == 0)
