@@ -245,12 +245,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		{
 			// With no ball instance the tag stays empty, so the result is false rather than an
 			// error.
-			string text = string.Empty;
+			string hitTag = string.Empty;
 			if (Ball.instance != null)
 			{
-				Ground.IntersectPoint(Ball.GetBallPos().x, Ball.GetBallPos().z, out text);
+				Ground.IntersectPoint(Ball.GetBallPos().x, Ball.GetBallPos().z, out hitTag);
 			}
-			return text == "Green";
+			return hitTag == "Green";
 		}
 	}
 
@@ -267,12 +267,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 	{
 		get
 		{
-			string text = string.Empty;
+			string hitTag = string.Empty;
 			if (Ball.instance != null)
 			{
-				Ground.IntersectPoint(Ball.GetBallPos().x, Ball.GetBallPos().z, out text);
+				Ground.IntersectPoint(Ball.GetBallPos().x, Ball.GetBallPos().z, out hitTag);
 			}
-			return "Bunker" == text;
+			return "Bunker" == hitTag;
 		}
 	}
 
@@ -399,38 +399,38 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 	{
 		get
 		{
-			float num = 0f;
+			float distance = 0f;
 			// Club group 4 and any ball on the green skip the ability formula, so they get only
 			// the club distance plus the flat meter bonus.
 			if (is_in_green || select_club_group == 4)
 			{
 				if (selected_club != null)
 				{
-					num = selected_club.shot_max_distance;
+					distance = selected_club.shot_max_distance;
 				}
-				num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+				distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 			}
 			else
 			{
-				int num2 = 0;
+				int power = 0;
 				// A nonzero TestPower overrides the real ability. A value of 0 means the real
 				// ability is used.
 				if (instance != null && instance.TestPower != 0)
 				{
-					num2 = instance.TestPower;
+					power = instance.TestPower;
 				}
 				else
 				{
-					num2 = myAbility(eAbility.POWER);
+					power = myAbility(eAbility.POWER);
 				}
-				int num3 = 0;
+				int mental = 0;
 				if (instance != null && instance.TestMental != 0)
 				{
-					num3 = instance.TestMental;
+					mental = instance.TestMental;
 				}
 				else
 				{
-					num3 = myAbility(eAbility.MENTAL);
+					mental = myAbility(eAbility.MENTAL);
 				}
 				InGameStatVars vars = Global_InGameStatVarsTable.GetVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 				float incValue = 0f;
@@ -446,18 +446,18 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 					// as power rises. For example, with power 600 and incValue 0.1 the bonus is
 					// 600*0.1*600/1200 = 30. Mental then subtracts linearly at decValue/4 per
 					// point.
-					num = selected_club.shot_max_distance + num2 * incValue * 600f / (600 + num2) - num3 * decValue / 4f;
+					distance = selected_club.shot_max_distance + power * incValue * 600f / (600 + power) - mental * decValue / 4f;
 				}
-				num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+				distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 				if (shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
 				{
-					num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE);
+					distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE);
 				}
 				// The percentage bonus scales everything summed so far, including the flat and
 				// tee-shot meter bonuses, so the order of these steps changes the result.
-				num *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_PERCENTAGE) * 0.01f;
+				distance *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_PERCENTAGE) * 0.01f;
 			}
-			return num;
+			return distance;
 		}
 	}
 
@@ -467,23 +467,23 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		{
 			// This repeats the distance steps of shot_max_distance but without the lie penalty
 			// from CalcDistPanelty. Keep the two in step when a bonus is added.
-			float num = shot_max_distance_base;
+			float distance = shot_max_distance_base;
 			if (is_in_green || select_club_group == 4)
 			{
-				return num;
+				return distance;
 			}
 			// GB_DEC_DISTANCE_THEME_PERCENTAGE is added as a percentage, not subtracted, so a
 			// shortening theme must store a negative value.
-			num *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
-			num *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_RIGHT_CURVE_SKILL) * 0.01f;
-			num *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_LEFT_CURVE_SKILL) * 0.01f;
-			num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
-			num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
+			distance *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
+			distance *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_RIGHT_CURVE_SKILL) * 0.01f;
+			distance *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_LEFT_CURVE_SKILL) * 0.01f;
+			distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
+			distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
 			if (shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
 			{
-				num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
+				distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
 			}
-			return num + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_DISTANCE_SKILL);
+			return distance + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_DISTANCE_SKILL);
 		}
 	}
 
@@ -491,39 +491,39 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 	{
 		get
 		{
-			float num = 0f;
+			float distance = 0f;
 			if (is_in_green || select_club_group == 4)
 			{
 				if (selected_club != null)
 				{
-					num = selected_club.shot_max_distance;
+					distance = selected_club.shot_max_distance;
 				}
-				return num + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+				return distance + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 			}
-			int num2 = 0;
+			int mental = 0;
 			if (instance != null && instance.TestMental != 0)
 			{
-				num2 = instance.TestMental;
+				mental = instance.TestMental;
 			}
 			else
 			{
-				num2 = myAbility(eAbility.MENTAL);
+				mental = myAbility(eAbility.MENTAL);
 			}
-			num = shot_max_distance_base;
-			num *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
+			distance = shot_max_distance_base;
+			distance *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
 			// The lie penalty is a multiplier, applied after the theme percentage and before the
 			// curve-skill reductions and flat buffs. The flat buffs added later are therefore not
 			// reduced by it.
-			num *= NSUtils.CalcDistPanelty(selected_club, shot_land_type, num2, used_buff_idx);
-			num *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_RIGHT_CURVE_SKILL) * 0.01f;
-			num *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_LEFT_CURVE_SKILL) * 0.01f;
-			num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
-			num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
+			distance *= NSUtils.CalcDistPanelty(selected_club, shot_land_type, mental, used_buff_idx);
+			distance *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_RIGHT_CURVE_SKILL) * 0.01f;
+			distance *= 1f - CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_LEFT_CURVE_SKILL) * 0.01f;
+			distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
+			distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
 			if (shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
 			{
-				num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
+				distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
 			}
-			return num + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_DISTANCE_SKILL);
+			return distance + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_CON_DISTANCE_SKILL);
 		}
 	}
 
@@ -602,16 +602,16 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 	{
 		get
 		{
-			float num = 0f;
+			float fullTime = 0f;
 			// Skill index 510 and the putter each use a fixed fill time that ignores club and
 			// abilities, though the lie, theme and ball modifiers below still apply.
 			if (used_skill_idx == 510)
 			{
-				num = 1.5f;
+				fullTime = 1.5f;
 			}
 			else if (InGameUI_ClubChanger.instance.GetSelectedClub() != null && InGameUI_ClubChanger.instance.GetSelectedClub().model_type == eClubModelType.PUTTER)
 			{
-				num = 1.8f;
+				fullTime = 1.8f;
 			}
 			else
 			{
@@ -619,29 +619,29 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				// A higher gauge_full_time means a slower gauge. Mental adds time with the same
 				// diminishing 600/(600+x) curve used for distance, while power takes time away
 				// linearly. The stat row vars is read without a null check.
-				num = selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + myAbility(eAbility.MENTAL) * vars.inc_value * 600f / (600f + myAbility(eAbility.MENTAL)) - myAbility(eAbility.POWER) * vars.dec_value;
+				fullTime = selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + myAbility(eAbility.MENTAL) * vars.inc_value * 600f / (600f + myAbility(eAbility.MENTAL)) - myAbility(eAbility.POWER) * vars.dec_value;
 			}
-			float num2 = CommonDataCenter.GetBonusVars(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
-			num2 += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL);
+			float penaltyReduction = CommonDataCenter.GetBonusVars(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
+			penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL);
 			if (shot_land_type == eShotLandType.ROUGH)
 			{
-				num2 += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_ROUGH_PENALTY);
+				penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_ROUGH_PENALTY);
 				// The club's rough or bunker penalty shortens the fill time by its power_gage
 				// fraction. Penalty-reducing bonuses, in percent, shrink that fraction; at 100
 				// they cancel it fully. For example, with power_gage 0.2 and a bonus of 50 the
 				// time is multiplied by 0.9.
-				num *= 1f - selected_club.rough_panelty.power_gage * (1f - num2 * 0.01f);
+				fullTime *= 1f - selected_club.rough_panelty.power_gage * (1f - penaltyReduction * 0.01f);
 			}
 			else if (shot_land_type == eShotLandType.BUNKER)
 			{
-				num2 += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_BUNKER_PENALTY);
-				num *= 1f - selected_club.bunker_panelty.power_gage * (1f - num2 * 0.01f);
+				penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_BUNKER_PENALTY);
+				fullTime *= 1f - selected_club.bunker_panelty.power_gage * (1f - penaltyReduction * 0.01f);
 			}
-			num *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_POWER_GAUGE_SPEED_THEME_PERCENTAGE) * 0.01f;
+			fullTime *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_POWER_GAUGE_SPEED_THEME_PERCENTAGE) * 0.01f;
 			// The ball bonus is scaled by 0.01 and added as seconds, unlike the other percentage
 			// bonuses, which multiply.
-			num += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_BALL) * 0.01f;
-			return num + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_CON_POWER_GAUGE_SPEED_SKILL);
+			fullTime += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_BALL) * 0.01f;
+			return fullTime + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_CON_POWER_GAUGE_SPEED_SKILL);
 		}
 	}
 
@@ -659,55 +659,55 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 	{
 		// The arrays hold, in order, rank, total score, stroke count, gave-up flag, playing time
 		// and slot number. All are indexed like m_PVPUserInfoUI_ItemList.
-		int[] array = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		int[] array2 = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		int[] array3 = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		bool[] array4 = new bool[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		int[] array5 = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		int[] array6 = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
-		for (int i = 0; i < array.Length; i++)
+		int[] ranks = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		int[] totalScores = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		int[] strokeCounts = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		bool[] gaveUp = new bool[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		int[] playingTimes = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		int[] slotNums = new int[CommonDataCenter.m_PVPUserInfoUI_ItemList.Count];
+		for (int i = 0; i < ranks.Length; i++)
 		{
-			Shared.PVPUserInfoUI_Item pVPUserInfoUI_Item = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
-			array4[i] = pVPUserInfoUI_Item.is_give_up;
-			array[i] = (array4[i] ? 0 : 1);
-			array2[i] = (array4[i] ? 0 : pVPUserInfoUI_Item.GetTotalScore());
-			array3[i] = (array4[i] ? 100 : pVPUserInfoUI_Item.GetTotalCount());
-			array5[i] = pVPUserInfoUI_Item.m_TotalPlayingTimeSecs;
-			array6[i] = pVPUserInfoUI_Item.slotNum;
+			Shared.PVPUserInfoUI_Item pvpUser = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+			gaveUp[i] = pvpUser.is_give_up;
+			ranks[i] = (gaveUp[i] ? 0 : 1);
+			totalScores[i] = (gaveUp[i] ? 0 : pvpUser.GetTotalScore());
+			strokeCounts[i] = (gaveUp[i] ? 100 : pvpUser.GetTotalCount());
+			playingTimes[i] = pvpUser.m_TotalPlayingTimeSecs;
+			slotNums[i] = pvpUser.slotNum;
 		}
 		// Rank starts at 1 for players still in and 0 for those who gave up, then rises by one for
 		// each other player who beats them, so a rank of 1 means nobody finished ahead.
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < ranks.Length; j++)
 		{
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < ranks.Length; k++)
 			{
 				if (j != k)
 				{
 					// Lower stroke count wins. A player who gave up has count 100 and never gains
 					// rank here, so they stay at rank 0 and fall to the default branch below.
-					if (array3[j] > array3[k] && !array4[j])
+					if (strokeCounts[j] > strokeCounts[k] && !gaveUp[j])
 					{
-						array[j]++;
+						ranks[j]++;
 					}
-					else if (array3[j] == array3[k])
+					else if (strokeCounts[j] == strokeCounts[k])
 					{
 						// On equal strokes, the higher total score ranks ahead.
-						if (array2[j] < array2[k] && !array4[j])
+						if (totalScores[j] < totalScores[k] && !gaveUp[j])
 						{
-							array[j]++;
+							ranks[j]++;
 						}
-						else if (array2[j] == array2[k])
+						else if (totalScores[j] == totalScores[k])
 						{
 							// On equal strokes and score, the shorter total playing time ranks
 							// ahead. A full tie falls back to the slot number, so every pair is
 							// ordered and no two active players share a rank.
-							if (array5[j] > array5[k] && !array4[j])
+							if (playingTimes[j] > playingTimes[k] && !gaveUp[j])
 							{
-								array[j]++;
+								ranks[j]++;
 							}
-							else if (array5[j] == array5[k] && array6[j] > array6[k] && !array4[j])
+							else if (playingTimes[j] == playingTimes[k] && slotNums[j] > slotNums[k] && !gaveUp[j])
 							{
-								array[j]++;
+								ranks[j]++;
 							}
 						}
 					}
@@ -717,7 +717,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		Podium.gameObject.SetActive(value: true);
 		Podium.transform.localPosition = Ground.HOLECUP_POSITION;
 		Vector3 localPosition = new Vector3(0f, 0f, 0f);
-		for (int l = 0; l < array.Length; l++)
+		for (int l = 0; l < ranks.Length; l++)
 		{
 			int slotNum = CommonDataCenter.m_PVPUserInfoUI_ItemList[l].slotNum;
 			InGameUserMeta userData = GetUserData(slotNum);
@@ -730,7 +730,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			// Only ranks 1 to 3 are placed on the podium, with their own offset, label slot and
 			// animation. Everyone else, including players who gave up, is hidden by the default
 			// branch.
-			switch (array[l])
+			switch (ranks[l])
 			{
 			case 1:
 				if (CommonDataCenter.m_PVPUserInfoUI_ItemList[l].userCode == PacketManager.Instance.userCode.Get())
@@ -916,8 +916,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		InGameState currentState = instance.GetState();
 		instance.ShotInfo = info;
 		string hitTag = string.Empty;
-		Vector3 vector = Ground.IntersectPoint(instance.ShotInfo.shot_init.start_x, instance.ShotInfo.shot_init.start_z, out hitTag);
-		instance.ShotInfo.shot_init.start_y = vector.y;
+		Vector3 groundPoint = Ground.IntersectPoint(instance.ShotInfo.shot_init.start_x, instance.ShotInfo.shot_init.start_z, out hitTag);
+		instance.ShotInfo.shot_init.start_y = groundPoint.y;
 		CommonDataCenter.game_environment.wind_dir = info.shot_init.wind_dir;
 		CommonDataCenter.game_environment.wind_speed = info.shot_init.wind_speed;
 		// On a rewind, the last-shot record, previous wind and lie are restored from the rewound
@@ -926,15 +926,14 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		{
 			bRewindFlag = true;
 			CommonDataCenter.m_LastShotInfo.last_shot_x = info.shot_init.start_x;
-			CommonDataCenter.m_LastShotInfo.last_shot_y = vector.y;
+			CommonDataCenter.m_LastShotInfo.last_shot_y = groundPoint.y;
 			CommonDataCenter.m_LastShotInfo.last_shot_z = info.shot_init.start_z;
 			CommonDataCenter.m_LastShotInfo.last_shot_result = info.shot_result;
 			prev_wind_dir = info.shot_init.wind_dir;
 			prev_wind_speed = info.shot_init.wind_speed;
 			// The tee zone takes priority over the ground tag. An unknown tag leaves ShotLandType
 			// unchanged.
-			bool flag = Ground.IsInTeeShotZone(shot_start_pos.x, shot_start_pos.z);
-			if (flag)
+			if (Ground.IsInTeeShotZone(shot_start_pos.x, shot_start_pos.z))
 			{
 				instance.ShotLandType = eShotLandType.TEESHOT;
 			}
@@ -1061,31 +1060,30 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 
 	public static void SetReadyToShotAngle()
 	{
-		Vector3 vector = CHAR_OFFSET_DEFAULT;
-		Vector3 vector2 = CHAR_OFFSET_PUTT;
+		Vector3 defaultOffset = CHAR_OFFSET_DEFAULT;
+		Vector3 puttOffset = CHAR_OFFSET_PUTT;
 		// In versus modes the mainChar reference is first pointed at the local player's character,
 		// found by user code.
 		if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP || instance.isVsMode)
 		{
 			for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
 			{
-				Shared.PVPUserInfoUI_Item pVPUserInfoUI_Item = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
-				InGameUserMeta userData = GetUserData(pVPUserInfoUI_Item.slotNum);
-				if (pVPUserInfoUI_Item.userCode == PacketManager.Instance.userCode.Get())
+				Shared.PVPUserInfoUI_Item pvpUser = CommonDataCenter.m_PVPUserInfoUI_ItemList[i];
+				InGameUserMeta userData = GetUserData(pvpUser.slotNum);
+				if (pvpUser.userCode == PacketManager.Instance.userCode.Get())
 				{
 					mainChar = userData.mainChar;
 					break;
 				}
 			}
 		}
-		Vector3 zero = Vector3.zero;
-		zero = ((selected_club != null) ? ((selected_club.model_type == eClubModelType.PUTTER) ? vector2 : vector) : vector);
-		Vector3 vector3 = NSUtils.RotateVectorYAxis(zero, current_angle);
+		Vector3 baseOffset = ((selected_club != null) ? ((selected_club.model_type == eClubModelType.PUTTER) ? puttOffset : defaultOffset) : defaultOffset);
+		Vector3 standOffset = NSUtils.RotateVectorYAxis(baseOffset, current_angle);
 		// The stance offset is rotated to the aim angle and then scaled by the body's correction,
 		// using the putting factor on the green.
-		vector3 = ((!is_in_green) ? (vector3 * CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fDistance) : (vector3 * CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fDistance_Putting));
-		vector3.y += CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fHeight;
-		Vector3 offsetPosition = shot_start_pos + vector3;
+		standOffset = ((!is_in_green) ? (standOffset * CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fDistance) : (standOffset * CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fDistance_Putting));
+		standOffset.y += CorrectionValueDict[CommonDataCenter.m_currentCharacterInstance.body.index].fHeight;
+		Vector3 offsetPosition = shot_start_pos + standOffset;
 		if (mainChar != null)
 		{
 			// current_angle is in radians. 57.29578 converts it to degrees, and the 90 degree
