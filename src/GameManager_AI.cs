@@ -825,9 +825,9 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void OnEnter_PVP_ORDER_DRAW()
     {
-        UIPanel tmp = PanelManager.GetPanel("InGameUI_PVPOrderDraw");
-        tmp.gameObject.SetActive(true);
-        InGameUI_PVPOrderDraw order_draw = tmp.GetComponent<InGameUI_PVPOrderDraw>();
+        UIPanel orderDrawPanel = PanelManager.GetPanel("InGameUI_PVPOrderDraw");
+        orderDrawPanel.gameObject.SetActive(true);
+        InGameUI_PVPOrderDraw order_draw = orderDrawPanel.GetComponent<InGameUI_PVPOrderDraw>();
 
         if(order_draw != null)
         {
@@ -847,13 +847,13 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 
     void OnUpdate_PVP_ORDER_DRAW()
     {
-        UIPanel tmp = PanelManager.GetPanel("InGameUI_PVPOrderDraw");
-        InGameUI_PVPOrderDraw order_draw = tmp.GetComponent<InGameUI_PVPOrderDraw>();
+        UIPanel orderDrawPanel = PanelManager.GetPanel("InGameUI_PVPOrderDraw");
+        InGameUI_PVPOrderDraw order_draw = orderDrawPanel.GetComponent<InGameUI_PVPOrderDraw>();
 
         // The state waits until the draw panel reports that its production has finished.
         if (order_draw.isEndProduction)
         {
-            tmp.gameObject.SetActive(false);
+            orderDrawPanel.gameObject.SetActive(false);
 
             if (GetUserData(cur_pvp_user_order, true) != null && !GetUserData(cur_pvp_user_order, true).isMe)
             {

@@ -720,12 +720,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                 {
                     if (CommonDataCenter.m_userInfo.gameNick != CommonDataCenter.m_PVPUserInfoUI_ItemList[i].userNickname)
                     {
-                        List<Shared.SC_UserShotResultNotify> list = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].shotResultNotifyQueue;
+                        List<Shared.SC_UserShotResultNotify> shotNotifies = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].shotResultNotifyQueue;
 
                         // Another player counts as ahead when their queue of shot notifies is
                         // longer than the local shot count minus one. In that case the turn passes
                         // to the next player.
-                        if (list.Count > CommonDataCenter.m_progressHoleScore.shot_count - 1)
+                        if (shotNotifies.Count > CommonDataCenter.m_progressHoleScore.shot_count - 1)
                         {
                             isTimePass = true;
                             break;
@@ -1037,12 +1037,12 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         face = FaceMaker.Face.SMILE;
         // The three eagle animations follow SHOT_EAGLE_1 in order, and the offset picks one of
         // them. Variant 1 hides the tool only for DEFAULT_GUY. The other two always hide it.
-        int temp_Eagle = UnityEngine.Random.Range(0, 3);
-        if (temp_Eagle == 0)
+        int rnd = UnityEngine.Random.Range(0, 3);
+        if (rnd == 0)
         {
             mainChar.DeactiveTool();
         }
-        else if (temp_Eagle == 1)
+        else if (rnd == 1)
         {
             if (character.character_code == Shared.CharacterCode.DEFAULT_GUY)
             {
@@ -1053,7 +1053,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             mainChar.DeactiveTool();
         }
-        character.PlayAnimation(Shared.eAnimation.CEREMONY_EAGLE_1 + temp_Eagle, false);
-        characterSequencer.PlaySequencer(Shared.eAnimation.CEREMONY_EAGLE_1 + temp_Eagle);
+        character.PlayAnimation(Shared.eAnimation.CEREMONY_EAGLE_1 + rnd, false);
+        characterSequencer.PlaySequencer(Shared.eAnimation.CEREMONY_EAGLE_1 + rnd);
     }
 }

@@ -344,7 +344,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                         {
                             // The skill boost animations are three consecutive enum values after
                             // SKILL_BOOST_A. Random.Range(0, 3) picks one of them.
-                            GetUserData(cur_pvp_user_slot, false).character.PlayAnimation((eAnimation)((int)eAnimation.SKILL_ACTIVE_1 + Random.Range(0, 3)), false);
+                            GetUserData(cur_pvp_user_slot, false).character.PlayAnimation(eAnimation.SKILL_ACTIVE_1 + Random.Range(0, 3), false);
                         }
                         // The idle wait ends 0.5 s before the skill animation finishes, so the
                         // regular idle starts slightly early.
@@ -537,7 +537,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
                             if (cur_pvp_user_slot != slotNum && GetUserData(slotNum, false) != null)
                             {
                                 GetUserData(slotNum, false).character.PvpArrangementCheck(false, -1);
-                                GetUserData(slotNum, false).character.PlayAnimation((eAnimation)(Random.Range(0, 2) == 0 ? (int)eAnimation.CEREMONY_BOGEY_1 : (int)eAnimation.CEREMONY_BOGEY_2), true);
+                                GetUserData(slotNum, false).character.PlayAnimation(Random.Range(0, 2) == 0 ? eAnimation.CEREMONY_BOGEY_1 : eAnimation.CEREMONY_BOGEY_2, true);
                             }
                         }
                     }
@@ -859,7 +859,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_EAGLE, 0.5f);
             CameraManager.Show_Birdie_Effect();
-            animation = (eAnimation)((int)eAnimation.CEREMONY_EAGLE_1 + ran);
+            animation = eAnimation.CEREMONY_EAGLE_1 + ran;
             curUserCharacter.face.face_type = FaceMaker.Face.SMILE;
 
             if (ran == 1)
@@ -877,7 +877,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BIRDIE, 0.5f);
             CameraManager.Show_Birdie_Effect();
-            animation = (eAnimation)((int)eAnimation.CEREMONY_BIRDIE_1 + ran);
+            animation = eAnimation.CEREMONY_BIRDIE_1 + ran;
             curUserCharacter.face.face_type = FaceMaker.Face.SMILE;
 
 
@@ -900,7 +900,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_PAR, 0.5f);
 
-            animation = (eAnimation)((int)eAnimation.CEREMONY_PAR_1 + ran);
+            animation = eAnimation.CEREMONY_PAR_1 + ran;
             curUserCharacter.face.face_type = FaceMaker.Face.SMILE;
 
             if (animation == eAnimation.CEREMONY_PAR_1 && curUserCharacter.character_code == CharacterCode.DEFAULT_GIRL && curUserMainChar != null)
@@ -916,7 +916,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_BOGEY, 0.5f);
 
-            animation = (eAnimation)((int)eAnimation.CEREMONY_BOGEY_1 + ran);
+            animation = eAnimation.CEREMONY_BOGEY_1 + ran;
             curUserCharacter.face.face_type = FaceMaker.Face.ANGRY;
 
             if (ran == 1 && curUserCharacter.character_code == CharacterCode.DEFAULT_GIRL)
@@ -928,7 +928,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         {
             SoundManager.PlayCharacterVoiceSound(eCharacterVoiceSound.CEREMONY_DBOGEY, 0.5f);
 
-            animation = (eAnimation)((int)eAnimation.CEREMONY_DOUBLE_BOGEY_1 + ran);
+            animation = eAnimation.CEREMONY_DOUBLE_BOGEY_1 + ran;
             curUserCharacter.face.face_type = FaceMaker.Face.ANGRY;
 
             if (ran != 0)

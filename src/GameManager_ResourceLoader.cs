@@ -76,22 +76,22 @@ public class GameManager_ResourceLoader
         {
             for (int i = 0; i < CommonDataCenter.m_PVPUserInfoUI_ItemList.Count; i++)
             {
-                UserResourceRequest temp = new UserResourceRequest();
-                temp.slotNum = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].slotNum;
+                UserResourceRequest request = new UserResourceRequest();
+                request.slotNum = CommonDataCenter.m_PVPUserInfoUI_ItemList[i].slotNum;
 
                 // Each request is added to the list before its OnEnter runs.
-                userResourceRequest.Add(temp);
-                temp.OnEnter();
+                userResourceRequest.Add(request);
+                request.OnEnter();
             }
         }
         else
         {
-            UserResourceRequest temp = new UserResourceRequest();
+            UserResourceRequest request = new UserResourceRequest();
             // Slot -1 marks the single local player outside PVP and versus modes.
-            temp.slotNum = -1;
+            request.slotNum = -1;
 
-            userResourceRequest.Add(temp);
-            temp.OnEnter();
+            userResourceRequest.Add(request);
+            request.OnEnter();
         }
     }
 

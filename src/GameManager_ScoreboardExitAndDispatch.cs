@@ -48,8 +48,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         }
         // The same enum value goes to the character and to the sequencer, so both must stay in
         // step; the offset 29 + rnd assumes the birdie poses are three adjacent eAnimation values.
-        character.PlayAnimation((eAnimation)(29 + rnd));
-        characterSequencer.PlaySequencer((eAnimation)(29 + rnd));
+        character.PlayAnimation(eAnimation.CEREMONY_BIRDIE_1 + rnd);
+        characterSequencer.PlaySequencer(eAnimation.CEREMONY_BIRDIE_1 + rnd);
     }
 
     /// <summary>
@@ -86,8 +86,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         }
 
         // Par poses occupy eAnimation 32..34, right after the birdie block; rnd is 0..2.
-        character.PlayAnimation((eAnimation)(32 + rnd));
-        characterSequencer.PlaySequencer((eAnimation)(32 + rnd));
+        character.PlayAnimation(eAnimation.CEREMONY_PAR_1 + rnd);
+        characterSequencer.PlaySequencer(eAnimation.CEREMONY_PAR_1 + rnd);
     }
 
     private void Ceremony_Bogey()
@@ -105,8 +105,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         }
 
         // Bogey poses occupy eAnimation 35..37.
-        character.PlayAnimation((eAnimation)(35 + rnd));
-        characterSequencer.PlaySequencer((eAnimation)(35 + rnd));
+        character.PlayAnimation(eAnimation.CEREMONY_BOGEY_1 + rnd);
+        characterSequencer.PlaySequencer(eAnimation.CEREMONY_BOGEY_1 + rnd);
     }
 
     /// <summary>
@@ -130,8 +130,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         }
 
         // Double-bogey poses occupy eAnimation 38..40.
-        character.PlayAnimation((eAnimation)(38 + rnd));
-        characterSequencer.PlaySequencer((eAnimation)(38 + rnd));
+        character.PlayAnimation(eAnimation.CEREMONY_DOUBLE_BOGEY_1 + rnd);
+        characterSequencer.PlaySequencer(eAnimation.CEREMONY_DOUBLE_BOGEY_1 + rnd);
     }
 
     void OnEnter_SCOREBOARD()
@@ -399,11 +399,11 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         // copy by score; the shared list keeps its order.
         if(CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP || isVsMode)
         {
-            List<PVPUserInfoUI_Item> temp = new List<PVPUserInfoUI_Item>(CommonDataCenter.m_PVPUserInfoUI_ItemList);
-            temp.Sort(new PVPUserInfoUI_Score_Comparer());
-            for (int i = 0; i < temp.Count; ++i)
+            List<PVPUserInfoUI_Item> rankedUsers = new List<PVPUserInfoUI_Item>(CommonDataCenter.m_PVPUserInfoUI_ItemList);
+            rankedUsers.Sort(new PVPUserInfoUI_Score_Comparer());
+            for (int i = 0; i < rankedUsers.Count; ++i)
             {
-                if( temp[i].self == true)
+                if( rankedUsers[i].self == true)
                 {
                     CommonDataCenter.m_slog_GameRank = i + 1;
                     break;
@@ -473,7 +473,7 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 			CommonDataCenter.m_slog_RStageResult = packet.resentlyStageResult ? "S" : "F";
 			CommonDataCenter.m_slog_TotalPlayCnt = packet.totalPlayCount;
 
-			StringBuilder sb = new StringBuilder();;
+			StringBuilder sb = new StringBuilder();
 
 			BelmeLia.LOG_GAME_GAMEEND logbody = new BelmeLia.LOG_GAME_GAMEEND();
 			logbody.PlayKey = packet.gameSeq; // 게임플레이KEY(게임서버 일련번호)
@@ -759,18 +759,18 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
         // Only the first event found for this stage step is announced.
         if (list_clear_event_info.Count <= 0)
             return;
-        EventInfoStageClear instance = list_clear_event_info[0];
-        string result = NSUtils.ToStringHoleResultType(instance.m_GoalResult);
-        string item = string.Empty;
-        ItemInfo ii = Global_ItemTable.GetItemInfo(instance.m_ItemIndex);
-        if (ii != null)
+        EventInfoStageClear clearEvent = list_clear_event_info[0];
+        string result = NSUtils.ToStringHoleResultType(clearEvent.m_GoalResult);
+        string itemName = string.Empty;
+        ItemInfo itemInfo = Global_ItemTable.GetItemInfo(clearEvent.m_ItemIndex);
+        if (itemInfo != null)
         {
-            item = Localization.Get(ii.item_name);
+            itemName = Localization.Get(itemInfo.item_name);
         }
 
         // The localized format takes the hole result, item name and quantity as {0}, {1}, {2}; the
         // item name stays empty when the item is not in the table.
-        string comment = string.Format(Localization.Get("EVENT_INGAME_NOTICE"), result, item, instance.m_ItemQty);
+        string comment = string.Format(Localization.Get("EVENT_INGAME_NOTICE"), result, itemName, clearEvent.m_ItemQty);
         PopupManager.ViewInGameNotify(comment);
     }
 

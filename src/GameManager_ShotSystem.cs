@@ -24,7 +24,6 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		}
 		
 		#region set environment information
-		string m = string.Format("Mode={0}, Result={1}", CommonDataCenter.GameModeGlobal, packet.is_hole_ended.ToString());
 
 		CommonDataCenter.game_environment = new GameEnvironment()
 		{
@@ -760,10 +759,10 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				for (int i=0; i<100; i++)		//화살표 방향 Normal 구하기
 				{
 					Vector3 pos = ball_pos + (hole_pos-ball_pos)*(i/100f);
-					Vector3 temp = Vector3.zero;
+					Vector3 normal = Vector3.zero;
 					
-					temp = Ground.IntersectNormal(pos.x, pos.z);
-					normal_avg += temp;
+					normal = Ground.IntersectNormal(pos.x, pos.z);
+					normal_avg += normal;
 				}
 				normal_avg /= 100f;
 				normal_avg = NSUtils.RotateVectorYAxis(normal_avg, -current_angle);
