@@ -30,9 +30,9 @@ public class ChallengeMissionInfo_Common : MonoBehaviour
 		
 		string	color_code		= GetColorCode( cur_score, target_score );
 		
-		string	tempText			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPoint, target_score ) );
+		string	score_text			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPoint, target_score ) );
 		
-		Text_TargetScore.text = tempText;
+		Text_TargetScore.text = score_text;
 		
 		SetProgressBar( cur_score, target_score );
 	}
@@ -52,9 +52,9 @@ public class ChallengeMissionInfo_Common : MonoBehaviour
 		
 		string	color_code		= GetColorCode( cur_score, target_score );
 		
-		string	tempText			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPoint, target_score ) );
+		string	score_text			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPoint, target_score ) );
 		
-		Text_TargetScore.text = tempText;
+		Text_TargetScore.text = score_text;
 		
 		SetProgressBar( cur_score, target_score );
 	}
@@ -73,9 +73,9 @@ public class ChallengeMissionInfo_Common : MonoBehaviour
 		
 		string	color_code		= GetColorCode( cur_score, target_score );
 		
-		string	tempText			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatDistance, target_score ) );
+		string	score_text			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatDistance, target_score ) );
 		
-		Text_TargetScore.text = tempText;
+		Text_TargetScore.text = score_text;
 		
 		SetProgressBar( cur_score, target_score );
 	}
@@ -94,9 +94,9 @@ public class ChallengeMissionInfo_Common : MonoBehaviour
 		
 		string	color_code		= GetColorCode( cur_score, target_score );
 		
-		string	tempText			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPutting, target_score ) );
+		string	score_text			= string.Format( "{0}{1}[-] / {2}", color_code, cur_score, string.Format( strFormatPutting, target_score ) );
 		
-		Text_TargetScore.text = tempText;
+		Text_TargetScore.text = score_text;
 		
 		SetProgressBar( cur_score, target_score );
 	}
@@ -158,13 +158,13 @@ public class ChallengeMissionInfo_TimeLimit : MonoBehaviour
 			return;
 		}
 		// Remaining ticks are in 100 ns units, so a TimeSpan is built straight from them.
-		System.TimeSpan	x	= new System.TimeSpan( MissionDataCenter.GetRemainTick() );
+		System.TimeSpan	remain_time	= new System.TimeSpan( MissionDataCenter.GetRemainTick() );
 
-		if ( x.TotalSeconds > 0.0 )
+		if ( remain_time.TotalSeconds > 0.0 )
 		{
 			// Minutes are shown without hours, so a remaining time of one hour or more wraps
 			// around.
-			Text_TimeLimit.text = string.Format( "{0:D2}:{1:D2}", x.Minutes, x.Seconds );
+			Text_TimeLimit.text = string.Format( "{0:D2}:{1:D2}", remain_time.Minutes, remain_time.Seconds );
 		}
 		else
 		{

@@ -368,8 +368,8 @@ public class InGameUI_ClubChanger : MonoBehaviour
 
         for (int i = 0; i < club_item_list.Count; i++)
         {
-            int club_index2 = club_item_list[i].info.club_detail_kind_cd;
-            Club cur_club_info = ClubListTable.GetClubByTableIndex(club_index2);
+            int club_table_index = club_item_list[i].info.club_detail_kind_cd;
+            Club cur_club_info = ClubListTable.GetClubByTableIndex(club_table_index);
             if (cur_club_info == null)
                 continue;
 

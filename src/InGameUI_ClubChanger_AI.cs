@@ -132,8 +132,8 @@ public class InGameUI_ClubChanger_AI : MonoBehaviour
 		{
 			// The clip region is re-centred on half its width so the bar grows and shrinks from
 			// one edge; the width eases at a rate of 10 per second, the offset at 3.
-			Vector4 temp = grid_panel.baseClipRegion;
-			float pre = temp.z;
+			Vector4 clipRegion = grid_panel.baseClipRegion;
+			float pre = clipRegion.z;
 			grid_panel.baseClipRegion = new Vector4(
 				-Mathf.Lerp(pre / 2.0f, target_size / 2.0f, Time.deltaTime * 3.0f), 0, Mathf.Lerp(pre, target_size, Time.deltaTime * 10.0f), parent.cellHeight);
 

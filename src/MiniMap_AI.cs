@@ -554,14 +554,14 @@ public class MiniMap_AI : MonoBehaviour {
     public void RemoveGameObejctAll_Minimap()
     {
         // Removal goes through a copy because the list cannot be changed inside its own foreach.
-        List<KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>>> temp_List = new List<KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>>>();
+        List<KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>>> removeList = new List<KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>>>();
         foreach (KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>> target_kv in ObjectList_minimap)
         {
             DestroyImmediate(target_kv.Value.Key);
-            temp_List.Add(target_kv);
+            removeList.Add(target_kv);
         }
 
-        foreach (KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>> target_kv in temp_List)
+        foreach (KeyValuePair<FlyingObj, KeyValuePair<GameObject, Vector3>> target_kv in removeList)
         {
             ObjectList_minimap.Remove(target_kv);
         }

@@ -254,8 +254,8 @@ public class UserResourceRequest
 
                         for (int s = 0; s < ballStatusList.Count; s++)
                         {
-                            ResourceLoadStatus tmpStatus = ballStatusList[s];
-                            if (tmpStatus.index == ballIndex)
+                            ResourceLoadStatus listedStatus = ballStatusList[s];
+                            if (listedStatus.index == ballIndex)
                             {
                                 isExist = true;
                                 break;
@@ -584,7 +584,7 @@ public class UserResourceRequest
             return;
         }
 
-        byte tmp_ClubLevel = 0;
+        byte clubLevel = 0;
 
         for (int i = 0; i < clubStatusList.Count; i++)
         {
@@ -661,7 +661,7 @@ public class UserResourceRequest
                     GameManager.mainChar.Dict_Tools.Add(detailType, club);
                 }
 
-                GameManager.mainChar.clubLevel = tmp_ClubLevel;
+                GameManager.mainChar.clubLevel = clubLevel;
             }
             else if (CommonDataCenter.GameModeGlobal == eGameModeGlobal.PVP || GameManager.instance.isVsMode)
             {
@@ -680,11 +680,11 @@ public class UserResourceRequest
                     if (CommonDataCenter.m_PVPUserInfoUI_ItemList[k].slotNum == slotNum &&
                     CommonDataCenter.m_PVPUserInfoUI_ItemList[k].userCode == PacketManager.Instance.userCode.Get())
                     {
-                        var tempClub = GameManager.GetUserData(slotNum, false).mainChar.Dict_Tools[detailType];
-                        tempClub.SetActive(false);
+                        var clubObject = GameManager.GetUserData(slotNum, false).mainChar.Dict_Tools[detailType];
+                        clubObject.SetActive(false);
                         
                         GameManager.mainChar.Dict_Tools.Remove(detailType);
-                        GameManager.mainChar.Dict_Tools.Add(detailType, tempClub);
+                        GameManager.mainChar.Dict_Tools.Add(detailType, clubObject);
                     }
                 }
             }

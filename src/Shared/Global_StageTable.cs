@@ -553,14 +553,14 @@ namespace Shared {
         /// level is missing.
         /// </summary>
         public StageLicenceInfo GetLicenceInfo(int index) {
-            StageThemeInfo temp;
+            StageThemeInfo themeInfo;
             StageLicenceInfo result;
             int themeIndex = index / 10000 * 10000;
-            this.GetSource().TryGetValue(themeIndex, out temp);
+            this.GetSource().TryGetValue(themeIndex, out themeInfo);
 
-            if (null == temp) { return null; }
+            if (null == themeInfo) { return null; }
 
-            temp.licence.TryGetValue(index, out result);
+            themeInfo.licence.TryGetValue(index, out result);
             return result;
         }
 
@@ -569,22 +569,22 @@ namespace Shared {
         /// licence 121000, then the step 121057 itself.
         /// </summary>
         public StageStepInfo GetStepInfo(int index) {
-            StageThemeInfo temp;
-            StageLicenceInfo temp2;
+            StageThemeInfo themeInfo;
+            StageLicenceInfo licenceInfo;
             StageStepInfo result;
             
             int themeIndex = index / 10000 * 10000;
             int licenceIndex = index / 1000 * 1000;
 
-            this.GetSource().TryGetValue(themeIndex, out temp);
+            this.GetSource().TryGetValue(themeIndex, out themeInfo);
 
-            if (null == temp) { return null; }
+            if (null == themeInfo) { return null; }
 
-            temp.licence.TryGetValue(licenceIndex, out temp2);
+            themeInfo.licence.TryGetValue(licenceIndex, out licenceInfo);
 
-            if (null == temp2) { return null; }
+            if (null == licenceInfo) { return null; }
 
-            temp2.step.TryGetValue(index, out result);
+            licenceInfo.step.TryGetValue(index, out result);
             return result;
         }
 

@@ -176,12 +176,12 @@ namespace Shared
         /// </summary>
         public InventoryItem<Global_BallItemInfo, Global_BallItemInstance> GetBall()
         {
-            InventoryItem<Global_BallItemInfo, Global_BallItemInstance> tmpBallObj = null;
+            InventoryItem<Global_BallItemInfo, Global_BallItemInstance> ball = null;
             if (BallDict.Count() > 0)
             {
-                tmpBallObj = BallDict.Values.First();
+                ball = BallDict.Values.First();
             }
-            return tmpBallObj;
+            return ball;
         }
 
         [Obsolete("새 시스템에서 이 함수는 사용되지 않습니다. GetBall()을 사용해주세요.")]
@@ -378,15 +378,15 @@ namespace Shared
 
         public bool AddClubSkinFromInstance(Global_ClubSkinItemInstance instance, bool isForceInsert = false)
         {
-            Global_ClubSkinItemInfo tmpInfo = Global_ClubSkinItemTable.GetInfo(instance.item_index);
-            if (tmpInfo == null)
+            Global_ClubSkinItemInfo info = Global_ClubSkinItemTable.GetInfo(instance.item_index);
+            if (info == null)
             {
                 return false;
             }
 
-            var tmpInvItem = new InventoryItem<Global_ClubSkinItemInfo, Global_ClubSkinItemInstance>(tmpInfo, instance);
+            var item = new InventoryItem<Global_ClubSkinItemInfo, Global_ClubSkinItemInstance>(info, instance);
 
-            return AddClubSkin(tmpInvItem, isForceInsert);
+            return AddClubSkin(item, isForceInsert);
         }
 
         /// <summary>
@@ -650,19 +650,19 @@ namespace Shared
         /// </summary>
         public int GetGearScore()
         {
-            int tmpGS = 0;
+            int gearScore = 0;
 
-            List<long> eqipedClubSeqList = GetPlayerBaseClubs();
-            for (int i = 0; i < eqipedClubSeqList.Count; ++i)
+            List<long> clubSeqList = GetPlayerBaseClubs();
+            for (int i = 0; i < clubSeqList.Count; ++i)
             {
-                InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance> tmpInvItem = GetBaseClub(eqipedClubSeqList[i]);
-                if (tmpInvItem != null)
+                InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance> club = GetBaseClub(clubSeqList[i]);
+                if (club != null)
                 {
-                    tmpGS += tmpInvItem.instance.GetLevel();
+                    gearScore += club.instance.GetLevel();
                 }
             }
 
-            return tmpGS;
+            return gearScore;
         }
 
     }
