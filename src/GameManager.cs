@@ -684,10 +684,10 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 		}
 		else
 		{
-			Shared.GlobalMapInfo miv = CommonDataCenter.Provider.CurrentMapInfo();
+			Shared.GlobalMapInfo currentMap = CommonDataCenter.Provider.CurrentMapInfo();
 			// Picks bundle 1 or 2 by map index parity, for a non-negative index: index 4 gives 1,
 			// index 5 gives 2.
-			SoundBundle.SetCharacterSoundBundle((miv.index % 2) + 1);
+			SoundBundle.SetCharacterSoundBundle((currentMap.index % 2) + 1);
 		}
 
 		// Forces a full collection once loading has finished, before play starts.

@@ -140,8 +140,8 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 			if(curUserData.ball != null) {
 				// The material is cloned so the trailer can show this ball's look without changing
 				// the shared material other balls still use.
-				Material m = Instantiate(curUserData.ball.renderer.sharedMaterial) as Material;
-				curUserData.ballTrailer.renderer.sharedMaterial = m;
+				Material trailMaterial = Instantiate(curUserData.ball.renderer.sharedMaterial) as Material;
+				curUserData.ballTrailer.renderer.sharedMaterial = trailMaterial;
 			}
 			curUserData.ballTrailer.transform.localPosition = new Vector3(this.cur_playing_notify.spos.x, this.cur_playing_notify.spos.y, this.cur_playing_notify.spos.z);
             // Init returns the flight duration, which lengthens the scene; the extra 2 is added
@@ -149,7 +149,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             this.pvp_scene_target_time += curUserData.ballTrailer.Init(new Vector3(this.cur_playing_notify.spos.x, this.cur_playing_notify.spos.y, this.cur_playing_notify.spos.z),
 				new Vector3(this.cur_playing_notify.epos.x, this.cur_playing_notify.epos.y, this.cur_playing_notify.epos.z),
 				this.cur_playing_notify.club, 
-				( this.cur_playing_notify.club == 15 || this.cur_playing_notify.club == 14),// skip up state region
+				( this.cur_playing_notify.club == (int)eClubDetailType.PUTT_SHORT || this.cur_playing_notify.club == (int)eClubDetailType.PUTT_LONG),// skip up state region
 				this.cur_playing_notify.buff == 505,
                 this.cur_playing_notify.buff == 504)+2;
 			// The trailer is created and positioned but kept hidden; the ball replay shows the

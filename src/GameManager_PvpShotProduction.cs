@@ -254,8 +254,8 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
             {
                 // The trail gets its own copy of the ball's material, so setting it does not
                 // change the ball's shared material asset.
-                Material mt = Object.Instantiate(curUserData.ball.renderer.sharedMaterial) as Material;
-                curUserData.ballTrailer.renderer.sharedMaterial = mt;
+                Material trailMaterial = Object.Instantiate(curUserData.ball.renderer.sharedMaterial) as Material;
+                curUserData.ballTrailer.renderer.sharedMaterial = trailMaterial;
             }
 
             curUserData.ballTrailer.transform.localPosition = new Vector3(cur_playing_notify.spos.x, cur_playing_notify.spos.y, cur_playing_notify.spos.z);
