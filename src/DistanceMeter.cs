@@ -14,7 +14,7 @@ public class DistanceMeter : MonoBehaviour
 		float distance = NSUtils.GetDistance2D(Ball.GetBallPos(), GameManager.shot_start_pos);
 		// GetDistance2D results are multiplied by METER_TO_YARD, so they are treated as meters.
 		this.Label_FlyDistance.text = string.Format(Localization.Get("INGAME_DESC_FLYING_DISTANCE"), (distance * Shared.constants.METER_TO_YARD).ToString("0.00"));
-		float remainDistance = NSUtils.GetDistance2D(Ball.GetBallPos(), Ground.HOLECUP_POSITION);
-		this.Label_RemainDistance.text = string.Format(Localization.Get("INGAME_DESC_FLYING_DISTANCE_REMAIN"), (remainDistance * Shared.constants.METER_TO_YARD).ToString("0.00"));
+		float remain_distance = NSUtils.GetDistance2D(Ball.GetBallPos(), Ground.HOLECUP_POSITION);
+		this.Label_RemainDistance.text = string.Format(Localization.Get("INGAME_DESC_FLYING_DISTANCE_REMAIN"), (remain_distance * Shared.constants.METER_TO_YARD).ToString("0.00"));
 	}
 }

@@ -82,16 +82,16 @@ public class GroundResouceLoader_AI
 		}
 		if (!this.m_bLightmapLoad_Finished && this.m_bUseLoadASync)
 		{
-			bool allLightmapsLoaded = true;
+			bool done = true;
 			for (int i = 0; i < this.m_lightmapName.Count; i++)
 			{
 				if (!this.m_abrDic[this.m_lightmapName[i]].isDone)
 				{
-					allLightmapsLoaded = false;
+					done = false;
 					break;
 				}
 			}
-			if (allLightmapsLoaded)
+			if (done)
 			{
 				this.m_bLightmapLoad_Finished = true;
 			}
@@ -166,10 +166,10 @@ public class GroundResouceLoader_AI
 		offset += 4;
 		this.m_bakedColorSpace = (ColorSpace)Util.ByteArrToInt(data, offset);
 		this.m_lightmapsMode = (LightmapsMode)Util.ByteArrToInt(data, offset + 4);
-		int lightmapCount = Util.ByteArrToInt(data, offset + 8);
+		int nameCount = Util.ByteArrToInt(data, offset + 8);
 		offset += 12;
 		this.m_lightmapName = new List<string>();
-		for (int i = 0; i < lightmapCount; i++)
+		for (int i = 0; i < nameCount; i++)
 		{
 			short nameLength = Util.ByteArrToShort(data, offset);
 			this.m_lightmapName.Add(Encoding.Unicode.GetString(data, offset + 2, nameLength));

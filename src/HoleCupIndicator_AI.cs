@@ -58,8 +58,8 @@ public class HoleCupIndicator_AI : MonoBehaviour
         if (this.is_new)
         {
             float distance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
-            int shownDistance = (int)(distance * Shared.constants.METER_TO_YARD);
-            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), shownDistance);
+            int distanceInYard = (int)(distance * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), distanceInYard);
             return;
         }
         if (this.CheckDefualtState())
@@ -69,32 +69,32 @@ public class HoleCupIndicator_AI : MonoBehaviour
             base.transform.localPosition = localPosition;
             return;
         }
-        Vector3 screenPos = CameraManager_AI.WorldToScreen(Ground.HOLECUP_POSITION);
+        Vector3 TargetPosition = CameraManager_AI.WorldToScreen(Ground.HOLECUP_POSITION);
         if (CameraManager_AI.GetCurrentState() == eCameraState.ReadyToShot_Landing)
         {
-            screenPos.x -= Screen.width / 2;
-            screenPos.x *= 1136f / CameraManager_AI.GetCameraWidth();
-            screenPos.x += 568f;
-            screenPos.y -= Screen.height / 2;
-            screenPos.y *= 640f / CameraManager_AI.GetCameraHeight();
-            screenPos.y -= 320f;
-            screenPos.z = 0f;
+            TargetPosition.x -= Screen.width / 2;
+            TargetPosition.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            TargetPosition.x += 568f;
+            TargetPosition.y -= Screen.height / 2;
+            TargetPosition.y *= 640f / CameraManager_AI.GetCameraHeight();
+            TargetPosition.y -= 320f;
+            TargetPosition.z = 0f;
         }
         else
         {
-            screenPos.x -= Screen.width / 2;
-            screenPos.x *= 1136f / CameraManager_AI.GetCameraWidth();
-            screenPos.x += 568f;
-            screenPos.y = -80f;
-            screenPos.z = 0f;
+            TargetPosition.x -= Screen.width / 2;
+            TargetPosition.x *= 1136f / CameraManager_AI.GetCameraWidth();
+            TargetPosition.x += 568f;
+            TargetPosition.y = -80f;
+            TargetPosition.z = 0f;
         }
-        base.transform.localPosition = screenPos;
-        if (150f <= screenPos.x && screenPos.x <= 1000f)
+        base.transform.localPosition = TargetPosition;
+        if (150f <= TargetPosition.x && TargetPosition.x <= 1000f)
         {
             float distance = NSUtils.GetDistance2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
-            int shownDistance = (int)(distance * Shared.constants.METER_TO_YARD);
-            this.Text_Distance.enabled = ((shownDistance == 0) ? false : true);
-            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), shownDistance);
+            int distanceInYard = (int)(distance * Shared.constants.METER_TO_YARD);
+            this.Text_Distance.enabled = ((distanceInYard == 0) ? false : true);
+            this.Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), distanceInYard);
             float height = NSUtils.GetHeight2D(Ground.HOLECUP_POSITION, Ball_AI.GetBallPos());
             float shownHeight = height * Shared.constants.METER_TO_YARD;
             if (shownHeight > 0f)

@@ -150,8 +150,8 @@ public class UserResourceRequest_AI
                     bool isBallExisting = false;
                     for (int k = 0; k < ballStatusList.Count; k++)
                     {
-                        ResourceLoadStatus queuedBallStatus = ballStatusList[k];
-                        if (ballStatus.index == queuedBallStatus.index)
+                        ResourceLoadStatus listedStatus = ballStatusList[k];
+                        if (ballStatus.index == listedStatus.index)
                         {
                             isBallExisting = true;
                             break;
@@ -511,12 +511,12 @@ public class UserResourceRequest_AI
                 continue;
             }
 
-            Transform[] childTransforms = null;
+            Transform[] mainCharTransArr = null;
             // Clubs attach to the character, so this waits until CharacterLoadUpdate has set
             // mainChar.
             if (GameManager_AI.GetUserData(slotNum, false) != null && GameManager_AI.GetUserData(slotNum, false).mainChar !=null)
             {
-                childTransforms = GameManager_AI.GetUserData(slotNum, false).mainChar.GetComponentsInChildren<Transform>();
+                mainCharTransArr = GameManager_AI.GetUserData(slotNum, false).mainChar.GetComponentsInChildren<Transform>();
             }
             else
             {
@@ -537,17 +537,17 @@ public class UserResourceRequest_AI
             clubObj.name = request.clubGameObject.name;
             // Every club hangs from the Bone_Putter_L bone, turned 180 degrees about Y. If that
             // bone is absent the club stays unparented.
-            for (int childIndex = 0; childIndex < childTransforms.Length; childIndex++)
+            for (int j = 0; j < mainCharTransArr.Length; j++)
             {
-                if (childTransforms[childIndex].name == "Bone_Putter_L")
+                if (mainCharTransArr[j].name == "Bone_Putter_L")
                 {
-                    clubObj.transform.parent = childTransforms[childIndex];
+                    clubObj.transform.parent = mainCharTransArr[j];
                     clubObj.transform.localPosition = Vector3.zero;
                     clubObj.transform.localEulerAngles = new Vector3(0, 180, 0);
                     clubObj.transform.localScale = Vector3.one;
                 }
             }
-            ClubEffect clubEffect = clubObj.AddComponent<ClubEffect>();
+            ClubEffect clubEff = clubObj.AddComponent<ClubEffect>();
             Shared.eClubDetailType type = (Shared.eClubDetailType)status.type;
 
             // The first club per detail type is kept; later ones for the same type are created but
@@ -558,16 +558,16 @@ public class UserResourceRequest_AI
             }
             GameManager_AI.GetUserData(slotNum, false).mainChar.clubLevel = GameManager_AI.GetUserData(slotNum, false).club_enhance_count;
 
-            if (clubEffect != null)
+            if (clubEff != null)
             {
-                clubEffect.EffectActive(GameManager_AI.GetUserData(slotNum, false).club_enhance_count);
+                clubEff.EffectActive(GameManager_AI.GetUserData(slotNum, false).club_enhance_count);
             }
 
             // For the local user's slot, the club is hidden and re-registered in the global
             // mainChar tool table, replacing any earlier one of that type.
-            for (int aiIndex = 0; aiIndex < CommonDataCenter.m_AIUserInfoList.Count; aiIndex++)
+            for (int k = 0; k < CommonDataCenter.m_AIUserInfoList.Count; k++)
             {
-                if ((CommonDataCenter.m_AIUserInfoList[aiIndex].slotNum == slotNum) && (CommonDataCenter.m_AIUserInfoList[aiIndex].userCode == PacketManager.Instance.userCode.Get()))
+                if ((CommonDataCenter.m_AIUserInfoList[k].slotNum == slotNum) && (CommonDataCenter.m_AIUserInfoList[k].userCode == PacketManager.Instance.userCode.Get()))
                 {
                     GameObject changedObj = GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools[type];
                     changedObj.SetActive(false);
@@ -699,13 +699,13 @@ public class UserResourceRequest_AI
         {
             if ((GameManager_AI.mainChar != null) && (GameManager_AI.mainChar.Dict_Tools.Count > 0))
             {
-                foreach (var tool in GameManager_AI.mainChar.Dict_Tools.Values)
+                foreach (var go in GameManager_AI.mainChar.Dict_Tools.Values)
                 {
-                    if (tool.name.Equals(name))
+                    if (go.name.Equals(name))
                     {
                         if (GameManager_AI.mainChar.Dict_Tools.ContainsKey(detailType) == false)
                         {
-                            GameManager_AI.mainChar.Dict_Tools.Add(detailType, tool);
+                            GameManager_AI.mainChar.Dict_Tools.Add(detailType, go);
                         }
                         return true;
                     }
@@ -716,13 +716,13 @@ public class UserResourceRequest_AI
         {
             if ((GameManager_AI.GetUserData(slotNum, false) != null) && (GameManager_AI.GetUserData(slotNum, false).mainChar != null) && (GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.Count > 0))
             {
-                foreach (var tool in GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.Values)
+                foreach (var go in GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.Values)
                 {
-                    if (tool.name.Equals(name))
+                    if (go.name.Equals(name))
                     {
                         if (GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.ContainsKey(detailType) == false)
                         {
-                            GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.Add(detailType, tool);
+                            GameManager_AI.GetUserData(slotNum, false).mainChar.Dict_Tools.Add(detailType, go);
                         }
                         return true;
                     }
