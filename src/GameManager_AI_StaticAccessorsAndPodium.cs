@@ -380,11 +380,11 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         get
         {
-            float right = 0.0f;
+            float distance = 0.0f;
             if (GameManager_AI.is_in_green)
             {
-                right = GameManager_AI.selected_club.shot_max_distance;
-                right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+                distance = GameManager_AI.selected_club.shot_max_distance;
+                distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
             }
             else
             {
@@ -415,22 +415,22 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                 // The power term saturates as power grows: power*inc*600/(600+power). Example:
                 // power 100 with inc 1 gives 100*600/700, about 85.7 m, and mental lowers it by
                 // mental*dec/4.
-                right = GameManager_AI.selected_club.shot_max_distance + (power * vars.inc_value) * 600 / (600 + power) - mental * vars.dec_value / 4.0f;
+                distance = GameManager_AI.selected_club.shot_max_distance + (power * vars.inc_value) * 600 / (600 + power) - mental * vars.dec_value / 4.0f;
 
-                right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+                distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
 
                 // The tee bonus applies on the first shot or from the tee-shot lie, so a re-tee
                 // counts as well.
                 if (GameManager_AI.shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
                 {
-                    right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE);
+                    distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE);
                 }
 
                 // The percentage bonus is applied after all flat additions. Example: 200 m with a
                 // +5 bonus gives 210 m.
-                right *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_PERCENTAGE) * 0.01f;
+                distance *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_PERCENTAGE) * 0.01f;
             }
-            return right;
+            return distance;
         }
     }
 
@@ -472,11 +472,11 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         get
         {
-            float right = 0.0f;
+            float distance = 0.0f;
             if (GameManager_AI.is_in_green)
             {
-                right = GameManager_AI.selected_club.shot_max_distance;
-                right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
+                distance = GameManager_AI.selected_club.shot_max_distance;
+                distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER);
             }
             else
             {
@@ -490,23 +490,23 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
                     mental = GameManager_AI.myAbility(eAbility.MENTAL);
                 }
 
-                right = shot_max_distance_base;
+                distance = shot_max_distance_base;
                 
-                right *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
+                distance *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_DISTANCE_THEME_PERCENTAGE) * 0.01f;
 
-                right *= NSUtils.CalcDistPanelty(selected_club, shot_land_type, mental, used_buff_idx);
+                distance *= NSUtils.CalcDistPanelty(selected_club, shot_land_type, mental, used_buff_idx);
 
-                right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
+                distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BUFF);
 
-                right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
+                distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_DISTANCE_METER_BALL);
 
                 if (GameManager_AI.shot_number == 1 || instance.ShotLandType == eShotLandType.TEESHOT)
                 {
-                    right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
+                    distance += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_TEESHOT_DISTANCE_BALL);
                 }
 
             }
-            return right;
+            return distance;
         }
     }
 
@@ -567,14 +567,14 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     {
         get
         {
-            float right = 0.0f;
+            float fullTime = 0.0f;
             if(used_skill_idx == 510)
             {
-                right = 1.5f;
+                fullTime = 1.5f;
             }
             else if(InGameUI_ClubChanger_AI.instance.GetSelectedClub()!=null&& InGameUI_ClubChanger_AI.instance.GetSelectedClub().model_type == eClubModelType.PUTTER)
             {
-                right = 1.8f;
+                fullTime = 1.8f;
             }
             else
             {
@@ -583,7 +583,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
 #pragma warning disable 612,618
                 // Mental raises the gauge time with the same 600/(600+x) saturation as power does
                 // in distance. Power lowers it linearly.
-                right = GameManager_AI.selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + GameManager_AI.myAbility(eAbility.MENTAL) * vars.inc_value * 600 / (600 + GameManager_AI.myAbility(eAbility.MENTAL)) -
+                fullTime = GameManager_AI.selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + GameManager_AI.myAbility(eAbility.MENTAL) * vars.inc_value * 600 / (600 + GameManager_AI.myAbility(eAbility.MENTAL)) -
                            GameManager_AI.myAbility(eAbility.POWER) * vars.dec_value;
 #pragma warning restore 612,618
             }
@@ -595,20 +595,20 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
             if (GameManager_AI.shot_land_type == Shared.eShotLandType.ROUGH)
             {
                 nerf += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_ROUGH_PENALTY);
-                right *= 1 - (GameManager_AI.selected_club.rough_panelty.power_gage * (1 - nerf * 0.01f));
+                fullTime *= 1 - (GameManager_AI.selected_club.rough_panelty.power_gage * (1 - nerf * 0.01f));
             }
             else if (GameManager_AI.shot_land_type == Shared.eShotLandType.BUNKER)
             {
                 nerf += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_BUNKER_PENALTY);
-                right *= 1 - (GameManager_AI.selected_club.bunker_panelty.power_gage * (1 - nerf * 0.01f));
+                fullTime *= 1 - (GameManager_AI.selected_club.bunker_panelty.power_gage * (1 - nerf * 0.01f));
             }
 
-            right *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_POWER_GAUGE_SPEED_THEME_PERCENTAGE) * 0.01f;
+            fullTime *= 1.0f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_POWER_GAUGE_SPEED_THEME_PERCENTAGE) * 0.01f;
 
             // The ball bonus is added as a fraction after all multipliers, so 10 adds 0.1.
-            right += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_BALL) * 0.01f;
+            fullTime += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED_BALL) * 0.01f;
 
-            return right;
+            return fullTime;
         }
     }
 
@@ -716,7 +716,7 @@ public partial class GameManager_AI : StateMachine<InGameState, InGameMessage>
     //Shot cam 어떤 케이스 결정
     public static InGameState DecideShotCamState()
     {
-        InGameState right = InGameState.NONE;
+        InGameState camState = InGameState.NONE;
 
         // A perfect shot gets the perfect camera only with skill index below 501. Otherwise it
         // falls through to the nice-shot check.

@@ -621,21 +621,21 @@ public partial class GameManager : StateMachine<InGameState, InGameMessage>
 				// linearly. The stat row vars is read without a null check.
 				fullTime = selected_club.base_gauge_speed + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_POWER_GAUGE_SPEED) + myAbility(eAbility.MENTAL) * vars.inc_value * 600f / (600f + myAbility(eAbility.MENTAL)) - myAbility(eAbility.POWER) * vars.dec_value;
 			}
-			float penaltyReduction = CommonDataCenter.GetBonusVars(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
-			penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL);
+			float nerf = CommonDataCenter.GetBonusVars(eEnchantBonusType.NERF_BUNKER_ROUGH_PANELTY);
+			nerf += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_PER_ROUGH_BUNKER_PENALTY_SKILL);
 			if (shot_land_type == eShotLandType.ROUGH)
 			{
-				penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_ROUGH_PENALTY);
+				nerf += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_ROUGH_PENALTY);
 				// The club's rough or bunker penalty shortens the fill time by its power_gage
 				// fraction. Penalty-reducing bonuses, in percent, shrink that fraction; at 100
 				// they cancel it fully. For example, with power_gage 0.2 and a bonus of 50 the
 				// time is multiplied by 0.9.
-				fullTime *= 1f - selected_club.rough_panelty.power_gage * (1f - penaltyReduction * 0.01f);
+				fullTime *= 1f - selected_club.rough_panelty.power_gage * (1f - nerf * 0.01f);
 			}
 			else if (shot_land_type == eShotLandType.BUNKER)
 			{
-				penaltyReduction += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_BUNKER_PENALTY);
-				fullTime *= 1f - selected_club.bunker_panelty.power_gage * (1f - penaltyReduction * 0.01f);
+				nerf += CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_DEC_BUNKER_PENALTY);
+				fullTime *= 1f - selected_club.bunker_panelty.power_gage * (1f - nerf * 0.01f);
 			}
 			fullTime *= 1f + CommonDataCenter.GetBonusVars(eEnchantBonusType.GB_INC_POWER_GAUGE_SPEED_THEME_PERCENTAGE) * 0.01f;
 			// The ball bonus is scaled by 0.01 and added as seconds, unlike the other percentage
