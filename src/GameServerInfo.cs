@@ -446,8 +446,7 @@ public class GameServerInfo
 		if (string.IsNullOrEmpty(serverInfo.serverStatus) || serverInfo.serverStatus.ToUpper() != "SERVICE")
 		{
 			IsServerOn = false;
-			// A null status passes the first check and then throws on ToUpper here.
-			if (serverInfo.serverStatus.ToUpper() == "STAGE" && !string.IsNullOrEmpty(serverInfo.whitelist.Find((string x) => x == user_id)))
+			if (serverInfo.serverStatus != null && serverInfo.serverStatus.ToUpper() == "STAGE" && !string.IsNullOrEmpty(serverInfo.whitelist.Find((string x) => x == user_id)))
 			{
 				IsServerOn = true;
 			}

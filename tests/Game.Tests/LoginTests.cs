@@ -209,6 +209,15 @@ public class LoginTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ServerInfoWithNoStatusStopsTheLoginWithTheServerDownMessage()
+    {
+        ScreenRig.Reset();
+        LoginWithServerInfo(() => Array.IndexOf(ScreenRig.PopupTexts(), Localization.Get("SERVER_DOWN_MESSAGE_KEY")) >= 0,
+            ("\"serverStatus\": \"SERVICE\"", "\"serverStatus\": null"));
+        Assert.DoesNotContain("LOGIN/Authentification", ScreenRig.Requests);
+    }
+
+    [Fact]
     public void NewerClientNoticeLetsThePlayerGoOnUnlessTheUpdateIsForced()
     {
         Localization.LoadCSV(Encoding.UTF8.GetBytes("KEY,English\nLOGIN_UPDATE_NOTICE_FORMAT,Update: {0}\nUPDATE_TEXT,new clubs"), true);
