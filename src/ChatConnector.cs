@@ -374,6 +374,7 @@ public class ChatConnector : MonoBehaviour
         this.heartbeatWatch = 0f;
         this.initializeWatch = 0f;
         this.connectWatch = 0f;
+        this.authTryCount = 0;
 
         // Kept as "ip:port", the form compared against the offline list and the recommended
         // server.

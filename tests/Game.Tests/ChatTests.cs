@@ -54,6 +54,26 @@ public class ChatTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AServerThatNeverSignsInIsLeftAfterThreeTriesOnEachConnection()
+    {
+        Lobby(out _);
+        string key = GameServerStandIn.Session.Asy;
+        GameServerStandIn.Session.Asy = PacketEncrypt.GetAESKey();     // answers the game cannot read
+        try
+        {
+            string heard = TableTests.Heard(() =>
+            {
+                ChatConnector.Instance.Disconnect();
+                ChatConnector.Instance.ConnectToRandomServer();
+                for (int s = 0; s < 22; s++) { Engine.RunFrames(30); System.Threading.Thread.Sleep(50); }   // 22 s of frames
+            });
+            // the first connection is left after its third 5 s try, the second keeps trying
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(heard, "CHAT connected").Count);
+        }
+        finally { GameServerStandIn.Session.Asy = key; ChatConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
     public void TheChatPopupsCloseButtonHidesItOnceItsTweenEnds()
     {
         Panel_MainGlobal main = LobbyTests.Open();
