@@ -428,9 +428,9 @@ public class ChatConnector : MonoBehaviour
             // forgotten, and chat is marked unavailable when the zone has no chat servers left.
             if(socketException.ErrorCode == 10061)
             {
-                if(GameServerInfo.RecommendPvpServer == m_ServerID)
+                if(GameServerInfo.RecommendChatServer == m_ServerID)
                 {
-                    GameServerInfo.RecommendPvpServer = string.Empty;
+                    GameServerInfo.RecommendChatServer = string.Empty;
                 }
 
                 if (m_LastestConnInfo.IsValid)
