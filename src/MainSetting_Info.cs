@@ -490,12 +490,16 @@ public class MainSetting_Info : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows achievements at once when Google Play is linked, otherwise links first and shows them
-	/// on success; the refresh result is not checked.
+	/// On iPhone shows the Game Center achievements; elsewhere shows them at once when Google Play
+	/// is linked, otherwise links first and shows them on success; the refresh result is not checked.
 	/// </summary>
 	private void OnFinished_RefreshAchievement(bool result)
 	{
-		if (AppManager.Instance.IsSignedGooglePlay)
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			GameCenterManager.ShowGameCenterAchievements();
+		}
+		else if (AppManager.Instance.IsSignedGooglePlay)
 		{
 			GooglePlayManager.Instance.ShowAchievementAll();
 		}
@@ -516,7 +520,11 @@ public class MainSetting_Info : MonoBehaviour
 	/// </summary>
 	private void OnFinished_RefreshLeaderboard(bool result)
 	{
-		if (AppManager.Instance.IsSignedGooglePlay)
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			GameCenterManager.ShowGameCenterLeaderboards();
+		}
+		else if (AppManager.Instance.IsSignedGooglePlay)
 		{
 			GooglePlayManager.Instance.ShowLeaderboardAll();
 		}

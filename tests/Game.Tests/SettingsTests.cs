@@ -95,6 +95,29 @@ public class SettingsTests : IClassFixture<GameServerFixture>
         Assert.Equal(new[] { Localization.Get("POPUP_SUCCESS_DISCONNECT_CHANNEL") }, ScreenRig.PopupTexts());
     }
 
+    [Fact]
+    public void OnIPhoneTheGameCenterBoardsShowWithoutLinkingGooglePlay()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            OpenSettings();
+            NMSession.GetInstance().ConnectToChannel(NMChannel.AppleGameCenter, (r, o) => { });   // linked at an earlier sign-in
+            Panel_MainSetting settings = OpenSettings(false);
+            ScreenRig.Tap(settings, "OnBtn_Info");
+            MainSetting_Info info = settings.mainSetting_Info;
+            Assert.Equal("apple_normal", info.Btn_GameCenter.normalSprite);
+            Assert.True(info.Btn_Achievement.activeSelf);
+
+            Assert.True(ScreenRig.Tap(info, "OnBtn_Achievement"));
+            Assert.True(ScreenRig.Await("MISSION/ProgressMissionInfoGet"));
+            Assert.True(ScreenRig.Tap(info, "OnBtn_Leaderboard"));
+            Assert.True(ScreenRig.Await("RANKING/GetLeaderBoardInfo"));
+            Assert.False(AppManager.Instance.IsSignedGooglePlay);
+        }
+        finally { Application.platform = RuntimePlatform.Android; }
+    }
+
     static StageGlobal_Main OpenMapWithLicenceView(int licences)
     {
         GameServerFixture.LoggedIn();
