@@ -34,8 +34,7 @@ public class Popup_SendGift_FriendsListItem : MonoBehaviour {
 		isGift = _isGift;
 		SetState();
 
-		// strUserName is never assigned from the friend info, so the label and popups show only
-		// the markup around it.
+		strUserName = _friendInfo.game_nickname;
 		Text_Name.text = "[012742]"+ strUserName +" [-]님께";
 	}
 
