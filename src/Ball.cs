@@ -537,7 +537,7 @@ public class Ball : StateMachine<eBallState, eBallMessage>
                 pvp_ballStartPos.y += BALL_LIFT_VALUE;
                 // The replay shot starts from the recorded start position, not the local shot
                 // position.
-                rigidbody.position += pvp_ballStartPos;
+                rigidbody.position = pvp_ballStartPos;
 
                 rigidbody.drag = DRAG_DEFAULT;
                 rigidbody.angularDrag = ANGULAR_DRAG_DEFAULT;

@@ -533,7 +533,7 @@ public class Ball_AI : StateMachine<eBallState, eBallMessage>
                 pvp_ballStartPos.y += BALL_LIFT_VALUE;
                 // The replay shot starts from the recorded start position, not the local shot
                 // position.
-                rigidbody.position += pvp_ballStartPos;
+                rigidbody.position = pvp_ballStartPos;
 
                 rigidbody.drag = DRAG_DEFAULT;
                 rigidbody.angularDrag = ANGULAR_DRAG_DEFAULT;
