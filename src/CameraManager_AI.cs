@@ -1274,10 +1274,6 @@ public class CameraManager_AI : StateMachine<eCameraState, eCameraMessage> {
 
                         cur_play_time = 0;
                         seq_count++;
-                        // The user data is fetched before searching for the next occupied slot. If
-                        // the search skips empty slots, this object belongs to the slot right
-                        // after the finished one.
-                        InGameUserMeta_AI temp = GameManager_AI.GetUserData(seq_count);
 
                         for (int i = seq_count; i < 4; i++)
                         {
@@ -1298,6 +1294,7 @@ public class CameraManager_AI : StateMachine<eCameraState, eCameraMessage> {
 
                         SoundManager.PlayEffectSound(eEffectSound.PVP_INTRO);
 
+                        InGameUserMeta_AI temp = GameManager_AI.GetUserData(seq_count);
                         temp.SetReady(GameManager_AI.shot_start_pos, temp.mainChar.body_index);
                         List<Vector3> list = temp.PlayPVPIntro();
                         GameManager_AI.GetInGameUI().OnMsg_PlayPVPIntro_UserInfo(seq_count, true);
