@@ -771,6 +771,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
         {
             // detail 에서 정보를 얻어와서 착용할 Character를 로드한다.
             LoadCharacter(detail.character_index);
+            Array.Clear(nCostumeIndexes, 0, nCostumeIndexes.Length);
 
             // Detail에서 착용 중인 코스튬 정보를 얻어온다.
             if (detail.costume_item_list != null)
