@@ -496,9 +496,9 @@ public class GroundResouceLoader
 
         foreach (Transform tr in parent)
         {
-            // Children are judged only by their own components, and the recursion then reapplies
-            // the parent flag to each child.
-            tr.gameObject.isStatic = (tr.gameObject.GetComponent<Animation>() != null || tr.gameObject.GetComponent<Animator>() != null) ? false : true;
+            // A child is non-static when it is animated itself or its parent is non-static, so an
+            // animated node's whole subtree stays non-static.
+            tr.gameObject.isStatic = (tr.gameObject.GetComponent<Animation>() != null || tr.gameObject.GetComponent<Animator>() != null || !parent.gameObject.isStatic) ? false : true;
 
             this.SetStaticObject_Recusive(tr, tr.gameObject.isStatic);
         }

@@ -363,7 +363,7 @@ public class GroundResouceLoader_AI
 		parent.gameObject.isStatic = ((parent.gameObject.GetComponent<Animation>() == null && parent.gameObject.GetComponent<Animator>() == null && bStatic) ? true : false);
 		foreach (Transform transform in parent)
 		{
-			transform.gameObject.isStatic = ((transform.gameObject.GetComponent<Animation>() == null && transform.gameObject.GetComponent<Animator>() == null) ? true : false);
+			transform.gameObject.isStatic = ((transform.gameObject.GetComponent<Animation>() == null && transform.gameObject.GetComponent<Animator>() == null && parent.gameObject.isStatic) ? true : false);
 			this.SetStaticObject_Recusive(transform, transform.gameObject.isStatic);
 		}
 	}
