@@ -42,9 +42,10 @@ public class Friendship_Pick : MonoBehaviour
 
 	public void Init()
 	{
-		// gift_box_info is never assigned here, so the switch below reads a member through a null
-		// reference.
-		GiftBoxInfo gift_box_info = null;
+		// The gift picked: its reward row and that row's item, as the friendship lotto reads them.
+		GiftBoxReward reward = ThreadSafeSingleton<Global_GiftBoxRewardTable>.Instance.GetRewardInfo(m_Gift_idx);
+		ItemInfo item = Global_ItemTable.GetItemInfo(reward.itemIndex);
+		GiftBoxInfo gift_box_info = new GiftBoxInfo { index = m_Gift_idx, name = item.item_name, gift_type = (eItemType)item.item_type_cd, item_index = reward.itemIndex, gift_value = reward.itemQty };
 		string sprite_name = string.Empty;
 		string message = string.Empty;
 		// Types without a case leave the sprite name and message empty, and the label shows
