@@ -149,8 +149,12 @@ public class UIWrapContent_EnchantCostume : UIWrapContent
         // redraw.
         material_costume_seq = material_seq;
 
-        // The row range is taken from the current list before a reset rebuilds it, so after a
-        // reset it reflects the old item count.
+        if (reset)
+        {
+            GetMyCostumeList();         //인벤토리로부터 재추출.
+        }
+
+        // The row range is taken from the list as rebuilt above.
         if (m_ClothesItem_list.Count != 0)
         {
             // One row holds four cards, so e.g. 9 items give minIndex -3, i.e. rows 0 to -3; a
@@ -164,11 +168,6 @@ public class UIWrapContent_EnchantCostume : UIWrapContent
         }
 
         maxIndex = 0;
-
-        if (reset)
-        {
-            GetMyCostumeList();         //인벤토리로부터 재추출.
-        }
 
         Reset(false);
     }

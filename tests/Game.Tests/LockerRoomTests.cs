@@ -1,3 +1,4 @@
+using System.Linq;
 using Shared;
 using UnityEngine;
 using Xunit;
@@ -101,6 +102,43 @@ public class LockerRoomTests : IClassFixture<GameServerFixture>
         Assert.Equal((2, 0, 1234 - 100), (CommonDataCenter.m_Inventory.GetClothesItem(top).instance.enchant_level, CommonDataCenter.m_Inventory.GetClothesItem(top).instance.current_exp, CommonDataCenter.GetGOLD()));
         Assert.DoesNotContain(CommonDataCenter.m_Inventory.GetPlayerClothesItems(), seq => CommonDataCenter.m_Inventory.GetClothesItem(seq).info.item_index == 24014);
         GameServerStandIn.Player.Load();
+    }
+
+    [Fact]
+    public void AfterAnEnchantTheCostumeListEndsWithTheCostumesLeft()
+    {
+        try
+        {
+            ShopTests.NewPlayerInLobby();
+            for (int seq = 10; seq < 26; seq++) GameServerStandIn.Player.Current.clothesItems.Add(new Global_ClothesItemInstance { item_seq = seq, item_index = 24014, enchant_level = 1 });   // 16 more bottoms: 18 costumes
+            PVPTests.Login();   // logged in again, with them
+            Panel_MainGlobal lobby = Object.FindObjectOfType<Panel_MainGlobal>();
+            DataManager.PutData_Byte("TUTO_COSTUME_Golfer", 1);
+            DataManager.PutData_Byte("TUTO_ENCHNAT_Golfer", 1);
+            Assert.True(ScreenRig.Tap(lobby, "OnBtn_Locker"));
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "Scene_LockerRoom", 10f));
+            Engine.RunFrames(3);
+            var costume = PanelManager.GetPanel("Panel_MainLockerRoom").GetComponent<Panel_MainLockerRoom>().GameObject_MainCostume.GetComponent<Panel_MainCostume>();
+            Assert.True(ScreenRig.Tap(costume, "OnButton_UpgradeCostume"));
+            var enchant = PanelManager.GetPanel("Panel_CostumeEnchant").GetComponent<ShopCostume_Enchant>();
+            Engine.RunFrames(2);
+            Slot_EnchantCostume[] slots = enchant.Wrap_EnchantCostume.GetComponentsInChildren<Slot_EnchantCostume>();
+            for (int i = 0; i < 6; i++) Assert.True(ScreenRig.Tap(slots[i], "OnBtn_ToggleSelect"));   // a target and five materials
+            Assert.True(ScreenRig.Tap(enchant, "OnBtn_Upgrade", enchant.Button_Upgrade.Button_Upgrade));
+            Assert.True(ScreenRig.Tap(Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
+            Assert.True(ScreenRig.Await("ITEM/EnchantClothesItem"));
+            Engine.RunFrames(2);
+
+            UIWrapContent_EnchantCostume list = enchant.Wrap_EnchantCostume;
+            list.transform.parent.GetComponent<UIPanel>().clipping = UIPanel.Clipping.SoftClip;   // its view clipped to two rows, as a scroll view's is
+            for (int i = 0; i < 10; i++) list.transform.parent.GetComponent<UIScrollView>().MoveRelative(new Vector3(0f, list.itemSize, 0f));   // dragged up past its end
+            // 13 costumes left: rows 0 to -3, and the one blank row the list keeps after its last
+            Assert.Equal(-4, Mathf.RoundToInt(list.GetChildren().Min(t => t.localPosition.y) / list.itemSize));
+        }
+        finally
+        {
+            GameServerStandIn.Player.Load();
+        }
     }
 
     [Fact]
