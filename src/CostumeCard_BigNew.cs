@@ -148,6 +148,9 @@ public class CostumeCard_BigNew : CostumeCard {
 		case eClothesGrade.S_GRADE:
 			Label_Name.effectColor = GradeColor_S;
 			break;
+		case eClothesGrade.SS_GRADE:
+			Label_Name.effectColor = GradeColor_SS;
+			break;
 		}
 	}
 	
@@ -177,6 +180,9 @@ public class CostumeCard_BigNew : CostumeCard {
 			case eClothesGrade.S_GRADE:
 				Sprite_Background_Enchant.spriteName = "lv_04";
 				Label_EnchantCount.effectColor = GradeColor_S;
+				break;
+			case eClothesGrade.SS_GRADE:
+				Label_EnchantCount.effectColor = GradeColor_SS;
 				break;
 			}
 		}

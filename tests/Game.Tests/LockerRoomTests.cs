@@ -197,6 +197,24 @@ public class LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AnSSGradeCostumesCardNamesItAndItsEnchantLevelInTheSSColour()
+    {
+        NewPlayer();
+        Assert.True(ScreenRig.LoadTable(Global_ClothesItemTable.Instance, "DATAROW\t22008\tITEM_NAME_22008\timg_22008\tTop_B02\t2\t1\t4\t1\t1\t0\t0\t0\t0\t1\t0\t0\t0\t\t\tNONE"));   // the top at grade SS
+        try
+        {
+            CommonDataCenter.m_Inventory.AddClothesItemFromInstance(new Global_ClothesItemInstance { item_seq = 1, item_index = 22008, enchant_level = 2 });
+            CostumeCard_BigNew card = OpenLocker().GameObject_MainCostume.GetComponentInChildren<CostumeCard_BigNew>();
+            Color ss = new Color(83f / 255f, 21f / 255f, 62f / 255f);
+            Assert.Equal((ss, ss), (card.Label_Name.effectColor, card.Label_EnchantCount.effectColor));
+        }
+        finally
+        {
+            ScreenRig.Tables();
+        }
+    }
+
+    [Fact]
     public void TheEquipTabDrawsTheClubSkinAtItsSmallImagesSize()
     {
         // the basic skin's small image: the 4-byte version the resource files start with, then a 40x30 PNG's head
