@@ -87,15 +87,7 @@ public class LobbyTests : IClassFixture<GameServerFixture>
     [Fact]
     public void ATopTakenOffWithNoDefaultTopHeldLeavesTheLobbysCharacterInTheDefaultTop()
     {
-        PVPTests.LoginToLobby();
-        ItemInstance top = GameServerStandIn.Player.Current.Give(12017, 1);   // a second of the girl's tops, held by the next login
-        PVPTests.Login();
-        Application.LoadLevel("Scene_LockerRoom");
-        Engine.RunFrames(3);
-        var info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
-        info.ShowPopup(top.item_seq);   // as its card in the locker's list opens it
-        Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));
-        Assert.True(ScreenRig.Await("ITEM/PutOnItem"));
+        Popup_CostumeInfo info = LoginTests.PutOnASecondTop(12017, out ItemInstance top);
         GameServerStandIn.Player.Current.clothesItems.RemoveAll(c => c.item_index == 12001);   // the default top gone, as an enchant's material
         info.ShowPopup(top.item_seq, true);
         Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));   // taken off: the top's slot left empty

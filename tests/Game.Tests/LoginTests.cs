@@ -41,11 +41,12 @@ public class LoginTests : IClassFixture<GameServerFixture>
         Assert.Equal("Scene_Login", Application.loadedLevelName);
     }
 
-    [Fact]
-    public void ACostumePutOnInTheLockerIsWornAtTheNextLoginAndTakenOffThere()
+    /// <summary>A second of the girl's tops (item <paramref name="index"/>) given to the lobby's player, held by the next login
+    /// and put on in the locker through its costume info, which is returned.</summary>
+    internal static Popup_CostumeInfo PutOnASecondTop(int index, out Shared.ItemInstance top)
     {
         PVPTests.LoginToLobby();
-        Shared.ItemInstance top = GameServerStandIn.Player.Current.Give(12001, 1);   // a second of the girl's tops, held by the next login
+        top = GameServerStandIn.Player.Current.Give(index, 1);
         PVPTests.Login();
         Application.LoadLevel("Scene_LockerRoom");
         Engine.RunFrames(3);
@@ -53,12 +54,19 @@ public class LoginTests : IClassFixture<GameServerFixture>
         info.ShowPopup(top.item_seq);   // as its card in the locker's list opens it
         Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));
         Assert.True(ScreenRig.Await("ITEM/PutOnItem"));
+        return info;
+    }
+
+    [Fact]
+    public void ACostumePutOnInTheLockerIsWornAtTheNextLoginAndTakenOffThere()
+    {
+        PutOnASecondTop(12001, out Shared.ItemInstance top);
 
         PVPTests.Login();
         Assert.Equal(top.item_seq, CommonDataCenter.m_currentCharacterInstance.cloth_up.seq);
         Application.LoadLevel("Scene_LockerRoom");
         Engine.RunFrames(3);
-        info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
+        var info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
         info.ShowPopup(top.item_seq, true);   // as its card opens it, worn
         Assert.True(ScreenRig.Tap(info, "OnButton_Equip"));   // taken off
         Assert.True(ScreenRig.Await("ITEM/TakeOffItem"));
