@@ -365,10 +365,9 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                        SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH_UP) ||
                        SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH_DOWN))
                     {
-                        // Dictionary.Add throws if a request of this type is already waiting, so a
-                        // third overlapping request of one type is dropped by the empty catch
-                        // below, and the first waiting one is kept.
-                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Add(type, index);
+                        // A later request of a type already waiting replaces the waiting one, so
+                        // the newest choice is the one started when the load finishes.
+                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type] = index;
                         return;
                     }
                 }
@@ -377,7 +376,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH) ||
                            SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH_UP))
                     {
-                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Add(type, index);
+                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type] = index;
                         return;
                     }
                 }
@@ -386,7 +385,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH) ||
                            SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(eEquipType.CLOTH_DOWN))
                     {
-                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Add(type, index);
+                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type] = index;
                         return;
                     }
                 }
@@ -394,7 +393,7 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                 {
                     if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(type))
                     {
-                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Add(type, index);
+                        SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type] = index;
                         return;
                     }
                 }
