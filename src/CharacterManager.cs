@@ -471,8 +471,9 @@ public class CharacterManager : SingletonComponent<CharacterManager>
             // its own loading mark while this item is put on.
             if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(type) == true)
             {
-                PutOnCostume(SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type]);
+                int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type];
                 SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(type);
+                PutOnCostume(waitIndex);
             }
 
             // A finished CLOTH also frees any waiting top or bottom, and a finished top or bottom
@@ -481,22 +482,25 @@ public class CharacterManager : SingletonComponent<CharacterManager>
             {
                 if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_UP) == true)
                 {
-                    PutOnCostume(SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_UP]);
+                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_UP];
                     SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_UP);
+                    PutOnCostume(waitIndex);
                 }
 
                 if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_DOWN) == true)
                 {
-                    PutOnCostume(SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_DOWN]);
+                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_DOWN];
                     SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_DOWN);
+                    PutOnCostume(waitIndex);
                 }
             }
             else if (type == eEquipType.CLOTH_UP || type == eEquipType.CLOTH_DOWN)
             {
                 if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH) == true)
                 {
-                    PutOnCostume(SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH]);
+                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH];
                     SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH);
+                    PutOnCostume(waitIndex);
                 }
             }
 
