@@ -467,8 +467,10 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.Remove(type);
             }
 
-            // Waiting requests are started before the downloaded data is applied, so each one gets
-            // its own loading mark while this item is put on.
+            // The downloaded data is applied before the waiting requests are started, so a waiting
+            // costume that is worn at once is not covered by this older one afterwards.
+            m_character.PutOnCostume(response.index, response.data);
+
             if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(type) == true)
             {
                 int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type];
@@ -503,8 +505,6 @@ public class CharacterManager : SingletonComponent<CharacterManager>
                     PutOnCostume(waitIndex);
                 }
             }
-
-            m_character.PutOnCostume(response.index, response.data);
         }
     }
 
