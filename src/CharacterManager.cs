@@ -454,56 +454,54 @@ public class CharacterManager : SingletonComponent<CharacterManager>
 
     void CostumeCallBack(ResourceResponse response)
     {
-        // If the character is gone when the data arrives, the response is dropped and its loading
-        // mark stays, so isLoadingCostume keeps returning true until Clear.
-        if (m_character != null)
+        // If the character is gone when the data arrives (switched and not yet built), the data is
+        // dropped, but its loading mark is still removed and the waiting requests still start.
+        eEquipType type = IndexSystem.GetCostumeType(response.index);
+
+        // 로딩건 삭제
+        if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(type) == true)
         {
-            eEquipType type = IndexSystem.GetCostumeType(response.index);
+            if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume[type] == response.index)
+                SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.Remove(type);
+        }
 
-            // 로딩건 삭제
-            if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.ContainsKey(type) == true)
-            {
-                if (SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume[type] == response.index)
-                    SingletonComponent<CharacterManager>.Instance.m_CurLoadingCostume.Remove(type);
-            }
-
-            // The downloaded data is applied before the waiting requests are started, so a waiting
-            // costume that is worn at once is not covered by this older one afterwards.
+        // The downloaded data is applied before the waiting requests are started, so a waiting
+        // costume that is worn at once is not covered by this older one afterwards.
+        if (m_character != null)
             m_character.PutOnCostume(response.index, response.data);
 
-            if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(type) == true)
+        if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(type) == true)
+        {
+            int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type];
+            SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(type);
+            PutOnCostume(waitIndex);
+        }
+
+        // A finished CLOTH also frees any waiting top or bottom, and a finished top or bottom
+        // frees a waiting CLOTH, matching the overlap rules in PutOnCostume.
+        if (type == eEquipType.CLOTH)
+        {
+            if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_UP) == true)
             {
-                int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[type];
-                SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(type);
+                int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_UP];
+                SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_UP);
                 PutOnCostume(waitIndex);
             }
 
-            // A finished CLOTH also frees any waiting top or bottom, and a finished top or bottom
-            // frees a waiting CLOTH, matching the overlap rules in PutOnCostume.
-            if (type == eEquipType.CLOTH)
+            if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_DOWN) == true)
             {
-                if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_UP) == true)
-                {
-                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_UP];
-                    SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_UP);
-                    PutOnCostume(waitIndex);
-                }
-
-                if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH_DOWN) == true)
-                {
-                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_DOWN];
-                    SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_DOWN);
-                    PutOnCostume(waitIndex);
-                }
+                int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH_DOWN];
+                SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH_DOWN);
+                PutOnCostume(waitIndex);
             }
-            else if (type == eEquipType.CLOTH_UP || type == eEquipType.CLOTH_DOWN)
+        }
+        else if (type == eEquipType.CLOTH_UP || type == eEquipType.CLOTH_DOWN)
+        {
+            if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH) == true)
             {
-                if (SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.ContainsKey(eEquipType.CLOTH) == true)
-                {
-                    int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH];
-                    SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH);
-                    PutOnCostume(waitIndex);
-                }
+                int waitIndex = SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume[eEquipType.CLOTH];
+                SingletonComponent<CharacterManager>.Instance.m_WaitLoadingCostume.Remove(eEquipType.CLOTH);
+                PutOnCostume(waitIndex);
             }
         }
     }
