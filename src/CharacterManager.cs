@@ -250,6 +250,10 @@ public class CharacterManager : SingletonComponent<CharacterManager>
 
     void CharacterCallBack(ResourceResponse response)
     {
+        // A character switched away from before its download came in is not built.
+        if (response.index != m_characterIndex)
+            return;
+
         m_abcrCharacter = CharacterLoader.LoadCharacterRequest_Compressed(response.data);
     }
 
