@@ -142,6 +142,48 @@ public class LockerRoomTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void CostumesTriedOnInQuickSuccessionEndWithTheLastOneOn()
+    {
+        PVPTests.LoginToLobby();   // the girl, in her default top 12001 and bottom 14001
+        Assert.True(ScreenRig.LoadTable(Global_ClothesItemTable.Instance,
+            "DATAROW\t12001\tITEM_NAME_12001\timg_12001\tTop_G01\t2\t2\t1\t1\t0\t0\t0\t0\t0\t0\t0\t1\t0\t\t\tNONE",
+            "DATAROW\t14001\tITEM_NAME_14001\timg_14001\tBottom_G01\t3\t2\t1\t1\t0\t0\t0\t0\t0\t0\t0\t1\t0\t\t\tNONE",
+            "DATAROW\t16001\tITEM_NAME_16001\timg_16001\tHand_G01\t4\t2\t1\t1\t0\t0\t0\t0\t0\t0\t0\t1\t0\t\t\tNONE",
+            "DATAROW\t18001\tITEM_NAME_18001\timg_18001\tshoes_G01\t5\t2\t1\t1\t0\t0\t0\t0\t0\t0\t0\t1\t0\t\t\tNONE",
+            "DATAROW\t12017\tITEM_NAME_12017\timg_12017\tTop_G02\t2\t2\t1\t1\t1\t0\t0\t0\t0\t1\t0\t0\t0\t\t\tNONE",
+            "DATAROW\t12018\tITEM_NAME_12018\timg_12018\tTop_B02\t2\t2\t1\t1\t1\t0\t0\t0\t0\t1\t0\t0\t0\t\t\tNONE",   // a third top
+            "DATAROW\t14002\tITEM_NAME_14002\timg_14002\tBottom_B02\t3\t2\t1\t1\t0\t1\t0\t0\t0\t1\t0\t0\t0\t\t\tNONE",   // a second bottom
+            "DATAROW\t10001\tITEM_NAME_10001\timg_10001\tTop_G02\t1\t2\t1\t1\t1\t0\t0\t0\t0\t1\t0\t0\t0\t\t\tNONE"));   // a full outfit
+        try
+        {
+            Application.LoadLevel("Scene_LockerRoom");
+            Assert.True(Engine.RunUntil(() => CharacterManager.GetCharacter() != null && !CharacterManager.isLoadingCostume(), 10f));
+            var info = PanelManager.GetPanel("Popup_CostumeInfo").GetComponent<Popup_CostumeInfo>();
+            Character girl = CharacterManager.GetCharacter();
+            void TryOn(params int[] items)
+            {
+                foreach (int item in items)
+                {
+                    info.ShowPopup(Global_ClothesItemTable.GetItemInfo(item));
+                    Assert.True(ScreenRig.Tap(info, "OnButton_TryOn"));
+                }
+                Assert.True(Engine.RunUntil(() => !CharacterManager.isLoadingCostume(), 10f));
+            }
+
+            TryOn(12017, 12001);   // a new top, then back to the one worn while the new one downloads
+            Assert.Equal((true, false), (girl.WearCostume(12001), girl.WearCostume(12017)));
+            TryOn(12017, 12001, 12018);   // three tops while the first loads
+            Assert.Equal((true, false, false), (girl.WearCostume(12018), girl.WearCostume(12001), girl.WearCostume(12017)));
+            TryOn(12017, 14002, 10001);   // a top and a bottom loading, then a full outfit, which waits for both
+            Assert.True(girl.WearCostume(10001));
+        }
+        finally
+        {
+            ScreenRig.Tables();
+        }
+    }
+
+    [Fact]
     public void TheSkinChangerBuysTheNextSkinForGemsAndPutsItOn()
     {
         Panel_MainGlobal lobby = ShopTests.NewPlayerInLobby();
