@@ -591,6 +591,10 @@ public class CharacterManager : SingletonComponent<CharacterManager>
 
     void BagCallBack(ResourceResponse response)
     {
+        // A bag replaced by a later request before its download came in is not built.
+        if (response.index != m_bagIndex)
+            return;
+
         m_abcrBag = ClubLoader.LoadBagRequest_Compressed(response.data);
     }
 
@@ -645,6 +649,8 @@ public class CharacterManager : SingletonComponent<CharacterManager>
     {
         // The response type is taken to be the club detail type it was requested for.
         ClubTool info = m_ToolsDict[(eClubDetailType)response.type];
+
+        // A skin replaced by a later request before its download came in is not built.
 
         info.ASCR_Request = ClubLoader.LoadClubRequest_Compressed(response.data);
     }
