@@ -651,6 +651,8 @@ public class CharacterManager : SingletonComponent<CharacterManager>
         ClubTool info = m_ToolsDict[(eClubDetailType)response.type];
 
         // A skin replaced by a later request before its download came in is not built.
+        if (response.index != info.item_index)
+            return;
 
         info.ASCR_Request = ClubLoader.LoadClubRequest_Compressed(response.data);
     }
