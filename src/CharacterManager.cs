@@ -69,8 +69,8 @@ public class CharacterManager : SingletonComponent<CharacterManager>
 
         SingletonComponent<CharacterManager>.Instance.m_bagIndex = 0;
 
-        // Rebuilds club entries as new objects, so club requests still finishing later fill
-        // entries no longer in the dictionary.
+        // Rebuilds club entries as new objects with no skin index, so club requests still
+        // finishing later are not built.
         SingletonComponent<CharacterManager>.Instance.InitToolsDict();
 
         SingletonComponent<CharacterManager>.Instance.m_putOnQueue.Clear();
