@@ -138,6 +138,37 @@ public class LobbyTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void ACharacterSwitchedBackToOrAwayFromWhileDownloadsComeInEndsDressedAndAlone()
+    {
+        PVPTests.LoginToLobby();   // the girl
+        Character girl = CharacterManager.GetCharacter();
+        CharacterManager.LoadCharacter((int)CharacterCode.DEFAULT_GUY);   // a guy's model asked for, as his profile asks for it,
+        CharacterManager.LoadCharacter((int)CharacterCode.DEFAULT_GIRL);  // and hers again before it came in
+        Assert.True(Engine.RunUntil(() => ResourceManager.m_characterRequest.Count == 0, 10f));
+        Engine.RunFrames(3);
+        Assert.Same(girl, CharacterManager.GetCharacter());
+        Assert.Equal(new[] { girl }, Object.FindObjectsOfType<Character>());   // she alone shows
+
+        CharacterManager.PutOnCostume(12017);   // a top of hers still downloading when
+        CharacterManager.LoadCharacter((int)CharacterCode.DEFAULT_GUY);   // his model and his top are asked for
+        CharacterManager.PutOnCostume(22008);
+        Assert.True(Engine.RunUntil(() => !CharacterManager.isLoadingCostume(), 10f));
+        Assert.True(CharacterManager.GetCharacter().WearCostume(22008));
+    }
+
+    [Fact]
+    public void AClubSkinAskedForWhileAnotherDownloadsIsTheOneBuilt()
+    {
+        GameServerFixture.LoggedIn();
+        ScreenRig.Tables();
+        CharacterManager.LoadClub(1000, eClubDetailType.DRIVER);   // the driver in the basic skin, as the lobby asks for it,
+        CharacterManager.LoadClub(1001, eClubDetailType.DRIVER);   // and in the next skin before it came in
+        Assert.True(Engine.RunUntil(() => ResourceManager.m_clubRequest.Count == 0, 10f));
+        Engine.RunFrames(3);
+        Assert.StartsWith("M_Skin1_wd", CharacterManager.GetClub(eClubDetailType.DRIVER).name);
+    }
+
+    [Fact]
     public void TheAchievementsListEachOfThePlayersMissionsOfTheDayAndOfTheWeekOnce()
     {
         Panel_MainGlobal main = Open();
