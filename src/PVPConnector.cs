@@ -1373,10 +1373,10 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
         catch (Exception)
         {
             m_Connect = false;
+            return;
         }
 
-        // Reached after a successful connect, and also after a non-socket exception. In that case
-        // the socket may not be connected.
+        // Reached only after a successful connect.
         m_PVPClient = new PVPNetwork.PVPClient();
 
         Connection connection = new Connection(socket, m_PVPClient, new Action(OnConnected), new Action(OnDisconnected));

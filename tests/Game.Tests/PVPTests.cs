@@ -191,8 +191,10 @@ public class PVPTests : IClassFixture<GameServerFixture>, IDisposable
         finally { PVPConnector.Instance.Disconnect(); }
     }
 
-    [Fact]
-    public void WithThePVPServerDownTheStartGivesUpAfterTwoRetriesWithAPopup()
+    [Theory]
+    [InlineData("127.0.0.1")]
+    [InlineData("localhost")]   // a name the connect cannot take for an address: no link is made on the socket
+    public void WithThePVPServerDownTheStartGivesUpAfterTwoRetriesWithAPopup(string host)
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -201,7 +203,7 @@ public class PVPTests : IClassFixture<GameServerFixture>, IDisposable
         PVP_MainGlobal main = Open(dir =>
         {
             string info = Path.Combine(dir, "serverinfo.json");
-            File.WriteAllText(info, File.ReadAllText(info).Replace("{PVP}", "127.0.0.1:" + port));
+            File.WriteAllText(info, File.ReadAllText(info).Replace("{PVP}", host + ":" + port));
         });
         try
         {
@@ -209,6 +211,7 @@ public class PVPTests : IClassFixture<GameServerFixture>, IDisposable
             Assert.True(Engine.RunUntil(() => ScreenRig.PopupTexts().Length > 0, 10f));
             Assert.Equal(new[] { Localization.Get("POPUP1_7") }, ScreenRig.PopupTexts());
             Assert.Null(PVPConnector.Instance.SuccessAction);    // the start is not retried later
+            Assert.Null(PVPConnector.Instance.m_PVPClient);    // nor a link made on a socket that never connected
             Assert.False(PanelManager.PanelVisible("Popup_PVPMatch"));
         }
         finally { Open(); }   // the served server info back for the tests after
