@@ -280,6 +280,7 @@ public class ChatConnector : MonoBehaviour
 
                     if (this.authTryCount >= MAX_AUTH_COUNT)
                     {
+                        m_LastestConnInfo.Reset();
                         Disconnect();
                         ConnectToRandomServer();
                     }

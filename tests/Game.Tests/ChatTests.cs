@@ -74,6 +74,25 @@ public class ChatTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AServerThatNeverSignsInIsLeftForTheListedOneAfterItsThreeTries()
+    {
+        Lobby(out _);
+        var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);   // takes the connection, never answers
+        silent.Start();
+        int port = ((System.Net.IPEndPoint)silent.LocalEndpoint).Port;
+        string server = "127.0.0.1:" + port;
+        try
+        {
+            ChatConnector.Instance.ConnectToAnotherServer("127.0.0.1", port, 1);     // a channel's server, as the channel list switches to it
+            Assert.Equal(server, ChatConnector.Instance.m_ServerID);
+            for (int s = 0; s < 17; s++) { Engine.RunFrames(30); System.Threading.Thread.Sleep(50); }   // 17 s of frames
+            Assert.NotEqual(server, ChatConnector.Instance.m_ServerID);     // not the silent one again
+            Assert.True(Engine.RunUntil(() => ChatConnector.Instance.m_Initialized, 10f));    // the served chat server signs in
+        }
+        finally { silent.Stop(); ChatConnector.Instance.Disconnect(); }
+    }
+
+    [Fact]
     public void TheChatPopupsCloseButtonHidesItOnceItsTweenEnds()
     {
         Panel_MainGlobal main = LobbyTests.Open();
