@@ -1153,6 +1153,7 @@ public class PVPConnector : MonoBehaviour, PacketSeqAllocator
                     {
                         authTryCount = 0;
 
+                        m_LastestConnInfo.Reset();
                         Disconnect();
                         ConnectToRandomServer();
                     }

@@ -191,6 +191,24 @@ public class PVPTests : IClassFixture<GameServerFixture>, IDisposable
         finally { PVPConnector.Instance.Disconnect(); }
     }
 
+    [Fact]
+    public void AServerThatNeverSignsInIsLeftForTheListedOneAfterItsThreeTries()
+    {
+        Open();
+        var silent = new TcpListener(IPAddress.Loopback, 0);   // takes the connection, never answers
+        silent.Start();
+        int port = ((IPEndPoint)silent.LocalEndpoint).Port;
+        try
+        {
+            PVPConnector.Instance.ConnectToAnotherServer("127.0.0.1", port);     // another server's room, as an invitation enters it
+            Assert.Equal("127.0.0.1:" + port, PVPConnector.Instance.m_ServerID);
+            for (int s = 0; s < 17; s++) { Engine.RunFrames(30); System.Threading.Thread.Sleep(50); }   // 17 s of frames
+            Assert.NotEqual("127.0.0.1:" + port, PVPConnector.Instance.m_ServerID);     // not the silent one again
+            Assert.True(Engine.RunUntil(() => PVPConnector.Instance.m_Initialized, 10f));    // the served PVP server signs in
+        }
+        finally { silent.Stop(); PVPConnector.Instance.Disconnect(); }
+    }
+
     [Theory]
     [InlineData("127.0.0.1")]
     [InlineData("localhost")]   // a name the connect cannot take for an address: no link is made on the socket
