@@ -128,7 +128,7 @@ public class LandingPointIndicator_AI : MonoBehaviour
 			Text_Distance.enabled = true;
 		}
 		
-		Text_Distance.text = string.Format("{0:##0}m", distance_yard);
+		Text_Distance.text = string.Format("{0:##0}" + CommonDataCenter.DistanceUnit.ToString(), distance_yard);
 		
 		float height = NSUtils.GetHeight2D(LandingPoint, Ball_AI.GetBallPos());
 		float height_yard = height * constants.METER_TO_YARD;
@@ -150,7 +150,10 @@ public class LandingPointIndicator_AI : MonoBehaviour
 		}
 		
 		Text_Height.enabled = true;
-		Text_Height.text = string.Format("{0:#0.0}m", height_yard );
+		if (CommonDataCenter.DistanceUnit == eDistanceUnit.yd)
+			Text_Height.text = string.Format("{0:#0.0}ft", height_yard * 3.28084f);
+		else
+			Text_Height.text = string.Format("{0:#0.0}m", height_yard );
 
 	}
 }

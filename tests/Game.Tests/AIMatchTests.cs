@@ -29,7 +29,10 @@ public class AIMatchTests : IClassFixture<GameServerFixture>
             Assert.False(InGameUIGlobal_AI.instance.popupResult.activeInHierarchy);   // no loss popup before a loss
 
             Tutorial_Manager.Instance.is_tutorial = true;   // the lobby's tutorial, left running: the AI round's shot reads its own
+            CommonDataCenter.distanceU = eDistanceUnit.yd;   // the player's unit: the landing marker's distance in it, its height in feet
             Assert.True(Engine.RunUntil(() => gm.GetState() == InGameState.SHOT_STEP_1, 10f));
+            LandingPointIndicator_AI landing = InGameUIGlobal_AI.instance.LandingPointIndicator;
+            Assert.True(Engine.RunUntil(() => landing.Text_Distance.text.EndsWith("yd") && landing.Text_Height.text.EndsWith("ft"), 2f));
             AIGameManager bot = AIGameManager.Instance;   // the bot swings the player's first shot,
             Assert.True(Engine.RunUntil(() => bot._ShotState == eAiShotState.SHOT, 10f));
             bot.shottype = 1;   // waiting for a nice shot: the club's nice zone is met as the gauge first rises
@@ -65,6 +68,7 @@ public class AIMatchTests : IClassFixture<GameServerFixture>
         finally
         {
             Tutorial_Manager.Instance.is_tutorial = false;
+            CommonDataCenter.distanceU = eDistanceUnit.m;
             AutoGameManager.Instance.SetAutoGameType(eAutoGameType.MANUAL);
             GameServerStandIn.Player.Load();
         }
