@@ -54,8 +54,8 @@ public class Tutorial_Manager_AI : MonoBehaviour {
     {
         if (is_tutorial)
         {
-            // Resumes a running tutorial at the state after the one stored in Tutorial_Processor.
-            eTutorialState_Global next_state = Tutorial_Processor.instance.GetState();
+            // Resumes a running tutorial at the state after the one stored in Tutorial_Processor_AI.
+            eTutorialState_Global next_state = Tutorial_Processor_AI.instance.GetState();
             Start_Tutorial(next_state + 1);
             return;
         }
