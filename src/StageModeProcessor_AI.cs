@@ -514,11 +514,10 @@ public class StageModeProcessor_AI : ModeProcessor_AI
 
 	#region TCP/IP 통신
 
-    GARVEDEX.CS_StageModeShotResult stagePacket = null;
+    GARVEDEX.CS_StageModeShotResult stagePacket = new GARVEDEX.CS_StageModeShotResult();
     public void SendPK_CS_SHOT_RESULT_AGAIN()
     {
-        // Raises the sequence so a resend is seen as a new attempt; stagePacket must have been
-        // assigned first.
+        // Raises the sequence so a resend is seen as a new attempt.
         stagePacket.packet_sequence++;
 
         PopupManager.ViewPopup1(Localization.Get("ERR_NOT_IMPLEMENT"),
