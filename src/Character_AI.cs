@@ -1366,11 +1366,11 @@ public class Character_AI : MonoBehaviour
 		main.SetScaleVector_EX(CustomizingState.Head	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 1) ) );
 		if(character_index == 3001)
 		{
-			main.SetScaleVector_EX(CustomizingState.Breast_L	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index -1, 2) ) );
+			main.SetScaleVector_EX(CustomizingState.Breast_L	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 2) ) );
 		}
-		main.SetScaleVector_EX(CustomizingState.Arm_L 	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index -1, 3) ) );
-		main.SetScaleVector_EX(CustomizingState.Leg_L	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index -1, 4) ) );
-		main.SetScaleVector_EX(CustomizingState.Shoulder, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index -1, 5) ) );
+		main.SetScaleVector_EX(CustomizingState.Arm_L 	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 3) ) );
+		main.SetScaleVector_EX(CustomizingState.Leg_L	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 4) ) );
+		main.SetScaleVector_EX(CustomizingState.Shoulder, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 5) ) );
 		
 		// This writes to the field mainChar, not to the main argument.
 		mainChar.body_index = body_index;
