@@ -1372,8 +1372,7 @@ public class Character_AI : MonoBehaviour
 		main.SetScaleVector_EX(CustomizingState.Leg_L	, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 4) ) );
 		main.SetScaleVector_EX(CustomizingState.Shoulder, TypeCast.Cast( Global_BeautyItemTable.GetBodyScale(body_index, 5) ) );
 		
-		// This writes to the field mainChar, not to the main argument.
-		mainChar.body_index = body_index;
+		main.body_index = body_index;
 		
 	}
 }
