@@ -93,13 +93,13 @@ public class Score_Accmul_Controller : MonoBehaviour {
 			}
 		}
 
-		// A larger rank_now_ counts as up. For example, 3 then 5 shows sb_up and "+2".
-		if(rank_before_ < rank_now_) {
+		// A smaller rank_now_ is a better placing and counts as up. For example, 5 then 3 shows sb_up and "+2".
+		if(rank_before_ > rank_now_) {
 			rank_pic.spriteName = "sb_up";
-			rank[0].text = "[FF4242]+"+(rank_now_-rank_before_).ToString();
-		} else if(rank_before_ > rank_now_) {
+			rank[0].text = "[FF4242]+"+(rank_before_-rank_now_).ToString();
+		} else if(rank_before_ < rank_now_) {
 			rank_pic.spriteName = "sb_down";
-			rank[0].text = "[FF4242]-"+(rank_before_-rank_now_).ToString();
+			rank[0].text = "[FF4242]-"+(rank_now_-rank_before_).ToString();
 		} else {
 			rank_pic.spriteName = "sb_normal";
 			rank[0].text = "[FF4242]+0";
