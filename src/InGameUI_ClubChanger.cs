@@ -331,15 +331,15 @@ public class InGameUI_ClubChanger : MonoBehaviour
 
         InventoryItem<Global_BaseClubItemInfo, Global_BaseClubItemInstance> item = null;
         List<long> putters = CommonDataCenter.m_Inventory.GetPlayerBaseClubs();
-        // Stops at the first owned putter; with none, item ends as the last club checked, not
-        // null.
+        // Stops at the first owned putter; with none, item ends as the last club checked, which
+        // is then turned down below.
         for (int i = 0; i < putters.Count; ++i)
         {
             item = CommonDataCenter.m_Inventory.GetBaseClub(putters[i]);
-            if (item.info.club_kind_cd == (int)eClubModelType.PUTTER) break;
+            if (item != null && item.info.club_kind_cd == (int)eClubModelType.PUTTER) break;
         }
 
-        if (item == null)
+        if (item == null || item.info.club_kind_cd != (int)eClubModelType.PUTTER)
         {
             return false;
         }

@@ -199,6 +199,23 @@ public class ShotSystemTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void OnlyAnOwnedPutterWithinItsReachLetsThePlayerPutt()
+    {
+        GameManager gm = Round(new Vector3(0f, 0f, -150f));
+        Assert.True(ScreenRig.LoadTable(ClubListTable.Instance, "H2", "1\tDriver\tDR\tdr\t1\t12\t250\t1\t1\t1\t0\t0\t1\t1\t0.01\t1\t0\t0.1\t0.1\t0.2\t0.1\t0.2\t0.2\t0.3\t0.2\t0\t0",
+            "14\tPutter\tPT\tpt\t4\t0\t30\t2\t2\t0\t1\t2\t1\t1\t0.01\t1\t0\t1\t1\t1\t1\t1\t1\t1\t1\t0\t1"));
+        GameManager.shot_result = eShotResultType.FAIRWAY;
+        Ball.instance.transform.localPosition = Ground.HOLECUP_POSITION + new Vector3(0f, 0f, 100f);   // within the bag's one club's 200 m
+        Assert.False(gm.InGameUI.ClubChanger.can_use_putter());   // the wood is no putter
+
+        Assert.True(ScreenRig.LoadTable(Global_BaseClubItemTable.Instance, "DATAROW\t101\t1\t1\t200\t1.2\t1\t25\t0\t8\t0\tdr\tdr", "DATAROW\t102\t4\t14\t30\t1\t1\t25\t0\t3\t1\tpt\tpt"));
+        Assert.True(CommonDataCenter.m_Inventory.AddBaseClubFromInstance(new Global_BaseClubItemInstance { item_seq = 12, item_index = 102 }));
+        Assert.False(gm.InGameUI.ClubChanger.can_use_putter());   // past the putter's 30 m and its 5 spare
+        Ball.instance.transform.localPosition = Ground.HOLECUP_POSITION + new Vector3(0f, 0f, 20f);
+        Assert.True(gm.InGameUI.ClubChanger.can_use_putter());
+    }
+
+    [Fact]
     public void PuttGaugeSwingsOverTheGaugeTimeMarksTheCupAndCancelsPastTheRightEnd()
     {
         Round(new Vector3(0f, 0f, -150f));
