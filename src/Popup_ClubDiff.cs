@@ -54,8 +54,13 @@ public class Popup_ClubDiff : MonoBehaviour {
 		}
 		itemIndex = index;
 		SetTitle((Shared.eClubDetailType)info.club_detail_kind_cd);
-		// club_item_list is never filled here, so while it stays empty the single-club view is
-		// always shown.
+		// club_item_list holds the player's owned clubs, so with none of the same kind the
+		// single-club view is shown.
+		club_item_list.Clear();
+		List<long> clubSeqs = CommonDataCenter.m_Inventory.GetPlayerBaseClubs();
+		for ( int i = 0; i < clubSeqs.Count; ++i ) {
+			club_item_list.Add(CommonDataCenter.m_Inventory.GetBaseClub(clubSeqs[i]));
+		}
 		for ( int i = 0; i < club_item_list.Count; ++i ) {
 			var club_item = club_item_list[i];
 			// The first owned club with the same kind and detail kind is the one compared.

@@ -164,6 +164,26 @@ public class ShopTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AClubsTapComparesItWithTheOwnedClubOfItsKind()
+    {
+        ShopGlobal_Main main = OpenShop(() =>
+        {
+            Assert.True(ScreenRig.LoadTable(Global_BaseClubItemTable.Instance, "DATAROW\t40003\t1\t3\t180\t1\t1\t25\t0\t0\t0\tclub_40003\tBaseClub_40003",
+                "DATAROW\t40004\t1\t3\t190\t1\t1\t25\t0\t0\t0\tclub_40004\tBaseClub_40004"));
+            Assert.True(CommonDataCenter.m_Inventory.AddBaseClubFromInstance(new Global_BaseClubItemInstance { item_seq = 5, item_index = 40004 }));   // a wood of the sold 40003's kind
+        });
+        Assert.True(ScreenRig.Tap(main, "OnClick_EquipShopButton"));
+        Engine.RunFrames(2);
+        var equip = PanelManager.GetPanel("Shop_Equipment").GetComponent<Panel_ShopEquipment>();
+        Assert.True(ScreenRig.Tap(equip.GameObject_Club.GetComponentInChildren<ContentCell_Club>(), "OnClick_Cell"));
+        var diff = PanelManager.GetPanel("Popup_ClubDiff").GetComponent<Popup_ClubDiff>();
+        Assert.Equal((true, false), (diff.Obj_Diff.activeSelf, diff.Obj_NotDiff.activeSelf));
+        Assert.Equal(Localization.Get("SHOP_EQUIP_CLUBDIFF_HAVE"), diff.Text_Desc.text);
+        Assert.StartsWith("[c][FF5A5F]190", diff.Club_Diff.Label_DescriptionValue.text);   // the owned wood's reach
+        Assert.StartsWith("[c][FF5A5F]180", diff.Club_Select.Label_DescriptionValue.text);
+    }
+
+    [Fact]
     public void PackagePagesSendTheShortPlayerToTheCashShopAndOpenAHeldPackFree()
     {
         OpenShop(() =>
