@@ -14,12 +14,13 @@ public class ContentCell_CostumeCard : UIWrapContentCell_Shop
     private readonly int INDEX_EMPTY = -1;
 
     /// <summary>
-    /// INDEX_EMPTY leaves the slot without a card; a new card child is added on every call, so
-    /// repeated calls stack cards.
+    /// The slot is shown again if an earlier fill hid it. INDEX_EMPTY leaves the slot without a
+    /// card; a new card child is added on every call, so repeated calls stack cards.
     /// </summary>
     private void SetCellInfo(int index, int cardCellIndex, Vector3 scale)
     {
         UIButton TableCell = cardCell[cardCellIndex];
+        TableCell.gameObject.SetActive(true);
         if (index != INDEX_EMPTY)
         {
             if (Prefab_CostumeCard == null)
