@@ -151,13 +151,14 @@ namespace Shared
                 return null;
             }
 
-            // Only the first entry is checked. An empty list throws here.
-            if (getList[0].type != eEnchantBonusType.GB_WIND_USELESS)
+            // The wind entry may stand after the level's other abilities, as GetThemeAbility allows.
+            ThemeAbility wind = getList.Find(x => x.type == eEnchantBonusType.GB_WIND_USELESS);
+            if (null == wind)
             {
                 return null;
             }
 
-            int value = getList[0].value;
+            int value = wind.value;
 
             // Two values are packed into one, with the last digit as power. For example 23 gives
             // sum 2 and power 3, and 105 gives sum 10 and power 5.

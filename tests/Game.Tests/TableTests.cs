@@ -125,6 +125,18 @@ public class TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void AThemesWindGaugeOptionIsFoundBehindItsOwnAbility()
+    {
+        ScreenRig.Reset();
+        Served(dir => File.AppendAllText(Path.Combine(dir, "table", "Global_StageTheme.txt"),   // a wind row merged into theme 110000
+            "\nDATAROW\t110001\tWIND\tWIND\tWIND\tw\tw\tw\tw\t0\t0\tWIND\t0\t48\t23\t23\t23\t105\tw\n"), ScreenRig.Tables);
+        StageThemeInfo theme = Global_StageTable.Instance.GetThemeInfo(110000);
+        Assert.Equal(new[] { 2, 3 }, theme.WindOption(eThemeLevel.LICENCE_1));
+        Assert.Equal(new[] { 10, 5 }, theme.WindOption(eThemeLevel.BATTLE));
+        Assert.Single(theme.GetThemeAbility(eThemeLevel.LICENCE_1));
+    }
+
+    [Fact]
     public void AResourceMissingOnTheCdnIsAskedForThreeTimesThenTheLoginStopsWithTheResourceError()
     {
         ScreenRig.Reset();
