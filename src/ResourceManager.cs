@@ -22,6 +22,7 @@ public class ResourceManager : MonoBehaviour
         public byte[] data;
         public int param;
         public int try_count;
+        public ICourseHoleInfo holeInfo;     // a hole's ground, whose key is no map index
 
         public int currentScene = -1;
 
@@ -648,7 +649,8 @@ public class ResourceManager : MonoBehaviour
 
                         if (kv.Value.try_count <= m_MaxTryCount)
                         {
-                            RequestResource_Ground(kv.Key, kv.Value.callback, kv.Value.try_count + 1);
+                            if (kv.Value.holeInfo != null) RequestResource_Ground(kv.Value.holeInfo, kv.Value.callback, kv.Value.try_count + 1);
+                            else RequestResource_Ground(kv.Key, kv.Value.callback, kv.Value.try_count + 1);
                         }
                         else
                         {
@@ -681,7 +683,8 @@ public class ResourceManager : MonoBehaviour
                                     TableLoader.Reload();
                                 }
 
-                                RequestResource_Ground(kv.Key, kv.Value.callback, kv.Value.try_count + 1);
+                                if (kv.Value.holeInfo != null) RequestResource_Ground(kv.Value.holeInfo, kv.Value.callback, kv.Value.try_count + 1);
+                                else RequestResource_Ground(kv.Key, kv.Value.callback, kv.Value.try_count + 1);
                             }
                             else
                             {
@@ -1103,7 +1106,7 @@ public class ResourceManager : MonoBehaviour
 		byte[] buff = null;
 		if (DataManager.LoadFile(_instance.sb.ToString(), out buff) && IsVersionMatched(buff, model_name, eResourceGroup.Ground))
         {
-            m_groundRequest.Add(holeInfo.CourseIndex * 10 + holeInfo.HoleNum, new ResourceRequest(null, model_name, try_count, callback, buff, holeInfo.HoleNum));
+            m_groundRequest.Add(holeInfo.CourseIndex * 10 + holeInfo.HoleNum, new ResourceRequest(null, model_name, try_count, callback, buff, holeInfo.HoleNum) { holeInfo = holeInfo });
         }
         else
         {
@@ -1115,7 +1118,7 @@ public class ResourceManager : MonoBehaviour
             _instance.sb.AppendFormat("http://cdn.game.example/game/{0}/resource/ground/{1}/{2}.hsd", GameServerInfo.clientInfo.ClientType, BuildInfo.BUILD_TARGET_STR, model_name);
             WebManager.EnqueueWebRequest(string_key, _instance.sb.ToString());
 
-            m_groundRequest.Add(holeInfo.CourseIndex * 10 + holeInfo.HoleNum, new ResourceRequest(string_key, model_name, try_count, callback, null, holeInfo.HoleNum));
+            m_groundRequest.Add(holeInfo.CourseIndex * 10 + holeInfo.HoleNum, new ResourceRequest(string_key, model_name, try_count, callback, null, holeInfo.HoleNum) { holeInfo = holeInfo });
         }
     }
 
