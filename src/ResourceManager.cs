@@ -1026,7 +1026,7 @@ public class ResourceManager : MonoBehaviour
         else
         {
             _instance.sb.Length = 0;
-            _instance.sb.AppendFormat("Ground{0}", map_info);
+            _instance.sb.AppendFormat("Ground{0}", map_info.index);
             string string_key = _instance.sb.ToString();
 
             _instance.sb.Length = 0;

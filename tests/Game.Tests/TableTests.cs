@@ -219,6 +219,18 @@ public class TableTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void GoingOnWithTheMapsDownloadWhileAMapIsOnItsWayFetchesEachMapAndFinishes()
+    {
+        var popup = MapsDownloadOpened();
+        Assert.True(ScreenRig.Tap(popup.parent.GetComponentInChildren<ResourceDown_Item>(), "OnBtn_Download"));
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup2>(), "OnButton_Confirm"));
+        Assert.True(ScreenRig.Tap(popup, "OnBtn_Close"));   // map 701 on its way
+        Assert.True(ScreenRig.Tap(UnityEngine.Object.FindObjectOfType<Popup2>(), "OnButton_Cancel"));   // go on: map 702 asked for beside it
+        Assert.True(Engine.RunUntil(() => new[] { 701, 702, 703 }.All(m => DataManager.LoadFile("resource/ground/map" + m + ".hsd", out _, false)), 10f));
+        Assert.Contains(Localization.Get("STAGE_RESOURCE_FINISH"), ScreenRig.PopupTexts());
+    }
+
+    [Fact]
     public void TheNextLobbyReadsTheCharactersClubFromTheSavedFile()
     {
         string first = Heard(() => ShopTests.NewPlayerInLobby());   // the first lobby fetches the club the character holds
